@@ -1,0 +1,439 @@
+namespace Galrono.Core.MIController
+{
+  using System;
+  using System.Collections.Generic;
+  using System.Data;
+  using System.Globalization;
+  using System.IO;
+
+  /// <summary>
+  /// Copies the records of a mapping table into a DataTable, reading the file directly where it can
+  /// and otherwise going through the mapping session.
+  /// </summary>
+  public class MIDataTableReader
+  {
+    private MIProConnection _connection;
+    private MITable _table;
+
+    public MIDataTableReader(MITable table)
+    {
+      this._table = table;
+      this._connection = table.Connection;
+    }
+
+    public DataTable GetTable()
+    {
+      DataTable dataTable = this.CreateDataTableBasedOnTable(false);
+      this.GetTable(dataTable);
+      return dataTable;
+    }
+
+    public DataTable GetTableMiPro()
+    {
+      DataTable dataTable = this.CreateDataTableBasedOnTable(true);
+      this.LoadUseMIPro(dataTable);
+      return dataTable;
+    }
+
+    public void LoadUseMIPro(DataTable dataTable)
+    {
+      int rowCount = this._table.Rows.Count;
+      dataTable.BeginLoadData();
+      foreach (MICurrentRow row in (IEnumerable<MICurrentRow>)this._table.Rows)
+      {
+        DataRow dataRow = dataTable.NewRow();
+        // The row id always goes into the last column, which is only correct when the table was
+        // built with the RowId column added.
+        dataRow[dataTable.Columns.Count - 1] = (object)row.RowId;
+        dataTable.Rows.Add(dataRow);
+      }
+      dataTable.EndLoadData();
+    }
+
+    public DataTable CreateDataTableBasedOnTable(bool includeRowId = false)
+    {
+      Type[] systemType;
+      DataTable dt = new DataTable(this._table.Name);
+      dt.Locale = CultureInfo.InvariantCulture;
+      foreach (MIColumn column in (IEnumerable<MIColumn>)this._table.Columns)
+      {
+        ColumnType[] dataType = new ColumnType[1]{ column.DataType };
+        systemType = MIColumnUtility.ColumnTypeToSystemType(dataType);
+        DataColumn dataColumn = dt.Columns.Add(column.ColumnName, systemType[0]);
+        if (dataColumn.DataType == typeof (string))
+          dataColumn.MaxLength = column.MaxLength;
+        switch (column.DataType)
+        {
+          case ColumnType.Date:
+            // These markers let consumers tell date-only and time-only columns apart, since all
+            // three kinds map to the same system type.
+            dataColumn.ExtendedProperties.Add((object) "DateOnly", (object) true);
+            break;
+          case ColumnType.Time:
+            dataColumn.ExtendedProperties.Add((object) "TimeOnly", (object) true);
+            break;
+          case ColumnType.DateTime:
+            dataColumn.ExtendedProperties.Add((object) "DateTime", (object) true);
+            break;
+        }
+      }
+      if (includeRowId)
+        dt.Columns.Add("RowId", typeof (int));
+      return dt;
+    }
+
+    public bool GetTable(DataTable dataTable)
+    {
+      return this.GetTable(dataTable, (IProgressCallback) null);
+    }
+
+    public bool GetTable(DataTable dataTable, IProgressCallback progressCallback)
+    {
+      return this.GetTable(dataTable, progressCallback, "", "");
+    }
+
+    /// <summary>
+    /// Returns false only when the user aborts the load, so a failed file read still reports true.
+    /// </summary>
+    public bool GetTable(
+      DataTable dataTable,
+      IProgressCallback progressCallback,
+      string objXField,
+      string objYField)
+    {
+      bool flag1 = true;
+      int num = 3;
+      MITabFile tabFile = this._table.TabFile;
+      string str1 = tabFile.FilePathName;
+      string origFile = str1;
+      bool flag2 = false;
+      if (str1.Length > 1 && tabFile.IsNativeTable())
+      {
+        num = 3;
+      }
+      else
+      {
+        // A table with no file path, or one that is not native, is first saved to a temporary .tab
+        // so the file reader can open it; if the save fails, rows are read through the live
+        // session instead.
+        string tempFile = Path.GetTempFileName() + ".tab";
+        flag2 = this._table.SaveAs(tempFile);
+        if (!flag2)
+        {
+          num = 1;
+        }
+        else
+        {
+          str1 = tempFile;
+          // A table with no path of its own reports the temporary file as its origin, so
+          // "OrigFile" is never left empty after a successful save.
+          if (origFile.Length < 1)
+            origFile = str1;
+          num = 3;
+        }
+      }
+      MICoordSys coordSys1 = this._table.CoordSys;
+      MICoordSys coordSys2 = this._connection.CoordSys;
+      // The session coordinate system is switched to the table's own so that point locations read
+      // from the session come out in table units; the previous value is put back once loading
+      // ends.
+      this._connection.CoordSys = coordSys1;
+      switch (num)
+      {
+        case 1:
+          this.LoadUseMIPro(dataTable, progressCallback, objXField, objYField);
+          break;
+        case 3:
+          this.LoadUseMiTab(str1, dataTable, progressCallback, objXField, objYField);
+          break;
+      }
+      this._connection.CoordSys = coordSys2;
+      // Consumers read the source path, coordinate system and extent from the data table's
+      // extended properties rather than from the session.
+      dataTable.ExtendedProperties.Add((object) "OrigFile", (object) origFile);
+      if (coordSys1 != null)
+      {
+        dataTable.ExtendedProperties.Add((object) "CoordSys", (object) coordSys1);
+        this._connection.SetCoordSysTable(this._table);
+        Galrono.Core.Geometry.IRectangle2D coordSysCapacity = this._table.CoordSysCapacity;
+        dataTable.ExtendedProperties.Add((object) "MinX", (object) coordSysCapacity.X);
+        dataTable.ExtendedProperties.Add((object) "MinY", (object) coordSysCapacity.Y);
+        // The extent is stored as corners: X 100, Y 200, width 50 and height 30 give MinX 100,
+        // MinY 200, MaxX 150 and MaxY 230.
+        dataTable.ExtendedProperties.Add((object) "MaxX", (object) (coordSysCapacity.X + coordSysCapacity.Width));
+        dataTable.ExtendedProperties.Add((object) "MaxY", (object) (coordSysCapacity.Y + coordSysCapacity.Height));
+      }
+      // The temporary copy is removed only when one was made; the original file is never deleted.
+      if (flag2)
+        File.Delete(str1);
+      return flag1;
+    }
+
+    internal bool LoadUseMIPro(
+      DataTable dataTable,
+      IProgressCallback progressCallback,
+      string objXField,
+      string objYField)
+    {
+      bool flag1 = true;
+      int rowCount = this._table.Rows.Count;
+      int num1 = 1;
+      if (progressCallback != null)
+      {
+        progressCallback.Begin(0, rowCount);
+        progressCallback.SetText(string.Format((IFormatProvider) CultureInfo.CurrentCulture, "Loading {0}", new object[1]
+        {
+          (object) this._table.Name
+        }));
+        // Progress and the abort check happen about every hundredth of the rows: 2500 rows check
+        // every 25, and fewer than 100 rows check every row, since the step is never allowed to be
+        // zero.
+        num1 = rowCount / 100;
+        if (num1 == 0)
+          num1 = 1;
+      }
+      int num2 = 0;
+      // Point columns are filled only for a mappable table with both field names given; otherwise
+      // the whole session row is copied as it stands.
+      bool flag2 = this._table.IsMappable && objXField.Length > 0 && objYField.Length > 0;
+      foreach (DataColumn column in dataTable.Columns)
+      {
+        ColumnType dataType = this._table.Columns[column.ColumnName].DataType;
+        column.ExtendedProperties[(object) "ColumnType"] = (object) dataType;
+      }
+      dataTable.BeginLoadData();
+      foreach (MICurrentRow row in (IEnumerable<MICurrentRow>)this._table.Rows)
+      {
+        if (progressCallback != null && num2 % num1 == 0)
+        {
+          if (progressCallback.IsAborting)
+          {
+            flag1 = false;
+            break;
+          }
+          progressCallback.StepTo(num2);
+        }
+        ++num2;
+        DataRow dataRow = dataTable.NewRow();
+        if (flag2)
+        {
+          foreach (DataColumn column in dataTable.Columns)
+          {
+            // The X and Y columns are skipped here so they can be filled from the row's map object
+            // below; every other column is copied by ordinal, which assumes the data table lists
+            // its columns in session order.
+            if (!(column.ColumnName == objXField) && !(column.ColumnName == objYField))
+              dataRow[column] = row[column.Ordinal];
+          }
+          MIObject currentObject = this._table.Rows.CurrentObject;
+          if (currentObject.ObjectType != ObjectType.Empty)
+          {
+            Galrono.Core.Geometry.IPoint2D pointObjectLocation = currentObject.PointObjectLocation;
+            dataRow[objXField] = (object) (float) pointObjectLocation.X;
+            dataRow[objYField] = (object) (float) pointObjectLocation.Y;
+          }
+          else
+          {
+            // A row with no map object gets NaN coordinates instead of a null, so the columns must
+            // accept float values.
+            dataRow[objXField] = (object) float.NaN;
+            dataRow[objYField] = (object) float.NaN;
+          }
+        }
+        else
+          dataRow.ItemArray = row.GetItemArray();
+        dataTable.Rows.Add(dataRow);
+      }
+      if (progressCallback != null)
+        progressCallback.End();
+      dataTable.EndLoadData();
+      return flag1;
+    }
+
+    internal bool LoadUseMiTab(
+      string tabFilePath,
+      DataTable dataTable,
+      IProgressCallback progressCallback,
+      string objXField,
+      string objYField)
+    {
+      bool flag = true;
+      bool useObjectXY = false;
+      // Both names must be non-empty for coordinates to be written; the first vertex of the first
+      // part stands in for the object location.
+      useObjectXY = objXField.Length > 0 && objYField.Length > 0;
+      dataTable.BeginLoadData();
+      IntPtr hTable = MiTab.mitab_mfal_c_open(tabFilePath);
+      if (hTable == IntPtr.Zero)
+        return false;
+      int featureCount1 = MiTab.mitab_mfal_c_get_field_count(hTable);
+      int count = MiTab.mitab_mfal_c_get_feature_count(hTable);
+      IntPtr featureFast = IntPtr.Zero;
+      int previousId = -1;
+      int num1 = 0;
+      if (hTable == IntPtr.Zero)
+        return false;
+      int num2 = 1;
+      if (progressCallback != null)
+      {
+        progressCallback.Begin(0, count);
+        progressCallback.SetText(string.Format((IFormatProvider) CultureInfo.CurrentCulture, "Loading {0}", new object[1]
+        {
+          (object) this._table.Name
+        }));
+        num2 = count / 100;
+        if (num2 == 0)
+          num2 = 1;
+      }
+      ColumnType[] columnDataTypeArray = this._table.GetColumnDataTypeArray();
+      try
+      {
+        int featureId;
+        // The loop stops at the first negative id and also whenever an id fails to increase past
+        // the previous one, so a reader that wraps around or repeats an id cannot loop forever.
+        for (featureId = MiTab.mitab_mfal_c_next_feature_id(hTable, -1); featureId >= 0 && featureId > previousId; featureId = MiTab.mitab_mfal_c_next_feature_id(hTable, featureId))
+        {
+          if (progressCallback != null && num1 % num2 == 0)
+          {
+            if (progressCallback.IsAborting)
+            {
+              flag = false;
+              break;
+            }
+            progressCallback.StepTo(num1);
+          }
+          featureFast = MiTab.mitab_mfal_c_read_feature(hTable, featureId);
+          DataRow row = dataTable.NewRow();
+          // Field values are placed by index, so the data table's columns must follow the file's
+          // field order and the type array must have at least as many entries as the file has
+          // fields.
+          for (int nField = 0; nField < featureCount1; ++nField)
+            MIDataTableReader.SetFeatureValue(dataTable, featureFast, row, columnDataTypeArray[nField], nField);
+          if (useObjectXY)
+          {
+            if (MiTab.mitab_mfal_c_get_type(featureFast) != MiTab.FeatureType.Empty)
+            {
+              double xc = MiTab.mitab_mfal_c_get_vertex_x(featureFast, 0, 0);
+              double yc = MiTab.mitab_mfal_c_get_vertex_y(featureFast, 0, 0);
+              row[objXField] = (object) (float) xc;
+              row[objYField] = (object) (float) yc;
+            }
+            else
+            {
+              row[objXField] = (object) float.NaN;
+              row[objYField] = (object) float.NaN;
+            }
+          }
+          dataTable.Rows.Add(row);
+          // Each feature is destroyed once its row is added, so only one native feature is held at
+          // a time.
+          MiTab.mitab_mfal_c_destroy_feature(featureFast);
+          previousId = featureId;
+          ++num1;
+        }
+      }
+      finally
+      {
+        // End is reported even if a row fails to convert, so the progress display is always
+        // closed.
+        if (progressCallback != null)
+          progressCallback.End();
+      }
+      MiTab.mitab_mfal_c_close(hTable);
+      dataTable.EndLoadData();
+      return flag;
+    }
+
+    private static void SetFeatureValue(
+      DataTable dataTable,
+      IntPtr hFeature,
+      DataRow row,
+      ColumnType columnType,
+      int nField)
+    {
+      string text;
+      switch (columnType)
+      {
+        case ColumnType.Char:
+          row[nField] = (object) MiTab.mitab_mfal_c_get_field_as_string(hFeature, nField);
+          break;
+        case ColumnType.Integer:
+          row[nField] = (object) (short) MiTab.mitab_mfal_c_get_field_as_double(hFeature, nField);
+          break;
+        case ColumnType.SmallInt:
+          row[nField] = (object) (short) MiTab.mitab_mfal_c_get_field_as_double(hFeature, nField);
+          break;
+        case ColumnType.Logical:
+          text = MiTab.mitab_mfal_c_get_field_as_string(hFeature, nField);
+          // Only "T" maps to true; any other text, including an empty field, becomes "false".
+          text = text == "T" ? "true" : "false";
+          row[nField] = (object) text;
+          break;
+        case ColumnType.Decimal:
+        case ColumnType.Float:
+          double value = (double) MiTab.mitab_mfal_c_get_field_as_double(hFeature, nField);
+          // A value equal to float.MinValue after narrowing is read as missing and stored as NaN.
+          if ((float) value == float.MinValue)
+            row[nField] = (object) double.NaN;
+          else
+            row[nField] = (object) value;
+          break;
+        case ColumnType.Date:
+          text = MiTab.mitab_mfal_c_get_field_as_string(hFeature, nField);
+          if (text.Length == 0)
+          {
+            row[nField] = (object) DBNull.Value;
+            break;
+          }
+          // Dates arrive as yyyyMMdd text, so "20240315" gives 15 March 2024; an empty field
+          // becomes DBNull.
+          row[nField] = (object) new DateTime(
+            Convert.ToInt32(text.Substring(0, 4), (IFormatProvider) CultureInfo.InvariantCulture),
+            Convert.ToInt32(text.Substring(4, 2), (IFormatProvider) CultureInfo.InvariantCulture),
+            Convert.ToInt32(text.Substring(6, 2), (IFormatProvider) CultureInfo.InvariantCulture));
+          break;
+        case ColumnType.Time:
+          text = MiTab.mitab_mfal_c_get_field_as_string(hFeature, nField);
+          if (text.Length == 0)
+          {
+            row[nField] = (object) DBNull.Value;
+            break;
+          }
+          // Times arrive as HHmmssfff text and are pinned to 1 January 1901, so "134501250" gives
+          // 13:45:01.250.
+          row[nField] = (object) new DateTime(1901, 1, 1,
+            Convert.ToInt32(text.Substring(0, 2), (IFormatProvider) CultureInfo.InvariantCulture),
+            Convert.ToInt32(text.Substring(2, 2), (IFormatProvider) CultureInfo.InvariantCulture),
+            Convert.ToInt32(text.Substring(4, 2), (IFormatProvider) CultureInfo.InvariantCulture),
+            Convert.ToInt32(text.Substring(6, 3), (IFormatProvider) CultureInfo.InvariantCulture));
+          break;
+        case ColumnType.DateTime:
+          text = MiTab.mitab_mfal_c_get_field_as_string(hFeature, nField);
+          if (text.Length == 0)
+          {
+            row[nField] = (object) DBNull.Value;
+            break;
+          }
+          // Date-times arrive as yyyyMMddHHmmssfff text, which needs at least 17 characters.
+          row[nField] = (object) new DateTime(
+            Convert.ToInt32(text.Substring(0, 4), (IFormatProvider) CultureInfo.InvariantCulture),
+            Convert.ToInt32(text.Substring(4, 2), (IFormatProvider) CultureInfo.InvariantCulture),
+            Convert.ToInt32(text.Substring(6, 2), (IFormatProvider) CultureInfo.InvariantCulture),
+            Convert.ToInt32(text.Substring(8, 2), (IFormatProvider) CultureInfo.InvariantCulture),
+            Convert.ToInt32(text.Substring(10, 2), (IFormatProvider) CultureInfo.InvariantCulture),
+            Convert.ToInt32(text.Substring(12, 2), (IFormatProvider) CultureInfo.InvariantCulture),
+            Convert.ToInt32(text.Substring(14, 3), (IFormatProvider) CultureInfo.InvariantCulture));
+          break;
+        default:
+          text = MiTab.mitab_mfal_c_get_field_as_string(hFeature, nField);
+          // Any other type is parsed from text with the invariant culture, so decimal points are
+          // always dots.
+          if (dataTable.Columns[nField].DataType != typeof (string))
+            row[nField] = Convert.ChangeType((object) text, dataTable.Columns[nField].DataType, (IFormatProvider) CultureInfo.InvariantCulture);
+          else
+            row[nField] = (object) text;
+          break;
+      }
+    }
+  }
+}

@@ -1,0 +1,9 @@
+namespace LASManager
+{
+    using System.Windows;
+
+    public partial class App : Application
+    {
+
+    }
+}

@@ -1,0 +1,10 @@
+namespace LASManager.Models.Common
+{
+    /// <summary>
+    /// Sink for import progress and error messages.
+    /// </summary>
+    public interface ILog
+    {
+        void LogInfo(string text, LogType logType);
+    }
+}

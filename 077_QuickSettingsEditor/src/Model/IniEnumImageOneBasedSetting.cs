@@ -1,0 +1,47 @@
+using System;
+using System.Windows;
+
+namespace QuickSettingsEditor.Model
+{
+    /// <summary>
+    /// A one-based index setting whose ValidValues are image file paths, shown through
+    /// ImagePathConverter.
+    /// </summary>
+    internal class IniEnumImageOneBasedSetting : IniSetting
+    {
+        private object[] _validValues;
+        public object[] ValidValues
+        {
+            get { return _validValues; }
+        }
+
+        public IniEnumImageOneBasedSetting(string iniFilePath, string description,
+            string key, string setting, object defaultValue, params object[] validValues)
+            : base(iniFilePath, description, key, setting, defaultValue)
+        {
+            _validValues = validValues;
+        }
+
+        protected override object GetValue(string key, string setting, object defaultValue)
+        {
+            // Example: stored "2" gives the second path. "0", empty, non-numeric or too-large text
+            // gives the default.
+            try
+            {
+                object v = _iniFile.IniReadValue(key,setting);
+                return _validValues[Convert.ToInt32(v) - 1];
+            }
+            catch
+            {
+                return defaultValue;
+            }
+        }
+
+        protected override void SetValue(string key, string setting, object value)
+        {
+            // Indexes the _value field. A value not in the list gives -1, written as "0".
+            int valueIndex = Array.IndexOf(_validValues,_value);
+            _iniFile.IniWriteValue(key, setting, (valueIndex+1).ToString());
+        }
+    }
+}
