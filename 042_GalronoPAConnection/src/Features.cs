@@ -8,8 +8,8 @@ namespace Galrono.PAConnection
 	[ComVisible(false)]
 	public enum DisplayModeOLD
 	{
-		Discover3D,
-		Engage3D
+		Discover,
+		Drillworks
 	}
 
 	/// <summary>

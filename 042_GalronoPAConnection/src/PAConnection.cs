@@ -340,7 +340,7 @@ namespace Galrono.PAConnection
                 {
                     double vMin = 0.0;
                     double vMax = 0.0;
-                    rcResult = line.GetFieldRange(nFieldID, ref vMin, ref vMax);
+                    rcResult = line.GetFieldRange(nFieldID, out vMin, out vMax);
                     if (RCResult.Success == rcResult)
                     {
                         ac.Minimum = vMin;
@@ -399,7 +399,7 @@ namespace Galrono.PAConnection
                 {
                     double vMin = 0.0;
                     double vMax = 0.0;
-                    rcResult = line.GetBandRange(nFieldID, nBandID, ref vMin, ref vMax);
+                    rcResult = line.GetBandRange(nFieldID, nBandID, out vMin, out vMax);
                     if (RCResult.Success == rcResult)
                     {
                         ac.Minimum = vMin;
@@ -580,7 +580,7 @@ namespace Galrono.PAConnection
                 {
                     // dX, dY and dZ are passed straight through, so on failure they hold whatever
                     // the COM call left in them.
-                    RCResult rcResult = line.GetChordValues(ref dX, ref dY, ref dZ);
+                    RCResult rcResult = line.GetChordValues(out dX, out dY, out dZ);
                     return RCResult.Success == rcResult;
                 }
             }

@@ -709,7 +709,7 @@ namespace Galrono.PAConnection
 
 				// The enum arguments are cast to int because the COM method takes plain integers.
 				// The filenames and series hints go by ref as variant arrays.
-				rc = m_cInterfaceApp.CreateDocument( ref nHandle, (int)nFrameType, (int)nGraphStyle, (int)nDimension, (int)nDocSeriesType, (int)nViewMode, ref vwFilenames, ref vwSeriesHint );
+				rc = m_cInterfaceApp.CreateDocument( out nHandle, (int)nFrameType, (int)nGraphStyle, (int)nDimension, (int)nDocSeriesType, (int)nViewMode, ref vwFilenames, ref vwSeriesHint );
 			}
 
 			return( rc == RCResult.Success );
@@ -794,7 +794,7 @@ namespace Galrono.PAConnection
 			vwState = PAVariantWrapper.BoolArray();
 			// nObjects comes back from the COM call separately from the array lengths, and
 			// GetLayers relies on it as the count.
-			rc = m_cInterfaceApp.EnumerateTreeObjects( docHandle, ref nObjects, ref vwNames, ref vwTypes, ref vwState );
+			rc = m_cInterfaceApp.EnumerateTreeObjects( docHandle, out nObjects, ref vwNames, ref vwTypes, ref vwState );
 
 			if( rc == RCResult.Success )
 			{
@@ -887,7 +887,7 @@ namespace Galrono.PAConnection
 
 				// The int flags start at 0, so if the call fails without writing them, all three
 				// outputs become false.
-				rc = m_cInterfaceApp.GetTreeObjectState( nDocHandle, nTreeObjectIndex, ref iQuery, ref iSelectable, ref iEditable );
+				rc = m_cInterfaceApp.GetTreeObjectState( nDocHandle, nTreeObjectIndex, out iQuery, out iSelectable, out iEditable );
 
 				bQuery = PAVariantWrapper.int2bool( iQuery );
 				bSelectable = PAVariantWrapper.int2bool( iSelectable );
@@ -1002,7 +1002,7 @@ namespace Galrono.PAConnection
 				return( false );
 			}
 
-			rc = m_cInterfaceApp.GetEyeAt( nDocID, nViewID, ref dEyeX, ref dEyeY, ref dEyeZ);
+			rc = m_cInterfaceApp.GetEyeAt( nDocID, nViewID, out dEyeX, out dEyeY, out dEyeZ);
 
 			return(rc == RCResult.Success );
 		}
@@ -1072,7 +1072,7 @@ namespace Galrono.PAConnection
 				return( false );
 			}
 
-			rc = m_cInterfaceApp.GetViewDimensions( nDocID, nViewID, ref dXMin, ref dXMax, ref dYMin, ref dYMax, ref dZMin, ref dZMax );
+			rc = m_cInterfaceApp.GetViewDimensions( nDocID, nViewID, out dXMin, out dXMax, out dYMin, out dYMax, out dZMin, out dZMax );
 
 			return( rc == RCResult.Success );
 		}
