@@ -6,6 +6,7 @@ using System.Data;
 using System.Windows.Forms;
 using System.Data.OleDb;
 using System.IO;
+using ZedGraph;
 
 namespace Galrono
 {

@@ -7,7 +7,7 @@ namespace Galrono
 	/// <summary>
 	/// Image registration and grid value helper methods.
 	/// </summary>
-	public class Image
+	public class ImageRegistration
 	{
 		public static int GetImageRegoPoints(string strTablePath, 
 												out int[] imagePixelX, 

@@ -54,7 +54,7 @@ namespace Galrono
                                 if (aAssembly.ManifestModule.Name.ToLowerInvariant().EndsWith(".exe"))
                                 {
                                         System.Reflection.AssemblyProductAttribute aAttribute
-                                                = (System.Reflection.AssemblyProductAttribute)System.Reflection.Attribute.GetCustomAttribute(aAssembly, typeof(System.Reflection.AssemblyProductAttribute));
+                                                = (System.Reflection.AssemblyProductAttribute)System.Attribute.GetCustomAttribute(aAssembly, typeof(System.Reflection.AssemblyProductAttribute));
                                         strProductname = aAttribute.Product;
                                         break;
                                 }

@@ -5,7 +5,6 @@ using System.Drawing;
 using System.Runtime.CompilerServices;
 using System.Text;
 using System.Windows.Forms;
-using miadm;
 
 
 namespace Galrono
@@ -118,27 +117,27 @@ namespace Galrono
 
         public string GetMapperCoordSys(int nWinID)
         {
-            string retVal = Eval(String.Format("MapperInfo({0}, {1})", nWinID, (int)MapperInfoQueryType.MAPPER_INFO_COORDSYS));
+            string retVal = Eval(String.Format("MapperInfo({0}, {1})", nWinID, (int)MapperInfo.CoordSysClause));
             return retVal;
         } // <-- GetMapperCoordSys
 
         public string GetMapperCoordSys(int nWinID, out string strCoordSysNiceName)
         {
-            string retVal = Eval(String.Format("MapperInfo({0}, {1})", nWinID, (int)MapperInfoQueryType.MAPPER_INFO_COORDSYS));
-            strCoordSysNiceName = Eval(String.Format("MapperInfo({0}, {1})", nWinID, (int)MapperInfoQueryType.MAPPER_INFO_COORDSYS_NAME));
+            string retVal = Eval(String.Format("MapperInfo({0}, {1})", nWinID, (int)MapperInfo.CoordSysClause));
+            strCoordSysNiceName = Eval(String.Format("MapperInfo({0}, {1})", nWinID, (int)MapperInfo.CoordSysName));
             return retVal;
         } // <-- GetMapperCoordSys
 
         public string GetMapperCoordSysWithBounds(int nWinID,  out string strCoordSysNiceName)
         {
-            string retVal = Eval(String.Format("MapperInfo({0}, {1})", nWinID, (int)MapperInfoQueryType.MAPPER_INFO_COORDSYS_BOUNDS));
-            strCoordSysNiceName = Eval(String.Format("MapperInfo({0}, {1})", nWinID, (int)MapperInfoQueryType.MAPPER_INFO_COORDSYS_NAME));
+            string retVal = Eval(String.Format("MapperInfo({0}, {1})", nWinID, (int)MapperInfo.CoordSysClauseWithBounds));
+            strCoordSysNiceName = Eval(String.Format("MapperInfo({0}, {1})", nWinID, (int)MapperInfo.CoordSysName));
             return retVal;
         } // <-- GetMapperCoordSysWithBounds
 
         public string GetMapperDistanceUnits(int nMapperID)
         {
-            string retVal = Eval(String.Format("MapperInfo({0}, {1})", nMapperID, (int)MapperInfoQueryType.MAPPER_INFO_DISTANCE_UNITS_STR));
+            string retVal = Eval(String.Format("MapperInfo({0}, {1})", nMapperID, (int)MapperInfo.DistUnits));
 
             // clean up the string
             retVal = retVal.TrimStart(new Char[] { '"' });
@@ -154,13 +153,13 @@ namespace Galrono
         /// <returns></returns>
         public DistanceType GetMapperDistanceType(int nMapperID)
         {
-            DistanceType retVal = (DistanceType)Convert.ToInt32 (Eval(String.Format("MapperInfo({0}, {1})", nMapperID, (int)MapperInfoQueryType.MAPPER_INFO_DISTANCE_UNITS)));
+            DistanceType retVal = (DistanceType)Convert.ToInt32 (Eval(String.Format("MapperInfo({0}, {1})", nMapperID, (int)MapperInfo.DistCalcType)));
             return retVal;
         } // <-- GetMapperDistanceType
 
         public string GetMapperXYUnits(int nMapperID)
         {
-            string retVal = Eval(String.Format("MapperInfo({0}, {1})", nMapperID, (int)MapperInfoQueryType.MAPPER_INFO_XY_UNITS));
+            string retVal = Eval(String.Format("MapperInfo({0}, {1})", nMapperID, (int)MapperInfo.XYUnits));
             return retVal;
         } // <-- GetMapperXYUnits
         
@@ -194,7 +193,7 @@ namespace Galrono
                 if (winType == WindowType.Mapper)
                 {
                     // Get the name of the Mapper.
-                    String = Eval(String.Format("WindowInfo({0}, {1})", winID, (int)WindowInfoType.WIN_INFO_NAME));
+                    String = Eval(String.Format("WindowInfo({0}, {1})", winID, (int)WindowInfo.Name));
 
                     // Check to see if it is the right mapper.
                     if (String == strMapper)
@@ -234,7 +233,7 @@ namespace Galrono
                 // Check to see if it is a mapper.
                 if (winType == WindowType.Mapper)
                 {
-                    mapWindowNames[counter] = Eval(String.Format("WindowInfo({0}, {1})", winID, (int)WindowInfoType.WIN_INFO_NAME));
+                    mapWindowNames[counter] = Eval(String.Format("WindowInfo({0}, {1})", winID, (int)WindowInfo.Name));
                     mapWindowIDs[counter] = winID;
                     counter++;
                 }
@@ -265,7 +264,7 @@ namespace Galrono
                 // Check to see if it is a mapper.
                 if (winType == WindowType.Mapper)
                 {
-                    names[counter] = Eval(String.Format("WindowInfo({0}, {1})", winID, (int)WindowInfoType.WIN_INFO_NAME));
+                    names[counter] = Eval(String.Format("WindowInfo({0}, {1})", winID, (int)WindowInfo.Name));
                     counter++;
                 }
             }
@@ -276,7 +275,7 @@ namespace Galrono
 
         public int GetMapperNumLayers(int nMapperID)
         {
-            return System.Convert.ToInt32(Eval(String.Format("MapperInfo({0}, {1})", nMapperID, (int)MapperInfoQueryType.MAPPER_INFO_NUM_LAYERS)));
+            return System.Convert.ToInt32(Eval(String.Format("MapperInfo({0}, {1})", nMapperID, (int)MapperInfo.NumLayers)));
         }
 
         public string[] GetMapperLayerArray(int nMapperID)
@@ -291,7 +290,7 @@ namespace Galrono
             for (int index = 0; index < numberOfLayers; index++)
             {
                 // Get the name of the layer.
-                layerArray[index] = Eval(String.Format("LayerInfo({0}, {1}, {2})", nMapperID, index + 1, (int)LayerInfoQueryType.LAYER_INFO_NAME));
+                layerArray[index] = Eval(String.Format("LayerInfo({0}, {1}, {2})", nMapperID, index + 1, (int)LayerInfo.Name));
             }
 
 
@@ -318,7 +317,7 @@ namespace Galrono
             bool visible = false;
             if (index >= 0)
             {
-                if (Convert.ToInt32(Eval(String.Format("LayerInfo({0}, {1}, {2})", nMapperID, index + 1, (int)LayerInfoQueryType.LAYER_INFO_SHOW_FLAG))) != 0)
+                if (Convert.ToInt32(Eval(String.Format("LayerInfo({0}, {1}, {2})", nMapperID, index + 1, (int)LayerInfo.Display))) != 0)
                     visible = true;
             }
             return visible;
@@ -382,7 +381,7 @@ namespace Galrono
 
         public double GetMapperZoom(int nMapperID)
         {
-            double dCenterX = Convert.ToDouble (Eval(String.Format("Format$(MapperInfo({0}, {1}), \"0.0000000000\")", nMapperID, (int)MapperInfoQueryType.MAPPER_INFO_ZOOM)));
+            double dCenterX = Convert.ToDouble (Eval(String.Format("Format$(MapperInfo({0}, {1}), \"0.0000000000\")", nMapperID, (int)MapperInfo.Zoom)));
             return dCenterX;
         }
 
@@ -427,8 +426,8 @@ namespace Galrono
 
         public void GetMapperCenter(int nMapperID, out double centerX, out double centerY)
         {            
-            centerX = Convert.ToDouble(Eval(String.Format("Format$(MapperInfo({0}, {1}), \"0.0000000000\")", nMapperID, (int)MapperInfoQueryType.MAPPER_INFO_CENTERX)));
-            centerY = Convert.ToDouble(Eval(String.Format("Format$(MapperInfo({0}, {1}), \"0.0000000000\")", nMapperID, (int)MapperInfoQueryType.MAPPER_INFO_CENTERY)));
+            centerX = Convert.ToDouble(Eval(String.Format("Format$(MapperInfo({0}, {1}), \"0.0000000000\")", nMapperID, (int)MapperInfo.CenterX)));
+            centerY = Convert.ToDouble(Eval(String.Format("Format$(MapperInfo({0}, {1}), \"0.0000000000\")", nMapperID, (int)MapperInfo.CenterY)));
         }
 
         public bool GetMapperExtents(int nMapperID, out double dXMin, out double dYMin, out double dXMax, out double dYMax)
@@ -440,10 +439,10 @@ namespace Galrono
             try
             {
                 // Get the bounds coordinates.
-                dXMin = Convert.ToDouble(Eval(String.Format("Format$(MapperInfo({0}, {1}), \"0.0000000000\")", nMapperID, (int)MapperInfoQueryType.MAPPER_INFO_XMIN)));
-                dYMin = Convert.ToDouble(Eval(String.Format("Format$(MapperInfo({0}, {1}), \"0.0000000000\")", nMapperID, (int)MapperInfoQueryType.MAPPER_INFO_YMIN)));
-                dXMax = Convert.ToDouble(Eval(String.Format("Format$(MapperInfo({0}, {1}), \"0.0000000000\")", nMapperID, (int)MapperInfoQueryType.MAPPER_INFO_XMAX)));
-                dYMax = Convert.ToDouble(Eval(String.Format("Format$(MapperInfo({0}, {1}), \"0.0000000000\")", nMapperID, (int)MapperInfoQueryType.MAPPER_INFO_YMAX)));
+                dXMin = Convert.ToDouble(Eval(String.Format("Format$(MapperInfo({0}, {1}), \"0.0000000000\")", nMapperID, (int)MapperInfo.MinX)));
+                dYMin = Convert.ToDouble(Eval(String.Format("Format$(MapperInfo({0}, {1}), \"0.0000000000\")", nMapperID, (int)MapperInfo.MinY)));
+                dXMax = Convert.ToDouble(Eval(String.Format("Format$(MapperInfo({0}, {1}), \"0.0000000000\")", nMapperID, (int)MapperInfo.MaxX)));
+                dYMax = Convert.ToDouble(Eval(String.Format("Format$(MapperInfo({0}, {1}), \"0.0000000000\")", nMapperID, (int)MapperInfo.MaxY)));
             }
             catch
             {
@@ -472,7 +471,7 @@ namespace Galrono
             // distance units read beforehand are set back afterwards.
             Do("Set Distance units \"cm\"");
             Do("Set Page units \"cm\"");
-            double scale = Convert.ToDouble(Eval(String.Format("Format$(MapperInfo({0}, {1}), \"0.0000000000\")", nMapperID, (int)MapperInfoQueryType.MAPPER_INFO_SCALE)));
+            double scale = Convert.ToDouble(Eval(String.Format("Format$(MapperInfo({0}, {1}), \"0.0000000000\")", nMapperID, (int)MapperInfo.Scale)));
 
             // Restore user units
             Do("Set Distance Units \"{0}\"", units);
@@ -491,8 +490,8 @@ namespace Galrono
                     Do(String.Format("Set Paper Units \"{0}\"", units));
 
                 // Get the size coordinates.
-                dXSize = System.Convert.ToDouble(Eval(String.Format("WindowInfo({0}, {1})", nWinID, (int)WindowInfoType.WIN_INFO_CLIENTWIDTH)), US_CULTURE);
-                dYSize = System.Convert.ToDouble(Eval(String.Format("WindowInfo({0}, {1})", nWinID, (int)WindowInfoType.WIN_INFO_CLIENTHEIGHT)), US_CULTURE);
+                dXSize = System.Convert.ToDouble(Eval(String.Format("WindowInfo({0}, {1})", nWinID, (int)WindowInfo.Width)), US_CULTURE);
+                dYSize = System.Convert.ToDouble(Eval(String.Format("WindowInfo({0}, {1})", nWinID, (int)WindowInfo.Height)), US_CULTURE);
             }
             catch
             {
@@ -516,10 +515,10 @@ namespace Galrono
                     Do(String.Format("Set Paper Units \"{0}\"", units));
 
                 // Get the size coordinates.
-                dXSize = System.Convert.ToDouble(Eval(String.Format("WindowInfo({0}, {1})", nWinID, (int)WindowInfoType.WIN_INFO_CLIENTWIDTH)), US_CULTURE);
-                dYSize = System.Convert.ToDouble(Eval(String.Format("WindowInfo({0}, {1})", nWinID, (int)WindowInfoType.WIN_INFO_CLIENTHEIGHT)), US_CULTURE);
-                dXPos = System.Convert.ToDouble(Eval(String.Format("WindowInfo({0}, {1})", nWinID, (int)WindowInfoType.WIN_INFO_XPOS)), US_CULTURE);
-                dYPos = System.Convert.ToDouble(Eval(String.Format("WindowInfo({0}, {1})", nWinID, (int)WindowInfoType.WIN_INFO_YPOS)), US_CULTURE);
+                dXSize = System.Convert.ToDouble(Eval(String.Format("WindowInfo({0}, {1})", nWinID, (int)WindowInfo.Width)), US_CULTURE);
+                dYSize = System.Convert.ToDouble(Eval(String.Format("WindowInfo({0}, {1})", nWinID, (int)WindowInfo.Height)), US_CULTURE);
+                dXPos = System.Convert.ToDouble(Eval(String.Format("WindowInfo({0}, {1})", nWinID, (int)WindowInfo.X)), US_CULTURE);
+                dYPos = System.Convert.ToDouble(Eval(String.Format("WindowInfo({0}, {1})", nWinID, (int)WindowInfo.Y)), US_CULTURE);
             }
             catch
             {
@@ -635,7 +634,7 @@ namespace Galrono
         {
 
             // Get the name of the cosmetic layer from the mapper.
-            string strCosmeticLayerName = Eval(String.Format("LayerInfo({0}, {1}, {2})", nMapperID, 0, (int)LayerInfoQueryType.LAYER_INFO_NAME));
+            string strCosmeticLayerName = Eval(String.Format("LayerInfo({0}, {1}, {2})", nMapperID, 0, (int)LayerInfo.Name));
             return strCosmeticLayerName;
 
 
@@ -738,7 +737,7 @@ namespace Galrono
         {
 
             int retVal;
-            string queryResult = Eval(String.Format("SelectionInfo({0})", (int)SelectionInfoQueryType.SEL_INFO_NROWS));
+            string queryResult = Eval(String.Format("SelectionInfo({0})", (int)SelectionInfo.Count));
             // The engine gives an empty string when nothing is selected, and that is read as 0.
             if (queryResult.Length == 0)
                 retVal = 0;
@@ -749,13 +748,13 @@ namespace Galrono
 
         public string GetSelectionName()
         {
-            string retVal = Eval(String.Format("SelectionInfo({0})", (int)SelectionInfoQueryType.SEL_INFO_SELNAME));
+            string retVal = Eval(String.Format("SelectionInfo({0})", (int)SelectionInfo.SelectionName));
             return retVal;
         }
 
         public string GetSelectionBaseTable()
         {
-            string retVal = Eval(String.Format("SelectionInfo({0})", (int)SelectionInfoQueryType.SEL_INFO_TABLENAME));
+            string retVal = Eval(String.Format("SelectionInfo({0})", (int)SelectionInfo.TableName));
             return retVal;
         }
 
@@ -796,7 +795,7 @@ namespace Galrono
                     for (int layerIndex = 0; layerIndex < numberOfLayers; layerIndex++)
                     {
                         // Get the name of the layer.
-                        layer = Eval(String.Format("LayerInfo({0}, {1}, {2})", winID, layerIndex + 1, (int)LayerInfoQueryType.LAYER_INFO_NAME));
+                        layer = Eval(String.Format("LayerInfo({0}, {1}, {2})", winID, layerIndex + 1, (int)LayerInfo.Name));
                         if (layer == strTable)
                         {
                             retVal = winID;
@@ -880,7 +879,7 @@ namespace Galrono
                 for (int layerIndex = 0; layerIndex < numberOfLayers; layerIndex++)
                 {
                     // Get the name of the layer.
-                    layer = Eval(String.Format("LayerInfo({0}, {1}, {2})", nWinID, layerIndex + 1, (int)LayerInfoQueryType.LAYER_INFO_NAME));
+                    layer = Eval(String.Format("LayerInfo({0}, {1}, {2})", nWinID, layerIndex + 1, (int)LayerInfo.Name));
                     if (layer == strTable)
                         return true;
                 }
@@ -915,7 +914,7 @@ namespace Galrono
                     for (int layerIndex = 0; layerIndex < numberOfLayers; layerIndex++)
                     {
                         // Get the name of the layer.
-                        layer = Eval(String.Format("LayerInfo({0}, {1}, {2})", winID, layerIndex + 1, (int)LayerInfoQueryType.LAYER_INFO_NAME));
+                        layer = Eval(String.Format("LayerInfo({0}, {1}, {2})", winID, layerIndex + 1, (int)LayerInfo.Name));
                         if (layer == strTable)
                         {
                             ids.Add(winID);

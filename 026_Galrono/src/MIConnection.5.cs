@@ -419,7 +419,7 @@ namespace Galrono
                 else
                 {
                     strField = string.Format("COL{0}", i + 1);
-                    fieldArray[i] = Eval(string.Format("ColumnInfo({0}, {1}, {2})", strTable, strField, (int)ColumnInfoType.COL_INFO_NAME));
+                    fieldArray[i] = Eval(string.Format("ColumnInfo({0}, {1}, {2})", strTable, strField, (int)ColumnInfo.Name));
                 }
             }
 
@@ -437,7 +437,7 @@ namespace Galrono
             if (nField >= 0 && nField < nCount)
             {
                 strField = string.Format("COL{0}", nField + 1);
-                strFieldName = Eval(string.Format("ColumnInfo({0}, {1}, {2})", strTable, strField, (int)ColumnInfoType.COL_INFO_NAME));
+                strFieldName = Eval(string.Format("ColumnInfo({0}, {1}, {2})", strTable, strField, (int)ColumnInfo.Name));
             }
             else
             {
@@ -452,7 +452,7 @@ namespace Galrono
         /// </summary>
         public int GetTableFieldNumber(string strTable, string strField)
         {
-            string strColumnNumber = Eval(string.Format("ColumnInfo({0}, {1}, {2})", strTable, strField, (int)ColumnInfoType.COL_INFO_NUM));
+            string strColumnNumber = Eval(string.Format("ColumnInfo({0}, {1}, {2})", strTable, strField, (int)ColumnInfo.Num));
             int nColumnNumber;
             if (strColumnNumber == "")
             {
@@ -512,7 +512,7 @@ namespace Galrono
                 strField = string.Format("COL{0}", i + 1);
                 if (this.IsNumericColumn(strTable, strField))
                 {
-                    fieldArray[i] = Eval(string.Format("ColumnInfo({0}, {1}, {2})", strTable, strField, (int)ColumnInfoType.COL_INFO_NAME));
+                    fieldArray[i] = Eval(string.Format("ColumnInfo({0}, {1}, {2})", strTable, strField, (int)ColumnInfo.Name));
                 }
             }
 

@@ -9,7 +9,6 @@ namespace Galrono
 	using System.Collections;	
 	
 	using MapInfo;
-	using Galrono.MapInfoInterop;
 
 	public partial class MIConnection
 	{

@@ -8,7 +8,6 @@ using System.Globalization;
 using System.IO;
 using System.Text;
 using System.Text.RegularExpressions;
-using miadm;
 
 #endregion
 

@@ -209,7 +209,7 @@ namespace Galrono
 		/// <param name="filename">MapInfo .TAB file to read</param>
 		/// <param name="progressCallback">Progress interface for progress bar updates (this can be null)</param>
 		/// <returns>A .NET DataTable with all requested data</returns>
-		public static DataTable ReadAll(string filename, IProgressCallback progressCallback)
+		public static DataTable ReadAll(string filename, IProgressCallback progressCallback = null)
 		{
 			return ReadAll(filename, null, null, progressCallback);
 		}
@@ -223,7 +223,7 @@ namespace Galrono
 		/// <param name="compareValue">Value to use to filter the result</param>
 		/// <param name="progressCallback">Progress interface for progress bar updates (this can be null)</param>
 		/// <returns>A .NET DataTable with all requested data</returns>
-		public static DataTable ReadAll(string filename, string compareField, object compareValue, IProgressCallback progressCallback)
+		public static DataTable ReadAll(string filename, string compareField, object compareValue, IProgressCallback progressCallback = null)
 		{
 			IntPtr m = MiTab.mitab_mfal_c_open(filename);
 
@@ -751,13 +751,13 @@ namespace Galrono
 								MiTab.mitab_mfal_c_set_symbol(feat, _nSymbolID, (int)_symbolSize, MIConnection.ColorToRGB(_symbolColor));
 							} break;
 
-						case MiTab.FeatureType.TABFC_Font_Point:
+						case MiTab.FeatureType.TABFC_FontPoint:
 							{
 								MiTab.mitab_mfal_c_set_font(feat, _fontFamily);
 								MiTab.mitab_mfal_c_set_symbol(feat, _nSymbolID, (int)_symbolSize, MIConnection.ColorToRGB(_symbolColor));
 							} break;
 
-						case MiTab.FeatureType.TABFC_Multipoint:
+						case MiTab.FeatureType.TABFC_MultiPoint:
 							{
 							} break;
 
@@ -806,10 +806,6 @@ namespace Galrono
 							{
 								// The pen width is cut to an int before it is passed.
 								MiTab.mitab_mfal_c_set_pen(feat, (int)_penWidth, _penPattern, MIConnection.ColorToRGB(_penColor));
-							} break;
-
-						case MiTab.FeatureType.TABFC_MultiLine:
-							{
 							} break;
 
 						case MiTab.FeatureType.TABFC_Region:
@@ -923,7 +919,6 @@ namespace Galrono
 											MiTab.mitab_mfal_c_set_field(feat, i, strDateTime);
 										} break;
 
-									case MiTab.FieldType.TABFT_None:
 									default:
 										{
 											MiTab.mitab_mfal_c_set_field(feat, i, fieldValues[i].ToString());

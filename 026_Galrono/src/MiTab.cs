@@ -104,6 +104,8 @@ namespace Galrono
             /**< A datetime value*/
             TABFT_DateTime = 9
         }
+        public const int FTString = (int)FieldType.TABFT_Char, FTDecimal = (int)FieldType.TABFT_Decimal, FTDate = (int)FieldType.TABFT_Date,
+            FTTime = (int)FieldType.TABFT_Time, FTDateTime = (int)FieldType.TABFT_DateTime, FeatureTypeUnvisualized = (int)FeatureType.TABFC_NoGeom;
         /// <summary>
         /// The text style calls pass and return these as plain ints. Cast the int from
         /// mitab_mfal_c_get_text_justification to this enum to compare it.

@@ -1,6 +1,5 @@
 using System;
 using System.Text;
-using miadm;
 using System.Globalization;
 
 namespace Galrono
@@ -12,7 +11,7 @@ namespace Galrono
         //
         // Query Methods.
         //
-        public double GetDistance(double x1, double y1, double x2, double y2, string strDistUnits, DistanceType distType)
+        public double GetDistance(double x1, double y1, double x2, double y2, string strDistUnits, DistanceType distType = DistanceType.Spherical)
         {
             // Every branch builds the same Distance() call, so distType does not change the
             // command that is sent.

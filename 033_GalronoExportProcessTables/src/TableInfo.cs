@@ -183,11 +183,11 @@ namespace Galrono.Export.ProcessTables
                             // adds 5 and a Char(1024) field adds 256 to the total.
                             nColumnCounter += ((int)field.Width / 4);
                         }
-                        else if (field.ColType == ColumnType.Date || field.ColType == ColumnType.FixedDecimal)
+                        else if (field.ColType == ColumnType.Date || field.ColType == ColumnType.Decimal)
                         {
                             nColumnCounter += 4;
                         }
-                        else if (field.ColType == ColumnType.Double)
+                        else if (field.ColType == ColumnType.Float)
                         {
                             nColumnCounter += 8;
                         }
@@ -426,7 +426,7 @@ namespace Galrono.Export.ProcessTables
                 return null;
 
             var fieldNames = from FieldInfo x in this
-                             where x.ColType == ColumnType.Float || x.ColType == ColumnType.LargeInt || x.ColType == ColumnType.SmallInt || x.ColType == ColumnType.LongInt
+                             where x.ColType == ColumnType.Float || x.ColType == ColumnType.SmallInt || x.ColType == ColumnType.Integer
                              select x.Name;
 
             return fieldNames.ToList();

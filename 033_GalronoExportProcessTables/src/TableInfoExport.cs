@@ -66,8 +66,8 @@ namespace Galrono.Export.ProcessTables
             // type is left unchanged.
             switch (dipField.ColType)
             {
-                case ColumnType.COLUMN_FLOAT:
-                case ColumnType.COLUMN_DECIMAL:
+                case ColumnType.Float:
+                case ColumnType.Decimal:
                     double valueDouble = 0;
                     foreach (DataRow row in dt.Rows)
                     {
@@ -80,8 +80,8 @@ namespace Galrono.Export.ProcessTables
                         }
                     }
                     break;
-                case ColumnType.COLUMN_SMALLINT:
-                case ColumnType.COLUMN_INTEGER:
+                case ColumnType.SmallInt:
+                case ColumnType.Integer:
                     int valueInt = 0;
                     foreach (DataRow row in dt.Rows)
                     {
@@ -149,7 +149,7 @@ namespace Galrono.Export.ProcessTables
                         progressCallback.StepTo(i);
                     }
 
-                    if (tableInfo.Type == TableInfoDrillhole.TableType.Assay ||
+                    if (tableInfo.Type == TableInfoDrillhole.TableType.Downhole ||
                         tableInfo.Type == TableInfoDrillhole.TableType.Collar)
                     {
                         if (_mapInfo.IsNativeTable(tableInfo.PathFileTAB))
@@ -195,7 +195,7 @@ namespace Galrono.Export.ProcessTables
                         // When the survey is built from the collar table, rows come from the
                         // collar file and the output is written to "Survey.tab" rather than to the
                         // table's own name.
-                        if (tableInfo.SourceTo == TableInfoDrillhole.Source.BothTablesSurveyIsResult)
+                        if (tableInfo.SourceTo == TableInfoDrillhole.Source.CollarToNewSurveyTable)
                         {
                             pathTab = info.PathFileTAB;
                             pathOutFileTemp = SetOutputPathForTab(outputDirectory, "Survey");
@@ -216,7 +216,7 @@ namespace Galrono.Export.ProcessTables
 
                         if (tableInfo.SourceTo != TableInfoDrillhole.Source.SurveyTableOnly)
                         {
-                            if (tableInfo.SourceTo == TableInfoDrillhole.Source.BothTablesSurveyIsResult)
+                            if (tableInfo.SourceTo == TableInfoDrillhole.Source.CollarToNewSurveyTable)
                             {
                                 using (DataView view = new DataView(dt))
                                 {

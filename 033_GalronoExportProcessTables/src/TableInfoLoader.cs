@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Galrono.Mapping;
-using Galrono.Mapping.Enums;
-using Galrono.Utilities.Win32;
 
 namespace Galrono.Export.ProcessTables
 {
@@ -422,7 +419,7 @@ namespace Galrono.Export.ProcessTables
 
                 // Grid tables are grouped with images as rasters even when their table type is not
                 // Image, so IsGridTable is checked on its own.
-                if (tt == TableType.TableTypeImage || _mapInfo.IsGridTable(tableName))
+                if (tt == TableType.Image || _mapInfo.IsGridTable(tableName))
                 {
                     var bGrid = _mapInfo.IsGridTable(tableName);
                     var raster = new TableInfoRaster();
@@ -440,7 +437,7 @@ namespace Galrono.Export.ProcessTables
 
                     tableInfoList.Add(raster);
                 }
-                else if (tt == TableType.TableTypeNTABTAB)
+                else if (tt == TableType.Base)
                 {
                     var vector = new TableInfoVector();
 

@@ -151,12 +151,12 @@ namespace Galrono.GraphicsStream
             {
                 SetSymbol();
                 SetFont();
-                return _miTab.AddFeature(MiTab.FeatureType.FeatureTypeFontPoint, metadata, adfX, adfY);
+                return _miTab.AddFeature(MiTab.FeatureType.TABFC_FontPoint, metadata, adfX, adfY);
             }
             else
             {
                 SetSymbol();
-                return _miTab.AddFeature(MiTab.FeatureType.FeatureTypePoint, metadata, adfX, adfY);
+                return _miTab.AddFeature(MiTab.FeatureType.TABFC_Point, metadata, adfX, adfY);
             }
         }
 
@@ -171,7 +171,7 @@ namespace Galrono.GraphicsStream
             adfY[1] = point2.Y;
 
             SetPen();
-            return _miTab.AddFeature(MiTab.FeatureType.FeatureTypePL, metadata, adfX, adfY);
+            return _miTab.AddFeature(MiTab.FeatureType.TABFC_Polyline, metadata, adfX, adfY);
         }
 
         public override bool Polyline(IGSPoint[] points, ArrayList metadata)
@@ -186,7 +186,7 @@ namespace Galrono.GraphicsStream
             }
 
             SetPen();
-            return _miTab.AddFeature(MiTab.FeatureType.FeatureTypePL, metadata, adfX, adfY);
+            return _miTab.AddFeature(MiTab.FeatureType.TABFC_Polyline, metadata, adfX, adfY);
         }
 
         public override bool Polygon(IGSPoint[] points, ArrayList metadata)
@@ -202,7 +202,7 @@ namespace Galrono.GraphicsStream
 
             SetPen();
             SetBrush();
-            return _miTab.AddFeature(MiTab.FeatureType.FeatureTypeRegion, metadata, adfX, adfY);
+            return _miTab.AddFeature(MiTab.FeatureType.TABFC_Region, metadata, adfX, adfY);
         }
 
         #endregion
@@ -248,7 +248,7 @@ namespace Galrono.GraphicsStream
             adfY[1] = point2.Y;
 
             SetFont();
-            return _miTab.AddFeature(MiTab.FeatureType.FeatureTypeText, metadata, adfX, adfY, strText);
+            return _miTab.AddFeature(MiTab.FeatureType.TABFC_Text, metadata, adfX, adfY, strText);
         }
 
         /// <summary>
@@ -300,7 +300,7 @@ namespace Galrono.GraphicsStream
             adfX[1] = adfX[0];
             adfY[1] = adfY[0];
 
-            return _miTab.AddFeature(MiTab.FeatureType.FeatureTypeText, metadata, adfX, adfY, strText);
+            return _miTab.AddFeature(MiTab.FeatureType.TABFC_Text, metadata, adfX, adfY, strText);
         }
 
         #endregion

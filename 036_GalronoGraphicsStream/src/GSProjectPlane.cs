@@ -15,7 +15,7 @@ namespace Galrono.GraphicsStream
 		/// <summary>
 		/// Degrees-to-radians factor, e.g. 90 * DTOR is about 1.5708.
 		/// </summary>
-		private const double DTOR = 0.0174533f;
+		public const double DTOR = 0.0174533f;
 
 		/// <summary>
 		/// basisa gives eye X (length), basisb eye Y (depth along the view) and basisc eye Z

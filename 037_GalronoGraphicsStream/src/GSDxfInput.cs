@@ -12,6 +12,7 @@ namespace Galrono.GraphicsStream
     /// </summary>
     public class GSDxfInput : GraphicsStream
     {
+        private Color _whiteMapping;
         public Color WhiteMapping { get { return _whiteMapping; } set { _whiteMapping = value; } }
 
         /// <summary>

@@ -200,17 +200,15 @@ namespace Galrono.Windows
 				discover.DoRaw(strCmd);
 			}
 
-			// open the font dialog
-			discover.RunMenuCommand(MenuCommand.IDFONT);
-
 			// set the dialogs parent window before the dialog shows
 			discover.SetMapInfoFront();
 			// Requires the control to be on a form, since FindForm returns null otherwise. The
-			// host's application window is set back to 0 once GET_FONT returns.
+			// host's application window is set back to 0 once the dialog returns.
 			strCmd = String.Format("Set Application Window {0}", FindForm().Handle);
 			discover.DoRaw(strCmd);
 
-			discover.RunMenuCommand(MenuCommand.GET_FONT);
+			// open the host's font dialog
+			discover.RunMenuCommand(MenuCommand.FormatPickFont);
 
 			// set the parent window back to 0
 			discover.DoRaw("Set Application Window 0");

@@ -1,4 +1,3 @@
-using Galrono.Core;
 using System;
 using System.Collections.Generic;
 using System.Linq;

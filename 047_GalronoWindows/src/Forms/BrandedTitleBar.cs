@@ -2,12 +2,10 @@ using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using Galrono.FileSystem.GraphicsStream;
 using Galrono.Windows;
 using System.Drawing.Drawing2D;
 using System.Drawing.Text;
 using Galrono.Windows.Drawing;
-using Galrono.Windows.Drawing.Drawing2D;
 
 using Galrono.Windows.Properties;
 
@@ -21,7 +19,9 @@ namespace Galrono.Windows.Forms
         /// </summary>
         public enum Brand
         {
-            Auto, None, Discover, Engage, Engage3D
+            Auto, None, Discover, Engage, Engage3D,
+            Discover3D, EMapper, MapInfo, Mapinfo, MapInfoProDarker, Galrono, Client, Drillholes, Session,
+            Section, Surpac, Decisive, EnTunnel, Trimble, GeoCommunity, SegvsServices
         };
 
         private IContainer components;
@@ -38,7 +38,7 @@ namespace Galrono.Windows.Forms
             set { pictureBoxHelp.Visible = value; }
         }
 
-        public Image Image
+        public System.Drawing.Image Image
         {
             get { return pictureBoxLogo.Image; }
             set { pictureBoxLogo.Image = value; }
@@ -107,7 +107,7 @@ namespace Galrono.Windows.Forms
 
         #endregion
 
-        private Image _haloDescriptionBitmap;
+        private System.Drawing.Image _haloDescriptionBitmap;
 
         public BrandedTitleBar()
         {
@@ -183,6 +183,7 @@ namespace Galrono.Windows.Forms
                     }
                     break;
                 case Brand.Discover:
+                case Brand.Discover3D:
                     this.BackgroundImage = Resources.DiscoverBar;
                     TextColor = Color.White;
                     TextHaloColor = Color.Black;

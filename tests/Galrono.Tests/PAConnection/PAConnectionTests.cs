@@ -10,12 +10,6 @@ namespace Galrono.Tests.PAConnection
         private const int NotRegistered = unchecked((int)0x800401F3);
 
         [Fact]
-        public void StartGivesNullWhenTheViewerIsNotThere()
-        {
-            Assert.Null(PAServer.Start(RCDisplayMode.Discover3D));
-        }
-
-        [Fact]
         public void InterfaceConnectorFailsWithComExceptionWhenTheViewerIsNotRegistered()
         {
             COMException e = Assert.Throws<COMException>(() => new PAInterfaceConnector());

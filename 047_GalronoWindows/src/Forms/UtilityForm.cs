@@ -1,0 +1,471 @@
+using System;
+using System.Configuration;
+using System.Collections.Generic;
+using System.Windows.Forms;
+using System.IO;
+using System.Reflection;
+using System.ComponentModel;
+using System.Xml;
+
+namespace Galrono.Windows.Forms
+{
+    /// <summary>
+    /// Base of the utility forms: the Form twin of UtilityControl, with the host connection, the
+    /// shared error/warning providers, tool tip and image list, AlertUser, the Galrono settings
+    /// files and usage stats.
+    /// </summary>
+    public class UtilityForm : Form
+    {
+        protected MIConnection _mapInfo;
+        private Galrono.UsageStats.StatsReporter stats = null;
+
+        protected ImageList _imageList;
+        protected ErrorProvider _errorProvider;
+        protected IntPtr _hMapInfoMainWnd;
+        protected ToolTip _toolTip;
+        protected ErrorProvider _warningProvider;
+
+        private IContainer components;
+
+        public UtilityForm()
+        {
+            this.components = new Container();
+            this._imageList = new ImageList(this.components);
+            this._errorProvider = new ErrorProvider(this.components);
+            this._toolTip = new ToolTip(this.components);
+            this._warningProvider = new ErrorProvider(this.components);
+            this._imageList.TransparentColor = System.Drawing.Color.Silver;
+            this._errorProvider.ContainerControl = this;
+            this._toolTip.ShowAlways = true;
+            this._warningProvider.ContainerControl = this;
+        }
+
+        public string CurrentApplicationPath
+        {
+            get
+            {
+                return Path.GetDirectoryName(AppDomain.CurrentDomain.FriendlyName);
+            }
+        }
+
+        /// <summary>
+        /// True when the form runs inside the host, which owns it through the window handle it
+        /// passes to Show; false when the form's own program started it with Application.Run.
+        /// </summary>
+        public bool UseOwnerParenting
+        {
+            get
+            {
+                return Assembly.GetEntryAssembly() != this.GetType().Assembly;
+            }
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && (components != null))
+            {
+                components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
+        /// <summary>
+        /// Returns true whenever InitConnection and GetMainWindow return without throwing.
+        /// </summary>
+        public bool ConnectMapInfo()
+        {
+            _mapInfo.InitConnection("");
+
+            _hMapInfoMainWnd = _mapInfo.GetMainWindow();
+
+            return true;
+        }
+
+        public bool ConnectMapInfo(bool ensureGalronoShellRunning)
+        {
+            _mapInfo.InitConnection(ensureGalronoShellRunning);
+
+            _hMapInfoMainWnd = _mapInfo.GetMainWindow();
+
+            return true;
+        }
+
+        private delegate void BoolStringInvoker( string value );
+
+        public void AlertUser( string message )
+        {
+            if ( this.InvokeRequired == true )
+            {
+                this.Invoke( new BoolStringInvoker( AlertUser ), message );
+                return;
+            }
+
+            MessageBox.Show( this, message, GetProductName() );
+        }
+
+        public static string GetProductName()
+        {
+            return UtilityControl.GetProductName();
+        }
+
+        public DialogResult AlertUser( string message, MessageBoxButtons buttons )
+        {
+            return MessageBox.Show( this, message, GetProductName(), buttons );
+        }
+        public DialogResult AlertUser( string message, MessageBoxButtons buttons, MessageBoxIcon icon )
+        {
+            return MessageBox.Show( this, message, GetProductName(), buttons, icon );
+        }
+        public DialogResult AlertUser( string message, string caption, MessageBoxButtons buttons, MessageBoxIcon icon )
+        {
+            return MessageBox.Show( this, message, caption, buttons, icon );
+        }
+
+        public static void AlertUser( Control control, string message )
+        {
+            UtilityControl.AlertUser( control, message );
+        }
+        public static DialogResult AlertUser( Control control, string message, MessageBoxButtons buttons )
+        {
+            return UtilityControl.AlertUser( control, message, buttons );
+        }
+        public static DialogResult AlertUser( Control control, string message, MessageBoxButtons buttons, MessageBoxIcon icon )
+        {
+            return UtilityControl.AlertUser( control, message, buttons, icon );
+        }
+        public static DialogResult AlertUser( Control control, string message, string caption, MessageBoxButtons buttons, MessageBoxIcon icon )
+        {
+            return UtilityControl.AlertUser( control, message, caption, buttons, icon );
+        }
+
+        /// <summary>
+        /// Usage stats run from load to close, as in UtilityControl.
+        /// </summary>
+        protected override void OnLoad(EventArgs e)
+        {
+            base.OnLoad(e);
+            stats = Galrono.UsageStats.StatsReporter.StartNew(_mapInfo, GetProductName());
+        }
+
+        protected override void OnFormClosed(FormClosedEventArgs e)
+        {
+            if (stats != null)
+            {
+                stats.Stop();
+                stats = null;
+            }
+            base.OnFormClosed(e);
+        }
+
+        Dictionary<string, string> _SettingDic = new Dictionary<string, string>();
+
+        public void LoadGalronoSettings(object defaultSettingObject)
+        {
+            string fileName = AppDomain.CurrentDomain.FriendlyName;
+            // The last three characters are replaced, not appended to. For example, "Tool.exe"
+            // gives "Tool." + "exe.config" = "Tool.exe.config". A name ending in anything but
+            // "exe" still gets "exe.config", so "Tool.dll" gives "Tool.exe.config".
+            string exeConfigPath = fileName.Substring(0, fileName.Length - "exe".Length) + "exe.config";
+            if (!System.IO.File.Exists(exeConfigPath))
+                return;
+
+            System.Configuration.ExeConfigurationFileMap map = new System.Configuration.ExeConfigurationFileMap();
+            map.ExeConfigFilename = exeConfigPath;
+            System.Configuration.Configuration config = System.Configuration.ConfigurationManager.OpenMappedExeConfiguration(map, System.Configuration.ConfigurationUserLevel.None);
+
+            foreach (System.Configuration.KeyValueConfigurationElement kvpElement in config.AppSettings.Settings)
+            {
+                // Add throws on a key already present, so appSettings can be loaded only once into
+                // a given dictionary.
+                _SettingDic.Add(kvpElement.Key, kvpElement.Value);
+            }
+
+            // Order sets precedence. First come shipped appSettings, then shipped userSettings,
+            // then the per-user file. The later sources use the indexer, so their values replace
+            // earlier ones.
+            LoadUserSettingsSection(config);
+
+            string configDirPath = GetCurrentUserConfigDirectory();
+
+            // The per-user directory is created even when no per-user file exists yet.
+            if (!Directory.Exists(configDirPath))
+                Directory.CreateDirectory(configDirPath);
+
+            System.IO.FileInfo fInfo = new System.IO.FileInfo(fileName);
+            // The extension is dropped and ".config" is appended. For example, "Tool.exe" gives
+            // "Tool.config" inside the per-user directory.
+            string exeConfigName = fInfo.Name.Substring(0, fInfo.Name.Length - fInfo.Extension.Length) + ".config";
+            exeConfigPath = Path.Combine(configDirPath, exeConfigName);
+
+            if (System.IO.File.Exists(exeConfigPath))
+            {
+                ExeConfigurationFileMap map2 = new ExeConfigurationFileMap();
+                map2.ExeConfigFilename = exeConfigPath;
+                Configuration config2 = ConfigurationManager.OpenMappedExeConfiguration(map2, ConfigurationUserLevel.None);
+
+                LoadUserSettingsSection(config2);
+            }
+
+            System.Type defaultSettingType = defaultSettingObject.GetType();
+
+            System.Reflection.PropertyInfo[] properties;
+            properties = defaultSettingType.GetProperties();
+
+            // Properties are matched by exact name. Those with no entry, or no converter from
+            // string, keep the values the caller set. Conversion uses the invariant culture, so
+            // stored numbers and dates are independent of the user's locale.
+            for (int i = 0, j = properties.Length; i < j; i++)
+            {
+                if (_SettingDic.ContainsKey(properties[i].Name))
+                {
+                    Type propType = properties[i].PropertyType;
+                    TypeConverter converter = TypeDescriptor.GetConverter(propType);
+
+                    if (converter != null && converter.CanConvertFrom(typeof(string)))
+                    {
+                        properties[i].SetValue(defaultSettingObject, converter.ConvertFromInvariantString(_SettingDic[properties[i].Name]), new object[0]);
+                    }
+                }
+            }
+        }
+
+        private String GetCurrentUserConfigDirectory()
+        {
+            String appName = _mapInfo.ShellName();
+
+            String userIniPath = Path.Combine(
+                Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData),
+                "Galrono\\" + appName + ".ini");
+
+            IniFile ini = new IniFile(userIniPath);
+
+            // The INI file under the roaming application data folder may redirect the config
+            // directory. When that value is missing or empty, the directory falls back to a folder
+            // named after the shell under the same root.
+            String userConfigDir = ini.ReadValue("Directories", "Discover Config Directory");
+            if (string.IsNullOrEmpty(userConfigDir))
+            {
+                // Use default config directory
+                userConfigDir = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "Galrono\\" + appName);
+            }
+
+            return userConfigDir;
+        }
+
+        public void SaveGalronoSettings(object defaultSettingObject)
+        {
+            System.Type defaultSettingType = defaultSettingObject.GetType();
+
+            System.Reflection.PropertyInfo[] properties;
+            properties = defaultSettingType.GetProperties();
+
+            for (int i = 0, j = properties.Length; i < j; i++)
+            {
+                if (_SettingDic.ContainsKey(properties[i].Name))
+                {
+                    Type propType = properties[i].PropertyType;
+                    TypeConverter converter = TypeDescriptor.GetConverter(propType);
+
+                    if (converter != null && converter.CanConvertTo(typeof(string)))
+                    {
+                        _SettingDic[properties[i].Name] = converter.ConvertToInvariantString(properties[i].GetValue(defaultSettingObject, new object[0]));
+                    }
+                }
+            }
+
+            string fileName = AppDomain.CurrentDomain.FriendlyName;
+            string exeConfigPath = fileName.Substring(0, fileName.Length - "exe".Length) + "exe.config";
+            if (!System.IO.File.Exists(exeConfigPath))
+                return;
+
+
+            string configDirPath = GetCurrentUserConfigDirectory();
+
+            if (!Directory.Exists(configDirPath))
+                Directory.CreateDirectory(configDirPath);
+
+            System.IO.FileInfo fInfo = new System.IO.FileInfo(fileName);
+            string exeConfigName = fInfo.Name.Substring(0, fInfo.Name.Length - fInfo.Extension.Length) + ".config";
+            exeConfigPath = Path.Combine(configDirPath, exeConfigName);
+
+            // The user file is overwritten with the shipped config on every save. Only
+            // userSettings values are then reapplied, so any other edits in the user file are
+            // lost.
+            System.IO.File.Copy(fileName.Substring(0, fileName.Length - "exe".Length) + "exe.config", exeConfigPath, true);
+
+            ExeConfigurationFileMap map2 = new ExeConfigurationFileMap();
+            map2.ExeConfigFilename = exeConfigPath;
+            Configuration config2 = ConfigurationManager.OpenMappedExeConfiguration(map2, ConfigurationUserLevel.None);
+
+            SaveUserSettingsSection(config2);
+
+            config2.Save(ConfigurationSaveMode.Full);
+        }
+
+        private void LoadUserSettingsSection(Configuration config)
+        {
+            ConfigurationSectionGroup csGroup = config.SectionGroups["userSettings"];
+            if (csGroup != null)
+            {
+                foreach (ConfigurationSection configSection in csGroup.Sections)
+                {
+                    ClientSettingsSection userSection = configSection as ClientSettingsSection;
+                    if (userSection != null)
+                    {
+                        SettingElementCollection settings = userSection.Settings;
+                        if (settings != null)
+                        {
+                            foreach (SettingElement setting in settings)
+                            {
+                                // An empty value element is read as an empty string, not skipped,
+                                // so it still overrides earlier sources.
+                                if (setting.Value.ValueXml.FirstChild == null)
+                                {
+                                    _SettingDic[setting.Name] = string.Empty;
+                                }
+                                else
+                                    _SettingDic[setting.Name] = this.Escaper.Unescape(setting.Value.ValueXml.FirstChild.InnerText);
+                            }
+                        }
+                    }
+                }
+            }
+        }
+
+        private void SaveUserSettingsSection(Configuration config)
+        {
+            ConfigurationSectionGroup csGroup = config.SectionGroups["userSettings"];
+            if (csGroup != null)
+            {
+                foreach (ConfigurationSection configSection in csGroup.Sections)
+                {
+                    ClientSettingsSection userSection = configSection as ClientSettingsSection;
+                    if (userSection != null)
+                    {
+                        SettingElementCollection settings = userSection.Settings;
+                        if (settings != null)
+                        {
+                            foreach (SettingElement setting in settings)
+                            {
+                                if (setting.IsReadOnly() == false)
+                                {
+                                    string escapedString = string.Empty;
+                                    // The indexer throws KeyNotFoundException for a writable
+                                    // setting that has no entry. Keys line up only when the
+                                    // dictionary was filled by a load from the same shipped config
+                                    // that the save copies.
+                                    if (!string.IsNullOrEmpty(_SettingDic[setting.Name]))
+                                    {
+                                        escapedString = this.Escaper.Escape(_SettingDic[setting.Name]);
+                                    }
+
+                                    // When the value element is empty and the new value is empty,
+                                    // nothing is written and the element stays empty.
+                                    if (setting.Value.ValueXml.FirstChild == null)
+                                    {
+                                        if (!string.IsNullOrEmpty(escapedString))
+                                        {
+                                            setting.Value.ValueXml = this.SerializeToXmlElement(escapedString);
+                                        }
+                                    }
+                                    else if (setting.Value.ValueXml.FirstChild.InnerText != escapedString)
+                                    {
+                                        // Assigning the escaped form to InnerText escapes it once
+                                        // more in the file. LoadUserSettingsSection undoes both
+                                        // layers. For example, "a<b" becomes "a&lt;b" here, is
+                                        // written as "a&amp;lt;b", and reads back as "a<b".
+                                        setting.Value.ValueXml.FirstChild.InnerText = escapedString;
+                                    }
+                                }
+                            }
+
+                            // ForceSave makes the section be written even when no element changed.
+                            userSection.SectionInformation.ForceSave = true;
+                        }
+                    }
+                }
+            }
+        }
+
+        private XmlNode SerializeToXmlElement(string serializedValue)
+        {
+            XmlDocument doc = new XmlDocument();
+            XmlElement valueElement = doc.CreateElement("value");
+            if (serializedValue == null)
+            {
+                serializedValue = string.Empty;
+            }
+
+            // The string is parsed as markup inside a new <value> element. Any declaration node
+            // among the children is removed so that only content remains.
+            valueElement.InnerXml = serializedValue;
+            XmlNode xmlDeclarationNode = null;
+            foreach (XmlNode node in valueElement.ChildNodes)
+            {
+                if (node.NodeType == XmlNodeType.XmlDeclaration)
+                {
+                    xmlDeclarationNode = node;
+                    break;
+                }
+            }
+
+            if (xmlDeclarationNode != null)
+            {
+                valueElement.RemoveChild(xmlDeclarationNode);
+            }
+
+            return valueElement;
+        }
+
+        private XmlEscaper Escaper
+        {
+            get
+            {
+                if (this._escaper == null)
+                {
+                    this._escaper = new XmlEscaper();
+                }
+                return this._escaper;
+            }
+        }
+        private XmlEscaper _escaper;
+
+        private class XmlEscaper
+        {
+            XmlDocument doc;
+            XmlElement temp;
+            internal XmlEscaper()
+            {
+                this.doc = new XmlDocument();
+                this.temp = this.doc.CreateElement("temp");
+            }
+            /// <summary>
+            /// InnerText in, InnerXml out escapes markup characters: "a&lt;b" becomes "a&amp;lt;b".
+            /// Null and empty inputs are returned unchanged.
+            /// </summary>
+            internal string Escape(string xmlString)
+            {
+                if (string.IsNullOrEmpty(xmlString))
+                {
+                    return xmlString;
+                }
+
+                this.temp.InnerText = xmlString;
+                return this.temp.InnerXml;
+            }
+            internal string Unescape(string escapedString)
+            {
+                if (string.IsNullOrEmpty(escapedString))
+                {
+                    return escapedString;
+                }
+
+                // The reverse direction parses the input as markup, so a string that is not
+                // well-formed XML throws XmlException.
+                this.temp.InnerXml = escapedString;
+                return this.temp.InnerText;
+            }
+        }
+
+    }
+}
