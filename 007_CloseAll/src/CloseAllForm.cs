@@ -89,6 +89,7 @@ namespace CloseAll
 		private void CloseAllForm_Load( object sender, System.EventArgs e )
 		{
 			// Select unused tables
+			LoadTablesList();
 			unusedBtn_Click( null, null );
 		}
 
@@ -425,7 +426,7 @@ namespace CloseAll
 			// Select all queries
 			for( int i = 0; i < tableList.Items.Count; i++ )
 			{
-				if ( _mapInfo.GetTableType( (string)tableList.Items[i] ) == TableType.Query )
+				if ( _mapInfo.GetTableType( (string)tableList.Items[i] ) == TableType.Result )
 					tableList.SetSelected( i, true );
 			}
 		}
