@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using System.Drawing;
+using XDate = ZedGraph.XDate;
 
 namespace Galrono.Graph.PointData
 {

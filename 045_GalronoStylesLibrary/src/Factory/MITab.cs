@@ -28,7 +28,7 @@ namespace Galrono.StylesLibrary.Factory {
         {
             StylesCollection<LineStyle> styles = new StylesCollection<LineStyle>();
             LineStyle style;
-            foreach (var tuple in getTabStyles(ObjectType.PLine, fileName, columnName, progressCallback, ref duplicates)) {
+            foreach (var tuple in getTabStyles(ObjectType.PolyLine, fileName, columnName, progressCallback, ref duplicates)) {
                 style = new LineStyle(tuple.Item1, string.Empty, tuple.Item2, true, "");
                 styles.Add(style);
             }
@@ -71,7 +71,7 @@ namespace Galrono.StylesLibrary.Factory {
             StyleDisplay.saveSelection(out styleName, out useStyle);
 
             // open file for reading, close selection
-            conn.RunMenuCommand(MenuCommand.CloseSelection); // or will mess up style
+            conn.RunMenuCommand(MenuCommand.QueryUnselectAll); // or will mess up style
             bool tableAlreadyOpen;
             int tableCount = conn.GetTableCount();
             conn.OpenTable(fileName);
@@ -102,7 +102,7 @@ namespace Galrono.StylesLibrary.Factory {
                     case ObjectType.Point:
                         progressStr = Properties.Resources.importPoints;
                         break;
-                    case ObjectType.PLine:
+                    case ObjectType.PolyLine:
                         progressStr = Properties.Resources.importLines;
                         break;
                     case ObjectType.Region:
@@ -150,7 +150,7 @@ namespace Galrono.StylesLibrary.Factory {
             
             // cleanup
             conn.CloseTable(selName, false);
-            conn.RunMenuCommand(MenuCommand.CloseSelection);
+            conn.RunMenuCommand(MenuCommand.QueryUnselectAll);
             StyleDisplay.restoreSelection(styleName, useStyle);
             if (!tableAlreadyOpen) {
                 conn.CloseTable(tableName, false);
@@ -167,7 +167,7 @@ namespace Galrono.StylesLibrary.Factory {
                 case ObjectType.Point:
                     result = "(\"Point\")";
                     break;
-                case ObjectType.PLine:
+                case ObjectType.PolyLine:
                     result = "(\"Line\",\"PolyLine\",\"Arc\")"; // Arc means 'curve/spline'
                     break;
                 case ObjectType.Region:

@@ -35,7 +35,7 @@ namespace Galrono.StylesLibrary.Factory
         public ThematicMapReader()
         {
             _unsupportedFormatsFound = 0;
-            _mapInfo = new MIConnection(useMary: true, justForMTSU: true);
+            _mapInfo = new MIConnection(true, true);
         }
 
         /// <summary>
@@ -316,17 +316,17 @@ namespace Galrono.StylesLibrary.Factory
             mapWindowHasThematicLayers = false;
 
             // Is window of type Mapper?
-            if (_mapInfo.GetWindowType(mapWindowId) == WindowType.WIN_MAPPER)
+            if (_mapInfo.GetWindowType(mapWindowId) == WindowType.Mapper)
             {
-                cmd = string.Format("MapperInfo ({0}, {1})", mapWindowId, (int)MapperInfoType.NumLayers);
+                cmd = string.Format("MapperInfo ({0}, {1})", mapWindowId, (int)MapperInfo.NumLayers);
                 int numOfLayersInWindow = Convert.ToInt32(_mapInfo.EvalRaw(cmd));
 
                 // Scanning stops at the first thematic layer. The definition text is then parsed
                 // for all shade clauses, not just that layer.
                 for (int layerId = 1; layerId <= numOfLayersInWindow; layerId++) //Start from 1: Index is 1 based.
                 {
-                    layerInfo = (LayerInfoType)Convert.ToInt32(_mapInfo.EvalRaw(string.Format("LayerInfo({0}, {1}, {2})", mapWindowId, layerId, (int)LayerInfoType.Type)));
-                    if (layerInfo == LayerInfoType.LAYER_THEMATIC)
+                    layerInfo = (LayerInfoType)Convert.ToInt32(_mapInfo.EvalRaw(string.Format("LayerInfo({0}, {1}, {2})", mapWindowId, layerId, (int)LayerInfo.Type)));
+                    if (layerInfo == LayerInfoType.Thematic)
                     {
                         mapWindowHasThematicLayers = true;
                         break;
@@ -448,26 +448,26 @@ namespace Galrono.StylesLibrary.Factory
         }
         /// <summary>
         /// Only the first value decides the type. A brush means region, even when a symbol or line
-        /// is also set. ALL_OBJECTS means there were no values or none of the fields were set.
+        /// is also set. Unknown means there were no values or none of the fields were set.
         /// </summary>
         public ObjectType ContainedType()
         {
-            ObjectType objectType = ObjectType.ALL_OBJECTS;
+            ObjectType objectType = ObjectType.Unknown;
             if (StyleValues != null && StyleValues.Count > 0)
             {
                 // The second half of this check can never change the result, because it also
                 // requires Brush.
                 if(!string.IsNullOrEmpty(StyleValues[0].Brush) || (!string.IsNullOrEmpty(StyleValues[0].Brush) && !string.IsNullOrEmpty(StyleValues[0].Pen)))
                 {
-                    objectType = ObjectType.REGION_OBJ;
+                    objectType = ObjectType.Region;
                 }
                 else if(!string.IsNullOrEmpty(StyleValues[0].Symbol))
                 {
-                    objectType = ObjectType.POINT_OBJ;
+                    objectType = ObjectType.Point;
                 }
                 else if(!string.IsNullOrEmpty(StyleValues[0].Line))
                 {
-                    objectType = ObjectType.LINE_OBJ;
+                    objectType = ObjectType.Line;
                 }
             }
 

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Data.Entity;
 using System.ComponentModel.DataAnnotations.Schema;
-using Galrono.UsageModel.Utilities.Constants;
+using static Galrono.UsageModel.Utilities.Constants;
 using System.Data.Entity.Migrations;  // need this for the EF5.0 version of AddOrUpdate
 
 namespace Galrono.UsageModel.ServiceModel
