@@ -121,7 +121,7 @@ namespace CreateRegisteredRaster
             for (int idx = 1; idx <= windowCount; idx++)
             {
                 windowID = _mapInfo.GetWindowID(idx);
-                if (_mapInfo.GetWindowType(windowID) == Galrono.WindowType.Map)
+                if (_mapInfo.GetWindowType(windowID) == Galrono.WindowType.Mapper)
                 {
                     itemIndex = listBoxWindows.Items.Add(new MapInfoWindowInfo(windowID, _mapInfo.GetWindowName(windowID)));
                     if ((currentWin != null) && (currentWin.ID == windowID))

@@ -378,9 +378,9 @@ namespace ImportGrid
 			else
 			{
 				columns[0] = 0; rows[0] = 0; X[0] = topLeftX; Y[0] = topLeftY;
-				columns[1] = colCount; rows[1] = 0; X[1] = topLeftX + (rowCount * cellXSize); Y[1] = topLeftY;
-				columns[2] = colCount; rows[2] = rowCount; X[2] = topLeftX + (rowCount * cellXSize); Y[2] = topLeftY - (colCount * cellYSize);
-				columns[3] = 0; rows[3] = rowCount; X[3] = topLeftX; Y[3] = topLeftY - (colCount * cellYSize);
+				columns[1] = colCount; rows[1] = 0; X[1] = topLeftX + (colCount * cellXSize); Y[1] = topLeftY;
+				columns[2] = colCount; rows[2] = rowCount; X[2] = topLeftX + (colCount * cellXSize); Y[2] = topLeftY - (rowCount * cellYSize);
+				columns[3] = 0; rows[3] = rowCount; X[3] = topLeftX; Y[3] = topLeftY - (rowCount * cellYSize);
 			}
 
 			// The dialog is hidden while the host works and is shown again only if registration
