@@ -1,4 +1,5 @@
 using System;
+using Galrono.Core.Enum;
 
 namespace Galrono.Core.MIController
 {

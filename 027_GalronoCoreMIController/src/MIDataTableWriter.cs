@@ -4,9 +4,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Globalization;
-using Galrono.Core.Data;
 using Galrono.Core.Geometry;
-using Galrono.Core.MITab;
 
 namespace Galrono.Core.MIController
 {

@@ -1,3 +1,4 @@
+using Galrono.Core.Enum;
 using Galrono.Core.Geometry;
 using System;
 using System.Collections;
@@ -7,6 +8,8 @@ using System.IO;
 
 namespace Galrono.Core.MIController
 {
+    using WindowType = Galrono.Core.Enum.WindowType;
+
     /// <summary>
     /// Represents a table within MapInfo Professional.
     /// </summary>
@@ -278,6 +281,19 @@ namespace Galrono.Core.MIController
                 fieldList[i] = _connection.EvalRaw(string.Format("ColumnInfo({0}, {1}, {2})", _tableName, strFieldID, 1));
             }
             return fieldList;
+        }
+
+        /// <summary>
+        /// The data type of each column, in column order.
+        /// </summary>
+        public ColumnType[] GetColumnDataTypeArray()
+        {
+            ColumnType[] types = new ColumnType[GetFieldCount()];
+            for (int i = 0; i < types.Length; i++)
+            {
+                types[i] = Columns[i].DataType;
+            }
+            return types;
         }
 
         public string GetFieldName(int nField)

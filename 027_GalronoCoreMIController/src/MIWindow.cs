@@ -5,6 +5,8 @@ using Galrono.Core.Geometry;
 
 namespace Galrono.Core.MIController
 {
+    using WindowType = Galrono.Core.Enum.WindowType;
+
     /// <summary>
     /// base class for MapInfo windows
     /// </summary>

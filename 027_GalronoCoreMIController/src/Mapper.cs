@@ -1,6 +1,6 @@
 using System;
 using System.Text;
-using mapinfo;
+using Galrono.Core.Enum;
 using System.Globalization;
 
 namespace Galrono.Core.MIController

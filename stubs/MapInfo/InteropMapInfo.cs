@@ -29,6 +29,6 @@ namespace Interop.MapInfo
 
     public interface DMBGlobal
     {
-        object Value { get; set; }
+        string Value { get; set; }
     }
 }
