@@ -278,7 +278,7 @@ namespace LocationDisplay
 			}
 
 			// Check that the window is a map window
-			if (_mapInfo.GetWindowType(nWinID) != WindowType.MapWindow)
+			if (_mapInfo.GetWindowType(nWinID) != WindowType.Mapper)
 			{
 				return;
 			}

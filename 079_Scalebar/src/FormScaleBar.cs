@@ -2,8 +2,6 @@ using System;
 using System.Windows.Forms;
 
 using Galrono;
-using Galrono.NETForms;
-using Galrono.MapInfoCommon;
 using Galrono.Windows.Forms;
 using Scalebar.Properties;
 
@@ -21,8 +19,12 @@ namespace Scalebar
         {
             this.InitializeComponent();
 
+            // The designer starts the timer; it must not tick before _mapInfo exists (the
+            // connection may show a message box, whose loop runs the timer).
+            this.timerUpdate.Enabled = false;
             _mapInfo = new MIConnection();
             ConnectMapInfo(true);
+            this.timerUpdate.Enabled = true;
         }
 
         //----- Methods -----
@@ -30,7 +32,7 @@ namespace Scalebar
         {
             int frontWinID = _mapInfo.GetFrontWindowID();
             WindowType type = _mapInfo.GetWindowType(frontWinID);
-            if (type == WindowType.WINDOW_MAPPER)
+            if (type == WindowType.Mapper)
             {
                 this.scaleBar.Visible = true;
                 UpdateScaleBar(frontWinID);

@@ -2,8 +2,6 @@ using System;
 using System.Windows.Forms;
 
 using Galrono;
-using Galrono.NETForms;
-using Galrono.MapInfoCommon;
 using Galrono.Windows.Forms;
 
 namespace Scalebar

@@ -525,7 +525,7 @@ namespace StateGrid
             }
 
             string[] fieldNames = { "SubBlock", "MapSheet", "Block" };
-            ColumnType[] columnTypes = { ColumnType.ColumnChar, ColumnType.ColumnChar, ColumnType.ColumnChar };
+            ColumnType[] columnTypes = { ColumnType.Char, ColumnType.Char, ColumnType.Char };
             // The widths are character counts matching fieldNames position by position: SubBlock
             // 5, MapSheet 32, Block 4.
             string[] columnWidths = { "5", "32", "4" };
@@ -652,7 +652,7 @@ namespace StateGrid
         {
             //创建分区表
             string[] fieldNames = { "Block", "MapSheet" };
-            ColumnType[] columnTypes = { ColumnType.ColumnChar, ColumnType.ColumnChar };
+            ColumnType[] columnTypes = { ColumnType.Char, ColumnType.Char };
             string[] columnWidths = { "4", "32" };
 
             bool bOK = this._mapInfo.CreateTable(tableName, tablePathname, fieldNames, columnTypes, columnWidths);
@@ -667,7 +667,7 @@ namespace StateGrid
         private bool CreateAndOpenGridTable(ref string tableName, string tablePathname)
         {
             string[] fieldNames = { "RecType" };
-            ColumnType[] columnTypes = { ColumnType.ColumnChar };
+            ColumnType[] columnTypes = { ColumnType.Char };
             string[] columnWidths = { "32" };
 
             bool bOK = this._mapInfo.CreateTable(tableName, tablePathname, fieldNames, columnTypes, columnWidths);

@@ -60,6 +60,53 @@ namespace Galrono.Windows.Forms
             }
         }
 
+        private bool _insideMapInfo = false;
+
+        /// <summary>
+        /// Keeps the form above the host (and every other window) while true.
+        /// </summary>
+        public bool OnTopMapInfo
+        {
+            get { return this.TopMost; }
+            set { this.TopMost = value; }
+        }
+
+        /// <summary>
+        /// While true the form is a child window inside the host's MDI client (or main window
+        /// when the host has none); false makes it a free top-level window again.
+        /// </summary>
+        public bool InsideMapInfo
+        {
+            get { return _insideMapInfo; }
+            set
+            {
+                IntPtr hParent = IntPtr.Zero;
+                if (value)
+                {
+                    hParent = _mapInfo.GetMDIClientWindow();
+                    if (hParent == IntPtr.Zero) hParent = _hMapInfoMainWnd;
+                }
+                NativeWIN32.SetParent(this.Handle, hParent);
+                _insideMapInfo = value;
+            }
+        }
+
+        /// <summary>Menu handler: the clicked item's check turns OnTopMapInfo on or off.</summary>
+        protected void _keepOnTopMenuItem_Click(object sender, EventArgs e)
+        {
+            ToolStripMenuItem item = (ToolStripMenuItem)sender;
+            item.Checked = !item.Checked;
+            OnTopMapInfo = item.Checked;
+        }
+
+        /// <summary>Menu handler: the clicked item's check turns InsideMapInfo on or off.</summary>
+        protected void _showInsideMapInfoMenuItem_Click(object sender, EventArgs e)
+        {
+            ToolStripMenuItem item = (ToolStripMenuItem)sender;
+            item.Checked = !item.Checked;
+            InsideMapInfo = item.Checked;
+        }
+
         protected override void Dispose(bool disposing)
         {
             if (disposing && (components != null))
