@@ -701,7 +701,7 @@ namespace PointClassification
 				// into a date for display.
 				if(type == LinearSizeType.Value && table.Columns[field].DataType==typeof(DateTime))
 				{
-					addRowDelegate(MIConnection.ToDateTimeString(XDate.XLDateToDateTime(lower)),lower,upper,percent,i);
+					addRowDelegate(MIConnection.ToDateTimeString(ZedGraph.XDate.XLDateToDateTime(lower)),lower,upper,percent,i);
 				}
 				else
 				{

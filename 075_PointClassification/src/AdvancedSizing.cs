@@ -6,7 +6,6 @@ using System.IO;
 using Galrono;
 using Galrono.Windows;
 using Galrono.Windows.Forms;
-using Galrono.InterfaceHelpers;
 
 namespace PointClassification
 {

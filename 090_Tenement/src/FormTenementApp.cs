@@ -8,7 +8,6 @@ using System.Windows.Forms;
 using System.Data;
 
 using Galrono;
-using Galrono.Utilities;
 
 
 namespace Tenement
@@ -569,7 +568,7 @@ namespace Tenement
                 if (_mapInfo.GetTableMappable(tablePathTableName))
                 {
                     string[] necessaryFieldNames = new string[] { "SubBlock", "Map", "Block", "Merged", "Area" };
-                    ColumnType[] necessaryFieldTypes = new Galrono.ColumnType[] { ColumnType.Character, ColumnType.Character, ColumnType.Integer, ColumnType.Character, ColumnType.Float };
+                    ColumnType[] necessaryFieldTypes = new Galrono.ColumnType[] { ColumnType.Char, ColumnType.Char, ColumnType.Integer, ColumnType.Char, ColumnType.Float };
 
                     string[] tableFieldNames = _mapInfo.GetTableFieldArray(tablePathTableName);
                     // A table is accepted as an application table only if it has exactly these
@@ -612,7 +611,7 @@ namespace Tenement
                     tablePathname = appDir + appRegion + ".tab";
 
                 string[] fieldNames = new string[] { "SubBlock", "Map", "Block", "Merged", "Area" };
-                ColumnType[] fieldTypes = new Galrono.ColumnType[] { ColumnType.Character, ColumnType.Character, ColumnType.Integer, ColumnType.Character, ColumnType.Float };
+                ColumnType[] fieldTypes = new Galrono.ColumnType[] { ColumnType.Char, ColumnType.Char, ColumnType.Integer, ColumnType.Char, ColumnType.Float };
                 // The widths are listed in the same order as fieldNames. Block is an Integer and
                 // takes no width.
                 string[] widthOrLongdec = new string[] { "5", "20", "", "1", "0" };
@@ -706,7 +705,7 @@ namespace Tenement
         private bool CreateAndOpenBlocksTable(ref string tableName, string tablePathname)
         {
             string[] fieldNames = new string[] { "BlockNumber", "RecType" };
-            ColumnType[] fieldTypes = new Galrono.ColumnType[] { ColumnType.Character, ColumnType.Character };
+            ColumnType[] fieldTypes = new Galrono.ColumnType[] { ColumnType.Char, ColumnType.Char };
             string[] widthOrLongdec = new string[] { "4", "30" };
 
             // On success, tableName is replaced with the name MapInfo gives the opened table,

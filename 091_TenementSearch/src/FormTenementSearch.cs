@@ -512,7 +512,7 @@ namespace TenementSearch
             textBoxSelectionName.Text = _searchParams.selectionName;
             // A query table with the same name may be replaced by the new selection. Any other
             // open table with that name blocks the search.
-            if (_mapInfo.GetTableOpen(_searchParams.selectionName) && _mapInfo.GetTableType(_searchParams.selectionName) != TableType.Query)
+            if (_mapInfo.GetTableOpen(_searchParams.selectionName) && _mapInfo.GetTableType(_searchParams.selectionName) != TableType.Result)
             {
                   AlertUser(Resources.NameInUse);
                   return;

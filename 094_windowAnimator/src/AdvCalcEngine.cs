@@ -795,7 +795,7 @@ namespace windowAnimator
                 // spreadsheet-style date serials.
                 if (type == LinearSizeType.Value && table.Columns[field].DataType == typeof(DateTime))
                 {
-                    addRowDelegate(MIConnection.ToDateTimeString(XDate.XLDateToDateTime(start)), start, end, p, rangeSize);
+                    addRowDelegate(MIConnection.ToDateTimeString(ZedGraph.XDate.XLDateToDateTime(start)), start, end, p, rangeSize);
                 }
                 else
                 {

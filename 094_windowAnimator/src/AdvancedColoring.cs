@@ -34,7 +34,7 @@ namespace windowAnimator
         private System.Windows.Forms.SortOrder _sortOrder;
         private DataTable _dataTable;
         private string _field = "";
-        private ColumnType _fieldType = ColumnType.Unknown;
+        private ColumnType _fieldType = ColumnType.None;
         private int _range = 0;
         private System.ComponentModel.IContainer components;
         private Button buttonRemoveAll;
@@ -119,7 +119,7 @@ namespace windowAnimator
 
             if (_fieldType == ColumnType.Date |
                 _fieldType == ColumnType.Time |
-                _fieldType == ColumnType.Weather_EpochTimeStamp)
+                _fieldType == ColumnType.DateTime)
             {
                 _sortOrder = System.Windows.Forms.SortOrder.Ascending;
             }
@@ -222,9 +222,9 @@ namespace windowAnimator
             { 
                 ColumnType.Integer, 
                 ColumnType.Float, 
-                ColumnType.String, 
-                ColumnType.Boolean, 
-                ColumnType.Normal,
+                ColumnType.Char, 
+                ColumnType.Logical, 
+                ColumnType.Decimal,
                 ColumnType.DateTime
             };
 
@@ -232,15 +232,15 @@ namespace windowAnimator
             { 
                 ColumnType.Integer,
                 ColumnType.Float, 
-                ColumnType.String, 
-                ColumnType.Boolean, 
+                ColumnType.Char, 
+                ColumnType.Logical, 
             };
 
             // Epoch timestamps appear in both the date and the time lists, so they offer both
             // date-part and time-part methods.
-            ColumnType[] dateColumns = { ColumnType.Date, ColumnType.Weather_EpochTimeStamp };
-            ColumnType[] timeColumns = { ColumnType.Time, ColumnType.Weather_EpochTimeStamp };
-            ColumnType[] customColumns = { ColumnType.Time, ColumnType.Date, ColumnType.Weather_EpochTimeStamp };
+            ColumnType[] dateColumns = { ColumnType.Date, ColumnType.DateTime };
+            ColumnType[] timeColumns = { ColumnType.Time, ColumnType.DateTime };
+            ColumnType[] customColumns = { ColumnType.Time, ColumnType.Date, ColumnType.DateTime };
 
             // Range meanings: -1 for Custom, a positive value is an adjustable class count (Linear
             // 10, Rank 32), 0 means no count, and a negative value is a fixed count.
@@ -362,7 +362,7 @@ namespace windowAnimator
             {
                 case ColumnType.Date:
                 case ColumnType.Time:
-                case ColumnType.Weather_EpochTimeStamp:
+                case ColumnType.DateTime:
                     comboBoxMethod.SelectedIndex = 0;
                     break;
                 default:
@@ -512,7 +512,7 @@ namespace windowAnimator
         {
             if (_fieldType == ColumnType.Date |
                 _fieldType == ColumnType.Time |
-                _fieldType == ColumnType.Weather_EpochTimeStamp)
+                _fieldType == ColumnType.DateTime)
             {
                 _sortOrder = System.Windows.Forms.SortOrder.Ascending;
             }
@@ -959,7 +959,7 @@ namespace windowAnimator
             // gives Descending, because those fields start Ascending.
             if (e.ColumnIndex == 0)
             {
-                if (_fieldType == ColumnType.Weather_EpochTimeStamp ||
+                if (_fieldType == ColumnType.DateTime ||
                     _fieldType == ColumnType.Date ||
                     _fieldType == ColumnType.Time)
                 {

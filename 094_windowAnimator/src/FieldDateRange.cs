@@ -190,10 +190,10 @@ namespace windowAnimator
                     return ColumnType.DateTime;
 
                 if (col.ExtendedProperties.ContainsKey("DateOnly"))
-                    return ColumnType.DateOnly;
+                    return ColumnType.Date;
 
                 if (col.ExtendedProperties.ContainsKey("TimeOnly"))
-                    return ColumnType.TimeOnly;
+                    return ColumnType.Time;
             }
 
             return (ColumnType)(-1);

@@ -155,7 +155,7 @@ namespace windowAnimator
 
             switch (_FieldType)
             {
-                case Galrono.ColumnType.String:
+                case Galrono.ColumnType.Char:
                     if (string.IsNullOrEmpty(_Func1))
                         sb.Append(_FieldName);//Property
                     else
@@ -235,8 +235,8 @@ namespace windowAnimator
                     }
                     break;
 
-                case Galrono.ColumnType.DateOnly:
-                case Galrono.ColumnType.TimeOnly:
+                case Galrono.ColumnType.Date:
+                case Galrono.ColumnType.Time:
                 case Galrono.ColumnType.DateTime:
                     if (string.IsNullOrEmpty(_Func1))
                         sb.Append(_FieldName);//Property

@@ -106,7 +106,7 @@ namespace windowAnimator
 
         private void FormFieldValueSeries_Load(object sender, System.EventArgs e)
         {
-            TableType[] forbiddenTables = { TableType.Raster, TableType.Image, TableType.Surface, TableType.Graphics };
+            TableType[] forbiddenTables = { TableType.Image };
             
             // LayerList and MapInfo must be set before the form loads; a null layer list throws
             // here.

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using System.Drawing;
 using System.Resources;
 
-using AssemblyInfo = Galrono.Windows.Forms.UtilityForms.AssemblyInfo;
 
 namespace windowAnimator
 {
@@ -279,7 +278,7 @@ namespace windowAnimator
 		private void newBtn_Click(object sender, EventArgs e)
 		{
 			int nWinID = _mapInfo.GetFrontWindowID();
-			if( _mapInfo.GetWindowType( nWinID ) == Galrono.WindowType.MAP )
+			if( _mapInfo.GetWindowType( nWinID ) == Galrono.WindowType.Mapper )
 			{
 				if( _mapInfo.GetWindowState( nWinID ) != Galrono.WindowState.Normal )
 				{
@@ -462,7 +461,7 @@ namespace windowAnimator
 			if( _currentFrame != null )
 			{
 				int nWinID = _mapInfo.GetFrontWindowID();
-				if( _mapInfo.GetWindowType( nWinID ) == Galrono.WindowType.MAP )
+				if( _mapInfo.GetWindowType( nWinID ) == Galrono.WindowType.Mapper )
 				{
 					// Frames built from queries cannot be recaptured, because their content comes
 					// from the stored query and not from the window layers.
@@ -615,7 +614,7 @@ namespace windowAnimator
 				// to remove all layers in mapper a dummy layer has to be added and then removed
 				// otherwise, mapped layers won't be removed by "Remove Map Layer"
 				_mapInfo.CreateTable( "DummyLayer", System.IO.Path.Combine( _mapInfo.GetTempDirectory(), "DummyLayer.tab" ),
-					new string[] { "Id" }, new Galrono.ColumnType[] { Galrono.ColumnType.INTEGER }, new string[] { "" } );
+					new string[] { "Id" }, new Galrono.ColumnType[] { Galrono.ColumnType.Integer }, new string[] { "" } );
 				string strStyleLayer = _mapInfo.EvalRaw( String.Format( "LayerInfo({0}, 1, {1})", _playbackWinId, 1 ) );
 				string strLayerName;
 				string strTableCoordSys = _mapInfo.GetTableCoordSys( strStyleLayer, out strLayerName );
@@ -890,7 +889,7 @@ namespace windowAnimator
 		private void buttonNewTableSeries_Click(object sender, EventArgs e)
 		{
 			int nWinID = _mapInfo.GetFrontWindowID();
-			if( _mapInfo.GetWindowType( nWinID ) == Galrono.WindowType.MAP )
+			if( _mapInfo.GetWindowType( nWinID ) == Galrono.WindowType.Mapper )
 			{
 				if( _mapInfo.GetWindowState( nWinID ) != Galrono.WindowState.Normal )
 				{
@@ -927,8 +926,8 @@ namespace windowAnimator
 			{
 				Galrono.LayerInfoDisplay display = _mapInfo.GetMapperLayerDisplay( nWinID, layer );
 				dict.Add( layer, display );
-				if( display != Galrono.LayerInfoDisplay.INVISIBLE )
-				    _mapInfo.SetMapperLayerDisplay( nWinID, layer, Galrono.LayerInfoDisplay.INVISIBLE );
+				if( display != Galrono.LayerInfoDisplay.Off )
+				    _mapInfo.SetMapperLayerDisplay( nWinID, layer, Galrono.LayerInfoDisplay.Off );
 			}
 			Application.DoEvents();
 			string prevLayer = String.Empty;
@@ -937,13 +936,13 @@ namespace windowAnimator
 			foreach( string layer in selectedLayers )
 			{
 				if( !String.IsNullOrEmpty( prevLayer ) )
-				    _mapInfo.SetMapperLayerDisplay( nWinID, prevLayer, Galrono.LayerInfoDisplay.INVISIBLE );
+				    _mapInfo.SetMapperLayerDisplay( nWinID, prevLayer, Galrono.LayerInfoDisplay.Off );
 				prevLayer = layer;
 				Galrono.LayerInfoDisplay existing = dict[ layer ];
-				if( existing != Galrono.LayerInfoDisplay.INVISIBLE )
+				if( existing != Galrono.LayerInfoDisplay.Off )
 				    _mapInfo.SetMapperLayerDisplay( nWinID, layer, existing );
 				else
-				    _mapInfo.SetMapperLayerDisplay( nWinID, layer, Galrono.LayerInfoDisplay.ENHANCED );
+				    _mapInfo.SetMapperLayerDisplay( nWinID, layer, Galrono.LayerInfoDisplay.Graphic );
 				Application.DoEvents();
 				CreateNewFrame();
 			}
@@ -956,7 +955,7 @@ namespace windowAnimator
 		private void buttonFields_Click(object sender, EventArgs e)
 		{
 			int nWinID = _mapInfo.GetFrontWindowID();
-			if( _mapInfo.GetWindowType( nWinID ) == Galrono.WindowType.MAP )
+			if( _mapInfo.GetWindowType( nWinID ) == Galrono.WindowType.Mapper )
 			{
 				if( _mapInfo.GetWindowState( nWinID ) != Galrono.WindowState.Normal )
 				{
@@ -990,8 +989,8 @@ namespace windowAnimator
 			// first setting the layer to invisible
 			//
 			Galrono.LayerInfoDisplay existing = _mapInfo.GetMapperLayerDisplay( nWinID, layer );
-			if( existing != Galrono.LayerInfoDisplay.INVISIBLE )
-				_mapInfo.SetMapperLayerDisplay( nWinID, layer, Galrono.LayerInfoDisplay.INVISIBLE );
+			if( existing != Galrono.LayerInfoDisplay.Off )
+				_mapInfo.SetMapperLayerDisplay( nWinID, layer, Galrono.LayerInfoDisplay.Off );
 			
 			Application.DoEvents();
 			// next is to create query table for each FieldGroupQuery

@@ -1,0 +1,94 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using System.Runtime.Serialization;
+using Galrono;
+using Interop.MapInfo;
+using TenementSearch;
+using Xunit;
+
+namespace Galrono.Tests.TenementSearchTests
+{
+    public class TenementSearchTests
+    {
+        // Plays the host: records each command and reports one row in any table.
+        private class Host : DMapInfo
+        {
+            public List<string> Commands = new List<string>();
+            public string Eval(string expression) { return "1"; }
+            public void Do(string command) { Commands.Add(command); }
+            public object MBApplications { get { return null; } }
+        }
+
+        private static void Set(object target, string name, object value)
+        {
+            target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
+        }
+
+        // Runs the form's search with the given filters and returns the query it sent.
+        private static string Query(Action<object> filters)
+        {
+            Host host = new Host();
+            MIConnection mapInfo = new MIConnection(false);
+            Set(mapInfo, "_mapInfoApp", host);
+            Set(mapInfo, "_threadID", -2);
+            FormTenementSearch form = (FormTenementSearch)FormatterServices.GetUninitializedObject(typeof(FormTenementSearch));
+            Set(form, "_mapInfo", mapInfo);
+            Set(form, "_AliasTableNameDictionary", new Dictionary<string, KeyValuePair<string, bool>> { { "WA tenements", new KeyValuePair<string, bool>("WA_Ten", true) } });
+            Type paramsType = typeof(FormTenementSearch).Assembly.GetType("TenementSearch.SearchParameters");
+            object search = Activator.CreateInstance(paramsType);
+            Set(search, "searchTable", "WA tenements");
+            Set(search, "selectionName", "Result");
+            filters(search);
+            Assert.True((bool)typeof(FormTenementSearch).GetMethod("DoSearch", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, new[] { search }));
+            return host.Commands[0];
+        }
+
+        private static object Enum(string type, string value)
+        {
+            return System.Enum.Parse(typeof(FormTenementSearch).Assembly.GetType("TenementSearch." + type), value);
+        }
+
+        [Fact]
+        public void FiltersJoinIntoOneQuery()
+        {
+            string query = Query(s =>
+            {
+                Set(s, "holderSeatchType", Enum("HolderSearchType", "Keyword"));
+                Set(s, "searchField", "1");
+                Set(s, "searchValue", "Gold");
+                Set(s, "searchLicenceNumber", true);
+                Set(s, "licenceNoFrom", "E 70/100");
+                Set(s, "licenceNoTo", "E 70/200");
+                Set(s, "dateSearchType", Enum("DateSearchType", "Granted"));
+                Set(s, "fromDate", new DateTime(2020, 1, 5));
+                Set(s, "toDate", new DateTime(2021, 12, 31));
+                Set(s, "licenceType", Enum("LicenceType", "Application, Granted"));
+            });
+            Assert.Equal("Select * From WA_Ten Where Holder_1 Like \"%Gold%\" AND Number >= \"E 70/100\" AND Number <= \"E 70/200\""
+                + " AND g_date >= \"20200105\" AND g_date <= \"20211231\" AND  (Type = \"Application\" OR Type = \"Granted\") into Result NoSelect", query);
+        }
+
+        [Fact]
+        public void EqualBoundsSearchOneValueAndAllHolderFields()
+        {
+            string query = Query(s =>
+            {
+                Set(s, "holderSeatchType", Enum("HolderSearchType", "Value"));
+                Set(s, "searchField", TenementSearchAll());
+                Set(s, "holderFieldList", new List<string> { "1", "2" });
+                Set(s, "searchValue", "O\"Brien");
+                Set(s, "searchLicenceNumber", true);
+                Set(s, "licenceNoFrom", "M 15/7");
+                Set(s, "licenceNoTo", "M 15/7");
+            });
+            Assert.StartsWith("Select * From WA_Ten Where  (Holder_1 = \"O\"\"Brien\" OR Holder_2 = \"O\"\"Brien\")  AND Number = \"M 15/7\"", query);
+        }
+
+        private static string TenementSearchAll()
+        {
+            return (string)typeof(FormTenementSearch).Assembly.GetType("TenementSearch.Properties.Resources")
+                .GetProperty("ALL", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+        }
+    }
+}
