@@ -11,6 +11,8 @@ using Galrono.Drillholes.Properties;
 
 namespace Galrono.Drillholes
 {
+  using GraphicsStream = Galrono.GraphicsStream.GraphicsStream;
+
   public class DeSurveyEngine
   {
     #region Constants
@@ -184,7 +186,7 @@ namespace Galrono.Drillholes
       set { _plotType = value; }
     }
 
-    private MIPen _surfaceLineStyle = new MIPen(MIPen.KnownPatterns.Pattern2);
+    private MIPen _surfaceLineStyle = new MIPen(MIPen.KnownPatterns.Solid);
     public MIPen SurfaceLineStyle
     {
       get { return _surfaceLineStyle; }
@@ -1492,7 +1494,7 @@ namespace Galrono.Drillholes
                 // In label-to-label trench mode the inclination lags one row. This segment uses
                 // the previous row's value (0 for the first), and ztarg keeps this row's value for
                 // the next segment and for the end extension.
-                if (_surveyMode == Survey_Mode.Trench && _lengthType == CosteanSegmentLengthType.LabelToLabel)
+                if (_surveyMode == Survey_Mode.Trench && _lengthType == CosteanSegmentLengthType.Cumalative)
                 {
                   double oldCurrInc = currInc;
                   currInc=ztarg;
@@ -1506,11 +1508,11 @@ namespace Galrono.Drillholes
                 // Label-to-label lengths are cumulative labels, so the step is the difference:
                 // labels 10 and 25 give a step of 15. Horizontal lengths are each a segment of
                 // their own.
-                case CosteanSegmentLengthType.LabelToLabel:
+                case CosteanSegmentLengthType.Cumalative:
                   // Assume survey lengths are labelled to label.
                   depthStep = currLength - prevLength;  
                   break;
-                case CosteanSegmentLengthType.Horizontal:
+                case CosteanSegmentLengthType.Segments:
                   // Assume survey lengths are horizontal segments along the current azimuth.
                   depthStep = currLength;
                   // For horizontal lengths the bearing switches before the step, so a row's
@@ -1556,11 +1558,11 @@ namespace Galrono.Drillholes
 
               switch (_lengthType)
               {
-                case CosteanSegmentLengthType.LabelToLabel:
+                case CosteanSegmentLengthType.Cumalative:
                   prevLength = currLength;
                   parentAzimuth = DTOR * Galrono.Core.Geometry.Utilities.NorthBasedDegToMathBasedDeg(currRL);
                   break;
-                case CosteanSegmentLengthType.Horizontal:
+                case CosteanSegmentLengthType.Segments:
                   // Horizontal lengths are summed so they can be compared with the trench length
                   // below: 10 then 15 gives 25.
                   prevLength += currLength;
@@ -1582,7 +1584,7 @@ namespace Galrono.Drillholes
             currBenchIndex = collarCoords.Count - 1;
             point = new Point3D();
             currLength = ninetyDegreeLength - prevLength;
-            if (_lengthType == CosteanSegmentLengthType.LabelToLabel)
+            if (_lengthType == CosteanSegmentLengthType.Cumalative)
             {
               if (_surveyMode == Survey_Mode.Trench) currInc = ztarg;
               sinRL = Math.Sin(currInc) * currLength;
@@ -1786,9 +1788,9 @@ namespace Galrono.Drillholes
             _surveyType = Survey_Type.Downhole;
 
           _collarHoleID = this._drillholeProject[DrillholeCollarFields.HoleID];
-          _collarEasting = this._drillholeProject[DrillholeCollarFields.Easting];
-          _collarNorthing = this._drillholeProject[DrillholeCollarFields.Northing];
-          _collarRL = this._drillholeProject[DrillholeCollarFields.RL];
+          _collarEasting = this._drillholeProject[DrillholeCollarFields.X];
+          _collarNorthing = this._drillholeProject[DrillholeCollarFields.Y];
+          _collarRL = this._drillholeProject[DrillholeCollarFields.Z];
           _collarAzimuth = this._drillholeProject[DrillholeCollarFields.Azimuth];
           _collarDip = this._drillholeProject[DrillholeCollarFields.Dip];
           _collarLength = this._drillholeProject[DrillholeCollarFields.Length];
@@ -1798,14 +1800,14 @@ namespace Galrono.Drillholes
           if (_surveyType != Survey_Type.None)
           {
             _surveyHoleID = this._drillholeProject[DrillholeSurveyFields.HoleID];
-            _surveyOrder = this._drillholeProject[DrillholeSurveyFields.SampleOrder];
+            _surveyOrder = this._drillholeProject[DrillholeSurveyFields.Depth];
             _surveyAzimuth = this._drillholeProject[DrillholeSurveyFields.Azimuth];
-            _surveyLength = this._drillholeProject[DrillholeSurveyFields.SampleOrder];
-            _surveyInclination = this._drillholeProject[DrillholeSurveyFields.Inclination];
+            _surveyLength = this._drillholeProject[DrillholeSurveyFields.Depth];
+            _surveyInclination = this._drillholeProject[DrillholeSurveyFields.Dip];
             _surveyX = this._drillholeProject[DrillholeSurveyFields.X];
             _surveyY = this._drillholeProject[DrillholeSurveyFields.Y];
             _surveyZ = this._drillholeProject[DrillholeSurveyFields.Z];
-            _lengthType = CosteanSegmentLengthType.LabelToLabel;
+            _lengthType = CosteanSegmentLengthType.Cumalative;
           }
 
           if (this._drillholeProject.IsNegativeDipDown)
@@ -1828,10 +1830,10 @@ namespace Galrono.Drillholes
             _surveyType = Survey_Type.TrenchDecl;
 
           _collarHoleID = this._drillholeProject[CosteanCollarFields.HoleID];
-          _collarEasting = this._drillholeProject[CosteanCollarFields.Easting];
-          _collarNorthing = this._drillholeProject[CosteanCollarFields.Northing];
-          _collarRL = this._drillholeProject[CosteanCollarFields.RL];
-          _collarAzimuth = this._drillholeProject[CosteanCollarFields.Azimuth];
+          _collarEasting = this._drillholeProject[CosteanCollarFields.X];
+          _collarNorthing = this._drillholeProject[CosteanCollarFields.Y];
+          _collarRL = this._drillholeProject[CosteanCollarFields.Z];
+          _collarAzimuth = this._drillholeProject[CosteanCollarFields.Bearing];
           _collarLength = this._drillholeProject[CosteanCollarFields.Length];
 
           this._zOffset = this._drillholeProject.CosteanZOffset;
@@ -1839,8 +1841,8 @@ namespace Galrono.Drillholes
           if (_surveyType != Survey_Type.None)
           {
             _surveyHoleID = this._drillholeProject[CosteanSurveyFields.HoleID];
-            _surveyOrder = this._drillholeProject[CosteanSurveyFields.SampleOrder];
-            _surveyAzimuth = this._drillholeProject[CosteanSurveyFields.Azimuth];
+            _surveyOrder = this._drillholeProject[CosteanSurveyFields.Order];
+            _surveyAzimuth = this._drillholeProject[CosteanSurveyFields.Bearing];
             _surveyLength = this._drillholeProject[CosteanSurveyFields.Length];
             _surveyInclination = this._drillholeProject[CosteanSurveyFields.Inclination];
             _surveyX = this._drillholeProject[CosteanSurveyFields.X];
@@ -1848,7 +1850,7 @@ namespace Galrono.Drillholes
             _surveyZ = this._drillholeProject[CosteanSurveyFields.Z];
             _lengthType = this._drillholeProject.CosteanSegmentLengthType;
             // XYZ trench surveys are ordered by length when no order field is set.
-            if (this._drillholeProject.CosteanSurveyType == CosteanSurveyType.XYZToDepth)
+            if (this._drillholeProject.CosteanSurveyType == CosteanSurveyType.XYZ)
             {
               _surveyType = Survey_Type.TrenchXYZ;
               if (this._surveyOrder == null || this._surveyOrder.Length == 0) this._surveyOrder = this._surveyLength;
@@ -2440,7 +2442,7 @@ namespace Galrono.Drillholes
 
       for (int i = 0; i < tiePoints.Length; i++)
       {
-        intersections.Add(new Intersection(String.Format("Tie{0}", i), tiePoints[i].X, tiePoints[i].Y, ObjectType.LINE, lineColor, projectedTiePoints[i].X, Double.NaN, false));
+        intersections.Add(new Intersection(String.Format("Tie{0}", i), tiePoints[i].X, tiePoints[i].Y, ObjectType.Line, lineColor, projectedTiePoints[i].X, Double.NaN, false));
       }
 
       AddLineCornerIntersection(intersections, lineColor);
@@ -2466,12 +2468,12 @@ namespace Galrono.Drillholes
 
         if (surveySegment == 0)
         {
-          intersections.Add(new Intersection(String.Format("SL{0}", 0), _sectionLine[0].X, _sectionLine[0].Y, ObjectType.LINE, lineColor, 0.0, Double.NaN, false));
-          intersections.Add(new Intersection(String.Format("SL{0}", surveySegment + 1), _sectionLine[surveySegment + 1].X, _sectionLine[surveySegment + 1].Y, ObjectType.LINE, lineColor, currSecLength, Double.NaN, false));
+          intersections.Add(new Intersection(String.Format("SL{0}", 0), _sectionLine[0].X, _sectionLine[0].Y, ObjectType.Line, lineColor, 0.0, Double.NaN, false));
+          intersections.Add(new Intersection(String.Format("SL{0}", surveySegment + 1), _sectionLine[surveySegment + 1].X, _sectionLine[surveySegment + 1].Y, ObjectType.Line, lineColor, currSecLength, Double.NaN, false));
         }
         else
         {
-          intersections.Add(new Intersection(String.Format("SL{0}", surveySegment + 1), _sectionLine[surveySegment + 1].X, _sectionLine[surveySegment + 1].Y, ObjectType.LINE, lineColor, totDist, Double.NaN, false));
+          intersections.Add(new Intersection(String.Format("SL{0}", surveySegment + 1), _sectionLine[surveySegment + 1].X, _sectionLine[surveySegment + 1].Y, ObjectType.Line, lineColor, totDist, Double.NaN, false));
         }
       }
     }
@@ -3359,7 +3361,7 @@ namespace Galrono.Drillholes
         success = _mapInfo.DoRaw(commandBuffer);
 
         MIBrush brush = new MIBrush(1);
-        MIPen pen = new MIPen(MIPen.KnownPatterns.Pattern6);
+        MIPen pen = new MIPen(MIPen.KnownPatterns.Dashed);
         pen.Foreground = Color.Red;
         _mapInfo.SetObjectBrush(bufferObjName, brush.BrushClause);
         _mapInfo.SetObjectPen(bufferObjName, pen.PenClause);

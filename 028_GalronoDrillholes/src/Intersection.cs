@@ -101,10 +101,9 @@ namespace Galrono.Drillholes {
 							type = mapInfo.GetObjectType(tempObj);
 							switch (type) {
 							case ObjectType.Region:
-							case ObjectType.RoundedRegion:
+							case ObjectType.RoundRect:
 							case ObjectType.Ellipse:
 							case ObjectType.Arc:
-							case ObjectType.SectorOrArc:
 								double[] objX;
 								double[] objY;
 
@@ -116,10 +115,9 @@ namespace Galrono.Drillholes {
 									intersections.Add(new Intersection(id, profX[ptID], profY[ptID], type, color, 0, profileValue, contourLayer));	
 								}
 								break;
-							case ObjectType.PlLine:
-							case ObjectType.Polygon:
-							case ObjectType.Rectangle:
-							case ObjectType.StraightLine:
+							case ObjectType.PolyLine:
+							case ObjectType.Rect:
+							case ObjectType.Line:
 								break;
 							}
 

@@ -10,11 +10,9 @@ using Galrono.Core.Geometry;
 using System.IO;
 using System.Collections;
 using Galrono.GraphicsStream;
-using Galrono.Core.IO;
 using Galrono.Core;
 using System.Diagnostics;
 using System.Globalization;
-using Galrono.Core.ExtendedFormatters;
 
 namespace Galrono.Drillholes.Desurvey
 {
@@ -383,7 +381,7 @@ namespace Galrono.Drillholes.Desurvey
                     {
                         hTopoGrid = IntPtr.Zero;
                         contourTable = topoTable;
-                        contourZField = _drillholeProject[PolygonFields.ZValue];
+                        contourZField = _drillholeProject[PolygonFields.Z];
                     }
                 }
 
@@ -396,7 +394,7 @@ namespace Galrono.Drillholes.Desurvey
                     if (_drillholeProject.PolygonTable != null)
                     {
                         intersectionsSectionLineWithDrape =
-                            Utilities.CreateIntersectionsForSectionLine(_mapInfo, _sectionLine, _drillholeProject.PolygonTable.Name, _drillholeProject[PolygonFields.IntersectField]);
+                            Utilities.CreateIntersectionsForSectionLine(_mapInfo, _sectionLine, _drillholeProject.PolygonTable.Name, _drillholeProject[PolygonFields.ID]);
                     }
                 }
 
@@ -499,7 +497,7 @@ namespace Galrono.Drillholes.Desurvey
                 string dummyTableD = "_Galrono_Temp_D";
                 string projName;
                 string parentProj = _mapInfo.GetTableCoordSys(_drillholeProject.CosteanCollarTable.Name, out projName);
-                if (_mapInfo.CreateTable(dummyTableD, dummySurveyD, new string[] { "ID" }, new ColumnType[] { ColumnType.Character }, new string[] { "" }))
+                if (_mapInfo.CreateTable(dummyTableD, dummySurveyD, new string[] { "ID" }, new ColumnType[] { ColumnType.Char }, new string[] { "" }))
                 {
                     _mapInfo.CreateTableMap(dummyTableD, parentProj);
                     _mapInfo.CloseTable(dummyTableD);
@@ -790,9 +788,9 @@ namespace Galrono.Drillholes.Desurvey
                     }
                     else
                     { 
-                        if (project.CosteanSurveyType == CosteanSurveyType.Strip)
+                        if (project.CosteanSurveyType == CosteanSurveyType.DistanceBearing)
                         {
-                            if (project.CosteanSegmentLengthType == CosteanSegmentLengthType.Segment)
+                            if (project.CosteanSegmentLengthType == CosteanSegmentLengthType.Segments)
                             {
                                 desurveyMethod = DeSurveyMethods.GetSurveyCoords_TrenchSegmentsCumalative;
                             }
@@ -1095,7 +1093,7 @@ namespace Galrono.Drillholes.Desurvey
 
                 // The fill is drawn with a null pen so the overlap has no outline. The pen is set
                 // back to solid afterwards.
-                gs.PenPattern = (int)MIPen.KnownPatterns.Null;
+                gs.PenPattern = (int)MIPen.KnownPatterns.Empty;
                 gs.FillPattern = style.Pattern;
                 gs.FillForegroundColor = style.Foreground;
                 gs.FillBackgroundColor = style.Background;
@@ -1186,11 +1184,11 @@ namespace Galrono.Drillholes.Desurvey
                     // The field numbers returned are zero-based. Adding 1 gives the one-based
                     // numbers stored here.
                     mapInfoCommandMetaData.Add("\\Discover\\xsects\\holeid", mapInfo.GetTableFieldNumber(collarTable, 
-                        drillholeProject[DrillholeCollarFields.IdField]) + 1);
+                        drillholeProject[DrillholeCollarFields.HoleID]) + 1);
                     mapInfoCommandMetaData.Add("\\Discover\\xsects\\survey\\depth", mapInfo.GetTableFieldNumber(collarTable,
-                        drillholeProject[DrillholeCollarFields.DepthField]) + 1);
+                        drillholeProject[DrillholeCollarFields.Length]) + 1);
                     mapInfoCommandMetaData.Add("\\Discover\\xsects\\survey\\azimuth", mapInfo.GetTableFieldNumber(collarTable, 
-                        drillholeProject[DrillholeCollarFields.AzimuthField]) + 1);
+                        drillholeProject[DrillholeCollarFields.Azimuth]) + 1);
                     mapInfoCommandMetaData.Add("\\Discover\\xsects\\survey\\dip", "");
                     break;
                 case TableTypes.Downhole:
@@ -1224,9 +1222,9 @@ namespace Galrono.Drillholes.Desurvey
                 case TableTypes.CosteanCollar:
                     string trenchCollarTable = mapInfo.GetDrillholeTrenchCollarTable();
                     mapInfoCommandMetaData.Add("\\Discover\\xsects\\source", baseTable);
-                    mapInfoCommandMetaData.Add("\\Discover\\xsects\\holeid", mapInfo.GetTableFieldNumber(trenchCollarTable, drillholeProject[CosteanCollarFields.IdField]) + 1);
-                    mapInfoCommandMetaData.Add("\\Discover\\xsects\\survey\\depth", mapInfo.GetTableFieldNumber(trenchCollarTable, drillholeProject[CosteanCollarFields.DepthField]) + 1);
-                    mapInfoCommandMetaData.Add("\\Discover\\xsects\\survey\\azimuth", mapInfo.GetTableFieldNumber(trenchCollarTable, drillholeProject[CosteanCollarFields.AzimuthField]) + 1);
+                    mapInfoCommandMetaData.Add("\\Discover\\xsects\\holeid", mapInfo.GetTableFieldNumber(trenchCollarTable, drillholeProject[CosteanCollarFields.HoleID]) + 1);
+                    mapInfoCommandMetaData.Add("\\Discover\\xsects\\survey\\depth", mapInfo.GetTableFieldNumber(trenchCollarTable, drillholeProject[CosteanCollarFields.Length]) + 1);
+                    mapInfoCommandMetaData.Add("\\Discover\\xsects\\survey\\azimuth", mapInfo.GetTableFieldNumber(trenchCollarTable, drillholeProject[CosteanCollarFields.Bearing]) + 1);
                     mapInfoCommandMetaData.Add("\\Discover\\xsects\\survey\\dip", "");
                     break;
             }
@@ -2257,12 +2255,12 @@ namespace Galrono.Drillholes.Desurvey
                 // Drillhole and costean IDs are added to one list, so an ID present in both tables
                 // appears twice.
                 returner.AddRange(Utilities.CollarsWithinEnvelope(_mapInfo, _drillholeProject.DrillholeCollarTable.Name, 
-                    _drillholeProject[DrillholeCollarFields.IdField], envObj));    
+                    _drillholeProject[DrillholeCollarFields.HoleID], envObj));    
             }
             if (_drillholeProject.CosteanCollarTable != null)
             {
                 returner.AddRange(Utilities.CollarsWithinEnvelope(_mapInfo, _drillholeProject.CosteanCollarTable.Name, 
-                    _drillholeProject[CosteanCollarFields.IdField], envObj));
+                    _drillholeProject[CosteanCollarFields.HoleID], envObj));
             }
             return returner.ToArray();
         }
@@ -2291,14 +2289,14 @@ namespace Galrono.Drillholes.Desurvey
                 string quotedHoleID = holeID == null ? holeID : holeID.Replace("\"", "\"\"");
 
                 // Only makes sense to do the first test if the collar table has specified dip!
-                if (!string.IsNullOrEmpty(_drillholeProject[DrillholeCollarFields.DipField]))
+                if (!string.IsNullOrEmpty(_drillholeProject[DrillholeCollarFields.Dip]))
                 {
-                    query = string.Format("SELECT * FROM {0} WHERE {1} = \"{2}\"", _drillholeProject.DrillholeCollarTable.Name, _drillholeProject[DrillholeCollarFields.IdField], quotedHoleID);
+                    query = string.Format("SELECT * FROM {0} WHERE {1} = \"{2}\"", _drillholeProject.DrillholeCollarTable.Name, _drillholeProject[DrillholeCollarFields.HoleID], quotedHoleID);
                     if (_mapInfo.CreateTableQuery(query, tempTableName))
                     {
                         // Check dip isn't vertical - if it is, this is a non vertical hole
                         _mapInfo.SetTableCurrentRec(tempTableName, 0);
-                        double.TryParse(_mapInfo.GetTableFieldValue(tempTableName, _drillholeProject[DrillholeCollarFields.DipField]), styles, ci, out dValue);
+                        double.TryParse(_mapInfo.GetTableFieldValue(tempTableName, _drillholeProject[DrillholeCollarFields.Dip]), styles, ci, out dValue);
                         // The dip is truncated to an integer before comparing, so 89.5 counts as
                         // non-vertical and 90.7 as vertical. A value that fails to parse is 0,
                         // which marks the hole non-vertical.
@@ -2311,8 +2309,8 @@ namespace Galrono.Drillholes.Desurvey
 
                 if (isVertical)
                 {
-                    query = string.Format("SELECT * FROM {0} WHERE ({1} = \"{2}\") AND (({3} <> 90) AND ({3} <> -90))", _drillholeProject.DrillholeSurveyTable.Name, _drillholeProject[DrillholeSurveyFields.IdField], quotedHoleID, 
-                        _drillholeProject[DrillholeSurveyFields.AzimuthField]);
+                    query = string.Format("SELECT * FROM {0} WHERE ({1} = \"{2}\") AND (({3} <> 90) AND ({3} <> -90))", _drillholeProject.DrillholeSurveyTable.Name, _drillholeProject[DrillholeSurveyFields.HoleID], quotedHoleID, 
+                        _drillholeProject[DrillholeSurveyFields.Azimuth]);
                     // Any survey row whose checked value is not ±90 marks the hole non-vertical.
                     if (_mapInfo.CreateTableQuery(query, tempTableName))
                     {

@@ -11,6 +11,8 @@ using Galrono.Core.Geometry;
 
 namespace Galrono.Drillholes.Desurvey
 {
+    using GraphicsStream = Galrono.GraphicsStream.GraphicsStream;
+
     public static class GSUtilities
     {
         private delegate bool ClipLineDelegate(ref GSProjectPlane.XYZ w1, ref GSProjectPlane.XYZ w2, out bool w1Clipped, out bool w2Clipped);

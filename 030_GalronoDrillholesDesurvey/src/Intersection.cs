@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using Galrono.Core.Geometry;
 using Galrono.IO.Drillholes;
-using Galrono.GraphicsStream.Api;
 
 namespace Galrono.Drillholes.Desurvey
 {
@@ -149,16 +148,15 @@ namespace Galrono.Drillholes.Desurvey
 
           switch (type)
           {
-            case ObjectType.PolygonObject:
-            case ObjectType.RoundedPolyline:
+            case ObjectType.Region:
+            case ObjectType.RoundRect:
             // take the first point in the result, if it is contained by the intersecting object, add it
 
             // since the profile object is cloned then points from OverlayNodes will *not* be
             // ordered correctly. By matching the first point in the overlain result with the
             // first in the cloned object, we'll then know which direction to move in
-            case ObjectType.RectangleObject:
-            case ObjectType.CircleObject:
-            case ObjectType.EllipseObject:
+            case ObjectType.Rect:
+            case ObjectType.Ellipse:
               string firstPoint = "_firstPoint";
               // If the line starts inside an area object, the start itself is an intersection at
               // distance 0; otherwise only the crossing points are recorded.
@@ -179,7 +177,7 @@ namespace Galrono.Drillholes.Desurvey
             case ObjectType.PolyLine:
               // nothing we need to do
               break;
-            case ObjectType.MultipolygonObject:
+            case ObjectType.Collection:
               break;
           }
 

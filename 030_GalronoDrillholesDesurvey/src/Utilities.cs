@@ -410,12 +410,12 @@ namespace Galrono.Drillholes.Desurvey
                 if (i == 0)
                 {
                     if (!excludeFirstAndLast)
-                        intersections.Add(new Intersection("LANVARIO_SLN" + 0, sectionLine[0].X, sectionLine[0].Y, ObjectType.MI_OBJECT_POINT, lineColor, 0.0, double.NaN, false));
-                    intersections.Add(new Intersection("LANVARIO_SLN" + (i + 1), sectionLine[i + 1].X, sectionLine[i + 1].Y, ObjectType.MI_OBJECT_POINT, lineColor, segSegLength, double.NaN, false));
+                        intersections.Add(new Intersection("LANVARIO_SLN" + 0, sectionLine[0].X, sectionLine[0].Y, ObjectType.Point, lineColor, 0.0, double.NaN, false));
+                    intersections.Add(new Intersection("LANVARIO_SLN" + (i + 1), sectionLine[i + 1].X, sectionLine[i + 1].Y, ObjectType.Point, lineColor, segSegLength, double.NaN, false));
                 }
                 else
                 {
-                    intersections.Add(new Intersection("LANVARIO_SLN" + (i + 1), sectionLine[i + 1].X, sectionLine[i + 1].Y, ObjectType.MI_OBJECT_POINT, lineColor, totalActualLength, double.NaN, false));
+                    intersections.Add(new Intersection("LANVARIO_SLN" + (i + 1), sectionLine[i + 1].X, sectionLine[i + 1].Y, ObjectType.Point, lineColor, totalActualLength, double.NaN, false));
                 }
             }
 

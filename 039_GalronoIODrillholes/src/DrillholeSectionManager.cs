@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Data.OleDb;
 using System.Xml.Serialization;
-using Galrono.IO.Windows.Forms;
 
 namespace Galrono.IO.Drillholes
 {

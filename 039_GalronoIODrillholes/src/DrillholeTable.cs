@@ -3,7 +3,6 @@ using System.Data;
 using System.Data.Common;
 using System.IO;
 using System.Xml.Serialization;
-using Galrono.IO.Windows.Forms;
 using Galrono.Core.Geometry;
 
 namespace Galrono.IO.Drillholes
@@ -97,14 +96,16 @@ namespace Galrono.IO.Drillholes
 
         public enum TableType
         {
-            Internal
+            Internal, DrillholeCollar, Survey
         }
 
         public enum TableUsage
         {
             DrillholeCollar, DrillholeSurvey, Assay, Surface, GeologyPlan,
             Topography, CosteanCollar, CosteanSurvey, DrillholeTrace,
-            CosteanTrace
+            CosteanTrace,
+            // the sources that validation errors name
+            Collar, CollarNormal, Costean, Survey, Desurvey
         }
 
         public struct Field

@@ -1951,19 +1951,19 @@ namespace Galrono.IO.Drillholes
             var lengths = new List<string>();
 
             columns.Add("SectionName");
-            types.Add(Galrono.ColumnType.CHAR);
+            types.Add(Galrono.ColumnType.Char);
             lengths.Add("80");
             columns.Add("EnvelopeWidth");
-            types.Add(Galrono.ColumnType.DECIMAL);
+            types.Add(Galrono.ColumnType.Decimal);
             lengths.Add("");
             columns.Add("ReverseViewDirection");
-            types.Add(Galrono.ColumnType.LOGICAL);
+            types.Add(Galrono.ColumnType.Logical);
             lengths.Add("");
             columns.Add("ReadOnly");
-            types.Add(Galrono.ColumnType.LOGICAL);
+            types.Add(Galrono.ColumnType.Logical);
             lengths.Add("");
             columns.Add("Description");
-            types.Add(Galrono.ColumnType.CHAR);
+            types.Add(Galrono.ColumnType.Char);
             lengths.Add("254");
 
             var mapInfo = MIConnection.Instance;

@@ -4,18 +4,13 @@ using System.Linq;
 using Galrono.IO;
 using Galrono.IO.MapInfoProvider;
 using Galrono.IO.Drillholes;
-using Galrono.MIConnectionExtension;
-using Galrono.MapInfoProvider;
-using Galrono.MIDataStore;
 using System.Drawing;
 using System.IO;
 using System.Data.Common;
 using System.Data.Odbc;
 using System.Drawing.Imaging;
 using Galrono.Core.Geometry;
-using Queries = Galrono.IO.MiQuery.Queries;
 
-using Point = Galrono.Core.Geometry.Point;
 
 
 namespace Galrono.IO.Drillholes {

@@ -326,7 +326,7 @@ namespace StandardViews
         void RestoreView( ViewInfo view, bool restoreSize )
         {
             int frontWindow = _mapInfo.GetFrontWindowID ();
-            if (_mapInfo.GetWindowType (frontWindow) == Galrono.WindowType.Map)
+            if (_mapInfo.GetWindowType (frontWindow) == Galrono.WindowType.Mapper)
             {
                 // These are the same coordinate system and units AddView sets before reading, so
                 // the stored centre and zoom are applied in the terms they were captured in.
@@ -355,7 +355,7 @@ namespace StandardViews
         {
             int frontWindow = _mapInfo.GetFrontWindowID ();
             ViewInfo result = null;
-            if (_mapInfo.GetWindowType (frontWindow) == Galrono.WindowType.Map)
+            if (_mapInfo.GetWindowType (frontWindow) == Galrono.WindowType.Mapper)
             {
                 FormAddView dlgAdd = new FormAddView ();
                 ViewInfo v = new ViewInfo (); 

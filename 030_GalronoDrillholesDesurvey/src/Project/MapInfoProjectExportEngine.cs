@@ -4,7 +4,6 @@ using System.Text;
 using System.Linq;
 using Galrono.IO;
 using Galrono.IO.Drillholes;
-using Galrono.IO.IOGeneric;
 using Galrono.IO.Zip;
 using Galrono.IO.MapInfoProvider;
 

@@ -3,7 +3,6 @@ using System.IO;
 using System.Linq;
 using Galrono.IO;
 using Galrono.IO.Drillholes;
-using Galrono.IO.IOGeneric;
 using Microsoft.Win32;
 using Galrono.IO.MapInfoProvider;
 

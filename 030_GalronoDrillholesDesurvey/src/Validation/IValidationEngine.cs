@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 
-using Galrono.Geometry;
 using Galrono.IO.Drillholes;
 
 namespace Galrono.Drillholes.Desurvey.Validation

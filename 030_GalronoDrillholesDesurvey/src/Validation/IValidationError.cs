@@ -806,21 +806,21 @@ namespace Galrono.Drillholes.Desurvey.Validation
             string query = "_CollarRecord";
             // The collar id is escaped because it is placed inside a quoted string literal.
             mapInfo.CreateTableQuery(string.Format("SELECT * FROM {0} WHERE {1} = \"{2}\"", 
-                drillholeProject.DrillholeCollarTable.Name, drillholeProject[DrillholeCollarFields.Id], EscapeString(Collar)), query);
+                drillholeProject.DrillholeCollarTable.Name, drillholeProject[DrillholeCollarFields.HoleID], EscapeString(Collar)), query);
 
             // Read from the query's current row, which is the first matching collar if duplicates
             // exist.
-            double eoh = mapInfo.GetTableFieldDoubleValue(query, drillholeProject[DrillholeCollarFields.EndOfHoleDepth]);
+            double eoh = mapInfo.GetTableFieldDoubleValue(query, drillholeProject[DrillholeCollarFields.Length]);
             // For a survey table the from-depth of the row is set; any other table is treated as
             // an assay table and its to-depth is set.
             if (drillholeProject.DrillholeSurveyTable != null &&
                 Table == drillholeProject.DrillholeSurveyTable.Name)
             {
-                result = mapInfo.SetTableFieldValue(Table, drillholeProject[DrillholeSurveyFields.FromDepth], eoh.ToString(MIConnection.US_CULTURE), Rows[0]);
+                result = mapInfo.SetTableFieldValue(Table, drillholeProject[DrillholeSurveyFields.Depth], eoh.ToString(MIConnection.US_CULTURE), Rows[0]);
             }
             else
             {
-                result = mapInfo.SetTableFieldValue(Table, drillholeProject[Table, AssayFields.ToDepth], eoh.ToString(MIConnection.US_CULTURE), Rows[0]);
+                result = mapInfo.SetTableFieldValue(Table, drillholeProject[Table, AssayFields.To], eoh.ToString(MIConnection.US_CULTURE), Rows[0]);
             }
             // The temporary query is closed whatever the outcome of the write.
             mapInfo.CloseTable(query);
@@ -1311,12 +1311,12 @@ namespace Galrono.Drillholes.Desurvey.Validation
             if (Rows.Length == 1)
             {
                 mapInfo.SetTableCurrentRec(Table, Rows[0]);
-                double from = mapInfo.GetTableFieldDoubleValue(Table, drillholeProject[Table, AssayFields.FromDepth]);
-                double to = mapInfo.GetTableFieldDoubleValue(Table, drillholeProject[Table, AssayFields.ToDepth]);
+                double from = mapInfo.GetTableFieldDoubleValue(Table, drillholeProject[Table, AssayFields.From]);
+                double to = mapInfo.GetTableFieldDoubleValue(Table, drillholeProject[Table, AssayFields.To]);
                 // The result of the first write is overwritten by the second, so success reflects
                 // the to-depth write alone.
-                result = mapInfo.SetTableFieldValue(Table, drillholeProject[Table, AssayFields.FromDepth], to.ToString(MIConnection.US_CULTURE), Rows[0]);
-                result = mapInfo.SetTableFieldValue(Table, drillholeProject[Table, AssayFields.ToDepth], from.ToString(MIConnection.US_CULTURE), Rows[0]);
+                result = mapInfo.SetTableFieldValue(Table, drillholeProject[Table, AssayFields.From], to.ToString(MIConnection.US_CULTURE), Rows[0]);
+                result = mapInfo.SetTableFieldValue(Table, drillholeProject[Table, AssayFields.To], from.ToString(MIConnection.US_CULTURE), Rows[0]);
             }
             else
             {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
-using Galrono.Geometry;
 using Galrono.IO.Drillholes;
 using MapInfo;
 
@@ -240,7 +239,7 @@ namespace Galrono.Drillholes.Desurvey.Validation
 				if (fields != null)
 				{
 					string tableName = project.DrillholeCollarTable.Name;
-					errors.AddRange(ValidateField(tableName, fields, project[DrillholeCollarFields.HoleId], null, VALID_STRING_OR_NUMERIC));
+					errors.AddRange(ValidateField(tableName, fields, project[DrillholeCollarFields.HoleID], null, VALID_STRING_OR_NUMERIC));
 					errors.AddRange(ValidateField(tableName, fields, project[DrillholeCollarFields.X], null, VALID_NUMERIC));
 					errors.AddRange(ValidateField(tableName, fields, project[DrillholeCollarFields.Y], null, VALID_NUMERIC));
 					errors.AddRange(ValidateField(tableName, fields, project[DrillholeCollarFields.Z], null, VALID_NUMERIC));
@@ -256,7 +255,7 @@ namespace Galrono.Drillholes.Desurvey.Validation
 				if (fields != null)
 				{
 					string tableName = project.DrillholeSurveyTable.Name;
-					errors.AddRange(ValidateField(tableName, fields, project[DrillholeSurveyFields.HoleId], null, VALID_STRING_OR_NUMERIC));
+					errors.AddRange(ValidateField(tableName, fields, project[DrillholeSurveyFields.HoleID], null, VALID_STRING_OR_NUMERIC));
 					errors.AddRange(ValidateField(tableName, fields, project[DrillholeSurveyFields.Azimuth], null, VALID_NUMERIC));
 					errors.AddRange(ValidateField(tableName, fields, project[DrillholeSurveyFields.AzimuthCorrection], null, VALID_NUMERIC));
 					errors.AddRange(ValidateField(tableName, fields, project[DrillholeSurveyFields.AzimuthCorrected], null, VALID_NUMERIC));
@@ -285,12 +284,12 @@ namespace Galrono.Drillholes.Desurvey.Validation
 				if (fields != null)
 				{
 					string tableName = project.CosteanCollarTable.Name;
-					errors.AddRange(ValidateField(tableName, fields, project[CosteanCollarFields.LineId], null, VALID_STRING_OR_NUMERIC));
+					errors.AddRange(ValidateField(tableName, fields, project[CosteanCollarFields.HoleID], null, VALID_STRING_OR_NUMERIC));
 					errors.AddRange(ValidateField(tableName, fields, project[CosteanCollarFields.X], null, VALID_NUMERIC));
 					errors.AddRange(ValidateField(tableName, fields, project[CosteanCollarFields.Y], null, VALID_NUMERIC));
 					errors.AddRange(ValidateField(tableName, fields, project[CosteanCollarFields.Z], null, VALID_NUMERIC));
 					errors.AddRange(ValidateField(tableName, fields, project[CosteanCollarFields.Length], null, VALID_NUMERIC));
-					errors.AddRange(ValidateField(tableName, fields, project[CosteanCollarFields.Azimuth], null, VALID_NUMERIC));
+					errors.AddRange(ValidateField(tableName, fields, project[CosteanCollarFields.Bearing], null, VALID_NUMERIC));
 				}
 			}
 			if (project.CosteanSurveyTable != null)
@@ -300,12 +299,12 @@ namespace Galrono.Drillholes.Desurvey.Validation
 				if (fields != null)
 				{
 					string tableName = project.CosteanSurveyTable.Name;
-					errors.AddRange(ValidateField(tableName, fields, project[CosteanSurveyFields.LineId], null, VALID_STRING_OR_NUMERIC));
-					errors.AddRange(ValidateField(tableName, fields, project[CosteanSurveyFields.Azimuth], null, VALID_NUMERIC));
+					errors.AddRange(ValidateField(tableName, fields, project[CosteanSurveyFields.HoleID], null, VALID_STRING_OR_NUMERIC));
+					errors.AddRange(ValidateField(tableName, fields, project[CosteanSurveyFields.Bearing], null, VALID_NUMERIC));
 					errors.AddRange(ValidateField(tableName, fields, project[CosteanSurveyFields.AzimuthCorrection], null, VALID_NUMERIC));
 					errors.AddRange(ValidateField(tableName, fields, project[CosteanSurveyFields.AzimuthCorrected], null, VALID_NUMERIC));
-					errors.AddRange(ValidateField(tableName, fields, project[CosteanSurveyFields.Depth], null, VALID_NUMERIC));
-					errors.AddRange(ValidateField(tableName, fields, project[CosteanSurveyFields.Dip], null, VALID_NUMERIC));
+					errors.AddRange(ValidateField(tableName, fields, project[CosteanSurveyFields.Length], null, VALID_NUMERIC));
+					errors.AddRange(ValidateField(tableName, fields, project[CosteanSurveyFields.Inclination], null, VALID_NUMERIC));
 					errors.AddRange(ValidateField(tableName, fields, project[CosteanSurveyFields.DipCorrection], null, VALID_NUMERIC));
 					errors.AddRange(ValidateField(tableName, fields, project[CosteanSurveyFields.DipCorrected], null, VALID_NUMERIC));
 
@@ -329,7 +328,7 @@ namespace Galrono.Drillholes.Desurvey.Validation
 				{
 					string tableName = project.TopographyTable.Name;					
 					// The topography value column is looked up through the polygon value mapping.
-					errors.AddRange(ValidateField(tableName, fields, project[PolygonFields.Value], null, VALID_NUMERIC));
+					errors.AddRange(ValidateField(tableName, fields, project[PolygonFields.Z], null, VALID_NUMERIC));
 				}
 				
 			}
@@ -340,7 +339,7 @@ namespace Galrono.Drillholes.Desurvey.Validation
 				if (fields != null && fields.Length > 0)
 				{
 					string tableName = project.PolygonTable.Name;
-					errors.AddRange(ValidateField(tableName, fields, project[PolygonFields.Label], null, VALID_STRING_OR_NUMERIC));
+					errors.AddRange(ValidateField(tableName, fields, project[PolygonFields.ID], null, VALID_STRING_OR_NUMERIC));
 				}
 
 			}
@@ -380,7 +379,7 @@ namespace Galrono.Drillholes.Desurvey.Validation
 					// The mapping read for this table becomes the default key value for the next
 					// assay table, so a table without its own metadata entry reuses the previous
 					// table's value; the first table falls back to an empty string.
-					var currentFieldMapping = GetCurrentFieldMapping(mapInfo, tableName, fields, MapInfoDrillholeProject.MetaDataKey(AssayFields.HoleId), holeIdMapping, out holeIdMapping);
+					var currentFieldMapping = GetCurrentFieldMapping(mapInfo, tableName, fields, MapInfoDrillholeProject.MetaDataKey(AssayFields.HoleID), holeIdMapping, out holeIdMapping);
 					errors.AddRange(ValidateField(tableName, fields, holeIdName, currentFieldMapping, VALID_STRING_OR_NUMERIC));
 
 					currentFieldMapping = GetCurrentFieldMapping(mapInfo, tableName, fields, MapInfoDrillholeProject.MetaDataKey(AssayFields.From), fromMapping, out fromMapping);

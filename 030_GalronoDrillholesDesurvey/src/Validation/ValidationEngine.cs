@@ -196,7 +196,7 @@ namespace Galrono.Drillholes.Desurvey.Validation
 		///////////////////////////////////////////////////////////
 		#region Static methods
 
-		public static Process RunProjectValidation(string projectName, bool triggerImport, EventHandler callbackWhenComplete)
+		public static Process RunProjectValidation(string projectName, bool triggerImport, EventHandler callbackWhenComplete = null)
 		{
 			Process process = new Process();
 			process.EnableRaisingEvents = false;
@@ -742,9 +742,9 @@ namespace Galrono.Drillholes.Desurvey.Validation
 								if (_surveyDuplicateDepthValues)
 								{
 									int indexCol = int.Parse(MIConnection.Instance.GetTableMetadata(miBaseTable,
-										MapInfoDrillholeProject.MetaDataKey(DrillholeSurveyFields.CollarIDIndex)));
+										MapInfoDrillholeProject.MetaDataKey(DrillholeSurveyFields.HoleID)));
 									int indexDepth = int.Parse(MIConnection.Instance.GetTableMetadata(miBaseTable,
-										MapInfoDrillholeProject.MetaDataKey(DrillholeSurveyFields.DepthIndex)));
+										MapInfoDrillholeProject.MetaDataKey(DrillholeSurveyFields.Depth)));
 									errors.AddRange(CheckDuplicateDepthValues(table, miBaseTable, "Depth_DB", collar, indexCol, indexDepth));
 								}
 
@@ -1117,7 +1117,7 @@ namespace Galrono.Drillholes.Desurvey.Validation
 			bool checkLengths, checkAzimuth;
 			bool checkEOHLengthMismatch;
 			string miBaseTable = drillholeProject.CosteanCollarTable.Name;
-			checkAzimuth = !string.IsNullOrEmpty(drillholeProject[CosteanCollarFields.Azimuth]);
+			checkAzimuth = !string.IsNullOrEmpty(drillholeProject[CosteanCollarFields.Bearing]);
 			checkLengths = !string.IsNullOrEmpty(drillholeProject[CosteanCollarFields.Length]);
 
 			// Costean lengths are collected only for the assay EOH check. The survey EOH flag does
@@ -1528,21 +1528,21 @@ namespace Galrono.Drillholes.Desurvey.Validation
 							if (dbTable == "Survey")
 							{
 								rowID = int.Parse(MIConnection.Instance.GetTableMetadata(miBaseTable,
-									MapInfoDrillholeProject.MetaDataKey(DrillholeSurveyFields.CollarIDIndex)));
+									MapInfoDrillholeProject.MetaDataKey(DrillholeSurveyFields.HoleID)));
 								errors.Add(new ValidationErrorCollarAdded(miBaseTable, collarID,
 									DrillholeTable.TableUsage.Survey, new int[] { rowID }));
 							}
 							else if (dbTable == "CosteanSurvey")
 							{
 								rowID = int.Parse(MIConnection.Instance.GetTableMetadata(miBaseTable,
-									MapInfoDrillholeProject.MetaDataKey(CosteanSurveyFields.CollarIDIndex)));
+									MapInfoDrillholeProject.MetaDataKey(CosteanSurveyFields.HoleID)));
 								errors.Add(new ValidationErrorCollarAdded(miBaseTable, collarID,
 									DrillholeTable.TableUsage.CosteanSurvey, new int[] { rowID }));
 							}
 							else
 							{
 								rowID = int.Parse(MIConnection.Instance.GetTableMetadata(miBaseTable,
-									MapInfoDrillholeProject.MetaDataKey(AssayFields.CollarIDIndex)));
+									MapInfoDrillholeProject.MetaDataKey(AssayFields.HoleID)));
 								errors.Add(new ValidationErrorCollarAdded(miBaseTable, collarID,
 									DrillholeTable.TableUsage.Assay, new int[] { rowID }));
 							}

@@ -3,7 +3,6 @@ using System.Data;
 using System.Data.Common;
 using System.IO;
 using System.Windows.Forms;
-using Galrono.IO.Dbase;
 
 namespace Galrono.IO.MapInfoProvider
 {

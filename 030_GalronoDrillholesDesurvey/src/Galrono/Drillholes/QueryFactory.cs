@@ -233,7 +233,7 @@ public static class QueryFactory
 	{
 		// Min values go to the Start columns and max values to the End columns. Arguments {4} to
 		// {6} and {10} to {12} must keep that pairing.
-		return string.Format(CultureInfo.InvariantCulture, "UPDATE {0} SET {1} = {4}, {2} = {5}, {3} = {6}, {7} = {8}, {9} = {10}, {11} = {12} WHERE {13} = '{14}'", DRILLHOLE_COLLAR_TABLE, COLLAR_START_X, COLLAR_START_Y, COLLAR_START_Z, minX, minY, minZ, COLLAR_END_X, COLLAR_END_Y, COLLAR_END_Z, maxX, maxY, maxZ, COLLAR_HOLEID, EscapeLiteral(collarID));
+		return string.Format(CultureInfo.InvariantCulture, "UPDATE {0} SET {1} = {4}, {2} = {5}, {3} = {6}, {7} = {10}, {8} = {11}, {9} = {12} WHERE {13} = '{14}'", DRILLHOLE_COLLAR_TABLE, COLLAR_START_X, COLLAR_START_Y, COLLAR_START_Z, minX, minY, minZ, COLLAR_END_X, COLLAR_END_Y, COLLAR_END_Z, maxX, maxY, maxZ, COLLAR_HOLEID, EscapeLiteral(collarID));
 	}
 	public static string CollarsInvertDip()
 	{
@@ -276,7 +276,7 @@ public static class QueryFactory
 	}
 	public static string CosteanCollarSetBounds(string collarID, double minX, double minY, double minZ, double maxX, double maxY, double maxZ)
 	{
-		return string.Format(CultureInfo.InvariantCulture, "UPDATE {0} SET {1} = {4}, {2} = {5}, {3} = {6}, {7} = {8}, {9} = {10}, {11} = {12} WHERE {13} = '{14}'", COSTEAN_COLLAR_TABLE, COLLAR_START_X, COLLAR_START_Y, COLLAR_START_Z, minX, minY, minZ, COLLAR_END_X, COLLAR_END_Y, COLLAR_END_Z, maxX, maxY, maxZ, COLLAR_HOLEID, EscapeLiteral(collarID));
+		return string.Format(CultureInfo.InvariantCulture, "UPDATE {0} SET {1} = {4}, {2} = {5}, {3} = {6}, {7} = {10}, {8} = {11}, {9} = {12} WHERE {13} = '{14}'", COSTEAN_COLLAR_TABLE, COLLAR_START_X, COLLAR_START_Y, COLLAR_START_Z, minX, minY, minZ, COLLAR_END_X, COLLAR_END_Y, COLLAR_END_Z, maxX, maxY, maxZ, COLLAR_HOLEID, EscapeLiteral(collarID));
 	}
 	public static string CosteanCollarsInvertDip()
 	{

@@ -1,0 +1,59 @@
+using System;
+using System.Linq;
+using Galrono.Drillholes.Desurvey.Validation;
+using Xunit;
+
+namespace Galrono.Tests.DesurveyTests
+{
+    public class ValidationTests
+    {
+        [Fact]
+        public void EachBrokenRuleIsReportedAndOnlyTheFixableOnesOfferAFix()
+        {
+            // The errors reach the host through the current connection, here one with no host.
+            var mapInfo = new MIConnection(false);
+            using (var cache = new DesurveyCache())
+            {
+                cache.Collars("Collar",
+                    new object[] { "H1", 0.0, 0.0, 0.0, -60.0, 90.0, 50.0 },
+                    new object[] { "H2", 20.0, 20.0, 0.0, -95.0, 90.0, 30.0 },
+                    new object[] { "H3", 40.0, 40.0, 0.0, -60.0, 90.0, 30.0 },
+                    new object[] { "H3", 60.0, 60.0, 0.0, -60.0, 90.0, 30.0 });
+                cache.Surveys("Survey",
+                    new object[] { "H1", 0.0, 90.0, -60.0, DBNull.Value, 0.0 },
+                    new object[] { "H1", 60.0, 90.0, -60.0, DBNull.Value, 1.0 },
+                    new object[] { "H2", 0.0, 90.0, -60.0, DBNull.Value, 0.0 });
+                cache.Assays("Assays",
+                    new object[] { "H1", 0.0, 10.0 }, new object[] { "H1", 12.0, 20.0 }, new object[] { "H1", 18.0, 25.0 },
+                    new object[] { "H2", 5.0, 3.0 });
+                var engine = new ValidationEngine(cache.Connection, new TestProject("Collars", "Surveys", "Assays"))
+                {
+                    CollarDuplicatesNames = true, SurveyDipRange = true, SurveyCollarEOHMismatch = true,
+                    AssayOverlappingSampleIntervals = true, AssaySampleIntervalGaps = true, AssaySampleIntervalMaxGap = 0.5
+                };
+
+                Assert.False(engine.ValidateDrillholes(null));
+                IValidationError[] errors = engine.ValidationErrors;
+                Func<Type, string, IValidationError[]> of = (type, collar) => errors.Where(e => e.GetType() == type && e.Collar == collar).ToArray();
+
+                Assert.Single(of(typeof(ValidationErrorDuplicateCollar), "H3"));
+                Assert.Equal("Collars", of(typeof(ValidationErrorFieldOutsideRange), "H2").Single().Table);
+                var eoh = of(typeof(ValidationErrorEOHLongerThanCollar), "H1").Single();
+                Assert.True(eoh.CanFix(20.0));
+                Assert.False(eoh.CanFix(5.0));
+                Assert.Equal(new[] { 0, 1 }, of(typeof(ValidationErrorSampleGap), "H1").Single().Rows);
+                Assert.Equal(new[] { 1, 2 }, of(typeof(ValidationErrorOverlappingSample), "H1").Single().Rows);
+                // A single reversed interval can be flipped; the neighbouring overlap, gap and
+                // duplicate are reported only.
+                var reversed = of(typeof(ValidationErrorOverlappingSample), "H2").Single();
+                Assert.True(reversed.CanFix(0));
+                Assert.False(of(typeof(ValidationErrorOverlappingSample), "H1").Single().CanFix(0));
+                Assert.Equal(6, errors.Length);
+
+                // The fixes write to the host's tables; with no host nothing is marked fixed.
+                Assert.False(engine.AutoFixErrors(mapInfo, 20.0, new[] { eoh, reversed }, null));
+                Assert.DoesNotContain(errors, e => e.Fixed);
+            }
+        }
+    }
+}
