@@ -125,9 +125,9 @@ namespace Graphing
 			}
 			compilerParameters.GenerateInMemory = true;
 			compilerParameters.GenerateExecutable = false;
-			compilerParameters.ReferencedAssemblies.Add("system.dll");
-			compilerParameters.ReferencedAssemblies.Add("system.data.dll");
-			compilerParameters.ReferencedAssemblies.Add(CreateDllPath("Galrono.graph.dll"));
+			compilerParameters.ReferencedAssemblies.Add("System.dll");
+			compilerParameters.ReferencedAssemblies.Add("System.Data.dll");
+			compilerParameters.ReferencedAssemblies.Add(CreateDllPath("Galrono.Graph.dll"));
 			compilerParameters.ReferencedAssemblies.Add(CreateDllPath("Galrono.Core.dll"));
 			compilerParameters.ReferencedAssemblies.Add(CreateDllPath(AppDomain.CurrentDomain.FriendlyName));
 			string value = "using System; using System.Data; using Graphing; using Galrono;public class DynamicCalcInstance:Graphing.DynamicColumn {public DynamicCalcInstance(){}" + strExpression + "}";
@@ -202,10 +202,10 @@ namespace Graphing
 			}
 			compilerParameters.GenerateInMemory = true;
 			compilerParameters.GenerateExecutable = false;
-			compilerParameters.ReferencedAssemblies.Add("system.dll");
-			compilerParameters.ReferencedAssemblies.Add("system.data.dll");
-			compilerParameters.ReferencedAssemblies.Add(CreateDllPath("Galrono.graph.pointdata.dll"));
-			compilerParameters.ReferencedAssemblies.Add(CreateDllPath("Galrono.graph.dll"));
+			compilerParameters.ReferencedAssemblies.Add("System.dll");
+			compilerParameters.ReferencedAssemblies.Add("System.Data.dll");
+			compilerParameters.ReferencedAssemblies.Add(CreateDllPath("Galrono.Graph.PointData.dll"));
+			compilerParameters.ReferencedAssemblies.Add(CreateDllPath("Galrono.Graph.dll"));
 			compilerParameters.ReferencedAssemblies.Add(CreateDllPath("Galrono.Core.dll"));
 			compilerParameters.ReferencedAssemblies.Add(CreateDllPath(AppDomain.CurrentDomain.FriendlyName));
 			string value = "using System; using System.Data; using Graphing; using Galrono; using Galrono.Graph.PointData;public class DynamicCalcInstance:Graphing.DynamicCalc {public DynamicCalcInstance(){}public override double Eval(IRowStore row){try {if (" + array[0] + ") return (" + array[1] + ");else return (" + array[2] + ");} catch { return double.NaN; }}}";
@@ -265,10 +265,10 @@ namespace Graphing
 			}
 			compilerParameters.GenerateInMemory = true;
 			compilerParameters.GenerateExecutable = false;
-			compilerParameters.ReferencedAssemblies.Add("system.dll");
-			compilerParameters.ReferencedAssemblies.Add("system.data.dll");
-			compilerParameters.ReferencedAssemblies.Add(CreateDllPath("Galrono.graph.pointdata.dll"));
-			compilerParameters.ReferencedAssemblies.Add(CreateDllPath("Galrono.graph.dll"));
+			compilerParameters.ReferencedAssemblies.Add("System.dll");
+			compilerParameters.ReferencedAssemblies.Add("System.Data.dll");
+			compilerParameters.ReferencedAssemblies.Add(CreateDllPath("Galrono.Graph.PointData.dll"));
+			compilerParameters.ReferencedAssemblies.Add(CreateDllPath("Galrono.Graph.dll"));
 			compilerParameters.ReferencedAssemblies.Add(CreateDllPath("Galrono.Core.dll"));
 			compilerParameters.ReferencedAssemblies.Add(CreateDllPath(AppDomain.CurrentDomain.FriendlyName));
 			string value = "using System; using System.Data; using Graphing; using Galrono; using Galrono.Graph.PointData;public class DynamicCalcInstance:Graphing.DynamicCalc {public DynamicCalcInstance(){}public override double Eval(IRowStore row){try {return (" + strExpression + ");} catch { return double.NaN; }}}";

@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Drawing.Design;
 using Galrono.Core;
 using Galrono.Graph;
-using Galrono.Graph.DrawObjects;
 using Galrono.Graph.PointData;
 
 namespace Graphing

@@ -2,8 +2,6 @@ using System;
 using System.Drawing;
 using System.IO;
 using Galrono.Graph.PointData;
-using Geo;
-using Graphing.UIEditors;
 using SlimDX;
 using SlimDX.Direct3D9;
 using SlimDX.Windows;
@@ -207,7 +205,7 @@ Matrix.RotationYawPitchRoll(yaw, pitch, roll) * Matrix.Translation(x, y, z));
             {
                 // Lock offset and size 0 map the whole buffer.
                 DataStream vertices = vb.Lock(0, 0, LockFlags.None);
-                Galrono.WorldWind.Utility.ComputeBoundingBox(vertices, _mesh.VertexCount, _mesh.VertexFormat, out Min, out Max);
+                Utility.ComputeBoundingBox(vertices, _mesh.VertexCount, _mesh.VertexFormat, out Min, out Max);
 
                 Found = true;
             }

@@ -1,8 +1,6 @@
 using System;
 using System.Drawing;
 using Galrono.Core.Geometry;
-using TableData.Data;
-using Utility = TableData.Utility;
 using Galrono.Graph.PointData;
 using SlimDX.Direct3D9;
 using SlimDX;
@@ -175,7 +173,7 @@ namespace Graphing
                     // Snapshot the size now, because the fill and the draw both rely on this exact
                     // count.
                     _nNumPointsSelectedVertexBufferSize = this.TotalSelectedPointCount;
-                    _vertexBufferSelection = new VertexBuffer(_graphDisplay.DrawArgs._device, Utility.SizeOf(typeof(SizedPointVertex), _nNumPointsSelectedVertexBufferSize), Usage.WriteOnly | Usage.Dynamic | Usage.Points, SizedPointVertex.Format, Pool.Default);
+                    _vertexBufferSelection = new VertexBuffer(_graphDisplay.DrawArgs._device, Utility.SizeOf(typeof(SizedPointVertex), _nNumPointsSelectedVertexBufferSize), Usage.WriteOnly | Usage.Dynamic | Usage.Points, SizedPointVertex.FVF_Flags, Pool.Default);
 
                     // Fill vertex buffer
                     OnCreateSelectionVertexBuffer(_vertexBufferSelection, null);
@@ -265,7 +263,7 @@ namespace Graphing
         {
             if (_vertexBufferSelection == null) return;
             // Render Selection            
-            device.VertexFormat = SizedPointVertex.Format;
+            device.VertexFormat = SizedPointVertex.FVF_Flags;
             device.SetStreamSource(0, _vertexBufferSelection, 0, D3DX.GetFVFVertexSize(device.VertexFormat));
             // Point lists draw one primitive per vertex, so the count equals the snapshot taken
             // when the buffer was sized.

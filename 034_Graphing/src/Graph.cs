@@ -2421,7 +2421,7 @@ namespace Graphing
             PointData.IPointData point = GetPointXYZ(0, out dX, out dY, out dZ);
             // The type is matched by its full name. Non-drawable groups are searched member by
             // member, and drawable groups are treated as single points.
-            if (point.GetType().FullName == "Graphing.GroupPointData")
+            if (point.GetType() == typeof(GroupPointData))
             {
                 if (!((GroupPointData)point).Drawable)
                 {
@@ -2541,7 +2541,7 @@ namespace Graphing
             if (Count < 1) { return 0; }
             float dX, dY, dZ;
             PointData.IPointData point = GetPointXYZ(0, out dX, out dY, out dZ);
-            if (point.GetType().FullName == "Graphing.GroupPointData" && !((GroupPointData)point).Drawable)
+            if (point.GetType() == typeof(GroupPointData) && !((GroupPointData)point).Drawable)
             {
                 GroupPointData group;
                 Points pointCache = DataSource;

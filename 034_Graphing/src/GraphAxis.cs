@@ -6,6 +6,7 @@ using System.ComponentModel;
 using System.Collections;
 using System.Collections.Generic;
 using Galrono.GraphicsStream;
+using XDate = ZedGraph.XDate;
 
 namespace Graphing
 {
@@ -40,7 +41,7 @@ namespace Graphing
       /// Builds the text mesh at once, so this needs a live device and must run on the rendering
       /// thread. The mesh is owned by the label and is released by ClearLabels.
       /// </summary>
-      public Label(Axis axis, Axis axisMovement, Device device, Font font, string text, float x, float y, float z)
+      public Label(Axis axis, Axis axisMovement, Device device, System.Drawing.Font font, string text, float x, float y, float z)
       {
         this.Position = new Vector3(x, y, z);
         Message = text;
@@ -531,7 +532,7 @@ namespace Graphing
     /// so a title or tick text that repeats on an axis gets only one mesh.
     /// </summary>
     private void AddLabel(Axis axis, Axis axisMovement, Device device, 
-      string message, Font font, float x, float y, float z)
+      string message, System.Drawing.Font font, float x, float y, float z)
     {
       if (message == null || message.Length < 1)
         return;

@@ -10,6 +10,8 @@ namespace Graphing
         public object pointObj;
         public IGraph graph;
 
+        public GraphChangedEventArgs(IGraph graphChanged) : this(graphChanged, null) { }
+
         public GraphChangedEventArgs(IGraph graphChanged, object pointChanged)
         {
             graph = graphChanged;

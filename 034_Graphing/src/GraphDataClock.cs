@@ -939,7 +939,7 @@ namespace Graphing
 			// Export the pie slices
 			exporter.Start();
             exporter.PenWidth = 1.0f;
-			exporter.FillPattern = GSPatternType.Solid;
+			exporter.FillPattern = FillPatterns.ksolid;
 
 			outerRadius = Radius / (_innerGroups.Length + 1);
 			outerSliceWidth = 360.0f / _outerGroups.Length;

@@ -136,7 +136,7 @@ namespace Graphing
 				&&  _textureBitmap != null )
 				{
 					System.IO.MemoryStream stream = new System.IO.MemoryStream();
-						_textureBitmap.Save( stream, System.Drawing.Imaging.ImageFormat.Bmp ); stream.Position = 0;
+						_textureBitmap.Save( stream, global::System.Drawing.Imaging.ImageFormat.Bmp ); stream.Position = 0;
 						_texture = Texture.FromStream( device, stream, Usage.None, Pool.Managed  );
 				}
 			}

@@ -1097,8 +1097,8 @@ namespace Graphing
                 _deviceManager.Device.SetRenderState(RenderState.PointSizeMin, 1.0f);
                 _deviceManager.Device.SetRenderState(RenderState.PointSizeMax, 100.0f);
                 _deviceManager.Device.SetRenderState(RenderState.AlphaBlendEnable, true);
-                _deviceManager.Device.SetRenderState(RenderState.SourceBlend, Blend.SourceAlpha);
-                _deviceManager.Device.SetRenderState(RenderState.DestinationBlend, Blend.InverseSourceAlpha);
+                _deviceManager.Device.SetRenderState(RenderState.SourceBlend, Direct3D.Blend.SourceAlpha);
+                _deviceManager.Device.SetRenderState(RenderState.DestinationBlend, Direct3D.Blend.InverseSourceAlpha);
                 _deviceManager.Device.SetRenderState(RenderState.AlphaBlendEnable, true);
                 _deviceManager.Device.SetSamplerState(0, SamplerState.MinFilter, TextureFilter.Linear);
                 _deviceManager.Device.SetSamplerState(0, SamplerState.MagFilter, TextureFilter.Linear);

@@ -307,7 +307,7 @@ namespace Graphing
 				}
 				else
 				{
-					if( System.Windows.Forms.MessageBox.Show( ((GraphDisplay) this.Display ).FindForm(), string.Format( "Render Exception [{0}]. Remove Sub Graph?", ex.Message ), "GraphDisplay", System.Windows.Forms.MessageBoxButtons.YesNo ) == System.Windows.Forms.DialogResult.Yes )
+					if( global::System.Windows.Forms.MessageBox.Show( ((GraphDisplay) this.Display ).FindForm(), string.Format( "Render Exception [{0}]. Remove Sub Graph?", ex.Message ), "GraphDisplay", global::System.Windows.Forms.MessageBoxButtons.YesNo ) == global::System.Windows.Forms.DialogResult.Yes )
 					{
 						if( this._graphs[ i ] is IDisposable )
 						{

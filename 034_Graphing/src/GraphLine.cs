@@ -311,7 +311,7 @@ namespace Graphing
                     pointList[j].Y = y;
                     pointList[j].Z = z;
                 }
-                line.DrawTransformed(pointList, mView, new Color4(System.Drawing.Color.Red));
+                line.DrawTransformed(pointList, mView, new Color4(global::System.Drawing.Color.Red));
                 if (_showPoints)
                     device.DrawPrimitives(PrimitiveType.PointList, _lineSegmentVertexStart[i], _lineSegmentVertexCount[i]);
             }

@@ -9,7 +9,6 @@ namespace Graphing {
     using System.Xml;
     using Galrono.GraphicsStream;
 
-    using Engine;
 
     using SlimDX;
     using SlimDX.Direct3D9;

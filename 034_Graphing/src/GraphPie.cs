@@ -6,7 +6,6 @@ using System.Drawing;
 using System.Threading;
 using SlimDX;
 using SlimDX.Direct3D9;
-using Primitives3D;
 using System.Reflection;
 using Galrono.GraphicsStream;
 using Galrono.Core.Geometry;

@@ -232,7 +232,7 @@ namespace Graphing
                     }
                 // ComputePieCoords returns the angle where this petal ends, which becomes the
                 // start of the next petal.
-                pieDeg = ComputePieCoords(degSize, out xVertices, out yVertices, out zVertices, pieDeg, radiusScaled, this._fDisplaceRadius, this.PieDirectionClockWise);
+                pieDeg = ComputePieCoords(degSize, out xVertices, out yVertices, out zVertices, pieDeg, radiusScaled, this._fDisplaceRadius, this.Clockwise);
 
                 xVerticesTemp.Add(xVertices);
                 yVerticesTemp.Add(yVertices);
@@ -270,7 +270,7 @@ namespace Graphing
                     {
                         // Alpha 150 makes the main petals partly transparent, so the selection
                         // petals drawn over them stay visible.
-                        currentColor = System.Drawing.Color.FromArgb(150, this.GetPointBin(bin).Color).ToArgb();
+                        currentColor = global::System.Drawing.Color.FromArgb(150, this.GetPointBin(bin).Color).ToArgb();
 
                         xVertices = xVerticesTemp[bin];
                         yVertices = yVerticesTemp[bin];
@@ -369,7 +369,7 @@ namespace Graphing
                         pieDeg = groupDeg;
                         pieDeg = (float)Utilities.NorthBasedDegToMathBasedDeg(pieDeg);
                     }
-                pieDeg = ComputePieCoords(degSize, out xVertices, out yVertices, out zVertices, pieDeg, radiusScaled, this._fDisplaceRadius, this.PieDirectionClockWise);
+                pieDeg = ComputePieCoords(degSize, out xVertices, out yVertices, out zVertices, pieDeg, radiusScaled, this._fDisplaceRadius, this.Clockwise);
 
                 xVerticesTemp.Add(xVertices);
                 yVerticesTemp.Add(yVertices);
@@ -440,7 +440,7 @@ namespace Graphing
             }
         }
 
-        public override void Render(Graph.DrawArgs drawArgs)
+        public override void Render(DrawArgs drawArgs)
         {
             if (this._sliceVertexCounts == null)
                 return;
@@ -558,7 +558,7 @@ namespace Graphing
                     pieDeg = float.Parse(point.GroupDescription);
                     pieDeg = Utilities.NorthBasedDegToMathBasedDeg(pieDeg);
                 }
-                pieDeg = ComputePieCoords(degSize, out xVertices, out yVertices, out zVertices, pieDeg, radiusScaled, this._fDisplaceRadius, this.PieDirectionClockWise);
+                pieDeg = ComputePieCoords(degSize, out xVertices, out yVertices, out zVertices, pieDeg, radiusScaled, this._fDisplaceRadius, this.Clockwise);
 
                 if (point == null)
                 {

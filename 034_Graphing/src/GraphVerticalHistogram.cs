@@ -5,7 +5,6 @@ using System.ComponentModel;
 using System.Drawing;
 using SlimDX;
 using SlimDX.Direct3D9;
-using Galrono.Core.Math;
 using Galrono.Graph;
 using Galrono.Graph.PointData;
 
@@ -134,13 +133,13 @@ namespace Graphing
             // PointCreator property keys.
             int i = _userProperties.Properties.Add(new PropertySpec("Bin Size", typeof (float), "Histograph",
                 "Bin size (zero = unique)", BinSize, FLOAT_EDITOR_100, (string) null));
-            _userProperties.Properties[i].Attributes = new Attribute[] { new Graph.Graphs.PropertyMultiGraphEditable() };
+            _userProperties.Properties[i].Attributes = new Attribute[] { new global::Graph.Graphs.PropertyMultiGraphEditable() };
             i = _userProperties.Properties.Add(new PropertySpec("Cumulative", typeof (bool), "Histograph",
                 "Show cumulative counts", Cumulative));
-            _userProperties.Properties[i].Attributes = new Attribute[] { new Graph.Graphs.PropertyMultiGraphEditable() };
+            _userProperties.Properties[i].Attributes = new Attribute[] { new global::Graph.Graphs.PropertyMultiGraphEditable() };
             i = _userProperties.Properties.Add(new PropertySpec("Frequency", typeof (bool), "Histograph",
                 "Show Frequency histogram", Frequency));
-            _userProperties.Properties[i].Attributes = new Attribute[] { new Graph.Graphs.PropertyMultiGraphEditable() };
+            _userProperties.Properties[i].Attributes = new Attribute[] { new global::Graph.Graphs.PropertyMultiGraphEditable() };
 
             _userName = "Histogram";
         }

@@ -1,7 +1,7 @@
 using System;
 using System.IO;
 using System.Runtime.InteropServices;
-using Galrono.NativeWIN32;
+using static Galrono.NativeWIN32;
 using SlimDX;
 using SlimDX.Direct3D9;
 
