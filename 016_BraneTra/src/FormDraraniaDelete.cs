@@ -64,7 +64,7 @@ namespace BraneTra
       for (int ii = 0; ii < tableArray.Length; ii++)
       {
         // Only remote tables are offered for deletion.
-        if (_mapInfo.GetTableType(tableArray[ii]) != TableType.Remote)
+        if (_mapInfo.GetTableType(tableArray[ii]) != TableType.Linked)
           continue;
 
         listBoxTables.Items.Add(tableArray[ii]);

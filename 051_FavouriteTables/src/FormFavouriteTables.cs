@@ -582,8 +582,8 @@ namespace FavouriteTables
                 case 3:
                     for (int i = 0; i < mappableTables.Count; i++)
                     {
-                        // Invisible tables are opened but get no browser.
-                        if (this._mapInfo.GetTableType(mappableTables[i]) != TableType.Invisible)
+                        // Tables of unknown type are opened but get no browser (TableType has no Invisible).
+                        if (this._mapInfo.GetTableType(mappableTables[i]) != TableType.Unknown)
                         {
                             this._mapInfo.NewBrowser(mappableTables[i]);
                         }
@@ -703,7 +703,7 @@ namespace FavouriteTables
             // replaces it before any rows are written.
             string table = "UserTabs";
             string[] fieldNames = { "Desc", "TabPath" };
-            ColumnType[] typeNames = { ColumnType.CHAR, ColumnType.CHAR };
+            ColumnType[] typeNames = { ColumnType.Char, ColumnType.Char };
             string[] fieldLengths = { "254", "254" };
             // One array is reused for every row. Each insert must use the values before the next
             // iteration overwrites them.

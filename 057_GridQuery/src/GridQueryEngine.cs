@@ -352,7 +352,7 @@ namespace GridQuery
 				columnValues.Add(dLevelHigh);
 
 				//Add it to the file.
-				bResult = table.AddFeature(tabfile.FeatureType.Region, columnValues, (double[])dXArray.ToArray(typeof(double)), (double[])dYArray.ToArray(typeof(double)));
+				bResult = table.AddFeature(tabfile.FeatureType.TABFC_Region, columnValues, (double[])dXArray.ToArray(typeof(double)), (double[])dYArray.ToArray(typeof(double)));
 			} 
 			catch
 			{

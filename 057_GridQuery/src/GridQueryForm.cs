@@ -677,7 +677,7 @@ namespace GridQuery
       {
         _colorTable = Grid.LoadColorTable(_mapInfo, openLutFileDialog.FileName, true);
 
-        if(Grid.GetColorTableType(openLutFileDialog.FileName) == ColorTableType.Percentile)
+        if(Grid.GetColorTableType(openLutFileDialog.FileName) == ColorTableType.PercentCLR)
         {
           double[] dPercentileArray;
           Color[] colorArray = Grid.LoadPercentColorTable(openLutFileDialog.FileName, out dPercentileArray);

@@ -13,7 +13,6 @@ using Galrono.IO;
 using Galrono.IO.Csv;
 using ICSharpCode.SharpZipLib.Zip;
 using Galrono.Windows.Forms;
-using GASImporter.Properties;
 
 namespace GASImporter
 {
@@ -1057,7 +1056,7 @@ namespace GASImporter
 				if (strKey == strNorthing)
 					strKeyField = "_KEY";
 				fieldNames.Add(mapInfo.TableNameFromFilename(strKeyField));//column name for new tab table
-				fieldTypes[0] = ColumnType.Character ;    							//column tpye for new tab table
+				fieldTypes[0] = ColumnType.Char ;    							//column tpye for new tab table
 				fieldLengths[0] = "100";
 
 				fieldNames.Add(mapInfo.TableNameFromFilename(strEasting));//column name for new tab table
@@ -1088,7 +1087,7 @@ namespace GASImporter
 	                // DBNull replaced by nullValue when rows are written.
 	                switch (fieldTypes[3 + i])
 	                {
-		                case ColumnType.Character:
+		                case ColumnType.Char:
 							Type colType = GetColumnTypeFromMetaData(metadata, strOtherFields[i]) ;
 							if (colType == typeof(string))
 							{

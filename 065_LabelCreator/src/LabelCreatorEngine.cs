@@ -561,7 +561,7 @@ namespace LabelCreator
                         // The file is closed first because it cannot be recreated while open.
                         _mapInfo.CloseTabFile(_outputTable);  //In case it exists
                         // The new table gets one 200-character text column named LabelText.
-                        _mapInfo.CreateTable(tempTable, _outputTable, new string[] { "LabelText" }, new ColumnType[] { ColumnType.FText }, new string[] { "200" });
+                        _mapInfo.CreateTable(tempTable, _outputTable, new string[] { "LabelText" }, new ColumnType[] { ColumnType.Char }, new string[] { "200" });
                         _mapInfo.CreateTableMap(tempTable, sourceCoordSys);
                         _mapInfo.CloseTable(tempTable);
                         _outputTable = _mapInfo.OpenTable(_outputTable);

@@ -635,7 +635,7 @@ namespace Leveling
 								// result is NO_CHANGE.
 								if (statusInterface.IsAborting)
 								{
-									this.m_nLastResult = Result.NO_CHANGE;
+									this.m_nLastResult = Result.AbortedByUser;
 									this.m_bProcessing = false;
 									return; ;
 								}
@@ -784,7 +784,7 @@ namespace Leveling
 							}
 						}
 					}
-					m_nLastResult = Result.SUCCESS;
+					m_nLastResult = Result.Success;
 				}
 				catch (ThreadAbortException) { }
 				catch (ThreadInterruptedException) { }
@@ -792,7 +792,7 @@ namespace Leveling
 				{
 					string message = e.Message;
 					MessageBox.Show(message);
-					m_nLastResult = Result.ERROR_GENERAL;
+					m_nLastResult = Result.ErrorProcessingValue;
 				}
 				finally
 				{

@@ -38,6 +38,13 @@ namespace Galrono.Windows.Forms
             }
         }
 
+        /// <summary>Texts for the colour choices the button offers: the colour dialog, the automatic colour and full transparency.</summary>
+        public string MoreColors { get; set; }
+
+        public string Automatic { get; set; }
+
+        public string Alpha { get; set; }
+
         protected override void OnClick(EventArgs e)
         {
             base.OnClick(e);
