@@ -69,6 +69,11 @@ namespace Galrono
             /// Multipoints (a group of one or more points) done the MapInfo TAB way.
             ///</summary>
             TABFC_MultiPoint = 10,
+
+            ///<summary>
+            /// Named by the drillhole cache (041); MITABtoMFALlib returns no such code.
+            ///</summary>
+            ROWID = 11,
         }
         /// <summary>
         /// Values start at 1, so 0 is not a member. mitab_mfal_c_add_field takes the int cast of

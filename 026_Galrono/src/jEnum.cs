@@ -645,6 +645,7 @@ namespace Galrono {
         EditClearObject = 206,
         QueryShowSelection = 306,
         QueryUnselectAll = 304,
+        ZoomLayer = 807,
         FormatPickPen = 501,
         FormatPickFill = 502,
         FormatPickSymbol = 503,

@@ -49,7 +49,7 @@ namespace Galrono.IO.Drillholes
             set
             {
                 if (value) OpenSectionWindow(true);
-                else Connection.CloseTable(Array.ConvertAll(Files, f => Path.GetFileNameWithoutExtension(f)));
+                else Connection.CloseTable(Array.ConvertAll(Files, f => Connection.FilenameToTableName(f)));
             }
         }
 

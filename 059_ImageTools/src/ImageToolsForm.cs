@@ -11,7 +11,6 @@ using System.IO;
 using System.Drawing.Imaging;
 using Microsoft.VisualBasic.Devices;
 using Galrono.Images;
-using Galrono.Geometry;
 
 
 namespace ImageTools
@@ -2271,7 +2270,7 @@ namespace ImageTools
 			{
 				foreach (string tab in tables)
 				{
-					if (_mapInfo.GetTableType(tab) == TableType.Raster && !_mapInfo.IsGridTable(tab) &&
+					if (_mapInfo.GetTableType(tab) == TableType.Image && !_mapInfo.IsGridTable(tab) &&
 						Path.GetExtension(_mapInfo.GetTableImageFile(tab, true).ToLower()) != ".ecw")
 					{
 						if (string.IsNullOrEmpty(strImage))

@@ -170,15 +170,15 @@ namespace SelectByStyle
                 case ObjectType.Arc:
                 case ObjectType.Collection:
                 case ObjectType.Line:
-                case ObjectType.None:
+                case ObjectType.Unknown:
                 case ObjectType.Point:
-                case ObjectType.Polygon:
+                case ObjectType.Region:
                 case ObjectType.PolyLine:
                 case ObjectType.Text:
                     return type.ToString();
-                case ObjectType.Rectangle:
+                case ObjectType.Rect:
                     return "Rectangle";
-                case ObjectType.RoundRectangle:
+                case ObjectType.RoundRect:
                     return "Round Rectangle";
             }
 
@@ -329,11 +329,11 @@ namespace SelectByStyle
             // Any other symbol type leaves the previous text in place.
             switch (this._mapInfo.GetSymbolType(symbol))
             {
-                case SymbolType.BMP:
+                case SymbolType.Bitmap:
                     this.labelSymbolChar.Text = this._mapInfo.GetSymbolFile(symbol).ToString();
                     break;
-                case SymbolType.VectorNonTrueType:
-                case SymbolType.VectorTrueType:
+                case SymbolType.MapInfo:
+                case SymbolType.TrueType:
                     this.labelSymbolChar.Text = this._mapInfo.GetSymbolShape(symbol).ToString();
                     break;
             }
@@ -618,7 +618,7 @@ namespace SelectByStyle
 
                     switch(mapInfo.GetSymbolType(this._symbol))
                     {
-                        case SymbolType.VectorNonTrueType:
+                        case SymbolType.MapInfo:
 
                             if (this.checkBoxSymbolChar.Checked)
                             {
@@ -632,7 +632,7 @@ namespace SelectByStyle
                             }
 
                             break;
-                        case SymbolType.VectorTrueType:
+                        case SymbolType.TrueType:
 
                             if (this.checkBoxSymbolChar.Checked)
                             {
@@ -682,7 +682,7 @@ namespace SelectByStyle
 
                             break;
 
-                        case SymbolType.BMP:
+                        case SymbolType.Bitmap:
 
                             // Bitmap symbols are matched on the file attribute through str$, so
                             // the comparison is made between strings.

@@ -424,7 +424,7 @@ namespace TableSplit
             progressBar.Maximum = groups.Count-1;
             isNumericField = _mapInfo.IsNumericColumn(strTable, strGroupField);
             isBooleanField = 
-                (isNumericField && _mapInfo.GetTableFieldType(strTable, strGroupField) == ColumnType.MI_Logical) ? 
+                (isNumericField && _mapInfo.GetTableFieldType(strTable, strGroupField) == ColumnType.Logical) ? 
                 true : false;
 
             // Only the field named exactly "Obj" is treated as the object column.

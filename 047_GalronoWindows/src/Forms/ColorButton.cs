@@ -38,7 +38,11 @@ namespace Galrono.Windows.Forms
             }
         }
 
-        /// <summary>Texts for the colour choices the button offers: the colour dialog, the automatic colour and full transparency.</summary>
+        /// <summary>
+        /// Texts of the choices a click offers when Alpha is set: Alpha picks full transparency,
+        /// MoreColors opens the colour dialog. Without Alpha a click opens the dialog at once.
+        /// Automatic names no choice here.
+        /// </summary>
         public string MoreColors { get; set; }
 
         public string Automatic { get; set; }
@@ -48,17 +52,33 @@ namespace Galrono.Windows.Forms
         protected override void OnClick(EventArgs e)
         {
             base.OnClick(e);
+            if (string.IsNullOrEmpty(Alpha))
+            {
+                PickFromDialog();
+                return;
+            }
+            ContextMenuStrip menu = new ContextMenuStrip();
+            menu.Items.Add(Alpha, null, delegate { Pick(Color.Transparent); });
+            menu.Items.Add(string.IsNullOrEmpty(MoreColors) ? "..." : MoreColors, null, delegate { PickFromDialog(); });
+            menu.Show(this, 0, Height);
+        }
+
+        private void PickFromDialog()
+        {
             using (ColorDialog dialog = new ColorDialog())
             {
                 dialog.Color = Color.FromArgb(255, _color);
                 dialog.FullOpen = true;
                 if (dialog.ShowDialog(this) == DialogResult.OK)
-                {
-                    Color = dialog.Color;
-                    if (Changed != null)
-                        Changed(this, EventArgs.Empty);
-                }
+                    Pick(dialog.Color);
             }
+        }
+
+        private void Pick(Color color)
+        {
+            Color = color;
+            if (Changed != null)
+                Changed(this, EventArgs.Empty);
         }
 
         protected override void OnPaint(PaintEventArgs e)

@@ -23,7 +23,8 @@ namespace Galrono.Windows.Forms
 			SelectSingle = 1,
 			UnSelectSingle = 2,
 			SelectAll = 3,
-			UnSelectAll = 4
+			UnSelectAll = 4,
+			DoubleClickUnSelect = 5
 		}
 		#endregion
 
@@ -406,6 +407,7 @@ namespace Galrono.Windows.Forms
 
 		private void listBoxUnSelected_DoubleClick(object sender, EventArgs e)
 		{
+			_lastOperation = Operation.DoubleClickUnSelect;
 			if (ItemUnSelected_DoubleClick != null)
 			{
 				if (listBoxUnSelected.SelectedItem == null)

@@ -683,7 +683,7 @@ namespace ImageUtility.UI
                         ObjectType eObjType = _mapInfo.GetObjectType(o_strClipObj);
                         // Region-like objects count as polygons; all other object types count
                         // toward the mixed result.
-                        bool isPolygon = (eObjType == ObjectType.Polygon || eObjType == ObjectType.Ellipse || eObjType == ObjectType.Rectangle || eObjType == ObjectType.RoundedRectangle);
+                        bool isPolygon = (eObjType == ObjectType.Region || eObjType == ObjectType.Ellipse || eObjType == ObjectType.Rect || eObjType == ObjectType.RoundRect);
                         if (isPolygon)
                         {
                             nPolygonCount++;
@@ -852,7 +852,7 @@ namespace ImageUtility.UI
                         {
                             _mapInfo.LoadObject(o_strClipObj, strSelectedName, false);
                             ObjectType eObjType = _mapInfo.GetObjectType(o_strClipObj);
-                            bool isPolygon = (eObjType == ObjectType.Polygon || eObjType == ObjectType.Ellipse || eObjType == ObjectType.Rectangle || eObjType == ObjectType.RoundedRectangle);
+                            bool isPolygon = (eObjType == ObjectType.Region || eObjType == ObjectType.Ellipse || eObjType == ObjectType.Rect || eObjType == ObjectType.RoundRect);
                             if (isPolygon)
                             {
                                 nPolygonCount++;
@@ -1250,7 +1250,7 @@ namespace ImageUtility.UI
                         {
                             _mapInfo.LoadObject(o_strClipObj, strPolygonName, false);
                             ObjectType eObjType = _mapInfo.GetObjectType(o_strClipObj);
-                            bool isPolygon = (eObjType == ObjectType.Polygon || eObjType == ObjectType.Ellipse || eObjType == ObjectType.Rectangle || eObjType == ObjectType.RoundedRectangle);
+                            bool isPolygon = (eObjType == ObjectType.Region || eObjType == ObjectType.Ellipse || eObjType == ObjectType.Rect || eObjType == ObjectType.RoundRect);
 
                             if (isPolygon && (_mapInfo.GetObjectPoints(o_strClipObj, out rgdX, out rgdY)) > 0)
                             {
@@ -2549,7 +2549,7 @@ namespace ImageUtility.UI
         private ColorButton btnNullColour;
         private ColorButton btnClipColour;
         private Button btnStop;
-        private ProgressBar progressbar;
+        private System.Windows.Forms.ProgressBar progressbar;
         private TextBox textScaledSize;
         private Label labelPC;
         private TextBox textScale;

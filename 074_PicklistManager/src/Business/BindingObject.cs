@@ -76,23 +76,23 @@ namespace PicklistManager.Business
 
             // Only the five listed object types are handled; any other type returns null and
             // nothing is saved.
-            if (theType == ObjectType.ePline)
+            if (theType == ObjectType.Line)
             {
                 newPicklist = AddNewLinePicklist(name, description);
             }
-            else if (theType == ObjectType.ePoint)
+            else if (theType == ObjectType.Point)
             {
                 newPicklist = AddNewPointPicklist(name, description);
             }
-            else if (theType == ObjectType.eRegion)
+            else if (theType == ObjectType.Region)
             {
                 newPicklist = AddNewPolygonPicklist(name, description);
             }
-            else if (theType == ObjectType.eText)
+            else if (theType == ObjectType.Text)
             {
                 newPicklist = AddNewTextPicklist(name, description);
             }
-            else if (theType == ObjectType.eMultiPointSymbol)
+            else if (theType == ObjectType.MultiPoint)
             {
                 newPicklist = AddNewStructurePicklist(name, description);
             }
@@ -101,7 +101,7 @@ namespace PicklistManager.Business
             {
                 // The state must be set to New before Save so the library creates the file instead
                 // of updating one that does not exist yet.
-                newPicklist.SetEntityState(EntityObjectBase.EntityStateType.New);
+                newPicklist.SetEntityState(EntityObjectBase.EntityStateType.Added);
                 newPicklist.Save();
             }
 
@@ -353,19 +353,19 @@ namespace PicklistManager.Business
                     // the two-part layout used for polygons elsewhere.
                     styleClause[1] = ((PolygonStyle)pbStyle)[0];
                     styleClause[2] = ((PolygonStyle)pbStyle)[1];
-                    objectType = ObjectType.eRegion;
+                    objectType = ObjectType.Region;
                 }
                 else if (pbStyle is LineStyle)
                 {
                     styleClause[0] = description;
                     styleClause[1] = pbStyle.ToString();
-                    objectType = ObjectType.ePline;
+                    objectType = ObjectType.Line;
                 }
                 else if (pbStyle is PointStyle)
                 {
                     styleClause[0] = description;
                     styleClause[1] = pbStyle.ToString();                    
-                    objectType = ObjectType.ePoint;
+                    objectType = ObjectType.Point;
                 }                
             }
         }
@@ -613,24 +613,24 @@ namespace PicklistManager.Business
         /// <returns></returns>
         internal static ObjectType GetPicklistType(PicklistBaseStyle thePicklist)
         {
-            ObjectType oType = ObjectType.eUnknown;
+            ObjectType oType = ObjectType.Unknown;
 
             // Structure picklists are not mapped and come back as eUnknown.
             if (thePicklist is LinePicklist)
             {
-                oType = ObjectType.ePline;
+                oType = ObjectType.Line;
             }
             else if (thePicklist is PointPicklist)
             {
-                oType = ObjectType.ePoint;
+                oType = ObjectType.Point;
             }
             else if (thePicklist is PolygonPicklist)
             {
-                oType = ObjectType.eRegion;
+                oType = ObjectType.Region;
             }
             else if (thePicklist is TextPicklist)
             {
-                oType = ObjectType.eText;
+                oType = ObjectType.Text;
             }
             return oType;
         }

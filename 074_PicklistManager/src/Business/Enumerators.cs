@@ -17,22 +17,22 @@ namespace PicklistManager.Business
 
             switch (theType)
             {
-                case Galrono.ObjectType.ePline:
+                case Galrono.ObjectType.Line:
                     {
                         objType = "Line";
                         break;
                     }
-                case Galrono.ObjectType.ePoint:
+                case Galrono.ObjectType.Point:
                     {
                         objType = "Point";
                         break;
                     }
-                case Galrono.ObjectType.eRegion:
+                case Galrono.ObjectType.Region:
                     {
                         objType = "Polygon";
                         break;
                     }
-                case Galrono.ObjectType.eText:
+                case Galrono.ObjectType.Text:
                     {
                         objType = "Text";
                         break;
@@ -49,25 +49,25 @@ namespace PicklistManager.Business
         /// <returns></returns>
         internal static Galrono.ObjectType GetPicklistType(string theType)
         {
-            Galrono.ObjectType objType = Galrono.ObjectType.eUnknown;
+            Galrono.ObjectType objType = Galrono.ObjectType.Unknown;
 
             // Case-insensitive, so "line", "LINE" and "Line" all map to ePline. A null theType
             // throws here.
             if (theType.ToUpperInvariant() == "Line".ToUpperInvariant())
             {
-                objType = Galrono.ObjectType.ePline;
+                objType = Galrono.ObjectType.Line;
             }
             else if (theType.ToUpperInvariant() == "Point".ToUpperInvariant())
             {
-                objType = Galrono.ObjectType.ePoint;
+                objType = Galrono.ObjectType.Point;
             }
             else if (theType.ToUpperInvariant() == "Polygon".ToUpperInvariant())
             {
-                objType = Galrono.ObjectType.eRegion;
+                objType = Galrono.ObjectType.Region;
             }
             else if (theType.ToUpperInvariant() == "Text".ToUpperInvariant())
             {
-                objType = Galrono.ObjectType.eText;
+                objType = Galrono.ObjectType.Text;
             }
             return objType;
         }

@@ -10,7 +10,6 @@ using System.Drawing;
 using PicklistManager.Business;
 using PicklistManager.Properties;
 using System.IO;
-using Galrono.Interop;
 using Galrono.StylesLibrary.Styles;
 using Galrono.StylesLibrary.Picklists;
 
@@ -210,7 +209,7 @@ namespace PicklistManager.Controllers
                 PointStyle point = (PointStyle)style;
                 switch (point.PointStyleType)
                 {
-                    case SymbolType.User:
+                    case SymbolType.Bitmap:
                         {
                             string fullPath = null;
                             // The cache is static and is shared by every instance for the life of
@@ -242,10 +241,10 @@ namespace PicklistManager.Controllers
                             }
                             break;
                         }
-                    case SymbolType.Font:
+                    case SymbolType.TrueType:
                         fontName = point.FontName;
                         break;
-                    case SymbolType.MI30Compat:
+                    case SymbolType.MapInfo:
                         fontName = Resources.MI30Compat;
                         break;
                 }
@@ -253,7 +252,7 @@ namespace PicklistManager.Controllers
             else if (style is StructureStyle)
             {
                 StructureStyle structure = (StructureStyle)style;
-                if (structure.PointStyleType == SymbolType.Font)
+                if (structure.PointStyleType == SymbolType.TrueType)
                 {
                     fontName = structure.FontName;
                 }
@@ -635,7 +634,7 @@ namespace PicklistManager.Controllers
         {
             bool operationSuccessful = false;
             StylesCollection<StyleBase> collection = (StylesCollection<StyleBase>)listSource;
-            if (shuffle == Business.Enumerators.ListItemReorderType.MOVE_UP)
+            if (shuffle == Business.Enumerators.ListItemReorderType.MoveUp)
             {
                 // A value of 0 moves the item up and 1 moves it down. The method always returns
                 // false, whatever the result of the move.
@@ -643,7 +642,7 @@ namespace PicklistManager.Controllers
             }
             else
             {
-                collection.ReShuffle((Galrono.StylesLibrary.BaseLibrary.StyleBase)listItem, 1);
+                collection.ReShuffle((Galrono.StylesLibrary.BaseLibrary.StyleBase)listItem, StylesCollection<StyleBase>.Move.Down);
             }
             return operationSuccessful;
         }
@@ -733,17 +732,17 @@ namespace PicklistManager.Controllers
             col = Color.FromArgb(colour);
             switch (pointType)
             {
-                case SymbolType.MI30Compat:
+                case SymbolType.MapInfo:
                     img = GetMapInfoCompatSymbol(shape, Color.FromArgb(255, col));
                     break;
-                case SymbolType.Font:
+                case SymbolType.TrueType:
                     // For font symbols, the shape number is the character code of the glyph. The
                     // preview is drawn at size 30.
                     string str = System.Convert.ToChar(shape).ToString();
                     img = drawString(30, fontName, col, str);
 
                     break;
-                case SymbolType.User:
+                case SymbolType.Bitmap:
                     string fullPath = findCustomBitmapPath(fileName);
                     if (fullPath == null)
                     {

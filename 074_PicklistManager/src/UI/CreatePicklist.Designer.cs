@@ -187,7 +187,7 @@ namespace PicklistManager.UI
             this.cboExistingPicklist.DrawMode = System.Windows.Forms.DrawMode.OwnerDrawFixed;
             this.cboExistingPicklist.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             resources.ApplyResources(this.cboExistingPicklist, "cboExistingPicklist");
-            this.cboExistingPicklist.Filter = ObjectType.MDSC_OBJ_NONE;
+            this.cboExistingPicklist.Filter = ObjectType.Unknown;
             this.cboExistingPicklist.FormattingEnabled = true;
             this.cboExistingPicklist.Name = "cboExistingPicklist";
             this.cboExistingPicklist.SelectedIndexChanged += new System.EventHandler(this.cboExistingPicklist_SelectedIndexChanged);

@@ -46,7 +46,7 @@ namespace PicklistManager.UI
             set { isSettings.Description = value; }
         }
 
-        private ObjectType ot = ObjectType.MDSC_OBJ_OBSTACLE;
+        private ObjectType ot = ObjectType.Point;
 
         public CreatePicklist()
         {
@@ -89,7 +89,7 @@ namespace PicklistManager.UI
 
             // This runs before a constructor binds the data source, so the combo is filtered from
             // the start.
-            PicklistType = ObjectType.MDSC_OBJ_OBSTACLE;
+            PicklistType = ObjectType.Point;
 
             lblTypeStructure.Click += SetStructureOption;
             picStructure.Click += SetStructureOption;
@@ -144,23 +144,23 @@ namespace PicklistManager.UI
 
             if (optPoint.Checked)
             {
-                PicklistType = ObjectType.MDSC_OBJ_OBSTACLE;
+                PicklistType = ObjectType.Point;
             }
             else if (optLine.Checked)
             {
-                PicklistType = ObjectType.MDSC_OBJ_ALIGNMENT;
+                PicklistType = ObjectType.Line;
             }
             else if (optRegion.Checked)
             {
-                PicklistType = ObjectType.MDSC_OBJ_SURFACE;
+                PicklistType = ObjectType.Region;
             }
             else if (optText.Checked)
             {
-                PicklistType = ObjectType.MDSC_OBJ_MLEADER;
+                PicklistType = ObjectType.Text;
             }
             else if (optStructure.Checked)
             {
-                PicklistType = ObjectType.MDSC_OBJ_BUILDINGSTRUCTURE;
+                PicklistType = ObjectType.MultiPoint;
                 // Structure lists must start from an existing list, so the box is forced on and
                 // locked. The box is checked before it is disabled, so its handler still enables
                 // the combo and sets append.

@@ -1,5 +1,6 @@
 using Galrono;
 using Galrono.StylesLibrary;
+using Factory = Galrono.StylesLibrary.Factory;
 
 using PicklistManager.Properties;
 

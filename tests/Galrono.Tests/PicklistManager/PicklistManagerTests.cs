@@ -1,0 +1,118 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.Serialization;
+using System.Windows.Forms;
+using Galrono;
+using Galrono.StylesLibrary.BaseLibrary;
+using Galrono.StylesLibrary.Factory;
+using Galrono.StylesLibrary.Styles;
+using Interop.MapInfo;
+using PicklistManager.UI;
+using Xunit;
+
+namespace Galrono.Tests.PicklistManagerTests
+{
+    // Forms are made on the test threads; WinForms under Mono is not safe to use from several at once.
+    [Collection("WinForms")]
+    public class PicklistManagerTests : IDisposable
+    {
+        // Answers the pen width conversions the legend reader and writer ask the host for.
+        private class PenHost : DMapInfo
+        {
+            public string Eval(string expression)
+            {
+                return expression.StartsWith("PointsToPenWidth") ? "2" : "1";
+            }
+
+            public void Do(string command) { }
+
+            public object MBApplications { get { return null; } }
+        }
+
+        private readonly string _folder = Path.Combine(Path.GetTempPath(), "PicklistManagerTests" + Guid.NewGuid().ToString("N"));
+
+        public PicklistManagerTests()
+        {
+            Directory.CreateDirectory(_folder);
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(_folder, true);
+        }
+
+        private static void Set(object target, string name, object value)
+        {
+            Type type = target.GetType();
+            while (type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic) == null)
+                type = type.BaseType;
+            type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
+        }
+
+        private static void Click(Form form, string handler, string folder)
+        {
+            Type type = form.GetType();
+            while (type.GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic) == null)
+                type = type.BaseType;
+            ((TextBox)type.GetField("folderEdit", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form)).Text = folder;
+            type.GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, new object[] { null, EventArgs.Empty });
+        }
+
+        // The legend class connects to the host when made, so it is made as its constructor
+        // does, with a connection to the host above.
+        private static DrillholeLegend NewLegend()
+        {
+            DrillholeLegend legend = (DrillholeLegend)FormatterServices.GetUninitializedObject(typeof(DrillholeLegend));
+            MIConnection mapInfo = new MIConnection(false);
+            Set(mapInfo, "_mapInfoApp", new PenHost());
+            Set(mapInfo, "_threadID", -2);
+            Set(legend, "_mapInfo", mapInfo);
+            return legend;
+        }
+
+        [Fact]
+        public void ExportLEG_WritesALegendThatImportsBack()
+        {
+            PolygonStyle[] styles =
+            {
+                new PolygonStyle("Granite", "", 2, Color.FromArgb(0, 255, 0, 0).ToArgb(), -1, 1, 2, Color.FromArgb(0, 0, 0, 255).ToArgb(), true, ""),
+                new PolygonStyle("Basalt", "", 5, Color.FromArgb(0, 0, 128, 0).ToArgb(), Color.FromArgb(0, 255, 255, 0).ToArgb(), 1, 2, 0, true, ""),
+            };
+            using (ExportLEG export = new ExportLEG(styles, "Rocks"))
+            {
+                Set(export, "_legend", NewLegend());
+                Click(export, "okBtn_Click", _folder);
+                Assert.Equal(DialogResult.OK, export.DialogResult);
+            }
+
+            IEnumerable<StyleBase> duplicates;
+            List<PolygonStyle> read = NewLegend().ReadLegFormat(Path.Combine(_folder, "Rocks.leg"), out duplicates).ToList();
+
+            Assert.Empty(duplicates);
+            Assert.Equal(new[] { "Granite", "Basalt" }, read.Select(s => s.Description));
+            Assert.Equal(new[] { 2, 5 }, read.Select(s => s.Pattern));
+            Assert.Equal(styles.Select(s => s.ForeColour & 0xFFFFFF), read.Select(s => s.ForeColour & 0xFFFFFF));
+        }
+
+        [Fact]
+        public void ExportMobilePicklists_WritesGroupsAsCategoryFiles()
+        {
+            StyleBase[] styles =
+            {
+                new TextStyle("Granite", "", "Arial", 0, 9, 0, -1, true, ""),
+                new TextStyle("Basalt", "", "Arial", 0, 9, 0, -1, true, "Mafic"),
+                new TextStyle("Dolerite", "", "Arial", 0, 9, 0, -1, true, "Mafic"),
+            };
+            using (ExportMobilePicklists export = new ExportMobilePicklists(styles, "Rocks.txt"))
+                Click(export, "okBtn_Click", _folder);
+
+            Assert.Equal(new[] { "Granite", "-> Mafic" }, File.ReadAllLines(Path.Combine(_folder, "Rocks.txt")));
+            Assert.Equal(new[] { "Basalt", "Dolerite" }, File.ReadAllLines(Path.Combine(_folder, "Mafic.cat")));
+            Assert.Equal(new[] { "Granite" }, MobilePicklistIO.GetPicklist(Path.Combine(_folder, "Rocks.txt"), "", false).Select(s => s.Description));
+        }
+    }
+}

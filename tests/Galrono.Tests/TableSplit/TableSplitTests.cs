@@ -1,0 +1,110 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.Serialization;
+using Galrono;
+using Galrono.Windows.Forms;
+using Interop.MapInfo;
+using TableSplit;
+using Xunit;
+
+namespace Galrono.Tests.TableSplitTests
+{
+    // Forms are made on the test threads; WinForms under Mono is not safe to use from several at once.
+    [Collection("WinForms")]
+    public class TableSplitTests
+    {
+        // Plays the host for one table with a field of the given MapBasic type: the query table
+        // is always open, a saved file opens as "Out"; the queries, saves and inserts are kept.
+        private class SplitHost : DMapInfo
+        {
+            public string FieldType;
+            public List<string> Commands = new List<string>();
+
+            public string Eval(string expression)
+            {
+                switch (expression)
+                {
+                    case "ColumnInfo(Rocks, Lith, 3)": return FieldType;
+                    case "NumTables()": return "1";
+                    case "TableInfo(1, 1)": return "_GroupQuery";
+                    case "TableInfo(0, 1)": return "Out";
+                }
+                return "";
+            }
+
+            public void Do(string command)
+            {
+                if (command.StartsWith("SELECT") || command.StartsWith("Commit") || command.StartsWith("Insert"))
+                    Commands.Add(command);
+            }
+
+            public object MBApplications { get { return null; } }
+        }
+
+        // The constructor connects to the host (and ends the process when none runs), so the form
+        // is built as its constructor does, with a connection to the host above.
+        private static TableSplitForm NewForm(SplitHost host)
+        {
+            TableSplitForm form = (TableSplitForm)FormatterServices.GetUninitializedObject(typeof(TableSplitForm));
+            typeof(UtilityForm).GetConstructor(Type.EmptyTypes).Invoke(form, null);
+            Set(form, "_outputTables", new List<string>());
+            Set(form, "_groups", new List<TableSplitForm.Group>());
+            typeof(TableSplitForm).GetMethod("InitializeComponent", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, null);
+            MIConnection mapInfo = new MIConnection(false);
+            Set(mapInfo, "_mapInfoApp", host);
+            Set(mapInfo, "_threadID", -2);
+            Set(form, "_mapInfo", mapInfo);
+            return form;
+        }
+
+        private static void Set(object target, string name, object value)
+        {
+            Type type = target.GetType();
+            while (type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic) == null)
+                type = type.BaseType;
+            type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
+        }
+
+        private static int SaveGroups(TableSplitForm form, params TableSplitForm.Group[] groups)
+        {
+            return (int)typeof(TableSplitForm).GetMethod("SaveGroups", BindingFlags.Instance | BindingFlags.NonPublic)
+                .Invoke(form, new object[] { "Rocks", groups.ToList(), "Lith", "/data/Rocks_{GROUP}.tab" });
+        }
+
+        [Fact]
+        public void SaveGroups_WritesOneTablePerValueAndMergesCustomGroups()
+        {
+            SplitHost host = new SplitHost { FieldType = "1" };
+            TableSplitForm.Group custom = new TableSplitForm.Group { Name = "Mafic/Ultra" };
+            custom.Groups.AddRange(new[] { "Basalt", "Dolerite" });
+
+            Assert.Equal(2, SaveGroups(NewForm(host), new TableSplitForm.Group("Granite"), custom));
+
+            Assert.Equal(new[]
+            {
+                "SELECT * FROM Rocks WHERE Lith = \"Granite\" into _GroupQuery NoSelect",
+                "Commit Table _GroupQuery As \"/data/Rocks_Granite.tab\"",
+                "SELECT * FROM Rocks WHERE Lith = \"Basalt\" into _GroupQuery NoSelect",
+                "Commit Table _GroupQuery As \"/data/Rocks_Mafic_Ultra.tab\"",
+                "SELECT * FROM Rocks WHERE Lith = \"Dolerite\" into _GroupQuery NoSelect",
+                "Insert Into Out SELECT * FROM _GroupQuery",
+                "Commit Table Out",
+            }, host.Commands);
+        }
+
+        [Theory]
+        [InlineData("8", "2.50", "SELECT * FROM Rocks WHERE Lith = 2.5 into _GroupQuery NoSelect")]
+        [InlineData("6", "T", "SELECT * FROM Rocks WHERE Lith = 1 into _GroupQuery NoSelect")]
+        [InlineData("6", "F", "SELECT * FROM Rocks WHERE Lith = 0 into _GroupQuery NoSelect")]
+        public void SaveGroups_MatchesNumbersAndLogicalsUnquoted(string fieldType, string value, string query)
+        {
+            SplitHost host = new SplitHost { FieldType = fieldType };
+            TableSplitForm.Group group = new TableSplitForm.Group { Name = "G" };
+            group.Groups.Add(value);
+            SaveGroups(NewForm(host), group);
+            Assert.Equal(query, host.Commands[0]);
+        }
+    }
+}

@@ -1,0 +1,146 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.Serialization;
+using System.Text.RegularExpressions;
+using System.Windows.Forms;
+using Galrono;
+using Galrono.Windows.Forms;
+using Interop.MapInfo;
+using TableStructureManager;
+using Xunit;
+
+namespace Galrono.Tests.TableStructureManagerTests
+{
+    // Forms are made on the test threads; WinForms under Mono is not safe to use from several at once.
+    [Collection("WinForms")]
+    public class TableStructureManagerTests
+    {
+        // Plays the host for open tables given as name -> fields (name, MapBasic type code),
+        // and records the commands sent to it.
+        private class TablesHost : DMapInfo
+        {
+            public Dictionary<string, string[][]> Tables = new Dictionary<string, string[][]>();
+            public List<string> Commands = new List<string>();
+
+            public string Eval(string expression)
+            {
+                Match m;
+                if (expression == "NumTables()")
+                    return Tables.Count.ToString();
+                if ((m = Regex.Match(expression, @"^TableInfo\((\d+), 1\)$")).Success)
+                    return Tables.Keys.ElementAt(int.Parse(m.Groups[1].Value) - 1);
+                if ((m = Regex.Match(expression, @"^TableInfo\((\w+), 4\)$")).Success)
+                    return Tables[m.Groups[1].Value].Length.ToString();
+                if ((m = Regex.Match(expression, @"^ColumnInfo\((\w+), COL(\d+), 1\)$")).Success)
+                    return Tables[m.Groups[1].Value][int.Parse(m.Groups[2].Value) - 1][0];
+                if ((m = Regex.Match(expression, @"^ColumnInfo\((\w+), (\w+), (\d)\)$")).Success)
+                {
+                    string[] field = Tables[m.Groups[1].Value].First(f => f[0] == m.Groups[2].Value);
+                    return m.Groups[3].Value == "3" ? field[1] : "10";
+                }
+                return "F";
+            }
+
+            public void Do(string command)
+            {
+                if (command.StartsWith("Alter Table"))
+                    Commands.Add(command);
+            }
+
+            public object MBApplications { get { return null; } }
+        }
+
+        // The constructor connects to the host (and ends the process when none runs), so the form
+        // is built as its constructor does, with a connection to the host above, then loaded.
+        private static TableStructureManagerForm NewForm(TablesHost host)
+        {
+            host.Tables["Holes"] = new[] { new[] { "HoleID", "1" }, new[] { "Depth", "8" }, new[] { "Dip", "8" } };
+            host.Tables["Assays"] = new[] { new[] { "HoleID", "1" }, new[] { "Depth", "3" }, new[] { "Au", "8" } };
+            TableStructureManagerForm form = (TableStructureManagerForm)FormatterServices.GetUninitializedObject(typeof(TableStructureManagerForm));
+            typeof(UtilityForm).GetConstructor(Type.EmptyTypes).Invoke(form, null);
+            Set(form, "_titles", new List<string> { "Holes", "Assays" });
+            Call(form, "InitializeComponent");
+            MIConnection mapInfo = new MIConnection(false);
+            Set(mapInfo, "_mapInfoApp", host);
+            Set(mapInfo, "_threadID", -2);
+            Set(form, "_mapInfo", mapInfo);
+            Call(form, "TableStructureManagerForm_Load");
+            return form;
+        }
+
+        private static void Set(object target, string name, object value)
+        {
+            Type type = target.GetType();
+            while (type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic) == null)
+                type = type.BaseType;
+            type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
+        }
+
+        private static T Get<T>(object target, string name)
+        {
+            return (T)target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
+        }
+
+        private static void Call(object target, string name)
+        {
+            MethodInfo method = target.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic);
+            method.Invoke(target, method.GetParameters().Length == 0 ? null : new object[] { null, EventArgs.Empty });
+        }
+
+        private static void Select(TableStructureManagerForm form, params string[] tableFields)
+        {
+            foreach (DataGridViewRow row in Get<DataGridView>(form, "fieldGrid").Rows)
+                row.Selected = tableFields.Contains(row.Cells[0].Value + "." + row.Cells[2].Value);
+        }
+
+        [Theory]
+        [InlineData(0, "Zn", "Float", 1, new string[0], "Alter Table Holes (Add Zn Float)|Alter Table Assays (Add Zn Float)")]
+        [InlineData(1, "", "", 1, new[] { "Holes.Dip", "Assays.Au" }, "Alter Table Holes (Drop Dip)|Alter Table Assays (Drop Au)")]
+        [InlineData(2, "Hole", "", 1, new[] { "Holes.HoleID" }, "Alter Table Holes (Rename HoleID Hole)")]
+        [InlineData(4, "", "", 1, new[] { "Assays.Au" }, "Alter Table Assays (Order Au, HoleID, Depth)")]
+        [InlineData(5, "", "", 1, new[] { "Holes.Dip", "Holes.Depth" }, "Alter Table Assays (Add Dip Float)")]
+        public void Apply_AltersEachTableAsPreviewed(int operation, string name, string type, int position, string[] fields, string expected)
+        {
+            TablesHost host = new TablesHost();
+            TableStructureManagerForm form = NewForm(host);
+            Get<ComboBox>(form, "operationList").SelectedIndex = operation;
+            Get<TextBox>(form, "nameEdit").Text = name;
+            Get<ComboBox>(form, "typeEdit").Text = type;
+            Get<NumericUpDown>(form, "positionEdit").Value = position;
+            Select(form, fields);
+            Call(form, "UpdatePreview");
+            Assert.True(Get<Button>(form, "applyBtn").Enabled, Get<Label>(form, "previewLabel").Text);
+            Call(form, "applyBtn_Click");
+            Assert.Equal(expected.Split('|'), host.Commands);
+        }
+
+        [Fact]
+        public void Preview_AsksForTheSelectionAnOperationNeeds()
+        {
+            TableStructureManagerForm form = NewForm(new TablesHost());
+            Get<ComboBox>(form, "operationList").SelectedIndex = 4;
+            Select(form, "Holes.Dip", "Holes.Depth");
+            Call(form, "UpdatePreview");
+            Assert.False(Get<Button>(form, "applyBtn").Enabled);
+            Assert.Equal("Select only one field to move.", Get<Label>(form, "previewLabel").Text);
+        }
+
+        [Fact]
+        public void Compare_ReportsMissingAddedRetypedAndMovedFields()
+        {
+            TablesHost host = new TablesHost();
+            TableStructureManagerForm form = NewForm(host);
+            host.Tables["Holes"] = new[] { new[] { "Depth", "8" }, new[] { "HoleID", "1" }, new[] { "Dip", "8" } };
+            Get<ComboBox>(form, "baseTableList").SelectedItem = "Holes";
+            Call(form, "compareBtn_Click");
+            string report = Get<TextBox>(form, "reportText").Text;
+            Assert.Contains("Field in another position: HoleID", report);
+            Assert.Contains("Field of another type: Depth", report);
+            Assert.Contains("Missing field: Dip", report);
+            Assert.Contains("Added field: Au", report);
+            Assert.Contains("Assays has 3 fields; the base table has 3.", report);
+        }
+    }
+}
