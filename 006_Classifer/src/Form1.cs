@@ -664,7 +664,7 @@ namespace Classifer
                     case ColumnType.Char:
                     case ColumnType.Float:
                     case ColumnType.Decimal:
-                    case ColumnType.Int:
+                    case ColumnType.Integer:
                     case ColumnType.SmallInt:
                         tempFieldList.Add(strFieldArray[i]);
                         tempColList.Add(colTypeArray[i]);
