@@ -21,6 +21,7 @@ namespace Galrono
 			Solid = 2,
 			Dotted = 3,
 			Dashed = 6,
+			Dash_dot = 14,
 			TrainLines = 29,
 			ArrowEnd = 59,
 			ArrowStart,
