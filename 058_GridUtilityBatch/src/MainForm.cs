@@ -2978,7 +2978,7 @@ namespace GridUtilityBatch
 		/// clause.
 		/// </summary>
 		[DllImport("ETCoordSys.dll", CharSet=CharSet.Ansi, CallingConvention=CallingConvention.Cdecl)]
-		private static extern Int32 ETCS_FindCoordSys( string sCoordSys, StringBuilder sCategory, StringBuilder sMember);	
+		internal static extern Int32 ETCS_FindCoordSys( string sCoordSys, StringBuilder sCategory, StringBuilder sMember);	
 
 		#region Windows Form Designer generated code
 		/// <summary>
