@@ -6,6 +6,7 @@ using System.Drawing;
 
 namespace Galrono.Drillholes.Downhole.Engine
 {
+    using GraphicsStream = Galrono.GraphicsStream.GraphicsStream;
     class AnnotationRender
     {
         /// <summary>

@@ -125,7 +125,7 @@ namespace Galrono.Drillholes.Downhole.Engine
         }
 
         /// <summary>
-        /// A KGIS symbol is drawn from its font; any other type uses the stream's own symbols.
+        /// A TrueType (font) symbol is drawn from its font; any other type uses the stream's own symbols.
         /// </summary>
         static private void SetOuputStyle(IGraphicsStream outputGS, string defaultSymbol)
         {
@@ -133,7 +133,7 @@ namespace Galrono.Drillholes.Downhole.Engine
             outputGS.SymbolID = symbol.Shape;
             outputGS.SymbolColor = Color.FromArgb(symbol.Color);
             outputGS.SymbolSize = (float)symbol.Size;
-            if (symbol.SymbolType == SymbolType.KGIS)
+            if (symbol.SymbolType == SymbolType.TrueType)
             {
                 outputGS.SymbolUseFont = true;
                 outputGS.FontFamily = symbol.FontName;

@@ -452,31 +452,31 @@ namespace Galrono.Drillholes.Downhole.Engine
          {
             switch (fieldTypes[count])
             {
-               case ColumnType.BOOL:
+               case ColumnType.Logical:
                   outputStream.NewField(fields[count], typeof(bool), 0);
                   break;
-               case ColumnType.CHAR:
+               case ColumnType.Char:
                   // Character fields are always widened to 250 characters, whatever the width in
                   // the source table.
                   outputStream.NewField(fields[count], typeof(string), 250);
                   break;
-               case ColumnType.DATE:
-               case ColumnType.DATETIME:
-               case ColumnType.TIME:
+               case ColumnType.Date:
+               case ColumnType.DateTime:
+               case ColumnType.Time:
                   outputStream.NewField(fields[count], typeof(DateTime), 0);
                   break;
-               case ColumnType.DECIMAL:
-               case ColumnType.FLOAT:
+               case ColumnType.Decimal:
+               case ColumnType.Float:
                   outputStream.NewField(fields[count], typeof(double), 0);
                   break;
-               case ColumnType.INTEGER:
+               case ColumnType.Integer:
                   outputStream.NewField(fields[count], typeof(int), 0);
                   break;
-               case ColumnType.SMALLINT:
+               case ColumnType.SmallInt:
                   outputStream.NewField(fields[count], typeof(short), 0);
                   break;
                // Other types are ignored.
-               case ColumnType.NOTUSED:
+               case ColumnType.None:
                default:
                   break;
             }
@@ -650,7 +650,7 @@ namespace Galrono.Drillholes.Downhole.Engine
 
          if (DeSurveyEngine.GetDrillholesPresent(_connection))
          {
-            surveyMethod = DeSurveyEngine.ChooseDesurveyMethod(SurveyModes.Drillholes, DownholeDesurveyMethods.AverageAngle, _drillholeProject, cmd);
+            surveyMethod = DeSurveyEngine.ChooseDesurveyMethod(SurveyModes.Downhole, DownholeDesurveyMethods.MidPoint, _drillholeProject, cmd);
 
             for (int eachCollar = 0; eachCollar < collarCount; eachCollar++)
             {
@@ -721,7 +721,7 @@ namespace Galrono.Drillholes.Downhole.Engine
 
                            CreateDownholeDisplay(sectionName, collar, _drillholeProject, pts, pos, stp,
                                        settings,
-                                       depthConversion, fontScaleConversion, sectionPlanes, cmd, SurveyModes.Drillholes, clippedStart, clippedEnd, _autoTextLableDictionary, sectionVerticalExageration);
+                                       depthConversion, fontScaleConversion, sectionPlanes, cmd, SurveyModes.Downhole, clippedStart, clippedEnd, _autoTextLableDictionary, sectionVerticalExageration);
                         }
 
                         AllowClipping(stp, true);
@@ -743,7 +743,7 @@ namespace Galrono.Drillholes.Downhole.Engine
 
          if (DeSurveyEngine.GetCosteanPresent(_connection))
          {
-            surveyMethod = DeSurveyEngine.ChooseDesurveyMethod(SurveyModes.Costeans, DownholeDesurveyMethods.AverageAngle, _drillholeProject, cmd);
+            surveyMethod = DeSurveyEngine.ChooseDesurveyMethod(SurveyModes.Costean, DownholeDesurveyMethods.MidPoint, _drillholeProject, cmd);
 
             for (int eachCollar = 0; eachCollar < collarCount; eachCollar++)
             {
@@ -778,7 +778,7 @@ namespace Galrono.Drillholes.Downhole.Engine
 
                            CreateDownholeDisplay(sectionName, collar, _drillholeProject, pts, pos, stp,
                                 settings,
-                                depthConversion, fontScaleConversion, sectionPlanes, cmd, SurveyModes.Costeans, clippedStart, clippedEnd, _autoTextLableDictionary, sectionVerticalExageration);
+                                depthConversion, fontScaleConversion, sectionPlanes, cmd, SurveyModes.Costean, clippedStart, clippedEnd, _autoTextLableDictionary, sectionVerticalExageration);
                         }
 
                         AllowClipping(stp, true);
@@ -871,7 +871,7 @@ namespace Galrono.Drillholes.Downhole.Engine
                   stp = stps[0];
                }
 
-               if (surveyMode == SurveyModes.Drillholes)
+               if (surveyMode == SurveyModes.Downhole)
                {
                   // A drillhole segment is routed to the plane stream it was clipped against,
                   // found through SectionPlaneID. Costean segments are written to the stream as it
@@ -916,7 +916,7 @@ namespace Galrono.Drillholes.Downhole.Engine
                         // segment with an unclipped start.
                         if ((display.ShowCollarLabel) && (!(clippedStart) && (segPos & SegmentPosition.First) == SegmentPosition.First))
                         {
-                           if (surveyMode == SurveyModes.Drillholes)
+                           if (surveyMode == SurveyModes.Downhole)
                            {
                               if (!string.IsNullOrEmpty(display.CollarLabelTemplate))
                               {
@@ -939,7 +939,7 @@ namespace Galrono.Drillholes.Downhole.Engine
                         // not clipped.
                         if ((display.ShowEOHCollarLabel) && ((!clippedEnd) && ((segPos & SegmentPosition.Last) == SegmentPosition.Last)))
                         {
-                           if (surveyMode == SurveyModes.Drillholes)
+                           if (surveyMode == SurveyModes.Downhole)
                            {
                               if (!string.IsNullOrEmpty(display.EOHLabelTemplate))
                               {
@@ -964,7 +964,7 @@ namespace Galrono.Drillholes.Downhole.Engine
                            // clipped.
                            if (segPos == SegmentPosition.None || segPos == SegmentPosition.Last || (clippedStart && (segPos & SegmentPosition.First) == SegmentPosition.First))
                            {
-                              if (surveyMode == SurveyModes.Drillholes)
+                              if (surveyMode == SurveyModes.Downhole)
                               {
                                  if (!string.IsNullOrEmpty(display.TopIntersectLabelTemplate))
                                  {
@@ -987,7 +987,7 @@ namespace Galrono.Drillholes.Downhole.Engine
                            // leaves the section before the end of hole.
                            if (segPos == SegmentPosition.None || segPos == SegmentPosition.First || ((clippedEnd && ((segPos & SegmentPosition.Last) == SegmentPosition.Last))))
                            {
-                              if (surveyMode == SurveyModes.Drillholes)
+                              if (surveyMode == SurveyModes.Downhole)
                               {
                                  if (!string.IsNullOrEmpty(display.BottomIntersectLabelTemplate))
                                  {

@@ -5,6 +5,7 @@ using Galrono.Core.Geometry;
 
 namespace Galrono.Drillholes.Downhole.Engine
 {
+	using GraphicsStream = Galrono.GraphicsStream.GraphicsStream;
 	//-------------------------------------------------------------------
 	// The main purpose of this class is to produce the graphics output as per
 	// the graphics parameter block when it is rotated about the cursor

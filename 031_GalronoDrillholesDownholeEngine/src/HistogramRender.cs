@@ -121,7 +121,7 @@ namespace Galrono.Drillholes.Downhole.Engine
 				// have we enough points to make a polygon? 
 				if ((false == options.UseDecimation) ||
 					(options.UseDecimation && decimationDivider == options.Decimation) ||
-					Core.Geometry.DPoint3D.Distance(a_point, reading.Points[0], sectionVerticalExageration) > double.MaxValue)
+					DPoint3D.Distance(a_point, reading.Points[0], sectionVerticalExageration) > double.MaxValue)
 				{
 					// The distance test compares against double.MaxValue, so it is never true.
 					// Output is flushed only when decimation is off or the counter has wrapped.
@@ -305,7 +305,7 @@ namespace Galrono.Drillholes.Downhole.Engine
 					Survey3D post, pre;
 					// This falls back to the survey segment containing this point when the
 					// reading's own segment is too short or parallel to the normal.
-					Utilities.GetPointSurveySegment(reading.Points[pt], pts, out pre, out post);
+					Desurvey.Utilities.GetPointSurveySegment(reading.Points[pt], pts, out pre, out post);
 					if (null != post && null != pre)
 					{
 						segNormal = new Vector3(

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using Microsoft.Win32;
 
-using Galrono.Common;
 using Galrono.Drillholes;
 using Galrono.Drillholes.Desurvey;
 using Galrono.Windows.Drillhole;

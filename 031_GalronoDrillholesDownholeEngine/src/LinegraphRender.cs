@@ -108,7 +108,7 @@ namespace Galrono.Drillholes.Downhole.Engine
 				// de we have a very steep segment (or continous line break) at a segment point? Break the line if we do.
 				if (options.ContinuousLine == false)
 				{
-					double dist = Core.Geometry.DPoint3D.Distance(a_point, reading.Points[0], sectionVerticalExageration);
+					double dist = DPoint3D.Distance(a_point, reading.Points[0], sectionVerticalExageration);
 					// The line breaks when the gap from the previous reading's end exceeds MaxGap,
 					// or any gap over 0.1 mm when MaxGap is off. The distance includes vertical
 					// exaggeration.
@@ -251,7 +251,7 @@ namespace Galrono.Drillholes.Downhole.Engine
 				if (varLength < 1e-09)
 				{
 					Survey3D post, pre;
-					Utilities.GetPointSurveySegment(reading.Points[pt], pts, out pre, out post);
+					Desurvey.Utilities.GetPointSurveySegment(reading.Points[pt], pts, out pre, out post);
 					if (null != post && null != pre)
 					{
 						segNormal = new Vector3(

@@ -64,7 +64,7 @@ namespace Galrono.Drillholes.Downhole.Engine
             outputGS.SymbolID = sym.Shape;
             outputGS.SymbolColor = Color.FromArgb(sym.Color);
             outputGS.SymbolSize = (float)sym.Size;
-            if (sym.SymbolType == SymbolType.Font)
+            if (sym.SymbolType == SymbolType.TrueType)
             {
                 outputGS.SymbolUseFont = true;
                 outputGS.FontFamily = sym.FontName;

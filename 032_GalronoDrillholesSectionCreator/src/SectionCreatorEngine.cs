@@ -28,7 +28,7 @@ namespace Galrono.Drillholes.SectionCreator
     {
         private bool _useNewSectionEngine = true;
         private bool _desurveyAssayTables = true;
-        private SurveyModes _surveyMode = SurveyModes.DrillholeSurvey | SurveyModes.CosteanSurvey;
+        private SurveyModes _surveyMode = SurveyModes.Downhole | SurveyModes.Costean;
         /// <summary>
         /// Degrees-to-radians and radians-to-degrees factors. The geometry methods below repeat
         /// these literals inline.
@@ -739,11 +739,11 @@ namespace Galrono.Drillholes.SectionCreator
             desurveyEngine.DesurveyAssayTables = true;
             desurveyEngine.AssayTableExclusionArray = this.DownholeTableExclusionArray;
             List<string> holesInProject = new List<string>();
-            if ((this._surveyMode & SurveyModes.DrillholeSurvey) == SurveyModes.DrillholeSurvey)
+            if ((this._surveyMode & SurveyModes.Downhole) == SurveyModes.Downhole)
             {
                 holesInProject.AddRange(DbUtilities.GetAllDrillholeCollars(desurveyEngine.Connection));
             }
-            if ((this._surveyMode & SurveyModes.CosteanSurvey) == SurveyModes.CosteanSurvey)
+            if ((this._surveyMode & SurveyModes.Costean) == SurveyModes.Costean)
             {
                 holesInProject.AddRange(DbUtilities.GetAllCosteanCollars(desurveyEngine.Connection));
             }
@@ -1454,7 +1454,7 @@ namespace Galrono.Drillholes.SectionCreator
                             MIConnection instance = MIConnection.Instance;
                             if (instance.GetTableOpen(options.Name) && (!instance.IsGridTable(options.Name)))
                             {
-                                string str2 = instance.GetTableMetadata(options.Name, MapInfoDrillholeProject.MetaDataKey(PolygonFields.ZField));
+                                string str2 = instance.GetTableMetadata(options.Name, MapInfoDrillholeProject.MetaDataKey(PolygonFields.Z));
                                 if (!string.IsNullOrEmpty(str2))
                                 {
                                     options.ZField = instance.GetTableFieldName(options.Name, int.Parse(str2) - 1);
@@ -1654,13 +1654,13 @@ namespace Galrono.Drillholes.SectionCreator
             string str2 = "_SelectedCollars";
             // The same query name is reused for both collar tables. Each query replaces the
             // previous result, which is read before the next query runs.
-            if (((this._surveyMode & SurveyModes.DrillholeSurvey) == SurveyModes.DrillholeSurvey) && (project.DrillholeCollarTable != null))
+            if (((this._surveyMode & SurveyModes.Downhole) == SurveyModes.Downhole) && (project.DrillholeCollarTable != null))
             {
                 string query = string.Format("SELECT * FROM {0} WHERE Obj Entirely Within {1}", project.DrillholeCollarTable.Name, bufferObjectName);
                 this._mapInfo.CreateTableQuery(query, str2);
                 list.AddRange(this._mapInfo.GetTableFieldValueArray(str2, project[DrillholeCollarFields.HoleID]));
             }
-            if (((this._surveyMode & SurveyModes.CosteanSurvey) == SurveyModes.CosteanSurvey) && (project.CosteanCollarTable != null))
+            if (((this._surveyMode & SurveyModes.Costean) == SurveyModes.Costean) && (project.CosteanCollarTable != null))
             {
                 string str4 = string.Format("SELECT * FROM {0} WHERE Obj Entirely Within {1}", project.CosteanCollarTable.Name, bufferObjectName);
                 this._mapInfo.CreateTableQuery(str4, str2);
@@ -1673,11 +1673,11 @@ namespace Galrono.Drillholes.SectionCreator
         public string[] CollarsWithinProject(DrillholeProject project)
         {
             List<string> list = new List<string>();
-            if (((this._surveyMode & SurveyModes.DrillholeSurvey) == SurveyModes.DrillholeSurvey) && (project.DrillholeCollarTable != null))
+            if (((this._surveyMode & SurveyModes.Downhole) == SurveyModes.Downhole) && (project.DrillholeCollarTable != null))
             {
                 list.AddRange(this._mapInfo.GetTableFieldValueArray(project.DrillholeCollarTable.Name, project[DrillholeCollarFields.HoleID]));
             }
-            if (((this._surveyMode & SurveyModes.CosteanSurvey) == SurveyModes.CosteanSurvey) && (project.CosteanCollarTable != null))
+            if (((this._surveyMode & SurveyModes.Costean) == SurveyModes.Costean) && (project.CosteanCollarTable != null))
             {
                 list.AddRange(this._mapInfo.GetTableFieldValueArray(project.CosteanCollarTable.Name, project[CosteanCollarFields.HoleID]));
             }
@@ -1693,11 +1693,11 @@ namespace Galrono.Drillholes.SectionCreator
                 string selectionName = this._mapInfo.GetSelectionName();
                 // Only a selection made on one of the project's collar tables is used. A selection
                 // on any other table yields no holes.
-                if ((((this._surveyMode & SurveyModes.DrillholeSurvey) == SurveyModes.DrillholeSurvey) && (project.DrillholeCollarTable != null)) && (project.DrillholeCollarTable.Name == selectionBaseTable))
+                if ((((this._surveyMode & SurveyModes.Downhole) == SurveyModes.Downhole) && (project.DrillholeCollarTable != null)) && (project.DrillholeCollarTable.Name == selectionBaseTable))
                 {
                     list.AddRange(this._mapInfo.GetTableFieldValueArray(selectionName, project[DrillholeCollarFields.HoleID]));
                 }
-                if ((((this._surveyMode & SurveyModes.CosteanSurvey) == SurveyModes.CosteanSurvey) && (project.CosteanCollarTable != null)) && (project.CosteanCollarTable.Name == selectionBaseTable))
+                if ((((this._surveyMode & SurveyModes.Costean) == SurveyModes.Costean) && (project.CosteanCollarTable != null)) && (project.CosteanCollarTable.Name == selectionBaseTable))
                 {
                     list.AddRange(this._mapInfo.GetTableFieldValueArray(selectionName, project[CosteanCollarFields.HoleID]));
                 }

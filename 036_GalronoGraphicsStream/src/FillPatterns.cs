@@ -9,5 +9,10 @@ namespace Galrono.GraphicsStream
 		/// Solid fill in the foreground colour.
 		/// </summary>
 		public const int ksolid = 2;
+
+		/// <summary>
+		/// No fill (hollow).
+		/// </summary>
+		public const int knone = 1;
 	}
 }

@@ -437,8 +437,8 @@ LEG
     {
       DataTable dt = dataSource[_colorByTable];
       DrillholeProject project = DrillholeProject.DefaultProject;
-      string depthFromName = project[_colorByTable, AssayFields.DepthFrom];
-      string depthToName = project[_colorByTable, AssayFields.DepthTo];
+      string depthFromName = project[_colorByTable, AssayFields.From];
+      string depthToName = project[_colorByTable, AssayFields.To];
       double[] dataFrom = dataSource.QueryNumeric(_colorByTable, depthFromName, depthFrom, depthTo);
       // dataFrom, dataTo and the value query are indexed together by i, so all three queries must
       // return rows in the same order and count for the same window.

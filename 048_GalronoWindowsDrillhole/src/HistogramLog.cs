@@ -581,13 +581,13 @@ namespace Galrono.Windows.Drillhole
 
                             case DownholeFillType.SolidColour:
                                 gs.FillForegroundColor = _fillColor;
-                                gs.FillPattern = FillPattern.Solid;
+                                gs.FillPattern = FillPatterns.ksolid;
                                 
                                 gs.RectangleF(tileRect, metadata);
 
                                 // The fill pattern is reset so later shapes on the stream are not
                                 // filled with it.
-                                gs.FillPattern = FillPattern.None;
+                                gs.FillPattern = FillPatterns.knone;
                                 break;
 
                             case DownholeFillType.None:

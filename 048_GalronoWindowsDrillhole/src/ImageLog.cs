@@ -3,8 +3,6 @@ using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
 using System.IO;
-using Galrono.Linescan;
-using Galrono.Linescan.Analysis;
 using Galrono.IO.Drillholes;
 
 namespace Galrono.Windows.Drillhole

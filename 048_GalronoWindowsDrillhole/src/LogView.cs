@@ -8,7 +8,6 @@ using System.Data.Common;
 using Galrono.GraphicsStream;
 using Galrono.IO;
 using Galrono.IO.Drillholes;
-using Galrono.SyntaxHighlightingTextBox;
 
 namespace Galrono.Windows.Drillhole
 {
@@ -262,7 +261,7 @@ namespace Galrono.Windows.Drillhole
 				else if (project.DrillholeSurveyTable.Name == table)
 				{
 					BottomField = project[DrillholeSurveyFields.HoleID];
-					pkField = project[DrillholeSurveyFields.SurveyDepth];
+					pkField = project[DrillholeSurveyFields.Depth];
 				}
 				else
 					project.GetAssayFieldAssignments (table, out BottomField, out pkField, out pkField);
@@ -273,11 +272,10 @@ namespace Galrono.Windows.Drillhole
                 query = Queries.Format( "SELECT * FROM {T0} WHERE ({F1} = \"{2}\") ORDER BY {F3}", table, BottomField, safeHoleID, pkField );
                 DbConnection db = project.ProjectDatabase.Connection;
                 DbCommand sqlCmd = db.CreateCommand();
-                DbDataAdapter sqlDataAdapter = project.ProjectDatabase.ProviderFactory.CreateDataAdapter();
 
                 sqlCmd.CommandText = query;
-                sqlDataAdapter.SelectCommand = sqlCmd;
-                sqlDataAdapter.Fill(result);
+                using (DbDataReader reader = sqlCmd.ExecuteReader())
+                    result.Load(reader);
 
                 _cache.Add(table, result );
             }

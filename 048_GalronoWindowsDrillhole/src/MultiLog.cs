@@ -8,7 +8,6 @@ using Galrono.Windows.Forms;
 using Galrono.Windows.Design;
 using Galrono.Windows;
 using Galrono.IO.Drillholes;
-using Galrono.Windows.Controls;
 using System.Windows.Forms.Layout;
 
 

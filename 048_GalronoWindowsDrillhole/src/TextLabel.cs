@@ -418,7 +418,7 @@ namespace Galrono.Windows.Drillhole
 
         private void InitializeComponent()
         {
-            var resources = new System.Resources.ComponentResourceManager(typeof (TextLabel));
+            var resources = new System.ComponentModel.ComponentResourceManager(typeof (TextLabel));
             this.SuspendLayout();
             // 
             // TextLabel

@@ -159,13 +159,13 @@ namespace Galrono.Windows.Drillhole.Threed
 		/// </summary>
 		public void InitGraph()
 		{
-			_traceBinClipped = BinManager.GetBin(Color.Red, 1f, BinManager.DefaultTextureIndex, 2);
+			_traceBinClipped = BinManager.GetBin(Color.Red, 1f, BinManager.DefaultTextureIndex, 2, null);
 			// The highlighted trace colours use alpha 150 of 255.
-			_traceBinHighlighted = BinManager.GetBin(Color.FromArgb(150, Color.Black), 1f, BinManager.DefaultTextureIndex, 0);
-			_traceBinHighlightedWithClip = BinManager.GetBin(Color.FromArgb(150, Color.DarkGray), 1f, BinManager.DefaultTextureIndex, 0);
-			_traceBinBackground = BinManager.GetBin(Color.LightGray, 1f, BinManager.DefaultTextureIndex, 1);
-			_traceBinSelected = BinManager.GetBin(Color.Blue, 1f, BinManager.DefaultTextureIndex, 1);
-			_sectionLineBin = BinManager.GetBin(Color.DarkRed, 1f, BinManager.DefaultTextureIndex, 1);
+			_traceBinHighlighted = BinManager.GetBin(Color.FromArgb(150, Color.Black), 1f, BinManager.DefaultTextureIndex, 0, null);
+			_traceBinHighlightedWithClip = BinManager.GetBin(Color.FromArgb(150, Color.DarkGray), 1f, BinManager.DefaultTextureIndex, 0, null);
+			_traceBinBackground = BinManager.GetBin(Color.LightGray, 1f, BinManager.DefaultTextureIndex, 1, null);
+			_traceBinSelected = BinManager.GetBin(Color.Blue, 1f, BinManager.DefaultTextureIndex, 1, null);
+			_sectionLineBin = BinManager.GetBin(Color.DarkRed, 1f, BinManager.DefaultTextureIndex, 1, null);
 			_sectionEnvelopeColor = Color.LightPink;
 
 			graphDisplay.XAxis.IsVisible = false;
@@ -179,7 +179,7 @@ namespace Galrono.Windows.Drillhole.Threed
 			graphDisplay.ZAxis.IsShowTitle = true;
 			graphDisplay.ZAxis.IsTic = false;
 
-			graphDisplay.ScaleMode = GraphScaleMode.EqualScale;
+			graphDisplay.ScaleMode = GraphScaleMode.OneToOne;
 			graphDisplay.PreserveViewWhenDataChanges = true;
 		}
 
@@ -326,7 +326,7 @@ namespace Galrono.Windows.Drillhole.Threed
 				if (_project.DrillholeCollarTable != null && baseTableName == _project.DrillholeCollarTable.Name)
 				{
 					string selNameD = _mapInfo.GetSelectionName();
-					string[] collars = _mapInfo.GetTableFieldValueArray(selNameD, _project[DrillholeCollarFields.HoleId]);
+					string[] collars = _mapInfo.GetTableFieldValueArray(selNameD, _project[DrillholeCollarFields.HoleID]);
 
 					_mapInfo.CloseTable(selNameD);
 
@@ -340,7 +340,7 @@ namespace Galrono.Windows.Drillhole.Threed
 				else if (_project.CosteanCollarTable != null && baseTableName == _project.CosteanCollarTable.Name)
 				{
 					string selNameC = _mapInfo.GetSelectionName();
-					string[] collars = _mapInfo.GetTableFieldValueArray(selNameC, _project[CosteanCollarFields.HoleId]);
+					string[] collars = _mapInfo.GetTableFieldValueArray(selNameC, _project[CosteanCollarFields.HoleID]);
 
 					_mapInfo.CloseTable(selNameC);
 					IPointData[] points = ShowSelection(collars);
@@ -367,13 +367,13 @@ namespace Galrono.Windows.Drillhole.Threed
 			{
 				sqlExp.AppendFormat("SELECT * FROM {0} WHERE {1} IN (",
 					_project.DrillholeCollarTable.Name,
-					_project[DrillholeCollarFields.HoleId]);
+					_project[DrillholeCollarFields.HoleID]);
 			}
 			else if (_project.CosteanCollarTable != null)
 			{
 				sqlExp.AppendFormat("SELECT * FROM {0} WHERE {1} IN (",
 					_project.CosteanCollarTable.Name,
-					_project[CosteanCollarFields.HoleId]);
+					_project[CosteanCollarFields.HoleID]);
 			}
 			else
 			{
@@ -574,7 +574,7 @@ namespace Galrono.Windows.Drillhole.Threed
 
 					// Force the load of the grid file
 					mic.GetTableImageFile(_project.TopographyTable.Name, true);
-					IntPtr grid = Utilities.OpenGridTable(mic, _project.TopographyTable.Name, ref gridminX, ref gridminY);
+					IntPtr grid = Galrono.Drillholes.Desurvey.Utilities.OpenGridTable(mic, _project.TopographyTable.Name, ref gridminX, ref gridminY);
 
 					float[,] zValues = null;
 					if (grid != IntPtr.Zero)
@@ -585,7 +585,7 @@ namespace Galrono.Windows.Drillhole.Threed
 						double gridStep = (maxX - minX) / img.Width;
 						gridStep = Math.Max(gridStep * 10.0, gridminX);
 
-						zValues = Utilities.GetGridValues(grid, 
+						zValues = Galrono.Drillholes.Desurvey.Utilities.GetGridValues(grid, 
 							minX, maxX, minY, maxY, 
 							gridStep, gridStep,
 							(float)_projectBounds.Max.Z);
@@ -710,7 +710,7 @@ namespace Galrono.Windows.Drillhole.Threed
 									survey = DeSurveyMethods.GetDrillholeSurveyCoords_DB(hole, cmd);
 									if (survey != null)
 									{
-										_projectBounds.Add(Utilities.GetBounds(survey));
+										_projectBounds.Add(Galrono.Drillholes.Desurvey.Utilities.GetBounds(survey));
 										Graph graph = CreateSurveyTrace(hole, survey);
 										_desuveyCache.Add(hole, graph);
 									}
@@ -722,7 +722,7 @@ namespace Galrono.Windows.Drillhole.Threed
 										survey = DeSurveyMethods.GetCosteanSurveyCoords_DB(hole, cmd);
 										if (survey != null)
 										{
-											_projectBounds.Add(Utilities.GetBounds(survey));
+											_projectBounds.Add(Galrono.Drillholes.Desurvey.Utilities.GetBounds(survey));
 											Graph graph = CreateSurveyTrace(hole, survey);
 											_desuveyCache.Add(hole, graph);
 										}
@@ -1163,7 +1163,7 @@ namespace Galrono.Windows.Drillhole.Threed
 																		graphicsScale,
 																		new Plane[] { new Plane(normal, 0) },
 																		command,
-																		SurveyModes.Linear, 
+																		SurveyModes.Downhole, 
 																		switchAxisNotScale, 
 																		displayDHName,
 																		extraFields,
@@ -1970,7 +1970,7 @@ namespace Galrono.Windows.Drillhole.Threed
 			this.graphDisplay.OffsetY = 0F;
 			this.graphDisplay.OffsetZ = 0F;
 			this.graphDisplay.PreserveViewWhenDataChanges = false;
-			this.graphDisplay.ScaleMode = Graphing.GraphScaleMode.UserScale;
+			this.graphDisplay.ScaleMode = Graphing.GraphScaleMode.FitToWindow;
 			this.graphDisplay.Selected = false;
 			this.graphDisplay.SelectSize = new System.Drawing.Size(5, 5);
 			this.graphDisplay.Size = new System.Drawing.Size(150, 150);

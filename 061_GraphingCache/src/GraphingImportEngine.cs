@@ -232,15 +232,15 @@ namespace Graphing.Cache
             FieldTypeMapping m = FieldTypeMapping.Unknown;
             switch (type)
             {
-                case ColumnType.Alpha:      m = FieldTypeMapping.String; break;
+                case ColumnType.Char:      m = FieldTypeMapping.String; break;
                 case ColumnType.DateTime:
-                case ColumnType.SystemTime:
-                case ColumnType.DateTimeExt:
+                case ColumnType.Time:
+                case ColumnType.Date:
                                             m = FieldTypeMapping.DateTime; break;
-                case ColumnType.FloatingPoint:
+                case ColumnType.Float:
                 case ColumnType.Decimal:    m = FieldTypeMapping.FloatingPoint; break;
                 case ColumnType.Integer:    
-                case ColumnType.SmallInteger:
+                case ColumnType.SmallInt:
                                             m = FieldTypeMapping.Integer; break;
                 case ColumnType.Logical:    m = FieldTypeMapping.Logical; break;
                 default:                    m = FieldTypeMapping.String; break;
@@ -256,16 +256,16 @@ namespace Graphing.Cache
             FieldTypeMapping m = FieldTypeMapping.Unknown;
             switch (type)
             {
-                case MiTab.FieldType.Character:   m = FieldTypeMapping.String; break;
-                case MiTab.FieldType.Date:        
-                case MiTab.FieldType.DateTime:    
-                case MiTab.FieldType.Time:
+                case MiTab.FieldType.TABFT_Char:   m = FieldTypeMapping.String; break;
+                case MiTab.FieldType.TABFT_Date:        
+                case MiTab.FieldType.TABFT_DateTime:    
+                case MiTab.FieldType.TABFT_Time:
                                             m = FieldTypeMapping.DateTime; break;
-                case MiTab.FieldType.Decimal:     
-                case MiTab.FieldType.Float:       m = FieldTypeMapping.FloatingPoint; break;
-                case MiTab.FieldType.Int:         
-                case MiTab.FieldType.SmallInt:    m = FieldTypeMapping.Integer; break;
-                case MiTab.FieldType.Logical:     m = FieldTypeMapping.Logical; break;
+                case MiTab.FieldType.TABFT_Decimal:     
+                case MiTab.FieldType.TABFT_Float:       m = FieldTypeMapping.FloatingPoint; break;
+                case MiTab.FieldType.TABFT_Integer:         
+                case MiTab.FieldType.TABFT_SmallInt:    m = FieldTypeMapping.Integer; break;
+                case MiTab.FieldType.TABFT_Logical:     m = FieldTypeMapping.Logical; break;
             }
             return m;
         }
@@ -702,7 +702,7 @@ namespace Graphing.Cache
                 // feature has geometry; later features are assumed to match.
                 if ((record != System.IntPtr.Zero) && (rec_id >= 0))
                 {
-                    if (MiTab.mitab_mfal_c_get_type(record) != MiTab.FeatureType.Feature_Geom_None)
+                    if (MiTab.mitab_mfal_c_get_type(record) != MiTab.FeatureType.TABFC_NoGeom)
                     {
                         coordSys = MiTab.mitab_mfal_c_get_mif_coordsys(mapInfoTable);
                         AddObjXYFields(ref fieldTypes, ref fieldNames, ref fieldSize);
@@ -1630,7 +1630,7 @@ namespace Graphing.Cache
         private static bool CreateLookupMappingTable(SqlCeConnection connection)
         {
             SqlCeCommand command = connection.CreateCommand();
-            command.CommandText = string.Format(@"CREATE TABLE _LookupMapping ({0} int IDENTITY(0,1), Table nvarchar(50), Field nvarchar(50), Type nvarchar(20))",
+            command.CommandText = string.Format(@"CREATE TABLE _LookupMapping ({0} int IDENTITY(0,1), [Table] nvarchar(50), [Field] nvarchar(50), [Type] nvarchar(20))",
                 KEY_FIELD);
             int count = command.ExecuteNonQuery();
             if (count != 0)
@@ -1798,7 +1798,7 @@ namespace Graphing.Cache
                                     // represents it, so its centroid is asked of the MapInfo
                                     // connection using the record position; if that fails, the
                                     // first vertex of part 1 is used instead.
-                                    if (MiTab.mitab_mfal_c_get_type(dataRecord) == MiTab.FeatureType.Feature_Geom_MultiCoord)
+                                    if (MiTab.mitab_mfal_c_get_type(dataRecord) == MiTab.FeatureType.TABFC_MultiPoint)
                                     {
                                         /// Use the centroid of a multi coordinate feature
                                         if (GetCenterObjectLocation(MIConnection.Instance, true, true, true, tableName, records, ref _xObjectV, ref _yObjectV))
@@ -1820,7 +1820,7 @@ namespace Graphing.Cache
                                     break;
                                 case FieldTypeMapping.ObjectY:
                                     /// Do a check on the original object - y has the same logic as x
-                                    if (MiTab.mitab_mfal_c_get_type(dataRecord) == MiTab.FeatureType.Feature_Geom_MultiCoord)
+                                    if (MiTab.mitab_mfal_c_get_type(dataRecord) == MiTab.FeatureType.TABFC_MultiPoint)
                                     {
                                         // The centroid is evaluated a second time for Y because
                                         // the X and Y cases are handled independently per field.

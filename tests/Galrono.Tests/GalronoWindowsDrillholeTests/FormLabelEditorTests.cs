@@ -1,0 +1,40 @@
+using System.Reflection;
+using System.Windows.Forms;
+using Galrono.IO.Drillholes;
+using Galrono.Windows.Drillhole;
+using Xunit;
+
+namespace Galrono.Tests.GalronoWindowsDrillholeTests
+{
+    public class FormLabelEditorTests
+    {
+        private static T Field<T>(object owner, string name)
+        {
+            return (T)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(owner);
+        }
+
+        [Fact]
+        public void PickedTokenIsInsertedAndReplacesTheTokenAroundTheSelection()
+        {
+            DrillholeTable collar = new DrillholeTable();
+            typeof(DrillholeTable).GetField("_fields", BindingFlags.Instance | BindingFlags.NonPublic)
+                .SetValue(collar, new[] { new DrillholeTable.Field { Name = "HOLEID" } });
+            using (FormLabelEditor editor = new FormLabelEditor { CollarTable = collar })
+            {
+                editor.Show();
+                ComboBox columns = Field<ComboBox>(editor, "comboBoxColumns");
+                ComboBox universal = Field<ComboBox>(editor, "comboBoxUniversal");
+                RichTextBox text = Field<RichTextBox>(editor, "expressionText");
+
+                columns.SelectedIndex = 1;
+                Assert.Equal("{HOLEID}", editor.Label);
+                Assert.Equal(0, columns.SelectedIndex);
+
+                editor.Label = "[HOLE_NAME] m";
+                text.Select(1, 9);
+                universal.SelectedIndex = 2;
+                Assert.Equal("[HOLE_COLLAR_EAST] m", editor.Label);
+            }
+        }
+    }
+}

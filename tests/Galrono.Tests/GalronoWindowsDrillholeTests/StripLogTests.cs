@@ -1,0 +1,42 @@
+using System.Collections;
+using System.Collections.Generic;
+using System.Drawing;
+using Galrono.Windows.Drillhole;
+using Xunit;
+
+namespace Galrono.Tests.GalronoWindowsDrillholeTests
+{
+    using GraphicsStream = Galrono.GraphicsStream.GraphicsStream;
+
+    /// <summary>Records the text written to it with the top of its box.</summary>
+    internal class TextRecorder : GraphicsStream
+    {
+        public readonly Dictionary<string, float> Texts = new Dictionary<string, float>();
+        public int Lines;
+        public TextRecorder() : base(null) { }
+        public override bool Line(float x1, float y1, float x2, float y2, ArrayList md) { Lines++; return true; }
+        public override bool Text(float x1, float y1, float x2, float y2, string text, ArrayList md) { Texts[text] = y1; return true; }
+    }
+
+    public class StripLogTests
+    {
+        [Fact]
+        public void DepthLogInLayoutExportsItsScaleDeepestAtTheBottom()
+        {
+            LayoutPanel panel = new LayoutPanel();
+            DepthLog log = new DepthLog();
+            panel.Controls.Add(log);
+            log.Size = new Size(60, 400);
+            log.LogView = new LogView { BoundsMinZ = 100, BoundsMaxZ = 200 };
+            using (Bitmap screen = new Bitmap(60, 400))
+                log.DrawToBitmap(screen, new Rectangle(0, 0, 60, 400));   // shown before it is exported
+
+            TextRecorder gs = new TextRecorder();
+            log.Export(gs, new ArrayList());
+
+            Assert.True(gs.Lines > 2);
+            Assert.Contains("Depth", gs.Texts.Keys);
+            Assert.True(gs.Texts["100"] < gs.Texts["150"] && gs.Texts["150"] < gs.Texts["200"]);
+        }
+    }
+}
