@@ -6,8 +6,6 @@ using System.Windows.Forms;
 using System.Drawing;
 using Galrono;
 using Galrono.Windows.Forms;
-using Galrono.ProMapOCX;
-using Galrono.Styling;
 using System.Xml.Linq;
 using System.Collections.Generic;
 
@@ -538,7 +536,7 @@ namespace GridColouring
                     int nCount = _model.listMetaRange.Count;        // not a count of counts, but a count of breaks
                     for (int i = 0; i < nCount; i++)
                     {
-                        MetaRange range = _model.listMetaRange[i];
+                        MetaRange range = (MetaRange)_model.listMetaRange[i];
 
                         DataRow dRow = null;
                         if (i >= nRows)
@@ -671,16 +669,16 @@ namespace GridColouring
                 default:
                     radioKeyGrid.Checked = true;
                     break;
-                case MetaHolder.nKeyGrid:
+                case MetaHolder.CLIPKEY_TYPE_GRID:
                     radioKeyGrid.Checked = true; 
                     break;
-                case MetaHolder.nKeyValue:
+                case MetaHolder.CLIPKEY_TYPE_VALUE:
                     radioKeyValue.Checked = true;
                     break;
-                case MetaHolder.nKeyPercentage:
+                case MetaHolder.CLIPKEY_TYPE_PERCENTAGE:
                     radioKeyPercentage.Checked = true;
                     break;
-                case MetaHolder.nKeyPercentile:
+                case MetaHolder.CLIPKEY_TYPE_PERCENTILE:
                     radioKeyPercentile.Checked = true;
                     break;
 
@@ -688,12 +686,12 @@ namespace GridColouring
 
             // Only the text boxes for the active clip key can be edited, so exactly one min/max
             // pair can be changed at a time.
-            textMinValue.Enabled = _model._nClipKey == MetaHolder.nKeyValue;
-            textMaxValue.Enabled = _model._nClipKey == MetaHolder.nKeyValue;
-            textMinPercentage.Enabled = _model._nClipKey == MetaHolder.nKeyPercentage;
-            textMaxPercentage.Enabled = _model._nClipKey == MetaHolder.nKeyPercentage;
-            textMinPercentile.Enabled = _model._nClipKey == MetaHolder.nKeyPercentile;
-            textMaxPercentile.Enabled = _model._nClipKey == MetaHolder.nKeyPercentile;
+            textMinValue.Enabled = _model._nClipKey == MetaHolder.CLIPKEY_TYPE_VALUE;
+            textMaxValue.Enabled = _model._nClipKey == MetaHolder.CLIPKEY_TYPE_VALUE;
+            textMinPercentage.Enabled = _model._nClipKey == MetaHolder.CLIPKEY_TYPE_PERCENTAGE;
+            textMaxPercentage.Enabled = _model._nClipKey == MetaHolder.CLIPKEY_TYPE_PERCENTAGE;
+            textMinPercentile.Enabled = _model._nClipKey == MetaHolder.CLIPKEY_TYPE_PERCENTILE;
+            textMaxPercentile.Enabled = _model._nClipKey == MetaHolder.CLIPKEY_TYPE_PERCENTILE;
 
             checkClipTransparent.Checked = _model._bClip;            // changing clip type preserves the clip transparency
 

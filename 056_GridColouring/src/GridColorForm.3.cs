@@ -7,7 +7,7 @@ using System.IO;
 using System.Windows.Forms;
 using Galrono;
 using Galrono.Windows.Forms;
-using Galrono.Windows.Forms.AngleButton;
+using static Galrono.Windows.Forms.AngleButton;
 
 namespace GridColouring
 {
@@ -50,9 +50,9 @@ namespace GridColouring
 
       // Only break-based methods (percentage, value, percentile) keep ranges that can follow the
       // LUT.
-      bool bCheckAuto = (_model._nDisplayType == MetaHolder.DISPLAY_PERCENTAGE ) ||
-                        (_model._nDisplayType == MetaHolder.DISPLAY_VALUE ) ||
-                        (_model._nDisplayType == MetaHolder.DISPLAY_PERCENTILE );
+      bool bCheckAuto = (_model._nDisplayType == MetaHolder.DISPLAY_TYPE_PERCENTAGE_RANGES ) ||
+                        (_model._nDisplayType == MetaHolder.DISPLAY_TYPE_VALUE_RANGES ) ||
+                        (_model._nDisplayType == MetaHolder.DISPLAY_TYPE_PERCENTILE_RANGES );
       if ( bCheckAuto )
       {
         // Stays true only when no range is automatic yet. In that case the user is asked whether
@@ -203,22 +203,22 @@ namespace GridColouring
 
       nType = 0;
       if ( sender == radioAutoClip ) 
-        nType = MetaHolder.DISPLAY_AUTOMATIC;
+        nType = MetaHolder.DISPLAY_TYPE_AUTOCLIP;
       else if ( sender == radioEqualization ) 
-        nType = MetaHolder.DISPLAY_EQUAL;
+        nType = MetaHolder.DISPLAY_TYPE_HISTOGRAM;
       else if ( sender == radioPercentile ) 
-        nType = MetaHolder.DISPLAY_PERCENTAGE;
+        nType = MetaHolder.DISPLAY_TYPE_PERCENTAGE_RANGES;
       else if ( sender == radioData ) 
-        nType = MetaHolder.DISPLAY_VALUE;
+        nType = MetaHolder.DISPLAY_TYPE_VALUE_RANGES;
       else if ( sender == radioAdvanced ) 
-        nType = MetaHolder.DISPLAY_PERCENTILE;
+        nType = MetaHolder.DISPLAY_TYPE_PERCENTILE_RANGES;
       else if ( sender == radioRGB )
-        nType = MetaHolder.DISPLAY_RGB;
+        nType = MetaHolder.DISPLAY_TYPE_RGB;
 
       _model._nDisplayType = nType;
       // The percentile method turns off automatic colours for every range, and the controls are
       // refreshed to show that.
-      if ( nType == MetaHolder.DISPLAY_PERCENTILE )
+      if ( nType == MetaHolder.DISPLAY_TYPE_PERCENTILE_RANGES )
       {
         _model.turnOffAllAutomatic();
         ModelToControls( false, false, false, false, true, false, false );
@@ -228,7 +228,7 @@ namespace GridColouring
       PaintColorBar();
 
       // RGB display does not use a LUT, so the LUT controls are disabled.
-      bool lutEnableState = ( _model._nDisplayType != MetaHolder.DISPLAY_RGB );
+      bool lutEnableState = ( _model._nDisplayType != MetaHolder.DISPLAY_TYPE_RGB );
       //We should disable LUT enabling for RGB.
       comboLUT.Enabled = lutEnableState;
       btnLUTEdit.Enabled = lutEnableState;
@@ -246,19 +246,19 @@ namespace GridColouring
       int nClipKey = 0;
       if ( sender == radioKeyGrid )
       {
-        nClipKey = MetaHolder.CLIP_KEY_GRID;
+        nClipKey = MetaHolder.CLIPKEY_TYPE_GRID;
       }
       else if ( sender == radioKeyValue )
       {
-        nClipKey = MetaHolder.CLIP_KEY_VALUE;
+        nClipKey = MetaHolder.CLIPKEY_TYPE_VALUE;
       }
       else if ( sender == radioKeyPercentage )
       {
-        nClipKey = MetaHolder.CLIP_KEY_PERCENTAGE;
+        nClipKey = MetaHolder.CLIPKEY_TYPE_PERCENTAGE;
       }
       else if ( sender == radioKeyPercentile )
       {
-        nClipKey = MetaHolder.CLIP_KEY_PERCENTILE;
+        nClipKey = MetaHolder.CLIPKEY_TYPE_PERCENTILE;
       }
 
       _model._nClipKey = nClipKey;
@@ -266,7 +266,7 @@ namespace GridColouring
       // The whole-grid clip key resets the clip bounds to the sampled extent: 0..100 for
       // percentage and percentile, and sampled min/max for value. Without band info, the earlier
       // bounds are kept.
-      if ( nClipKey == MetaHolder.CLIP_KEY_GRID )
+      if ( nClipKey == MetaHolder.CLIPKEY_TYPE_GRID )
       {
         if ( _model._bandInfo != null )
         {
@@ -283,12 +283,12 @@ namespace GridColouring
       }
 
       // Only the text boxes for the chosen clip key can be edited.
-      textMinValue.Enabled = ( _model._nClipKey == MetaHolder.CLIP_KEY_VALUE );
-      textMaxValue.Enabled = ( _model._nClipKey == MetaHolder.CLIP_KEY_VALUE );
-      textMinPercentage.Enabled = ( _model._nClipKey == MetaHolder.CLIP_KEY_PERCENTAGE );
-      textMaxPercentage.Enabled = ( _model._nClipKey == MetaHolder.CLIP_KEY_PERCENTAGE );
-      textMinPercentile.Enabled = ( _model._nClipKey == MetaHolder.CLIP_KEY_PERCENTILE );
-      textMaxPercentile.Enabled = ( _model._nClipKey == MetaHolder.CLIP_KEY_PERCENTILE );
+      textMinValue.Enabled = ( _model._nClipKey == MetaHolder.CLIPKEY_TYPE_VALUE );
+      textMaxValue.Enabled = ( _model._nClipKey == MetaHolder.CLIPKEY_TYPE_VALUE );
+      textMinPercentage.Enabled = ( _model._nClipKey == MetaHolder.CLIPKEY_TYPE_PERCENTAGE );
+      textMaxPercentage.Enabled = ( _model._nClipKey == MetaHolder.CLIPKEY_TYPE_PERCENTAGE );
+      textMinPercentile.Enabled = ( _model._nClipKey == MetaHolder.CLIPKEY_TYPE_PERCENTILE );
+      textMaxPercentile.Enabled = ( _model._nClipKey == MetaHolder.CLIPKEY_TYPE_PERCENTILE );
 
       Invoke( new MethodInvoker(
         delegate
@@ -313,9 +313,9 @@ namespace GridColouring
       // including the early return on an empty value.
       bPreventTableChangingMessage = true;
 
-      bool isPercentage = _model._nDisplayType == MetaHolder.DISPLAY_PERCENTAGE;
-      bool isValue = _model._nDisplayType == MetaHolder.DISPLAY_VALUE;
-      bool isPercentile = _model._nDisplayType == MetaHolder.DISPLAY_PERCENTILE;
+      bool isPercentage = _model._nDisplayType == MetaHolder.DISPLAY_TYPE_PERCENTAGE_RANGES;
+      bool isValue = _model._nDisplayType == MetaHolder.DISPLAY_TYPE_VALUE_RANGES;
+      bool isPercentile = _model._nDisplayType == MetaHolder.DISPLAY_TYPE_PERCENTILE_RANGES;
       string strProposedValue = e.ProposedValue.ToString();
       // An empty proposed value, such as a DBNull cell, leaves the other columns untouched.
       if ( strProposedValue == null || strProposedValue.Length == 0 )
@@ -446,9 +446,9 @@ namespace GridColouring
       // handler again.
       if ( bPreventTableChangedMessage ) return;
 
-      bool isPercentage = _model._nDisplayType == MetaHolder.DISPLAY_PERCENTAGE;
-      bool isValue      = _model._nDisplayType == MetaHolder.DISPLAY_VALUE;
-      bool isPercentile = _model._nDisplayType == MetaHolder.DISPLAY_PERCENTILE;
+      bool isPercentage = _model._nDisplayType == MetaHolder.DISPLAY_TYPE_PERCENTAGE_RANGES;
+      bool isValue      = _model._nDisplayType == MetaHolder.DISPLAY_TYPE_VALUE_RANGES;
+      bool isPercentile = _model._nDisplayType == MetaHolder.DISPLAY_TYPE_PERCENTILE_RANGES;
 
       DataTable dataTable = _dataTableBreaks;
 
@@ -683,9 +683,9 @@ namespace GridColouring
       if ( bPreventChangeMessages ) return;
       if ( !_bSyncColChanges ) return;
 
-      bool isPercentage = _model._nDisplayType == MetaHolder.DISPLAY_PERCENTAGE;
-      bool isValue      = _model._nDisplayType == MetaHolder.DISPLAY_VALUE;
-      bool isPercentile = _model._nDisplayType == MetaHolder.DISPLAY_PERCENTILE;
+      bool isPercentage = _model._nDisplayType == MetaHolder.DISPLAY_TYPE_PERCENTAGE_RANGES;
+      bool isValue      = _model._nDisplayType == MetaHolder.DISPLAY_TYPE_VALUE_RANGES;
+      bool isPercentile = _model._nDisplayType == MetaHolder.DISPLAY_TYPE_PERCENTILE_RANGES;
 
       string colValue      = Resource.LabelValueColumn;
       string colPercentage = Resource.LabelPercentageColumn;

@@ -762,7 +762,7 @@ namespace GridColouring
                         ++nBasicIntervals;
                     }
                     nIntervals = nBasicIntervals;
-                    if (dValue < dMaxGrid)  // add the bit to mean to max
+                    if (dMinGrid + nBasicIntervals * dStep < dMaxGrid)  // add the bit to mean to max
                     {
                         ++nIntervals;
                     }

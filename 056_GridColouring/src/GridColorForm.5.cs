@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Windows.Forms;
 
 using Galrono;
-using Galrono.Catalog;
 using Galrono.Windows.Forms;
 
 namespace GridColouring

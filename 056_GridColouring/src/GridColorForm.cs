@@ -379,7 +379,7 @@ namespace GridColouring
 								// A layer counts as a grid only if it is a grid table and its
 								// metadata does not mark it as a grid legend; the first such layer
 								// in mapper order is taken.
-								if (_mapInfo.GetTableType (gridTables[i]) == TableType.Grid && _mapInfo.IsGridTable (gridTables[i]) && 
+								if (_mapInfo.GetTableType (gridTables[i]) == TableType.Image && _mapInfo.IsGridTable (gridTables[i]) && 
 									_mapInfo.GetTableMetadata(gridTables[i], "\\Galrono\\Type") != "Grid Legend")
 								{
 									textboxGridList.Text = gridTables[i];
@@ -437,7 +437,7 @@ namespace GridColouring
 						string[] gridTables = _mapInfo.GetMapperLayerArray (_mapInfo.GetFrontWindowID());
 						for (int i = 0; i < gridTables.Length; i++)
 							{
-							if (	_mapInfo.GetTableType (gridTables[i]) == TableType.Grid 
+							if (	_mapInfo.GetTableType (gridTables[i]) == TableType.Image 
 								 && _mapInfo.IsGridTable (gridTables[i])
 								 && _mapInfo.GetTableMetadata(gridTables[i], "\\Galrono\\Type") != "Grid Legend")
 								 {

@@ -160,7 +160,7 @@ namespace GridColouring
             // derived from it.
             switch (_nClipKey)
             {
-                case CLIP_KEY_MINMAX:
+                case CLIPKEY_TYPE_GRID:
                     _dMinCellValueToColour = _bandInfo._dSampledMin;
                     _dMaxCellValueToColour = _bandInfo._dSampledMax;
 
@@ -171,7 +171,7 @@ namespace GridColouring
                     _dMaxCellValueToColourPercentile = 100;
                     break;
 
-                case CLIP_KEY_VALUES:
+                case CLIPKEY_TYPE_VALUE:
                     ValueToOther(
                         _dMinCellValueToColour,
                         out _dMinCellValueToColourPercentage,
@@ -184,7 +184,7 @@ namespace GridColouring
 
                     break;
 
-                case CLIP_KEY_PERCENTAGES:
+                case CLIPKEY_TYPE_PERCENTAGE:
                     PercentageToOther(
                         _dMinCellValueToColourPercentage,
                         out _dMinCellValueToColour,
@@ -197,7 +197,7 @@ namespace GridColouring
 
                     break;
 
-                case CLIP_KEY_PERCENTILES:
+                case CLIPKEY_TYPE_PERCENTILE:
                     PercentileToOther(
                         _dMinCellValueToColourPercentile,
                         out _dMinCellValueToColour,
@@ -238,11 +238,11 @@ namespace GridColouring
             bool bPrimaryIsPercentile = true;
             // Only custom rainbow display updates percentages; every other type updates
             // percentiles.
-            if (_nDisplayType == DISPLAY_TYPE_VALUE_PERCENTILE)
+            if (_nDisplayType == DISPLAY_TYPE_PERCENTILE_RANGES)
             {
                 bPrimaryIsPercentile = true;
             }
-            else if (_nDisplayType == DISPLAY_TYPE_RAINBOW_CUST)
+            else if (_nDisplayType == DISPLAY_TYPE_PERCENTAGE_RANGES)
             {
                 bPrimaryIsPercentile = false;
             }
@@ -321,8 +321,8 @@ namespace GridColouring
                 return Color.White;
             }
            
-            if (nDisplayType == DISPLAY_TYPE_VALUE_PERCENTILE ||
-                nDisplayType == DISPLAY_TYPE_RAINBOW_CUST)
+            if (nDisplayType == DISPLAY_TYPE_PERCENTILE_RANGES ||
+                nDisplayType == DISPLAY_TYPE_PERCENTAGE_RANGES)
             {
                 // Convert percentage to 0-255.
                 // Percentage - 56.567
@@ -344,7 +344,7 @@ namespace GridColouring
 
                 return clr2;
             }
-            else if (nDisplayType == DISPLAY_TYPE_VALUE)
+            else if (nDisplayType == DISPLAY_TYPE_VALUE_RANGES)
             {
                 if (_bandInfo == null)
                 {
@@ -402,9 +402,9 @@ namespace GridColouring
         public void remakeAllAutomaticAndCount(bool bDoAutomatic, bool bDoCount)
         {
             bool bAutomatic = false;
-            bAutomatic = (_nDisplayType == DISPLAY_TYPE_VALUE_PERCENTILE) ||
-                                (_nDisplayType == DISPLAY_TYPE_VALUE) ||
-                                    (_nDisplayType == DISPLAY_TYPE_RAINBOW_CUST);
+            bAutomatic = (_nDisplayType == DISPLAY_TYPE_PERCENTILE_RANGES) ||
+                                (_nDisplayType == DISPLAY_TYPE_VALUE_RANGES) ||
+                                    (_nDisplayType == DISPLAY_TYPE_PERCENTAGE_RANGES);
             if (!bAutomatic)
             {
                 return;
@@ -418,7 +418,7 @@ namespace GridColouring
                 hist = _bandInfo._histFull;
             }
 
-            bool bPercentile = (_nDisplayType == DISPLAY_TYPE_VALUE_PERCENTILE);
+            bool bPercentile = (_nDisplayType == DISPLAY_TYPE_PERCENTILE_RANGES);
 
             // Counts run from the previous range's value, starting at the sampled minimum, so
             // ranges must be in ascending value order.
@@ -441,11 +441,11 @@ namespace GridColouring
                         // path is used only without one.
                         if (bHasBandInfo && (bHasHist != false))
                         {
-                            range._color = MakeAutomaticColor(dValue, DISPLAY_TYPE_VALUE, 255);
+                            range._color = MakeAutomaticColor(dValue, DISPLAY_TYPE_VALUE_RANGES, 255);
                         }
                         else if (bPercentile)
                         {
-                            range._color = MakeAutomaticColor(dPercentile, DISPLAY_TYPE_VALUE_PERCENTILE, 255);
+                            range._color = MakeAutomaticColor(dPercentile, DISPLAY_TYPE_PERCENTILE_RANGES, 255);
                         }
                     }
                 }
@@ -473,9 +473,9 @@ namespace GridColouring
 
         public bool validate(out string sError, out bool bLowError, out bool bHighError)
         {
-            bool bCustom = (_nDisplayType == DISPLAY_TYPE_VALUE_PERCENTILE) ||
-                            (_nDisplayType == DISPLAY_TYPE_VALUE) ||
-                            (_nDisplayType == DISPLAY_TYPE_RAINBOW_CUST);
+            bool bCustom = (_nDisplayType == DISPLAY_TYPE_PERCENTILE_RANGES) ||
+                            (_nDisplayType == DISPLAY_TYPE_VALUE_RANGES) ||
+                            (_nDisplayType == DISPLAY_TYPE_PERCENTAGE_RANGES);
 
             bool bRainbow = !bCustom;
 
@@ -489,22 +489,22 @@ namespace GridColouring
                 bool bTest = true;
                 switch (_nClipKey)
                 {
-                    case CLIP_KEY_MINMAX:
+                    case CLIPKEY_TYPE_GRID:
                         bTest = false;
                         break;
 
-                    case CLIP_KEY_VALUES:
+                    case CLIPKEY_TYPE_VALUE:
                         dClipFrom = _dMinCellValueToColour;
                         dClipTo = _dMaxCellValueToColour;
                         break;
 
-                    case CLIP_KEY_PERCENTAGES:
+                    case CLIPKEY_TYPE_PERCENTAGE:
                         dClipFrom = _dMinCellValueToColourPercentage;
                         dClipTo = _dMaxCellValueToColourPercentage;
                         bTestPercentage = true;
                         break;
 
-                    case CLIP_KEY_PERCENTILES:
+                    case CLIPKEY_TYPE_PERCENTILE:
                         dClipFrom = _dMinCellValueToColourPercentile;
                         dClipTo = _dMaxCellValueToColourPercentile;
                         bTestPercentage = true;

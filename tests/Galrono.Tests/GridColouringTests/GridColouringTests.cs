@@ -1,0 +1,118 @@
+using System;
+using System.Collections;
+using System.Drawing;
+using System.IO;
+using System.Reflection;
+using System.Runtime.Serialization;
+using System.Linq;
+using System.Windows.Forms;
+using Galrono;
+using Galrono.Windows.Forms;
+using GridColouring;
+using Xunit;
+
+namespace Galrono.Tests.GridColouringTests
+{
+    public class GridColouringTests
+    {
+        // A grid's statistics file: one band, values 0 to 100, mean 50, standard deviation 20,
+        // ten equal bins of ten cells.
+        private const string Ghx = "<grid><bands><band><statistics><min>0</min><max>100</max><avg>50</avg>" +
+            "<stddev>20</stddev></statistics><histogram><min>0</min><max>100</max><nbins>10</nbins>" +
+            "<bins>10 10 10 10 10 10 10 10 10 10</bins></histogram></band></bands></grid>";
+
+        private static string TempDir()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "gridcol_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            return dir;
+        }
+
+        private static void Set(object target, string name, object value)
+        {
+            Type type = target.GetType();
+            while (type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public) == null)
+                type = type.BaseType;
+            type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
+        }
+
+        private static object Get(object target, string name)
+        {
+            return target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
+        }
+
+        private static void Call(object target, string name, params object[] args)
+        {
+            target.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(target, args);
+        }
+
+        // The constructor connects to the host (and ends the process when none runs), so the
+        // form is built as its constructor does, less the connection.
+        private static GridColorForm NewForm(GridColorModel model)
+        {
+            GridColorForm form = (GridColorForm)FormatterServices.GetUninitializedObject(typeof(GridColorForm));
+            typeof(UtilityForm).GetConstructor(Type.EmptyTypes).Invoke(form, null);
+            Set(form, "_model", model);
+            Set(form, "_autoColor", Color.FromArgb(0, Color.Black));
+            Call(form, "InitializeComponent");
+            Call(form, "SetupTables");
+            // Opening a grid lists its bands after "none".
+            foreach (string band in new[] { "comboBoxBandRed", "comboBoxBandGreen", "comboBoxBandBlue", "comboBoxBandIntensity" })
+                ((ComboBox)Get(form, band)).Items.Add("none");
+            form.CreateControl();
+            IntPtr handle = form.Handle;
+            return form;
+        }
+
+        [Theory]
+        [InlineData("Value Breaks (4)", new double[] { 0, 25, 50, 75, 100 })]
+        [InlineData("Mean Breaks (3)", new double[] { 50, 100 })]
+        [InlineData("Standard Deviation Breaks (2)", new double[] { 30, 50, 70, 100 })]
+        public void GenerateMakesTheBreaksOfTheMethod(string item, double[] expected)
+        {
+            string ghx = Path.Combine(TempDir(), "grid.ghx");
+            File.WriteAllText(ghx, Ghx);
+            GridColorModel model = new GridColorModel();
+            model._nDisplayType = MetaHolder.DISPLAY_TYPE_VALUE_RANGES;
+            model._bandInfo = BandInfo.LoadFromGhxFile(ghx);
+            model._colorLUT._list256 = new Color[256];
+            using (GridColorForm form = NewForm(model))
+            {
+                ComboBox combo = (ComboBox)Get(form, "comboGenerate");
+                combo.Items.Add(item);
+                combo.SelectedIndex = 0;
+                Set(form, "bPreventChangeMessages", false);
+                Call(form, "OnGenerateA", combo, EventArgs.Empty);
+            }
+            Assert.Equal(expected, model.listMetaRange.ToArray().Select(r => ((MetaRange)r)._dValue));
+            MetaRange half = (MetaRange)model.listMetaRange[Array.IndexOf(expected, 50.0)];
+            Assert.Equal(50.0, half._dPercentage, 6);
+        }
+
+        [Fact]
+        public void NaturalBreaksSplitBetweenClusters()
+        {
+            ArrayList ranges = NaturalBreaks.CalcNaturalBreaks(new double[] { 1, 2, 3, 50, 51, 52, 100, 101 }, 3, false);
+            Assert.Equal(new double[] { 1, 50, 100 }, ranges.ToArray().Select(r => ((DataRange)r).dFrom));
+        }
+
+        [Fact]
+        public void ColourTableIsReadFromTheHostsFolderAndSpreadOver256Steps()
+        {
+            string dir = TempDir();
+            File.WriteAllText(Path.Combine(dir, "Ramp.clr"), "!Ramp\n 0 255 0 0\n 1 0 0 255\n");
+            MIConnection mapInfo = new MIConnection(false);
+            Set(mapInfo, "_strConfigDir", dir);
+            GridColorModel model = new GridColorModel();
+            model._sNameLUT = "Ramp.clr";
+
+            Assert.True(model.LoadColorLUTByName(mapInfo));
+            Assert.Equal("Ramp.clr", model._sNameLUT);
+            Assert.Equal(Color.FromArgb(255, 0, 0).ToArgb(), model.MakeRatioColor(0, 4, false).ToArgb());
+            Assert.Equal(Color.FromArgb(0, 0, 255).ToArgb(), model.MakeRatioColor(3, 4, true).ToArgb());
+
+            model._sNameLUT = "missing";
+            Assert.False(model.LoadColorLUTByName(mapInfo));
+        }
+    }
+}
