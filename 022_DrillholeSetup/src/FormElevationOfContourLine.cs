@@ -6,7 +6,6 @@ using System.Linq;
 using System.Windows.Forms;
 using Galrono.Drillholes.Core;
 using Galrono.Windows.Forms;
-using Galrono.Drillholes.Core.Mapping;
 using DrillholeSetup.Properties;
 using Galrono.IO.Drillholes;
 using Galrono.Drillholes.Desurvey.Project;

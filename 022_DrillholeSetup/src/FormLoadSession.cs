@@ -293,7 +293,7 @@ namespace DrillholeSetup
                 DisplayProject(_drillholeProject);
 
                 // Other windows are told only after the project has opened and is displayed.
-                RaiseProjectChangedEvent(DrillholeProjectOperation.Opened, _drillholeProject.Name);
+                RaiseProjectChangedEvent(DrillholeProjectOperation.Open, _drillholeProject.Name);
 
                 // An unwritable directory gives only a warning; the project stays open and the
                 // method still returns true.

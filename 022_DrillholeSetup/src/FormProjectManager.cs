@@ -17,8 +17,6 @@ namespace DrillholeSetup
 	using Galrono.IO.MapInfoProvider;
 	using Galrono.Windows;
 	using Galrono.Windows.Forms;
-	using Galrono.Windows.UI;
-	using Galrono.Windows.UI.MapViewer;
 
 	public class FormProjectManager : DrillholeSetup.FormDrillholeBase
 	{
@@ -203,11 +201,11 @@ namespace DrillholeSetup
                     {
                         // Opened is raised before the setup dialog is shown, and Modified only if
                         // the user confirms.
-                        RaiseProjectChangedEvent(DrillholeProjectOperation.Opened, newProject);
+                        RaiseProjectChangedEvent(DrillholeProjectOperation.Open, newProject);
 
                         if (EditProject(ref _drillholeProject, false))
                         {
-                            RaiseProjectChangedEvent(DrillholeProjectOperation.Modified, newProject);
+                            RaiseProjectChangedEvent(DrillholeProjectOperation.Modify, newProject);
 
                             // The project is saved and validated only after the table check
                             // passes. A failed check leaves the edit unsaved.
@@ -331,7 +329,7 @@ namespace DrillholeSetup
                 {
                     // Created is raised only for a project that got a name, meaning the wizard was
                     // confirmed.
-                    RaiseProjectChangedEvent(DrillholeProjectOperation.Created, project.Name);
+                    RaiseProjectChangedEvent(DrillholeProjectOperation.Create, project.Name);
                 }
             }
         }
@@ -364,7 +362,7 @@ namespace DrillholeSetup
                     {
                         // Deleted is raised before the project is removed, while listeners can
                         // still resolve it by name.
-                        RaiseProjectChangedEvent(DrillholeProjectOperation.Deleted, projectName);
+                        RaiseProjectChangedEvent(DrillholeProjectOperation.Delete, projectName);
                     }
 
                     this.DeleteProject(projectName);
@@ -458,12 +456,12 @@ namespace DrillholeSetup
                 {
                     dlgProjectSetup.DrillholeCollarTable = project.DrillholeCollarTable.Name;
 					dlgProjectSetup.DrillholeCollarHoleIDField = project[DrillholeCollarFields.HoleID];
-					dlgProjectSetup.DrillholeCollarEastingField = project[DrillholeCollarFields.Easting];
-					dlgProjectSetup.DrillholeCollarNorthingField = project[DrillholeCollarFields.Northing];
-					dlgProjectSetup.DrillholeCollarElevationField = project[DrillholeCollarFields.Elevation];
+					dlgProjectSetup.DrillholeCollarEastingField = project[DrillholeCollarFields.X];
+					dlgProjectSetup.DrillholeCollarNorthingField = project[DrillholeCollarFields.Y];
+					dlgProjectSetup.DrillholeCollarElevationField = project[DrillholeCollarFields.Z];
 					dlgProjectSetup.DrillholeCollarAzimuthField = project[DrillholeCollarFields.Azimuth];
 					dlgProjectSetup.DrillholeCollarDipField = project[DrillholeCollarFields.Dip];
-					dlgProjectSetup.DrillholeCollarTotalDepthField = project[DrillholeCollarFields.TotalDepth];
+					dlgProjectSetup.DrillholeCollarTotalDepthField = project[DrillholeCollarFields.Length];
                 }
 
                 // Drillhole Surveys
@@ -480,14 +478,14 @@ namespace DrillholeSetup
                 if (project.TopographyTable != null)
                 {
                     dlgProjectSetup.TopographyTable = project.TopographyTable.Name;
-					dlgProjectSetup.TopographyElevationField = project[PolygonFields.PolygonElevation];
+					dlgProjectSetup.TopographyElevationField = project[PolygonFields.Z];
                 }
 
                 // Geology
                 if (project.PolygonTable != null)
                 {
                     dlgProjectSetup.PolygonTable = project.PolygonTable.Name;
-					dlgProjectSetup.PolygonCodeField = project[PolygonFields.PolygonCode];
+					dlgProjectSetup.PolygonCodeField = project[PolygonFields.ID];
                 }
 
                 // Downhole tables
@@ -502,8 +500,8 @@ namespace DrillholeSetup
 					// only. On save, the same three field names are applied to every downhole
 					// table, so all of those tables must share them.
 					dlgProjectSetup.DownholeHoleIDField = project[downholeTableArray[0], AssayFields.HoleID];
-					dlgProjectSetup.DownholeDepthFromField = project[downholeTableArray[0], AssayFields.DepthFrom];
-					dlgProjectSetup.DownholeDepthToField = project[downholeTableArray[0], AssayFields.DepthTo];
+					dlgProjectSetup.DownholeDepthFromField = project[downholeTableArray[0], AssayFields.From];
+					dlgProjectSetup.DownholeDepthToField = project[downholeTableArray[0], AssayFields.To];
                 }
 
                 // Surface Tables
@@ -525,11 +523,11 @@ namespace DrillholeSetup
                 {
                     dlgProjectSetup.CosteanCollarTable = project.CosteanCollarTable.Name;
 					dlgProjectSetup.CosteanCollarHoleIDField = project[ CosteanCollarFields.HoleID];
-					dlgProjectSetup.CosteanCollarEastingField = project[CosteanCollarFields.Easting];
-					dlgProjectSetup.CosteanCollarNorthingField = project[CosteanCollarFields.Northing];
-					dlgProjectSetup.CosteanCollarElevationField = project[CosteanCollarFields.Elevation];
+					dlgProjectSetup.CosteanCollarEastingField = project[CosteanCollarFields.X];
+					dlgProjectSetup.CosteanCollarNorthingField = project[CosteanCollarFields.Y];
+					dlgProjectSetup.CosteanCollarElevationField = project[CosteanCollarFields.Z];
 					dlgProjectSetup.CosteanCollarBearingField = project[CosteanCollarFields.Bearing];
-					dlgProjectSetup.CosteanCollarTotalLengthField = project[CosteanCollarFields.TotalLength];
+					dlgProjectSetup.CosteanCollarTotalLengthField = project[CosteanCollarFields.Length];
                     dlgProjectSetup.CosteanSurfaceOffset = project.CosteanZOffset;
                 }
 
@@ -540,7 +538,7 @@ namespace DrillholeSetup
 					dlgProjectSetup.CosteanSurveyHoleIDField = project[CosteanSurveyFields.HoleID];
 					dlgProjectSetup.CosteanSurveyOrderField = project[CosteanSurveyFields.Order];
 					dlgProjectSetup.CosteanSurveyBearingField = project[CosteanSurveyFields.Bearing];
-					dlgProjectSetup.CosteanSurveyDistanceField = project[CosteanSurveyFields.Distance];
+					dlgProjectSetup.CosteanSurveyDistanceField = project[CosteanSurveyFields.Length];
 					dlgProjectSetup.CosteanSurveyInclinationField = project[CosteanSurveyFields.Inclination];
 					dlgProjectSetup.CosteanSurveyXField = project[CosteanSurveyFields.X];
 					dlgProjectSetup.CosteanSurveyYField = project[CosteanSurveyFields.Y];
@@ -567,12 +565,12 @@ namespace DrillholeSetup
                     // now. An empty or null name clears that table from the project.
                     project.DrillholeCollarTable = new DrillholeTable(project, dlgProjectSetup.DrillholeCollarTable, _mapInfo.GetTablePath(dlgProjectSetup.DrillholeCollarTable), DrillholeTable.TableType.DrillholeCollar, DrillholeTable.TableUsage.DrillholeCollar);
 					project[DrillholeCollarFields.HoleID] = dlgProjectSetup.DrillholeCollarHoleIDField;
-					project[DrillholeCollarFields.Easting] = dlgProjectSetup.DrillholeCollarEastingField;
-					project[DrillholeCollarFields.Northing] = dlgProjectSetup.DrillholeCollarNorthingField;
-					project[DrillholeCollarFields.Elevation] = dlgProjectSetup.DrillholeCollarElevationField;
+					project[DrillholeCollarFields.X] = dlgProjectSetup.DrillholeCollarEastingField;
+					project[DrillholeCollarFields.Y] = dlgProjectSetup.DrillholeCollarNorthingField;
+					project[DrillholeCollarFields.Z] = dlgProjectSetup.DrillholeCollarElevationField;
 					project[DrillholeCollarFields.Azimuth] = dlgProjectSetup.DrillholeCollarAzimuthField;
 					project[DrillholeCollarFields.Dip] = dlgProjectSetup.DrillholeCollarDipField;
-					project[DrillholeCollarFields.TotalDepth] = dlgProjectSetup.DrillholeCollarTotalDepthField;
+					project[DrillholeCollarFields.Length] = dlgProjectSetup.DrillholeCollarTotalDepthField;
                 }
                 else
                 {
@@ -597,7 +595,7 @@ namespace DrillholeSetup
                 if (dlgProjectSetup.TopographyTable != null && dlgProjectSetup.TopographyTable.Length > 0)
                 {
                     project.TopographyTable = new DrillholeTable(project, dlgProjectSetup.TopographyTable, _mapInfo.GetTablePath(dlgProjectSetup.TopographyTable), DrillholeTable.TableType.Survey, DrillholeTable.TableUsage.Topography);
-					project[PolygonFields.PolygonElevation] = dlgProjectSetup.TopographyElevationField;
+					project[PolygonFields.Z] = dlgProjectSetup.TopographyElevationField;
                 }
                 else
                 {
@@ -607,8 +605,8 @@ namespace DrillholeSetup
                 // Polygon
                 if (dlgProjectSetup.PolygonTable != null && dlgProjectSetup.PolygonTable.Length > 0)
                 {
-                    project.PolygonTable = new DrillholeTable(project, dlgProjectSetup.PolygonTable, _mapInfo.GetTablePath(dlgProjectSetup.PolygonTable), DrillholeTable.TableType.Survey, DrillholeTable.TableUsage.Polygon);
-					project[PolygonFields.PolygonCode] = dlgProjectSetup.PolygonCodeField;
+                    project.PolygonTable = new DrillholeTable(project, dlgProjectSetup.PolygonTable, _mapInfo.GetTablePath(dlgProjectSetup.PolygonTable), DrillholeTable.TableType.Survey, DrillholeTable.TableUsage.GeologyPlan);
+					project[PolygonFields.ID] = dlgProjectSetup.PolygonCodeField;
 
                 }
                 else
@@ -631,8 +629,8 @@ namespace DrillholeSetup
                     for (int i = 0; i < assayTableArray.Length; i++)
                     {
 						project[assayTableArray[i].Name, AssayFields.HoleID] = dlgProjectSetup.DownholeHoleIDField;
-						project[assayTableArray[i].Name, AssayFields.DepthFrom] = dlgProjectSetup.DownholeDepthFromField;
-						project[assayTableArray[i].Name, AssayFields.DepthTo] = dlgProjectSetup.DownholeDepthToField;
+						project[assayTableArray[i].Name, AssayFields.From] = dlgProjectSetup.DownholeDepthFromField;
+						project[assayTableArray[i].Name, AssayFields.To] = dlgProjectSetup.DownholeDepthToField;
                     }
                 }
                 else
@@ -664,11 +662,11 @@ namespace DrillholeSetup
                 {
                     project.CosteanCollarTable = new DrillholeTable(project, dlgProjectSetup.CosteanCollarTable, _mapInfo.GetTablePath(dlgProjectSetup.CosteanCollarTable), DrillholeTable.TableType.DrillholeCollar, DrillholeTable.TableUsage.CosteanCollar);
 					project[CosteanCollarFields.HoleID] = dlgProjectSetup.CosteanCollarHoleIDField;
-					project[CosteanCollarFields.Easting] = dlgProjectSetup.CosteanCollarEastingField;
-					project[CosteanCollarFields.Northing] = dlgProjectSetup.CosteanCollarNorthingField;
-					project[CosteanCollarFields.Elevation] = dlgProjectSetup.CosteanCollarElevationField;
+					project[CosteanCollarFields.X] = dlgProjectSetup.CosteanCollarEastingField;
+					project[CosteanCollarFields.Y] = dlgProjectSetup.CosteanCollarNorthingField;
+					project[CosteanCollarFields.Z] = dlgProjectSetup.CosteanCollarElevationField;
 					project[CosteanCollarFields.Bearing] = dlgProjectSetup.CosteanCollarBearingField;
-					project[CosteanCollarFields.TotalLength] = dlgProjectSetup.CosteanCollarTotalLengthField;
+					project[CosteanCollarFields.Length] = dlgProjectSetup.CosteanCollarTotalLengthField;
                     project.CosteanSurveyType = dlgProjectSetup.CosteanSurveyType;
                     project.CosteanSegmentLengthType = dlgProjectSetup.CosteanSegmentLengthType;
                     project.CosteanZOffset = dlgProjectSetup.CosteanSurfaceOffset;
@@ -693,7 +691,7 @@ namespace DrillholeSetup
                     if (Array.IndexOf(projectFieldNames, dlgProjectSetup.CosteanSurveyBearingField) >= 0)
                         project[CosteanSurveyFields.Bearing] = dlgProjectSetup.CosteanSurveyBearingField;
                     if (Array.IndexOf(projectFieldNames, dlgProjectSetup.CosteanSurveyDistanceField) >= 0)
-						project[CosteanSurveyFields.Distance] = dlgProjectSetup.CosteanSurveyDistanceField;
+						project[CosteanSurveyFields.Length] = dlgProjectSetup.CosteanSurveyDistanceField;
                     if (Array.IndexOf(projectFieldNames, dlgProjectSetup.CosteanSurveyInclinationField) >= 0)
 						project[CosteanSurveyFields.Inclination] = dlgProjectSetup.CosteanSurveyInclinationField;
                     else
@@ -956,7 +954,7 @@ namespace DrillholeSetup
                         {
                             // Listeners hear Opened only after the import and display have
                             // succeeded, and just before the dialog closes.
-                            RaiseProjectChangedEvent(DrillholeProjectOperation.Opened, _drillholeProject.Name);
+                            RaiseProjectChangedEvent(DrillholeProjectOperation.Open, _drillholeProject.Name);
                         }
 
                         this.Close();
@@ -1126,7 +1124,7 @@ namespace DrillholeSetup
                         {
                             if (_drillholeProject != null && !String.IsNullOrEmpty(_drillholeProject.Name))
                             {
-                                RaiseProjectChangedEvent(DrillholeProjectOperation.Closed, _drillholeProject.Name);
+                                RaiseProjectChangedEvent(DrillholeProjectOperation.Close, _drillholeProject.Name);
                             }
                             mpm.CloseProject(_drillholeProject);
                             _drillholeProject = null;

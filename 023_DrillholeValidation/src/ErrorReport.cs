@@ -425,6 +425,7 @@ namespace DrillholeValidation
 				this.ColumnFix});
 			resources.ApplyResources(this.listErrors, "listErrors");
 			this.listErrors.EditMode = DataGridViewEditMode.EditOnEnter;
+			this.listErrors.Dock = DockStyle.Fill;
 			this.listErrors.Name = "listErrors";
 			this.listErrors.RowHeadersVisible = false;
 			this.listErrors.SelectionMode = DataGridViewSelectionMode.FullRowSelect;

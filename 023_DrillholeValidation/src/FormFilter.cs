@@ -54,12 +54,12 @@ namespace DrillholeValidation
             // inclusion.
             if (_project.DrillholeCollarTable != null)
             {
-                collars.AddRange(_mapInfo.GetTableFieldValueArray(_project.DrillholeCollarTable.Name, _project[DrillholeCollarFields.COLLARID]));
+                collars.AddRange(_mapInfo.GetTableFieldValueArray(_project.DrillholeCollarTable.Name, _project[DrillholeCollarFields.HoleID]));
             }
 
             if (_project.CosteanCollarTable != null)
             {
-                collars.AddRange(_mapInfo.GetTableFieldValueArray(_project.CosteanCollarTable.Name, _project[CosteanCollarFields.COLLARID]));
+                collars.AddRange(_mapInfo.GetTableFieldValueArray(_project.CosteanCollarTable.Name, _project[CosteanCollarFields.HoleID]));
             }
 
             // Excluded IDs are shown as given, even if no table holds them. Duplicates across both

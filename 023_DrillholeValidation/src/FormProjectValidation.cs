@@ -171,15 +171,14 @@ namespace DrillholeValidation
             // Ensure error file is inited
             Utilities.SaveErrors(null, 1.0, _errorReportFile, false);
 
-            // The duplicate sample check may use any assay field except from-depth, to-depth and
-            // sample number. Each is listed as "table.field".
+            // The duplicate sample check may use any assay field except from-depth and to-depth
+            // (the project maps no sample number field). Each is listed as "table.field".
             foreach (DrillholeTable table in _project.AssayTables)
             {
                 string[] excludedFields = new string[] 
                                               {
-                                                  _project[table.Name, AssayFields.FromDepth], 
-                                                  _project[table.Name, AssayFields.ToDepth],
-                                                  _project[table.Name, AssayFields.SampleNumber]
+                                                  _project[table.Name, AssayFields.From], 
+                                                  _project[table.Name, AssayFields.To]
                                               };
                 string[] fieldNames = table.FieldNames;
                 foreach (string fieldName in fieldNames)
@@ -463,7 +462,7 @@ namespace DrillholeValidation
                         foreach (string tableName in unsavedTables)
                         {
                             _mapInfo.SaveTable(tableName);
-                            if (_mapInfo.GetTableType(tableName) == TableType.DirectAccess)
+                            if (_mapInfo.GetTableType(tableName) == TableType.Base)
                             {
                                 _mapInfo.PackTable(tableName);
                             }

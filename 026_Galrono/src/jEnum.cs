@@ -455,7 +455,8 @@ namespace Galrono {
         ///<summary>FME Connector Layer</summary>
         FME = 8,
         ///<summary>Tile Server Layer</summary>
-        TileServer = 9
+        TileServer = 9,
+        ShapeFile = 10
     }
 
     public enum SystemInfo {
@@ -650,7 +651,11 @@ namespace Galrono {
         FormatPickFill = 502,
         FormatPickSymbol = 503,
         FormatPickFont = 504,
-        ToolSelector = 1701
+        ToolSelector = 1701,
+        /// <summary>
+        /// Window > Close All: closes every window and leaves the tables open.
+        /// </summary>
+        MI_WINDOW_CLOSEALL = 620
         // ReSharper restore UnusedMember.Local
     }
 

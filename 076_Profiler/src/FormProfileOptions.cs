@@ -157,7 +157,7 @@ namespace Profiler
             comboBoxUnit.Text = profiler.ValueUnits;
 
             // X Y scaling
-            checkBoxXYAxisScaleMode.Checked = profiler.XYAxisScaleMode == Graphing.GraphScaleMode.Automatic;
+            checkBoxXYAxisScaleMode.Checked = profiler.XYAxisScaleMode == Graphing.GraphScaleMode.FitToWindow;
             textBoxXYAxisScale.Enabled = !checkBoxXYAxisScaleMode.Checked;
             // TextChanged stores this value only while the mode is Manual. In Automatic mode the
             // text is display only.
@@ -641,11 +641,11 @@ namespace Profiler
         {
             // The mode is written only on an actual change, so loading the checkbox from the
             // profiler does not set it again.
-            if (!checkBoxXYAxisScaleMode.Checked && FormProfiler.Instance.XYAxisScaleMode != Graphing.GraphScaleMode.Manual)
-                FormProfiler.Instance.XYAxisScaleMode = Graphing.GraphScaleMode.Manual;
+            if (!checkBoxXYAxisScaleMode.Checked && FormProfiler.Instance.XYAxisScaleMode != Graphing.GraphScaleMode.FixedAspect)
+                FormProfiler.Instance.XYAxisScaleMode = Graphing.GraphScaleMode.FixedAspect;
 
-            if (checkBoxXYAxisScaleMode.Checked && FormProfiler.Instance.XYAxisScaleMode != Graphing.GraphScaleMode.Automatic)
-                FormProfiler.Instance.XYAxisScaleMode = Graphing.GraphScaleMode.Automatic;
+            if (checkBoxXYAxisScaleMode.Checked && FormProfiler.Instance.XYAxisScaleMode != Graphing.GraphScaleMode.FitToWindow)
+                FormProfiler.Instance.XYAxisScaleMode = Graphing.GraphScaleMode.FitToWindow;
 
             textBoxXYAxisScale.Enabled = !checkBoxXYAxisScaleMode.Checked;
         }
@@ -659,7 +659,7 @@ namespace Profiler
                 {
                     // A positive scale is stored only in Manual mode. Text typed while Automatic
                     // is checked is not kept.
-                    if (FormProfiler.Instance.XYAxisScaleMode == Graphing.GraphScaleMode.Manual)
+                    if (FormProfiler.Instance.XYAxisScaleMode == Graphing.GraphScaleMode.FixedAspect)
                         FormProfiler.Instance.XYAxisScale = value;
                 }
             }

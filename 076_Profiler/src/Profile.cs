@@ -750,9 +750,9 @@ namespace Profiler
 					switch (type)
 					{
 						case Galrono.ObjectType.Arc:
-						case Galrono.ObjectType.SimpleLine:
-						case Galrono.ObjectType.MultipleLine:
-						case Galrono.ObjectType.SimplePoint:
+						case Galrono.ObjectType.Line:
+						case Galrono.ObjectType.PolyLine:
+						case Galrono.ObjectType.Point:
 						case Galrono.ObjectType.Text:
 							// Only one level is saved for line-like features, so two of them close
 							// together overwrite the earlier saved state.
@@ -760,10 +760,9 @@ namespace Profiler
 							currentColor = _revertIntersetionColor;
 							break;
 						case Galrono.ObjectType.Ellipse:
-						case Galrono.ObjectType.SimpleShape:
-						case Galrono.ObjectType.SimpleRegion:
-						case Galrono.ObjectType.Rectangle:
-						case Galrono.ObjectType.RoundRectangle:
+						case Galrono.ObjectType.Region:
+						case Galrono.ObjectType.Rect:
+						case Galrono.ObjectType.RoundRect:
 							for (i = 0; i < _intersections.Length; i++)
 							{
 								if (!_intersections[i].Used
@@ -802,18 +801,17 @@ namespace Profiler
 						switch (_intersections[i].Type)
 						{
 							case Galrono.ObjectType.Ellipse:
-							case Galrono.ObjectType.SimpleShape:
-							case Galrono.ObjectType.SimpleRegion:
-							case Galrono.ObjectType.Rectangle:
-							case Galrono.ObjectType.RoundRectangle:
+							case Galrono.ObjectType.Region:
+							case Galrono.ObjectType.Rect:
+							case Galrono.ObjectType.RoundRect:
 								_currentColorStack.Push(currentColor);
 								_currentIntersectionIndexStack.Push(currentIntersectionIndex);
 								currentColor = _intersections[i].Color;
 								currentIntersectionIndex = i;
 								_intersections[i].Used = true;
 								break;
-							case Galrono.ObjectType.SimpleLine:
-							case Galrono.ObjectType.SimplePoint:
+							case Galrono.ObjectType.Line:
+							case Galrono.ObjectType.Point:
 							default:
 								_revertIntersetionColor = currentColor;
 								_revertCurrentIntersectionIndex = currentIntersectionIndex;
@@ -910,10 +908,9 @@ namespace Profiler
 						switch (type)
 						{
 							case Galrono.ObjectType.Ellipse:
-							case Galrono.ObjectType.SimpleShape:
-							case Galrono.ObjectType.SimpleRegion:
-							case Galrono.ObjectType.Rectangle:
-							case Galrono.ObjectType.RoundRectangle:
+							case Galrono.ObjectType.Region:
+							case Galrono.ObjectType.Rect:
+							case Galrono.ObjectType.RoundRect:
 								if (mapInfo.CreatePoint("_firstPoint", origX[0], origY[0]))
 								{
 									if (mapInfo.GetIsObjectContained("_firstPoint", intersectObj))
@@ -1100,8 +1097,8 @@ namespace Profiler
 					switch (_intersections[j].Type)
 					{
 						case Galrono.ObjectType.Arc:
-						case Galrono.ObjectType.SimpleLine:
-						case Galrono.ObjectType.MultipleLine:
+						case Galrono.ObjectType.Line:
+						case Galrono.ObjectType.PolyLine:
 							break;
 						default:
 							continue;

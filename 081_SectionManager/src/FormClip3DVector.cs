@@ -370,7 +370,7 @@ namespace SectionManager
             int nSectionCount = _sections.Length;
             // There is one progress step per file and section pair. For example, 3 files × 4
             // sections gives a range of 12, and file 1, section 2 is step 1*4+2 = 6.
-            progressBar.SetRange(0, nInputFileCount * nSectionCount);
+            progressBar.Begin(0, nInputFileCount * nSectionCount);
 
             // Projection target 1 receives the section coordinate system and target 2 the plan
             // coordinate system. Both are set once for the whole run.

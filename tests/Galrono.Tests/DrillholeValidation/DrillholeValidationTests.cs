@@ -1,0 +1,62 @@
+using System;
+using System.IO;
+using System.Linq;
+using DrillholeValidation;
+using Galrono.Drillholes.Desurvey.Validation;
+using Galrono.Tests.DesurveyTests;
+using Xunit;
+
+namespace Galrono.Tests.DrillholeValidationTests
+{
+    public class DrillholeValidationTests
+    {
+        [Fact]
+        public void Arguments_NameTheProjectAndAskForTheImport()
+        {
+            // The form connects through the current connection, here one with no host.
+            new MIConnection(false);
+            FormProjectValidation form = Program.CreateForm(new[] { "-project", "Gold Creek", "-triggerImport" });
+            Assert.Equal("Gold Creek", form.ProjectName);
+            Assert.True(form.TriggerImport);
+
+            form = Program.CreateForm(new[] { "-project", "Gold Creek" });
+            Assert.False(form.TriggerImport);
+        }
+
+        [Fact]
+        public void ValidationErrors_AreWrittenToTheProjectReport()
+        {
+            new MIConnection(false);
+            using (var cache = new DesurveyCache())
+            {
+                cache.Collars("Collar",
+                    new object[] { "H1", 0.0, 0.0, 0.0, -60.0, 90.0, 50.0 },
+                    new object[] { "H1", 20.0, 20.0, 0.0, -60.0, 90.0, 30.0 },
+                    new object[] { "H2", 40.0, 40.0, 0.0, -95.0, 90.0, 30.0 });
+                cache.Surveys("Survey", new object[] { "H1", 0.0, 90.0, -60.0, DBNull.Value, 0.0 });
+                cache.Assays("Assays");
+                var engine = new ValidationEngine(cache.Connection, new TestProject("Collars", "Surveys", "Assays"))
+                {
+                    CollarDuplicatesNames = true, SurveyDipRange = true
+                };
+                Assert.False(engine.ValidateDrillholes(null));
+                IValidationError[] errors = engine.ValidationErrors;
+
+                // The report is started afresh when the wizard opens, then each run appends its errors.
+                string file = Path.Combine(cache.Directory, "Gold Creek_Validation_Errors.csv");
+                Assert.True(Utilities.SaveErrors(null, 1.0, file, false));
+                Assert.True(Utilities.SaveErrors(errors, 1.0, file, true));
+                string[] lines = File.ReadAllLines(file);
+                Assert.Equal("Error,Table,Collar,Rows,Fix", lines[0]);
+                Assert.Equal(3, lines.Length);
+                Assert.StartsWith("Duplicated collar(s) detected.,Collars,H1,", lines[1]);
+                // A value holding quotes is quoted, its quotes doubled.
+                Assert.StartsWith("\"Field \"\"{0}\"\" must be between 0 and 90.\",Collars,H2,", lines[2]);
+
+                Assert.True(Utilities.SaveErrors(null, 1.0, file, false));
+                Assert.Single(File.ReadAllLines(file));
+                Assert.False(Utilities.SaveErrors(errors, 1.0, Path.Combine(cache.Directory, "missing", "x.csv"), false));
+            }
+        }
+    }
+}

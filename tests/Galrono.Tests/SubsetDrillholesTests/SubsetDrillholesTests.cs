@@ -1,0 +1,95 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Runtime.Serialization;
+using System.Windows.Forms;
+using Galrono.Windows.Forms;
+using Interop.MapInfo;
+using SubsetDrillholes;
+using Xunit;
+
+namespace Galrono.Tests.SubsetDrillholesTests
+{
+    public class SubsetDrillholesTests
+    {
+        // Plays the host's part for a drillhole project whose only table is the collar table
+        // "Collar", with the hole ID in its second column; it records the commands it is sent.
+        private class ProjectHost : DMapInfo, DMBApplications, DMapBasicApplication, DMBGlobals, DMBGlobal
+        {
+            public List<string> Commands = new List<string>();
+            private string _global;
+
+            public string Eval(string expression)
+            {
+                if (expression == "TableInfo(Collar, 19)")
+                    return "/data/Collar.TAB";
+                if (expression.Contains("\\collar\\CH"))
+                    return "2";
+                return "";
+            }
+
+            public void Do(string command) { Commands.Add(command); }
+            public object MBApplications { get { return this; } }
+            public object MBGlobals { get { return this; } }
+            public object Item(object index)
+            {
+                _global = (string)index;
+                return this;
+            }
+            public string Value
+            {
+                get { return _global == "DrillPlan" ? "Collar" : _global == "DrillPath" ? "/data/Big/" : _global.StartsWith("Num") ? "0" : ""; }
+                set { }
+            }
+        }
+
+        [Fact]
+        public void Ok_SubsetsTheCollarTableToTheChosenHoles()
+        {
+            ProjectHost host = new ProjectHost();
+            SubsetDrillholeForm form = (SubsetDrillholeForm)FormatterServices.GetUninitializedObject(typeof(SubsetDrillholeForm));
+            typeof(UtilityForm).GetConstructor(Type.EmptyTypes).Invoke(form, null);
+            Set(form, "_strProjectName", "");
+            Invoke(form, "InitializeComponent");
+            MIConnection mapInfo = new MIConnection(false);
+            Set(mapInfo, "_mapInfoApp", host);
+            Set(mapInfo, "_threadID", -2);
+            Set(mapInfo, "_strConfigDir", "/data/config");
+            Set(form, "_mapInfo", mapInfo);
+            ListBox holes = (ListBox)Get(form, "drillholeListBox");
+            holes.Items.AddRange(new object[] { "DH1", "DH\"2", "DH3" });
+            holes.SetSelected(0, true);
+            holes.SetSelected(1, true);
+            ((TextBox)Get(form, "projectNameText")).Text = "Small";
+            ((TextBox)Get(form, "projectDirectoryText")).Text = Path.Combine(Path.GetTempPath(), "subset" + Guid.NewGuid().ToString("N"));
+            ((TextBox)Get(form, "suffixText")).Text = "_s";
+
+            Invoke(form, "okBtn_Click", null, EventArgs.Empty);
+
+            Assert.Contains("Insert Into _CollarSubsetSelection (COLLAR_ID) Values (\"DH1\")", host.Commands);
+            Assert.Contains("Insert Into _CollarSubsetSelection (COLLAR_ID) Values (\"DH\"\"2\")", host.Commands);
+            Assert.DoesNotContain(host.Commands, c => c.Contains("DH3"));
+            Assert.Contains("SELECT * FROM Collar WHERE COL2 IN (SELECT COL1 FROM _CollarSubsetSelection) into _TableSubset NoSelect", host.Commands);
+            Assert.Contains("SUBSETTED Collar INTO", ((RichTextBox)Get(form, "reportTextBox")).Text);
+        }
+
+        private static void Set(object target, string name, object value)
+        {
+            Type type = target.GetType();
+            while (type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic) == null)
+                type = type.BaseType;
+            type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
+        }
+
+        private static object Get(object target, string name)
+        {
+            return target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
+        }
+
+        private static void Invoke(object target, string name, params object[] args)
+        {
+            target.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(target, args.Length == 0 ? null : args);
+        }
+    }
+}
