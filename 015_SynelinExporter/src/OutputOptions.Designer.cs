@@ -37,6 +37,10 @@ namespace SynelinExporter
             this.label1 = new System.Windows.Forms.Label();
             this.cboPrecision = new System.Windows.Forms.ComboBox();
             this.label2 = new System.Windows.Forms.Label();
+            this.cboGridType = new System.Windows.Forms.ComboBox();
+            this.lblGridType = new System.Windows.Forms.Label();
+            this.txtSuffix = new System.Windows.Forms.TextBox();
+            this.lblSuffix = new System.Windows.Forms.Label();
             ((System.ComponentModel.ISupportInitialize)(this.upDownResampleInput)).BeginInit();
             this.SuspendLayout();
             // 
@@ -135,10 +139,48 @@ namespace SynelinExporter
             this.label2.TabIndex = 31;
             this.label2.Text = "%";
             // 
+            // cboGridType
+            // 
+            this.cboGridType.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
+            this.cboGridType.FormattingEnabled = true;
+            this.cboGridType.Location = new System.Drawing.Point(199, 112);
+            this.cboGridType.Name = "cboGridType";
+            this.cboGridType.Size = new System.Drawing.Size(120, 21);
+            this.cboGridType.TabIndex = 33;
+            // 
+            // lblGridType
+            // 
+            this.lblGridType.AutoSize = true;
+            this.lblGridType.Location = new System.Drawing.Point(131, 115);
+            this.lblGridType.Name = "lblGridType";
+            this.lblGridType.Size = new System.Drawing.Size(56, 13);
+            this.lblGridType.TabIndex = 32;
+            this.lblGridType.Text = "Grid Type";
+            // 
+            // txtSuffix
+            // 
+            this.txtSuffix.Location = new System.Drawing.Point(199, 139);
+            this.txtSuffix.Name = "txtSuffix";
+            this.txtSuffix.Size = new System.Drawing.Size(120, 20);
+            this.txtSuffix.TabIndex = 35;
+            // 
+            // lblSuffix
+            // 
+            this.lblSuffix.AutoSize = true;
+            this.lblSuffix.Location = new System.Drawing.Point(128, 142);
+            this.lblSuffix.Name = "lblSuffix";
+            this.lblSuffix.Size = new System.Drawing.Size(59, 13);
+            this.lblSuffix.TabIndex = 34;
+            this.lblSuffix.Text = "File Suffix";
+            // 
             // OutputOptions
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+            this.Controls.Add(this.txtSuffix);
+            this.Controls.Add(this.lblSuffix);
+            this.Controls.Add(this.cboGridType);
+            this.Controls.Add(this.lblGridType);
             this.Controls.Add(this.label2);
             this.Controls.Add(this.cboPrecision);
             this.Controls.Add(this.label1);
@@ -149,7 +191,7 @@ namespace SynelinExporter
             this.Controls.Add(this.upDownResampleInput);
             this.Controls.Add(this.lblImageResample);
             this.Name = "OutputOptions";
-            this.Size = new System.Drawing.Size(448, 123);
+            this.Size = new System.Drawing.Size(448, 165);
             ((System.ComponentModel.ISupportInitialize)(this.upDownResampleInput)).EndInit();
             this.ResumeLayout(false);
             this.PerformLayout();
@@ -167,5 +209,9 @@ namespace SynelinExporter
         private System.Windows.Forms.Label label1;
         private System.Windows.Forms.ComboBox cboPrecision;
         private System.Windows.Forms.Label label2;
+        private System.Windows.Forms.ComboBox cboGridType;
+        private System.Windows.Forms.Label lblGridType;
+        private System.Windows.Forms.TextBox txtSuffix;
+        private System.Windows.Forms.Label lblSuffix;
     }
 }

@@ -73,6 +73,11 @@ namespace SynelinExporter
 
             this.colorButton1.Automatic = "";
 
+            cboGridType.DataSource = new List<String>
+            {
+                Properties.Resources.ARCASCII, Properties.Resources.SURFER, Properties.Resources.ERMAPPER
+            };
+
         }
 
         // Provides access to selected image combination
@@ -84,6 +89,21 @@ namespace SynelinExporter
                 // Null when nothing is selected.
                 return (cboImageType.SelectedItem != null) ? cboImageType.SelectedItem.ToString() : null;
             }
+        }
+
+        // Grid format chosen for grid output; its text names the file extension (asc, grd or ers)
+        public string SelectedGridType
+        {
+            get
+            {
+                return (cboGridType.SelectedItem != null) ? cboGridType.SelectedItem.ToString() : null;
+            }
+        }
+
+        // Text added to each output file name
+        public string Suffix
+        {
+            get { return txtSuffix.Text; }
         }
 
         /// <summary>

@@ -63,6 +63,7 @@ namespace SynelinExporter
             this.lstSelectedTables.Size = new System.Drawing.Size(259, 448);
             this.lstSelectedTables.Sorted = true;
             this.lstSelectedTables.TabIndex = 1;
+            this.lstSelectedTables.SelectedIndexChanged += new System.EventHandler(this.lstSelectedTables_SelectedIndexChanged);
             // 
             // tableLayoutPanel1
             // 

@@ -68,8 +68,16 @@ namespace SynelinExporter
             base.OnLoad(e);
         }
         #endregion
-                
+
+        public event EventHandler<STLSCEventArgs> SelectedTablesListSelectChanged;
+
         #region Event Handlers
+
+        private void lstSelectedTables_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            if (SelectedTablesListSelectChanged != null)
+                SelectedTablesListSelectChanged(this, new STLSCEventArgs(lstSelectedTables.SelectedIndex, lstSelectedTables.SelectedItems.Count == 1));
+        }
 
         private void btnSelectTable_Click(object sender, EventArgs e)
         {

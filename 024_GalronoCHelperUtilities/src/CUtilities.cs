@@ -94,6 +94,13 @@ namespace Galrono.CHelperUtilities
         [DllImport("ETCoordSys.dll", CallingConvention = CallingConvention.Cdecl, EntryPoint = "ETCS_FindCoordSys")]
         public static extern int ETCS_FindCoordSys(string sCoordSys, ref STRINGBUFFER psCategory, ref STRINGBUFFER psMember);
 
+        /// <summary>
+        /// converts a chosen projection to a MIF CoordSys string
+        /// </summary>
+        /// <returns>returns a pointer to the CoordSys string</returns>
+        [DllImport("ETCoordSys.dll", CallingConvention = CallingConvention.Cdecl, EntryPoint = "ETCS_ConvertToMIFCoordSysString")]
+        public static extern System.IntPtr ETCS_ConvertToMIFCoordSysString(ref STRINGBUFFER psProjection);
+
         #endregion
 
         /// <summary>

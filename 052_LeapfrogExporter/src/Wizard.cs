@@ -12,6 +12,8 @@ using System.Threading;
 using Galrono.Export.ProcessTables;
 using Galrono.Export.ProcessTables.UI;
 using LeapfrogExporter.Properties;
+using Galrono.CHelperUtilities;
+using SynelinExporter;
 using System.Linq;
 
 namespace LeapfrogExporter
@@ -339,25 +341,25 @@ namespace LeapfrogExporter
             this.mainTabControl = new System.Windows.Forms.TabControl();
             this.ProjectTabItem = new System.Windows.Forms.TabPage();
             this.groupBox1 = new System.Windows.Forms.GroupBox();
-            this.OutputOptions = new LeapfrogExporter.OutputOptions();
+            this.OutputOptions = new SynelinExporter.OutputOptions();
             this.grpReprojectionOptions = new System.Windows.Forms.GroupBox();
             this.ReprojectOptions = new LeapfrogExporter.ReprojectOptions();
             this.grpProject = new System.Windows.Forms.GroupBox();
             this.Project = new LeapfrogExporter.Project();
             this.VectorTabItem = new System.Windows.Forms.TabPage();
             this.btnFieldSelect = new System.Windows.Forms.Button();
-            this.lstSelectTablesForVector = new LeapfrogExporter.SelectAvailableTables();
+            this.lstSelectTablesForVector = new SynelinExporter.SelectAvailableTables();
             this.GridTabItem = new System.Windows.Forms.TabPage();
             this.panel3 = new System.Windows.Forms.Panel();
             this.cboSelectGrid = new System.Windows.Forms.ComboBox();
             this.lblSelectGrid = new System.Windows.Forms.Label();
             this.panel4 = new System.Windows.Forms.Panel();
-            this.lstSelectTablesGG = new LeapfrogExporter.SelectAvailableTables();
+            this.lstSelectTablesGG = new SynelinExporter.SelectAvailableTables();
             this.GridImageTabItem = new System.Windows.Forms.TabPage();
-            this.lstSelectTablesGI = new LeapfrogExporter.SelectAvailableTables();
+            this.lstSelectTablesGI = new SynelinExporter.SelectAvailableTables();
             this.ImageTabItem = new System.Windows.Forms.TabPage();
             this.panelImage = new System.Windows.Forms.Panel();
-            this.lstSelectTablesImage = new LeapfrogExporter.SelectAvailableTables();
+            this.lstSelectTablesImage = new SynelinExporter.SelectAvailableTables();
             this.panelFooter = new System.Windows.Forms.Panel();
             this.progressBarAll = new System.Windows.Forms.ProgressBar();
             this.btnBack = new System.Windows.Forms.Button();
@@ -1567,7 +1569,7 @@ namespace LeapfrogExporter
         private Label lblSelectGrid;
         private TabPage GridImageTabItem;
         private SelectAvailableTables lstSelectTablesGI;
-        private ProgressBar progressBarAll;
+        private System.Windows.Forms.ProgressBar progressBarAll;
         private GroupBox groupBox1;
         private GroupBox grpReprojectionOptions;
         private GroupBox grpProject;

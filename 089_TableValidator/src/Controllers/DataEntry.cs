@@ -346,7 +346,7 @@ namespace TableValidator.Controllers
             List<SelectedTable> tableList = new List<SelectedTable>();
             try
             {
-                SelectTables selectTables = new SelectTables(m_tableList.Keys.ToList(),SelectTables.Mode.Multiselect);
+                UI.SelectTables selectTables = new UI.SelectTables(m_tableList.Keys.ToList(),SelectTables.Mode.Multiselect);
                 if (selectTables != null)
                 {
                     DialogResult result = selectTables.ShowDialog(m_dataEntryForm);

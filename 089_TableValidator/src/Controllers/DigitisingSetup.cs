@@ -1,13 +1,11 @@
 #region Using
 
 using Galrono;
-using Galrono.Spatial;
 using Galrono.StructureSymbols;
 using Galrono.StylesLibrary.BaseLibrary;
 using Galrono.StylesLibrary.General;
 using Galrono.StylesLibrary.Picklists;
 using Galrono.Windows;
-using Galrono.Windows.Controls;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -1049,7 +1047,7 @@ namespace TableValidator.Controllers
                 }
 
                 //if its a number, the increment must be an int.
-                if (columnHelper.GetFieldColumnType() == ColumnType.Number)
+                if (columnHelper.GetFieldColumnType() == ColumnType.Char)
                 {
                     // Proceed is set once a lookup table passed its checks, so a Number field
                     // cannot have both a lookup and an increment.
@@ -1355,7 +1353,7 @@ namespace TableValidator.Controllers
                             {
                                 setError(currentCell, Resources.ValidateRowErrorInteger);
                             }
-                            else if (columnHelper.GetFieldColumnType() == ColumnType.SmallInteger)
+                            else if (columnHelper.GetFieldColumnType() == ColumnType.SmallInt)
                             {
                                 // SmallInteger cells must fit in a signed 16-bit range even though
                                 // they parse as 32-bit.
@@ -1781,7 +1779,7 @@ namespace TableValidator.Controllers
             theRow.Cells[Settings.Default.MetadataRuleExclusive].ReadOnly = !columnTypeHelper.canEditExclusive || !LookupAttached;
             theRow.Cells[Settings.Default.MetadataRuleMapStyle].ReadOnly = !columnTypeHelper.CanEditMapStyle 
                 || theRow.Cells[Settings.Default.MetadataRuleExclusive].ReadOnly || !_isMappable
-                || (LookupAttached && LookupPicklist != null && PicklistHelper.GetObjectTypeForPicklist(LookupPicklist) == ObjectType.Annotation);
+                || (LookupAttached && LookupPicklist != null && PicklistHelper.GetObjectTypeForPicklist(LookupPicklist) == ObjectType.Text);
 
             try
             {

@@ -346,7 +346,7 @@ namespace TableValidator.Controllers
                             {
                                 // Get the selected elements
                                 StyleDisplay.saveSelection(out containedTable, out winopen);
-                                this.MICon.RunMenuCommand(MenuCommand.EditSelectNone);
+                                this.MICon.RunMenuCommand(MenuCommand.QueryUnselectAll);
                                 save = true;
                             }
 

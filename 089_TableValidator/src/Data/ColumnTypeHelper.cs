@@ -92,7 +92,7 @@ namespace TableValidator.Data
         }
 
         #endregion
-        private Galrono.ColumnType _fieldColumnType = Galrono.ColumnType.Invalid;
+        private Galrono.ColumnType _fieldColumnType = Galrono.ColumnType.None;
         private string _fieldColumnTypeName = String.Empty;
         internal ColumnTypeHelper( string fieldColumnTypeName )
         {
@@ -112,27 +112,27 @@ namespace TableValidator.Data
             _dateTimeValue = _fieldColumnType == ColumnType.DateTime;
 
             // Function and default values are allowed for every known type except Graphic.
-            _miProFunction = _fieldColumnType == (ColumnType.Invalid) ? false : (_fieldColumnType != ColumnType.Graphic);
+            _miProFunction = _fieldColumnType == (ColumnType.None) ? false : (_fieldColumnType != ColumnType.Graphic);
            
             _dateValue = _fieldColumnType == ColumnType.Date;
 
-            _defaultValue = _fieldColumnType == (ColumnType.Invalid) ? false : (_fieldColumnType != ColumnType.Graphic);
+            _defaultValue = _fieldColumnType == (ColumnType.None) ? false : (_fieldColumnType != ColumnType.Graphic);
 
-            _lookupTable = _fieldColumnType == ColumnType.String;
+            _lookupTable = _fieldColumnType == ColumnType.Char;
                 
             // Increment applies to the numeric types and to String, where AlphaNumericIncrement
             // handles the prefixed tokens.
-            _increment = (((_fieldColumnType == ColumnType.Short) || (_fieldColumnType == ColumnType.Integer)) || (_fieldColumnType == ColumnType.Double) || (_fieldColumnType == ColumnType.Decimal) || (_fieldColumnType == ColumnType.String));
+            _increment = (((_fieldColumnType == ColumnType.SmallInt) || (_fieldColumnType == ColumnType.Integer)) || (_fieldColumnType == ColumnType.Float) || (_fieldColumnType == ColumnType.Decimal) || (_fieldColumnType == ColumnType.Char));
 
             // Because of operator precedence this reads as (_increment and not String) or Decimal
             // or Double, which comes to the four numeric types.
-            _numericValue = (_increment && (_fieldColumnType != ColumnType.String) || (_fieldColumnType == ColumnType.Decimal) || (_fieldColumnType == ColumnType.Double));
+            _numericValue = (_increment && (_fieldColumnType != ColumnType.Char) || (_fieldColumnType == ColumnType.Decimal) || (_fieldColumnType == ColumnType.Float));
 
             _timeValue = _fieldColumnType == ColumnType.Time;
 
-            _exclusiveValue = _fieldColumnType == ColumnType.String;
+            _exclusiveValue = _fieldColumnType == ColumnType.Char;
 
-            _mapStyle = _fieldColumnType == ColumnType.String;
+            _mapStyle = _fieldColumnType == ColumnType.Char;
 
             _visible = true;
 
@@ -146,7 +146,7 @@ namespace TableValidator.Data
         /// <returns></returns>
         internal ColumnType GetFieldColumnType()
         {
-            ColumnType fieldType = ColumnType.Invalid;
+            ColumnType fieldType = ColumnType.None;
 
             // Enum.TryParse is case sensitive here, and any unknown name maps to Invalid.
             bool success = Enum.TryParse(_fieldColumnTypeName, out fieldType);
@@ -154,7 +154,7 @@ namespace TableValidator.Data
             {
                 return fieldType;
             }
-            return ColumnType.Invalid;
+            return ColumnType.None;
         }
         internal bool IsDateTimeField()
         {
@@ -168,7 +168,7 @@ namespace TableValidator.Data
         {
             bool isNumeric = false;
 
-            isNumeric = (_fieldColumnType == ColumnType.Short || _fieldColumnType == ColumnType.Integer || _fieldColumnType == ColumnType.Double || _fieldColumnType == ColumnType.Decimal);
+            isNumeric = (_fieldColumnType == ColumnType.SmallInt || _fieldColumnType == ColumnType.Integer || _fieldColumnType == ColumnType.Float || _fieldColumnType == ColumnType.Decimal);
 
             return isNumeric;
         }
@@ -176,7 +176,7 @@ namespace TableValidator.Data
         {
             bool isInteger = false;
 
-            isInteger = (_fieldColumnType == ColumnType.Short || _fieldColumnType == ColumnType.Integer);
+            isInteger = (_fieldColumnType == ColumnType.SmallInt || _fieldColumnType == ColumnType.Integer);
 
             return isInteger;
         }
@@ -232,7 +232,7 @@ namespace TableValidator.Data
                 return (ColumnType)Enum.Parse(typeof(ColumnType), value, true);
             }
 
-            return ColumnType.Invalid;
+            return ColumnType.None;
         }
         /// <summary>
         /// Updated for case insensitive key comparer.
@@ -260,7 +260,7 @@ namespace TableValidator.Data
             // A key that does not parse for the column type leaves the cell unchanged. Types not
             // listed, such as Graphic, are ignored.
             String key = Convert.ToString(keyValue);
-            if (columnType == ColumnType.Double)
+            if (columnType == ColumnType.Float)
             {
                 Double doubleValue;
                 if (Conversions.TryParseDouble(key, out doubleValue))
@@ -284,7 +284,7 @@ namespace TableValidator.Data
                     row[column] = integerValue;
                 }
             }
-            else if (columnType == ColumnType.Short)
+            else if (columnType == ColumnType.SmallInt)
             {
                 Int16 shortValue;
                 if (Conversions.TryParseInt16(key, out shortValue))
@@ -308,7 +308,7 @@ namespace TableValidator.Data
                     row[column] = booleanValue;
                 }
             }
-            else if (columnType == ColumnType.String)
+            else if (columnType == ColumnType.Char)
             {
                 row[column] = key;
             }
@@ -422,15 +422,15 @@ namespace TableValidator.Data
             // Graphic and unlisted types stay non-nullable by default.
             switch (colType)
             {
-                case ColumnType.String:
+                case ColumnType.Char:
                 case ColumnType.Date:
                 case ColumnType.DateTime:
                 case ColumnType.Time:
                     nullable = true;
                     break;
                 case ColumnType.Integer:
-                case ColumnType.Short:
-                case ColumnType.Double:
+                case ColumnType.SmallInt:
+                case ColumnType.Float:
                 case ColumnType.Decimal:
                 case ColumnType.Logical:
                     nullable = false;

@@ -617,16 +617,16 @@ namespace TableValidator.Data
 								DateTime rowValue = (DateTime)row[i];
 								switch (maptype)
 								{
-									case ColumnType.DATE:
+									case ColumnType.Date:
 										// DATE columns compare only the date part and TIME columns
 										// only the time of day, so reparsed values that differ in
 										// the unused part are not treated as edits.
 										isDirty = !rowValue.Date.Equals(newValue.Date);
 										break;
-									case ColumnType.DATETIME:
+									case ColumnType.DateTime:
 										isDirty = !rowValue.Equals(newValue);
 										break;
-									case ColumnType.TIME:
+									case ColumnType.Time:
 										isDirty = !rowValue.TimeOfDay.Equals(newValue.TimeOfDay);
 										break;
 									default:
@@ -867,16 +867,16 @@ namespace TableValidator.Data
 
 									switch (ColumnTypeHelper.GetMapInfoTableColumnType(_activeTableName, col.ColumnName))
 									{
-										case ColumnType.DATE:
+										case ColumnType.Date:
 											// Each date kind is converted to its own GIS number
 											// format. Any other column type adds no field value,
 											// so the GIS default is kept.
 											fieldValue = MIConnection.ToMapInfoDateNumber(date);
 											break;
-										case ColumnType.DATETIME:
+										case ColumnType.DateTime:
 											fieldValue = MIConnection.ToMapInfoDateTimeNumber(date);
 											break;
-										case ColumnType.TIME:
+										case ColumnType.Time:
 											fieldValue = MIConnection.ToMapInfoTimeNumber(date);
 											break;
 									}
@@ -1529,33 +1529,33 @@ namespace TableValidator.Data
 
 					switch (colType)
 					{
-						case ColumnType.STRING:
+						case ColumnType.Char:
 							// A null string cell becomes an empty string here and is replaced by
 							// the default below.
 							valueForUpdate = Convert.ToString(row[col]);
 							break;
-						case ColumnType.DATE:
+						case ColumnType.Date:
 							if (!(row[col] is DBNull))
 							{
 								var mapInfoDate = MIConnection.ToMapInfoDateNumber((DateTime)row[col]);
 								valueForUpdate = mapInfoDate;
 							}
 							break;
-						case ColumnType.DATETIME:
+						case ColumnType.DateTime:
 							if (!(row[col] is DBNull))
 							{
 								var mapInfoDateTime = MIConnection.ToMapInfoDateTimeNumber((DateTime)row[col]);
 								valueForUpdate = mapInfoDateTime;
 							}
 							break;
-						case ColumnType.TIME:
+						case ColumnType.Time:
 							if (!(row[col] is DBNull))
 							{
 								var mapInfoTime = MIConnection.ToMapInfoTimeNumber((DateTime)row[col]);
 								valueForUpdate = mapInfoTime;
 							}
 							break;
-						case ColumnType.INT16:
+						case ColumnType.SmallInt:
 							{
 								short sValue;
 								// Values are reparsed from text so that a cell holding an
@@ -1567,7 +1567,7 @@ namespace TableValidator.Data
 								}
 							}
 							break;
-						case ColumnType.INTEGER:
+						case ColumnType.Integer:
 							{
 								int iValue;
 								if (int.TryParse(Convert.ToString(row[col]), out iValue))
@@ -1576,7 +1576,7 @@ namespace TableValidator.Data
 								}
 							}
 							break;
-						case ColumnType.FLOAT:
+						case ColumnType.Float:
 							if (!(row[col] is DBNull))
 							{
 								double dValue;
@@ -1588,7 +1588,7 @@ namespace TableValidator.Data
 								}
 							}
 							break;
-						case ColumnType.DECIMAL:
+						case ColumnType.Decimal:
 							{
 								decimal decValue;
 								if (decimal.TryParse(Convert.ToString(row[col]), out decValue))
@@ -1597,7 +1597,7 @@ namespace TableValidator.Data
 								}
 							}
 							break;
-						case ColumnType.LOGICAL:
+						case ColumnType.Logical:
 							{
 								bool bValue;
 								if (bool.TryParse(Convert.ToString(row[col]), out bValue))
@@ -1686,21 +1686,21 @@ namespace TableValidator.Data
 
 			switch (col)
 			{
-				case ColumnType.DATE:
-				case ColumnType.DATETIME:
-				case ColumnType.TIME:
-				case ColumnType.STRING:
+				case ColumnType.Date:
+				case ColumnType.DateTime:
+				case ColumnType.Time:
+				case ColumnType.Char:
 					value = string.Empty;
 					break;
-				case ColumnType.FLOAT:
-				case ColumnType.INT16:
-				case ColumnType.INTEGER:
+				case ColumnType.Float:
+				case ColumnType.SmallInt:
+				case ColumnType.Integer:
 					value = "0";
 					break;
-				case ColumnType.DECIMAL:
+				case ColumnType.Decimal:
 					value = "0.0";
 					break;
-				case ColumnType.LOGICAL:
+				case ColumnType.Logical:
 					value = "F";
 					break;
 			}
@@ -2149,7 +2149,7 @@ namespace TableValidator.Data
 								}
 
 								if (ColumnTypeHelper.KeyComparer(matches[1], Settings.Default.MetadataRuleLookuptable) &&
-									colType == ColumnType.STRING)
+									colType == ColumnType.Char)
 								{
 									_metadataRules.Add(matches[0], new MetadataRule(matches[1], data.Value));
 								}
@@ -2158,28 +2158,28 @@ namespace TableValidator.Data
 								if (ColumnTypeHelper.KeyComparer(matches[1],
 									Settings.Default.MetadataRuleDefaultValue))
 								{
-									if (colType == ColumnType.INT16)
+									if (colType == ColumnType.SmallInt)
 									{
 										if (short.TryParse(Convert.ToString(data.Value), out short defaultValue))
 										{
 											_metadataRules.Add(matches[0], new MetadataRule(matches[1], defaultValue));
 										}
 									}
-									else if (colType == ColumnType.INTEGER)
+									else if (colType == ColumnType.Integer)
 									{
 										if (Conversions.TryParseInt32(Convert.ToString(data.Value), out int defaultValue))
 										{
 											_metadataRules.Add(matches[0], new MetadataRule(matches[1], defaultValue));
 										}
 									}
-									else if (colType == ColumnType.DECIMAL)
+									else if (colType == ColumnType.Decimal)
 									{
 										if (Conversions.TryParseDecimal(Convert.ToString(data.Value), out decimal defaultValue))
 										{
 											_metadataRules.Add(matches[0], new MetadataRule(matches[1], defaultValue));
 										}
 									}
-									else if (colType == ColumnType.FLOAT)
+									else if (colType == ColumnType.Float)
 									{
 										if (Conversions.TryParseDouble(Convert.ToString(data.Value), out double defaultValue))
 										{
@@ -2187,7 +2187,7 @@ namespace TableValidator.Data
 										}
 										
 									}
-									else if(colType == ColumnType.DATETIME || colType== ColumnType.DATE || colType == ColumnType.TIME)
+									else if(colType == ColumnType.DateTime || colType== ColumnType.Date || colType == ColumnType.Time)
 									{
 										// need to do this because we have no way of knowing type at the other end.
 										if (Conversions.TryParseDate(data.Value.ToString(), out DateTime defaultValue))
@@ -2198,11 +2198,11 @@ namespace TableValidator.Data
 											_metadataRules.Add(matches[0], new MetadataRule(matches[1], defaultValue, stringDate));
 										}
 									}
-									else if (colType == ColumnType.STRING)
+									else if (colType == ColumnType.Char)
 									{
 										_metadataRules.Add(matches[0], new MetadataRule(matches[1], data.Value));
 									}
-									else if (colType == ColumnType.LOGICAL)
+									else if (colType == ColumnType.Logical)
 									{
 										if (bool.TryParse(Convert.ToString(data.Value), out bool defaultValue))
 										{
@@ -2229,14 +2229,14 @@ namespace TableValidator.Data
 								{
 									// String columns take an integer increment, which is applied
 									// to the alphanumeric token.
-									if ((colType == ColumnType.INTEGER) || (colType == ColumnType.STRING))
+									if ((colType == ColumnType.Integer) || (colType == ColumnType.Char))
 									{
 										if (Conversions.TryParseInt32(Convert.ToString(data.Value), out int intValue))
 										{
 											_metadataRules.Add(matches[0], new MetadataRule(matches[1], intValue));
 										}
 									}
-									else if (colType == ColumnType.INT16)
+									else if (colType == ColumnType.SmallInt)
 									{
 										if (Conversions.TryParseInt16(Convert.ToString(data.Value), out Int16 intValue))
 										{
@@ -2244,14 +2244,14 @@ namespace TableValidator.Data
 										}
 
 									}
-									else if (colType == ColumnType.FLOAT)
+									else if (colType == ColumnType.Float)
 									{
 										if (Conversions.TryParseDouble(Convert.ToString(data.Value), out double dValue))
 										{
 											_metadataRules.Add(matches[0], new MetadataRule(matches[1], dValue));
 										}
 									}
-									else if (colType == ColumnType.DECIMAL)
+									else if (colType == ColumnType.Decimal)
 									{
 										if (Conversions.TryParseDecimal(Convert.ToString(data.Value), out decimal dValue))
 										{
@@ -2267,7 +2267,7 @@ namespace TableValidator.Data
 									(ColumnTypeHelper.KeyComparer(matches[1], Settings.Default.MetadataRuleMinTimeValue)) ||
 									(ColumnTypeHelper.KeyComparer(matches[1], Settings.Default.MetadataRuleMaxTimeValue)))
 								{
-									if (colType == ColumnType.DATETIME || colType == ColumnType.DATE || colType == ColumnType.TIME)
+									if (colType == ColumnType.DateTime || colType == ColumnType.Date || colType == ColumnType.Time)
 									{
 										if (Conversions.TryParseDate(data.Value.ToString(), out DateTime dValue))
 										{
@@ -2279,28 +2279,28 @@ namespace TableValidator.Data
 								}
 								if ((ColumnTypeHelper.KeyComparer(matches[1], Settings.Default.MetadataRuleMaxNumericValue)))
 								{
-									if (colType == ColumnType.INTEGER)
+									if (colType == ColumnType.Integer)
 									{
 										if (Conversions.TryParseInt32(Convert.ToString(data.Value), out int maxInt))
 										{
 											_metadataRules.Add(matches[0], new MetadataRule(matches[1], maxInt));
 										}
 									}
-									else if (colType == ColumnType.INT16)
+									else if (colType == ColumnType.SmallInt)
 									{
 										if (Conversions.TryParseInt16(Convert.ToString(data.Value), out Int16 maxInt))
 										{
 											_metadataRules.Add(matches[0], new MetadataRule(matches[1], maxInt));
 										}
 									}
-									else if (colType == ColumnType.DECIMAL)
+									else if (colType == ColumnType.Decimal)
 									{
 										if (Conversions.TryParseDecimal(Convert.ToString(data.Value), out decimal dValue))
 										{
 											_metadataRules.Add(matches[0], new MetadataRule(matches[1], dValue));
 										}
 									}
-									else if (colType == ColumnType.FLOAT)
+									else if (colType == ColumnType.Float)
 									{
 										if (Conversions.TryParseDouble(Convert.ToString(data.Value), out double dValue))
 										{
@@ -2311,28 +2311,28 @@ namespace TableValidator.Data
 
 								if ((ColumnTypeHelper.KeyComparer(matches[1], Settings.Default.MetadataRuleMinNumericValue)))
 								{
-									if (colType == ColumnType.INTEGER)
+									if (colType == ColumnType.Integer)
 									{
 										if (Conversions.TryParseInt32(Convert.ToString(data.Value), out int minInt))
 										{
 											_metadataRules.Add(matches[0], new MetadataRule(matches[1], minInt));
 										}
 									}
-									else if (colType == ColumnType.INT16)
+									else if (colType == ColumnType.SmallInt)
 									{
 										if (Conversions.TryParseInt16(Convert.ToString(data.Value), out Int16 minInt))
 										{
 											_metadataRules.Add(matches[0], new MetadataRule(matches[1], minInt));
 										}
 									}
-									else if (colType == ColumnType.DECIMAL)
+									else if (colType == ColumnType.Decimal)
 									{
 										if (Conversions.TryParseDecimal(Convert.ToString(data.Value), out decimal dValue))
 										{
 											_metadataRules.Add(matches[0], new MetadataRule(matches[1], dValue));
 										}
 									}
-									else if (colType == ColumnType.FLOAT)
+									else if (colType == ColumnType.Float)
 									{
 										if (Conversions.TryParseDouble(Convert.ToString(data.Value), out double dValue))
 										{
@@ -2758,7 +2758,7 @@ namespace TableValidator.Data
 			if (string.IsNullOrWhiteSpace(tableName) ||
 				string.IsNullOrWhiteSpace(columnName))
 			{
-				colType = ColumnType.UNKNOWN;
+				colType = ColumnType.None;
 			}
 			else
 			{
@@ -2768,7 +2768,7 @@ namespace TableValidator.Data
 				}
 				catch
 				{
-					colType = ColumnType.UNKNOWN;
+					colType = ColumnType.None;
 				}
 			}
 			return colType;

@@ -10,7 +10,7 @@ namespace TableValidator.Data
     /// Contract for editing, validating and saving rows of the active table, and for keeping the
     /// map and its table in step.
     /// </summary>
-    internal interface IDataEntryValidation
+    internal interface IDataEntryValidation : IDisposable
     {
         string ActiveTableName { get; }
         MetadataRulesCollection Rules { get; }

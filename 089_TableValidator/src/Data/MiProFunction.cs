@@ -41,17 +41,17 @@ namespace TableValidator.Data
             if (String.Compare(this.Name, FunctionName.MapX.ToString()) == 0 ||
                  String.Compare(this.Name, FunctionName.MapY.ToString()) == 0)
             {
-                _columnTypes.Add(ColumnType.Double);
+                _columnTypes.Add(ColumnType.Float);
                 _columnTypes.Add(ColumnType.Decimal);
             }
             else if (String.Compare(this.Name, FunctionName.Dip.ToString()) == 0 ||
                 String.Compare(this.Name, FunctionName.DipDirection.ToString()) == 0)
             {
-                _columnTypes.Add(ColumnType.Double);
+                _columnTypes.Add(ColumnType.Float);
                 _columnTypes.Add(ColumnType.Decimal);
                 _columnTypes.Add(ColumnType.Integer);
-                _columnTypes.Add(ColumnType.Short);
-                _columnTypes.Add(ColumnType.Double);
+                _columnTypes.Add(ColumnType.SmallInt);
+                _columnTypes.Add(ColumnType.Float);
                 _columnTypes.Add(ColumnType.Decimal);
 
             }
@@ -59,8 +59,8 @@ namespace TableValidator.Data
             else if (String.Compare(this.Name, FunctionName.DiscoverCode.ToString()) == 0)
             {
                 _columnTypes.Add(ColumnType.Integer);
-                _columnTypes.Add(ColumnType.Short);
-                _columnTypes.Add(ColumnType.Double);
+                _columnTypes.Add(ColumnType.SmallInt);
+                _columnTypes.Add(ColumnType.Float);
             }
             else if (String.Compare(this.Name, FunctionName.CurrentDate.ToString()) == 0)
             {
@@ -76,14 +76,14 @@ namespace TableValidator.Data
             }
             else if (String.Compare(this.Name, FunctionName.RepeatValue.ToString()) == 0)
             {
-                _columnTypes.Add(ColumnType.String);
+                _columnTypes.Add(ColumnType.Char);
                 _columnTypes.Add(ColumnType.Date);
                 _columnTypes.Add(ColumnType.DateTime);
                 _columnTypes.Add(ColumnType.Decimal);
-                _columnTypes.Add(ColumnType.Double);
+                _columnTypes.Add(ColumnType.Float);
                 _columnTypes.Add(ColumnType.Integer);
                 _columnTypes.Add(ColumnType.Logical);
-                _columnTypes.Add(ColumnType.Short);
+                _columnTypes.Add(ColumnType.SmallInt);
                 _columnTypes.Add(ColumnType.Time);
             }
         }

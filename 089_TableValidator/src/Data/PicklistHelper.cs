@@ -2,7 +2,6 @@ using Galrono;
 using Galrono.StylesLibrary;
 using Galrono.StylesLibrary.BaseLibrary;
 using Galrono.StylesLibrary.Factory;
-using Galrono.StylesLibrary.Fragments;
 using Galrono.StylesLibrary.General;
 using Galrono.StylesLibrary.Picklists;
 using Galrono.StylesLibrary.Styles;
@@ -134,7 +133,7 @@ namespace TableValidator.Data
                     }
                     else if (picklist is PolygonPicklist)
                     {
-                        returnValue = ObjectType.Polygon;
+                        returnValue = ObjectType.Region;
                     }
                 }
             }
@@ -184,7 +183,7 @@ namespace TableValidator.Data
                             }
                             else if (style is PolygonStyle)
                             {
-                                styleType = ObjectType.Polygon;
+                                styleType = ObjectType.Region;
                                 styleClause[0] = (style as PolygonStyle).BrushClause;
                                 styleClause[1] = (style as PolygonStyle).PenClause;
 
@@ -192,7 +191,7 @@ namespace TableValidator.Data
                             }
                             else if (style is TextStyle)
                             {
-                                styleType = ObjectType.PlacedText;
+                                styleType = ObjectType.Text;
                                 styleClause[0] = (style as TextStyle).Clause;
 
                                 returnValue = true;

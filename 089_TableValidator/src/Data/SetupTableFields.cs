@@ -253,7 +253,7 @@ namespace TableValidator.Data
                                     else if (ColumnTypeHelper.KeyComparer(rule.Key, fieldKeyPath + Settings.Default.MetadataRuleDefaultValue))
                                     {
                                         // DefaultValue
-                                        if (columnType == ColumnType.Category)
+                                        if (columnType == ColumnType.Char)
                                         {
                                             bool isValidDefaultValue = false;
                                             string lookuptable = string.Empty;
@@ -511,7 +511,7 @@ namespace TableValidator.Data
                         #region Process metadata rules and add them to the hashtable
 
                         // Category metadata rules
-                        if (!DBNull.Value.Equals(row[Settings.Default.MetadataRuleLookuptable]) && columnType == ColumnType.Category)
+                        if (!DBNull.Value.Equals(row[Settings.Default.MetadataRuleLookuptable]) && columnType == ColumnType.Char)
                         {
                             if (PicklistHelper.PicklistExists(Convert.ToString(row[Settings.Default.MetadataRuleLookuptable])))
                             {
@@ -588,7 +588,7 @@ namespace TableValidator.Data
                                 }
                                 
                             }
-                            else if (columnType == ColumnType.Double)
+                            else if (columnType == ColumnType.Float)
                             {
                                 // "R" keeps the round-trip form, so the stored text parses back to
                                 // the same double. The US culture keeps the decimal point fixed
@@ -605,7 +605,7 @@ namespace TableValidator.Data
                                     fieldsMetadata.Add(fieldRoot + Settings.Default.MetadataRuleIncrement, decimalValue.ToString(MIConnection.US_CULTURE));
                                 }
                             }
-                            else if (columnType == ColumnType.Category)
+                            else if (columnType == ColumnType.Char)
                             {
                                 // Category increments are truncated and parsed the same way as
                                 // Integer.
@@ -653,7 +653,7 @@ namespace TableValidator.Data
                                         fieldsMetadata.Add(fieldRoot + Settings.Default.MetadataRuleDefaultValue, shortValue.ToString(MIConnection.US_CULTURE));
                                     }
                                 }
-                                else if (columnType == ColumnType.Double)
+                                else if (columnType == ColumnType.Float)
                                 {
                                     double doubleValue;
                                     if (double.TryParse(defaultValue, out doubleValue))
@@ -680,7 +680,7 @@ namespace TableValidator.Data
                                         fieldsMetadata.Add(fieldRoot + Settings.Default.MetadataRuleDefaultValue, Convert.ToString(boolValue, MIConnection.US_CULTURE));
                                     }
                                 }
-                                else if (columnType == ColumnType.Category)
+                                else if (columnType == ColumnType.Char)
                                 {
                                     // Category defaults are kept only if valid against the row's
                                     // lookup table and exclusive text. DBNull converts to an empty
@@ -720,7 +720,7 @@ namespace TableValidator.Data
                                     fieldsMetadata.Add(fieldRoot + Settings.Default.MetadataRuleMinNumericValue, incrementValue.ToString(MIConnection.US_CULTURE));
                                 }
                             }
-                            else if (columnType == ColumnType.Double)
+                            else if (columnType == ColumnType.Float)
                             {
                                 fieldsMetadata.Add(fieldRoot + Settings.Default.MetadataRuleMinNumericValue, ((double)row[Settings.Default.MetadataRuleMinNumericValue]).ToString("R", MIConnection.US_CULTURE));
                             }
@@ -755,7 +755,7 @@ namespace TableValidator.Data
                                     fieldsMetadata.Add(fieldRoot + Settings.Default.MetadataRuleMaxNumericValue, incrementValue.ToString(MIConnection.US_CULTURE));
                                 }
                             }
-                            else if (columnType == ColumnType.Double)
+                            else if (columnType == ColumnType.Float)
                             {
                                 fieldsMetadata.Add(fieldRoot + Settings.Default.MetadataRuleMaxNumericValue, ((double)row[Settings.Default.MetadataRuleMaxNumericValue]).ToString("R", MIConnection.US_CULTURE));
                             }

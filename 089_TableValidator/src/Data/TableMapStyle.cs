@@ -291,7 +291,7 @@ namespace TableValidator.Data
                     case ObjectType.Line:
                         styleString = Resources.MapStyleLine;
                         break;
-                    case ObjectType.Symbol:
+                    case ObjectType.Point:
                         styleString = Resources.MapStylePoint;
                         break;
                 }
@@ -329,17 +329,17 @@ namespace TableValidator.Data
                         // Mapping window form setting.
                         switch ( AutoLabel.LabType )
                         {
-                            case Label.LabelType.NO_LABEL:
+                            case Label.LabelType.NoLabel:
                                 symbol = new StructureSymbol(_mapInfoConnection, _tableName, false);
                                 break;
-                            case Label.LabelType.TEXT_ONLY:
+                            case Label.LabelType.DisplayDip:
                                 symbol = new StructureSymbol(_mapInfoConnection, _tableName, DipColumnName, AutoLabel.FontClause, AutoLabel.ShowLabel0And90, false);
                                 
                                 symbol.LoadMapObject(rowId, out bLoaded);
                                 bAddTextLabel = bLoaded;
                             
                                 break;
-                            case Label.LabelType.TEXT_DIP:
+                            case Label.LabelType.DisplayDipCosmetic:
                                 symbol = new StructureSymbol(_mapInfoConnection, _tableName, AutoLabel.FontClause, AutoLabel.FontSize, AutoLabel.MapScale, AutoLabel.ShowLabel0And90, false);
                                 symbol.LoadMapObject(rowId, out bLoaded);
                                 bAddTextLabel = bLoaded;
@@ -360,7 +360,7 @@ namespace TableValidator.Data
 
                             // A SKIP code, or a dip-plotting symbol without a valid dip, cancels
                             // the update.
-                            if (code == StructureSymbol.SymbolAsciiCode.SKIP || (!bDipValid && bPlotDip == true))
+                            if (code == StructureSymbol.SymbolAsciiCode.Unknown || (!bDipValid && bPlotDip == true))
                             {
                                 bDipDirectionValid = false;
                             }
@@ -400,7 +400,7 @@ namespace TableValidator.Data
             {
                 PicklistHelper.GetStyleClause(_picklistName, styleName, out type, out stringArray, out styleBase);
                 // Region styles also read stringArray[1], so a region clause needs two entries.
-                if (stringArray != null && !String.IsNullOrEmpty(stringArray[0]) && type != ObjectType.None)
+                if (stringArray != null && !String.IsNullOrEmpty(stringArray[0]) && type != ObjectType.Unknown)
                 {
                     if (SelectMapObject(rowId))
                     {
@@ -413,8 +413,8 @@ namespace TableValidator.Data
                             case ObjectType.Line:
                                 rc = StyleDisplay.SetCurrentStyle(ObjectType.Line, stringArray[0]);
                                 break;
-                            case ObjectType.Symbol:
-                                rc = StyleDisplay.SetCurrentStyle(ObjectType.Symbol, stringArray[0]);
+                            case ObjectType.Point:
+                                rc = StyleDisplay.SetCurrentStyle(ObjectType.Point, stringArray[0]);
                                 break;
                         }
                     }

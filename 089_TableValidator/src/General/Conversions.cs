@@ -71,19 +71,19 @@ namespace TableValidator.General
             // empty string; the value is parsed with the current culture before it is reformatted.
             if (!DBNull.Value.Equals(datetimeValue) && DateTime.TryParse(Convert.ToString(datetimeValue), out tempDate))
             {
-                if (columnType == Galrono.ColumnType.DbTypeDateTime)
+                if (columnType == Galrono.ColumnType.DateTime)
                 {
                     // "G" gives the general pattern, e.g. 3/5/2024 2:07:09 PM under US culture.
                     outFormattedDateTimeValue = string.Format(format, "{0:G}", tempDate);
                     isFormatted = true;
                 }
-                else if (columnType == Galrono.ColumnType.DbTypeTime)
+                else if (columnType == Galrono.ColumnType.Time)
                 {
                     // "T" keeps only the long time, e.g. 2:07:09 PM.
                     outFormattedDateTimeValue = string.Format(format, "{0:T}", tempDate);
                     isFormatted = true;
                 }
-                else if (columnType == Galrono.ColumnType.DbTypeDate)
+                else if (columnType == Galrono.ColumnType.Date)
                 {
                     // "d" keeps only the short date, e.g. 3/5/2024.
                     outFormattedDateTimeValue = string.Format(format, "{0:d}", tempDate);

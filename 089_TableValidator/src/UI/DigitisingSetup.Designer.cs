@@ -138,7 +138,7 @@ namespace TableValidator.UI
 			this.cboPicklists.DataSource = null;
 			this.cboPicklists.DrawMode = System.Windows.Forms.DrawMode.OwnerDrawFixed;
 			this.cboPicklists.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
-			this.cboPicklists.Filter = Galrono.ObjectType.None;
+			this.cboPicklists.Filter = Galrono.ObjectType.Unknown;
 			this.cboPicklists.FormattingEnabled = true;
 			resources.ApplyResources( this.cboPicklists, "cboPicklists" );
 			this.cboPicklists.Name = "cboPicklists";

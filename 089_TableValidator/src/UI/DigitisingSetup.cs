@@ -543,7 +543,7 @@ namespace TableValidator.UI
                         mapStyleCell.ReadOnly = false;
                         mapStyleCell.Value = true;
                     }
-                    else if (PicklistHelper.GetObjectTypeForPicklist( picklistName ) == Galrono.ObjectType.None)
+                    else if (PicklistHelper.GetObjectTypeForPicklist( picklistName ) == Galrono.ObjectType.Unknown)
                     {
                         mapStyleCell.ReadOnly = true;
                         mapStyleCell.Value = false;

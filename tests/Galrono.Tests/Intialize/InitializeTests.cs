@@ -48,6 +48,7 @@ namespace Galrono.Tests.Intialize
             string shippedConfig = Path.Combine(install, "Config");
             Directory.CreateDirectory(shippedConfig);
             File.WriteAllText(Path.Combine(shippedConfig, "legend.lut"), "lut");
+            Directory.CreateDirectory(Path.Combine(install, "Plug-Ins"));
             File.WriteAllText(Path.Combine(install, @"Plug-Ins\Polybuilder.ini"), "[Polybuilder]");
             new IniFile(Path.Combine(install, _product + ".ini")).WriteValue("Directories", _product + " Config Directory", shippedConfig);
 
