@@ -208,7 +208,12 @@ namespace Galrono.Windows.Forms
 
         public void LoadGalronoSettings(object defaultSettingObject)
         {
-            string fileName = AppDomain.CurrentDomain.FriendlyName;
+            LoadGalronoSettings2(defaultSettingObject, AppDomain.CurrentDomain.FriendlyName);
+        }
+
+        public void LoadGalronoSettings2(object defaultSettingObject, string executableFilePath)
+        {
+            string fileName = executableFilePath;
             // The last three characters are replaced, not appended to. For example, "Tool.exe"
             // gives "Tool." + "exe.config" = "Tool.exe.config". A name ending in anything but
             // "exe" still gets "exe.config", so "Tool.dll" gives "Tool.exe.config".
