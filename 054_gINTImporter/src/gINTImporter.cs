@@ -152,7 +152,8 @@ namespace gINTImporter
                     
                     // Collar processing must run before FixDataTableColumnNames, because it looks
                     // up columns by the names the database returns.
-                    ProcessgINTCollar(collarDt, _surveyInclination, _surveyAzimuth);
+                    // ProcessgINTCollar converts bearings in its first field and defaults dips in its second.
+                    ProcessgINTCollar(collarDt, _surveyAzimuth, _surveyInclination);
 
                     FixDataTableColumnNames(collarDt);
                     string g;
@@ -180,20 +181,20 @@ namespace gINTImporter
                         _mapInfo.InsertDrillholeProjectTable(_drillholeProjectName, collarFile, DrillholeProjectTableType.Collar);
 
                     _mapInfo.SetDrillholeCollarField(g, DrillholeCollarColumns.HoleID, _collarHoleID);
-                    _mapInfo.SetDrillholeCollarField(g, DrillholeCollarColumns.X, _collarX);
-                    _mapInfo.SetDrillholeCollarField(g, DrillholeCollarColumns.Y, _collarY);
-                    _mapInfo.SetDrillholeCollarField(g, DrillholeCollarColumns.Z, _collarZ);
-                    _mapInfo.SetDrillholeCollarField(g, DrillholeCollarColumns.Length, _collarLength);
+                    _mapInfo.SetDrillholeCollarField(g, DrillholeCollarColumns.Easting, _collarX);
+                    _mapInfo.SetDrillholeCollarField(g, DrillholeCollarColumns.Northing, _collarY);
+                    _mapInfo.SetDrillholeCollarField(g, DrillholeCollarColumns.RL, _collarZ);
+                    _mapInfo.SetDrillholeCollarField(g, DrillholeCollarColumns.TotalDepth, _collarLength);
 
                     // When no field was chosen, the collar fields point at the placeholder columns
                     // that ProcessgINTCollar created.
                     if (_surveyInclination == Resource.NONE)
-                        _mapInfo.SetDrillholeCollarField(g, DrillholeCollarColumns.Dip, _azimuthCol);
+                        _mapInfo.SetDrillholeCollarField(g, DrillholeCollarColumns.Dip, _dipCol);
                     else
                         _mapInfo.SetDrillholeCollarField(g, DrillholeCollarColumns.Dip, _surveyInclination);
 
                     if (_surveyAzimuth == Resource.NONE)
-                        _mapInfo.SetDrillholeCollarField(g, DrillholeCollarColumns.Azimuth, _dipCol);
+                        _mapInfo.SetDrillholeCollarField(g, DrillholeCollarColumns.Azimuth, _azimuthCol);
                     else
                         _mapInfo.SetDrillholeCollarField(g, DrillholeCollarColumns.Azimuth, _surveyAzimuth);
 
@@ -359,7 +360,7 @@ namespace gINTImporter
                 if (collarDataTable.Columns.Contains(_azimuthCol))
                     inclOrd = collarDataTable.Columns[_azimuthCol].Ordinal;
                 else
-                    // create a dummy inclination field if not given as required by MapInfo when using the hide none dip checkbox
+                    // create a dummy azimuth field if not given as required by MapInfo when using the hide none dip checkbox
                     inclOrd = collarDataTable.Columns.Add(_azimuthCol, typeof(double)).Ordinal;
             }
             else

@@ -7,10 +7,8 @@ using Galrono;
 using Galrono.IO;
 using System.Threading;
 using System.Collections.Generic;
-using Galrono.Utilities;
 using Galrono.Windows;
 using Galrono.Windows.Forms;
-using Galrono.Imaging;
 using System.Text;
 using WinLoGImporter.Properties;
 using System.Text.RegularExpressions;
@@ -221,12 +219,12 @@ namespace WinLoGImporter
                     } else 
                         return;
 
-                    if (_createDrillholeProject) _mapInfo.InsertDrillholeProjectTable(_drillholeProjectName, outFile, DrillholeProjectTableType.CollarTable);
+                    if (_createDrillholeProject) _mapInfo.InsertDrillholeProjectTable(_drillholeProjectName, outFile, DrillholeProjectTableType.Collar);
 
                     _mapInfo.SetDrillholeCollarField(tableAlias, DrillholeCollarColumns.HoleID, _collarHoleID);
-                    _mapInfo.SetDrillholeCollarField(tableAlias, DrillholeCollarColumns.XCoordinate, _collarX);
-                    _mapInfo.SetDrillholeCollarField(tableAlias, DrillholeCollarColumns.YCoordinate, _collarY);
-                    _mapInfo.SetDrillholeCollarField(tableAlias, DrillholeCollarColumns.ZCoordinate, _collarZ);
+                    _mapInfo.SetDrillholeCollarField(tableAlias, DrillholeCollarColumns.Easting, _collarX);
+                    _mapInfo.SetDrillholeCollarField(tableAlias, DrillholeCollarColumns.Northing, _collarY);
+                    _mapInfo.SetDrillholeCollarField(tableAlias, DrillholeCollarColumns.RL, _collarZ);
                     _mapInfo.SetDrillholeCollarField(tableAlias, DrillholeCollarColumns.TotalDepth, _collarLength);
 
                     // With no survey table, the collar's generated Dip and Azimuth columns supply
@@ -234,12 +232,12 @@ namespace WinLoGImporter
                     // table supplies it.
                     if (_surveyTable.Length < 1)
                     {
-                        _mapInfo.SetDrillholeCollarField(tableAlias, DrillholeCollarColumns.Inclination, _dipCol);
+                        _mapInfo.SetDrillholeCollarField(tableAlias, DrillholeCollarColumns.Dip, _dipCol);
                         _mapInfo.SetDrillholeCollarField(tableAlias, DrillholeCollarColumns.Azimuth, _azimuthCol);
                     }
                     else
                     {
-                        _mapInfo.SetDrillholeCollarField(tableAlias, DrillholeCollarColumns.Inclination, "");
+                        _mapInfo.SetDrillholeCollarField(tableAlias, DrillholeCollarColumns.Dip, "");
                         _mapInfo.SetDrillholeCollarField(tableAlias, DrillholeCollarColumns.Azimuth, "");
                     }
 
@@ -274,11 +272,11 @@ namespace WinLoGImporter
                     tableAlias = _mapInfo.OpenTable(outFile);
 
                     _mapInfo.SetDrillholeSurveyField(tableAlias, DrillholeSurveyColumns.HoleID, _surveyHoleID);
-                    _mapInfo.SetDrillholeSurveyField(tableAlias, DrillholeSurveyColumns.Depth, _surveyDepth);
+                    _mapInfo.SetDrillholeSurveyField(tableAlias, DrillholeSurveyColumns.To, _surveyDepth);
                     _mapInfo.SetDrillholeSurveyField(tableAlias, DrillholeSurveyColumns.Azimuth, _surveyAzimuth);
-                    _mapInfo.SetDrillholeSurveyField(tableAlias, DrillholeSurveyColumns.Inclination, _surveyInclination);
+                    _mapInfo.SetDrillholeSurveyField(tableAlias, DrillholeSurveyColumns.Dip, _surveyInclination);
 
-                    if (_createDrillholeProject) _mapInfo.InsertDrillholeProjectTable(_drillholeProjectName, outFile, DrillholeProjectTableType.SurveyTable);
+                    if (_createDrillholeProject) _mapInfo.InsertDrillholeProjectTable(_drillholeProjectName, outFile, DrillholeProjectTableType.Survey);
 
                     if (progressCallBack != null)
                     {
@@ -314,11 +312,11 @@ namespace WinLoGImporter
                               _mapInfo.SaveDataTableAs(surveyDataTable, outFile);
                               tableAlias = _mapInfo.OpenTable(outFile);
 
-                              if (_createDrillholeProject) _mapInfo.InsertDrillholeProjectTable(_drillholeProjectName, outFile, DrillholeProjectTableType.DownholeTable);
+                              if (_createDrillholeProject) _mapInfo.InsertDrillholeProjectTable(_drillholeProjectName, outFile, DrillholeProjectTableType.Assay);
 
                               _mapInfo.SetDrillholeDownholeField(tableAlias, DrillholeAssayColumns.HoleID,     _downholeTables[x].HoleID);
-                              _mapInfo.SetDrillholeDownholeField(tableAlias, DrillholeAssayColumns.FromDepth, _downholeTables[x].StartDepth);
-                              _mapInfo.SetDrillholeDownholeField(tableAlias, DrillholeAssayColumns.ToDepth,   _downholeTables[x].EndDepth);
+                              _mapInfo.SetDrillholeDownholeField(tableAlias, DrillholeAssayColumns.From, _downholeTables[x].StartDepth);
+                              _mapInfo.SetDrillholeDownholeField(tableAlias, DrillholeAssayColumns.To,   _downholeTables[x].EndDepth);
                               break;
                       }
 
@@ -361,11 +359,11 @@ namespace WinLoGImporter
                 _mapInfo.SaveDataTableAs(surveyDataTable, outFile);
                 string tableAlias = _mapInfo.OpenTable(outFile);
 
-                if (_createDrillholeProject) _mapInfo.InsertDrillholeProjectTable(_drillholeProjectName, outFile, DrillholeProjectTableType.DownholeTable);
+                if (_createDrillholeProject) _mapInfo.InsertDrillholeProjectTable(_drillholeProjectName, outFile, DrillholeProjectTableType.Assay);
 
                 _mapInfo.SetDrillholeDownholeField(tableAlias, DrillholeAssayColumns.HoleID, tableInfo.HoleID);
-                _mapInfo.SetDrillholeDownholeField(tableAlias, DrillholeAssayColumns.FromDepth, tableInfo.StartDepth);
-                _mapInfo.SetDrillholeDownholeField(tableAlias, DrillholeAssayColumns.ToDepth, tableInfo.EndDepth);
+                _mapInfo.SetDrillholeDownholeField(tableAlias, DrillholeAssayColumns.From, tableInfo.StartDepth);
+                _mapInfo.SetDrillholeDownholeField(tableAlias, DrillholeAssayColumns.To, tableInfo.EndDepth);
             }
         }
 
