@@ -58,7 +58,7 @@ namespace ContextMenus
                 foreach (string layer in Galrono.MIConnection.Instance.GetMapperLayerArray(nWindowID))
                 {
                     //if mapper layer isnt a table, ignore it
-                    if (Galrono.MIConnection.Instance.GetMapperLayerType(nWindowID, layer) == Galrono.LayerInfoType.eLayerInfoThematic)
+                    if (Galrono.MIConnection.Instance.GetMapperLayerType(nWindowID, layer) == Galrono.LayerInfoType.Thematic)
                     {
                         continue;
                     }

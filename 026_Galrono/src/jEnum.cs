@@ -651,6 +651,11 @@ namespace Galrono {
         FormatPickFill = 502,
         FormatPickSymbol = 503,
         FormatPickFont = 504,
+        SClass_LineStyle = 1301,
+        SClass_AreaStyle = 1302,
+        SClass_PointStyle = 1303,
+        SClass_FontStyle = 1304,
+        Options_TextStyle = 1304,
         ToolSelector = 1701,
         /// <summary>
         /// Window > Close All: closes every window and leaves the tables open.

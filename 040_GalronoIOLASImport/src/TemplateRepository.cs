@@ -250,7 +250,7 @@ namespace Galrono.IO.LASImport
         public ITemplate Read(string name)
         {
             ITemplate template = null;
-            string filename = PathBuilder.Create(_dbPath,name, ".LasTmpl");
+            string filename = PathBuilder.create(_dbPath,name, ".LasTmpl");
             if (File.Exists(filename))
             {
                 using (StreamReader reader = new StreamReader(filename))
@@ -288,7 +288,7 @@ namespace Galrono.IO.LASImport
                         // repository folder.
                         if (template.FilePath == null)
                         {
-                            template.FilePath = PathBuilder.Create(this._dbPath,template.Name, ".LasTmpl");
+                            template.FilePath = PathBuilder.create(this._dbPath,template.Name, ".LasTmpl");
                         }
                         using (var fileStream = File.Create(template.FilePath))
                         {

@@ -9,9 +9,6 @@ using System.Linq;
 using System.Windows.Forms;
 
 using Galrono;
-using Galrono.Mathematics;
-using Galrono.Mathematics.Geometry;
-using Galrono.Runtime.Versioning;
 using Galrono.Windows;
 using Galrono.Windows.Forms;
 using Galrono.Graph;
@@ -376,8 +373,8 @@ namespace Graphing
         /// <returns></returns>
         public virtual AxisType AxisXType(IGraph graph)
         {
-            if (graph.GetType() == typeof(GraphVerticalHistogram)) { return AxisType.Label; }
-            return AxisType.Normal;
+            if (graph.GetType() == typeof(GraphVerticalHistogram)) { return AxisType.Text; }
+            return AxisType.Linear;
         }
 
         /// <summary>
@@ -387,8 +384,8 @@ namespace Graphing
         /// <returns></returns>
         public virtual AxisType AxisYType(IGraph graph)
         {
-            if (graph.GetType() == typeof(GraphHorizontalHistogram)) { return AxisType.Label; }
-            return AxisType.Normal;
+            if (graph.GetType() == typeof(GraphHorizontalHistogram)) { return AxisType.Text; }
+            return AxisType.Linear;
         }
 
         /// <summary>

@@ -304,7 +304,7 @@ namespace Graphing
         public static object[] GetDistinct(ITableStore table, string groupField, bool ordered, ref int[] counts)
         {
             int fieldIndex = table.Columns.IndexOf(groupField);
-            DataColumn column = table.Columns[fieldIndex];
+            IColumnInfo column = table.Columns[fieldIndex];
 
             if(table is IDatabaseCacheProvider)
                 ((IDatabaseCacheProvider)table).Cache.SetColumnCacheWanted(fieldIndex);

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using DevComponents.DotNetBar;
 using DevComponents.DotNetBar.Controls;
 using DevComponents.Editors;
-using Graphing.Controls;
 using ColorPickerDropDown = DevComponents.DotNetBar.ColorPickerDropDown;
 using ContextMenuStrip = System.Windows.Forms.ContextMenuStrip;
 using SaveFileDialog = System.Windows.Forms.SaveFileDialog;

@@ -13,17 +13,10 @@ namespace Graphing
 	using Galrono;
 	using Galrono.Core;
 	using Galrono.Core.Geometry;
-	using Galrono.Core.Forms;
-	using Galrono.Core.GraphDisplay;
-	using Galrono.Core.PointData;
 	using Galrono.Windows.Forms;
 	using Galrono.Windows;
     using Galrono.IO;
 
-	using Graphing.Graph;
-	using Graphing.Symbology;
-	using Graphing.Threading;
-	using Graphing.Plugins;
 	using Graphing.Panels;
 	using DevComponents.DotNetBar;
 	using DevComponents.DotNetBar.Rendering;
@@ -119,7 +112,7 @@ namespace Graphing
 			{
 				// A handle of zero means the cached host connection has gone away, so it is
 				// dropped and a fresh connection is attempted below.
-				if (_mapInfo != null && _mapInfo.GetMapInfoHandle() == 0)
+				if (_mapInfo != null && _mapInfo.GetMapInfoHandle() == IntPtr.Zero)
 					_mapInfo = null;
 
 				if (_mapInfo == null)

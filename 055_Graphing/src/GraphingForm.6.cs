@@ -12,7 +12,6 @@ using Galrono.Graph.PointData;
 
 using Graphing.Properties;
 using Graphing.Panels;
-using Graphing.UserControls;
 
 using DevComponents.AdvTree;
 using DevComponents.DotNetBar;

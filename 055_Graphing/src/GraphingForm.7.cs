@@ -9,20 +9,13 @@ using DevComponents.DotNetBar;
 using DevComponents.DotNetBar.Controls;
 using Galrono.Graph.PointData;
 using Galrono.Graph;
-using Galrono.Graphing;
-using Galrono.IO.DataSource;
 using Galrono.IO;
 using Galrono.Windows;
-using Galrono.GridViewExtensions;
-using Galrono.Property;
 using System.Xml.Serialization;
-using Galrono.Graph.Shapes;
-using GraphingPlugin;
 using System.Resources;
 using Galrono.IO.Zip;
 using DevComponents.AdvTree;
 using DevComponents.Editors;
-using Galrono.Graph.StreamingGroup;
 
 namespace Graphing
 {
@@ -943,7 +936,7 @@ namespace Graphing
         private void colorPickerDropDownAxisBG_SelectedColorChanged(object sender, EventArgs e)
         {
             if (_lastActiveGraphDisplay != null)
-                _lastActiveGraphDisplay.BackColor = colorPickerDropDownAxisBG.SelectedColor;
+                ((Control)_lastActiveGraphDisplay).BackColor = colorPickerDropDownAxisBG.SelectedColor;
         }
 
         private void colorPickerDropDownAxisFG_SelectedColorChanged(object sender, EventArgs e)

@@ -8,7 +8,6 @@ using System.Data.Common;
 
 
 using DevComponents.DotNetBar;
-using DataGrouping;
 
 using Galrono;
 

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using System.IO;
 using System.Reflection;
 using Galrono.Graph.PointData;
-using Galrono.Graph.PointData.Type;
 using Galrono.Graph;
 using System.Collections.Concurrent;
 using Graphing.PlugIn;

@@ -1,4 +1,3 @@
-using Ini;
 using System;
 using System.IO;
 using System.Windows;

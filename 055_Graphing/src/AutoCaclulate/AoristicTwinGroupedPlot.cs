@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Linq;
 using Galrono.Graph.PointData;
 using Galrono.IO;
-using Graphing.Forms;
 
 namespace Graphing.AutoCaclulate
 {
@@ -119,7 +118,7 @@ namespace Graphing.AutoCaclulate
             }
             
             // shortcut if not enough info to make groups proceed
-            if (_aoristicBinSize == DateTimeGrouping.None || _aoristicBinSizeSecondary == DateTimeGrouping.None)
+            if (_aoristicBinSize == DateTimeGrouping.Unknown || _aoristicBinSizeSecondary == DateTimeGrouping.Unknown)
             {
                 return null;
             }

@@ -10,9 +10,7 @@ using System.Windows.Forms;
 
 using Galrono.Graph;
 using Galrono.Graph.PointData;
-using Galrono.Graphing.Legend;
 using Galrono.Core;
-using Galrono.Core.Analysis;
 using Galrono.Windows;
 using Galrono.Windows.Forms;
 

@@ -5,13 +5,10 @@ using System.Data;
 using System.Linq;
 using System.IO;
 using System.Windows.Forms;
-using AcuMapCalc;
 using Galrono.Core;
 using Galrono.Graph.PointData;
 using Galrono.Windows;
-using Graphing.MapInfo;
 using Graphing.Properties;
-using Galrono.Dialog;
 
 namespace Graphing.Dialogs
 {

@@ -28,7 +28,7 @@ namespace QuickSettingsEditor.Model
             // gives the default.
             try
             {
-                object v = _iniFile.IniReadValue(key,setting);
+                object v = _iniFile.ReadValue(key,setting);
                 return _validValues[Convert.ToInt32(v) - 1];
             }
             catch
@@ -41,7 +41,7 @@ namespace QuickSettingsEditor.Model
         {
             // Indexes the _value field. A value not in the list gives -1, written as "0".
             int valueIndex = Array.IndexOf(_validValues,_value);
-            _iniFile.IniWriteValue(key, setting, (valueIndex+1).ToString());
+            _iniFile.WriteValue(key, setting, (valueIndex+1).ToString());
         }
     }
 }

@@ -27,7 +27,7 @@ namespace QuickSettingsEditor.Model
             // out-of-range text gives the default.
             try
             {
-                object v = _iniFile.IniReadValue(key,setting);
+                object v = _iniFile.ReadValue(key,setting);
                 return _validValues[Convert.ToInt32(v)];
             }
             catch
@@ -41,7 +41,7 @@ namespace QuickSettingsEditor.Model
             // Indexes the _value field, not the parameter. A value not in the list gives IndexOf
             // -1, written as "-1".
             int valueIndex = Array.IndexOf(_validValues,_value);
-            _iniFile.IniWriteValue(key, setting, valueIndex.ToString());             
+            _iniFile.WriteValue(key, setting, valueIndex.ToString());             
         }
     }
 }

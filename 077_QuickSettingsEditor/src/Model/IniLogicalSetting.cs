@@ -32,7 +32,7 @@ namespace QuickSettingsEditor.Model
             try
             {
                 // A missing key reads as empty text, so it gives false, not the default.
-                string v = _iniFile.IniReadValue(key,setting).ToUpper();
+                string v = _iniFile.ReadValue(key,setting).ToUpper();
                 if (v == "TRUE")
                 {
                     return true;
@@ -50,11 +50,11 @@ namespace QuickSettingsEditor.Model
             // value must be a boxed bool, or the cast throws.
             if ( ((bool)value) == true)
             {
-                _iniFile.IniWriteValue(key, setting, "TRUE");
+                _iniFile.WriteValue(key, setting, "TRUE");
             }
             else
             {
-                _iniFile.IniWriteValue(key, setting, "FALSE");
+                _iniFile.WriteValue(key, setting, "FALSE");
             }
         }
     }

@@ -40,7 +40,7 @@ namespace QuickSettingsEditor.Model
         {
             try
             {
-                return _iniFile.IniReadValue(key, setting);
+                return _iniFile.ReadValue(key, setting);
             }
             catch
             {
@@ -51,7 +51,7 @@ namespace QuickSettingsEditor.Model
         protected override void SetValue(string key, string setting, object value)
         {
             // Writes whatever text the bound TextBox produced.
-            _iniFile.IniWriteValue(key, setting, value.ToString());
+            _iniFile.WriteValue(key, setting, value.ToString());
         }
 
     }

@@ -1,4 +1,4 @@
-using Ini;
+using Galrono;
 using System.ComponentModel;
 
 namespace QuickSettingsEditor.Model
@@ -73,7 +73,7 @@ namespace QuickSettingsEditor.Model
         {
             try
             {
-                return _iniFile.IniReadValue(key, setting);
+                return _iniFile.ReadValue(key, setting);
             }
             catch
             {
@@ -84,7 +84,7 @@ namespace QuickSettingsEditor.Model
 
         protected virtual void SetValue(string key, string setting, object value)
         {
-            _iniFile.IniWriteValue(key, setting, value.ToString());
+            _iniFile.WriteValue(key, setting, value.ToString());
         }
 
         public virtual bool Save()

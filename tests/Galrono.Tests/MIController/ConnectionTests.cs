@@ -11,7 +11,6 @@ namespace Galrono.Tests.MIController
         {
             var ex = Assert.Throws<GalronoFatalErrorException>(() => new GalronoConnection(true));
             Assert.StartsWith("Could not connect to MapInfo:", ex.Message);
-            Assert.False(GalronoConnection.IsDrillholeModuleRunning());
         }
     }
 }

@@ -1,0 +1,12 @@
+namespace Galrono.IO.LASImport
+{
+    /// <summary>
+    /// Severity attached to each logged message.
+    /// </summary>
+    public enum LogType
+    {
+        Error,
+        Info,
+        None
+    }
+}
