@@ -575,9 +575,9 @@ namespace Boundary2Feature
                             // convert the feature type
                             switch (fType)
                             {
-                                case Galrono.MiTab.FeatureType.Region:
-                                case Galrono.MiTab.FeatureType.Rectangle:
-                                case Galrono.MiTab.FeatureType.Ellipse:
+                                case Galrono.MiTab.FeatureType.TABFC_Region:
+                                case Galrono.MiTab.FeatureType.TABFC_Rectangle:
+                                case Galrono.MiTab.FeatureType.TABFC_Ellipse:
                                     {
                                         pointType = 1001;
                                         procType = 1;
@@ -748,8 +748,8 @@ namespace Boundary2Feature
                         case ObjectType.Ellipse:                                
                         case ObjectType.Frame:
                         case ObjectType.Region:
-                        case ObjectType.Rectangle:
-                        case ObjectType.RoundedRectangle:
+                        case ObjectType.Rect:
+                        case ObjectType.RoundRect:
                             {
                                 pointType = 1001;
                                 procType = 1;

@@ -5,6 +5,7 @@ using Galrono;
 using Galrono.IO;
 using Galrono.IO.MapInfoProvider;
 using Galrono.IO.Drillholes;
+using Galrono.Windows.Forms;
 
 namespace CreateDrillholeCache
 {
@@ -112,20 +113,6 @@ namespace CreateDrillholeCache
 
             // The exit code is whatever status the form set, cast from CacheReturnCode.
             return (int)saveForm.ExitCode;
-        }
-    }
-
-    public class WindowWrapper : IWin32Window
-    {
-        public WindowWrapper(IntPtr ip)
-        {
-            Handle = ip;
-        }
-
-        public System.IntPtr Handle
-        {
-            get;
-            private set;
         }
     }
 

@@ -92,7 +92,7 @@ namespace CreateSectionLegend
             // and duplicate checks of an earlier run do not carry over.
             Init();
 
-            if (_mapInfo.CreateTable(strLegendTable, outputPath, new string[] { "ID" }, new Galrono.ColumnType[] { Galrono.ColumnType.INTEGER }, new string[] { "0" }))
+            if (_mapInfo.CreateTable(strLegendTable, outputPath, new string[] { "ID" }, new Galrono.ColumnType[] { Galrono.ColumnType.Integer }, new string[] { "0" }))
             {
                 _mapInfo.CreateObjectVariable(OBJECT);
 
@@ -308,7 +308,7 @@ namespace CreateSectionLegend
             double dX = fX;
             // Left-side plots go 4 units left of the hole and right-side plots 2 units right, and
             // the scale text sits under the type label.
-            if (downholeDisplay.PlotSide == DownholeHistogramDisplay.Side.Left)
+            if (downholeDisplay.PlotSide == DownholePlotSide.Hangingwall)
             {
                 dX -= LEFT_COL_OFFSET;
             }
@@ -341,7 +341,7 @@ namespace CreateSectionLegend
             string font = _mapInfo.CreateFont("Arial", 0, 10, _mapInfo.GetPenColor(downholeDisplay.PenClause), _mapInfo.RGB(255, 255, 255));
 
             double dX = fX;
-            if (downholeDisplay.PlotSide == DownholeLinegraphDisplay.Side.Left)
+            if (downholeDisplay.PlotSide == DownholePlotSide.Hangingwall)
             {
                 dX -= LEFT_COL_OFFSET;
             }

@@ -801,7 +801,7 @@ namespace DownholeDataDisplay
                     e.Value = e.RowIndex + 1;
                     break;
                 case GridColumnMapping.Image:
-                    e.Value = displayList[e.RowIndex].Icon;
+                    e.Value = DisplayIcon(displayList[e.RowIndex].DownholeType);
                     break;
                 case GridColumnMapping.Active:
                     e.Value = displayList[e.RowIndex].Active;
@@ -1240,6 +1240,21 @@ namespace DownholeDataDisplay
             else
             {
                 pictureBoxPreview.ImageSizeMode = SizeMode.Stretch;
+            }
+        }
+
+        // The grid's icon for each kind of display.
+        private static Image DisplayIcon(DownholeDisplayType type)
+        {
+            switch (type)
+            {
+                case DownholeDisplayType.Depth: return Resources.DownholeDepth;
+                case DownholeDisplayType.Histogram: return Resources.DownholeHistogram;
+                case DownholeDisplayType.Linegraph: return Resources.DownholeLinegraph;
+                case DownholeDisplayType.Text: return Resources.DownholeText;
+                case DownholeDisplayType.Structure: return Resources.DownholeStructure;
+                case DownholeDisplayType.TraceShade: return Resources.DownholeTraceshade;
+                default: return null;
             }
         }
 

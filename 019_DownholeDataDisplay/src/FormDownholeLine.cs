@@ -118,7 +118,7 @@ namespace DownholeDataDisplay
 			colorButton.Color = System.Drawing.Color.FromArgb(Galrono.MIConnection.Instance.GetPenColor(_data.PenClause));
 			_pen.PenClause = _data.PenClause;
 			numericOffset.Value = (decimal) _data.Offset;
-			if (_data.PlotSide == DownholeLinegraphDisplay.Side.Left)
+			if (_data.PlotSide == DownholePlotSide.Hangingwall)
 				radioButtonLeft.Checked = true;
 			else
 				radioButtonRight.Checked = true;
@@ -171,7 +171,7 @@ namespace DownholeDataDisplay
 					double min, max;
 					// The min/max written here are what Range uses for the width/scale
 					// calculation.
-					Util.SetTableSectionMinMax(null, comboBoxTable, comboBoxField, out min, out max, true, _data.NumericNullValue);
+					Util.SetTableSectionMinMax(null, comboBoxTable, comboBoxField, out min, out max, true, (short)_data.NumericNullValue);
 					_data.MinDisplayValue = min;
 					_data.MaxDisplayValue = max;
 				}
@@ -224,9 +224,9 @@ namespace DownholeDataDisplay
 			_data.Offset = (double) numericOffset.Value;
 			
 			if (radioButtonLeft.Checked)
-				_data.PlotSide = DownholeLinegraphDisplay.Side.Left;
+				_data.PlotSide = DownholePlotSide.Hangingwall;
 			else
-				_data.PlotSide = DownholeLinegraphDisplay.Side.Right;
+				_data.PlotSide = DownholePlotSide.Footwall;
 		}
 
 		private void contextMenuStripOffset_ItemClicked(object sender, System.Windows.Forms.ToolStripItemClickedEventArgs e)
@@ -262,9 +262,9 @@ namespace DownholeDataDisplay
 		private void checkOneToOne_CheckedChanged(object sender, System.EventArgs e)
 		{
 			if (checkOneToOne.Checked)
-				pictureBoxPreview.ImageSizeMode = SizeMode.OneToOne;
+				pictureBoxPreview.ImageSizeMode = SizeMode.Normal;
 			else
-				pictureBoxPreview.ImageSizeMode = SizeMode.KeepCenter;
+				pictureBoxPreview.ImageSizeMode = SizeMode.Zoom;
 		}
 
 		private void pickPenButton_PenClauseChanged(object sender, System.EventArgs e)
@@ -518,7 +518,7 @@ namespace DownholeDataDisplay
 			resources.ApplyResources(this.pictureBoxPreview, "pictureBoxPreview");
 			this.pictureBoxPreview.BackColor = System.Drawing.Color.White;
 			this.pictureBoxPreview.Image = null;
-			this.pictureBoxPreview.ImageSizeMode = Galrono.Windows.Forms.SizeMode.KeepCenter;
+			this.pictureBoxPreview.ImageSizeMode = Galrono.Windows.Forms.SizeMode.Zoom;
 			this.pictureBoxPreview.Name = "pictureBoxPreview";
 			// 
 			// buttonUpdatePreview

@@ -328,7 +328,7 @@ namespace DownholeDataDisplay
         {
             if(checkOneToOne.Checked)
             {
-                pictureBoxPreview.ImageSizeMode = Galrono.Windows.Forms.SizeMode.Actual;
+                pictureBoxPreview.ImageSizeMode = Galrono.Windows.Forms.SizeMode.Normal;
             }
             else
             {

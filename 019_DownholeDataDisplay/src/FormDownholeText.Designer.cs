@@ -127,7 +127,7 @@ namespace DownholeDataDisplay
          resources.ApplyResources(this.pictureBoxPreview, "pictureBoxPreview");
          this.pictureBoxPreview.BackColor = System.Drawing.Color.White;
          this.pictureBoxPreview.Image = null;
-         this.pictureBoxPreview.ImageSizeMode = Galrono.Windows.Forms.SizeMode.Autosize;
+         this.pictureBoxPreview.ImageSizeMode = Galrono.Windows.Forms.SizeMode.Zoom;
          this.pictureBoxPreview.Name = "pictureBoxPreview";
          // 
          // buttonUpdatePreview

@@ -309,11 +309,11 @@ namespace DownholeDataDisplay
       {
          if (this.checkOneToOne.Checked)
          {
-            this.pictureBoxPreview.ImageSizeMode = Galrono.Windows.Forms.SizeMode.Centered;
+            this.pictureBoxPreview.ImageSizeMode = Galrono.Windows.Forms.SizeMode.CenterImage;
          }
          else
          {
-            this.pictureBoxPreview.ImageSizeMode = Galrono.Windows.Forms.SizeMode.Autosize;
+            this.pictureBoxPreview.ImageSizeMode = Galrono.Windows.Forms.SizeMode.Zoom;
          }
       }
 

@@ -855,11 +855,11 @@ namespace DownholeDataDisplay
 
             // The Line style dialog is opened and MapInfo is brought to the front. The pen is read
             // only after the Close command has run.
-            mapInfo.RunMenuCommand(MenuCommand.Line);
+            mapInfo.RunMenuCommand(MenuCommand.FormatPickPen);
 
             mapInfo.SetMapInfoFront();
 
-            mapInfo.RunMenuCommand(MenuCommand.Close);
+            mapInfo.RunMenuCommand(MenuCommand.FileCloseTable);
 
             string result = mapInfo.EvalRaw("CurrentPen()");
 

@@ -109,7 +109,7 @@ namespace DownholeDataDisplay
 
             numericOffset.Value = (decimal) _data.Offset;
 
-            if (_data.PlotSide == DownholeHistogramDisplay.Side.Left)
+            if (_data.PlotSide == DownholePlotSide.Hangingwall)
             {
                 radioButtonLeft.Checked = true;
             }
@@ -465,8 +465,8 @@ namespace DownholeDataDisplay
 
             _data.Offset = (double) numericOffset.Value;
             _data.PlotSide = radioButtonLeft.Checked
-                                 ? DownholeHistogramDisplay.Side.Left
-                                 : DownholeHistogramDisplay.Side.Right;
+                                 ? DownholePlotSide.Hangingwall
+                                 : DownholePlotSide.Footwall;
         }
 
         #endregion

@@ -761,7 +761,7 @@ namespace DownholeMerge
                 sb.Append(" ");
                 switch (info.FieldType)
                 {
-                    case ColumnType.Text:
+                    case ColumnType.Char:
                         sb.Append(
                             String.Format(CultureInfo.InvariantCulture,
                                 "nvarchar({0})", info.FieldLength));
@@ -769,13 +769,13 @@ namespace DownholeMerge
                     case ColumnType.Decimal:
                         sb.Append("float");
                         break;
-                    case ColumnType.Int32:
+                    case ColumnType.Integer:
                         sb.Append("integer");
                         break;
-                    case ColumnType.Int16:
+                    case ColumnType.SmallInt:
                         sb.Append("smallint");
                         break;
-                    case ColumnType.Bool:
+                    case ColumnType.Logical:
                         sb.Append("bit");
                         break;
                     case ColumnType.Float:
@@ -813,8 +813,8 @@ namespace DownholeMerge
                 foreach (TableFieldInfo info in selectedFieldInfos)
                 {
                     ColumnType fieldType = info.FieldType;
-                    if (fieldType == ColumnType.Int16 ||
-                        fieldType == ColumnType.Int32 ||
+                    if (fieldType == ColumnType.SmallInt ||
+                        fieldType == ColumnType.Integer ||
                         fieldType == ColumnType.Decimal ||
                         fieldType == ColumnType.Float)
                     {
@@ -1299,7 +1299,7 @@ namespace DownholeMerge
                         {
                             string baseTableName = _workerParameter._selectedFieldInfos[0].TableName;
                             int baseHoleId = Convert.ToInt32(_mapInfo.GetTableMetadata(
-                                baseTableName, _mapInfo.GetDrillholeDownholeMetaDataKey(DrillholeAssayColumns.HoleId), "0"), CultureInfo.InvariantCulture);
+                                baseTableName, _mapInfo.GetDrillholeDownholeMetaDataKey(DrillholeAssayColumns.HoleID), "0"), CultureInfo.InvariantCulture);
                             int baseFrom = Convert.ToInt32(_mapInfo.GetTableMetadata(
                                 baseTableName, _mapInfo.GetDrillholeDownholeMetaDataKey(DrillholeAssayColumns.From), "0"), CultureInfo.InvariantCulture);
                             int baseTo = Convert.ToInt32(_mapInfo.GetTableMetadata(
@@ -1354,7 +1354,7 @@ namespace DownholeMerge
             _mapInfo.SetTableMetadata(strTable, "\\Discover\\xsects\\type", "Downhole Data");
             _mapInfo.SetTableMetadata(strTable, "\\Discover\\xsects\\dhdata\\Use", "T");
 
-            _mapInfo.SetDrillholeDownholeField(strTable, DrillholeAssayColumns.HoleId, _holeIdFieldName);
+            _mapInfo.SetDrillholeDownholeField(strTable, DrillholeAssayColumns.HoleID, _holeIdFieldName);
             _mapInfo.SetDrillholeDownholeField(strTable, DrillholeAssayColumns.From, _fromFieldName);
             _mapInfo.SetDrillholeDownholeField(strTable, DrillholeAssayColumns.To, _toFieldName);
         }

@@ -21,6 +21,20 @@ namespace DownholeSolidClip
     /// </summary>
     public class DownholeSolidClipEngine
     {
+        // Status codes ClipDownholeTables returns: the clipper's own codes.
+        public const int SC_STATUS_SUCCESS = SurveyClipper.SC_SUCCESS;
+        public const int SC_STATUS_CANCELED = SurveyClipper.SC_CANCELLED;
+        public const int SC_ERR_UNKNOWN = SurveyClipper.SC_ERR_UNKNOWN;
+        public const int SC_ERR_INPUT = SurveyClipper.SC_ERR_INPUT;
+        public const int SC_ERR_OUTPUT = SurveyClipper.SC_ERR_OUTPUT;
+        public const int SC_ERR_NO_MODEL = SurveyClipper.SC_ERR_NO_MODEL;
+        public const int SC_ERR_UNSUPPORTED_MODEL = SurveyClipper.SC_ERR_UNSUPPORTED_MODEL;
+        public const int SC_ERR_NO_CLIP_RESULT = SurveyClipper.SC_ERR_NO_CLIP_RESULT;
+        public const int SC_ERR_MIXED_MODEL_TYPE = SurveyClipper.SC_ERR_MIXED_MODEL_TYPE;
+        public const int SC_ERR_NO_SURVEY_HOLES = SurveyClipper.SC_ERR_NO_SURVEY_HOLES;
+        public const int SC_ERR_CANNOT_CONNECT_CACHE = SurveyClipper.SC_ERR_CANNOT_CONNECT_CACHE;
+        public const int SC_ERR_3D_CLIPPING_RESULT = SurveyClipper.SC_ERR_3D_CLIPPING_RESULT;
+
         private Dictionary<string, List<ClippedSurveyInterval>> _clippedSurveyData;
         private MapInfoDrillholeProject _drillholeProject;
         private MIConnection _mapInfo;
@@ -610,12 +624,12 @@ namespace DownholeSolidClip
                         if (addToProject == true)
                         {
                             SetDrillholeMetadataForTable(strNewTable, table);
-                            GeneralMethods.UpdateTableToProject(strNewTable, (int)MapInfoProjectFileTypes.AssayTable, true, _mapInfo);
+                            GeneralMethods.UpdateTableToProject(strNewTable, (int)Galrono.DrillholeProjectTableType.Assay, true, _mapInfo);
                         }
                         else
                         {
                             SetDrillholeMetadataForTable(strNewTable, table);
-                            GeneralMethods.UpdateTableToProject(strNewTable, (int)MapInfoProjectFileTypes.AssayTable, false, _mapInfo);
+                            GeneralMethods.UpdateTableToProject(strNewTable, (int)Galrono.DrillholeProjectTableType.Assay, false, _mapInfo);
                         }
                     }
 
@@ -663,9 +677,9 @@ namespace DownholeSolidClip
             IProgressCallback subProgress = null;
 
             // get the from, to and hole id column indexes
-            int holeIdColumnIndex = Int32.Parse(_mapInfo.GetTableMetadata(downholeTable, _mapInfo.GetDrillholeDownholeMetaDataKey(DrillholeAssayColumns.DrillHoleId))) - 1;
-            int fromColumnIndex = Int32.Parse(_mapInfo.GetTableMetadata(downholeTable, _mapInfo.GetDrillholeDownholeMetaDataKey(DrillholeAssayColumns.FromField))) - 1;
-            int toColumnIndex = Int32.Parse(_mapInfo.GetTableMetadata(downholeTable, _mapInfo.GetDrillholeDownholeMetaDataKey(DrillholeAssayColumns.ToField))) - 1;
+            int holeIdColumnIndex = Int32.Parse(_mapInfo.GetTableMetadata(downholeTable, _mapInfo.GetDrillholeDownholeMetaDataKey(DrillholeAssayColumns.HoleID))) - 1;
+            int fromColumnIndex = Int32.Parse(_mapInfo.GetTableMetadata(downholeTable, _mapInfo.GetDrillholeDownholeMetaDataKey(DrillholeAssayColumns.From))) - 1;
+            int toColumnIndex = Int32.Parse(_mapInfo.GetTableMetadata(downholeTable, _mapInfo.GetDrillholeDownholeMetaDataKey(DrillholeAssayColumns.To))) - 1;
 
             using (DataTable originalDT = _mapInfo.CreateDataTableBasedOnTable(downholeTable))
             {
@@ -816,9 +830,9 @@ namespace DownholeSolidClip
 
         private void SetDrillholeMetadataForTable(string strTable, string downholeTable)
         {
-            int holeIdIndex = Int32.Parse(_mapInfo.GetTableMetadata(downholeTable, _mapInfo.GetDrillholeDownholeMetaDataKey(DrillholeAssayColumns.DrillHoleId))) - 1;
-            int fromIndex = Int32.Parse(_mapInfo.GetTableMetadata(downholeTable, _mapInfo.GetDrillholeDownholeMetaDataKey(DrillholeAssayColumns.FromField))) - 1;
-            int toIndex = Int32.Parse(_mapInfo.GetTableMetadata(downholeTable, _mapInfo.GetDrillholeDownholeMetaDataKey(DrillholeAssayColumns.ToField))) - 1;
+            int holeIdIndex = Int32.Parse(_mapInfo.GetTableMetadata(downholeTable, _mapInfo.GetDrillholeDownholeMetaDataKey(DrillholeAssayColumns.HoleID))) - 1;
+            int fromIndex = Int32.Parse(_mapInfo.GetTableMetadata(downholeTable, _mapInfo.GetDrillholeDownholeMetaDataKey(DrillholeAssayColumns.From))) - 1;
+            int toIndex = Int32.Parse(_mapInfo.GetTableMetadata(downholeTable, _mapInfo.GetDrillholeDownholeMetaDataKey(DrillholeAssayColumns.To))) - 1;
 
             // Add miscellaneous tags to metadata
             _mapInfo.SetTableMetadata(strTable, "\\Discover\\Version", _mapInfo.GetVersion());
@@ -833,15 +847,15 @@ namespace DownholeSolidClip
             string strFieldName = _mapInfo.GetTableFieldName(downholeTable, fromIndex);
             // Field names are taken from the source table by index; the copy keeps the source
             // columns in the same order.
-            _mapInfo.SetDrillholeDownholeField(strTable, DrillholeAssayColumns.FromField, strFieldName);
+            _mapInfo.SetDrillholeDownholeField(strTable, DrillholeAssayColumns.From, strFieldName);
 
             // Add drill hole column information
             strFieldName = _mapInfo.GetTableFieldName(downholeTable, toIndex);
-            _mapInfo.SetDrillholeDownholeField(strTable, DrillholeAssayColumns.ToField, strFieldName);
+            _mapInfo.SetDrillholeDownholeField(strTable, DrillholeAssayColumns.To, strFieldName);
 
             // Add drill hole column information
             strFieldName = _mapInfo.GetTableFieldName(downholeTable, holeIdIndex);
-            _mapInfo.SetDrillholeDownholeField(strTable, DrillholeAssayColumns.DrillHoleId, strFieldName);
+            _mapInfo.SetDrillholeDownholeField(strTable, DrillholeAssayColumns.HoleID, strFieldName);
         }
 
         private void RefreshCache()

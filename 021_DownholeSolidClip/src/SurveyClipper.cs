@@ -125,7 +125,7 @@ namespace DownholeSolidClip
 		{
 			_strInputPath = strInputPath;
 			_progress = progress;
-			_progress.SetRange(0, SC_ERR_NO_MODEL);
+			_progress.Begin(0, SC_ERR_NO_MODEL);
 
 			// The delegate is kept in a field so it stays reachable for as long as native code
 			// might hold a pointer to it. A delegate held only by a local could be collected while

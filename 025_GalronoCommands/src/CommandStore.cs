@@ -150,7 +150,7 @@ namespace Galrono.Commands
 
             // The per-user folder is created up front so that the MRU file can later be written
             // into it.
-            _strUserMenuDirectory = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "Galrono\\CommandSearch");
+            _strUserMenuDirectory = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), Path.Combine("Galrono", "CommandSearch"));
 
 
             if (!Directory.Exists(_strUserMenuDirectory))
@@ -193,8 +193,9 @@ namespace Galrono.Commands
             try
             {
                 string[] strFilenames = Directory.GetFiles(libraryDirectroy, "*.xml");
+                string[] exclusions = LoadExclusions(exclusionFilename);
 
-                foreach (string s in strFilenames)
+                foreach (string s in strFilenames.Where(f => !exclusions.Contains(Path.GetFileNameWithoutExtension(f))))
                 {
                     strFile = s;
                     int iCount = AddCommands(strFile);

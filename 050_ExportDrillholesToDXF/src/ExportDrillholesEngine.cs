@@ -46,16 +46,16 @@ namespace ExportDrillholesToDXF
             // requested; a null engine means the project has no collars of that kind.
             if (_desurveyEngineDrillhole != null)
             {
-                _desurveyEngineDrillhole.SurveyMode = Galrono.Drillholes.DeSurveyEngine.Survey_Mode.NORMAL;
-                _desurveyEngineDrillhole.DownholeDesurveyMethod = Galrono.Drillholes.DeSurveyEngine.Downhole_Desurvey_Method.CUBIC_SPLINE;
+                _desurveyEngineDrillhole.SurveyMode = Galrono.Drillholes.DeSurveyEngine.Survey_Mode.Downhole;
+                _desurveyEngineDrillhole.DownholeDesurveyMethod = Galrono.Drillholes.DeSurveyEngine.Downhole_Desurvey_Method.MidPoint;
                 _desurveyEngineDrillhole.SetupProjectTables();
                 _desurveyEngineDrillhole.OpenTopographyPlanTable();
             }
 
             if (_desurveyEngineTrench != null)
             {
-                _desurveyEngineTrench.SurveyMode = Galrono.Drillholes.DeSurveyEngine.Survey_Mode.COSTEAN;
-                _desurveyEngineTrench.DownholeDesurveyMethod = Galrono.Drillholes.DeSurveyEngine.Downhole_Desurvey_Method.CUBIC_SPLINE;
+                _desurveyEngineTrench.SurveyMode = Galrono.Drillholes.DeSurveyEngine.Survey_Mode.Trench;
+                _desurveyEngineTrench.DownholeDesurveyMethod = Galrono.Drillholes.DeSurveyEngine.Downhole_Desurvey_Method.MidPoint;
                 _desurveyEngineTrench.SetupProjectTables();
                 _desurveyEngineTrench.OpenTopographyPlanTable();
             }
@@ -84,7 +84,7 @@ namespace ExportDrillholesToDXF
                 foreach (CollarIDInfo collarInfo in collars)
                 {
                     // Pass 1
-                    if(collarInfo.Mode == Galrono.Drillholes.DeSurveyEngine.Survey_Mode.NORMAL)
+                    if(collarInfo.Mode == Galrono.Drillholes.DeSurveyEngine.Survey_Mode.Downhole)
                     {
                         surveyCoords = _desurveyEngineDrillhole.GetSurveyCoords_MidPoints(collarInfo.Id, subsetFirstName);
                     }
@@ -162,7 +162,7 @@ namespace ExportDrillholesToDXF
                 // Pass 2
                 foreach (CollarIDInfo collarInfo in collars)
                 {
-                    if (collarInfo.Mode == Galrono.Drillholes.DeSurveyEngine.Survey_Mode.NORMAL)
+                    if (collarInfo.Mode == Galrono.Drillholes.DeSurveyEngine.Survey_Mode.Downhole)
                     {
                         surveyCoords = _desurveyEngineDrillhole.GetSurveyCoords_MidPoints(collarInfo.Id, subsetFirstName);
                     }
@@ -267,7 +267,7 @@ namespace ExportDrillholesToDXF
             if (!string.IsNullOrEmpty(selTable) && project.DrillholeCollarTable != null)
             {
                 string selectionName = mapInfo.GetSelectionName();
-                string collarIdField = project[DrillholeCollarFields.COLLARID];
+                string collarIdField = project[DrillholeCollarFields.HoleID];
                 if (project.DrillholeCollarTable.Name == selTable)
                 {                    
                     collarIdArray = mapInfo.GetTableFieldValueArray(selectionName, collarIdField);
@@ -276,7 +276,7 @@ namespace ExportDrillholesToDXF
             if (!string.IsNullOrEmpty(selTable) && project.CosteanCollarTable != null)
             {
                 string selectionName = mapInfo.GetSelectionName();
-                string collarIdField = project[CosteanCollarFields.COLLARID];
+                string collarIdField = project[CosteanCollarFields.HoleID];
                 if (project.CosteanCollarTable.Name == selTable)
                 {
                     collarIdArray = mapInfo.GetTableFieldValueArray(selectionName, collarIdField);

@@ -58,7 +58,7 @@ namespace ExportDrillholesToDXF
             {
                 foreach (string id in _desurveyEngineDrillhole.DrillholeProject.CollarList())
                 {
-                    collarsData.Add(new CollarIDInfo(id, DeSurveyEngine.Survey_Mode.NORMAL));
+                    collarsData.Add(new CollarIDInfo(id, DeSurveyEngine.Survey_Mode.Downhole));
                 }
             }
 
@@ -66,7 +66,7 @@ namespace ExportDrillholesToDXF
             {
                 foreach (string id in _desurveyEngineDrillhole.DrillholeProject.CosteanCollarList())
                 {
-                    collarsData.Add(new CollarIDInfo(id, DeSurveyEngine.Survey_Mode.COSTEAN));
+                    collarsData.Add(new CollarIDInfo(id, DeSurveyEngine.Survey_Mode.Trench));
                 }
             }
 

@@ -1,4 +1,3 @@
-using Galrono.Core.Extensions.V2.System.Double;
 using Galrono.Drillholes.Desurvey;
 using Galrono.Drillholes.SectionCreator;
 using Galrono.Windows;
@@ -179,7 +178,7 @@ namespace SectionCreator
 
             // For other plot types the box shows 1, but _vertExaggeration keeps the value the
             // caller set.
-            if (_engine.PlotType == SectionCreatorEngine.PlotTypes.Plane)
+            if (_engine.PlotType == SectionCreatorEngine.PlotTypes.Section)
             {
                 labelVertExag.Enabled = true;
                 textBoxVertExaggeration.Enabled = true;

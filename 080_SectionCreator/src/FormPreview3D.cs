@@ -74,7 +74,7 @@ namespace SectionCreator {
 					envelopes.Add(new SectionEnvelope(line.Line, this._sectionEngine.SectionEnvelopeWidth));
 				}
 			} else {
-				if (this._sectionEngine.PlotType == SectionCreatorEngine.PlotTypes.Vertical) {
+				if (this._sectionEngine.PlotType == SectionCreatorEngine.PlotTypes.Section) {
 					if (focusedCollars.Length > 0 || this._sectionEngine.SectionOriginX != this._sectionEngine.SectionOriginY) {
 						envelopes.Add(new SectionEnvelope(this._sectionEngine.SectionPolyline, this._sectionEngine.SectionEnvelopeWidth));
 					}

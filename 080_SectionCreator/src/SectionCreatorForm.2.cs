@@ -4,19 +4,13 @@ using System.Windows.Forms;
 using System.ComponentModel;
 using System.Drawing;
 using Galrono.Core;
-using Galrono.Core.IO;
 using Galrono.Core.Geometry;
-using Galrono.Core.MapInfo;
-using Galrono.Core.Interop;
-using Galrono.Core.Windows;
 using Galrono.Drillholes.Core;
 using Galrono.Drillholes.Desurvey;
 using Galrono.Drillholes.Downhole;
 using Galrono.Drillholes.SectionCreator;
-using Galrono.Drillholes.SectionCreator.Cache;
 using Galrono.IO;
 using Galrono.IO.Drillholes;
-using Galrono.IO.Drillholes.Write;
 using Galrono.Windows;
 using Galrono.Windows.Forms;
 using Galrono.Windows.Drillhole;
@@ -70,14 +64,14 @@ namespace SectionCreator
 			{
 				if (section.IsHorizontalPlan == true)
 				{
-					_sectionEngine.PlotType = SectionCreatorEngine.PlotTypes.HorizontalPlan;
+					_sectionEngine.PlotType = SectionCreatorEngine.PlotTypes.Plan;
 					_sectionEngine.PlanCentralElevation = section.Z;
 					_sectionEngine.PlanElevationWidth = section.Width;
 					_sectionEngine.Name = section.Name;
 				}
 				else
 				{
-					_sectionEngine.PlotType = SectionCreatorEngine.PlotTypes.VerticalSection;
+					_sectionEngine.PlotType = SectionCreatorEngine.PlotTypes.Section;
 					_sectionEngine.SectionOriginX = section.StartEasting;
 					_sectionEngine.SectionOriginY = section.StartNorthing;
 					_sectionEngine.SectionOriginZ = 0;
@@ -100,7 +94,7 @@ namespace SectionCreator
 			_sectionEngine = sectionEngine;
 
 			// UI For a Horizontal Plan
-			if (sectionEngine.PlotType == SectionCreatorEngine.PlotTypes.HorizontalPlan)
+			if (sectionEngine.PlotType == SectionCreatorEngine.PlotTypes.Plan)
 			{
 				// Set the display type.
 				radioButtonHorizontal.Checked = true;
@@ -113,7 +107,7 @@ namespace SectionCreator
 				radioButtonVertical.Checked = true;
 
 				// Generate Using an Envelope
-				if (sectionEngine.HoleSelectionType == SectionCreatorEngine.HoleSelectionTypes.SectionEnvelope)
+				if (sectionEngine.HoleSelectionType == SectionCreatorEngine.HoleSelectionTypes.Envelope)
 				{
 					radioButtonSelectEnvelope.Checked = true;
 				}
@@ -173,12 +167,12 @@ namespace SectionCreator
 			// Only allow Desurvey All for Horizontal Plans
 			if (isVertical)
 			{
-				_sectionEngine.PlotType = SectionCreatorEngine.PlotTypes.VerticalSection;
+				_sectionEngine.PlotType = SectionCreatorEngine.PlotTypes.Section;
 				itemSelectDownholeTables.Enabled = true;
 			}
 			else
 			{
-				_sectionEngine.PlotType = SectionCreatorEngine.PlotTypes.HorizontalPlan;
+				_sectionEngine.PlotType = SectionCreatorEngine.PlotTypes.Plan;
 				itemSelectDownholeTables.Enabled = checkBoxDesurveyAll.Checked;
 			}
 
@@ -194,7 +188,7 @@ namespace SectionCreator
 		// This is only appropriate for a horizontal plan
 		private void checkBoxDesurveyAll_CheckedChanged(object sender, EventArgs e)
 		{
-			if (_sectionEngine.PlotType == SectionCreatorEngine.PlotTypes.HorizontalPlan)
+			if (_sectionEngine.PlotType == SectionCreatorEngine.PlotTypes.Plan)
 			{
 				itemSelectDownholeTables.Enabled = checkBoxDesurveyAll.Checked;
 
@@ -219,13 +213,13 @@ namespace SectionCreator
 		{
 			if (radioButtonSelectEnvelope.Checked == true)
 			{
-				_sectionEngine.HoleSelectionType = SectionCreatorEngine.HoleSelectionTypes.SectionEnvelope;
+				_sectionEngine.HoleSelectionType = SectionCreatorEngine.HoleSelectionTypes.Envelope;
 
 				groupBoxGenerateMultipleSections.Enabled = true; // You can now generate multiple Sections
 			}
 			else
 			{
-				_sectionEngine.HoleSelectionType = SectionCreatorEngine.HoleSelectionTypes.ManualSelect;
+				_sectionEngine.HoleSelectionType = SectionCreatorEngine.HoleSelectionTypes.Manual;
 
 				// You can not generate multiple sections
 				groupBoxGenerateMultipleSections.Enabled = false;
@@ -373,7 +367,7 @@ namespace SectionCreator
 			if (enabled == true)
 			{
 				// Clear the name so we don't mix them up
-				if (_sectionEngine.PlotType == SectionCreatorEngine.PlotTypes.VerticalSection)
+				if (_sectionEngine.PlotType == SectionCreatorEngine.PlotTypes.Section)
 				{
 					comboBoxNameSection.Text = string.Empty;
 				}
@@ -794,8 +788,8 @@ namespace SectionCreator
 			form.UseNewSectionEngine = _sectionEngine.UseNewSectionEngine;
 			form.DesurveyAssayTables = true;
 			form.Preview3D = Is3DPreviewShowing();
-			form.ProcessDrillholes = ((_sectionEngine.SurveyMode & SurveyModes.ProcessDrillholes) == SurveyModes.ProcessDrillholes);
-			form.ProcessCosteans = ((_sectionEngine.SurveyMode & SurveyModes.ProcessCosteans) == SurveyModes.ProcessCosteans);
+			form.ProcessDrillholes = ((_sectionEngine.SurveyMode & SurveyModes.Downhole) == SurveyModes.Downhole);
+			form.ProcessCosteans = ((_sectionEngine.SurveyMode & SurveyModes.Costean) == SurveyModes.Costean);
 			form.PolylineInflections = _sectionEngine.ShowMultiSectionPlaneBreaks;
 			form.PolylineOverlap = _sectionEngine.ShowMultiSectionPlaneOverlaps;
 			form.VertExaggeration = _sectionEngine.VerticalExaggeration;
@@ -812,19 +806,19 @@ namespace SectionCreator
 
 				if (form.ProcessDrillholes == true && form.ProcessCosteans == true)
 				{
-					_sectionEngine.SurveyMode = SurveyModes.ProcessAll;
+					_sectionEngine.SurveyMode = SurveyModes.Both;
 				}
 				else if (form.ProcessDrillholes == true)
 				{
-					_sectionEngine.SurveyMode = SurveyModes.ProcessDrillholes;
+					_sectionEngine.SurveyMode = SurveyModes.Downhole;
 				}
 				else if (form.ProcessCosteans == true)
 				{
-					_sectionEngine.SurveyMode = SurveyModes.ProcessCosteans;
+					_sectionEngine.SurveyMode = SurveyModes.Costean;
 				}
 				else
 				{
-					_sectionEngine.SurveyMode = SurveyModes.ProcessNone;
+					_sectionEngine.SurveyMode = 0;
 				}
 
 				_sectionEngine.ShowMultiSectionPlaneBreaks = form.PolylineInflections;

@@ -16,7 +16,6 @@ using Galrono.IO;
 using Galrono.IO.Drillholes;
 using Galrono.IO.MapInfoProvider;
 using Galrono.Windows;
-using Galrono.Windows.Drillholes;
 using Galrono.Windows.Forms;
 using SectionCreator.Properties;
 
@@ -683,9 +682,9 @@ namespace SectionCreator
         // mode is 0, meaning neither drillholes nor costeans.
         Galrono.Drillholes.Desurvey.SurveyModes mode = 0;
         if (Settings.Default.ProcessDrillholes)
-          mode |= Galrono.Drillholes.Desurvey.SurveyModes.Drillholes;
+          mode |= Galrono.Drillholes.Desurvey.SurveyModes.Downhole;
         if (Settings.Default.ProcessCosteans)
-          mode |= Galrono.Drillholes.Desurvey.SurveyModes.Costeans;
+          mode |= Galrono.Drillholes.Desurvey.SurveyModes.Costean;
 
         _sectionEngine.SurveyMode = mode;
 

@@ -74,7 +74,7 @@ namespace SectionCreator
                     List<DPoint> sectionLine = new List<DPoint>();
 
                     ObjectType objType = mapInfo.GetObjectType(selObj);
-                    if ((objType == ObjectType.PLine) || (objType == ObjectType.Region))
+                    if ((objType == ObjectType.PolyLine) || (objType == ObjectType.Region))
                     {
                         try
                         {
@@ -116,7 +116,7 @@ namespace SectionCreator
 
             // Only a temporary selection table is closed here; a base table the user selected from
             // stays open.
-            if (mapInfo.GetTableType(selTable) == TableType.Temporary)
+            if (mapInfo.GetTableType(selTable) == TableType.Result)
                 mapInfo.CloseTable(selTable);
 
             return lineList.ToArray();
@@ -173,7 +173,7 @@ namespace SectionCreator
             // Only section plots draw anything. For plans, the overlay is left empty and saved.
             if (baseSectionEngine.PlotType == SectionCreatorEngine.PlotTypes.Section)
             {
-                if (baseSectionEngine.HoleSelectionType == SectionCreatorEngine.HoleSelectionTypes.LinearCorridor)
+                if (baseSectionEngine.HoleSelectionType == SectionCreatorEngine.HoleSelectionTypes.Envelope)
                 {
                     string name;
                     string[] collarsWithin;
@@ -218,7 +218,7 @@ namespace SectionCreator
                         }
                     }
                 }
-                else if (baseSectionEngine.HoleSelectionType == SectionCreatorEngine.HoleSelectionTypes.SelectedObjects)
+                else if (baseSectionEngine.HoleSelectionType == SectionCreatorEngine.HoleSelectionTypes.Manual)
                 {
                     if (showCenterLine)
                     {
@@ -583,9 +583,9 @@ namespace SectionCreator
                 mi.DoRaw(cmd);
             }
 
-            mi.RunMenuCommand(MenuCommand.MBPen);
+            mi.RunMenuCommand(MenuCommand.FormatPickPen);
             mi.SetMapInfoFront();
-            mi.RunMenuCommand(MenuCommand.MBCancel);
+            mi.RunMenuCommand(MenuCommand.ToolSelector);
 
             string result = mi.EvalRaw("CurrentPen()");
             string cmdBuff = string.Format("Set Style {0}", curPen);
@@ -648,7 +648,7 @@ namespace SectionCreator
                     List<DPoint> sectionLine = new List<DPoint>();
 
                     ObjectType objType = mapInfo.GetObjectType(selObj);
-                    if ((objType == ObjectType.PLine) || (objType == ObjectType.Region))
+                    if ((objType == ObjectType.PolyLine) || (objType == ObjectType.Region))
                     {
                         try
                         {

@@ -1,11 +1,8 @@
 using System.Windows.Controls;
-using Galrono.GalronoProclaim;
-using SingleRecordEntryDock.Helpers;
 using SingleRecordEntryDock.Models;
 using SingleRecordEntryDock.Views;
 using System.Windows;
 using System.Windows.Interop;
-using Galrono.Core.Helper;
 using Galrono.WPF.Windows;
 using Galrono.Core.Enum;
 

@@ -11,6 +11,7 @@ using SingleRecordEntryDock.Models;
 
 namespace SingleRecordEntryDock
 {
+    using ColumnType = Galrono.Core.MIController.ColumnType;
     public class TableMetadata
     {
         MIColumnCollection _cols;
@@ -215,7 +216,7 @@ namespace SingleRecordEntryDock
                                     }
                                 }
 
-                                else if (isLookupTableRule && columnType == ColumnType.string8)
+                                else if (isLookupTableRule && columnType == ColumnType.Character)
                                 {
                                     _metadataRules.Add(matches[0], new MetadataRule(matches[1], keyValue.Value));
                                 }
@@ -223,7 +224,7 @@ namespace SingleRecordEntryDock
                                 else if (isDefaultValueRule)
                                 {
 
-                                    if (columnType == ColumnType.Integer2) // int16
+                                    if (columnType == ColumnType.SmallInt) // int16
                                     {
                                         Int16 value;
                                         if (Int16.TryParse((Convert.ToString(keyValue.Value)), out value))
@@ -232,7 +233,7 @@ namespace SingleRecordEntryDock
                                         }
                                     }
 
-                                    if (columnType == ColumnType.Integer4) // int32
+                                    if (columnType == ColumnType.Integer) // int32
                                     {
                                         int value;
                                         if (Conversions.TryParseInt32(Convert.ToString(keyValue.Value), out value))
@@ -250,7 +251,7 @@ namespace SingleRecordEntryDock
                                         }
                                     }
 
-                                    else if (columnType == ColumnType.Floating4)
+                                    else if (columnType == ColumnType.Float)
                                     {
                                         double value;
                                         if (Conversions.TryParseDouble(Convert.ToString(keyValue.Value), out value))
@@ -259,7 +260,7 @@ namespace SingleRecordEntryDock
                                         }
                                     }
 
-                                    else if (columnType == ColumnType.Time || columnType == ColumnType.Date || columnType == ColumnType.TimeStamp)
+                                    else if (columnType == ColumnType.Time || columnType == ColumnType.Date || columnType == ColumnType.DateTime)
                                     {
                                         DateTime value;
                                         if (Conversions.TryParseDate(keyValue.Value.ToString(), out value))
@@ -270,12 +271,12 @@ namespace SingleRecordEntryDock
                                         }
                                     }
 
-                                    else if (columnType == ColumnType.string8)
+                                    else if (columnType == ColumnType.Character)
                                     {
                                         _metadataRules.Add(matches[0], new MetadataRule(matches[1], keyValue.Value));
                                     }
 
-                                    else if (columnType == ColumnType.Bool)
+                                    else if (columnType == ColumnType.Logical)
                                     {
                                         bool value;
                                         if (bool.TryParse(Convert.ToString(keyValue.Value), out value))
@@ -308,7 +309,7 @@ namespace SingleRecordEntryDock
                                     // An Increment on a string8 column is stored as an int step.
                                     // ApplyIncrement uses that step to advance an alphanumeric
                                     // token.
-                                    if (columnType == ColumnType.Integer4 || columnType == ColumnType.string8)  // int32
+                                    if (columnType == ColumnType.Integer || columnType == ColumnType.Character)  // int32
                                     {
                                         int value;
                                         if (Conversions.TryParseInt32(Convert.ToString(keyValue.Value), out value))
@@ -317,7 +318,7 @@ namespace SingleRecordEntryDock
                                         }
                                     }
 
-                                    else if (columnType == ColumnType.Integer2) // int16
+                                    else if (columnType == ColumnType.SmallInt) // int16
                                     {
                                         Int16 value;
                                         if (Conversions.TryParseInt16(Convert.ToString(keyValue.Value), out value))
@@ -326,7 +327,7 @@ namespace SingleRecordEntryDock
                                         }
                                     }
 
-                                    else if (columnType == ColumnType.Floating4)
+                                    else if (columnType == ColumnType.Float)
                                     {
                                         double value;
                                         if (Conversions.TryParseDouble(Convert.ToString(keyValue.Value), out value))
@@ -347,7 +348,7 @@ namespace SingleRecordEntryDock
 
                                 else if (isMinDateTimeValueRule || isMaxDateTimeValueRule || isMinDateValueRule || isMaxDateValueRule || isMinTimeValueRule || isMaxTimeValueRule)
                                 {
-                                    if (columnType == ColumnType.Time || columnType == ColumnType.Date || columnType == ColumnType.TimeStamp)
+                                    if (columnType == ColumnType.Time || columnType == ColumnType.Date || columnType == ColumnType.DateTime)
                                     {
                                         DateTime value;
                                         if (Conversions.TryParseDate(keyValue.Value.ToString(), out value))
@@ -361,7 +362,7 @@ namespace SingleRecordEntryDock
 
                                 else if (isMaxNumericValueRule)
                                 {
-                                    if (columnType == ColumnType.Integer4)  // int32
+                                    if (columnType == ColumnType.Integer)  // int32
                                     {
                                         int value;
                                         if (Conversions.TryParseInt32(Convert.ToString(keyValue.Value), out value))
@@ -370,7 +371,7 @@ namespace SingleRecordEntryDock
                                         }
                                     }
 
-                                    else if (columnType == ColumnType.Integer2) // int16
+                                    else if (columnType == ColumnType.SmallInt) // int16
                                     {
                                         Int16 value;
                                         if (Conversions.TryParseInt16(Convert.ToString(keyValue.Value), out value))
@@ -388,7 +389,7 @@ namespace SingleRecordEntryDock
                                         }
                                     }
 
-                                    else if (columnType == ColumnType.Floating4)
+                                    else if (columnType == ColumnType.Float)
                                     {
                                         double value;
                                         if (Conversions.TryParseDouble(Convert.ToString(keyValue.Value), out value))
@@ -400,7 +401,7 @@ namespace SingleRecordEntryDock
 
                                 else if (isMinNumericValueRule)
                                 {
-                                    if (columnType == ColumnType.Integer4)  // int32
+                                    if (columnType == ColumnType.Integer)  // int32
                                     {
                                         int value;
                                         if (Conversions.TryParseInt32(Convert.ToString(keyValue.Value), out value))
@@ -408,7 +409,7 @@ namespace SingleRecordEntryDock
                                             _metadataRules.Add(matches[0], new MetadataRule(matches[1], value));
                                         }
                                     }
-                                    else if (columnType == ColumnType.Integer2) // int16
+                                    else if (columnType == ColumnType.SmallInt) // int16
                                     {
                                         Int16 value;
                                         if (Conversions.TryParseInt16(Convert.ToString(keyValue.Value), out value))
@@ -425,7 +426,7 @@ namespace SingleRecordEntryDock
                                         }
                                     }
 
-                                    else if (columnType == ColumnType.Floating4)
+                                    else if (columnType == ColumnType.Float)
                                     {
                                         double value;
                                         if (Conversions.TryParseDouble(Convert.ToString(keyValue.Value), out value))
@@ -818,7 +819,7 @@ namespace SingleRecordEntryDock
             {
                 case ColumnType.Date:
                 case ColumnType.Time:
-                case ColumnType.TimeStamp:
+                case ColumnType.DateTime:
 
                     DateTime v = Convert.ToDateTime(value);
                     if (col.DataType == ColumnType.Date)
@@ -826,7 +827,7 @@ namespace SingleRecordEntryDock
                         defaultValue = string.Format("{0:0000}{1:00}{2:00}", v.Year, v.Month, v.Day);
                     }
 
-                    else if (col.DataType == ColumnType.TimeStamp)
+                    else if (col.DataType == ColumnType.DateTime)
                     {
                         defaultValue = string.Format("{0:0000}{1:00}{2:00}{3:00}{4:00}{5:00}{6:000}", v.Year, v.Month, v.Day, v.Hour, v.Minute, v.Second, v.Millisecond);
                     }
@@ -1029,22 +1030,22 @@ namespace SingleRecordEntryDock
             string defaultValue = string.Empty;
             switch (col.DataType)
             {
-                case ColumnType.Integer4:
-                case ColumnType.Integer2:
-                case ColumnType.Floating4:
+                case ColumnType.Integer:
+                case ColumnType.SmallInt:
+                case ColumnType.Float:
                 case ColumnType.Decimal:
 
                     defaultValue = "0";
                     break;
 
-                case ColumnType.Bool:
+                case ColumnType.Logical:
 
                     defaultValue = "F";
                     break;
 
                 case ColumnType.Date:
                 case ColumnType.Time:
-                case ColumnType.TimeStamp:
+                case ColumnType.DateTime:
 
                     defaultValue = string.Empty;
                     break;
@@ -1065,7 +1066,7 @@ namespace SingleRecordEntryDock
 
             switch (col.DataType)
             {
-                case ColumnType.string8:
+                case ColumnType.Character:
                     incrementVal = Convert.ToInt32(value);
                     if (currentRow != null && !DBNull.Value.Equals(currentRow[col.ColumnName]))
                     {
@@ -1081,7 +1082,7 @@ namespace SingleRecordEntryDock
                     }
                     break;
 
-                case ColumnType.Integer4:
+                case ColumnType.Integer:
                     incrementVal = Convert.ToInt32(value);
                     if (currentRow != null && !DBNull.Value.Equals(currentRow[col.ColumnName]))
                     {
@@ -1103,7 +1104,7 @@ namespace SingleRecordEntryDock
                     }
                     break;
 
-                case ColumnType.Integer2:
+                case ColumnType.SmallInt:
                     incrementVal = Convert.ToInt16(value);
                     if (currentRow != null && !DBNull.Value.Equals(currentRow[col.ColumnName]))
                     {
@@ -1125,7 +1126,7 @@ namespace SingleRecordEntryDock
                     }
                     break;
 
-                case ColumnType.Floating4:
+                case ColumnType.Float:
                     double incrementValDouble = Convert.ToDouble(value);
                     if (currentRow != null && !DBNull.Value.Equals(currentRow[col.ColumnName]))
                     {

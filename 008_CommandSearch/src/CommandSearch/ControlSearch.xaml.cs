@@ -95,24 +95,24 @@ namespace CommandSearch
                 {
                     // Versions are compared as numbers, so "1.2" reads both later fields, while
                     // "1.10" parses as 1.1 and reads only Transparency.
-                    double version = option.Element("Version").Value.ToDouble();
+                    double version = Statistics.ToDouble(option.Element("Version").Value);
                     // The cast truncates, so a text size of 12.7 becomes 12. That gives a
                     // description size of 10 and a group size of 14.
-                    view.HeadingSize = (int)option.Element("TextSize").Value.ToDouble();
+                    view.HeadingSize = (int)Statistics.ToDouble(option.Element("TextSize").Value);
                     view.DescriptionSize = view.HeadingSize - 2;
                     view.GroupSize = view.HeadingSize + 2;
 
                     if (version > 1.0)
                     {
                         // Transparency is a percentage, so a value of 25 gives an opacity of 0.75.
-                        view.Opacity = (100 - option.Element("Transparency").Value.ToDouble()) / 100;
+                        view.Opacity = (100 - Statistics.ToDouble(option.Element("Transparency").Value)) / 100;
                     }
 
                     if (version > 1.1)
                     {
                         // MRUSize only exists from version 1.2 onward. Older files keep the
                         // store's current size.
-                        CommandStore.Instance.MRUSize = (int)option.Element("MRUSize").Value.ToDouble();
+                        CommandStore.Instance.MRUSize = (int)Statistics.ToDouble(option.Element("MRUSize").Value);
                     }
                     
                 }         

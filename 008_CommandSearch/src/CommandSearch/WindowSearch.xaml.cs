@@ -61,6 +61,7 @@ namespace CommandSearch
             _instance = this;
 
             _libraryDir = GetLibraryDirectory();
+            CommandStore.LibraryDirectory = _libraryDir;
         }
 
         private string GetLibraryDirectory()
@@ -102,7 +103,7 @@ namespace CommandSearch
 
             // The per-user folder must exist before the general options, exclusions and
             // most-recently-used files are read from it below.
-            _strUserMenuDirectory = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "Galrono\\CommandSearch");
+            _strUserMenuDirectory = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), Path.Combine("Galrono", "CommandSearch"));
             if (!Directory.Exists(_strUserMenuDirectory))
                 Directory.CreateDirectory(_strUserMenuDirectory);
 
@@ -157,7 +158,7 @@ namespace CommandSearch
         protected override void OnClosing(CancelEventArgs e)
         {
             // Save the most-recently-used commands so they can be loaded next time
-            CommandStore.Instance.SaveMRU(Path.Combine(_strUserMenuDirectory, MOST_RECENTLY_USED));
+            CommandStore.Instance.SaveMRU();
             base.OnClosing(e);
         }
 
@@ -360,8 +361,8 @@ namespace CommandSearch
             else
                 resultingDirectory = localeDirectory;
             
-            LoadCommandLibrary(resultingDirectory, Path.Combine(_strUserMenuDirectory, EXCLUDED_CATEGORIES));
-            CommandStore.Instance.AddMRUCommands(Path.Combine(_strUserMenuDirectory, MOST_RECENTLY_USED));
+            // The CommandStore loads the library (LibraryDirectory, less the excluded categories) when first used.
+            CommandStore.Instance.AddMRUCommands();
         }
 
         /// <summary>
@@ -398,7 +399,7 @@ namespace CommandSearch
             }
             catch (Exception ex)
             {
-                Util.AlertUser(string.Format(CommandSearch.Properties.Resources.ErrorLoadingXML_0_1, file_to_load, ex.Message));
+                Util.AlertUser(string.Format(Galrono.Commands.Properties.Resources.ErrorLoadingXML_0_1, file_to_load, ex.Message));
                 success = false;
             }
 

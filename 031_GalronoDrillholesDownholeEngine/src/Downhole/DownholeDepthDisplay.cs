@@ -38,7 +38,7 @@ namespace Galrono.Drillholes.Downhole
         public bool ShowDistanceFromSectionPlane { get; set; }
         public int ShowEveryNthLabel { get { return _showEveryNthLabel; } set { _showEveryNthLabel = value; } }
         /// <summary>Distance of the labels from the trace in mm on paper; the sign picks the side.</summary>
-        public double Offset { get { return _offset; } set { _offset = value; } }
+        public override double Offset { get { return _offset; } set { _offset = value; } }
         public double TickLength { get; set; }
         public bool ShowCollarLabel { get { return _showCollarLabel; } set { _showCollarLabel = value; } }
         public bool ShowEOHCollarLabel { get; set; }

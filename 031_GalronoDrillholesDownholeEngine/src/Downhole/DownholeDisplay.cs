@@ -42,6 +42,22 @@ namespace Galrono.Drillholes.Downhole
         }
 
         public bool MapScaleOverride { get; set; }
+        /// <summary>Distance from the trace in mm on paper.</summary>
+        public virtual double Offset { get; set; }
+
+        /// <summary>
+        /// Sets MinDisplayValue/MaxDisplayValue of a ranged display to the range of Field in Table.
+        /// </summary>
+        public void UpdateMinMax()
+        {
+            double min, max;
+            IDownholeDisplayRanged ranged = this as IDownholeDisplayRanged;
+            if (ranged != null && MIConnection.Instance.GetTableFieldRange(Table, Field, out min, out max))
+            {
+                ranged.MinDisplayValue = min;
+                ranged.MaxDisplayValue = max;
+            }
+        }
 
         /// <summary>
         /// A full copy made through the same XML form the store is saved in.

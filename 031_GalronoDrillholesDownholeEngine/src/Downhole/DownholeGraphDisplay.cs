@@ -4,7 +4,7 @@ namespace Galrono.Drillholes.Downhole
     /// What histograms and line graphs share: a value field drawn beside the trace at a scale in
     /// mm on paper, capped to a display range, optionally log10 and decimated.
     /// </summary>
-    public abstract class DownholeGraphDisplay : DownholeDisplay
+    public abstract class DownholeGraphDisplay : DownholeDisplay, IDownholeDisplayRanged
     {
         private string _penClause = "Pen (1, 2, 0)";
         private double _scale = 1.0;
@@ -12,7 +12,7 @@ namespace Galrono.Drillholes.Downhole
 
         public string PenClause { get { return _penClause; } set { _penClause = value; } }
         /// <summary>Distance of the graph base from the trace in mm on paper; the sign picks the side.</summary>
-        public double Offset { get; set; }
+        public override double Offset { get; set; }
         /// <summary>mm on paper per unit of value.</summary>
         public double Scale { get { return _scale; } set { _scale = value; } }
         public DownholePlotSide PlotSide { get; set; }

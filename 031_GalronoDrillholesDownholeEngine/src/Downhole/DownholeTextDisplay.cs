@@ -4,8 +4,9 @@ namespace Galrono.Drillholes.Downhole
     /// The field's value written as text beside each interval. Angle holds the text angle for
     /// Specified, 0 for Horizontal, and the codes -1001 (along the hole) and -1002 (across it).
     /// </summary>
-    public class DownholeTextDisplay : DownholeDisplay
+    public class DownholeTextDisplay : DownholeDisplay, IDownholeDisplayRanged
     {
+        private int _decimation = 1;
         public enum Angles
         {
             Horizontal,
@@ -44,12 +45,15 @@ namespace Galrono.Drillholes.Downhole
         public Angles AngleType { get; set; }
         public double Angle { get; set; }
         /// <summary>Distance of the text from the trace in mm on paper; the sign picks the side.</summary>
-        public double Offset { get; set; }
+        public override double Offset { get; set; }
         /// <summary>Where along the interval the text stands.</summary>
         public Positions Position { get { return _position; } set { _position = value; } }
         /// <summary>Decimal places for numbers; -1 writes the value as it is.</summary>
         public int NumDecimals { get { return _numDecimals; } set { _numDecimals = value; } }
         public double MinDisplayValue { get; set; }
         public double MaxDisplayValue { get; set; }
+        public bool UseDecimation { get; set; }
+        /// <summary>With UseDecimation, one label in this many readings is drawn.</summary>
+        public int Decimation { get { return _decimation; } set { _decimation = value; } }
     }
 }

@@ -17,7 +17,7 @@ namespace Galrono.Drillholes.Downhole
 
         public double Scale { get { return _scale; } set { _scale = value; } }
         /// <summary>Distance of the band from the trace in mm on paper; the sign picks the side.</summary>
-        public double Offset { get; set; }
+        public override double Offset { get; set; }
         public string ColorPattern { get; set; }
         public string BrushClause { get { return _brushClause; } set { _brushClause = value; } }
         public string PenClause { get { return _penClause; } set { _penClause = value; } }

@@ -15,5 +15,6 @@ namespace Galrono.Drillholes.Downhole
         string Field { get; set; }
         double MapScale { get; set; }
         bool MapScaleOverride { get; set; }
+        double Offset { get; set; }
     }
 }

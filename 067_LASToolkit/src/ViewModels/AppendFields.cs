@@ -5,6 +5,7 @@ using System.Collections.Specialized;
 using System.Collections.ObjectModel;
 using System.Linq;
 using LASToolkit.Utilities;
+using Galrono.IO.LASImport;
 
 namespace LASToolkit.ViewModels
 {

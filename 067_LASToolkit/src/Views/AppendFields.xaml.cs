@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Windows.Controls;
 using LASToolkit.Utilities;
+using Galrono.IO.LASImport;
 
 namespace LASToolkit.Views
 {

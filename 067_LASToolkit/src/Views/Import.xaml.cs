@@ -49,7 +49,7 @@ namespace LASToolkit.Views
             OptionalDirectory = _mapInfo.TempDirectory;
             FolderOptionalDir.Click += FolderOptionalDir_Click;
 
-            Title = Resources.IMPORT_TITLE;
+            Title = Properties.Resources.IMPORT_TITLE;
 
             LASFiles.PreviewMouseLeftButtonUp += LASFiles_PreviewMouseLeftButtonUp;
         }
@@ -244,7 +244,7 @@ namespace LASToolkit.Views
                 SelectAll(true);
                 
                 SelectedDirPath = dirPath;
-                FolderHeader.Header = string.Format(Resources.LAS_FILES_COUNT, _lasFiles.Count);
+                FolderHeader.Header = string.Format(Properties.Resources.LAS_FILES_COUNT, _lasFiles.Count);
                 Curve.Text = string.Empty;
             }
             catch (Exception exc)
@@ -457,7 +457,7 @@ namespace LASToolkit.Views
                 if (DhProjectView.DrillholeProject == null || 
                     string.IsNullOrEmpty(DhProjectView.DrillholeProject.ProjectName))
                 {
-                    MessageBox.Show(Resources.DRILLHOLE_PROJECT_NOT_OPEN, 
+                    MessageBox.Show(Properties.Resources.DRILLHOLE_PROJECT_NOT_OPEN, 
                         Title, MessageBoxButton.OK, MessageBoxImage.Information);
                     Close();
                 }
@@ -482,13 +482,13 @@ namespace LASToolkit.Views
                     // target .tab already exists.
                     if (!_currentTemplate.IsAppend)
                     {
-                        string filePath = PathBuilder.Create(
+                        string filePath = Galrono.PathBuilder.create(
                             DhProjectView.DrillholeProject.Path, 
                             DhProjectView.DrillholeProject.NewTableName, ".tab");
 
                         if (System.IO.File.Exists(filePath))
                         {
-                            MessageBox.Show(string.Format(Resources.DRILLHOLE_PROJECT_TABLE_FILEPATH_EXISTS, DhProjectView.DrillholeProject.NewTableName),
+                            MessageBox.Show(string.Format(Properties.Resources.DRILLHOLE_PROJECT_TABLE_FILEPATH_EXISTS, DhProjectView.DrillholeProject.NewTableName),
                                 Title, MessageBoxButton.OK, MessageBoxImage.Information);
                             return;
                         }
@@ -500,11 +500,11 @@ namespace LASToolkit.Views
                     {
                         if (!System.IO.Directory.Exists(OptionalDirectory))
                         {
-                            MessageBox.Show(Resources.IMPORT_OPTIONALTABLES_DIRECTORY_DOESNT_EXIST, Title, MessageBoxButton.OK, MessageBoxImage.Information);
+                            MessageBox.Show(Properties.Resources.IMPORT_OPTIONALTABLES_DIRECTORY_DOESNT_EXIST, Title, MessageBoxButton.OK, MessageBoxImage.Information);
                             return;
                         }
-                        parameterTablePath = PathBuilder.Create(OptionalDirectory, _currentTemplate.ImportOptions.ParameterTableName, ".tab");
-                        wellTablePath = PathBuilder.Create(OptionalDirectory, _currentTemplate.ImportOptions.WellTableName, ".tab");
+                        parameterTablePath = Galrono.PathBuilder.create(OptionalDirectory, _currentTemplate.ImportOptions.ParameterTableName, ".tab");
+                        wellTablePath = Galrono.PathBuilder.create(OptionalDirectory, _currentTemplate.ImportOptions.WellTableName, ".tab");
 
                         if (_currentTemplate.ImportOptions.UseParameterTable && System.IO.File.Exists(parameterTablePath))
                         {
@@ -518,7 +518,7 @@ namespace LASToolkit.Views
                         }
                         if (confirmOverwrite)
                         {
-                            MessageBoxResult result = MessageBox.Show(Resources.IMPORT_OPTIONS_OPTIONAL_TABLES_OVERWRITE, 
+                            MessageBoxResult result = MessageBox.Show(Properties.Resources.IMPORT_OPTIONS_OPTIONAL_TABLES_OVERWRITE, 
                                 Title, MessageBoxButton.YesNo, MessageBoxImage.Exclamation);
                             // Answering No still runs the import but skips writing the optional
                             // tables.
@@ -660,7 +660,7 @@ namespace LASToolkit.Views
                 {
                     if (_io.DataErrors())
                     {
-                        if (MessageBox.Show(Resources.IMPORT_ERRORS_VIEW_QUESTION, Title, MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.Yes)
+                        if (MessageBox.Show(Properties.Resources.IMPORT_ERRORS_VIEW_QUESTION, Title, MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.Yes)
                         {
                             OpenLog_Click(null, null);
                         }
@@ -677,7 +677,7 @@ namespace LASToolkit.Views
                 {
                     if (_dataValidation.FilesInError == null || _dataValidation.FilesInError.Count <= 0)
                     {
-                        MessageBox.Show(Resources.VALIDATION_NO_ERRORS_DETECTED, Title, MessageBoxButton.OK, MessageBoxImage.Information);
+                        MessageBox.Show(Properties.Resources.VALIDATION_NO_ERRORS_DETECTED, Title, MessageBoxButton.OK, MessageBoxImage.Information);
                     }
                 }
             }
@@ -701,7 +701,7 @@ namespace LASToolkit.Views
                 if (_currentTemplate == null)
                 {
                     valid = false;
-                    MessageBox.Show(Resources.TEMPLATE_IS_UNDEFINED, Title,
+                    MessageBox.Show(Properties.Resources.TEMPLATE_IS_UNDEFINED, Title,
                         MessageBoxButton.OK, MessageBoxImage.Information);
                 }
 
@@ -712,7 +712,7 @@ namespace LASToolkit.Views
                     if (valid)
                     {
                         valid = false;
-                        MessageBox.Show(Resources.DRILLHOLE_PROJECT_IS_UNDEFINED, Title,
+                        MessageBox.Show(Properties.Resources.DRILLHOLE_PROJECT_IS_UNDEFINED, Title,
                             MessageBoxButton.OK, MessageBoxImage.Information);
                     }
                 }
@@ -722,7 +722,7 @@ namespace LASToolkit.Views
                     if (valid)
                     {
                         valid = false;
-                        MessageBox.Show(Resources.LAS_FILES_NONE_SELECTED, Title,
+                        MessageBox.Show(Properties.Resources.LAS_FILES_NONE_SELECTED, Title,
                             MessageBoxButton.OK, MessageBoxImage.Information);
                     }
                 }
@@ -733,7 +733,7 @@ namespace LASToolkit.Views
                 {
                     if (valid)
                     {
-                        MessageBox.Show(Resources.DRILLHOLE_PROJECT_NOTRUNNING, Title,
+                        MessageBox.Show(Properties.Resources.DRILLHOLE_PROJECT_NOTRUNNING, Title,
                             MessageBoxButton.OK, MessageBoxImage.Information);
                         return false;
                     }
@@ -745,7 +745,7 @@ namespace LASToolkit.Views
                 {
                     if (valid)
                     {
-                        MessageBox.Show(Resources.DRILLHOLE_PROJECT_OUTOFDATE, Title,
+                        MessageBox.Show(Properties.Resources.DRILLHOLE_PROJECT_OUTOFDATE, Title,
                             MessageBoxButton.OK,
                             MessageBoxImage.Information);
                         valid = false;
@@ -757,7 +757,7 @@ namespace LASToolkit.Views
                     // selProject are non-null here.
                     if (_currentTemplate.IsAppend == false && String.IsNullOrEmpty(selProject.NewTableName))
                     {
-                        MessageBox.Show(Resources.DRILLHOLE_PROJECT_NEWTABLE_UNDEFINED, Title,
+                        MessageBox.Show(Properties.Resources.DRILLHOLE_PROJECT_NEWTABLE_UNDEFINED, Title,
                             MessageBoxButton.OK,
                             MessageBoxImage.Information);
                         valid = false;
@@ -768,7 +768,7 @@ namespace LASToolkit.Views
                 {
                     if (_currentTemplate.IsAppend && String.IsNullOrEmpty(selProject.SelectedDownholeTable))
                     {
-                        MessageBox.Show(Resources.DRILLHOLE_TABLE_SELECT, Title, MessageBoxButton.OK, MessageBoxImage.Information);
+                        MessageBox.Show(Properties.Resources.DRILLHOLE_TABLE_SELECT, Title, MessageBoxButton.OK, MessageBoxImage.Information);
                         valid = false;
                     }
                 }
@@ -779,7 +779,7 @@ namespace LASToolkit.Views
                         if (DhProjectView.DrillholeProject.DownholeTable == null ||
                             DhProjectView.DrillholeProject.DownholeTable.IsOpen == false)
                         {
-                            MessageBox.Show(Resources.DRILLHOLE_PROJECT_DOWNHOLE_TABLE_NOT_OPEN, Title, MessageBoxButton.OK, MessageBoxImage.Information);
+                            MessageBox.Show(Properties.Resources.DRILLHOLE_PROJECT_DOWNHOLE_TABLE_NOT_OPEN, Title, MessageBoxButton.OK, MessageBoxImage.Information);
                             valid = false;
                         }
                     }

@@ -88,7 +88,7 @@ namespace LASToolkit.Views
         {
             var folderPicker = new FolderBrowserDialog { SelectedPath = SelectedDirPath };
             DialogResult dr = folderPicker.ShowDialog();
-            if (dr == DialogResult.OK)
+            if (dr == System.Windows.Forms.DialogResult.OK)
             {
                 LoadFiles(folderPicker.SelectedPath);
             }
@@ -107,7 +107,7 @@ namespace LASToolkit.Views
             {
                 // Only the first added item is used, since the combo box allows a single
                 // selection.
-                var lasFile = PathBuilder.Create(SelectedDirPath, e.AddedItems[0].ToString(), LAS_EXT);
+                var lasFile = Galrono.PathBuilder.create(SelectedDirPath, e.AddedItems[0].ToString(), LAS_EXT);
 
                 if (System.IO.File.Exists(lasFile))
                 {
@@ -163,7 +163,7 @@ namespace LASToolkit.Views
             if (Files.SelectedItem != null)
             {
                 var fileInfo = (FileInfo)Files.SelectedItem;
-                var lasFile = PathBuilder.Create(SelectedDirPath, fileInfo.FileName, LAS_EXT);
+                var lasFile = Galrono.PathBuilder.create(SelectedDirPath, fileInfo.FileName, LAS_EXT);
                 try
                 {
                     FileUtility.OpenFile(lasFile);

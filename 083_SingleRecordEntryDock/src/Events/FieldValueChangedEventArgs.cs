@@ -3,6 +3,7 @@ using Galrono;
 
 namespace SingleRecordEntryDock.Events
 {
+    using ColumnType = Galrono.Core.MIController.ColumnType;
     public class FieldValueChangedEventArgs : EventArgs
     {
         /// <summary>

@@ -43,19 +43,19 @@ namespace SingleRecordEntryDock.Models
             return DateTime.TryParse(value, Conversions.US_CULTURE, Conversions.DTSTYLE, out output);
         }
 
-        public static Boolean TryFormatDateTimeDisplayValue(Galrono.ColumnType columnType, object datetimeValue, out string outFormattedDateTimeValue)
+        public static Boolean TryFormatDateTimeDisplayValue(Galrono.Core.MIController.ColumnType columnType, object datetimeValue, out string outFormattedDateTimeValue)
         {
             // Display text follows the user's current culture; persisted text below uses en-US, so
             // the two strings can differ for the same date.
             return Conversions.TryFormatDateTimeValue(columnType, datetimeValue, out outFormattedDateTimeValue, CultureInfo.CurrentCulture);
         }
 
-        public static Boolean TryFormatDateTimePersistanceValue(Galrono.ColumnType columnType, object datetimeValue, out string outFormattedDateTimeValue)
+        public static Boolean TryFormatDateTimePersistanceValue(Galrono.Core.MIController.ColumnType columnType, object datetimeValue, out string outFormattedDateTimeValue)
         {
             return Conversions.TryFormatDateTimeValue(columnType, datetimeValue, out outFormattedDateTimeValue, Conversions.US_CULTURE);
         }
 
-        private static Boolean TryFormatDateTimeValue(Galrono.ColumnType columnType, object datetimeValue, out string outFormattedDateTimeValue, IFormatProvider format)
+        private static Boolean TryFormatDateTimeValue(Galrono.Core.MIController.ColumnType columnType, object datetimeValue, out string outFormattedDateTimeValue, IFormatProvider format)
         {
             DateTime retDateTime;
             Boolean isValid = false;
@@ -67,19 +67,19 @@ namespace SingleRecordEntryDock.Models
             if (!(System.DBNull.Value.Equals(datetimeValue)) && DateTime.TryParse(Convert.ToString(datetimeValue), out retDateTime))
             {
                 // Convert date object to textual representation.
-                if (columnType == Galrono.ColumnType.DateTimeColumn)
+                if (columnType == Galrono.Core.MIController.ColumnType.DateTime)
                 {
                     // "G" keeps date and long time, "d" the short date and "T" the long time; any
                     // other column type returns false with an empty string.
                     outFormattedDateTimeValue = String.Format(format, "{0:G}", retDateTime);
                     isValid = true;
                 }
-                else if (columnType == Galrono.ColumnType.DateColumn)
+                else if (columnType == Galrono.Core.MIController.ColumnType.Date)
                 {
                     outFormattedDateTimeValue = String.Format(format, "{0:d}", retDateTime);
                     isValid = true;
                 }
-                else if (columnType == Galrono.ColumnType.TimeColumn)
+                else if (columnType == Galrono.Core.MIController.ColumnType.Time)
                 {
                     outFormattedDateTimeValue = String.Format(format, "{0:T}", retDateTime);
                     isValid = true;

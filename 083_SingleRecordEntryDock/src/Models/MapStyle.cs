@@ -7,6 +7,7 @@ using System.Globalization;
 
 namespace SingleRecordEntryDock.Models
 {
+    using ObjectType = Galrono.Core.MIController.ObjectType;
     /// <summary>
     /// Applies a picklist style to a mappable table's row object; the picklist, style column and
     /// default style come from table metadata at construction.
@@ -110,7 +111,7 @@ namespace SingleRecordEntryDock.Models
         public void saveSelection(out string selectionTable, out bool isUserTable)
         {
             // Check if "Selection" is the name of a table in the workspace
-            MITable[] tableArray = MIConnection.Instance.GetTableArray(true, true, true, true, false);
+            MITable[] tableArray = GalronoConnection.Instance.GetTableArray(true, true, true, true, false);
             selectionTable = MIConnection.Instance.SelectionName;
             isUserTable = tableArray.Where(x => x.Name == MIConnection.Instance.SelectionName).Any();
         }

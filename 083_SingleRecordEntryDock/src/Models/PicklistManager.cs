@@ -11,6 +11,7 @@ using System.Windows;
 
 namespace SingleRecordEntryDock.Models
 {
+    using ObjectType = Galrono.Core.MIController.ObjectType;
     /// <summary>
     /// Loads picklists from one folder on first use and caches them for the manager's lifetime;
     /// later changes to the folder are not seen.

@@ -8,6 +8,9 @@ using System.Windows.Data;
 
 namespace SingleRecordEntryDock.Models
 {
+    using ColumnType = Galrono.Core.MIController.ColumnType;
+    using ObjectType = Galrono.Core.MIController.ObjectType;
+    using WindowType = Galrono.Core.Enum.WindowType;
     /// <summary>
     /// Keeps a DataTable of the map table's rows in step with the table and routes record edits,
     /// adds, deletes and selection through it. The grid's RowID column holds a zero-based id, so
@@ -616,7 +619,7 @@ namespace SingleRecordEntryDock.Models
 
             var columNames = _miTable.Columns;
 
-            foreach (var column in columNames)
+            foreach (MIColumn column in columNames)
             {
                 bool isMapStyle = false;
 
@@ -629,7 +632,7 @@ namespace SingleRecordEntryDock.Models
                     bool isEditable = (bool)exclusiveRule.Value;
                 }
 
-                MetadataRule optionalRule = _tableMetadata.GetOptionalValue(column.ColumnName);
+                bool optionalRule = _tableMetadata.GetOptionalValue(column.ColumnName);
 
                 if (lookupRule != null)
                 {

@@ -68,7 +68,7 @@ namespace SingleRecordEntryDock.ViewModels
 
                 if (!fExists)
                 {
-                    bool isReadOnly = table.IsReadOnly();
+                    bool isReadOnly = table.IsReadOnly;
 
                     if (!isReadOnly)
                     {

@@ -8,7 +8,6 @@ using SingleRecordEntryDock.Events;
 using SingleRecordEntryDock.Models;
 using System.Data;
 using SingleRecordEntryDock.Properties;
-using Galrono.StylesLibrary.WPF.Controls.DataGrid;
 using System.Windows.Media.Imaging;
 using System.Windows.Media;
 using Galrono.Core.MIController;
@@ -337,7 +336,7 @@ namespace SingleRecordEntryDock.ViewModels
         /// Returns false without saving when no table is open. Exceptions from UpdateRecord reach
         /// the caller.
         /// </summary>
-        internal bool EditRecord(string fieldName, string newFieldValue, Galrono.ColumnType fieldType)
+        internal bool EditRecord(string fieldName, string newFieldValue, Galrono.Core.MIController.ColumnType fieldType)
         {
             bool saveSuccess = false;
             if (IsTableClosed()) { return saveSuccess; }

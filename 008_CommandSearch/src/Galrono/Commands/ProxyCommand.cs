@@ -1,22 +1,17 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
-using MapInfo.Tools;
 using System.Xml.Linq;
 using System.IO;
-using MapInfo.Tools.Applications;
-using MapInfo.Tools.Windows;
 using System.Windows;
 using System.Reflection;
 using System.Data;
-using MapInfo.Windows.Controls;
 using System.Threading;
 using System.Diagnostics;
-using MapInfo.Tools.Extender;
 
 namespace Galrono.Commands
 {
-  public class ProxyCommand : ICommand
+  public class ProxyCommand : ISearchableCommand
   {
     private EventHandler m_OnExecuted;
 
@@ -384,7 +379,7 @@ namespace Galrono.Commands
 
       if (CommandSearch.Util.IsMapInfoRunningUtil())
       {
-        messages.Add(CommandSearch.Properties.Resources.ConstraintUtilityRunning);
+        messages.Add(Galrono.Commands.Properties.Resources.ConstraintUtilityRunning);
         conditionpass = false;
       }
       if (conditionpass == true)
@@ -404,7 +399,7 @@ namespace Galrono.Commands
             case "selection":
               if (mapInfo.GetSelectionCount() < 1)
               {
-                messages.Add(CommandSearch.Properties.Resources.ConstraintSelection);
+                messages.Add(Galrono.Commands.Properties.Resources.ConstraintSelection);
                 conditionpass = false;
               }
               break;
@@ -413,21 +408,21 @@ namespace Galrono.Commands
               // asked about it.
               if (id == 0 || mapInfo.GetWindowType(id) != WindowType.Mapper)
               {
-                messages.Add(CommandSearch.Properties.Resources.ConstraintMapper);
+                messages.Add(Galrono.Commands.Properties.Resources.ConstraintMapper);
                 conditionpass = false;
               }
               break;
             case "window":
               if (id == 0)
               {
-                messages.Add(CommandSearch.Properties.Resources.ConstraintWindow);
+                messages.Add(Galrono.Commands.Properties.Resources.ConstraintWindow);
                 conditionpass = false;
               }
               break;
             case "browser":
-              if (id == 0 || mapInfo.GetWindowType(id) != WindowType.Browse)
+              if (id == 0 || mapInfo.GetWindowType(id) != WindowType.Browser)
               {
-                messages.Add(CommandSearch.Properties.Resources.ConstraintBrowser);
+                messages.Add(Galrono.Commands.Properties.Resources.ConstraintBrowser);
                 conditionpass = false;
               }
               break;
@@ -436,7 +431,7 @@ namespace Galrono.Commands
               for (int i = 0; i < tables.Length; i++)
               {
                 // A vector table here is any mappable table that is not raster.
-                if (mapInfo.GetTableMappable(tables[i]) && mapInfo.GetTableType(tables[i]) != TableType.Raster)
+                if (mapInfo.GetTableMappable(tables[i]) && mapInfo.GetTableType(tables[i]) != TableType.Image)
                 {
                   foundVector = true;
                   break;
@@ -444,7 +439,7 @@ namespace Galrono.Commands
               }
               if (!foundVector)
               {
-                messages.Add(CommandSearch.Properties.Resources.ConstraintVector);
+                messages.Add(Galrono.Commands.Properties.Resources.ConstraintVector);
                 conditionpass = false;
               }
               break;
@@ -454,7 +449,7 @@ namespace Galrono.Commands
               {
                 // Grid tables are raster tables too, so they are excluded here and checked only by
                 // the "grid" condition.
-                if (mapInfo.GetTableType(tables[i]) == TableType.Raster && !mapInfo.IsGridTable(tables[i]))
+                if (mapInfo.GetTableType(tables[i]) == TableType.Image && !mapInfo.IsGridTable(tables[i]))
                 {
                   foundRaster = true;
                   break;
@@ -462,7 +457,7 @@ namespace Galrono.Commands
               }
               if (!foundRaster)
               {
-                messages.Add(CommandSearch.Properties.Resources.ConstraintRaster);
+                messages.Add(Galrono.Commands.Properties.Resources.ConstraintRaster);
                 conditionpass = false;
               }
               break;
@@ -478,7 +473,7 @@ namespace Galrono.Commands
               }
               if (!foundMappable)
               {
-                messages.Add(CommandSearch.Properties.Resources.ConstraintMappable);
+                messages.Add(Galrono.Commands.Properties.Resources.ConstraintMappable);
                 conditionpass = false;
               }
               break;
@@ -494,14 +489,14 @@ namespace Galrono.Commands
               }
               if (!foundGrid)
               {
-                messages.Add(CommandSearch.Properties.Resources.ConstraintGrid);
+                messages.Add(Galrono.Commands.Properties.Resources.ConstraintGrid);
                 conditionpass = false;
               }
               break;
             case "drillhole":
               if (!mapInfo.IsMBXRunning("xsects.mbx") || mapInfo.GetDrillholeProject().Length == 0)
               {
-                messages.Add(CommandSearch.Properties.Resources.ConstraintDrillholeProject);
+                messages.Add(Galrono.Commands.Properties.Resources.ConstraintDrillholeProject);
                 conditionpass = false;
               }
               break;
@@ -986,6 +981,10 @@ namespace Galrono.Commands
       myRow["Condition"] = ConditionsSingleLine;
       table.Rows.Add(myRow);
     }
+
+    string ISearchableCommand.Name { get { return Text; } }
+
+    object ICloneable.Clone() { return Clone(); }
 
     internal ProxyCommand Clone()
     {

@@ -32,7 +32,7 @@ namespace LASManager.ViewModels.Import
         {
             _events = events;
             // Subscribe so template selections published by the template list reach Handle.
-            _events.Subscribe(this);
+            _events.SubscribeOnPublishedThread(this);
             _windowsManager = windowsManager;
             _importModelFactory = ImportModelFactory;
             _lasFilesView = lasFilesSelectView;
@@ -168,6 +168,12 @@ namespace LASManager.ViewModels.Import
         /// Sets Append to the opposite value first, so the final assignment is a change even when
         /// the mode is the same and every dependent binding is notified.
         /// </summary>
+        public System.Threading.Tasks.Task HandleAsync(LASTemplateSelected message, System.Threading.CancellationToken cancellationToken)
+        {
+            Handle(message);
+            return System.Threading.Tasks.Task.FromResult(0);
+        }
+
         public void Handle(LASTemplateSelected message)
         {
             if (message != null)
@@ -193,7 +199,7 @@ namespace LASManager.ViewModels.Import
 
         public void Cancel()
         {
-            TryClose();
+            TryCloseAsync();
         }
 
         public void OK()
@@ -290,7 +296,7 @@ namespace LASManager.ViewModels.Import
             OKEnabled = true;
             CancelEnabled = true;
             // The dialog closes after every run, failed or not.
-            TryClose();
+            TryCloseAsync();
         }
 
         /// <summary>

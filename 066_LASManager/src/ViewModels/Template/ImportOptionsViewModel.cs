@@ -404,7 +404,7 @@ namespace LASManager.ViewModels.Template
         {
             if (CanOK)
             {
-                TryClose();
+                TryCloseAsync();
             }
         }
 
@@ -413,12 +413,12 @@ namespace LASManager.ViewModels.Template
             // Clearing CanOK lets the caller tell a cancelled dialog from an accepted one after it
             // closes.
             CanOK = false;
-            TryClose();
+            TryCloseAsync();
         }
 
-        protected override void OnDeactivate(bool close)
+        protected override System.Threading.Tasks.Task OnDeactivateAsync(bool close, System.Threading.CancellationToken cancellationToken)
         {
-            base.OnDeactivate(close);
+            return base.OnDeactivateAsync(close, cancellationToken);
         }
     }
 }

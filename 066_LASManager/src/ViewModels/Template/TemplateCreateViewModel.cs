@@ -119,14 +119,14 @@ namespace LASManager.ViewModels.Template
             Valid = string.IsNullOrEmpty(ValidateTemplateName());
             if (Valid)
             {
-                TryClose();
+                TryCloseAsync();
             }
         }
 
         public void Cancel()
         {
             Valid = false;
-            TryClose();
+            TryCloseAsync();
         }
     }
 }

@@ -51,7 +51,7 @@ namespace LASManager.ViewModels.Template
 			FileSelectionViewModel fileSelectionModel)
 		{
 			_events = events;
-			_events.Subscribe(this);
+			_events.SubscribeOnPublishedThread(this);
 			_windowManager = windowManager;
 			_templateRepository = templateRespository;
 			_fileSelectionModel = fileSelectionModel;
@@ -69,7 +69,7 @@ namespace LASManager.ViewModels.Template
 
 		public void OK()
 		{
-			TryClose();
+			TryCloseAsync();
 		}
 
 		[Import(typeof(Func<ImportOptionsViewModel>))]
@@ -270,7 +270,7 @@ namespace LASManager.ViewModels.Template
 				_templateModel = _templateRepository.Create();
 				if (templateViewModel.Append)
 				{
-					ActivateItem(_appendGridViewModel);
+					ActivateItemAsync(_appendGridViewModel);
 					_templateModel.ModeType = TemplateType.Append;
 					Type = Resources.TEMPLATE_TYPE_APPEND;
 					ShowDrillholeDropDown = true;
@@ -278,7 +278,7 @@ namespace LASManager.ViewModels.Template
 				}
 				else
 				{
-					ActivateItem(_newGridViewModel);
+					ActivateItemAsync(_newGridViewModel);
 					ShowDrillholeDropDown = false;
 					Type = Resources.TEMPLATE_TYPE_NEW;
 					_templateModel.ModeType = TemplateType.New;
@@ -484,7 +484,7 @@ namespace LASManager.ViewModels.Template
 			if (_templateModel.ModeType == TemplateType.Append)
 			{
 				Type = Resources.TEMPLATE_TYPE_APPEND;
-				ActivateItem(_appendGridViewModel);
+				ActivateItemAsync(_appendGridViewModel);
 				ShowDrillholeDropDown = true;
 				_appendGridViewModel.LoadFromToFields(_templateModel.FromFields.Select(x => x.Name).ToList(), _templateModel.ToFields);
 			
@@ -493,7 +493,7 @@ namespace LASManager.ViewModels.Template
 			{
 				Type = Resources.TEMPLATE_TYPE_NEW;
 				ShowDrillholeDropDown = false;
-				ActivateItem(_newGridViewModel);
+				ActivateItemAsync(_newGridViewModel);
 				_newGridViewModel.LoadFields(_templateModel.FromFields);
 			}
 			// The setters above each marked the template dirty, so a freshly loaded template is
@@ -622,7 +622,7 @@ namespace LASManager.ViewModels.Template
 		/// Closing is never blocked. The user may save first, but the callback always receives
 		/// true, even if saving fails.
 		/// </summary>
-		public override void CanClose(Action<bool> callback)
+		public override System.Threading.Tasks.Task<bool> CanCloseAsync(System.Threading.CancellationToken cancellationToken)
 		{
 			// 1. Check if the we need to save
 			if (SaveMessageBox() == MessageBoxResult.Yes)
@@ -630,7 +630,7 @@ namespace LASManager.ViewModels.Template
 				Save();
 			}
 
-			callback(true);
+			return System.Threading.Tasks.Task.FromResult(true);
 		}
 
 		#endregion
@@ -641,6 +641,18 @@ namespace LASManager.ViewModels.Template
 			{
 				IsDirty = true;
 			}
+		}
+
+		public System.Threading.Tasks.Task HandleAsync(SelectedDownholeTable message, System.Threading.CancellationToken cancellationToken)
+		{
+		    Handle(message);
+		    return System.Threading.Tasks.Task.FromResult(0);
+		}
+
+		public System.Threading.Tasks.Task HandleAsync(LasFileLoadedEvent message, System.Threading.CancellationToken cancellationToken)
+		{
+		    Handle(message);
+		    return System.Threading.Tasks.Task.FromResult(0);
 		}
 
 		public void Handle(SelectedDownholeTable message)

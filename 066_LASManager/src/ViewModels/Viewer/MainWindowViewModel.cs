@@ -87,7 +87,7 @@ namespace LASManager.ViewModels.Viewer
             this._events = events;
             // Subscribing here means folder and file events are handled from construction onward;
             // CanClose removes the subscription again.
-            this._events.Subscribe(this);
+            this._events.SubscribeOnPublishedThread(this);
             this._fileDisplay = fileDisplayModel;
             this._folderSelectionViewModel = folderSelectionViewModel;
             // Must run before OnLoad, which sets the startup directory on the same folder
@@ -115,7 +115,7 @@ namespace LASManager.ViewModels.Viewer
             if (!this._importViewModel.DrillholeProjectImport.IsDrillholeProjectRunning)
             {
                 _windowManager.ShowMessageBox(Resources.NO_DRILLHOLE_PROJECT, DisplayName, MessageBoxButton.OK);
-                TryClose();
+                TryCloseAsync();
             }
         }
         
@@ -159,7 +159,7 @@ namespace LASManager.ViewModels.Viewer
         /// </summary>
         public void CloseWindow()
         {
-            TryClose();
+            TryCloseAsync();
         }
 
         /// <summary>
@@ -205,7 +205,7 @@ namespace LASManager.ViewModels.Viewer
         /// Called before user closes our window.
         /// </summary>
         /// <param name="callback">Returns closure status.</param>
-        public override void CanClose(Action<bool> callback)
+        public override System.Threading.Tasks.Task<bool> CanCloseAsync(System.Threading.CancellationToken cancellationToken)
         {
             // Unsubscribing before closing stops the event aggregator from delivering further file
             // and folder events to a closed window.
@@ -214,13 +214,25 @@ namespace LASManager.ViewModels.Viewer
                 this._events.Unsubscribe(this);
             }
 
-            base.CanClose(callback);
+            return base.CanCloseAsync(cancellationToken);
         }
 
         /// <summary>
         /// Handles the specified MSG.
         /// </summary>
         /// <param name="msg">The MSG.</param>
+        public System.Threading.Tasks.Task HandleAsync(LASFileSelectedEvent message, System.Threading.CancellationToken cancellationToken)
+        {
+            Handle(message);
+            return System.Threading.Tasks.Task.FromResult(0);
+        }
+
+        public System.Threading.Tasks.Task HandleAsync(LASDataFolderEvent message, System.Threading.CancellationToken cancellationToken)
+        {
+            Handle(message);
+            return System.Threading.Tasks.Task.FromResult(0);
+        }
+
         public void Handle(LASFileSelectedEvent msg)
         {
             // A null message is ignored rather than clearing the file display.

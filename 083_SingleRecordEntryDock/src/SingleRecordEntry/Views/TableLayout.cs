@@ -10,6 +10,7 @@ using System.Windows.Data;
 using System.Windows.Input;
 using System.Windows.Media;
 using Galrono;
+using Grid = System.Windows.Controls.Grid;
 using Galrono.Core.MIController;
 using SingleRecordEntryDock.Events;
 using SingleRecordEntryDock.Models;
@@ -20,6 +21,7 @@ using TextBox = System.Windows.Controls.TextBox;
 
 namespace SingleRecordEntry.Views
 {
+    using ColumnType = Galrono.Core.MIController.ColumnType;
     public class TableLayout
     {
         private const int LABEL_COL = 0;
@@ -152,7 +154,7 @@ namespace SingleRecordEntry.Views
 
                 switch (col.DataType)
                 {
-                    case ColumnType.String:
+                    case ColumnType.Character:
                         if (columnLookups[i].Lookup != null && columnLookups[i].Lookup.Count > 0)
                         {
                             // A lookup column gets two controls in the same cell: the combo box
@@ -195,7 +197,7 @@ case ColumnType.Time:
                         ctrl = CreateTimePicker(name, i);
                         break;
 
-                    case ColumnType.Boolean:
+                    case ColumnType.Logical:
                             ctrl = CreateCheckBox(name, i);
                         break;
 
@@ -203,19 +205,19 @@ case ColumnType.Time:
                         ctrl = CreateTextBox(name, i);
                         break;
 
-                    case ColumnType.Int64:
+                    case ColumnType.Float: // 027 ColumnType has no Int64; Float is its one numeric type left without a case
                         ctrl = CreateTextBox(name, i);
                         break;
 
-                    case ColumnType.Int32:
+                    case ColumnType.Integer:
                         ctrl = CreateTextBox(name, i);
                         break;
                         
-                    case ColumnType.Int16:
+                    case ColumnType.SmallInt:
                         ctrl = CreateTextBox(name, i);
                         break;
 
-                    case ColumnType.Undefined:
+                    case ColumnType.Graphic:
                         break;
                 }
 
@@ -451,7 +453,7 @@ case ColumnType.Time:
 
             var tb = cb.Tag as TextBox;
             tb.Text = obj.ToString() == "(None)" ? string.Empty : obj.ToString();
-            FieldValueChanged(tb.Name, tb.Text,ColumnType.String,true);
+            FieldValueChanged(tb.Name, tb.Text,ColumnType.Character,true);
             tb.GetBindingExpression(TextBox.TextProperty).UpdateSource();
 
         }
@@ -505,7 +507,7 @@ case ColumnType.Time:
         /// <summary>
         /// name is a control name such as "_3"; the event carries the column index "3".
         /// </summary>
-        private void FieldValueChanged(string name,string value, ColumnType fieldType = ColumnType.String,bool refreshRequired = false)
+        private void FieldValueChanged(string name,string value, ColumnType fieldType = ColumnType.Character,bool refreshRequired = false)
         {
             OnDataChanged(new FieldValueChangedEventArgs(name.Substring(1),value,fieldType,refreshRequired));
         }
@@ -645,11 +647,11 @@ case ColumnType.Time:
                         tb.Text = UIValidation.SetDecimalValue(attribs, tb.Text);
                         break;
 
-                    case ColumnType.Int32:
+                    case ColumnType.Integer:
                         tb.Text = UIValidation.SetInt32Value(tb.Text);
                         break;
 
-                    case ColumnType.Int16:
+                    case ColumnType.SmallInt:
                         tb.Text = UIValidation.SetInt16Value(tb.Text);
                         break;
 

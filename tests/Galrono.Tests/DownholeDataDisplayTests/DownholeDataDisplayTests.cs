@@ -1,0 +1,53 @@
+using System;
+using System.IO;
+using System.Reflection;
+using Galrono;
+using Galrono.Drillholes.Downhole;
+using Interop.MapInfo;
+using Xunit;
+
+namespace Galrono.Tests.DownholeDataDisplayTests
+{
+    public class DownholeDataDisplayTests
+    {
+        // Plays the host: every table lives at the given path.
+        private class TableHost : DMapInfo
+        {
+            public string TablePath;
+            public string Eval(string expression) { return expression.StartsWith("TableInfo(") ? TablePath : ""; }
+            public void Do(string command) { }
+            public object MBApplications { get { return null; } }
+        }
+
+        [Fact]
+        public void SectionSettingsSavedAtApplyAreLoadedForTheSection()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "ddd_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            MIConnection mapInfo = new MIConnection(false);
+            typeof(MIConnection).GetField("_mapInfoApp", BindingFlags.Instance | BindingFlags.NonPublic)
+                .SetValue(mapInfo, new TableHost { TablePath = Path.Combine(dir, "S1D.TAB") });
+            typeof(MIConnection).GetField("_threadID", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(mapInfo, -2);
+
+            DownholeStore store = new DownholeStore("S1");
+            store.GlobalScale = 2500;
+            store.Add(new DownholeHistogramDisplay { Table = "Assay", Field = "Au", Scale = 3, PlotSide = DownholePlotSide.Hangingwall });
+            store.Add(new DownholeTextDisplay { Table = "Lith", Field = "Code", Active = false });
+            // Written where and as the apply step writes each section's settings.
+            Type resources = Type.GetType("DownholeDataDisplay.Properties.Resources, DownholeDataDisplay");
+            string template = (string)resources.GetProperty("SettingsPathTemplate_0", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+            Assert.True(Galrono.Drillholes.Downhole.Util.SaveToXML(store, Path.Combine(dir, string.Format(template, "S1"))));
+
+            DownholeStore loaded = DownholeDataDisplay.Util.LoadSectionSettings("S1", false);
+
+            Assert.Equal(2500, loaded.GlobalScale);
+            Assert.Equal(2, loaded.Count);
+            DownholeHistogramDisplay histogram = Assert.IsType<DownholeHistogramDisplay>(loaded[0]);
+            Assert.Equal("Au", histogram.Field);
+            Assert.Equal(3, histogram.Scale);
+            Assert.Equal(DownholePlotSide.Hangingwall, histogram.PlotSide);
+            Assert.False(loaded[1].Active);
+            Directory.Delete(dir, true);
+        }
+    }
+}
