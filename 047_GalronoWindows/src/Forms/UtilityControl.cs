@@ -663,7 +663,7 @@ namespace Galrono.Windows.Forms
             // Order sets precedence. First come shipped appSettings, then shipped userSettings,
             // then the per-user file. The later sources use the indexer, so their values replace
             // earlier ones.
-            LoadUserSettingsSection(config);
+            LoadUserSettingsSection(config, _SettingDic);
 
             string configDirPath = GetCurrentUserConfigDirectory();
 
@@ -683,7 +683,7 @@ namespace Galrono.Windows.Forms
                 map2.ExeConfigFilename = exeConfigPath;
                 Configuration config2 = ConfigurationManager.OpenMappedExeConfiguration(map2, ConfigurationUserLevel.None);
 
-                LoadUserSettingsSection(config2);
+                LoadUserSettingsSection(config2, _SettingDic);
             }
 
             System.Type defaultSettingType = defaultSettingObject.GetType();
@@ -777,7 +777,7 @@ namespace Galrono.Windows.Forms
             map2.ExeConfigFilename = exeConfigPath;
             Configuration config2 = ConfigurationManager.OpenMappedExeConfiguration(map2, ConfigurationUserLevel.None);
 
-            SaveUserSettingsSection(config2);
+            SaveUserSettingsSection(config2, _SettingDic);
 
             config2.Save(ConfigurationSaveMode.Full);
         }
@@ -824,7 +824,7 @@ namespace Galrono.Windows.Forms
             map2.ExeConfigFilename = exeConfigPath;
             Configuration config2 = ConfigurationManager.OpenMappedExeConfiguration(map2, ConfigurationUserLevel.None);
 
-            SaveUserSettingsSection(config2);
+            SaveUserSettingsSection(config2, _SettingDic);
 
             config2.Save(ConfigurationSaveMode.Full);
         }
@@ -846,7 +846,7 @@ namespace Galrono.Windows.Forms
                 _SettingDic.Add(kvpElement.Key, kvpElement.Value);
             }
 
-            LoadUserSettingsSection(config);
+            LoadUserSettingsSection(config, _SettingDic);
 
             string configDirPath = GetCurrentUserConfigDirectory();
 
@@ -863,7 +863,7 @@ namespace Galrono.Windows.Forms
                 map2.ExeConfigFilename = exeConfigPath;
                 Configuration config2 = ConfigurationManager.OpenMappedExeConfiguration(map2, ConfigurationUserLevel.None);
 
-                LoadUserSettingsSection(config2);
+                LoadUserSettingsSection(config2, _SettingDic);
             }
 
             System.Type defaultSettingType = defaultSettingObject.GetType();
@@ -886,7 +886,7 @@ namespace Galrono.Windows.Forms
             }
         }
 
-        private void LoadUserSettingsSection(Configuration config)
+        internal static void LoadUserSettingsSection(Configuration config, Dictionary<string, string> settingDic)
         {
             ConfigurationSectionGroup csGroup = config.SectionGroups["userSettings"];
             if (csGroup != null)
@@ -905,10 +905,10 @@ namespace Galrono.Windows.Forms
                                 // so it still overrides earlier sources.
                                 if (setting.Value.ValueXml.FirstChild == null)
                                 {
-                                    _SettingDic[setting.Name] = string.Empty;
+                                    settingDic[setting.Name] = string.Empty;
                                 }
                                 else
-                                    _SettingDic[setting.Name] = this.Escaper.Unescape(setting.Value.ValueXml.FirstChild.InnerText);
+                                    settingDic[setting.Name] = Escaper.Unescape(setting.Value.ValueXml.FirstChild.InnerText);
                             }
                         }
                     }
@@ -916,7 +916,7 @@ namespace Galrono.Windows.Forms
             }
         }
 
-        private void SaveUserSettingsSection(Configuration config)
+        internal static void SaveUserSettingsSection(Configuration config, Dictionary<string, string> settingDic)
         {
             ConfigurationSectionGroup csGroup = config.SectionGroups["userSettings"];
             if (csGroup != null)
@@ -938,9 +938,9 @@ namespace Galrono.Windows.Forms
                                     // setting that has no entry. Keys line up only when the
                                     // dictionary was filled by a load from the same shipped config
                                     // that the save copies.
-                                    if (!string.IsNullOrEmpty(_SettingDic[setting.Name]))
+                                    if (!string.IsNullOrEmpty(settingDic[setting.Name]))
                                     {
-                                        escapedString = this.Escaper.Escape(_SettingDic[setting.Name]);
+                                        escapedString = Escaper.Escape(settingDic[setting.Name]);
                                     }
 
                                     // When the value element is empty and the new value is empty,
@@ -949,7 +949,7 @@ namespace Galrono.Windows.Forms
                                     {
                                         if (!string.IsNullOrEmpty(escapedString))
                                         {
-                                            setting.Value.ValueXml = this.SerializeToXmlElement(escapedString);
+                                            setting.Value.ValueXml = SerializeToXmlElement(escapedString);
                                         }
                                     }
                                     else if (setting.Value.ValueXml.FirstChild.InnerText != escapedString)
@@ -971,7 +971,7 @@ namespace Galrono.Windows.Forms
             }
         }
 
-        private XmlNode SerializeToXmlElement(string serializedValue)
+        private static XmlNode SerializeToXmlElement(string serializedValue)
         {
             XmlDocument doc = new XmlDocument();
             XmlElement valueElement = doc.CreateElement("value");
@@ -1001,18 +1001,18 @@ namespace Galrono.Windows.Forms
             return valueElement;
         }
 
-        private XmlEscaper Escaper
+        private static XmlEscaper Escaper
         {
             get
             {
-                if (this._escaper == null)
+                if (_escaper == null)
                 {
-                    this._escaper = new XmlEscaper();
+                    _escaper = new XmlEscaper();
                 }
-                return this._escaper;
+                return _escaper;
             }
         }
-        private XmlEscaper _escaper;
+        private static XmlEscaper _escaper;
 
         private class XmlEscaper
         {

@@ -235,7 +235,7 @@ namespace Galrono.Windows.Forms
             // Order sets precedence. First come shipped appSettings, then shipped userSettings,
             // then the per-user file. The later sources use the indexer, so their values replace
             // earlier ones.
-            LoadUserSettingsSection(config);
+            UtilityControl.LoadUserSettingsSection(config, _SettingDic);
 
             string configDirPath = GetCurrentUserConfigDirectory();
 
@@ -255,7 +255,7 @@ namespace Galrono.Windows.Forms
                 map2.ExeConfigFilename = exeConfigPath;
                 Configuration config2 = ConfigurationManager.OpenMappedExeConfiguration(map2, ConfigurationUserLevel.None);
 
-                LoadUserSettingsSection(config2);
+                UtilityControl.LoadUserSettingsSection(config2, _SettingDic);
             }
 
             System.Type defaultSettingType = defaultSettingObject.GetType();
@@ -349,174 +349,9 @@ namespace Galrono.Windows.Forms
             map2.ExeConfigFilename = exeConfigPath;
             Configuration config2 = ConfigurationManager.OpenMappedExeConfiguration(map2, ConfigurationUserLevel.None);
 
-            SaveUserSettingsSection(config2);
+            UtilityControl.SaveUserSettingsSection(config2, _SettingDic);
 
             config2.Save(ConfigurationSaveMode.Full);
-        }
-
-        private void LoadUserSettingsSection(Configuration config)
-        {
-            ConfigurationSectionGroup csGroup = config.SectionGroups["userSettings"];
-            if (csGroup != null)
-            {
-                foreach (ConfigurationSection configSection in csGroup.Sections)
-                {
-                    ClientSettingsSection userSection = configSection as ClientSettingsSection;
-                    if (userSection != null)
-                    {
-                        SettingElementCollection settings = userSection.Settings;
-                        if (settings != null)
-                        {
-                            foreach (SettingElement setting in settings)
-                            {
-                                // An empty value element is read as an empty string, not skipped,
-                                // so it still overrides earlier sources.
-                                if (setting.Value.ValueXml.FirstChild == null)
-                                {
-                                    _SettingDic[setting.Name] = string.Empty;
-                                }
-                                else
-                                    _SettingDic[setting.Name] = this.Escaper.Unescape(setting.Value.ValueXml.FirstChild.InnerText);
-                            }
-                        }
-                    }
-                }
-            }
-        }
-
-        private void SaveUserSettingsSection(Configuration config)
-        {
-            ConfigurationSectionGroup csGroup = config.SectionGroups["userSettings"];
-            if (csGroup != null)
-            {
-                foreach (ConfigurationSection configSection in csGroup.Sections)
-                {
-                    ClientSettingsSection userSection = configSection as ClientSettingsSection;
-                    if (userSection != null)
-                    {
-                        SettingElementCollection settings = userSection.Settings;
-                        if (settings != null)
-                        {
-                            foreach (SettingElement setting in settings)
-                            {
-                                if (setting.IsReadOnly() == false)
-                                {
-                                    string escapedString = string.Empty;
-                                    // The indexer throws KeyNotFoundException for a writable
-                                    // setting that has no entry. Keys line up only when the
-                                    // dictionary was filled by a load from the same shipped config
-                                    // that the save copies.
-                                    if (!string.IsNullOrEmpty(_SettingDic[setting.Name]))
-                                    {
-                                        escapedString = this.Escaper.Escape(_SettingDic[setting.Name]);
-                                    }
-
-                                    // When the value element is empty and the new value is empty,
-                                    // nothing is written and the element stays empty.
-                                    if (setting.Value.ValueXml.FirstChild == null)
-                                    {
-                                        if (!string.IsNullOrEmpty(escapedString))
-                                        {
-                                            setting.Value.ValueXml = this.SerializeToXmlElement(escapedString);
-                                        }
-                                    }
-                                    else if (setting.Value.ValueXml.FirstChild.InnerText != escapedString)
-                                    {
-                                        // Assigning the escaped form to InnerText escapes it once
-                                        // more in the file. LoadUserSettingsSection undoes both
-                                        // layers. For example, "a<b" becomes "a&lt;b" here, is
-                                        // written as "a&amp;lt;b", and reads back as "a<b".
-                                        setting.Value.ValueXml.FirstChild.InnerText = escapedString;
-                                    }
-                                }
-                            }
-
-                            // ForceSave makes the section be written even when no element changed.
-                            userSection.SectionInformation.ForceSave = true;
-                        }
-                    }
-                }
-            }
-        }
-
-        private XmlNode SerializeToXmlElement(string serializedValue)
-        {
-            XmlDocument doc = new XmlDocument();
-            XmlElement valueElement = doc.CreateElement("value");
-            if (serializedValue == null)
-            {
-                serializedValue = string.Empty;
-            }
-
-            // The string is parsed as markup inside a new <value> element. Any declaration node
-            // among the children is removed so that only content remains.
-            valueElement.InnerXml = serializedValue;
-            XmlNode xmlDeclarationNode = null;
-            foreach (XmlNode node in valueElement.ChildNodes)
-            {
-                if (node.NodeType == XmlNodeType.XmlDeclaration)
-                {
-                    xmlDeclarationNode = node;
-                    break;
-                }
-            }
-
-            if (xmlDeclarationNode != null)
-            {
-                valueElement.RemoveChild(xmlDeclarationNode);
-            }
-
-            return valueElement;
-        }
-
-        private XmlEscaper Escaper
-        {
-            get
-            {
-                if (this._escaper == null)
-                {
-                    this._escaper = new XmlEscaper();
-                }
-                return this._escaper;
-            }
-        }
-        private XmlEscaper _escaper;
-
-        private class XmlEscaper
-        {
-            XmlDocument doc;
-            XmlElement temp;
-            internal XmlEscaper()
-            {
-                this.doc = new XmlDocument();
-                this.temp = this.doc.CreateElement("temp");
-            }
-            /// <summary>
-            /// InnerText in, InnerXml out escapes markup characters: "a&lt;b" becomes "a&amp;lt;b".
-            /// Null and empty inputs are returned unchanged.
-            /// </summary>
-            internal string Escape(string xmlString)
-            {
-                if (string.IsNullOrEmpty(xmlString))
-                {
-                    return xmlString;
-                }
-
-                this.temp.InnerText = xmlString;
-                return this.temp.InnerXml;
-            }
-            internal string Unescape(string escapedString)
-            {
-                if (string.IsNullOrEmpty(escapedString))
-                {
-                    return escapedString;
-                }
-
-                // The reverse direction parses the input as markup, so a string that is not
-                // well-formed XML throws XmlException.
-                this.temp.InnerXml = escapedString;
-                return this.temp.InnerText;
-            }
         }
 
     }
