@@ -7,7 +7,7 @@ namespace Galrono.WPF.MVVM
     {
     }
 
-    /// <summary>A command that runs a delegate (the same as 066's LASManager.Utilities.RelayCommand).</summary>
+    /// <summary>A command that runs a delegate; 066 uses it in place of its own copy (LASManager.Utilities.RelayCommand).</summary>
     public class RelayCommand : IRelayCommand
     {
         private readonly Action<object> _execute;

@@ -6,6 +6,7 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using Caliburn.Micro;
 using Galrono.IO.LasReader;
+using Galrono.WPF.MVVM;
 using LASManager.Properties;
 using LASManager.Utilities;
 
