@@ -51,6 +51,8 @@ namespace Compositing
                 higherZ = (double)rowsDescendingZ[1]["MidZ_DB"];
                 lowerZ = (double)rowsDescendingZ[0]["MidZ_DB"];
                 dLowerSegmentLength = (double)rowsDescendingZ[0]["SegmentLength_DB"];
+                // The weight is measured from higherZ, so the base is that station's depth.
+                dHigherDepth -= dLowerSegmentLength;
             }
             else if (rowsAscendingZ.Length > 1)
             {
