@@ -658,9 +658,9 @@ namespace SelectByStyle
 
                             if (this.checkBoxSymbolFont.Checked)
                             {
-                                // The font name is a string, so it is quoted in the expression,
-                                // unlike the numeric attributes.
-                                mapInfo.CreateTableQuery(string.Format("SELECT * FROM {0} WHERE styleattr(ObjectInfo(obj, {1}), {2}) = \"{3}\"",
+                                // The font name is a string; GetSymbolFont returns it with its
+                                // quotes, unlike the numeric attributes.
+                                mapInfo.CreateTableQuery(string.Format("SELECT * FROM {0} WHERE styleattr(ObjectInfo(obj, {1}), {2}) = {3}",
                                     tableQuery, 
                                     (int)ObjectPart.Symbol, 
                                     (int)SymbolStyle.Font, 
