@@ -17,6 +17,7 @@ namespace Galrono.Windows.Forms
         private ProgressBar _bar;
         private Button _cancel;
         private volatile bool _ended;
+        private bool _shown;
 
         public ProgressWindow()
         {
@@ -37,6 +38,10 @@ namespace Galrono.Windows.Forms
             StartPosition = FormStartPosition.CenterParent;
             CancelButton = _cancel;
             CloseOnEnd = true;
+            // The window and its bar get their handles on the thread that builds them, so that a
+            // worker's calls are always handed to that thread.
+            IntPtr handle = Handle;
+            handle = _bar.Handle;
         }
 
         [DefaultValue(true)]
@@ -79,18 +84,19 @@ namespace Galrono.Windows.Forms
             _bar.End();
             _ended = true;
             if (CloseOnEnd)
-                OnOwnThread(delegate { if (Visible) Close(); });
+                OnOwnThread(delegate { if (_shown) Close(); });
         }
 
         protected override void OnShown(EventArgs e)
         {
+            _shown = true;
             base.OnShown(e);
             if (_ended && CloseOnEnd)
                 Close();
         }
 
         /// <summary>
-        /// Runs an action on the window's thread; before the window has a handle it runs at once.
+        /// Runs an action on the window's thread.
         /// </summary>
         private void OnOwnThread(MethodInvoker action)
         {

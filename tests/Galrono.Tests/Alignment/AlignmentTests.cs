@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
-using System.Reflection;
 using System.Runtime.Serialization;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
@@ -65,34 +64,15 @@ namespace Galrono.Tests.Alignment
                 host.Rows.Add(new[] { xy[i], xy[i + 1] });
             AlignmentForm form = (AlignmentForm)FormatterServices.GetUninitializedObject(typeof(AlignmentForm));
             typeof(UtilityForm).GetConstructor(Type.EmptyTypes).Invoke(form, null);
-            Set(form, "_tableChangedArray", new ArrayList());
-            Set(form, "_unDoRecX", new Dictionary<int, Dictionary<int, double[]>>());
-            Set(form, "_unDoRecY", new Dictionary<int, Dictionary<int, double[]>>());
-            Call(form, "InitializeComponent");
+            Reflect.Set(form, "_tableChangedArray", new ArrayList());
+            Reflect.Set(form, "_unDoRecX", new Dictionary<int, Dictionary<int, double[]>>());
+            Reflect.Set(form, "_unDoRecY", new Dictionary<int, Dictionary<int, double[]>>());
+            Reflect.Call(form, "InitializeComponent");
             MIConnection mapInfo = new MIConnection(false);
-            Set(mapInfo, "_mapInfoApp", host);
-            Set(mapInfo, "_threadID", -2);
-            Set(form, "_mapInfo", mapInfo);
+            Reflect.Set(mapInfo, "_mapInfoApp", host);
+            Reflect.Set(mapInfo, "_threadID", -2);
+            Reflect.Set(form, "_mapInfo", mapInfo);
             return form;
-        }
-
-        private static void Set(object target, string name, object value)
-        {
-            Type type = target.GetType();
-            while (type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic) == null)
-                type = type.BaseType;
-            type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
-        }
-
-        private static object Get(object target, string name)
-        {
-            return target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
-        }
-
-        private static void Call(object target, string name)
-        {
-            MethodInfo method = target.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic);
-            method.Invoke(target, method.GetParameters().Length == 0 ? null : new object[] { null, EventArgs.Empty });
         }
 
         private static double[] Column(PointsHost host, int axis)
@@ -104,14 +84,14 @@ namespace Galrono.Tests.Alignment
         public void Status_AsksForTwoObjectsAndCountsTheSelection()
         {
             AlignmentForm form = NewForm(new PointsHost(), 1, 1);
-            Call(form, "AlignmentForm_Activated");
-            Assert.Equal("Select two or more map objects to align.", ((Label)Get(form, "statusLabel")).Text);
-            Assert.False(((Button)Get(form, "leftBtn")).Enabled);
+            Reflect.Call(form, "AlignmentForm_Activated");
+            Assert.Equal("Select two or more map objects to align.", ((Label)Reflect.Get(form, "statusLabel")).Text);
+            Assert.False(((Button)Reflect.Get(form, "leftBtn")).Enabled);
 
             form = NewForm(new PointsHost(), 1, 1, 2, 2, 3, 3);
-            Call(form, "AlignmentForm_Activated");
-            Assert.Equal("3 items selected.", ((Label)Get(form, "statusLabel")).Text);
-            Assert.True(((Button)Get(form, "disperseHorizontalBtn")).Enabled);
+            Reflect.Call(form, "AlignmentForm_Activated");
+            Assert.Equal("3 items selected.", ((Label)Reflect.Get(form, "statusLabel")).Text);
+            Assert.True(((Button)Reflect.Get(form, "disperseHorizontalBtn")).Enabled);
         }
 
         [Theory]
@@ -126,7 +106,7 @@ namespace Galrono.Tests.Alignment
             PointsHost host = new PointsHost();
             AlignmentForm form = NewForm(host, 2, 1, 5, 3, 9, 7);
 
-            Call(form, handler);
+            Reflect.Call(form, handler);
 
             Assert.Equal(new[] { line, line, line }, Column(host, axis));
             Assert.Equal(axis == 0 ? new[] { 1.0, 3, 7 } : new[] { 2.0, 5, 9 }, Column(host, 1 - axis));
@@ -137,14 +117,14 @@ namespace Galrono.Tests.Alignment
         {
             PointsHost host = new PointsHost();
             AlignmentForm form = NewForm(host, 10, 0, 0, 1, 3, 2);
-            Call(form, "disperseHorizontalBtn_Click");
+            Reflect.Call(form, "disperseHorizontalBtn_Click");
             Assert.Equal(new[] { 10.0, 0, 5 }, Column(host, 0));
             Assert.Equal(new[] { 0.0, 1, 2 }, Column(host, 1));
 
             host = new PointsHost();
             form = NewForm(host, 0, 0, 0, 0, 0, 4, 0, 10);
-            ((CheckBox)Get(form, "checkBoxDispOpt")).Checked = true;
-            Call(form, "disperseVerticalBtn_Click");
+            ((CheckBox)Reflect.Get(form, "checkBoxDispOpt")).Checked = true;
+            Reflect.Call(form, "disperseVerticalBtn_Click");
             Assert.Equal(new[] { 0.0, 0, 5, 10 }, Column(host, 1));
         }
 
@@ -153,14 +133,14 @@ namespace Galrono.Tests.Alignment
         {
             PointsHost host = new PointsHost();
             AlignmentForm form = NewForm(host, 2, 1, 5, 3, 9, 7);
-            Call(form, "leftBtn_Click");
-            Call(form, "topBtn_Click");
+            Reflect.Call(form, "leftBtn_Click");
+            Reflect.Call(form, "topBtn_Click");
 
-            Call(form, "undoBtn_Click");
+            Reflect.Call(form, "undoBtn_Click");
             Assert.Equal(new[] { 2.0, 2, 2 }, Column(host, 0));
             Assert.Equal(new[] { 1.0, 3, 7 }, Column(host, 1));
 
-            Call(form, "undoBtn_Click");
+            Reflect.Call(form, "undoBtn_Click");
             Assert.Equal(new[] { 2.0, 5, 9 }, Column(host, 0));
         }
     }

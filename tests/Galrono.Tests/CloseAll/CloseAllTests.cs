@@ -47,26 +47,12 @@ namespace Galrono.Tests.CloseAll
         {
             CloseAllForm form = (CloseAllForm)FormatterServices.GetUninitializedObject(typeof(CloseAllForm));
             typeof(UtilityForm).GetConstructor(Type.EmptyTypes).Invoke(form, null);
-            Call(form, "InitializeComponent");
+            Reflect.Call(form, "InitializeComponent");
             MIConnection mapInfo = new MIConnection(false);
-            Set(mapInfo, "_mapInfoApp", host);
-            Set(mapInfo, "_threadID", -2);
-            Set(form, "_mapInfo", mapInfo);
+            Reflect.Set(mapInfo, "_mapInfoApp", host);
+            Reflect.Set(mapInfo, "_threadID", -2);
+            Reflect.Set(form, "_mapInfo", mapInfo);
             return form;
-        }
-
-        private static void Set(object target, string name, object value)
-        {
-            Type type = target.GetType();
-            while (type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic) == null)
-                type = type.BaseType;
-            type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
-        }
-
-        private static void Call(object target, string name)
-        {
-            MethodInfo method = target.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic);
-            method.Invoke(target, method.GetParameters().Length == 0 ? null : new object[] { null, EventArgs.Empty });
         }
 
         private static ListBox Tables(CloseAllForm form)
@@ -78,12 +64,12 @@ namespace Galrono.Tests.CloseAll
         public void Opening_PreselectsTheTablesNoWindowShows_AndQueriesAddTheQueries()
         {
             CloseAllForm form = NewForm(new TablesHost());
-            Call(form, "CloseAllForm_Load");
-            Call(form, "CloseAllForm_Activated");
+            Reflect.Call(form, "CloseAllForm_Load");
+            Reflect.Call(form, "CloseAllForm_Activated");
             Assert.Equal(new[] { "Query1", "Geology" }, Tables(form).SelectedItems.Cast<string>());
 
-            Call(form, "noneBtn_Click");
-            Call(form, "queriesBtn_Click");
+            Reflect.Call(form, "noneBtn_Click");
+            Reflect.Call(form, "queriesBtn_Click");
             Assert.Equal(new[] { "Query1" }, Tables(form).SelectedItems.Cast<string>());
         }
 
@@ -92,7 +78,7 @@ namespace Galrono.Tests.CloseAll
         {
             TablesHost host = new TablesHost();
             CloseAllForm form = NewForm(host);
-            Call(form, "CloseAllForm_Activated");
+            Reflect.Call(form, "CloseAllForm_Activated");
             Tables(form).SetSelected(4, true);
 
             // The warning is a message box; it is closed as soon as it shows.
@@ -109,7 +95,7 @@ namespace Galrono.Tests.CloseAll
             timer.Start();
             try
             {
-                Call(form, "okBtn_Click");
+                Reflect.Call(form, "okBtn_Click");
             }
             finally
             {

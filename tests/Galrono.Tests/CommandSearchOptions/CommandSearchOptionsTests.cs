@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Reflection;
 using System.Runtime.Serialization;
 using System.Windows.Forms;
 using CommandSearchOptions;
@@ -18,25 +17,10 @@ namespace Galrono.Tests.CommandSearchOptions
         {
             var form = (FormCommandSearchOptions)FormatterServices.GetUninitializedObject(typeof(FormCommandSearchOptions));
             typeof(UtilityForm).GetConstructor(Type.EmptyTypes).Invoke(form, null);
-            Call(form, "InitializeComponent");
-            Set(form, "_includedCategories", new List<string>());
-            Set(form, "_excludedCategories", new List<string>());
+            Reflect.Call(form, "InitializeComponent");
+            Reflect.Set(form, "_includedCategories", new List<string>());
+            Reflect.Set(form, "_excludedCategories", new List<string>());
             return form;
-        }
-
-        private static void Set(object target, string name, object value)
-        {
-            target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
-        }
-
-        private static object Call(object target, string name, params object[] args)
-        {
-            return target.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(target, args);
-        }
-
-        private static T Field<T>(object target, string name)
-        {
-            return (T)target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
         }
 
         private static string TempFile()
@@ -49,24 +33,24 @@ namespace Galrono.Tests.CommandSearchOptions
         {
             string file = TempFile();
             var saved = NewForm();
-            Field<NumericUpDown>(saved, "numericTextSize").Value = 16;
-            Field<NumericUpDown>(saved, "numericUpDownTransparency").Value = 35;
-            Field<NumericUpDown>(saved, "numericUpDownMRUSize").Value = 25;
-            Assert.True((bool)Call(saved, "SaveGeneralOptions", file));
+            Reflect.Get<NumericUpDown>(saved, "numericTextSize").Value = 16;
+            Reflect.Get<NumericUpDown>(saved, "numericUpDownTransparency").Value = 35;
+            Reflect.Get<NumericUpDown>(saved, "numericUpDownMRUSize").Value = 25;
+            Assert.True((bool)Reflect.Call(saved, "SaveGeneralOptions", file));
 
             var loaded = NewForm();
-            Call(loaded, "LoadGeneralOptions", file);
+            Reflect.Call(loaded, "LoadGeneralOptions", file);
 
-            Assert.Equal(16, Field<NumericUpDown>(loaded, "numericTextSize").Value);
-            Assert.Equal(35, Field<NumericUpDown>(loaded, "numericUpDownTransparency").Value);
-            Assert.Equal(25, Field<NumericUpDown>(loaded, "numericUpDownMRUSize").Value);
+            Assert.Equal(16, Reflect.Get<NumericUpDown>(loaded, "numericTextSize").Value);
+            Assert.Equal(35, Reflect.Get<NumericUpDown>(loaded, "numericUpDownTransparency").Value);
+            Assert.Equal(25, Reflect.Get<NumericUpDown>(loaded, "numericUpDownMRUSize").Value);
 
             // A version 1.0 file holds only the text size; the other options keep their values.
             File.WriteAllText(file, "<DocumentElement><CommandSearchGeneralOptions><Version>1</Version><TextSize>8</TextSize></CommandSearchGeneralOptions></DocumentElement>");
             var old = NewForm();
-            Call(old, "LoadGeneralOptions", file);
-            Assert.Equal(8, Field<NumericUpDown>(old, "numericTextSize").Value);
-            Assert.Equal(0, Field<NumericUpDown>(old, "numericUpDownTransparency").Value);
+            Reflect.Call(old, "LoadGeneralOptions", file);
+            Assert.Equal(8, Reflect.Get<NumericUpDown>(old, "numericTextSize").Value);
+            Assert.Equal(0, Reflect.Get<NumericUpDown>(old, "numericUpDownTransparency").Value);
             File.Delete(file);
         }
 
@@ -75,16 +59,16 @@ namespace Galrono.Tests.CommandSearchOptions
         {
             string file = TempFile();
             var saved = NewForm();
-            Set(saved, "_exclusionCategoriesFilename", file);
-            Field<List<string>>(saved, "_excludedCategories").Add("Grids");
-            Assert.True((bool)Call(saved, "SaveExclusions"));
+            Reflect.Set(saved, "_exclusionCategoriesFilename", file);
+            Reflect.Get<List<string>>(saved, "_excludedCategories").Add("Grids");
+            Assert.True((bool)Reflect.Call(saved, "SaveExclusions"));
 
             var loaded = NewForm();
-            Field<List<string>>(loaded, "_includedCategories").AddRange(new[] { "Tables", "Grids" });
-            Call(loaded, "LoadExclusions", file);
+            Reflect.Get<List<string>>(loaded, "_includedCategories").AddRange(new[] { "Tables", "Grids" });
+            Reflect.Call(loaded, "LoadExclusions", file);
 
-            Assert.Equal(new[] { "Tables" }, Field<List<string>>(loaded, "_includedCategories"));
-            Assert.Equal(new[] { "Grids" }, Field<List<string>>(loaded, "_excludedCategories"));
+            Assert.Equal(new[] { "Tables" }, Reflect.Get<List<string>>(loaded, "_includedCategories"));
+            Assert.Equal(new[] { "Grids" }, Reflect.Get<List<string>>(loaded, "_excludedCategories"));
             File.Delete(file);
         }
     }

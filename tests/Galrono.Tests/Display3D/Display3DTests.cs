@@ -44,11 +44,11 @@ namespace Galrono.Tests.Display3D
         {
             Display3DWizard wizard = (Display3DWizard)FormatterServices.GetUninitializedObject(typeof(Display3DWizard));
             typeof(UtilityForm).GetConstructor(Type.EmptyTypes).Invoke(wizard, null);
-            Call(wizard, typeof(ETWiz.WizardForm), "InitializeComponent");
-            Call(wizard, typeof(Display3DWizard), "InitializeComponent");
+            Reflect.CallDeclared(wizard, typeof(ETWiz.WizardForm), "InitializeComponent");
+            Reflect.CallDeclared(wizard, typeof(Display3DWizard), "InitializeComponent");
             MIConnection mapInfo = new MIConnection(false);
-            Set(mapInfo, "_mapInfoApp", host);
-            Set(mapInfo, "_threadID", -2);
+            Reflect.Set(mapInfo, "_mapInfoApp", host);
+            Reflect.Set(mapInfo, "_threadID", -2);
             typeof(UtilityForm).GetField("_mapInfo", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(wizard, mapInfo);
             wizard.settings = new IniFile(ini);
             wizard.Controls.AddRange(new Control[] {
@@ -56,17 +56,6 @@ namespace Galrono.Tests.Display3D
                 new ObjectSelectPage(), new LineSimpleAdv(), new PointSimpleAdv(), new SimpleGrid(),
                 new GridOnly(), new LastPage() });
             return wizard;
-        }
-
-        private static void Set(object target, string name, object value)
-        {
-            target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
-        }
-
-        private static void Call(object target, Type type, string name)
-        {
-            MethodInfo method = type.GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-            method.Invoke(target, method.GetParameters().Length == 0 ? null : new object[] { null, EventArgs.Empty });
         }
 
         private static T Page<T>(Display3DWizard wizard) where T : ETWiz.WizardPage
@@ -132,10 +121,10 @@ namespace Galrono.Tests.Display3D
             Assert.Contains("Table=True", File.ReadAllLines(ini));
 
             Display3DWizard next = NewWizard(new Host(), ini);
-            Call(Page<SecondPage>(next), typeof(SecondPage), "SecondPage_Load");
-            Call(Page<ObjectSelectPage>(next), typeof(ObjectSelectPage), "ObjectSelectPage_Load");
-            Call(Page<LineSimpleAdv>(next), typeof(LineSimpleAdv), "LineSimpleAdv_Load");
-            Call(Page<SimpleGrid>(next), typeof(SimpleGrid), "SimpleGrid_Load");
+            Reflect.CallDeclared(Page<SecondPage>(next), typeof(SecondPage), "SecondPage_Load");
+            Reflect.CallDeclared(Page<ObjectSelectPage>(next), typeof(ObjectSelectPage), "ObjectSelectPage_Load");
+            Reflect.CallDeclared(Page<LineSimpleAdv>(next), typeof(LineSimpleAdv), "LineSimpleAdv_Load");
+            Reflect.CallDeclared(Page<SimpleGrid>(next), typeof(SimpleGrid), "SimpleGrid_Load");
             Assert.True(Page<SecondPage>(next).tableRadio.Checked);
             Assert.False(Page<SecondPage>(next).MapRadio.Checked);
             Assert.True(Page<ObjectSelectPage>(next).linesRadio.Checked);

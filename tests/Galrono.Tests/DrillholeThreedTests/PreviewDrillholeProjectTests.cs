@@ -61,18 +61,13 @@ namespace Galrono.Tests.DrillholeThreedTests
             public object MBApplications { get { return null; } }
         }
 
-        private static FieldInfo Static(Type type, string name)
-        {
-            return type.GetField(name, BindingFlags.Static | BindingFlags.NonPublic);
-        }
-
         // Runs the control over a cache holding H1, straight down 50 m from (1000, 2000, 300).
         // The host connection (the project asks it for its version) and the device manager are
         // the test's own; the shared ones are restored afterwards.
         private static void WithPreview(Action<PreviewDrillholeProject, string, SelectionHost> test)
         {
-            FieldInfo devices = Static(typeof(DeviceManager), "_instance");
-            FieldInfo connection = Static(typeof(MIConnection), "_instance");
+            FieldInfo devices = Reflect.Static(typeof(DeviceManager), "_instance");
+            FieldInfo connection = Reflect.Static(typeof(MIConnection), "_instance");
             object oldDevices = devices.GetValue(null), oldConnection = connection.GetValue(null);
             devices.SetValue(null, null);
             PreviewDrillholeProject preview = null;

@@ -20,31 +20,13 @@ namespace Galrono.Tests.FavouriteTables
             FormFavouriteTables form = (FormFavouriteTables)FormatterServices.GetUninitializedObject(typeof(FormFavouriteTables));
             typeof(UtilityForm).GetConstructor(Type.EmptyTypes).Invoke(form, null);
             foreach (string list in new[] { "_favouriteTables", "_favouriteWorkspaces", "_favouriteMBXs" })
-                Set(form, list, Activator.CreateInstance(typeof(System.Collections.Generic.List<>).MakeGenericType(Info)));
+                Reflect.Set(form, list, Activator.CreateInstance(typeof(System.Collections.Generic.List<>).MakeGenericType(Info)));
             foreach (string source in new[] { "_tableBS", "_workspaceBS", "_mbxBS" })
-                Set(form, source, new BindingSource());
-            Call(form, "InitializeComponent");
-            Call(form, "FormFavouriteTables_Load", null, EventArgs.Empty);
+                Reflect.Set(form, source, new BindingSource());
+            Reflect.Call(form, "InitializeComponent");
+            Reflect.Call(form, "FormFavouriteTables_Load", null, EventArgs.Empty);
             form.CreateControl();
             return form;
-        }
-
-        private static void Set(object target, string name, object value)
-        {
-            target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
-        }
-
-        private static object Get(object target, string name)
-        {
-            return target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
-        }
-
-        private static object Call(object target, string name, params object[] args)
-        {
-            foreach (MethodInfo method in target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.NonPublic))
-                if (method.Name == name && method.GetParameters().Length == args.Length)
-                    return method.Invoke(target, args);
-            throw new MissingMethodException(name);
         }
 
         private static string Names(IList list)
@@ -59,7 +41,7 @@ namespace Galrono.Tests.FavouriteTables
         public void SelectedFavouritesMoveUpAndDownKeepingTheirSelection()
         {
             FormFavouriteTables form = NewForm();
-            IList tables = (IList)Get(form, "_favouriteTables");
+            IList tables = (IList)Reflect.Get(form, "_favouriteTables");
             foreach (string name in new[] { "Roads", "Rivers", "Towns" })
             {
                 object item = Activator.CreateInstance(Info, true);
@@ -67,21 +49,21 @@ namespace Galrono.Tests.FavouriteTables
                 Info.GetProperty("File").SetValue(item, "/data/" + name + ".tab");
                 tables.Add(item);
             }
-            DataGridView grid = (DataGridView)Get(form, "dataGridViewTables");
+            DataGridView grid = (DataGridView)Reflect.Get(form, "dataGridViewTables");
             form.CurrentType = FavouriteType.Table;
-            Call(form, "FillFavouritesList");
+            Reflect.Call(form, "FillFavouritesList");
             grid.ClearSelection();
             grid.Rows[2].Selected = true;
 
-            Call(form, "MoveSelectedUp");
+            Reflect.Call(form, "MoveSelectedUp");
             Assert.Equal("Roads Towns Rivers", Names(tables));
             Assert.True(grid.Rows[1].Selected);
 
-            Call(form, "MoveSelectedUp");
-            Call(form, "MoveSelectedUp");
+            Reflect.Call(form, "MoveSelectedUp");
+            Reflect.Call(form, "MoveSelectedUp");
             Assert.Equal("Towns Roads Rivers", Names(tables));
 
-            Call(form, "MoveSelectedDown");
+            Reflect.Call(form, "MoveSelectedDown");
             Assert.Equal("Roads Towns Rivers", Names(tables));
             form.Dispose();
         }

@@ -23,11 +23,6 @@ namespace Galrono.Tests.GASImporter
             return form;
         }
 
-        private static object Get(object target, string name)
-        {
-            return target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
-        }
-
         // An ioGAS project: a zip holding data.csv and metadata.xml.
         private static string MakeGas(string csv)
         {
@@ -51,14 +46,14 @@ namespace Galrono.Tests.GASImporter
             try
             {
                 Assert.True((bool)typeof(GasImporterForm).GetMethod("OpenGAS", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, new object[] { gas }));
-                DataTable data = (DataTable)Get(form, "_dataTable");
+                DataTable data = (DataTable)Reflect.Get(form, "_dataTable");
                 Assert.Equal(2, data.Rows.Count);
                 Assert.Equal("Cu_l0.5", data.Columns[4].ColumnName);
                 Assert.Equal("1.25", data.Rows[1]["Au_ppm"]);
-                Assert.Equal("Sample", ((ComboBox)Get(form, "keyFieldCombo")).SelectedItem);
-                Assert.Equal("East", ((ComboBox)Get(form, "eastingFieldCombo")).SelectedItem);
-                Assert.Equal("North", ((ComboBox)Get(form, "northingFieldCombo")).SelectedItem);
-                Assert.Contains("Au_ppm", ((ItemSelect)Get(form, "itemSelectDataCol")).SelectedItems);
+                Assert.Equal("Sample", ((ComboBox)Reflect.Get(form, "keyFieldCombo")).SelectedItem);
+                Assert.Equal("East", ((ComboBox)Reflect.Get(form, "eastingFieldCombo")).SelectedItem);
+                Assert.Equal("North", ((ComboBox)Reflect.Get(form, "northingFieldCombo")).SelectedItem);
+                Assert.Contains("Au_ppm", ((ItemSelect)Reflect.Get(form, "itemSelectDataCol")).SelectedItems);
             }
             finally
             {

@@ -39,8 +39,8 @@ namespace Galrono.Tests.GalronoIO
         public ProjectHost()
         {
             System.IO.Directory.CreateDirectory(Directory);
-            _instance = Static(typeof(MIConnection), "_instance").GetValue(null);
-            _defaultProject = Static(typeof(DrillholeProject), "_defaultProject").GetValue(null);
+            _instance = Reflect.Static(typeof(MIConnection), "_instance").GetValue(null);
+            _defaultProject = Reflect.Static(typeof(DrillholeProject), "_defaultProject").GetValue(null);
             MapInfo = new MIConnection(false);
             typeof(MIConnection).GetField("_mapInfoApp", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(MapInfo, this);
             typeof(MIConnection).GetField("_threadID", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(MapInfo, -2);
@@ -48,11 +48,6 @@ namespace Galrono.Tests.GalronoIO
             Store = new DataStore(MapInfoProvider.Instance);
             Store.Connect("DRILLHOLE");
             DataStore.DefaultStore = Store;
-        }
-
-        private static FieldInfo Static(Type type, string name)
-        {
-            return type.GetField(name, BindingFlags.Static | BindingFlags.NonPublic);
         }
 
         /// <summary>
@@ -141,8 +136,8 @@ namespace Galrono.Tests.GalronoIO
 
         public void Dispose()
         {
-            Static(typeof(MIConnection), "_instance").SetValue(null, _instance);
-            Static(typeof(DrillholeProject), "_defaultProject").SetValue(null, _defaultProject);
+            Reflect.Static(typeof(MIConnection), "_instance").SetValue(null, _instance);
+            Reflect.Static(typeof(DrillholeProject), "_defaultProject").SetValue(null, _defaultProject);
             DataStore.DefaultStore = _defaultStore;
             try { System.IO.Directory.Delete(Directory, true); } catch (IOException) { }
         }

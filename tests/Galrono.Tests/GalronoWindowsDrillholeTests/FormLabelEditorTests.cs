@@ -8,11 +8,6 @@ namespace Galrono.Tests.GalronoWindowsDrillholeTests
 {
     public class FormLabelEditorTests
     {
-        private static T Field<T>(object owner, string name)
-        {
-            return (T)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(owner);
-        }
-
         [Fact]
         public void PickedTokenIsInsertedAndReplacesTheTokenAroundTheSelection()
         {
@@ -22,9 +17,9 @@ namespace Galrono.Tests.GalronoWindowsDrillholeTests
             using (FormLabelEditor editor = new FormLabelEditor { CollarTable = collar })
             {
                 editor.Show();
-                ComboBox columns = Field<ComboBox>(editor, "comboBoxColumns");
-                ComboBox universal = Field<ComboBox>(editor, "comboBoxUniversal");
-                RichTextBox text = Field<RichTextBox>(editor, "expressionText");
+                ComboBox columns = Reflect.Get<ComboBox>(editor, "comboBoxColumns");
+                ComboBox universal = Reflect.Get<ComboBox>(editor, "comboBoxUniversal");
+                RichTextBox text = Reflect.Get<RichTextBox>(editor, "expressionText");
 
                 columns.SelectedIndex = 1;
                 Assert.Equal("{HOLEID}", editor.Label);

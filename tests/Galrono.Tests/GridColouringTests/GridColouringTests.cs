@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Drawing;
 using System.IO;
-using System.Reflection;
 using System.Runtime.Serialization;
 using System.Linq;
 using System.Windows.Forms;
@@ -28,37 +27,19 @@ namespace Galrono.Tests.GridColouringTests
             return dir;
         }
 
-        private static void Set(object target, string name, object value)
-        {
-            Type type = target.GetType();
-            while (type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public) == null)
-                type = type.BaseType;
-            type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
-        }
-
-        private static object Get(object target, string name)
-        {
-            return target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
-        }
-
-        private static void Call(object target, string name, params object[] args)
-        {
-            target.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(target, args);
-        }
-
         // The constructor connects to the host (and ends the process when none runs), so the
         // form is built as its constructor does, less the connection.
         private static GridColorForm NewForm(GridColorModel model)
         {
             GridColorForm form = (GridColorForm)FormatterServices.GetUninitializedObject(typeof(GridColorForm));
             typeof(UtilityForm).GetConstructor(Type.EmptyTypes).Invoke(form, null);
-            Set(form, "_model", model);
-            Set(form, "_autoColor", Color.FromArgb(0, Color.Black));
-            Call(form, "InitializeComponent");
-            Call(form, "SetupTables");
+            Reflect.Set(form, "_model", model);
+            Reflect.Set(form, "_autoColor", Color.FromArgb(0, Color.Black));
+            Reflect.Call(form, "InitializeComponent");
+            Reflect.Call(form, "SetupTables");
             // Opening a grid lists its bands after "none".
             foreach (string band in new[] { "comboBoxBandRed", "comboBoxBandGreen", "comboBoxBandBlue", "comboBoxBandIntensity" })
-                ((ComboBox)Get(form, band)).Items.Add("none");
+                ((ComboBox)Reflect.Get(form, band)).Items.Add("none");
             form.CreateControl();
             IntPtr handle = form.Handle;
             return form;
@@ -78,11 +59,11 @@ namespace Galrono.Tests.GridColouringTests
             model._colorLUT._list256 = new Color[256];
             using (GridColorForm form = NewForm(model))
             {
-                ComboBox combo = (ComboBox)Get(form, "comboGenerate");
+                ComboBox combo = (ComboBox)Reflect.Get(form, "comboGenerate");
                 combo.Items.Add(item);
                 combo.SelectedIndex = 0;
-                Set(form, "bPreventChangeMessages", false);
-                Call(form, "OnGenerateA", combo, EventArgs.Empty);
+                Reflect.Set(form, "bPreventChangeMessages", false);
+                Reflect.Call(form, "OnGenerateA", combo, EventArgs.Empty);
             }
             Assert.Equal(expected, model.listMetaRange.ToArray().Select(r => ((MetaRange)r)._dValue));
             MetaRange half = (MetaRange)model.listMetaRange[Array.IndexOf(expected, 50.0)];
@@ -102,7 +83,7 @@ namespace Galrono.Tests.GridColouringTests
             string dir = TempDir();
             File.WriteAllText(Path.Combine(dir, "Ramp.clr"), "!Ramp\n 0 255 0 0\n 1 0 0 255\n");
             MIConnection mapInfo = new MIConnection(false);
-            Set(mapInfo, "_strConfigDir", dir);
+            Reflect.Set(mapInfo, "_strConfigDir", dir);
             GridColorModel model = new GridColorModel();
             model._sNameLUT = "Ramp.clr";
 

@@ -11,11 +11,6 @@ namespace Galrono.Tests.GridQueryTests
     [Collection("WinForms")]
     public class GridQueryTests
     {
-        private static object Get(object target, string name)
-        {
-            return target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
-        }
-
         [Fact]
         public void Levels_KeepPercentileAndValueInStepOverTheGridRange()
         {
@@ -27,7 +22,7 @@ namespace Galrono.Tests.GridQueryTests
                 typeof(GridQueryForm).GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, null);
             typeof(GridQueryForm).GetField("_dGridMin", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(form, 100.0);
             typeof(GridQueryForm).GetField("_dGridMax", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(form, 300.0);
-            DataTable levels = (DataTable)Get(form, "_dataTable");
+            DataTable levels = (DataTable)Reflect.Get(form, "_dataTable");
 
             DataRow row = levels.NewRow();
             row["Percentile"] = 25.0;

@@ -17,17 +17,12 @@ namespace Galrono.Tests.GridUtilityBatchTests
         {
             MainForm form = (MainForm)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(MainForm));
             typeof(Form).GetConstructor(Type.EmptyTypes).Invoke(form, null);
-            Call(form, "InitializeComponent");
+            Reflect.Call(form, "InitializeComponent");
             typeof(MainForm).GetField("resman", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(form,
                 new System.Resources.ResourceManager("GridUtilityBatch.Resources.StringResources", typeof(MainForm).Assembly));
             form.UtilProperties = new ArrayList();
             IntPtr handle = form.GetListView().Handle;     // selection needs the list's window
             return form;
-        }
-
-        static object Call(object o, string name, params object[] args)
-        {
-            return o.GetType().GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Public).Invoke(o, args);
         }
 
         // Queues a job as buttonAdd_Click does once the grids and the utility are chosen.
@@ -50,14 +45,14 @@ namespace Galrono.Tests.GridUtilityBatchTests
             ListView list = form.GetListView();
 
             list.Items[2].Selected = true;
-            Call(form, "buttonUp_Click", null, EventArgs.Empty);
+            Reflect.Call(form, "buttonUp_Click", null, EventArgs.Empty);
             Assert.Equal("Slope", ((GridUtilityProperties)form.UtilProperties[1]).sUtilityName);
             Assert.Equal("Slope", list.Items[1].Text);
             Assert.Equal("c.ers", list.Items[1].SubItems[1].Text);
 
             list.Items[1].Selected = false;
             list.Items[0].Selected = true;
-            Call(form, "buttonDown_Click", null, EventArgs.Empty);
+            Reflect.Call(form, "buttonDown_Click", null, EventArgs.Empty);
             Assert.Equal(new[] { "Slope", "Resample", "Shift" },
                 new[] { list.Items[0].Text, list.Items[1].Text, list.Items[2].Text });
             Assert.IsType<ResampleProperties>(form.UtilProperties[1]);

@@ -34,18 +34,8 @@ namespace Galrono.Tests.ImageToolsTests
             ImageToolsForm form = (ImageToolsForm)FormatterServices.GetUninitializedObject(typeof(ImageToolsForm));
             typeof(UtilityForm).GetConstructor(Type.EmptyTypes).Invoke(form, null);
             typeof(ImageToolsForm).GetField("_imageLock", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(form, new object());
-            Call(form, "InitializeComponent");
+            Reflect.Call(form, "InitializeComponent");
             return form;
-        }
-
-        private static object Call(object target, string name, params object[] args)
-        {
-            return target.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(target, args);
-        }
-
-        private static object Get(object target, string name)
-        {
-            return target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
         }
 
         [Fact]
@@ -113,29 +103,29 @@ namespace Galrono.Tests.ImageToolsTests
         [InlineData(".ecw", GalronoTIFFTypes.Unknown)]
         public void FindType_MapsTheExtensionToTheImageFormat(string ext, GalronoTIFFTypes type)
         {
-            Assert.Equal((int)type, Call(NewForm(), "FindType", ext));
+            Assert.Equal((int)type, Reflect.Call(NewForm(), "FindType", ext));
         }
 
         [Fact]
         public void FilterButtons_AddTheFilterWithItsStartingOption_ThatTheChainReadsBack()
         {
             ImageToolsForm form = NewForm();
-            ListBox order = (ListBox)Get(form, "filterOrder");
-            Call(form, "filterBtn_Click", Get(form, "sharpenBtn"), EventArgs.Empty);
-            Call(form, "filterBtn_Click", Get(form, "quickEdgeBtn"), EventArgs.Empty);
+            ListBox order = (ListBox)Reflect.Get(form, "filterOrder");
+            Reflect.Call(form, "filterBtn_Click", Reflect.Get(form, "sharpenBtn"), EventArgs.Empty);
+            Reflect.Call(form, "filterBtn_Click", Reflect.Get(form, "quickEdgeBtn"), EventArgs.Empty);
 
-            Assert.Equal(new object[] { ((Button)Get(form, "sharpenBtn")).Text + " (11)", ((Button)Get(form, "quickEdgeBtn")).Text }, new object[] { order.Items[0], order.Items[1] });
-            Assert.Equal(11, Call(form, "GetFilterOptionValue", order.Items[0]));
-            Assert.Equal(-1, Call(form, "GetFilterOptionValue", order.Items[1]));
-            Assert.Equal(11, Call(form, "GetFilterOptionValue", Call(form, "SetFilterOptionValue", "Smooth (1)", 11)));
+            Assert.Equal(new object[] { ((Button)Reflect.Get(form, "sharpenBtn")).Text + " (11)", ((Button)Reflect.Get(form, "quickEdgeBtn")).Text }, new object[] { order.Items[0], order.Items[1] });
+            Assert.Equal(11, Reflect.Call(form, "GetFilterOptionValue", order.Items[0]));
+            Assert.Equal(-1, Reflect.Call(form, "GetFilterOptionValue", order.Items[1]));
+            Assert.Equal(11, Reflect.Call(form, "GetFilterOptionValue", Reflect.Call(form, "SetFilterOptionValue", "Smooth (1)", 11)));
         }
 
         [Fact]
         public void LoadImage_ReportsTheMissingImageLibrary()
         {
             ImageToolsForm form = NewForm();
-            Assert.False((bool)Call(form, "LoadImage", "/tmp/none.png"));
-            Assert.Contains("cximage", (string)Get(form, "_lastImageError"));
+            Assert.False((bool)Reflect.Call(form, "LoadImage", "/tmp/none.png"));
+            Assert.Contains("cximage", (string)Reflect.Get(form, "_lastImageError"));
         }
     }
 }

@@ -61,45 +61,27 @@ namespace Galrono.Tests.ImageUtilityTests
             foreach (FieldInfo field in typeof(ImageReproject).GetFields(BindingFlags.Instance | BindingFlags.NonPublic))
                 if (field.FieldType.IsGenericType)
                     field.SetValue(form, Activator.CreateInstance(field.FieldType));
-            Set(form, "backgroundWorker1", new BackgroundWorker());
-            Call(form, "InitializeComponent");
-            Call(form, "SetupUI", (object)new[] { mode });
+            Reflect.Set(form, "backgroundWorker1", new BackgroundWorker());
+            Reflect.Call(form, "InitializeComponent");
+            Reflect.Call(form, "SetupUI", (object)new[] { mode });
             MIConnection mapInfo = new MIConnection(false);
-            Set(mapInfo, "_mapInfoApp", host);
-            Set(mapInfo, "_threadID", -2);
-            Set(form, "_mapInfo", mapInfo);
+            Reflect.Set(mapInfo, "_mapInfoApp", host);
+            Reflect.Set(mapInfo, "_threadID", -2);
+            Reflect.Set(form, "_mapInfo", mapInfo);
 
             string dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
             object info = Activator.CreateInstance(typeof(ImageReproject).Assembly.GetType("ImageUtility.ImageInfo"), true);
             info.GetType().GetField("strTableName").SetValue(info, "Photo");
             info.GetType().GetField("strPathFileTAB").SetValue(info, Path.Combine(dir, "Photo.tab"));
             info.GetType().GetField("strPathFileIMG").SetValue(info, Path.Combine(dir, "Photo.png"));
-            ((IList)Get(form, "listImageInfo")).Add(info);
-            ListBox images = (ListBox)Get(form, "lstImageTables");
+            ((IList)Reflect.Get(form, "listImageInfo")).Add(info);
+            ListBox images = (ListBox)Reflect.Get(form, "lstImageTables");
             images.Items.Add("Photo");
             images.SetSelected(0, true);
-            ((TextBox)Get(form, "textScale")).Text = "50";
-            ((ComboBox)Get(form, "cmbFormat")).SelectedIndex = 2;
-            ((RadioButton)Get(form, "rbImageFolder")).Checked = true;
+            ((TextBox)Reflect.Get(form, "textScale")).Text = "50";
+            ((ComboBox)Reflect.Get(form, "cmbFormat")).SelectedIndex = 2;
+            ((RadioButton)Reflect.Get(form, "rbImageFolder")).Checked = true;
             return form;
-        }
-
-        private static void Set(object target, string name, object value)
-        {
-            Type type = target.GetType();
-            while (type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic) == null)
-                type = type.BaseType;
-            type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
-        }
-
-        private static object Get(object target, string name)
-        {
-            return target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
-        }
-
-        private static object Call(object target, string name, params object[] args)
-        {
-            return target.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(target, args);
         }
 
         [Fact]
@@ -109,64 +91,64 @@ namespace Galrono.Tests.ImageUtilityTests
             host.Rows.Add(new double[] { (int)ObjectType.Rect, 1, 2, 11, 7 });
             host.Rows.Add(new double[] { (int)ObjectType.Line, 0, 0, 5, 5 });
             ImageReproject form = NewForm("clip", host);
-            ComboBox polygons = (ComboBox)Get(form, "cmbPolygonTables");
+            ComboBox polygons = (ComboBox)Reflect.Get(form, "cmbPolygonTables");
             polygons.Items.Add("* Selection *");
             polygons.SelectedIndex = 0;
-            ((ColorButton)Get(form, "btnClipColour")).Color = Color.FromArgb(200, 100, 50);
+            ((ColorButton)Reflect.Get(form, "btnClipColour")).Color = Color.FromArgb(200, 100, 50);
 
-            Call(form, "doProcessing");
+            Reflect.Call(form, "doProcessing");
 
             Assert.Equal("Image Clip", form.Text);
-            Assert.Equal("POLYSTART 1 2 1 7 11 7 11 2 1 2 POLYEND", Get(form, "m_sFileVec"));
+            Assert.Equal("POLYSTART 1 2 1 7 11 7 11 2 1 2 POLYEND", Reflect.Get(form, "m_sFileVec"));
             Assert.Contains("Set CoordSys Table Photo", host.Done);
-            Assert.Equal(0, Get(form, "m_nClipOutside"));
-            Assert.Equal(13132850, Get(form, "m_nNullRGB"));
-            Assert.Equal(255, Get(form, "m_nNullOpacity"));
-            Assert.Equal("_clipped", Get(form, "m_sSuffix"));
-            Assert.Equal(".png", Get(form, "m_sOutputExt"));
-            Assert.Equal(50.0, Get(form, "m_dScale"));
+            Assert.Equal(0, Reflect.Get(form, "m_nClipOutside"));
+            Assert.Equal(13132850, Reflect.Get(form, "m_nNullRGB"));
+            Assert.Equal(255, Reflect.Get(form, "m_nNullOpacity"));
+            Assert.Equal("_clipped", Reflect.Get(form, "m_sSuffix"));
+            Assert.Equal(".png", Reflect.Get(form, "m_sOutputExt"));
+            Assert.Equal(50.0, Reflect.Get(form, "m_dScale"));
         }
 
         [Fact]
         public void Reproject_PassesTheProjectionAndMethod_AndWhiteForATransparentBackground()
         {
             ImageReproject form = NewForm("-reproject", new SelectionHost());
-            ((TextBox)Get(form, "projectionLabel")).Text = "Longitude / Latitude";
-            Set(form, "_strProjectionDst", "CoordSys Earth Projection 1, 104");
+            ((TextBox)Reflect.Get(form, "projectionLabel")).Text = "Longitude / Latitude";
+            Reflect.Set(form, "_strProjectionDst", "CoordSys Earth Projection 1, 104");
             form.cmbInterpolation.SelectedIndex = 1;
-            ((ColorButton)Get(form, "btnNullColour")).Color = Color.Transparent;
+            ((ColorButton)Reflect.Get(form, "btnNullColour")).Color = Color.Transparent;
 
-            Call(form, "doProcessing");
+            Reflect.Call(form, "doProcessing");
 
             Assert.Equal("Image Reproject", form.Text);
-            Assert.Equal("CoordSys Earth Projection 1, 104", Get(form, "m_sProjOut"));
-            Assert.Equal(2, Get(form, "m_nMethod"));
-            Assert.Equal(0, Get(form, "m_nGridShift"));
-            Assert.Equal(0xFFFFFF, Get(form, "m_nNullRGB"));
-            Assert.Equal(0, Get(form, "m_nNullOpacity"));
-            Assert.Equal("_reproject", Get(form, "m_sSuffix"));
+            Assert.Equal("CoordSys Earth Projection 1, 104", Reflect.Get(form, "m_sProjOut"));
+            Assert.Equal(2, Reflect.Get(form, "m_nMethod"));
+            Assert.Equal(0, Reflect.Get(form, "m_nGridShift"));
+            Assert.Equal(0xFFFFFF, Reflect.Get(form, "m_nNullRGB"));
+            Assert.Equal(0, Reflect.Get(form, "m_nNullOpacity"));
+            Assert.Equal("_reproject", Reflect.Get(form, "m_sSuffix"));
         }
 
         [Fact]
         public void OutputSize_FollowsTheScale_AndFlagsBadImages()
         {
             ImageReproject form = NewForm("clip", new SelectionHost());
-            TextBox scale = (TextBox)Get(form, "textScale");
-            Assert.Equal("500 x 320", Call(form, "calculateUse", 1001, 640, 0, 0));
-            Assert.Equal("500 x 320 (not rectified)", Call(form, "calculateUse", 1001, 640, 0, -19));
-            Assert.Equal("0 x 320 (error)", Call(form, "calculateUse", 1, 640, -20, 0));
+            TextBox scale = (TextBox)Reflect.Get(form, "textScale");
+            Assert.Equal("500 x 320", Reflect.Call(form, "calculateUse", 1001, 640, 0, 0));
+            Assert.Equal("500 x 320 (not rectified)", Reflect.Call(form, "calculateUse", 1001, 640, 0, -19));
+            Assert.Equal("0 x 320 (error)", Reflect.Call(form, "calculateUse", 1, 640, -20, 0));
             scale.Text = "150";
-            Assert.Equal("error", Call(form, "calculateUse", 10, 10, 0, 0));
+            Assert.Equal("error", Reflect.Call(form, "calculateUse", 10, 10, 0, 0));
             scale.Text = "x";
-            Assert.Equal("error", Call(form, "calculateUse", 10, 10, 0, 0));
+            Assert.Equal("error", Reflect.Call(form, "calculateUse", 10, 10, 0, 0));
         }
 
         [Fact]
         public void ImageHeader_ReadsKeyValuePairs()
         {
             ImageReproject form = NewForm("clip", new SelectionHost());
-            Assert.Equal(480, Call(form, "getKeyInt", "width:640\nheight:480\nrecterr:-19\n", "height"));
-            Assert.Equal("-19", Call(form, "getKeyValue", "width:640\nheight:480\nrecterr:-19\n", "recterr"));
+            Assert.Equal(480, Reflect.Call(form, "getKeyInt", "width:640\nheight:480\nrecterr:-19\n", "height"));
+            Assert.Equal("-19", Reflect.Call(form, "getKeyValue", "width:640\nheight:480\nrecterr:-19\n", "recterr"));
         }
     }
 }

@@ -33,27 +33,15 @@ namespace Galrono.Tests.LASImportTests
             public string Value { get { string v; return Globals.TryGetValue(_name, out v) ? v : ""; } set { } }
         }
 
-        private static object Member(object target, string name, object value = null, bool set = false)
-        {
-            const BindingFlags flags = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
-            Type type = target.GetType();
-            while (type.GetField(name, flags) == null && type.GetProperty(name, flags) == null)
-                type = type.BaseType;
-            FieldInfo field = type.GetField(name, flags);
-            if (set)
-                field.SetValue(target, value);
-            return field != null ? field.GetValue(target) : type.GetProperty(name, flags).GetValue(target);
-        }
-
         private GalronoConnection Connect()
         {
             var host = new FakeHost();
             host.Globals["g_strCurrentProjectName"] = "Demo";
             host.Globals["DrillPath"] = _dir;
             var connection = new GalronoConnection(false);
-            object core = Member(connection, "_core");
-            Member(core, "_mapInfoApp", host, true);
-            Member(core, "_threadID", Thread.CurrentThread.ManagedThreadId, true);
+            object core = Reflect.Get(connection, "_core");
+            Reflect.Set(core, "_mapInfoApp", host);
+            Reflect.Set(core, "_threadID", Thread.CurrentThread.ManagedThreadId);
             return connection;
         }
 
@@ -76,12 +64,12 @@ namespace Galrono.Tests.LASImportTests
             GalronoConnection connection = Connect();
             var project = new DrillholeProject(connection) { NewTableName = "GammaLog" };
             var operation = (ImportOperation)Activator.CreateInstance(typeof(ImportOperation), true);
-            Member(operation, "_mapInfo", connection, true);
+            Reflect.Set(operation, "_mapInfo", connection);
             operation.LASFiles = new List<string> { las };
             typeof(ImportOperation).GetMethod("Setup", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(operation, new object[] { template, project });
             typeof(ImportOperation).GetMethod("ProcessLASFiles", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(operation, null);
 
-            var table = (DataTable)Member(operation, "DownholeDatastore");
+            var table = (DataTable)Reflect.Property(operation, "DownholeDatastore");
             Assert.Equal(new[] { "HoleID", "DFrom", "DTo", "GR" }, table.Columns.Cast<DataColumn>().Select(c => c.ColumnName));
             Assert.Equal(2, table.Rows.Count);
             Assert.Equal(new object[] { "DH001", 1.0, 1.0, 45.2 }, table.Rows[0].ItemArray);

@@ -91,16 +91,16 @@ namespace Galrono.Tests.LeapfrogExporterTests
             var host = new MapHost();
             Wizard wizard = (Wizard)FormatterServices.GetUninitializedObject(typeof(Wizard));
             typeof(UtilityForm).GetConstructor(Type.EmptyTypes).Invoke(wizard, null);
-            Set(wizard, "m_listProcessOut", new List<TableInfo>());
-            Call(wizard, "InitializeComponent");
+            Reflect.Set(wizard, "m_listProcessOut", new List<TableInfo>());
+            Reflect.Call(wizard, "InitializeComponent");
             MIConnection mapInfo = new MIConnection(false);
-            Set(mapInfo, "_mapInfoApp", host);
-            Set(mapInfo, "_threadID", -2);
-            Set(wizard, "_mapInfo", mapInfo);
-            Set(wizard, "_activeMapperWindowID", 7);
-            Set(wizard, "m_sProcessCoordSysDst", "CoordSys Earth Projection 1, 104");
+            Reflect.Set(mapInfo, "_mapInfoApp", host);
+            Reflect.Set(mapInfo, "_threadID", -2);
+            Reflect.Set(wizard, "_mapInfo", mapInfo);
+            Reflect.Set(wizard, "_activeMapperWindowID", 7);
+            Reflect.Set(wizard, "m_sProcessCoordSysDst", "CoordSys Earth Projection 1, 104");
 
-            var e = Assert.Throws<TargetInvocationException>(() => Call(wizard, "backgroundWorker1_RunWorkerCompleted", null, null));
+            var e = Assert.Throws<TargetInvocationException>(() => Reflect.Call(wizard, "backgroundWorker1_RunWorkerCompleted", null, null));
 
             // The extents are read while the session is in the map's projection, which is then
             // put back; the native library reprojects them (absent here).
@@ -108,19 +108,6 @@ namespace Galrono.Tests.LeapfrogExporterTests
             Assert.Contains("Set CoordSys Earth Projection 8, 104, \"m\", 117, 0, 0.9996, 500000, 10000000", host.Log);
             Assert.Equal("Set CoordSys Earth Projection 1, 104", host.Log.Last());
             Assert.Equal(4, host.Log.Count(l => l.StartsWith("Format$(MapperInfo(7, ")));
-        }
-
-        private static void Set(object target, string name, object value)
-        {
-            Type t = target.GetType();
-            FieldInfo f = null;
-            while (f == null && t != null) { f = t.GetField(name, BindingFlags.NonPublic | BindingFlags.Instance); t = t.BaseType; }
-            f.SetValue(target, value);
-        }
-
-        private static object Call(object target, string name, params object[] args)
-        {
-            return target.GetType().GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(target, args);
         }
     }
 }

@@ -37,24 +37,6 @@ namespace Galrono.Tests.LocalGridTests
             public object MBApplications { get { return null; } }
         }
 
-        private static void Set(object target, string name, object value)
-        {
-            Type type = target.GetType();
-            while (type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic) == null)
-                type = type.BaseType;
-            type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
-        }
-
-        private static object Get(object target, string name)
-        {
-            return target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
-        }
-
-        private static void Call(object target, string name)
-        {
-            target.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(target, new object[] { null, EventArgs.Empty });
-        }
-
         [Fact]
         public void Ok_TurnsScalesAndShiftsTheSiteGridOntoTheMap()
         {
@@ -63,25 +45,25 @@ namespace Galrono.Tests.LocalGridTests
             MapHost host = new MapHost();
             LocalGridForm form = (LocalGridForm)FormatterServices.GetUninitializedObject(typeof(LocalGridForm));
             typeof(UtilityForm).GetConstructor(Type.EmptyTypes).Invoke(form, null);
-            Set(form, "_advancedOptions", new AdvancedOptions { PegNumberPrefix = "P" });
+            Reflect.Set(form, "_advancedOptions", new AdvancedOptions { PegNumberPrefix = "P" });
             form.GetType().GetMethod("InitializeComponent", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, null);
             MIConnection mapInfo = new MIConnection(false);
-            Set(mapInfo, "_mapInfoApp", host);
-            Set(mapInfo, "_threadID", -2);
-            Set(form, "_mapInfo", mapInfo);
-            Call(form, "LocalGridForm_Load");
+            Reflect.Set(mapInfo, "_mapInfoApp", host);
+            Reflect.Set(mapInfo, "_threadID", -2);
+            Reflect.Set(form, "_mapInfo", mapInfo);
+            Reflect.Call(form, "LocalGridForm_Load");
 
             // Traverse lines run at azimuth 90 (site north is map east), two of them 50 apart to
             // the right, with 4 pegs 10 apart; the site is drawn at twice its size.
-            ((RadioButton)Get(form, "radioTraverse")).Checked = true;
+            ((RadioButton)Reflect.Get(form, "radioTraverse")).Checked = true;
             string[] values = { "textXMap", "1000", "textYMap", "5000", "textXLocal", "0", "textYLocal", "0", "textAngle", "90",
                 "textScale", "2", "textNumPegs", "4", "textPegSpacing", "10", "textNumLines", "2", "textLineSpacing", "50",
                 "textPointFile", Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".tab") };
             for (int i = 0; i < values.Length; i += 2)
-                ((TextBox)Get(form, values[i])).Text = values[i + 1];
-            ((CheckBox)Get(form, "checkAddToMapper")).Checked = false;
+                ((TextBox)Reflect.Get(form, values[i])).Text = values[i + 1];
+            ((CheckBox)Reflect.Get(form, "checkAddToMapper")).Checked = false;
 
-            Call(form, "okButton_Click");
+            Reflect.Call(form, "okButton_Click");
 
             List<string> points = new List<string>();
             foreach (string command in host.Commands)

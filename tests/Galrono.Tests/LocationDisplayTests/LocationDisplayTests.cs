@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Drawing;
 using System.Linq;
-using System.Reflection;
 using System.Runtime.Serialization;
 using System.Windows.Forms;
 using Galrono;
@@ -46,52 +45,33 @@ namespace Galrono.Tests.LocationDisplayTests
         {
             LocationDisplayForm form = (LocationDisplayForm)FormatterServices.GetUninitializedObject(typeof(LocationDisplayForm));
             typeof(UtilityForm).GetConstructor(Type.EmptyTypes).Invoke(form, null);
-            Set(form, "_dataTable", new DataTable("Details"));
-            Set(form, "_distUnits", "m");
-            Set(form, "_expandHeight", 200);
-            Set(form, "_table", string.Empty);
-            Call(form, "InitializeComponent");
+            Reflect.Set(form, "_dataTable", new DataTable("Details"));
+            Reflect.Set(form, "_distUnits", "m");
+            Reflect.Set(form, "_expandHeight", 200);
+            Reflect.Set(form, "_table", string.Empty);
+            Reflect.Call(form, "InitializeComponent");
             MIConnection mapInfo = new MIConnection(false);
-            Set(mapInfo, "_mapInfoApp", host);
-            Set(mapInfo, "_threadID", -2);
-            Set(form, "_mapInfo", mapInfo);
-            DataTable details = (DataTable)Get(form, "_dataTable");
+            Reflect.Set(mapInfo, "_mapInfoApp", host);
+            Reflect.Set(mapInfo, "_threadID", -2);
+            Reflect.Set(form, "_mapInfo", mapInfo);
+            DataTable details = (DataTable)Reflect.Get(form, "_dataTable");
             details.Columns.Add("Field");
             details.Columns.Add("Value");
-            ((DataGrid)Get(form, "dataGrid")).DataSource = details;
+            ((DataGrid)Reflect.Get(form, "dataGrid")).DataSource = details;
             typeof(Form).GetEvent("Load").RemoveEventHandler(form, Delegate.CreateDelegate(typeof(EventHandler), form, "LocationDisplayForm_Load"));
             form.Show();
             Layers(form).Items.AddRange(new object[] { "None", "Wells" });
             return form;
         }
 
-        private static void Set(object target, string name, object value)
-        {
-            Type type = target.GetType();
-            while (type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic) == null)
-                type = type.BaseType;
-            type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
-        }
-
-        private static object Get(object target, string name)
-        {
-            return target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
-        }
-
-        private static object Call(object target, string name, params object[] args)
-        {
-            MethodInfo method = target.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic);
-            return method.Invoke(target, method.GetParameters().Length == 0 ? null : args);
-        }
-
         private static ComboBox Layers(LocationDisplayForm form)
         {
-            return (ComboBox)Get(form, "layerList");
+            return (ComboBox)Reflect.Get(form, "layerList");
         }
 
         private static string[] Details(LocationDisplayForm form)
         {
-            return ((DataTable)Get(form, "_dataTable")).Rows.Cast<DataRow>().Select(r => r[0] + "=" + r[1]).ToArray();
+            return ((DataTable)Reflect.Get(form, "_dataTable")).Rows.Cast<DataRow>().Select(r => r[0] + "=" + r[1]).ToArray();
         }
 
         [Fact]
@@ -104,9 +84,9 @@ namespace Galrono.Tests.LocationDisplayTests
                 Layers(form).SelectedIndex = 1;
                 Assert.Equal(new[] { "HoleID=- Empty -", "Depth=- Empty -" }, Details(form));
 
-                Set(form, "_lastMoveLocation", new PointF(1000, 2000));
-                Set(form, "_dPixelToLocationScaleX", 2.5);
-                Set(form, "_dPixelToLocationScaleY", 0.5);
+                Reflect.Set(form, "_lastMoveLocation", new PointF(1000, 2000));
+                Reflect.Set(form, "_dPixelToLocationScaleX", 2.5);
+                Reflect.Set(form, "_dPixelToLocationScaleY", 0.5);
                 host.Answers["TableInfo(_resultIntersection, 8)"] = "1";
                 form.FillDetails("Wells");
 
@@ -134,14 +114,14 @@ namespace Galrono.Tests.LocationDisplayTests
             try
             {
                 form.MinimumSize = new Size(300, 150);
-                Set(form, "_expandHeight", 120);
+                Reflect.Set(form, "_expandHeight", 120);
                 Layers(form).SelectedIndex = 1;
                 Assert.Equal(270, form.Height);
-                Assert.True(((DataGrid)Get(form, "dataGrid")).Visible);
+                Assert.True(((DataGrid)Reflect.Get(form, "dataGrid")).Visible);
 
                 Layers(form).SelectedIndex = 0;
                 Assert.Equal(150, form.Height);
-                Assert.False(((DataGrid)Get(form, "dataGrid")).Visible);
+                Assert.False(((DataGrid)Reflect.Get(form, "dataGrid")).Visible);
                 Assert.Empty(Details(form));
             }
             finally
@@ -158,7 +138,7 @@ namespace Galrono.Tests.LocationDisplayTests
         public void Bearing_IsClockwiseFromUpOnTheScreen(int dx, int dy, double bearing)
         {
             LocationDisplayForm form = (LocationDisplayForm)FormatterServices.GetUninitializedObject(typeof(LocationDisplayForm));
-            Assert.Equal(bearing, (double)Call(form, "Bearing", new PointF(100, 100), new PointF(100 + dx, 100 + dy)), 6);
+            Assert.Equal(bearing, (double)Reflect.Call(form, "Bearing", new PointF(100, 100), new PointF(100 + dx, 100 + dy)), 6);
         }
     }
 }

@@ -54,38 +54,16 @@ namespace Galrono.Tests.MultiColumnUpdateTests
         {
             MultiColumnUpdateForm form = (MultiColumnUpdateForm)FormatterServices.GetUninitializedObject(typeof(MultiColumnUpdateForm));
             typeof(UtilityForm).GetConstructor(Type.EmptyTypes).Invoke(form, null);
-            Call(form, "InitializeComponent");
+            Reflect.Call(form, "InitializeComponent");
             FieldInfo instance = typeof(MIConnection).GetField("_instance", BindingFlags.Static | BindingFlags.NonPublic);
             object previous = instance.GetValue(null);
             MIConnection mapInfo = new MIConnection(false);
             instance.SetValue(null, previous);
-            Set(mapInfo, "_mapInfoApp", host);
-            Set(mapInfo, "_threadID", -2);
-            Set(form, "_mapInfo", mapInfo);
-            Call(form, "MultiColumnUpdateForm_Load");
+            Reflect.Set(mapInfo, "_mapInfoApp", host);
+            Reflect.Set(mapInfo, "_threadID", -2);
+            Reflect.Set(form, "_mapInfo", mapInfo);
+            Reflect.Call(form, "MultiColumnUpdateForm_Load");
             return form;
-        }
-
-        private static void Set(object target, string name, object value)
-        {
-            Type type = target.GetType();
-            while (type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic) == null)
-                type = type.BaseType;
-            type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
-        }
-
-        private static T Get<T>(object target, string name)
-        {
-            Type type = target.GetType();
-            while (type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic) == null)
-                type = type.BaseType;
-            return (T)type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
-        }
-
-        private static void Call(object target, string name)
-        {
-            MethodInfo method = target.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic);
-            method.Invoke(target, method.GetParameters().Length == 0 ? null : new object[] { null, EventArgs.Empty });
         }
 
         // Picks Assays.HoleID as the source and Collars.HoleID as the target key, and pairs the
@@ -93,11 +71,11 @@ namespace Galrono.Tests.MultiColumnUpdateTests
         private static MultiColumnUpdateForm Mapped(Host host)
         {
             MultiColumnUpdateForm form = NewForm(host);
-            Get<ComboBox>(form, "sourceTableList").SelectedItem = "Assays";
-            Get<ComboBox>(form, "destTableList").SelectedItem = "Collars";
-            Get<ComboBox>(form, "sourceKeyList").SelectedItem = "HoleID";
-            Get<ComboBox>(form, "destKeyList").SelectedItem = "HoleID";
-            Call(form, "mapByNameBtn_Click");
+            Reflect.Get<ComboBox>(form, "sourceTableList").SelectedItem = "Assays";
+            Reflect.Get<ComboBox>(form, "destTableList").SelectedItem = "Collars";
+            Reflect.Get<ComboBox>(form, "sourceKeyList").SelectedItem = "HoleID";
+            Reflect.Get<ComboBox>(form, "destKeyList").SelectedItem = "HoleID";
+            Reflect.Call(form, "mapByNameBtn_Click");
             return form;
         }
 
@@ -133,19 +111,19 @@ namespace Galrono.Tests.MultiColumnUpdateTests
             MultiColumnUpdateForm form = Mapped(host);
             try
             {
-                Call(form, "updateBtn_Click");
+                Reflect.Call(form, "updateBtn_Click");
 
                 Assert.Equal(new[] {
                     "Set Table Collars Undo Off",
                     "Add Column Collars (Au) From Assays Set To Au Where HoleID = HoleID",
                     "Add Column Collars (Cu) From Assays Set To Cu Where HoleID = HoleID",
                     "Set Table Collars Undo On" }, host.Done);
-                Assert.Equal("25 records", Get<Label>(form, "statusLabel").Text);
+                Assert.Equal("25 records", Reflect.Get<Label>(form, "statusLabel").Text);
 
                 // With undo allowed the table's undo is left alone.
                 host.Done.Clear();
-                Get<CheckBox>(form, "allowUndoCheck").Checked = true;
-                Call(form, "updateBtn_Click");
+                Reflect.Get<CheckBox>(form, "allowUndoCheck").Checked = true;
+                Reflect.Call(form, "updateBtn_Click");
                 Assert.Equal(2, host.Done.Count);
             }
             finally
@@ -162,12 +140,12 @@ namespace Galrono.Tests.MultiColumnUpdateTests
             MultiColumnUpdateForm form = Mapped(host);
             try
             {
-                Assert.Equal(new[] { "Error: Cu Field of type Char cannot be mapped to Cu Field of Type Integer" }, Alerts(() => Call(form, "updateBtn_Click")));
+                Assert.Equal(new[] { "Error: Cu Field of type Char cannot be mapped to Cu Field of Type Integer" }, Alerts(() => Reflect.Call(form, "updateBtn_Click")));
                 Assert.Empty(host.Done);
 
                 host.Answers.Remove("ColumnInfo(Collars, Cu, 3)");
-                Get<DataGridView>(form, "mappingGrid").Rows[1].Cells[1].Value = "Au";
-                Assert.Equal(new[] { "Error: Target Table is invalid. It has at least one field used multiple times" }, Alerts(() => Call(form, "updateBtn_Click")));
+                Reflect.Get<DataGridView>(form, "mappingGrid").Rows[1].Cells[1].Value = "Au";
+                Assert.Equal(new[] { "Error: Target Table is invalid. It has at least one field used multiple times" }, Alerts(() => Reflect.Call(form, "updateBtn_Click")));
                 Assert.Empty(host.Done);
             }
             finally
@@ -190,10 +168,10 @@ namespace Galrono.Tests.MultiColumnUpdateTests
                 host.Answers["TableInfo(Assays, 19)"] = Path.Combine(dir, "Assays.tab");
                 host.Answers["TableInfo(Collars, 19)"] = Path.Combine(dir, "Collars.tab");
                 host.Answers["ColumnInfo(Assays, HoleID, 6)"] = "T";
-                ComboBox sourceKey = Get<ComboBox>(form, "sourceKeyList"), destKey = Get<ComboBox>(form, "destKeyList");
-                ErrorProvider warnings = Get<ErrorProvider>(form, "_warningProvider");
-                Get<ComboBox>(form, "sourceTableList").SelectedItem = "Assays";
-                Get<ComboBox>(form, "destTableList").SelectedItem = "Collars";
+                ComboBox sourceKey = Reflect.Get<ComboBox>(form, "sourceKeyList"), destKey = Reflect.Get<ComboBox>(form, "destKeyList");
+                ErrorProvider warnings = Reflect.Get<ErrorProvider>(form, "_warningProvider");
+                Reflect.Get<ComboBox>(form, "sourceTableList").SelectedItem = "Assays";
+                Reflect.Get<ComboBox>(form, "destTableList").SelectedItem = "Collars";
 
                 sourceKey.SelectedItem = "HoleID";
                 Assert.Equal("", warnings.GetError(sourceKey));

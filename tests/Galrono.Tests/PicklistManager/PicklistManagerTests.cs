@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Runtime.Serialization;
 using System.Windows.Forms;
 using Galrono;
@@ -45,21 +44,10 @@ namespace Galrono.Tests.PicklistManagerTests
             Directory.Delete(_folder, true);
         }
 
-        private static void Set(object target, string name, object value)
-        {
-            Type type = target.GetType();
-            while (type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic) == null)
-                type = type.BaseType;
-            type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
-        }
-
         private static void Click(Form form, string handler, string folder)
         {
-            Type type = form.GetType();
-            while (type.GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic) == null)
-                type = type.BaseType;
-            ((TextBox)type.GetField("folderEdit", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form)).Text = folder;
-            type.GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, new object[] { null, EventArgs.Empty });
+            Reflect.Get<TextBox>(form, "folderEdit").Text = folder;
+            Reflect.Call(form, handler);
         }
 
         // The legend class connects to the host when made, so it is made as its constructor
@@ -68,9 +56,9 @@ namespace Galrono.Tests.PicklistManagerTests
         {
             DrillholeLegend legend = (DrillholeLegend)FormatterServices.GetUninitializedObject(typeof(DrillholeLegend));
             MIConnection mapInfo = new MIConnection(false);
-            Set(mapInfo, "_mapInfoApp", new PenHost());
-            Set(mapInfo, "_threadID", -2);
-            Set(legend, "_mapInfo", mapInfo);
+            Reflect.Set(mapInfo, "_mapInfoApp", new PenHost());
+            Reflect.Set(mapInfo, "_threadID", -2);
+            Reflect.Set(legend, "_mapInfo", mapInfo);
             return legend;
         }
 
@@ -84,7 +72,7 @@ namespace Galrono.Tests.PicklistManagerTests
             };
             using (ExportLEG export = new ExportLEG(styles, "Rocks"))
             {
-                Set(export, "_legend", NewLegend());
+                Reflect.Set(export, "_legend", NewLegend());
                 Click(export, "okBtn_Click", _folder);
                 Assert.Equal(DialogResult.OK, export.DialogResult);
             }

@@ -55,8 +55,8 @@ namespace Galrono.Tests.ScalebarTests
             object previous = instance.GetValue(null);
             MIConnection mapInfo = new MIConnection(false);
             instance.SetValue(null, previous);
-            Set(mapInfo, "_mapInfoApp", host);
-            Set(mapInfo, "_threadID", -2);
+            Reflect.Set(mapInfo, "_mapInfoApp", host);
+            Reflect.Set(mapInfo, "_threadID", -2);
             return mapInfo;
         }
 
@@ -66,28 +66,9 @@ namespace Galrono.Tests.ScalebarTests
         {
             T form = (T)FormatterServices.GetUninitializedObject(typeof(T));
             baseType.GetConstructor(Type.EmptyTypes).Invoke(form, null);
-            Call(form, "InitializeComponent");
-            Set(form, "_mapInfo", mapInfo);
+            Reflect.Call(form, "InitializeComponent");
+            Reflect.Set(form, "_mapInfo", mapInfo);
             return form;
-        }
-
-        private static void Set(object target, string name, object value)
-        {
-            Type type = target.GetType();
-            while (type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic) == null)
-                type = type.BaseType;
-            type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
-        }
-
-        private static object Get(object target, string name)
-        {
-            return target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
-        }
-
-        private static void Call(object target, string name, params object[] args)
-        {
-            MethodInfo method = target.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic);
-            method.Invoke(target, method.GetParameters().Length == 0 ? null : args);
         }
 
         [Fact]
@@ -98,8 +79,8 @@ namespace Galrono.Tests.ScalebarTests
             FormScaleBar form = NewForm<FormScaleBar>(typeof(UtilityForm), mapInfo);
             try
             {
-                ((Timer)Get(form, "timerUpdate")).Enabled = false;
-                ScaleBar bar = (ScaleBar)Get(form, "scaleBar");
+                ((Timer)Reflect.Get(form, "timerUpdate")).Enabled = false;
+                ScaleBar bar = (ScaleBar)Reflect.Get(form, "scaleBar");
                 bar.Dock = DockStyle.None;
                 bar.Size = new Size(300, 40);
                 bar.ScaleBarStyle = ScaleBar.Style.Single;
@@ -143,9 +124,9 @@ namespace Galrono.Tests.ScalebarTests
             {
                 options.ScalebarFont = new Font(FontFamily.GenericSansSerif, 8);
                 options.Units = "nmi";
-                Assert.Equal("Nautical Miles (nmi)", ((ComboBox)Get(options, "comboBoxUnits")).SelectedItem);
+                Assert.Equal("Nautical Miles (nmi)", ((ComboBox)Reflect.Get(options, "comboBoxUnits")).SelectedItem);
                 Assert.Equal("nmi", options.Units);
-                Assert.Equal("nmi", ((ScaleBar)Get(options, "scaleBar")).Units);
+                Assert.Equal("nmi", ((ScaleBar)Reflect.Get(options, "scaleBar")).Units);
 
                 // A unit the list lacks leaves the choice as it was.
                 options.Units = "furlong";
@@ -158,23 +139,23 @@ namespace Galrono.Tests.ScalebarTests
         {
             Host host = new Host();
             MIConnection mapInfo = Connect(host);
-            Set(mapInfo, "_strProgramDir", "/opt/galrono");
+            Reflect.Set(mapInfo, "_strProgramDir", "/opt/galrono");
             FormSaveScaleBar form = NewForm<FormSaveScaleBar>(typeof(Form), mapInfo);
             try
             {
-                Set(form, "_winID", 3);
-                ((CheckBox)Get(form, "selectFromBtn")).Checked = true;
+                Reflect.Set(form, "_winID", 3);
+                ((CheckBox)Reflect.Get(form, "selectFromBtn")).Checked = true;
                 Assert.Equal("Run Application \"/opt/galrono/LocationTool.mbx\"", host.Done.Single());
 
                 host.ToolRunning = true;
-                ((CheckBox)Get(form, "selectFromBtn")).Checked = false;
-                ((CheckBox)Get(form, "selectFromBtn")).Checked = true;
+                ((CheckBox)Reflect.Get(form, "selectFromBtn")).Checked = false;
+                ((CheckBox)Reflect.Get(form, "selectFromBtn")).Checked = true;
                 Assert.Equal("LocationTool: SETLOCATION;ScaleBar", host.Done.Last());
 
-                Call(form, "ddeListener_OnDDEExecute", null, new[] { "OTHER;1", "WINXY;3;1234.5;678.25" });
+                Reflect.Call(form, "ddeListener_OnDDEExecute", null, new[] { "OTHER;1", "WINXY;3;1234.5;678.25" });
                 Assert.Equal(1234.5, form.XLoc);
                 Assert.Equal(678.25, form.YLoc);
-                Assert.False(((CheckBox)Get(form, "selectFromBtn")).Checked);
+                Assert.False(((CheckBox)Reflect.Get(form, "selectFromBtn")).Checked);
                 Assert.Equal("LocationTool: SETPOINTER;", host.Done.Last());
                 Assert.Equal(DialogResult.OK, form.DialogResult);
             }

@@ -14,16 +14,6 @@ namespace Galrono.Tests.SectionCreatorFormTests
     {
         const BindingFlags Any = BindingFlags.Instance | BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public;
 
-        static object Call(object form, string name, params object[] args)
-        {
-            return typeof(SectionCreatorForm).GetMethod(name, Any).Invoke(form, args);
-        }
-
-        static T Control<T>(object form, string name)
-        {
-            return (T)typeof(SectionCreatorForm).GetField(name, Any).GetValue(form);
-        }
-
         /// <summary>
         /// The form's controls and an engine, without the host: the constructor would connect to
         /// it, so only the base form is constructed before the designer code runs.
@@ -32,7 +22,7 @@ namespace Galrono.Tests.SectionCreatorFormTests
         {
             var form = (SectionCreatorForm)FormatterServices.GetUninitializedObject(typeof(SectionCreatorForm));
             typeof(Galrono.Windows.Forms.UtilityForm).GetConstructor(Type.EmptyTypes).Invoke(form, null);
-            Call(form, "InitializeComponent");
+            Reflect.Call(form, "InitializeComponent");
             var mapInfo = new MIConnection(false);
             engine = new SectionCreatorEngine(mapInfo, null);
             typeof(SectionCreatorForm).GetField("_mapInfo", Any).SetValue(form, mapInfo);
@@ -43,7 +33,7 @@ namespace Galrono.Tests.SectionCreatorFormTests
         static bool Validating(object form, string handler)
         {
             var e = new CancelEventArgs();
-            Call(form, handler, form, e);
+            Reflect.Call(form, handler, form, e);
             return !e.Cancel;
         }
 
@@ -53,14 +43,14 @@ namespace Galrono.Tests.SectionCreatorFormTests
             SectionCreatorEngine engine;
             using (var form = NewForm(out engine))
             {
-                Control<TextBox>(form, "textBoxEnvelopeOriginE").Text = "1000";
-                Control<TextBox>(form, "textBoxEnvelopeOriginN").Text = "north";
-                Control<TextBox>(form, "textBoxEnvelopeLength").Text = "100";
-                Control<TextBox>(form, "textBoxEnvelopeOrientation").Text = "90";
-                Control<ComboBox>(form, "comboBoxEnvelopeWidth").Text = "20";
+                Reflect.Get<TextBox>(form, "textBoxEnvelopeOriginE").Text = "1000";
+                Reflect.Get<TextBox>(form, "textBoxEnvelopeOriginN").Text = "north";
+                Reflect.Get<TextBox>(form, "textBoxEnvelopeLength").Text = "100";
+                Reflect.Get<TextBox>(form, "textBoxEnvelopeOrientation").Text = "90";
+                Reflect.Get<ComboBox>(form, "comboBoxEnvelopeWidth").Text = "20";
                 Assert.False(Validating(form, "groupBoxEnvelope_Validating"));
 
-                Control<TextBox>(form, "textBoxEnvelopeOriginN").Text = "5000";
+                Reflect.Get<TextBox>(form, "textBoxEnvelopeOriginN").Text = "5000";
                 Assert.True(Validating(form, "groupBoxEnvelope_Validating"));
                 Assert.Equal(1100, engine.SectionPolyline[1].X, 6);
                 Assert.Equal(5000, engine.SectionPolyline[1].Y, 6);
@@ -76,20 +66,20 @@ namespace Galrono.Tests.SectionCreatorFormTests
             {
                 engine.PlotType = SectionCreatorEngine.PlotTypes.Section;
                 engine.SectionPolyline = new[] { new Galrono.Core.Geometry.DPoint(1000, 5000), new Galrono.Core.Geometry.DPoint(1100, 5000) };
-                Control<CheckBox>(form, "checkBoxGenerateMultipleSections").Checked = true;
-                Control<TextBox>(form, "textBoxPrefix").Text = "S";
-                Control<TextBox>(form, "textBoxOffsetMultiSection").Text = "50";
-                Control<ComboBox>(form, "comboBoxMultiSectNameSuffix").SelectedIndex = 0;
-                Control<RadioButton>(form, "offsetTowardsLeftRB").Checked = true;
-                Control<NumericUpDown>(form, "numericUpDownNumMultiSections").Value = 3;
+                Reflect.Get<CheckBox>(form, "checkBoxGenerateMultipleSections").Checked = true;
+                Reflect.Get<TextBox>(form, "textBoxPrefix").Text = "S";
+                Reflect.Get<TextBox>(form, "textBoxOffsetMultiSection").Text = "50";
+                Reflect.Get<ComboBox>(form, "comboBoxMultiSectNameSuffix").SelectedIndex = 0;
+                Reflect.Get<RadioButton>(form, "offsetTowardsLeftRB").Checked = true;
+                Reflect.Get<NumericUpDown>(form, "numericUpDownNumMultiSections").Value = 3;
 
-                var lines = Control<SectionLine[]>(form, "_selectedLines");
+                var lines = Reflect.Get<SectionLine[]>(form, "_selectedLines");
                 Assert.Equal(3, lines.Length);
                 // The line runs east, so its left side is north.
                 Assert.Equal(5100, lines[2].Line[0].Y, 6);
                 Assert.Equal("S_N5050", lines[1].Attributes[SectionCreatorEngine.NAME_TEMPLATE_FIELD]);
 
-                Control<TextBox>(form, "textBoxOffsetMultiSection").Text = "wide";
+                Reflect.Get<TextBox>(form, "textBoxOffsetMultiSection").Text = "wide";
                 Assert.False(Validating(form, "groupBoxGenerateMultipleSections_Validating"));
             }
         }
@@ -101,16 +91,16 @@ namespace Galrono.Tests.SectionCreatorFormTests
             using (var form = NewForm(out engine))
             {
                 engine.PlotType = SectionCreatorEngine.PlotTypes.Plan;
-                Control<TextBox>(form, "textBoxCentralElevation").Text = "100";
-                Control<TextBox>(form, "textBoxElevationWidth").Text = "10";
+                Reflect.Get<TextBox>(form, "textBoxCentralElevation").Text = "100";
+                Reflect.Get<TextBox>(form, "textBoxElevationWidth").Text = "10";
                 Assert.True(Validating(form, "groupBoxPlan_Validating"));
-                Control<CheckBox>(form, "checkBoxGenerateMultipleSections").Checked = true;
-                Control<TextBox>(form, "textBoxOffsetMultiPlan").Text = "25";
-                Control<ComboBox>(form, "comboBoxMultiPlanNameSuffix").SelectedIndex = 1;
-                Control<RadioButton>(form, "offsetTowardsLeftRB").Checked = true;
-                Control<NumericUpDown>(form, "numericUpDownNumMultiSections").Value = 3;
+                Reflect.Get<CheckBox>(form, "checkBoxGenerateMultipleSections").Checked = true;
+                Reflect.Get<TextBox>(form, "textBoxOffsetMultiPlan").Text = "25";
+                Reflect.Get<ComboBox>(form, "comboBoxMultiPlanNameSuffix").SelectedIndex = 1;
+                Reflect.Get<RadioButton>(form, "offsetTowardsLeftRB").Checked = true;
+                Reflect.Get<NumericUpDown>(form, "numericUpDownNumMultiSections").Value = 3;
 
-                var lines = Control<SectionLine[]>(form, "_selectedLines");
+                var lines = Reflect.Get<SectionLine[]>(form, "_selectedLines");
                 Assert.Equal(SectionCreatorEngine.PlotTypes.Plan, engine.PlotType);
                 Assert.Equal(50, lines[2].Z);
                 Assert.Equal("C", lines[2].Attributes[SectionCreatorEngine.NAME_TEMPLATE_FIELD]);
@@ -120,11 +110,11 @@ namespace Galrono.Tests.SectionCreatorFormTests
         [Fact]
         public void OutputNamesMustBeGivenShortAndValidTableNames()
         {
-            Assert.Null(Call(null, "CheckOutputName", "Section_1"));
-            Assert.NotNull(Call(null, "CheckOutputName", ""));
-            Assert.NotNull(Call(null, "CheckOutputName", new string('A', 26)));
-            Assert.NotNull(Call(null, "CheckOutputName", "North 1"));
-            Assert.NotNull(Call(null, "CheckOutputName", "1Section"));
+            Assert.Null(Reflect.CallDeclared(null, typeof(SectionCreatorForm), "CheckOutputName", "Section_1"));
+            Assert.NotNull(Reflect.CallDeclared(null, typeof(SectionCreatorForm), "CheckOutputName", ""));
+            Assert.NotNull(Reflect.CallDeclared(null, typeof(SectionCreatorForm), "CheckOutputName", new string('A', 26)));
+            Assert.NotNull(Reflect.CallDeclared(null, typeof(SectionCreatorForm), "CheckOutputName", "North 1"));
+            Assert.NotNull(Reflect.CallDeclared(null, typeof(SectionCreatorForm), "CheckOutputName", "1Section"));
         }
     }
 }

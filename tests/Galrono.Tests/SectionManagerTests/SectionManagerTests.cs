@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
-using System.Reflection;
 using System.Windows.Forms;
 using SectionManager;
 using Xunit;
@@ -11,23 +10,13 @@ namespace Galrono.Tests.SectionManagerTests
 {
     public class SectionManagerTests
     {
-        private static T Get<T>(object form, string name)
-        {
-            return (T)form.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form);
-        }
-
-        private static void Call(object form, string handler)
-        {
-            form.GetType().GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, new object[] { null, EventArgs.Empty });
-        }
-
         [Fact]
         public void SettingsOfferTheSubfolderChoiceOnlyWhenNewSectionsAreAdded()
         {
             using (FormSettings form = new FormSettings())
             {
-                RadioButton root = Get<RadioButton>(form, "radioButtonAddToRoot");
-                RadioButton folder = Get<RadioButton>(form, "radioButtonAddInDirectory");
+                RadioButton root = Reflect.Get<RadioButton>(form, "radioButtonAddToRoot");
+                RadioButton folder = Reflect.Get<RadioButton>(form, "radioButtonAddInDirectory");
 
                 form.AddNewSections = false;
                 Assert.False(root.Enabled || folder.Enabled);
@@ -48,8 +37,8 @@ namespace Galrono.Tests.SectionManagerTests
         {
             using (FormClip3DVector form = new FormClip3DVector(null))
             {
-                DataGridView grid = Get<DataGridView>(form, "dataGridViewFiles");
-                List<StyleLibraryEntry> styles = Get<List<StyleLibraryEntry>>(form, "_styles");
+                DataGridView grid = Reflect.Get<DataGridView>(form, "dataGridViewFiles");
+                List<StyleLibraryEntry> styles = Reflect.Get<List<StyleLibraryEntry>>(form, "_styles");
                 foreach (string file in new[] { "a.dxf", "b.dxf", "c.dxf" })
                 {
                     grid.Rows.Add(new object[] { file, "/models" });
@@ -58,7 +47,7 @@ namespace Galrono.Tests.SectionManagerTests
                 grid.ClearSelection();
                 grid.Rows[1].Selected = true;
 
-                Call(form, "buttonRemove_Click");
+                Reflect.Call(form, "buttonRemove_Click");
                 Assert.Equal(new[] { "a.dxf", "c.dxf" }, new[] { (string)grid.Rows[0].Cells[0].Value, (string)grid.Rows[1].Cells[0].Value });
                 Assert.Equal(new[] { "a.dxf", "c.dxf" }, styles.ConvertAll(s => s.ID).ToArray());
             }
@@ -70,19 +59,19 @@ namespace Galrono.Tests.SectionManagerTests
         {
             using (FormClip3DVector form = new FormClip3DVector(null))
             {
-                Button cancel = Get<Button>(form, "cancelBtn");
-                BackgroundWorker worker = Get<BackgroundWorker>(form, "backgroundWorker");
+                Button cancel = Reflect.Get<Button>(form, "cancelBtn");
+                BackgroundWorker worker = Reflect.Get<BackgroundWorker>(form, "backgroundWorker");
                 bool closed = false;
                 form.FormClosed += (s, e) => closed = true;
                 form.Show();
 
                 cancel.Text = "Abort";
-                Call(form, "cancelBtn_Click");
+                Reflect.Call(form, "cancelBtn_Click");
                 Assert.True(worker.CancellationPending);
                 Assert.False(closed);
 
                 cancel.Text = "Close";
-                Call(form, "cancelBtn_Click");
+                Reflect.Call(form, "cancelBtn_Click");
                 Assert.True(closed);
             }
         }

@@ -53,36 +53,17 @@ namespace Galrono.Tests.SelectByStyleTests
         {
             FormSelectByStyle form = (FormSelectByStyle)FormatterServices.GetUninitializedObject(typeof(FormSelectByStyle));
             typeof(UtilityForm).GetConstructor(Type.EmptyTypes).Invoke(form, null);
-            Set(form, "_objectHandle", "_CloneSource");
-            Call(form, "InitializeComponent");
+            Reflect.Set(form, "_objectHandle", "_CloneSource");
+            Reflect.Call(form, "InitializeComponent");
             FieldInfo instance = typeof(MIConnection).GetField("_instance", BindingFlags.Static | BindingFlags.NonPublic);
             object previous = instance.GetValue(null);
             MIConnection mapInfo = new MIConnection(false);
             instance.SetValue(null, previous);
-            Set(mapInfo, "_mapInfoApp", host);
-            Set(mapInfo, "_threadID", -2);
-            Set(form, "_mapInfo", mapInfo);
-            ((ComboBox)Get(form, "tableList")).Items.AddRange(new object[] { "Roads", "Geology" });
+            Reflect.Set(mapInfo, "_mapInfoApp", host);
+            Reflect.Set(mapInfo, "_threadID", -2);
+            Reflect.Set(form, "_mapInfo", mapInfo);
+            ((ComboBox)Reflect.Get(form, "tableList")).Items.AddRange(new object[] { "Roads", "Geology" });
             return form;
-        }
-
-        private static void Set(object target, string name, object value)
-        {
-            Type type = target.GetType();
-            while (type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic) == null)
-                type = type.BaseType;
-            type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
-        }
-
-        private static object Get(object target, string name)
-        {
-            return target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
-        }
-
-        private static void Call(object target, string name, params object[] args)
-        {
-            MethodInfo method = target.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic);
-            method.Invoke(target, method.GetParameters().Length == 0 ? null : args.Length > 0 ? args : new object[] { null, EventArgs.Empty });
         }
 
         // Get Style, then OK; returns the filters the select made from the style read.
@@ -91,11 +72,11 @@ namespace Galrono.Tests.SelectByStyleTests
             FormSelectByStyle form = NewForm(host);
             try
             {
-                Call(form, "buttonGetStyle_Click");
+                Reflect.Call(form, "buttonGetStyle_Click");
                 foreach (string box in untick)
-                    ((CheckBox)Get(form, box)).Checked = false;
+                    ((CheckBox)Reflect.Get(form, box)).Checked = false;
                 host.Done.Clear();
-                Call(form, "buttonOK_Click");
+                Reflect.Call(form, "buttonOK_Click");
                 Assert.Equal("SELECT * FROM Geology WHERE str$(obj) = str$(_CloneSource) into _tSelect NoSelect", host.Done.First());
                 Assert.Equal(new[] { "SELECT * FROM _tSelect INTO Geology_Selection", "Close Table _tSelect" }, host.Done.Skip(host.Done.Count - 2));
                 return host.Done.Skip(1).Take(host.Done.Count - 3)
@@ -158,19 +139,19 @@ namespace Galrono.Tests.SelectByStyleTests
             FormSelectByStyle form = NewForm(host);
             try
             {
-                Call(form, "buttonGetStyle_Click");
-                TextBox output = (TextBox)Get(form, "outputTableEdit");
+                Reflect.Call(form, "buttonGetStyle_Click");
+                TextBox output = (TextBox)Reflect.Get(form, "outputTableEdit");
                 foreach (string name in new[] { "Geology", "Selection", "" , "Faults" })
                 {
                     output.Text = name;
                     CancelEventArgs e = new CancelEventArgs();
-                    Call(form, "outputTableEdit_Validating", output, e);
+                    Reflect.Call(form, "outputTableEdit_Validating", output, e);
                     Assert.Equal(name != "Faults", e.Cancel);
                 }
 
-                ((CheckBox)Get(form, "checkBoxName")).Checked = false;
+                ((CheckBox)Reflect.Get(form, "checkBoxName")).Checked = false;
                 host.Answers["TableInfo(Selection, 8)"] = "3";
-                Call(form, "buttonOK_Click");
+                Reflect.Call(form, "buttonOK_Click");
                 Assert.Equal("SELECT * FROM _tSelect INTO Selection", host.Done[host.Done.Count - 2]);
             }
             finally

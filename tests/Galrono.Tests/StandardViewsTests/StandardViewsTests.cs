@@ -20,21 +20,11 @@ namespace Galrono.Tests.StandardViewsTests
             FormStandardViews form = (FormStandardViews)FormatterServices.GetUninitializedObject(typeof(FormStandardViews));
             typeof(UtilityForm).GetConstructor(Type.EmptyTypes).Invoke(form, null);
             Type viewInfo = typeof(FormStandardViews).GetNestedType("ViewInfo", BindingFlags.NonPublic);
-            Set(form, "_views", Activator.CreateInstance(typeof(System.Collections.Generic.List<>).MakeGenericType(viewInfo)));
-            Set(form, "_viewsBS", new BindingSource());
-            Set(form, "_viewFile", viewFile);
+            Reflect.Set(form, "_views", Activator.CreateInstance(typeof(System.Collections.Generic.List<>).MakeGenericType(viewInfo)));
+            Reflect.Set(form, "_viewsBS", new BindingSource());
+            Reflect.Set(form, "_viewFile", viewFile);
             typeof(FormStandardViews).GetMethod("InitializeComponent", Any).Invoke(form, null);
             return form;
-        }
-
-        private static void Set(object target, string name, object value)
-        {
-            target.GetType().GetField(name, Any).SetValue(target, value);
-        }
-
-        private static void Handle(object form, string handler, EventArgs e)
-        {
-            form.GetType().GetMethod(handler, Any).Invoke(form, new object[] { form, e });
         }
 
         [Fact]
@@ -49,12 +39,12 @@ namespace Galrono.Tests.StandardViewsTests
             try
             {
                 FormStandardViews form = NewForm(file);
-                Handle(form, "FormStandardViews_Load", EventArgs.Empty);
+                Reflect.Call(form, "FormStandardViews_Load", form, EventArgs.Empty);
 
                 IList views = (IList)typeof(FormStandardViews).GetField("_views", Any).GetValue(form);
                 Assert.Equal(new[] { "Perth, city (12.5)", "Kalgoorlie (80)" }, new[] { views[0].ToString(), views[1].ToString() });
 
-                Handle(form, "FormStandardViews_FormClosing", new FormClosingEventArgs(CloseReason.UserClosing, false));
+                Reflect.Call(form, "FormStandardViews_FormClosing", form, new FormClosingEventArgs(CloseReason.UserClosing, false));
                 Assert.Equal(new[] {
                     "[Version 6.0]",
                     "\"Perth, city\",115.86,-31.95,12.5,6.2,4.1",

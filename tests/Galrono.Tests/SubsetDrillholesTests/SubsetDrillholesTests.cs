@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Reflection;
 using System.Runtime.Serialization;
 using System.Windows.Forms;
 using Galrono.Windows.Forms;
@@ -50,46 +49,28 @@ namespace Galrono.Tests.SubsetDrillholesTests
             ProjectHost host = new ProjectHost();
             SubsetDrillholeForm form = (SubsetDrillholeForm)FormatterServices.GetUninitializedObject(typeof(SubsetDrillholeForm));
             typeof(UtilityForm).GetConstructor(Type.EmptyTypes).Invoke(form, null);
-            Set(form, "_strProjectName", "");
-            Invoke(form, "InitializeComponent");
+            Reflect.Set(form, "_strProjectName", "");
+            Reflect.Call(form, "InitializeComponent");
             MIConnection mapInfo = new MIConnection(false);
-            Set(mapInfo, "_mapInfoApp", host);
-            Set(mapInfo, "_threadID", -2);
-            Set(mapInfo, "_strConfigDir", "/data/config");
-            Set(form, "_mapInfo", mapInfo);
-            ListBox holes = (ListBox)Get(form, "drillholeListBox");
+            Reflect.Set(mapInfo, "_mapInfoApp", host);
+            Reflect.Set(mapInfo, "_threadID", -2);
+            Reflect.Set(mapInfo, "_strConfigDir", "/data/config");
+            Reflect.Set(form, "_mapInfo", mapInfo);
+            ListBox holes = (ListBox)Reflect.Get(form, "drillholeListBox");
             holes.Items.AddRange(new object[] { "DH1", "DH\"2", "DH3" });
             holes.SetSelected(0, true);
             holes.SetSelected(1, true);
-            ((TextBox)Get(form, "projectNameText")).Text = "Small";
-            ((TextBox)Get(form, "projectDirectoryText")).Text = Path.Combine(Path.GetTempPath(), "subset" + Guid.NewGuid().ToString("N"));
-            ((TextBox)Get(form, "suffixText")).Text = "_s";
+            ((TextBox)Reflect.Get(form, "projectNameText")).Text = "Small";
+            ((TextBox)Reflect.Get(form, "projectDirectoryText")).Text = Path.Combine(Path.GetTempPath(), "subset" + Guid.NewGuid().ToString("N"));
+            ((TextBox)Reflect.Get(form, "suffixText")).Text = "_s";
 
-            Invoke(form, "okBtn_Click", null, EventArgs.Empty);
+            Reflect.Call(form, "okBtn_Click", null, EventArgs.Empty);
 
             Assert.Contains("Insert Into _CollarSubsetSelection (COLLAR_ID) Values (\"DH1\")", host.Commands);
             Assert.Contains("Insert Into _CollarSubsetSelection (COLLAR_ID) Values (\"DH\"\"2\")", host.Commands);
             Assert.DoesNotContain(host.Commands, c => c.Contains("DH3"));
             Assert.Contains("SELECT * FROM Collar WHERE COL2 IN (SELECT COL1 FROM _CollarSubsetSelection) into _TableSubset NoSelect", host.Commands);
-            Assert.Contains("SUBSETTED Collar INTO", ((RichTextBox)Get(form, "reportTextBox")).Text);
-        }
-
-        private static void Set(object target, string name, object value)
-        {
-            Type type = target.GetType();
-            while (type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic) == null)
-                type = type.BaseType;
-            type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
-        }
-
-        private static object Get(object target, string name)
-        {
-            return target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
-        }
-
-        private static void Invoke(object target, string name, params object[] args)
-        {
-            target.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(target, args.Length == 0 ? null : args);
+            Assert.Contains("SUBSETTED Collar INTO", ((RichTextBox)Reflect.Get(form, "reportTextBox")).Text);
         }
     }
 }

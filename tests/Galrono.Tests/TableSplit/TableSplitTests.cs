@@ -49,22 +49,14 @@ namespace Galrono.Tests.TableSplitTests
         {
             TableSplitForm form = (TableSplitForm)FormatterServices.GetUninitializedObject(typeof(TableSplitForm));
             typeof(UtilityForm).GetConstructor(Type.EmptyTypes).Invoke(form, null);
-            Set(form, "_outputTables", new List<string>());
-            Set(form, "_groups", new List<TableSplitForm.Group>());
+            Reflect.Set(form, "_outputTables", new List<string>());
+            Reflect.Set(form, "_groups", new List<TableSplitForm.Group>());
             typeof(TableSplitForm).GetMethod("InitializeComponent", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, null);
             MIConnection mapInfo = new MIConnection(false);
-            Set(mapInfo, "_mapInfoApp", host);
-            Set(mapInfo, "_threadID", -2);
-            Set(form, "_mapInfo", mapInfo);
+            Reflect.Set(mapInfo, "_mapInfoApp", host);
+            Reflect.Set(mapInfo, "_threadID", -2);
+            Reflect.Set(form, "_mapInfo", mapInfo);
             return form;
-        }
-
-        private static void Set(object target, string name, object value)
-        {
-            Type type = target.GetType();
-            while (type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic) == null)
-                type = type.BaseType;
-            type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
         }
 
         private static int SaveGroups(TableSplitForm form, params TableSplitForm.Group[] groups)

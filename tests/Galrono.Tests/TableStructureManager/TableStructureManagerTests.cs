@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using System.Runtime.Serialization;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
@@ -60,38 +59,19 @@ namespace Galrono.Tests.TableStructureManagerTests
             host.Tables["Assays"] = new[] { new[] { "HoleID", "1" }, new[] { "Depth", "3" }, new[] { "Au", "8" } };
             TableStructureManagerForm form = (TableStructureManagerForm)FormatterServices.GetUninitializedObject(typeof(TableStructureManagerForm));
             typeof(UtilityForm).GetConstructor(Type.EmptyTypes).Invoke(form, null);
-            Set(form, "_titles", new List<string> { "Holes", "Assays" });
-            Call(form, "InitializeComponent");
+            Reflect.Set(form, "_titles", new List<string> { "Holes", "Assays" });
+            Reflect.Call(form, "InitializeComponent");
             MIConnection mapInfo = new MIConnection(false);
-            Set(mapInfo, "_mapInfoApp", host);
-            Set(mapInfo, "_threadID", -2);
-            Set(form, "_mapInfo", mapInfo);
-            Call(form, "TableStructureManagerForm_Load");
+            Reflect.Set(mapInfo, "_mapInfoApp", host);
+            Reflect.Set(mapInfo, "_threadID", -2);
+            Reflect.Set(form, "_mapInfo", mapInfo);
+            Reflect.Call(form, "TableStructureManagerForm_Load");
             return form;
-        }
-
-        private static void Set(object target, string name, object value)
-        {
-            Type type = target.GetType();
-            while (type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic) == null)
-                type = type.BaseType;
-            type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
-        }
-
-        private static T Get<T>(object target, string name)
-        {
-            return (T)target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
-        }
-
-        private static void Call(object target, string name)
-        {
-            MethodInfo method = target.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic);
-            method.Invoke(target, method.GetParameters().Length == 0 ? null : new object[] { null, EventArgs.Empty });
         }
 
         private static void Select(TableStructureManagerForm form, params string[] tableFields)
         {
-            foreach (DataGridViewRow row in Get<DataGridView>(form, "fieldGrid").Rows)
+            foreach (DataGridViewRow row in Reflect.Get<DataGridView>(form, "fieldGrid").Rows)
                 row.Selected = tableFields.Contains(row.Cells[0].Value + "." + row.Cells[2].Value);
         }
 
@@ -105,14 +85,14 @@ namespace Galrono.Tests.TableStructureManagerTests
         {
             TablesHost host = new TablesHost();
             TableStructureManagerForm form = NewForm(host);
-            Get<ComboBox>(form, "operationList").SelectedIndex = operation;
-            Get<TextBox>(form, "nameEdit").Text = name;
-            Get<ComboBox>(form, "typeEdit").Text = type;
-            Get<NumericUpDown>(form, "positionEdit").Value = position;
+            Reflect.Get<ComboBox>(form, "operationList").SelectedIndex = operation;
+            Reflect.Get<TextBox>(form, "nameEdit").Text = name;
+            Reflect.Get<ComboBox>(form, "typeEdit").Text = type;
+            Reflect.Get<NumericUpDown>(form, "positionEdit").Value = position;
             Select(form, fields);
-            Call(form, "UpdatePreview");
-            Assert.True(Get<Button>(form, "applyBtn").Enabled, Get<Label>(form, "previewLabel").Text);
-            Call(form, "applyBtn_Click");
+            Reflect.Call(form, "UpdatePreview");
+            Assert.True(Reflect.Get<Button>(form, "applyBtn").Enabled, Reflect.Get<Label>(form, "previewLabel").Text);
+            Reflect.Call(form, "applyBtn_Click");
             Assert.Equal(expected.Split('|'), host.Commands);
         }
 
@@ -120,11 +100,11 @@ namespace Galrono.Tests.TableStructureManagerTests
         public void Preview_AsksForTheSelectionAnOperationNeeds()
         {
             TableStructureManagerForm form = NewForm(new TablesHost());
-            Get<ComboBox>(form, "operationList").SelectedIndex = 4;
+            Reflect.Get<ComboBox>(form, "operationList").SelectedIndex = 4;
             Select(form, "Holes.Dip", "Holes.Depth");
-            Call(form, "UpdatePreview");
-            Assert.False(Get<Button>(form, "applyBtn").Enabled);
-            Assert.Equal("Select only one field to move.", Get<Label>(form, "previewLabel").Text);
+            Reflect.Call(form, "UpdatePreview");
+            Assert.False(Reflect.Get<Button>(form, "applyBtn").Enabled);
+            Assert.Equal("Select only one field to move.", Reflect.Get<Label>(form, "previewLabel").Text);
         }
 
         [Fact]
@@ -133,9 +113,9 @@ namespace Galrono.Tests.TableStructureManagerTests
             TablesHost host = new TablesHost();
             TableStructureManagerForm form = NewForm(host);
             host.Tables["Holes"] = new[] { new[] { "Depth", "8" }, new[] { "HoleID", "1" }, new[] { "Dip", "8" } };
-            Get<ComboBox>(form, "baseTableList").SelectedItem = "Holes";
-            Call(form, "compareBtn_Click");
-            string report = Get<TextBox>(form, "reportText").Text;
+            Reflect.Get<ComboBox>(form, "baseTableList").SelectedItem = "Holes";
+            Reflect.Call(form, "compareBtn_Click");
+            string report = Reflect.Get<TextBox>(form, "reportText").Text;
             Assert.Contains("Field in another position: HoleID", report);
             Assert.Contains("Field of another type: Depth", report);
             Assert.Contains("Missing field: Dip", report);

@@ -14,8 +14,8 @@ namespace Galrono.Tests.TableValidatorTests
         private static DataTable Validate(MetadataRulesCollection rules, params object[][] rows)
         {
             var model = (DataEntryValidation)FormatterServices.GetUninitializedObject(typeof(DataEntryValidation));
-            Set(model, "RowId", "RowId");
-            Set(model, "RowInError", "RowInError");
+            Reflect.Set(model, "RowId", "RowId");
+            Reflect.Set(model, "RowInError", "RowInError");
             typeof(DataEntryValidation).GetMethod("UserDefinedColumns", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(model, null);
 
             var table = new DataTable();
@@ -26,15 +26,10 @@ namespace Galrono.Tests.TableValidatorTests
             for (int i = 0; i < rows.Length; i++)
                 table.Rows.Add(rows[i][0], rows[i][1], i + 1);
 
-            Set(model, "_mapInfoTable", table);
-            Set(model, "_metadataRules", rules);
+            Reflect.Set(model, "_mapInfoTable", table);
+            Reflect.Set(model, "_metadataRules", rules);
             model.ApplyValidationRulesTable();
             return table;
-        }
-
-        private static void Set(object target, string field, object value)
-        {
-            typeof(DataEntryValidation).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(target, value);
         }
 
         [Fact]

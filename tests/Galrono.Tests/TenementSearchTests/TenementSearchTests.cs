@@ -20,25 +20,20 @@ namespace Galrono.Tests.TenementSearchTests
             public object MBApplications { get { return null; } }
         }
 
-        private static void Set(object target, string name, object value)
-        {
-            target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
-        }
-
         // Runs the form's search with the given filters and returns the query it sent.
         private static string Query(Action<object> filters)
         {
             Host host = new Host();
             MIConnection mapInfo = new MIConnection(false);
-            Set(mapInfo, "_mapInfoApp", host);
-            Set(mapInfo, "_threadID", -2);
+            Reflect.Set(mapInfo, "_mapInfoApp", host);
+            Reflect.Set(mapInfo, "_threadID", -2);
             FormTenementSearch form = (FormTenementSearch)FormatterServices.GetUninitializedObject(typeof(FormTenementSearch));
-            Set(form, "_mapInfo", mapInfo);
-            Set(form, "_AliasTableNameDictionary", new Dictionary<string, KeyValuePair<string, bool>> { { "WA tenements", new KeyValuePair<string, bool>("WA_Ten", true) } });
+            Reflect.Set(form, "_mapInfo", mapInfo);
+            Reflect.Set(form, "_AliasTableNameDictionary", new Dictionary<string, KeyValuePair<string, bool>> { { "WA tenements", new KeyValuePair<string, bool>("WA_Ten", true) } });
             Type paramsType = typeof(FormTenementSearch).Assembly.GetType("TenementSearch.SearchParameters");
             object search = Activator.CreateInstance(paramsType);
-            Set(search, "searchTable", "WA tenements");
-            Set(search, "selectionName", "Result");
+            Reflect.Set(search, "searchTable", "WA tenements");
+            Reflect.Set(search, "selectionName", "Result");
             filters(search);
             Assert.True((bool)typeof(FormTenementSearch).GetMethod("DoSearch", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, new[] { search }));
             return host.Commands[0];
@@ -54,16 +49,16 @@ namespace Galrono.Tests.TenementSearchTests
         {
             string query = Query(s =>
             {
-                Set(s, "holderSeatchType", Enum("HolderSearchType", "Keyword"));
-                Set(s, "searchField", "1");
-                Set(s, "searchValue", "Gold");
-                Set(s, "searchLicenceNumber", true);
-                Set(s, "licenceNoFrom", "E 70/100");
-                Set(s, "licenceNoTo", "E 70/200");
-                Set(s, "dateSearchType", Enum("DateSearchType", "Granted"));
-                Set(s, "fromDate", new DateTime(2020, 1, 5));
-                Set(s, "toDate", new DateTime(2021, 12, 31));
-                Set(s, "licenceType", Enum("LicenceType", "Application, Granted"));
+                Reflect.Set(s, "holderSeatchType", Enum("HolderSearchType", "Keyword"));
+                Reflect.Set(s, "searchField", "1");
+                Reflect.Set(s, "searchValue", "Gold");
+                Reflect.Set(s, "searchLicenceNumber", true);
+                Reflect.Set(s, "licenceNoFrom", "E 70/100");
+                Reflect.Set(s, "licenceNoTo", "E 70/200");
+                Reflect.Set(s, "dateSearchType", Enum("DateSearchType", "Granted"));
+                Reflect.Set(s, "fromDate", new DateTime(2020, 1, 5));
+                Reflect.Set(s, "toDate", new DateTime(2021, 12, 31));
+                Reflect.Set(s, "licenceType", Enum("LicenceType", "Application, Granted"));
             });
             Assert.Equal("Select * From WA_Ten Where Holder_1 Like \"%Gold%\" AND Number >= \"E 70/100\" AND Number <= \"E 70/200\""
                 + " AND g_date >= \"20200105\" AND g_date <= \"20211231\" AND  (Type = \"Application\" OR Type = \"Granted\") into Result NoSelect", query);
@@ -74,13 +69,13 @@ namespace Galrono.Tests.TenementSearchTests
         {
             string query = Query(s =>
             {
-                Set(s, "holderSeatchType", Enum("HolderSearchType", "Value"));
-                Set(s, "searchField", TenementSearchAll());
-                Set(s, "holderFieldList", new List<string> { "1", "2" });
-                Set(s, "searchValue", "O\"Brien");
-                Set(s, "searchLicenceNumber", true);
-                Set(s, "licenceNoFrom", "M 15/7");
-                Set(s, "licenceNoTo", "M 15/7");
+                Reflect.Set(s, "holderSeatchType", Enum("HolderSearchType", "Value"));
+                Reflect.Set(s, "searchField", TenementSearchAll());
+                Reflect.Set(s, "holderFieldList", new List<string> { "1", "2" });
+                Reflect.Set(s, "searchValue", "O\"Brien");
+                Reflect.Set(s, "searchLicenceNumber", true);
+                Reflect.Set(s, "licenceNoFrom", "M 15/7");
+                Reflect.Set(s, "licenceNoTo", "M 15/7");
             });
             Assert.StartsWith("Select * From WA_Ten Where  (Holder_1 = \"O\"\"Brien\" OR Holder_2 = \"O\"\"Brien\")  AND Number = \"M 15/7\"", query);
         }

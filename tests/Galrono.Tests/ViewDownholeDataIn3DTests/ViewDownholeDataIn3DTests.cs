@@ -68,14 +68,14 @@ namespace Galrono.Tests.ViewDownholeDataIn3DTests
             // with a connection to the host above.
             _form = (ViewDownholeDataIn3DForm)FormatterServices.GetUninitializedObject(typeof(ViewDownholeDataIn3DForm));
             typeof(UtilityForm).GetConstructor(Type.EmptyTypes).Invoke(_form, null);
-            Call(_form, "InitializeComponent");
+            Reflect.Call(_form, "InitializeComponent");
             MIConnection mapInfo = new MIConnection(false);
-            Set(mapInfo, "_mapInfoApp", _host);
-            Set(mapInfo, "_threadID", -2);
-            Set(_form, "_mapInfo", mapInfo);
-            Set(_form, "_drillholeProject", new Project { Cache = Path.Combine(_cache.Directory, "cache.sdf") });
+            Reflect.Set(mapInfo, "_mapInfoApp", _host);
+            Reflect.Set(mapInfo, "_threadID", -2);
+            Reflect.Set(_form, "_mapInfo", mapInfo);
+            Reflect.Set(_form, "_drillholeProject", new Project { Cache = Path.Combine(_cache.Directory, "cache.sdf") });
             // As the form's Load does once it has the project: lists the downhole tables.
-            Call(_form, "LoadDownholeTableList");
+            Reflect.Call(_form, "LoadDownholeTableList");
         }
 
         public void Dispose()
@@ -91,7 +91,7 @@ namespace Galrono.Tests.ViewDownholeDataIn3DTests
             string output = Path.Combine(_cache.Directory, "Assays_Mid3D.tab");
             // The table writer is the native MITABtoMFALlib.dll, which is not here: the job reads the
             // cache and renames the columns, and stops there.
-            var e = Assert.Throws<TargetInvocationException>(() => Call(_form, "DoViewDownholeDataIn3D", "Assays", Position("Midpoint"), output));
+            var e = Assert.Throws<TargetInvocationException>(() => Reflect.Call(_form, "DoViewDownholeDataIn3D", "Assays", Position("Midpoint"), output));
             Assert.IsType<DllNotFoundException>(e.InnerException);
             Assert.Contains("MITABtoMFALlib", e.InnerException.Message);
 
@@ -102,11 +102,11 @@ namespace Galrono.Tests.ViewDownholeDataIn3DTests
                 DataTable rows = new DataTable();
                 using (DbCommand command = connection.CreateCommand())
                 {
-                    command.CommandText = "SELECT * FROM Assays" + Call(_form, "CollarIDsWhereCase");
+                    command.CommandText = "SELECT * FROM Assays" + Reflect.Call(_form, "CollarIDsWhereCase");
                     using (DbDataReader reader = command.ExecuteReader())
                         rows.Load(reader);
                 }
-                Assert.Equal("HOLE", Call(_form, "SetupOutputFieldsFromTable", rows, connection, "Assays"));
+                Assert.Equal("HOLE", Reflect.Call(_form, "SetupOutputFieldsFromTable", rows, connection, "Assays"));
                 Assert.Equal(new object[] { "H1", "O'Brien", "T1" }, Array.ConvertAll(rows.Select("", "HOLE"), r => r["HOLE"]));
                 Assert.Equal(5.0, rows.Select("HOLE = 'O''Brien'")[0]["ToDepth_DB"]);
                 Assert.True(rows.Columns.Contains("FROM"));
@@ -117,7 +117,7 @@ namespace Galrono.Tests.ViewDownholeDataIn3DTests
         public void OtherTables_AreCopiedAsTheyAreByTheHost()
         {
             string output = Path.Combine(_cache.Directory, "Geology_Mid3D.tab");
-            Assert.Equal(true, Call(_form, "DoViewDownholeDataIn3D", "Geology", Position("Midpoint"), output));
+            Assert.Equal(true, Reflect.Call(_form, "DoViewDownholeDataIn3D", "Geology", Position("Midpoint"), output));
             Assert.Contains(string.Format("Commit Table Geology As \"{0}\"", output), _host.Commands);
         }
 
@@ -128,13 +128,13 @@ namespace Galrono.Tests.ViewDownholeDataIn3DTests
         [InlineData("radioButtonBottom", "To")]
         public void PointPosition_NamesTheOutputAndTheHeadersCoordinateColumns(string radio, string name)
         {
-            RadioButton button = (RadioButton)Get(_form, radio);
+            RadioButton button = (RadioButton)Reflect.Get(_form, radio);
             button.Checked = false;
             button.Checked = true;
-            string output = ((TextBox)Get(_form, "outputFileEdit")).Text;
+            string output = ((TextBox)Reflect.Get(_form, "outputFileEdit")).Text;
             Assert.Equal(Path.Combine(_cache.Directory, "Assays_" + name + "3D.tab"), output);
 
-            Call(_form, "CreateEhfFile", output, Call(_form, "GetPointPosition"), "HOLE");
+            Reflect.Call(_form, "CreateEhfFile", output, Reflect.Call(_form, "GetPointPosition"), "HOLE");
 
             string[] ehf = File.ReadAllLines(Path.Combine(_cache.Directory, "Assays_" + name + "3D.ehf"));
             Assert.Equal(string.Format("\tX = \"{0}X_DB_3D\"|\tY = \"{0}Y_DB_3D\"|\tZ = \"{0}Z_DB_3D\"", name), string.Join("|", ehf, 2, 3));
@@ -144,24 +144,6 @@ namespace Galrono.Tests.ViewDownholeDataIn3DTests
         private static object Position(string name)
         {
             return Enum.Parse(typeof(ViewDownholeDataIn3DForm).GetNestedType("PointPosition", BindingFlags.NonPublic), name);
-        }
-
-        private static void Set(object target, string name, object value)
-        {
-            Type type = target.GetType();
-            while (type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic) == null)
-                type = type.BaseType;
-            type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
-        }
-
-        private static object Get(object target, string name)
-        {
-            return target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
-        }
-
-        private static object Call(object target, string name, params object[] args)
-        {
-            return target.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(target, args.Length == 0 ? null : args);
         }
     }
 }

@@ -3,7 +3,6 @@ using System.Data;
 using System.Data.Common;
 using System.Data.SqlServerCe;
 using System.IO;
-using System.Reflection;
 using System.Runtime.Serialization;
 using System.Windows.Forms;
 using WinLoGImporter;
@@ -14,8 +13,6 @@ namespace Galrono.Tests.WinLoGImporterTests
 {
     public class WinLoGImporterTests
     {
-        private const BindingFlags Any = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
-
         // A WinLoG-like database: collars, surveys (inclination 0 up to 90 down) and a lithology
         // table with one depth field.
         private static SqlCeConnection MakeDatabase()
@@ -46,31 +43,21 @@ namespace Galrono.Tests.WinLoGImporterTests
         {
             FormWinLoG form = (FormWinLoG)FormatterServices.GetUninitializedObject(typeof(FormWinLoG));
             typeof(UtilityForm).GetConstructor(Type.EmptyTypes).Invoke(form, null);
-            typeof(FormWinLoG).GetField("_tableFields", Any).SetValue(form, new System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<string>>());
-            Call(form, "InitializeComponent");
+            Reflect.Set(form, "_tableFields", new System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<string>>());
+            Reflect.Call(form, "InitializeComponent");
             return form;
-        }
-
-        private static object Get(object target, string name)
-        {
-            return target.GetType().GetField(name, Any).GetValue(target);
-        }
-
-        private static object Call(object target, string name, params object[] args)
-        {
-            return target.GetType().GetMethod(name, Any).Invoke(target, args);
         }
 
         private static void Choose(FormWinLoG form, string combo, string item)
         {
-            ((ComboBox)Get(form, combo)).SelectedItem = item;
+            ((ComboBox)Reflect.Get(form, combo)).SelectedItem = item;
         }
 
         [Fact]
         public void TheMappedSurveysAreTurnedToDipsWithATopRow_AndTheDownholeTableGetsAnEndDepth()
         {
             FormWinLoG form = NewForm();
-            Assert.True((bool)Call(form, "OpenDatabase", MakeDatabase()));
+            Assert.True((bool)Reflect.Call(form, "OpenDatabase", MakeDatabase()));
             Choose(form, "collarTableCombo", "Collar");
             Choose(form, "xCombo", "East");
             Choose(form, "yCombo", "North");
@@ -80,26 +67,26 @@ namespace Galrono.Tests.WinLoGImporterTests
             Choose(form, "depthCombo", "Depth");
             Choose(form, "inclinationCombo", "Incl");
             Choose(form, "azimuthCombo", "Azi");
-            DataGridView grid = (DataGridView)Get(form, "downholeGrid");
+            DataGridView grid = (DataGridView)Reflect.Get(form, "downholeGrid");
             grid.Rows[2].Cells[0].Value = true;
-            Assert.Equal("Invalid downhole table 'Survey' as it is defined as a survey table.", Call(form, "CheckMapping"));
+            Assert.Equal("Invalid downhole table 'Survey' as it is defined as a survey table.", Reflect.Call(form, "CheckMapping"));
             grid.Rows[2].Cells[0].Value = false;
             grid.Rows[1].Cells[0].Value = true;
             grid.Rows[1].Cells[3].Value = grid.Rows[1].Cells[4].Value = "Depth";
-            Assert.Null(Call(form, "CheckMapping"));
+            Assert.Null(Reflect.Call(form, "CheckMapping"));
 
-            object importer = Call(form, "CreateImporter");
-            DataTable collar = (DataTable)Call(importer, "LoadTable", "Collar", "SELECT * FROM Collar");
-            DataTable survey = (DataTable)Call(importer, "LoadTable", "Survey", "SELECT * FROM Survey");
-            Call(importer, "ProcessWinLoGSurvey", collar, survey);
+            object importer = Reflect.Call(form, "CreateImporter");
+            DataTable collar = (DataTable)Reflect.Call(importer, "LoadTable", "Collar", "SELECT * FROM Collar");
+            DataTable survey = (DataTable)Reflect.Call(importer, "LoadTable", "Survey", "SELECT * FROM Survey");
+            Reflect.Call(importer, "ProcessWinLoGSurvey", collar, survey);
             Assert.Equal(3, survey.Rows.Count);
             Assert.Equal(new object[] { 60.0, 90.0 }, new[] { survey.Rows[0]["Incl"], survey.Rows[1]["Incl"] });
             Assert.Equal(new object[] { "H2", 0.0, 90.0 }, new[] { survey.Rows[2]["HoleID"], survey.Rows[2]["Depth"], survey.Rows[2]["Incl"] });
 
             object[] args = { ((Array)importer.GetType().GetProperty("DownholeTables").GetValue(importer)).GetValue(0) };
-            string fields = (string)Call(importer, "CommaSeperatedFieldNames", args);
-            DataTable lithology = (DataTable)Call(importer, "LoadTable", "Lithology", "SELECT " + fields + " FROM Lithology");
-            Assert.Equal("Lithology", Get(args[0], "Table"));
+            string fields = (string)Reflect.Call(importer, "CommaSeperatedFieldNames", args);
+            DataTable lithology = (DataTable)Reflect.Call(importer, "LoadTable", "Lithology", "SELECT " + fields + " FROM Lithology");
+            Assert.Equal("Lithology", Reflect.Get(args[0], "Table"));
             Assert.Equal(5.0, lithology.Rows[0]["Depth_End"]);
             Assert.Equal("BIF", lithology.Rows[0]["Rock"]);
             form.Dispose();

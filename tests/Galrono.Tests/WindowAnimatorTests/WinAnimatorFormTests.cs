@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
-using System.Reflection;
 using System.Runtime.Serialization;
 using System.Text;
 using Galrono.Windows.Forms;
@@ -19,19 +18,9 @@ namespace Galrono.Tests.WindowAnimatorTests
         {
             WinAnimatorForm form = (WinAnimatorForm)FormatterServices.GetUninitializedObject(typeof(WinAnimatorForm));
             typeof(UtilityForm).GetConstructor(Type.EmptyTypes).Invoke(form, null);
-            Call(form, "InitializeComponent");
-            Field(form, "_frameArray").SetValue(form, new List<DisplayFrame>(frames));
+            Reflect.Call(form, "InitializeComponent");
+            Reflect.Field(form, "_frameArray").SetValue(form, new List<DisplayFrame>(frames));
             return form;
-        }
-
-        private static object Call(object target, string name, params object[] args)
-        {
-            return target.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(target, args);
-        }
-
-        private static FieldInfo Field(object target, string name)
-        {
-            return target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic);
         }
 
         private static DisplayFrame Frame(string name, float delay, Color color)
@@ -49,9 +38,9 @@ namespace Galrono.Tests.WindowAnimatorTests
             try
             {
                 WinAnimatorForm form = NewForm(Frame("Frame 1", 1.5f, Color.Red), Frame("Frame 2", 0.5f, Color.Blue));
-                Assert.True((bool)Call(form, "SaveAnimation", file));
-                Assert.True((bool)Call(form, "LoadAnimation", file));
-                List<DisplayFrame> loaded = (List<DisplayFrame>)Field(form, "_frameArray").GetValue(form);
+                Assert.True((bool)Reflect.Call(form, "SaveAnimation", file));
+                Assert.True((bool)Reflect.Call(form, "LoadAnimation", file));
+                List<DisplayFrame> loaded = (List<DisplayFrame>)Reflect.Field(form, "_frameArray").GetValue(form);
                 Assert.Equal(new[] { "Frame 1", "Frame 2" }, loaded.ConvertAll(f => f.Name));
                 Assert.Equal(1.5f, loaded[0].Delay);
                 Assert.Equal("Map From Roads", loaded[0].WindowState);
@@ -71,7 +60,7 @@ namespace Galrono.Tests.WindowAnimatorTests
             try
             {
                 WinAnimatorForm form = NewForm(Frame("Frame 1", 0.3f, Color.Red), Frame("Frame 2", 0.2f, Color.Blue));
-                Assert.True((bool)Call(form, "ExportAVI", file));
+                Assert.True((bool)Reflect.Call(form, "ExportAVI", file));
                 byte[] avi = File.ReadAllBytes(file);
                 Assert.Equal("RIFF", Encoding.ASCII.GetString(avi, 0, 4));
                 Assert.Equal("AVI ", Encoding.ASCII.GetString(avi, 8, 4));

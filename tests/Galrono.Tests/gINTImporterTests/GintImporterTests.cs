@@ -4,7 +4,6 @@ using System.Data;
 using System.Data.Common;
 using System.Data.SqlServerCe;
 using System.IO;
-using System.Reflection;
 using System.Runtime.Serialization;
 using System.Windows.Forms;
 using gINTImporter;
@@ -15,8 +14,6 @@ namespace Galrono.Tests.gINTImporterTests
 {
     public class GintImporterTests
     {
-        private const BindingFlags Any = BindingFlags.Instance | BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public;
-
         // A gINT-like database: a collar table (the name the form picks first) and a sample
         // table with one depth field, of several types.
         private static SqlCeConnection MakeDatabase()
@@ -48,57 +45,37 @@ namespace Galrono.Tests.gINTImporterTests
         {
             FormgINT form = (FormgINT)FormatterServices.GetUninitializedObject(typeof(FormgINT));
             typeof(UtilityForm).GetConstructor(Type.EmptyTypes).Invoke(form, null);
-            Set(form, "_tableFields", new System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<string>>());
-            Call(form, "InitializeComponent");
+            Reflect.Set(form, "_tableFields", new System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<string>>());
+            Reflect.Call(form, "InitializeComponent");
             return form;
-        }
-
-        private static object Get(object target, string name)
-        {
-            return target.GetType().GetField(name, Any).GetValue(target);
-        }
-
-        private static void Set(object target, string name, object value)
-        {
-            target.GetType().GetField(name, Any).SetValue(target, value);
-        }
-
-        private static object Call(object target, string name, params object[] args)
-        {
-            return target.GetType().GetMethod(name, Any).Invoke(target, args);
-        }
-
-        private static object Property(object target, string name)
-        {
-            return target.GetType().GetProperty(name).GetValue(target);
         }
 
         [Fact]
         public void TheDatabasesTablesAreOfferedAndTheChosenMappingGoesToTheImporter()
         {
             FormgINT form = NewForm();
-            Assert.True((bool)Call(form, "OpenDatabase", MakeDatabase()));
-            Assert.Equal("LOCATION_TYPE", ((ComboBox)Get(form, "collarTableCombo")).SelectedItem);
-            Assert.Equal("EASTING", ((ComboBox)Get(form, "xCombo")).SelectedItem);
-            Assert.Equal("DIP", ((ComboBox)Get(form, "inclinationCombo")).SelectedItem);
-            Assert.Equal("(none)", ((ComboBox)Get(form, "azimuthCombo")).SelectedItem);
-            ((ComboBox)Get(form, "azimuthCombo")).SelectedItem = "HOLE AZI";
+            Assert.True((bool)Reflect.Call(form, "OpenDatabase", MakeDatabase()));
+            Assert.Equal("LOCATION_TYPE", ((ComboBox)Reflect.Get(form, "collarTableCombo")).SelectedItem);
+            Assert.Equal("EASTING", ((ComboBox)Reflect.Get(form, "xCombo")).SelectedItem);
+            Assert.Equal("DIP", ((ComboBox)Reflect.Get(form, "inclinationCombo")).SelectedItem);
+            Assert.Equal("(none)", ((ComboBox)Reflect.Get(form, "azimuthCombo")).SelectedItem);
+            ((ComboBox)Reflect.Get(form, "azimuthCombo")).SelectedItem = "HOLE AZI";
 
-            DataGridView grid = (DataGridView)Get(form, "downholeGrid");
+            DataGridView grid = (DataGridView)Reflect.Get(form, "downholeGrid");
             foreach (DataGridViewRow row in grid.Rows)
                 row.Cells[0].Value = true;
-            Assert.Equal("Invalid downhole table 'LOCATION_TYPE' as it is defined as a collar table.", Call(form, "CheckMapping"));
+            Assert.Equal("Invalid downhole table 'LOCATION_TYPE' as it is defined as a collar table.", Reflect.Call(form, "CheckMapping"));
             grid.Rows[0].Cells[0].Value = false;
-            Assert.Null(Call(form, "CheckMapping"));
+            Assert.Null(Reflect.Call(form, "CheckMapping"));
 
-            object importer = Call(form, "CreateImporter");
-            Assert.Equal("EASTING", Property(importer, "CollarX"));
-            Assert.Equal("HOLE_AZI", Property(importer, "SurveyAzimuth"));
-            Array tables = (Array)Property(importer, "DownholeTables");
+            object importer = Reflect.Call(form, "CreateImporter");
+            Assert.Equal("EASTING", Reflect.Property(importer, "CollarX"));
+            Assert.Equal("HOLE_AZI", Reflect.Property(importer, "SurveyAzimuth"));
+            Array tables = (Array)Reflect.Property(importer, "DownholeTables");
             object samples = Assert.Single(tables);
-            Assert.Equal("Samples", Get(samples, "Table"));
-            Assert.Equal("LOCATION_ID", Get(samples, "HoleID"));
-            Assert.Equal("FROM_DEPTH", Get(samples, "EndDepth"));
+            Assert.Equal("Samples", Reflect.Get(samples, "Table"));
+            Assert.Equal("LOCATION_ID", Reflect.Get(samples, "HoleID"));
+            Assert.Equal("FROM_DEPTH", Reflect.Get(samples, "EndDepth"));
             form.Dispose();
         }
 
@@ -106,24 +83,24 @@ namespace Galrono.Tests.gINTImporterTests
         public void ASampleTableGetsAnEndDepthAndSplitsByType_AndCollarBearingsAndDipsAreFilled()
         {
             FormgINT form = NewForm();
-            Call(form, "OpenDatabase", MakeDatabase());
-            ((DataGridView)Get(form, "downholeGrid")).Rows[1].Cells[0].Value = true;
-            object importer = Call(form, "CreateImporter");
-            object[] args = { ((Array)Property(importer, "DownholeTables")).GetValue(0) };
+            Reflect.Call(form, "OpenDatabase", MakeDatabase());
+            ((DataGridView)Reflect.Get(form, "downholeGrid")).Rows[1].Cells[0].Value = true;
+            object importer = Reflect.Call(form, "CreateImporter");
+            object[] args = { ((Array)Reflect.Property(importer, "DownholeTables")).GetValue(0) };
 
-            string fields = (string)Call(importer, "CommaSeperatedFieldNames", args);
-            Assert.Equal("FROM_DEPTH_End", Get(args[0], "EndDepth"));
-            DataTable samples = (DataTable)Call(importer, "LoadTable", "Samples", "SELECT " + fields + " FROM [Samples]");
-            Call(importer, "FixDataTableColumnNames", samples);
+            string fields = (string)Reflect.Call(importer, "CommaSeperatedFieldNames", args);
+            Assert.Equal("FROM_DEPTH_End", Reflect.Get(args[0], "EndDepth"));
+            DataTable samples = (DataTable)Reflect.Call(importer, "LoadTable", "Samples", "SELECT " + fields + " FROM [Samples]");
+            Reflect.Call(importer, "FixDataTableColumnNames", samples);
             Assert.Equal(new[] { "LOCATION_ID", "FROM_DEPTH", "FROM_DEPTH_End", "Type", "Au_ppm" },
                 Array.ConvertAll(new ArrayList(samples.Columns).ToArray(), c => ((DataColumn)c).ColumnName));
             Assert.Equal(2.0, samples.Rows[1]["FROM_DEPTH_End"]);
-            string[] types = (string[])Call(importer, "LoadTableDistinct", "Samples", "Type");
+            string[] types = (string[])Reflect.Call(importer, "LoadTableDistinct", "Samples", "Type");
             Array.Sort(types);
             Assert.Equal(new[] { "CORE", "SPT" }, types);
 
-            DataTable collar = (DataTable)Call(importer, "LoadTable", "LOCATION_TYPE", "SELECT * FROM [LOCATION_TYPE]");
-            Call(importer, "ProcessgINTCollar", collar, "HOLE AZI", "DIP");
+            DataTable collar = (DataTable)Reflect.Call(importer, "LoadTable", "LOCATION_TYPE", "SELECT * FROM [LOCATION_TYPE]");
+            Reflect.Call(importer, "ProcessgINTCollar", collar, "HOLE AZI", "DIP");
             Assert.Equal(new object[] { 210.0, 45.0 }, new[] { collar.Rows[0]["HOLE AZI"], collar.Rows[1]["HOLE AZI"] });
             Assert.Equal(new object[] { -90.0, -60.0 }, new[] { collar.Rows[0]["DIP"], collar.Rows[1]["DIP"] });
             form.Dispose();
