@@ -1,0 +1,92 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Runtime.Serialization;
+using System.Windows.Forms;
+using Galrono;
+using Galrono.Graph.PointData;
+using Graphing;
+using Interop.MapInfo;
+using Xunit;
+
+namespace Galrono.Tests.GraphingAppTests
+{
+    // The main window built as its constructor does, with a stand-in host (the constructor
+    // checks the host connection first), then driven through its handlers.
+    [Collection("GraphingForm")]
+    public class GraphingFormTests : IDisposable
+    {
+        private readonly string _dir = Path.Combine(Path.GetTempPath(), "GraphingFormTests" + Guid.NewGuid().ToString("N"));
+        private GraphingForm _form;
+
+        private class Host : DMapInfo
+        {
+            public string Eval(string expression) { return expression == "SystemInfo(17)" ? "1" : ""; }
+            public void Do(string command) { }
+            public object MBApplications { get { return null; } }
+        }
+
+        public GraphingFormTests()
+        {
+            Directory.CreateDirectory(_dir);
+            // The program starts with no bins: those of the process's earlier tests would be
+            // saved with the workspace and fail to load onto this table.
+            Reflect.Static(typeof(BinManager), "_instance").SetValue(null, null);
+            _form = (GraphingForm)FormatterServices.GetUninitializedObject(typeof(GraphingForm));
+            MIConnection mapInfo = new MIConnection(false);
+            Reflect.Set(mapInfo, "_mapInfoApp", new Host());
+            Reflect.Set(mapInfo, "_threadID", -2);
+            Reflect.Set(_form, "_mapInfo", mapInfo);
+            typeof(GraphingForm).GetConstructor(Type.EmptyTypes).Invoke(_form, null);
+            _form.Show();
+            Application.DoEvents();
+        }
+
+        public void Dispose()
+        {
+            _form.CloseAllDataTable();
+            _form.Dispose();
+            Reflect.Static(typeof(GraphingForm), "_instance").SetValue(null, null);
+            Directory.Delete(_dir, true);
+        }
+
+        [Fact]
+        public void AssignedFieldsMakeAScatterWindowAndAWorkspaceReopensTheTable()
+        {
+            string csv = Path.Combine(_dir, "Assays.csv");
+            File.WriteAllText(csv, "Au,Cu\n1,10\n2,20\n3,30\n");
+            // a file is read on a worker thread
+            Assert.True(_form.OpenMRUFile(csv));
+            for (int i = 0; i < 200 && (DataManager.Instance["Assays"] == null || _form.TablePanel.Items.Count < 2); i++)
+            {
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(20);
+            }
+
+            ListView fields = _form.TablePanel;
+            fields.Items["Au"].Selected = true;
+            Reflect.Call(_form, "assignXBtn_Click", this, EventArgs.Empty);
+            fields.Items["Au"].Selected = false;
+            fields.Items["Cu"].Selected = true;
+            Reflect.Call(_form, "assignYBtn_Click", this, EventArgs.Empty);
+            Reflect.Call(_form, "newScatterBtn_Click", this, EventArgs.Empty);
+
+            GraphDisplayForm window = (GraphDisplayForm)_form.Layouts.Single().Form;
+            IGraph graph = window.GraphDisplayArray.Single().Graphs[0];
+            Assert.IsType<GraphScatter>(graph);
+            Assert.Equal(3, graph.DataSource.Count);
+            Assert.Equal(0, graph.DataMemberX);
+            Assert.Equal(1, graph.DataMemberY);
+
+            string workspace = Path.Combine(_dir, "Assays.gmw");
+            Assert.True((bool)Reflect.Call(_form, "SaveWorkspace", workspace, false));
+            _form.CloseAllDataTable();
+            Assert.Equal(0, DataManager.Instance.Count);
+
+            Assert.True(_form.LoadWorkspace(workspace, false));
+            Assert.Equal(3, DataManager.Instance["Assays"].Points.Count);
+            GraphDisplayForm reopened = (GraphDisplayForm)_form.Layouts.Single().Form;
+            Assert.Equal(3, reopened.GraphDisplayArray.Single().Graphs[0].DataSource.Count);
+        }
+    }
+}
