@@ -792,11 +792,11 @@ namespace Galrono.Drillholes.Desurvey
                         {
                             if (project.CosteanSegmentLengthType == CosteanSegmentLengthType.Segments)
                             {
-                                desurveyMethod = DeSurveyMethods.GetSurveyCoords_TrenchSegmentsCumalative;
+                                desurveyMethod = DeSurveyMethods.GetSurveyCoords_TrenchSegments;
                             }
                             else
                             {
-                                desurveyMethod = DeSurveyMethods.GetSurveyCoords_TrenchSegments;
+                                desurveyMethod = DeSurveyMethods.GetSurveyCoords_TrenchSegmentsCumalative;
                             }
                         }
                         else

@@ -107,7 +107,7 @@ namespace Galrono.Drillholes.Desurvey
                 if (p.DrillholeSurveyTable != null)
                     ImportTable(mapInfo, connection, p.DrillholeSurveyTable, QueryFactory.DRILLHOLE_SURVEY_TABLE, SurveyFields(
                         p[DrillholeSurveyFields.HoleID], p[DrillholeSurveyFields.Depth], p[DrillholeSurveyFields.Azimuth], p[DrillholeSurveyFields.Dip],
-                        "", "", "", ""), progress);
+                        "", "", "", "", ""), progress);
                 if (p.CosteanCollarTable != null)
                     ImportTable(mapInfo, connection, p.CosteanCollarTable, QueryFactory.COSTEAN_COLLAR_TABLE, CollarFields(
                         p[CosteanCollarFields.HoleID], p[CosteanCollarFields.X], p[CosteanCollarFields.Y], p[CosteanCollarFields.Z],
@@ -115,7 +115,7 @@ namespace Galrono.Drillholes.Desurvey
                 if (p.CosteanSurveyTable != null)
                     ImportTable(mapInfo, connection, p.CosteanSurveyTable, QueryFactory.COSTEAN_SURVEY_TABLE, SurveyFields(
                         p[CosteanSurveyFields.HoleID], p[CosteanSurveyFields.Length], p[CosteanSurveyFields.Bearing], p[CosteanSurveyFields.Inclination],
-                        p[CosteanSurveyFields.X], p[CosteanSurveyFields.Y], p[CosteanSurveyFields.Z], p[CosteanSurveyFields.Order]), progress);
+                        p[CosteanSurveyFields.X], p[CosteanSurveyFields.Y], p[CosteanSurveyFields.Z], p[CosteanSurveyFields.Length], p[CosteanSurveyFields.Order]), progress);
                 foreach (DrillholeTable assay in AssayTables())
                 {
                     var fields = new List<KeyValuePair<string, string>>
@@ -162,13 +162,13 @@ namespace Galrono.Drillholes.Desurvey
             };
         }
 
-        private static List<KeyValuePair<string, string>> SurveyFields(string id, string depth, string azimuth, string dip, string x, string y, string z, string order)
+        private static List<KeyValuePair<string, string>> SurveyFields(string id, string depth, string azimuth, string dip, string x, string y, string z, string segLength, string order)
         {
             return new List<KeyValuePair<string, string>>
             {
                 Field(QueryFactory.SURVEY_HOLEID, id), Field(QueryFactory.SURVEY_DEPTH, depth), Field(QueryFactory.SURVEY_AZIMUTH, azimuth),
                 Field(QueryFactory.SURVEY_DIP, dip), Field(QueryFactory.SURVEY_X, x), Field(QueryFactory.SURVEY_Y, y), Field(QueryFactory.SURVEY_Z, z),
-                Field(QueryFactory.SURVEY_SEG_LENGTH, ""), Field(QueryFactory.SURVEY_ORDER, order)
+                Field(QueryFactory.SURVEY_SEG_LENGTH, segLength), Field(QueryFactory.SURVEY_ORDER, order)
             };
         }
 
