@@ -84,7 +84,7 @@ namespace Galrono.Drillholes.Desurvey.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Leave unchanged.
+        ///   Looks up a localized string similar to Leave unchanged ({0} past the collar length).
         /// </summary>
         internal static string ActionEOHLongerOrShorterThanCollar_leave_0 {
             get {
@@ -93,7 +93,7 @@ namespace Galrono.Drillholes.Desurvey.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Adjust value (mark as suspect).
+        ///   Looks up a localized string similar to Adjust value by {0} (mark as suspect).
         /// </summary>
         internal static string ActionEOHLongerOrShorterThanCollar_set_0 {
             get {
@@ -305,7 +305,7 @@ namespace Galrono.Drillholes.Desurvey.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Field &quot;{0}&quot; does not contain numeric values..
+        ///   Looks up a localized string similar to Field does not contain numeric values..
         /// </summary>
         internal static string ValidationErrorFieldNotNumeric {
             get {
@@ -314,7 +314,7 @@ namespace Galrono.Drillholes.Desurvey.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Field &quot;{0}&quot; cannot contain a blank/null value..
+        ///   Looks up a localized string similar to Field cannot contain a blank/null value..
         /// </summary>
         internal static string ValidationErrorFieldNull {
             get {
@@ -323,7 +323,7 @@ namespace Galrono.Drillholes.Desurvey.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Field &quot;{0}&quot; must be between 0 and 90..
+        ///   Looks up a localized string similar to Dip must be between -90 and 90, azimuth between 0 and 360..
         /// </summary>
         internal static string ValidationErrorFieldOutsideRange {
             get {
@@ -332,7 +332,7 @@ namespace Galrono.Drillholes.Desurvey.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Field &quot;{0}&quot; does not contain {1} values..
+        ///   Looks up a localized string similar to Field does not contain values of the type it needs..
         /// </summary>
         internal static string ValidationErrorFieldType {
             get {
@@ -341,7 +341,7 @@ namespace Galrono.Drillholes.Desurvey.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Field &quot;{0}&quot; cannot be zero..
+        ///   Looks up a localized string similar to Field cannot be zero..
         /// </summary>
         internal static string ValidationErrorFieldZeroValue {
             get {
@@ -370,7 +370,7 @@ namespace Galrono.Drillholes.Desurvey.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Missing field &quot;{0}&quot;.
+        ///   Looks up a localized string similar to Missing field.
         /// </summary>
         internal static string ValidationErrorMissingField {
             get {
@@ -379,7 +379,7 @@ namespace Galrono.Drillholes.Desurvey.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to File &quot;{0}&quot; not found..
+        ///   Looks up a localized string similar to File not found..
         /// </summary>
         internal static string ValidationErrorMissingFile {
             get {

@@ -1511,7 +1511,7 @@ namespace Galrono.Drillholes.Desurvey.Validation
 
 			foreach (string collar in collars)
 			{
-				hcollar.Add(collar, null);
+				hcollar[collar] = null;
 			}
 
 			using (DbCommand command = connection.CreateCommand())

@@ -1,5 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
+using System.Text.RegularExpressions;
+using Galrono.IO.Drillholes;
 using Galrono.Drillholes.Desurvey.Validation;
 using Xunit;
 
@@ -41,6 +45,10 @@ namespace Galrono.Tests.DesurveyTests
                 var eoh = of(typeof(ValidationErrorEOHLongerThanCollar), "H1").Single();
                 Assert.True(eoh.CanFix(20.0));
                 Assert.False(eoh.CanFix(5.0));
+                // The texts say what the code fills in: the difference, and no field name.
+                Assert.Equal("Adjust value by 10 (mark as suspect)", eoh.FixDescription(20.0));
+                Assert.Equal("Leave unchanged (10 past the collar length)", eoh.FixDescription(5.0));
+                Assert.Equal("Dip must be between -90 and 90, azimuth between 0 and 360.", of(typeof(ValidationErrorFieldOutsideRange), "H2").Single().Name);
                 Assert.Equal(new[] { 0, 1 }, of(typeof(ValidationErrorSampleGap), "H1").Single().Rows);
                 Assert.Equal(new[] { 1, 2 }, of(typeof(ValidationErrorOverlappingSample), "H1").Single().Rows);
                 // A single reversed interval can be flipped; the neighbouring overlap, gap and
@@ -53,6 +61,58 @@ namespace Galrono.Tests.DesurveyTests
                 // The fixes write to the host's tables; with no host nothing is marked fixed.
                 Assert.False(engine.AutoFixErrors(mapInfo, 20.0, new[] { eoh, reversed }, null));
                 Assert.DoesNotContain(errors, e => e.Fixed);
+            }
+        }
+
+        /// <summary>Plays the host's part for table metadata: the values the test gives each table and key.</summary>
+        private class MetadataHost : Interop.MapInfo.DMapInfo
+        {
+            public readonly Dictionary<string, string> Metadata = new Dictionary<string, string>();
+
+            public string Eval(string expression)
+            {
+                Match m = Regex.Match(expression, "^GetMetaData\\$\\((.+), \"(.+)\"\\)$");
+                string value;
+                return m.Success && Metadata.TryGetValue(m.Groups[1].Value + m.Groups[2].Value, out value) ? value : "";
+            }
+
+            public void Do(string command) { }
+            public object MBApplications { get { return null; } }
+        }
+
+        [Fact]
+        public void ACollarNameThatStandsTwiceIsReportedAndValidationGoesOnToTheAssays()
+        {
+            FieldInfo instance = Reflect.Static(typeof(MIConnection), "_instance");
+            object saved = instance.GetValue(null);
+            var host = new MetadataHost();
+            host.Metadata["Assays" + MapInfoDrillholeProject.MetaDataKey(AssayFields.HoleID)] = "1";
+            var mapInfo = new MIConnection(false);
+            Reflect.Set(mapInfo, "_mapInfoApp", host);
+            Reflect.Set(mapInfo, "_threadID", -2);
+            instance.SetValue(null, mapInfo);
+            try
+            {
+                using (var cache = new DesurveyCache())
+                {
+                    cache.Collars("Collar", new object[] { "H1", 0.0, 0.0, 0.0, -60.0, 90.0, 50.0 }, new object[] { "H1", 10.0, 10.0, 0.0, -60.0, 90.0, 50.0 });
+                    // The repeated H1 counts its assay twice, so H9 has two for the unknown holes to show.
+                    cache.Assays("Assays", new object[] { "H1", 0.0, 10.0 }, new object[] { "H9", 0.0, 10.0 }, new object[] { "H9", 10.0, 20.0 });
+                    var engine = new ValidationEngine(cache.Connection, new TestProject("Collars", null, "Assays"))
+                    {
+                        CollarDuplicatesNames = true, AssayCollarNameMismatch = true
+                    };
+
+                    Assert.False(engine.ValidateDrillholes(null));
+                    Assert.Equal("", engine.LastError);
+                    IValidationError[] errors = engine.ValidationErrors;
+                    Assert.Equal(new[] { 0, 1 }, errors.OfType<ValidationErrorDuplicateCollar>().Single(e => e.Collar == "H1").Rows);
+                    Assert.Equal(new[] { 1 }, errors.OfType<ValidationErrorCollarAdded>().Single(e => e.Collar == "H9").Rows);
+                }
+            }
+            finally
+            {
+                instance.SetValue(null, saved);
             }
         }
     }
