@@ -2164,7 +2164,7 @@ namespace Galrono.Drillholes.SectionCreator
                         // becomes "Sect1", "Sect2" and so on.
                         if (numLines > 1)
                         {
-                            str = string.Format("{0}{1}", str, lineIndex + 1);
+                            str = string.Format("{0}{1}", baseName, lineIndex + 1);
                         }
                         str = MakeValidTableName(str);
                     }

@@ -42,5 +42,24 @@ namespace Galrono.Tests.SectionCreatorTests
                 File.Delete(file);
             }
         }
+
+        [Fact]
+        public void SectionsFromOnePlainBaseNameAreEachNamedTheBaseAndTheirIndex()
+        {
+            new MIConnection(false);
+            var engine = new SectionCreatorEngine(MIConnection.Instance, null);
+            engine.Name = "Sect";
+            var lines = new[]
+            {
+                new SectionLine(new[] { new DPoint(0, 0), new DPoint(100, 0) }),
+                new SectionLine(new[] { new DPoint(0, 50), new DPoint(100, 50) }),
+                new SectionLine(new[] { new DPoint(0, 100), new DPoint(100, 100) })
+            };
+            var names = new System.Collections.Generic.List<string>();
+            foreach (SectionCreatorEngine section in SectionCreatorEngine.LineEnumerator(MIConnection.Instance, engine, lines))
+                names.Add(section.Name);
+            Assert.Equal(new[] { "Sect1", "Sect2", "Sect3" }, names);
+            Assert.Equal("Sect", engine.Name);
+        }
     }
 }
