@@ -118,7 +118,7 @@ namespace Galrono.IO.SqlCompact
 
         public static void Compact(string connectionString)
         {
-            using (var engine = new SqlCeEngine())
+            using (var engine = new SqlCeEngine(connectionString))
             {
                 engine.Compact(connectionString);
             }
