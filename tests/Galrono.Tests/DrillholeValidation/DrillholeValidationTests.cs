@@ -50,8 +50,8 @@ namespace Galrono.Tests.DrillholeValidationTests
                 Assert.Equal("Error,Table,Collar,Rows,Fix", lines[0]);
                 Assert.Equal(3, lines.Length);
                 Assert.StartsWith("Duplicated collar(s) detected.,Collars,H1,", lines[1]);
-                // A value holding quotes is quoted, its quotes doubled.
-                Assert.StartsWith("\"Field \"\"{0}\"\" must be between 0 and 90.\",Collars,H2,", lines[2]);
+                // A value holding a comma is quoted.
+                Assert.StartsWith("\"Dip must be between -90 and 90, azimuth between 0 and 360.\",Collars,H2,", lines[2]);
 
                 Assert.True(Utilities.SaveErrors(null, 1.0, file, false));
                 Assert.Single(File.ReadAllLines(file));
