@@ -180,7 +180,7 @@ namespace CheckForUpdates
         private void updateRegistry(bool isChecked, bool isDisplayed)
         {
             // Update Last Displayed Version
-            if ((null != this.rssFeed.Items) && (this.rssFeed.Items.Count > 0))
+            if ((null != this.rssFeed) && (null != this.rssFeed.Items) && (this.rssFeed.Items.Count > 0))
             {
                 if (isNewerRelease())
                 {

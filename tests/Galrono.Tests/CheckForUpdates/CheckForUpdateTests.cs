@@ -15,21 +15,43 @@ namespace Galrono.Tests.CheckForUpdates
         private const string SetupKey = @"SOFTWARE\Galrono\Discover\Setup";
         private static readonly string[] Values = { "UpdateLastDisplayVersion", "UpdateCheckDate", "UpdateDisplayDate", "UpdateCheckFrequency", "UpdateForceDisplayFrequency" };
         private readonly string _feedFile = Path.GetTempFileName();
+        private readonly object[] _before = new object[Values.Length];
+        private readonly string _created;
+        private readonly Func<string, RssFeed> _feedBefore = Feeder.FeedFunction;
         private int _reads;
 
+        // The values and feed function found are put back afterwards; keys the test makes are removed.
         public CheckForUpdateTests()
         {
+            string path = null;
+            foreach (string part in SetupKey.Split('\\'))
+            {
+                path = path == null ? part : path + "\\" + part;
+                using (RegistryKey existing = Registry.CurrentUser.OpenSubKey(path))
+                    if (existing == null && _created == null)
+                        _created = path;
+            }
             using (RegistryKey key = Registry.CurrentUser.CreateSubKey(SetupKey))
-                foreach (string name in Values)
-                    key.DeleteValue(name, false);
+                for (int i = 0; i < Values.Length; i++)
+                {
+                    _before[i] = key.GetValue(Values[i]);
+                    key.DeleteValue(Values[i], false);
+                }
             Feeder.FeedFunction = url => { _reads++; return RssReader.GetFeed(_feedFile); };
         }
 
         public void Dispose()
         {
-            using (RegistryKey key = Registry.CurrentUser.CreateSubKey(SetupKey))
-                foreach (string name in Values)
-                    key.DeleteValue(name, false);
+            if (_created != null)
+                Registry.CurrentUser.DeleteSubKeyTree(_created, false);
+            else
+                using (RegistryKey key = Registry.CurrentUser.CreateSubKey(SetupKey))
+                    for (int i = 0; i < Values.Length; i++)
+                        if (_before[i] == null)
+                            key.DeleteValue(Values[i], false);
+                        else
+                            key.SetValue(Values[i], _before[i]);
+            Feeder.FeedFunction = _feedBefore;
             File.Delete(_feedFile);
         }
 
@@ -75,6 +97,24 @@ namespace Galrono.Tests.CheckForUpdates
             CheckForUpdate forced = new CheckForUpdate();
             Assert.True(forced.DisplayFeed("x", "-ProgName", "Discover", "-Force", "True"));
             Assert.Equal(FormShowUpdate.ReleaseStatus.same, forced.ReleaseStatus);
+        }
+
+        [Fact]
+        public void TwoChecksInARow_TheSecondIsSkippedQuietly()
+        {
+            WriteFeed("Discover 2013 BUILD 135");
+            // As the program runs each time: the check, then the registry update.
+            CheckForUpdate first = new CheckForUpdate();
+            Assert.True(first.DisplayFeed("x", "-ProgName", "Discover"));
+            first.UpdateRegistry();
+            string checkedOn = Stored("UpdateCheckDate");
+
+            CheckForUpdate second = new CheckForUpdate();
+            Assert.False(second.DisplayFeed("x", "-ProgName", "Discover"));
+            second.UpdateRegistry();
+            Assert.Equal(1, _reads);
+            Assert.Equal(checkedOn, Stored("UpdateCheckDate"));
+            Assert.Equal("1.0.0.135", Stored("UpdateLastDisplayVersion"));
         }
 
         [Fact]
