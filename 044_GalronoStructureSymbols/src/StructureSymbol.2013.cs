@@ -688,9 +688,7 @@ namespace Galrono.StructureSymbols
         /// <summary> Reset the saved font</summary>
         public void SetCurrentFont()
         {
-            // SET_FONT still holds "{0}", so the raw command sent here contains the placeholder
-            // rather than the variable name.
-            this.SetCurrentFont(SET_FONT, this._MBOldFont);
+            this.MapInfo.DoRaw(string.Format(SET_FONT, this._MBOldFont));
         }
 
         /// <summary> Set the current font to a maptitude variable</summary>

@@ -1,5 +1,9 @@
+using System.Collections.Generic;
 using System.Data;
+using System.Linq;
+using System.Reflection;
 using System.Runtime.Serialization;
+using Interop.MapInfo;
 using Galrono.StructureSymbols;
 using Galrono.StylesLibrary.BaseLibrary;
 using Galrono.StylesLibrary.Styles;
@@ -9,6 +13,27 @@ namespace Galrono.Tests.StructureSymbols
 {
     public class StructureSymbolTests
     {
+        // Plays the host's part: Structures is a layer of map window 3, the front window, and
+        // its rows load; the MapBasic sent is recorded.
+        private class Host : DMapInfo
+        {
+            public List<string> Done = new List<string>();
+            public Dictionary<string, string> Answers = new Dictionary<string, string>
+            {
+                { "FrontWindow()", "3" }, { "WindowInfo(3, 3)", "1" }, { "MapperInfo(3, 9)", "1" }, { "LayerInfo(3, 1, 1)", "Structures" },
+            };
+
+            public string Eval(string expression)
+            {
+                string answer;
+                return Answers.TryGetValue(expression, out answer) ? answer : "";
+            }
+
+            public void Do(string command) { Done.Add(command); }
+
+            public object MBApplications { get { return null; } }
+        }
+
         // The constructors draw on the host's map at once; these rules need no host, so the
         // symbol is made without running a constructor.
         private static StructureSymbol NoHost()
@@ -49,6 +74,32 @@ namespace Galrono.Tests.StructureSymbols
             Assert.False(NoHost().ProcessTable(new DataTable(), "Dip", "Azimuth", "Code", symbols));
             symbols.Add(new StructureStyle("Bedding", "", 33, 0, 24, "ET Structural", 0, 0f, 1, true, ""));
             Assert.False(NoHost().ProcessTable(null, "Dip", "Azimuth", "Code", symbols));
+        }
+
+        [Fact]
+        public void ProcessTable_DrawsTheSymbols_ThenPutsTheUsersFontBack()
+        {
+            Host host = new Host();
+            FieldInfo instance = Reflect.Static(typeof(MIConnection), "_instance");
+            object previous = instance.GetValue(null);
+            MIConnection mapInfo = new MIConnection(false);
+            instance.SetValue(null, previous);
+            Reflect.Set(mapInfo, "_mapInfoApp", host);
+            Reflect.Set(mapInfo, "_threadID", -2);
+            StructureSymbol symbol = new StructureSymbol(mapInfo, "Structures", true);
+            DataTable table = new DataTable();
+            table.Columns.Add("Dip", typeof(double));
+            table.Columns.Add("Azimuth", typeof(double));
+            table.Columns.Add("Code", typeof(int));
+            table.Rows.Add(45.0, 120.0, 1);
+            StylesCollection<StructureStyle> symbols = new StylesCollection<StructureStyle>();
+            symbols.Add(new StructureStyle("Bedding", "", 33, 0, 24, "ET Structural", 0, 0f, 1, true, ""));
+
+            Assert.True(symbol.ProcessTable(table, "Dip", "Azimuth", "Code", symbols));
+            Assert.Contains("Update Structures Set Obj = symbObj Where RowID = 1", host.Done);
+            List<string> fonts = host.Done.Where(c => c.Contains("Font")).ToList();
+            Assert.Equal("currentFont=CurrentFont()", fonts.First());
+            Assert.Equal("Set Style Font currentFont", fonts.Last());
         }
     }
 }
