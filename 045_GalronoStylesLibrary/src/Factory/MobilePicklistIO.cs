@@ -42,8 +42,6 @@ namespace Galrono.StylesLibrary.Factory
 
 			foreach (KeyValuePair<string, List<string>> category in cats)
 			{
-				// Category files are written as .cat but read as .CAT, which only matches on
-				// case-insensitive file systems.
 				File.WriteAllLines(Path.Combine(directory, category.Key + ".cat"), category.Value.ToArray());
 			}
 		}
@@ -70,7 +68,7 @@ namespace Galrono.StylesLibrary.Factory
 
 						// An unmatched category file yields nothing, because a missing path
 						// returns an empty sequence.
-						foreach (var style in GetPicklist(Path.Combine(dir, catName + ".CAT"), catName, false))
+						foreach (var style in GetPicklist(Path.Combine(dir, catName + ".cat"), catName, false))
 						{
 							yield return style;
 						}

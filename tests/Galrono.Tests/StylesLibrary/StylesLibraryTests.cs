@@ -116,14 +116,14 @@ namespace Galrono.Tests.StylesLibrary
         }
 
         [Fact]
-        public void MobilePicklist_WritesValuesAndReadsThemBack()
+        public void MobilePicklist_WritesValuesAndCategoriesAndReadsThemBack()
         {
-            StyleBase[] values = { new TextStyle("Granite", "", "Font(\"Arial\",0,9,0)", true, ""), new TextStyle("Basalt", "", "Font(\"Arial\",0,9,0)", true, "") };
-            new MobilePicklistIO().WriteStylesToFile(_dir, "rocks", values, false, true);
+            StyleBase[] values = { new TextStyle("Granite", "", "Font(\"Arial\",0,9,0)", true, ""), new TextStyle("Basalt", "", "Font(\"Arial\",0,9,0)", true, "Mafic") };
+            new MobilePicklistIO().WriteStylesToFile(_dir, "rocks", values, true, true);
 
             string[] lines = File.ReadAllLines(Path.Combine(_dir, "rocks.txt"));
-            Assert.Equal(new[] { "Granite", "Basalt", "[Read Only]" }, lines);
-            Assert.Equal(new[] { "Granite", "Basalt" }, MobilePicklistIO.GetPicklist(Path.Combine(_dir, "rocks.txt")).Select(s => s.Description).ToArray());
+            Assert.Equal(new[] { "Granite", "-> Mafic", "[Read Only]" }, lines);
+            Assert.Equal(new[] { "Granite", "Basalt Mafic" }, MobilePicklistIO.GetPicklist(Path.Combine(_dir, "rocks.txt")).Select(s => s.Description + " " + s.Group).Select(d => d.Trim()).ToArray());
         }
 
         [Fact]
