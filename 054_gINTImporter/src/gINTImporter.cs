@@ -150,12 +150,10 @@ namespace gINTImporter
 
                     collarDt = LoadTable(_collarTable, String.Format("SELECT * FROM [{0}]", _collarTable));
                     
-                    // Collar processing must run before FixDataTableColumnNames, because it looks
-                    // up columns by the names the database returns.
+                    FixDataTableColumnNames(collarDt);
                     // ProcessgINTCollar converts bearings in its first field and defaults dips in its second.
                     ProcessgINTCollar(collarDt, _surveyAzimuth, _surveyInclination);
 
-                    FixDataTableColumnNames(collarDt);
                     string g;
                     if (_mapInfo.SaveDataTableAs(collarDt, collarFile))
                     {

@@ -4,7 +4,9 @@ using System.Data;
 using System.Data.Common;
 using System.Data.SqlServerCe;
 using System.IO;
+using System.Reflection;
 using System.Runtime.Serialization;
+using System.Threading;
 using System.Windows.Forms;
 using gINTImporter;
 using Galrono.Windows.Forms;
@@ -103,6 +105,30 @@ namespace Galrono.Tests.gINTImporterTests
             Reflect.Call(importer, "ProcessgINTCollar", collar, "HOLE AZI", "DIP");
             Assert.Equal(new object[] { 210.0, 45.0 }, new[] { collar.Rows[0]["HOLE AZI"], collar.Rows[1]["HOLE AZI"] });
             Assert.Equal(new object[] { -90.0, -60.0 }, new[] { collar.Rows[0]["DIP"], collar.Rows[1]["DIP"] });
+            form.Dispose();
+        }
+
+        [Fact]
+        public void AnImportWithASpacedAzimuthField_PreparesTheCollarAndGoesOnToWriteIt()
+        {
+            FormgINT form = NewForm();
+            Reflect.Call(form, "OpenDatabase", MakeDatabase());
+            ((ComboBox)Reflect.Get(form, "azimuthCombo")).SelectedItem = "HOLE AZI";
+            ((TextBox)Reflect.Get(form, "outputEdit")).Text = Path.Combine(Path.GetTempPath(), "gint" + Guid.NewGuid().ToString("N"));
+            // The connection is this thread's, with no host behind it: the host's answers are empty.
+            FieldInfo instance = Reflect.Static(typeof(MIConnection), "_instance");
+            object previous = instance.GetValue(null);
+            MIConnection mapInfo = new MIConnection(false);
+            instance.SetValue(null, previous);
+            Reflect.Set(mapInfo, "_threadID", Thread.CurrentThread.ManagedThreadId);
+            Reflect.Set(form, "_mapInfo", mapInfo);
+            object importer = Reflect.Call(form, "CreateImporter");
+
+            // The collar's bearings and dips are prepared; writing the table file then needs the
+            // native tab library, absent here.
+            Exception e = Record.Exception(() => Reflect.Call(importer, "ImportgINT", new object[] { null }));
+            Assert.IsType<DllNotFoundException>(e.InnerException);
+            Assert.Contains("SaveDataTableAs", e.InnerException.StackTrace);
             form.Dispose();
         }
     }
