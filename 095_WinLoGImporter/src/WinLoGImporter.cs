@@ -447,6 +447,7 @@ namespace WinLoGImporter
                 FillFromReaderDataAdapter adapter = new FillFromReaderDataAdapter();
                 adapter.FillSchemaFromReader(dataTable, SchemaType.Source, dbDataReader);
                 adapter.FillFromReader(dataTable, dbDataReader);
+                foreach (DataColumn dataColumn in dataTable.Columns) dataColumn.ColumnName = ValidFieldName(dataColumn.ColumnName);
 
                 _dbConnection.Close();
 

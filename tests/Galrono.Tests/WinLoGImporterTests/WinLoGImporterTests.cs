@@ -14,7 +14,7 @@ namespace Galrono.Tests.WinLoGImporterTests
     public class WinLoGImporterTests
     {
         // A WinLoG-like database: collars, surveys (inclination 0 up to 90 down) and a lithology
-        // table with one depth field.
+        // table with one depth field; the hole id field's name has a space.
         private static SqlCeConnection MakeDatabase()
         {
             string cs = "Data Source=" + Path.Combine(Path.GetTempPath(), "winlog" + Guid.NewGuid().ToString("N") + ".sdf");
@@ -22,13 +22,13 @@ namespace Galrono.Tests.WinLoGImporterTests
             SqlCeConnection connection = new SqlCeConnection(cs);
             connection.Open();
             foreach (string sql in new[] {
-                "CREATE TABLE Collar (HoleID NVARCHAR(20), East FLOAT, North FLOAT, RL FLOAT, Depth FLOAT)",
+                "CREATE TABLE Collar ([Hole ID] NVARCHAR(20), East FLOAT, North FLOAT, RL FLOAT, Depth FLOAT)",
                 "INSERT INTO Collar VALUES ('H1', 1, 2, 3, 50)",
                 "INSERT INTO Collar VALUES ('H2', 4, 5, 6, 40)",
-                "CREATE TABLE Survey (HoleID NVARCHAR(20), Depth FLOAT, Incl FLOAT, Azi FLOAT)",
+                "CREATE TABLE Survey ([Hole ID] NVARCHAR(20), Depth FLOAT, Incl FLOAT, Azi FLOAT)",
                 "INSERT INTO Survey VALUES ('H1', 0, 30, 90)",
                 "INSERT INTO Survey VALUES ('H2', 10, 0, 0)",
-                "CREATE TABLE Lithology (HoleID NVARCHAR(20), Depth FLOAT, Rock NVARCHAR(10))",
+                "CREATE TABLE Lithology ([Hole ID] NVARCHAR(20), Depth FLOAT, Rock NVARCHAR(10))",
                 "INSERT INTO Lithology VALUES ('H1', 5, 'BIF')" })
             {
                 DbCommand command = connection.CreateCommand();
@@ -54,7 +54,7 @@ namespace Galrono.Tests.WinLoGImporterTests
         }
 
         [Fact]
-        public void TheMappedSurveysAreTurnedToDipsWithATopRow_AndTheDownholeTableGetsAnEndDepth()
+        public void WithASpacedHoleId_SurveysAreTurnedToDipsWithATopRow_AndTheDownholeTableGetsAnEndDepth()
         {
             FormWinLoG form = NewForm();
             Assert.True((bool)Reflect.Call(form, "OpenDatabase", MakeDatabase()));
@@ -81,7 +81,7 @@ namespace Galrono.Tests.WinLoGImporterTests
             Reflect.Call(importer, "ProcessWinLoGSurvey", collar, survey);
             Assert.Equal(3, survey.Rows.Count);
             Assert.Equal(new object[] { 60.0, 90.0 }, new[] { survey.Rows[0]["Incl"], survey.Rows[1]["Incl"] });
-            Assert.Equal(new object[] { "H2", 0.0, 90.0 }, new[] { survey.Rows[2]["HoleID"], survey.Rows[2]["Depth"], survey.Rows[2]["Incl"] });
+            Assert.Equal(new object[] { "H2", 0.0, 90.0 }, new[] { survey.Rows[2]["Hole_ID"], survey.Rows[2]["Depth"], survey.Rows[2]["Incl"] });
 
             object[] args = { ((Array)importer.GetType().GetProperty("DownholeTables").GetValue(importer)).GetValue(0) };
             string fields = (string)Reflect.Call(importer, "CommaSeperatedFieldNames", args);
