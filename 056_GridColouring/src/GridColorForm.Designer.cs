@@ -501,6 +501,7 @@ namespace GridColouring
             this.comboBoxBandRed.Name = "comboBoxBandRed";
             this.comboBoxBandRed.SetBounds(76, 3, 220, 21);
             this.comboBoxBandRed.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
+            this.comboBoxBandRed.Items.AddRange(new object[] { "none" });
             this.comboBoxBandRed.SelectedIndexChanged += new System.EventHandler(this.OnBandChange);
             this.panelRGB.Controls.Add(this.comboBoxBandRed);
             // labelGreen
@@ -512,6 +513,7 @@ namespace GridColouring
             this.comboBoxBandGreen.Name = "comboBoxBandGreen";
             this.comboBoxBandGreen.SetBounds(76, 31, 220, 21);
             this.comboBoxBandGreen.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
+            this.comboBoxBandGreen.Items.AddRange(new object[] { "none" });
             this.comboBoxBandGreen.SelectedIndexChanged += new System.EventHandler(this.OnBandChange);
             this.panelRGB.Controls.Add(this.comboBoxBandGreen);
             // labelBlue
@@ -523,6 +525,7 @@ namespace GridColouring
             this.comboBoxBandBlue.Name = "comboBoxBandBlue";
             this.comboBoxBandBlue.SetBounds(76, 59, 220, 21);
             this.comboBoxBandBlue.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
+            this.comboBoxBandBlue.Items.AddRange(new object[] { "none" });
             this.comboBoxBandBlue.SelectedIndexChanged += new System.EventHandler(this.OnBandChange);
             this.panelRGB.Controls.Add(this.comboBoxBandBlue);
             // labelIntensity
@@ -534,6 +537,7 @@ namespace GridColouring
             this.comboBoxBandIntensity.Name = "comboBoxBandIntensity";
             this.comboBoxBandIntensity.SetBounds(76, 87, 220, 21);
             this.comboBoxBandIntensity.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
+            this.comboBoxBandIntensity.Items.AddRange(new object[] { "none" });
             this.comboBoxBandIntensity.SelectedIndexChanged += new System.EventHandler(this.OnBandChange);
             this.panelRGB.Controls.Add(this.comboBoxBandIntensity);
             // radioRGBLinear

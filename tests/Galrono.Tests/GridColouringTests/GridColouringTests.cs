@@ -4,6 +4,7 @@ using System.Drawing;
 using System.IO;
 using System.Runtime.Serialization;
 using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
 using Galrono;
 using Galrono.Windows.Forms;
@@ -37,9 +38,6 @@ namespace Galrono.Tests.GridColouringTests
             Reflect.Set(form, "_autoColor", Color.FromArgb(0, Color.Black));
             Reflect.Call(form, "InitializeComponent");
             Reflect.Call(form, "SetupTables");
-            // Opening a grid lists its bands after "none".
-            foreach (string band in new[] { "comboBoxBandRed", "comboBoxBandGreen", "comboBoxBandBlue", "comboBoxBandIntensity" })
-                ((ComboBox)Reflect.Get(form, band)).Items.Add("none");
             form.CreateControl();
             IntPtr handle = form.Handle;
             return form;
@@ -68,6 +66,30 @@ namespace Galrono.Tests.GridColouringTests
             Assert.Equal(expected, model.listMetaRange.ToArray().Select(r => ((MetaRange)r)._dValue));
             MetaRange half = (MetaRange)model.listMetaRange[Array.IndexOf(expected, 50.0)];
             Assert.Equal(50.0, half._dPercentage, 6);
+        }
+
+        [Fact]
+        public void WithNoGridInTheFrontWindow_TheFormLoadsItsDefaults()
+        {
+            // The connection is this thread's, with no host behind it: no front window.
+            System.Reflection.FieldInfo instance = Reflect.Static(typeof(MIConnection), "_instance");
+            object previous = instance.GetValue(null);
+            MIConnection mapInfo = new MIConnection(false);
+            instance.SetValue(null, previous);
+            Reflect.Set(mapInfo, "_threadID", Thread.CurrentThread.ManagedThreadId);
+            string dir = TempDir();
+            File.WriteAllText(Path.Combine(dir, "Ramp.CLR"), "!Ramp\n 0 255 0 0\n 1 0 0 255\n");
+            Reflect.Set(mapInfo, "_strConfigDir", dir);
+            using (GridColorForm form = NewForm(new GridColorModel()))
+            {
+                Reflect.Set(form, "_mapInfo", mapInfo);
+                form._nThumbWidth = 40;
+                form._nThumbHeight = 12;
+                Reflect.Call(form, "LoadComboLUT");
+                Reflect.Call(form, "GridColorForm_Load");
+                Assert.Equal("none", ((ComboBox)Reflect.Get(form, "comboBoxBandRed")).SelectedItem);
+                Assert.Equal("none", ((ComboBox)Reflect.Get(form, "comboBoxBandIntensity")).SelectedItem);
+            }
         }
 
         [Fact]
