@@ -427,7 +427,7 @@ namespace PointClassification
 			Statistics.MinMaxNonInfinite(fieldArray,out min, out max);
 
 			// The step is the distance from min to mean, so the first break falls at the mean. The
-			// second break, at mean plus that step plus one, closes the top class.
+			// top class runs past the maximum.
 			increment = Statistics.Mean(fieldArray) - min;
 
 			LUBPair[] lubPairs = new LUBPair[numRanges];
@@ -448,6 +448,7 @@ namespace PointClassification
 
 				if(j==lubPairs.Length-1)
 				{
+					upper = max+1;
 					upper++;
 				}
 

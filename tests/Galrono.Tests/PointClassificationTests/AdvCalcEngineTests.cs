@@ -58,5 +58,14 @@ namespace Galrono.Tests.PointClassificationTests
             Assert.Equal(new[] { 2, 6, 2, 0 }, Counts(oneToTen, (DataTable t, out DataRow[] r, AdvCalcEngine.AddRowDelegate a) =>
                 AdvCalcEngine.GroupStdDev(t, "V", "", "", out r, a)));
         }
+
+        [Fact]
+        public void MeanClassesHoldEveryValue_TheTopOneRunsPastTheMaximum()
+        {
+            // Mean 6.75 of values from 1: below it eight, above it the rest, the outlier 40 too.
+            DataTable au = Values(1, 1, 1, 1, 1, 1, 1, 1, 10, 11, 12, 40);
+            Assert.Equal(new[] { 8, 4 }, Counts(au, (DataTable t, out DataRow[] r, AdvCalcEngine.AddRowDelegate a) =>
+                AdvCalcEngine.GroupMean(t, "V", "", "", out r, a)));
+        }
     }
 }
