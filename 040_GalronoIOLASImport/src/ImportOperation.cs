@@ -88,7 +88,7 @@ namespace Galrono.IO.LASImport
             _useLog = Settings.Default.USE_LOG;
 
             //initialize the log file
-            _logFile = new LogFile(PathBuilder.create(_mapInfo.TempDirectory, LAS_IMPORT_ERROR_FILENAME, LAS_LOG_EXT));
+            _logFile = new LogFile(Path.Combine(_mapInfo.TempDirectory, LAS_IMPORT_ERROR_FILENAME + LAS_LOG_EXT));
 
             //delete the log if it exists
             _logFile.Refresh();
@@ -137,12 +137,12 @@ namespace Galrono.IO.LASImport
                     requiredDestinationFields = drillholeProject.GetRequiredFieldsForDownholeTable();
                     
                     //Generate the temp file path
-                    _tempTableFilePath = PathBuilder.create(_mapInfo.TempDirectory, drillholeProject.SelectedDownholeTable + LAS_TEMP_TABLE_POSTFIX, MI_EXT);
+                    _tempTableFilePath = Path.Combine(_mapInfo.TempDirectory, drillholeProject.SelectedDownholeTable + LAS_TEMP_TABLE_POSTFIX + MI_EXT);
                 }
                 else
                 {
                     //Update the filepath
-                    _newTableFilePath = PathBuilder.create(_mapInfo.GetDrillholeProjectPath(), drillholeProject.NewTableName, MI_EXT);
+                    _newTableFilePath = Path.Combine(_mapInfo.GetDrillholeProjectPath(), drillholeProject.NewTableName + MI_EXT);
 
                     //Update the required field indexes
                     requiredDestinationFields = new[] { 0, 1, 2 };
@@ -317,7 +317,7 @@ namespace Galrono.IO.LASImport
             if (_drillholeProject.DownholeTable != null)
             {
                 tableName = _drillholeProject.DownholeTable.Name + LAS_BACKUP_TABLE_POSTFIX;
-                backupFilePath = PathBuilder.create(tempFolder, tableName, MI_EXT);
+                backupFilePath = Path.Combine(tempFolder, tableName + MI_EXT);
                 success = _drillholeProject.DownholeTable.SaveAs(backupFilePath);
             }
 

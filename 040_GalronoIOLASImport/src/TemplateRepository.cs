@@ -37,7 +37,7 @@ namespace Galrono.IO.LASImport
         private const string PARAMETER = "Parameter";
         private const string WELL = "Well";
         private const string TEMPLATE = "Template";
-        private const string TEMPLATE_EXT = ".LASTmpl";
+        private const string TEMPLATE_EXT = ".LasTmpl";
         private const string WELLID_ALIAS = "WellIdAlias";
         private const string DEPTHFROM_ALIAS = "DepthFromAlias";
         private const string DEPTHTO_ALIAS = "DepthToAlias";
@@ -250,7 +250,7 @@ namespace Galrono.IO.LASImport
         public ITemplate Read(string name)
         {
             ITemplate template = null;
-            string filename = PathBuilder.create(_dbPath,name, ".LasTmpl");
+            string filename = Path.Combine(_dbPath, name + TEMPLATE_EXT);
             if (File.Exists(filename))
             {
                 using (StreamReader reader = new StreamReader(filename))
@@ -288,7 +288,7 @@ namespace Galrono.IO.LASImport
                         // repository folder.
                         if (template.FilePath == null)
                         {
-                            template.FilePath = PathBuilder.create(this._dbPath,template.Name, ".LasTmpl");
+                            template.FilePath = Path.Combine(this._dbPath, template.Name + TEMPLATE_EXT);
                         }
                         using (var fileStream = File.Create(template.FilePath))
                         {

@@ -74,7 +74,26 @@ namespace Galrono.Tests.LASImportTests
             Assert.Equal(2, table.Rows.Count);
             Assert.Equal(new object[] { "DH001", 1.0, 1.0, 45.2 }, table.Rows[0].ItemArray);
             Assert.Equal(DBNull.Value, table.Rows[1]["GR"]);
-            Assert.EndsWith("GammaLog.tab", operation.NewTableFilePath);
+            Assert.Equal(Path.Combine(_dir, "GammaLog.tab"), operation.NewTableFilePath);
+        }
+
+        [Fact]
+        public void TemplateSavedInTheFolderIsListedAndReadBack()
+        {
+            var repository = new TemplateRepository(_dir);
+            ITemplate template = repository.Create();
+            template.Name = "GammaNew";
+            template.WellId = "WELL";
+            template.DepthFrom = "DEPT";
+            template.DepthTo = "DEPT";
+            template.FromFields.Add(new Field("GR", "Float", ""));
+            Assert.True(repository.Save(template));
+
+            Assert.Equal(new[] { Path.Combine(_dir, "GammaNew.LasTmpl") }, Directory.GetFiles(_dir));
+            ITemplate listed = repository.GetAllTemplates().Single();
+            Assert.Equal("GammaNew", listed.Name);
+            Assert.Equal(new[] { "GR" }, listed.FromFields.Select(f => f.Name));
+            Assert.Equal("WELL", repository.Read("GammaNew").WellId);
         }
 
         [Fact]
