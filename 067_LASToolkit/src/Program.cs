@@ -4,19 +4,32 @@ using System.Windows;
 namespace LASToolkit
 {
     /// <summary>
-    /// Starts the toolkit: "-Mode Import" opens the import window, any other mode the viewer.
-    /// TemplateSelect also passes "-Template name" for a template manager window that the tree lacks.
+    /// Starts the toolkit: "-Mode Import" opens the import window, "-Mode NoCheck -Template name"
+    /// (from TemplateSelect) the template manager with that template chosen, any other mode the
+    /// viewer.
     /// </summary>
     public class Program
     {
         [STAThread]
         static void Main(string[] args)
         {
-            string mode = GetArgument(args, "-Mode");
-            Window window = string.Compare(mode, "Import", StringComparison.OrdinalIgnoreCase) == 0
-                ? (Window)new Views.Import()
-                : new Views.Viewer();
-            new Application().Run(window);
+            try
+            {
+                string mode = GetArgument(args, "-Mode");
+                Window window;
+                if (string.Compare(mode, "Import", StringComparison.OrdinalIgnoreCase) == 0)
+                    window = new Views.Import();
+                else if (string.Compare(mode, "NoCheck", StringComparison.OrdinalIgnoreCase) == 0)
+                    window = new Views.TemplateManager(GetArgument(args, "-Template"));
+                else
+                    window = new Views.Viewer();
+                new Application().Run(window);
+            }
+            catch (Exception ex)
+            {
+                // Without a host the windows' constructors throw GalronoFatalErrorException.
+                MessageBox.Show(ex.Message);
+            }
         }
 
         /// <summary>
