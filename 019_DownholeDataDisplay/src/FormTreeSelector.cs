@@ -449,7 +449,10 @@ namespace DownholeDataDisplay
                 // add the XML file path
                 string path = tag as string;
                 DownholeStore store = Galrono.Drillholes.Downhole.Util.LoadFromXML(path, true);
-                store.Name = Path.GetFileNameWithoutExtension(path);
+                if (store != null)
+                {
+                    store.Name = Path.GetFileNameWithoutExtension(path);
+                }
                 return store;
             }
             else
