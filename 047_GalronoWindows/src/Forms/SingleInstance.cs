@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.Reflection;
 using System.Runtime.CompilerServices;
@@ -16,6 +17,9 @@ namespace Galrono.Windows.Forms
     {
         [DllImport("user32.dll")]
         private static extern bool SetForegroundWindow(IntPtr hWnd);
+
+        // The programs whose name this process has claimed.
+        private static readonly List<string> _claimed = new List<string>();
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static bool IsAlreadyRunning()
@@ -37,16 +41,29 @@ namespace Galrono.Windows.Forms
         {
             string name = program.GetName().Name;
             bool running = SingleInstanceCheck.IsAlreadyRunning(name);
+            Form open = null;
+            foreach (Form form in Application.OpenForms)
+            {
+                if (form.GetType().Assembly == program)
+                {
+                    open = form;
+                    break;
+                }
+            }
+
+            // In the host every program runs in one process and the name stays claimed while it
+            // lives, so a claim made here counts only while a form of that program is open.
+            if (!running)
+                _claimed.Add(name);
+            else if (open == null && _claimed.Contains(name))
+                running = false;
 
             if (running && bringToFront)
             {
-                foreach (Form form in Application.OpenForms)
+                if (open != null)
                 {
-                    if (form.GetType().Assembly == program)
-                    {
-                        form.Activate();
-                        return running;
-                    }
+                    open.Activate();
+                    return running;
                 }
 
                 int id = Process.GetCurrentProcess().Id;
