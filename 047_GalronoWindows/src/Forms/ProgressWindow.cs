@@ -37,6 +37,8 @@ namespace Galrono.Windows.Forms
             ShowInTaskbar = false;
             StartPosition = FormStartPosition.CenterParent;
             CancelButton = _cancel;
+            // Cancel only asks the job to stop: the window closes when the job ends.
+            _cancel.DialogResult = DialogResult.None;
             CloseOnEnd = true;
             // The window and its bar get their handles on the thread that builds them, so that a
             // worker's calls are always handed to that thread.
