@@ -1,4 +1,8 @@
+using System;
+using System.Threading;
+using System.Windows.Forms;
 using Galrono;
+using Galrono.Windows.Forms;
 using Galrono.Windows;
 using Xunit;
 using GalronoProgressBar = Galrono.Windows.Forms.ProgressBar;
@@ -68,11 +72,67 @@ namespace Galrono.Tests.GalronoWindows
 
     public class SingleInstanceTests
     {
-        [Fact]
-        public void ASecondCheckFromTheSameProgramFindsItRunning()
+        // A window of this program (the test assembly), as a program's entry opens its form.
+        private class ProgramWindow : System.Windows.Forms.Form
         {
+        }
+
+        [Fact]
+        public void AProgramCountsAsRunningOnlyWhileAWindowOfItIsOpen()
+        {
+            // The host runs every program in its own process: an entry is called, its form shown
+            // and closed, and the entry is called again.
             Galrono.Windows.Forms.SingleInstance.IsAlreadyRunning();
-            Assert.True(Galrono.Windows.Forms.SingleInstance.IsAlreadyRunning());
+            using (ProgramWindow window = new ProgramWindow())
+            {
+                window.Show();
+                Assert.True(Galrono.Windows.Forms.SingleInstance.IsAlreadyRunning());
+                window.Close();
+            }
+            Assert.False(Galrono.Windows.Forms.SingleInstance.IsAlreadyRunning());
+        }
+    }
+
+    public class ProgressWindowTests
+    {
+        [Fact]
+        public void CancelAsksTheJobToStop_AndTheWindowClosesWhenTheJobEnds()
+        {
+            // As 3D scenery is built: the job runs on a pool thread behind the modal window.
+            using (ProgressWindow window = new ProgressWindow())
+            {
+                bool stillShownOnCancel = false, endedBeforeClose = false;
+                Exception error = null;
+                window.Begin(0, 10);
+                window.Shown += delegate
+                {
+                    window.BeginInvoke((MethodInvoker)delegate { Reflect.Get<Button>(window, "_cancel").PerformClick(); });
+                };
+                ThreadPool.QueueUserWorkItem(delegate
+                {
+                    try
+                    {
+                        for (int i = 0; i < 500 && !window.IsAborting; i++)
+                            Thread.Sleep(10);
+                        Thread.Sleep(200);
+                        stillShownOnCancel = window.Visible;
+                        endedBeforeClose = true;
+                        window.End();
+                    }
+                    catch (Exception e)
+                    {
+                        error = e;
+                    }
+                });
+
+                window.ShowDialog();
+
+                Assert.True(window.IsAborting);
+                Assert.True(stillShownOnCancel);
+                Assert.True(endedBeforeClose);
+                Thread.Sleep(100);
+                Assert.Null(error);
+            }
         }
     }
 }
