@@ -76,7 +76,7 @@ namespace AlphaBetaAngles.UI
             foreach (ComboBox combo in new ComboBox[] { depthCombo, alphaCombo, betaCombo })
             {
                 combo.Items.Clear();
-                combo.Items.AddRange(numericFields);
+                combo.Items.AddRange(Array.FindAll(numericFields, delegate(string field) { return field != null; }));
             }
         }
 
@@ -180,10 +180,16 @@ namespace AlphaBetaAngles.UI
                     AlertUser(Resources.NullValueOutput);
                     return;
                 }
-                if (!_mapInfo.SaveDataTableField(structures, new string[] { dipColumn, dipDirColumn }, null))
+                // Only the converted rows are written; the others are left as they are.
+                for (int i = 0; i < structures.Rows.Count; i++)
                 {
-                    AlertUser(Resources.failure);
-                    return;
+                    DataRow row = structures.Rows[i];
+                    if (!row.IsNull(dipColumn) && !_mapInfo.SetTableFieldValues(table, new string[] { dipColumn, dipDirColumn },
+                        new object[] { row[dipColumn], row[dipDirColumn] }, i))
+                    {
+                        AlertUser(Resources.failure);
+                        return;
+                    }
                 }
                 _mapInfo.SaveTable(table);
 
