@@ -165,7 +165,8 @@ namespace CreateRegisteredRaster
             // act on the file, not on an open table.
             mapInfo.CloseTable(imageTable);
 
-            mapInfo.SetImageTabTransparentColor(imageTablePath, Color.White);
+            if (tranparentBackground)
+                mapInfo.SetImageTabTransparentColor(imageTablePath, Color.White);
             // The percentage is truncated to an int here. The fractional transparency computed at
             // the start is not used.
             mapInfo.SetImageTabTransparentPercent(imageTablePath, (int)transparencyPercent);

@@ -14,6 +14,7 @@ namespace Galrono.Tests.CreateRegisteredRaster
         private class Host : DMapInfo
         {
             public List<string> Commands = new List<string>();
+            public string Opened = "";
 
             public string Eval(string expression)
             {
@@ -27,11 +28,18 @@ namespace Galrono.Tests.CreateRegisteredRaster
                     case "Format$(MapperInfo(7, 6), \"0.0000000000\")": return "5000";
                     case "Format$(MapperInfo(7, 7), \"0.0000000000\")": return "1800";
                     case "Format$(MapperInfo(7, 8), \"0.0000000000\")": return "5300";
+                    case "TableInfo(0, 1)": return Path.GetFileNameWithoutExtension(Opened);
+                    case "TableInfo(site, 19)": return Opened;
                 }
                 return "";
             }
 
-            public void Do(string command) { Commands.Add(command); }
+            public void Do(string command)
+            {
+                Commands.Add(command);
+                if (command.StartsWith("Open Table \""))
+                    Opened = command.Substring(12, command.Length - 13);
+            }
             public object MBApplications { get { return null; } }
         }
 
@@ -51,6 +59,15 @@ namespace Galrono.Tests.CreateRegisteredRaster
             Assert.Contains("Save Window 7 As \"" + Path.Combine(dir, "site.png") + "\" Type \"PNG\" Width 8 Units \"in\" Height 6 Units \"in\"", host.Commands);
             Assert.Contains("Set Window 7 Export Border ON", host.Commands);
             Assert.Equal(new[] { "2", "0", "0", "-1", "1001", "5299.5" }, File.ReadAllLines(Path.Combine(dir, "site.pgw")));
+
+            // The background is left as it is unless a transparent one is asked for.
+            string tab = File.ReadAllText(Path.Combine(dir, "site.tab"));
+            Assert.DoesNotContain("RasterStyle 4", tab);
+            Assert.DoesNotContain("RasterStyle 7", tab);
+            CreateRasterEngine.CreateRaster(mapInfo, 7, Path.Combine(dir, "site.tab"), CreateRasterEngine.RasterFormat.PNG, 2, true, 0, true, 50);
+            tab = File.ReadAllText(Path.Combine(dir, "site.tab"));
+            Assert.Contains("RasterStyle 4 1", tab);
+            Assert.Contains("RasterStyle 7 16777215", tab);
         }
     }
 }
