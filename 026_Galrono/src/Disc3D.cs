@@ -4,6 +4,7 @@ using System.Windows.Forms;
 using System.Threading;
 using System.IO;
 using System.Collections.Generic;
+using System.Globalization;
 
 namespace Galrono
 {
@@ -217,8 +218,7 @@ namespace Galrono
 				{
 					// If the field setting parses as a number it is used as a constant height for
 					// every record; otherwise it is read from that column for each record.
-					topHeight = Statistics.ToDouble(_strTopHeightField);
-					hasTopHeight = !double.IsNaN(topHeight);
+					hasTopHeight = double.TryParse(_strTopHeightField, NumberStyles.Float, CultureInfo.InvariantCulture, out topHeight);
 				}
 				catch
 				{
@@ -227,8 +227,7 @@ namespace Galrono
 
 				try
 				{
-					bottomHeight = Statistics.ToDouble(_strBottomHeightField);
-					hasBottomHeight = !double.IsNaN(bottomHeight);
+					hasBottomHeight = double.TryParse(_strBottomHeightField, NumberStyles.Float, CultureInfo.InvariantCulture, out bottomHeight);
 				}
 				catch
 				{
