@@ -52,11 +52,12 @@ namespace Galrono.Windows.Forms
             }
 
             // In the host every program runs in one process and the name stays claimed while it
-            // lives, so a claim made here counts only while a form of that program is open.
+            // lives, so where this process holds the claim, a program runs while a form of it is
+            // open.
             if (!running)
                 _claimed.Add(name);
-            else if (open == null && _claimed.Contains(name))
-                running = false;
+            if (_claimed.Contains(name))
+                running = open != null;
 
             if (running && bringToFront)
             {
