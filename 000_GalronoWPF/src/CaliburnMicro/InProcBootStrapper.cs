@@ -20,6 +20,8 @@ namespace Galrono.WPF.CaliburnMicro
                 AssemblySource.Instance.Add(GetType().Assembly);
             Configure();
             IoC.GetInstance = GetInstance;
+            // Coroutines (an action's IResults) are built up before they run.
+            IoC.BuildUp = instance => _container.SatisfyImportsOnce(instance);
         }
 
         protected virtual void Configure()

@@ -1,6 +1,7 @@
 // Stands in for Caliburn.Micro's WPF platform assembly (Caliburn.Micro.Platform): AssemblySource,
-// IWindowManager/WindowManager with view location and name-convention binding, Message.Attach,
-// the synchronous Publish of older versions and a WPF PlatformProvider that closes views.
+// IWindowManager/WindowManager with view location and name-convention binding (actions with their
+// Can guards and coroutines, toggles, selected items), Message.Attach, the synchronous Publish of
+// older versions and a WPF PlatformProvider that closes views.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -11,6 +12,7 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Data;
 using System.Windows.Markup;
+using System.Windows.Threading;
 
 [assembly: XmlnsDefinition("http://www.caliburnproject.org", "Caliburn.Micro")]
 
@@ -100,8 +102,13 @@ namespace Caliburn.Micro
                 string name = element.Name;
                 MethodInfo method = type.GetMethod(name, Type.EmptyTypes);
                 PropertyInfo property = type.GetProperty(name);
+                PropertyInfo guard = type.GetProperty("Can" + name);
                 if (element is ButtonBase && method != null)
-                    ((ButtonBase)element).Click += (s, e) => method.Invoke(model, null);
+                {
+                    ((ButtonBase)element).Click += (s, e) => Message.Invoke(model, method, element);
+                    if (guard != null && BindingOperations.GetBinding(element, UIElement.IsEnabledProperty) == null)
+                        element.SetBinding(UIElement.IsEnabledProperty, guard.Name);
+                }
                 else if (property == null)
                     continue;
                 else if (element is ContentControl && !(element is ButtonBase))
@@ -113,8 +120,17 @@ namespace Caliburn.Micro
                     if (notify != null)
                         notify.PropertyChanged += (s, e) => { if (e.PropertyName == name || string.IsNullOrEmpty(e.PropertyName)) show(); };
                 }
+                else if (element is ToggleButton && BindingOperations.GetBinding(element, ToggleButton.IsCheckedProperty) == null)
+                    element.SetBinding(ToggleButton.IsCheckedProperty, new Binding(name) { Mode = property.CanWrite ? BindingMode.TwoWay : BindingMode.OneWay });
                 else if (element is ItemsControl && BindingOperations.GetBinding(element, ItemsControl.ItemsSourceProperty) == null)
+                {
                     element.SetBinding(ItemsControl.ItemsSourceProperty, name);
+                    // Files -> ActiveFile, SelectedFile or CurrentFile; Categories -> ...Category
+                    string singular = name.EndsWith("ies", StringComparison.Ordinal) ? name.Substring(0, name.Length - 3) + "y" : name.TrimEnd('s');
+                    string selection = new[] { "Active", "Selected", "Current" }.Select(p => p + singular).FirstOrDefault(n => type.GetProperty(n) != null);
+                    if (element is Selector && selection != null && BindingOperations.GetBinding(element, Selector.SelectedItemProperty) == null)
+                        element.SetBinding(Selector.SelectedItemProperty, new Binding(selection) { Mode = BindingMode.TwoWay });
+                }
                 else if (element is TextBox && BindingOperations.GetBinding(element, TextBox.TextProperty) == null)
                     element.SetBinding(TextBox.TextProperty, new Binding(name) { Mode = property.CanWrite ? BindingMode.TwoWay : BindingMode.OneWay, UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged });
                 else if (element is TextBlock && BindingOperations.GetBinding(element, TextBlock.TextProperty) == null)
@@ -167,9 +183,20 @@ namespace Caliburn.Micro
                 object model = ((FrameworkElement)d).DataContext;
                 MethodInfo method = model == null ? null : model.GetType().GetMethod(action, Type.EmptyTypes);
                 if (method != null)
-                    method.Invoke(model, null);
+                    Invoke(model, method, d);
             };
             info.AddEventHandler(d, Delegate.CreateDelegate(info.EventHandlerType, handler.Target, handler.Method));
+        }
+
+        /// <summary>Calls an action; an IResult or IEnumerable&lt;IResult&gt; that it returns is run as a coroutine.</summary>
+        internal static void Invoke(object model, MethodInfo method, DependencyObject source)
+        {
+            object returnValue = method.Invoke(model, null);
+            if (returnValue is IResult)
+                returnValue = new[] { (IResult)returnValue };
+            IEnumerable<IResult> coroutine = returnValue as IEnumerable<IResult>;
+            if (coroutine != null)
+                Coroutine.BeginExecute(coroutine.GetEnumerator(), new CoroutineExecutionContext { Source = source, Target = model });
         }
     }
 
@@ -182,16 +209,17 @@ namespace Caliburn.Micro
         }
     }
 
-    /// <summary>Runs on the WPF dispatcher and closes a closed screen's window.</summary>
+    /// <summary>Runs on the dispatcher of the thread that shows the windows and closes a closed screen's window.</summary>
     public class WpfPlatformProvider : IPlatformProvider
     {
         private readonly DefaultPlatformProvider _default = new DefaultPlatformProvider();
+        private readonly Dispatcher _dispatcher = Dispatcher.CurrentDispatcher;
 
         public bool InDesignMode { get { return false; } }
         public bool PropertyChangeNotificationsOnUIThread { get { return true; } }
-        public void BeginOnUIThread(Action action) { Application.Current.Dispatcher.BeginInvoke(action); }
-        public Task OnUIThreadAsync(Func<Task> action) { return Application.Current.Dispatcher.Invoke(action); }
-        public void OnUIThread(Action action) { Application.Current.Dispatcher.Invoke(action); }
+        public void BeginOnUIThread(Action action) { _dispatcher.BeginInvoke(action); }
+        public Task OnUIThreadAsync(Func<Task> action) { return _dispatcher.Invoke(action); }
+        public void OnUIThread(Action action) { _dispatcher.Invoke(action); }
         public object GetFirstNonGeneratedView(object view) { return view; }
         public void ExecuteOnFirstLoad(object view, Action<object> handler) { _default.ExecuteOnFirstLoad(view, handler); }
         public void ExecuteOnLayoutUpdated(object view, Action<object> handler) { _default.ExecuteOnLayoutUpdated(view, handler); }
