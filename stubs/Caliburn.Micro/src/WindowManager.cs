@@ -1,7 +1,7 @@
 // Stands in for Caliburn.Micro's WPF platform assembly (Caliburn.Micro.Platform): AssemblySource,
 // IWindowManager/WindowManager with view location and name-convention binding (actions with their
-// Can guards and coroutines, toggles, selected items), Message.Attach, the synchronous Publish of
-// older versions and a WPF PlatformProvider that closes views.
+// Can guards and coroutines, toggles, selected items, validation of IDataErrorInfo models),
+// Message.Attach, the synchronous Publish of older versions and a WPF PlatformProvider that closes views.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -97,6 +97,8 @@ namespace Caliburn.Micro
         private static void BindNamedElements(FrameworkElement view, object model)
         {
             Type type = model.GetType();
+            // a model that reports its own errors gets them asked on each convention binding
+            bool validates = model is System.ComponentModel.IDataErrorInfo;
             foreach (FrameworkElement element in Named(view))
             {
                 string name = element.Name;
@@ -121,7 +123,7 @@ namespace Caliburn.Micro
                         notify.PropertyChanged += (s, e) => { if (e.PropertyName == name || string.IsNullOrEmpty(e.PropertyName)) show(); };
                 }
                 else if (element is ToggleButton && BindingOperations.GetBinding(element, ToggleButton.IsCheckedProperty) == null)
-                    element.SetBinding(ToggleButton.IsCheckedProperty, new Binding(name) { Mode = property.CanWrite ? BindingMode.TwoWay : BindingMode.OneWay });
+                    element.SetBinding(ToggleButton.IsCheckedProperty, new Binding(name) { Mode = property.CanWrite ? BindingMode.TwoWay : BindingMode.OneWay, ValidatesOnDataErrors = validates });
                 else if (element is ItemsControl && BindingOperations.GetBinding(element, ItemsControl.ItemsSourceProperty) == null)
                 {
                     element.SetBinding(ItemsControl.ItemsSourceProperty, name);
@@ -129,10 +131,10 @@ namespace Caliburn.Micro
                     string singular = name.EndsWith("ies", StringComparison.Ordinal) ? name.Substring(0, name.Length - 3) + "y" : name.TrimEnd('s');
                     string selection = new[] { "Active", "Selected", "Current" }.Select(p => p + singular).FirstOrDefault(n => type.GetProperty(n) != null);
                     if (element is Selector && selection != null && BindingOperations.GetBinding(element, Selector.SelectedItemProperty) == null)
-                        element.SetBinding(Selector.SelectedItemProperty, new Binding(selection) { Mode = BindingMode.TwoWay });
+                        element.SetBinding(Selector.SelectedItemProperty, new Binding(selection) { Mode = BindingMode.TwoWay, ValidatesOnDataErrors = validates });
                 }
                 else if (element is TextBox && BindingOperations.GetBinding(element, TextBox.TextProperty) == null)
-                    element.SetBinding(TextBox.TextProperty, new Binding(name) { Mode = property.CanWrite ? BindingMode.TwoWay : BindingMode.OneWay, UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged });
+                    element.SetBinding(TextBox.TextProperty, new Binding(name) { Mode = property.CanWrite ? BindingMode.TwoWay : BindingMode.OneWay, UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged, ValidatesOnDataErrors = validates });
                 else if (element is TextBlock && BindingOperations.GetBinding(element, TextBlock.TextProperty) == null)
                     element.SetBinding(TextBlock.TextProperty, name);
             }
