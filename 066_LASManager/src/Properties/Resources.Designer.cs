@@ -51,7 +51,7 @@ namespace LASManager.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Unable to attach {0} table to {1} drillhole project..
+        ///   Looks up a localized string similar to Table attached to the drillhole project..
         /// </summary>
         public static string ATTACH_TABLE_DRILLHOLE_PROJECT {
             get {
@@ -60,7 +60,7 @@ namespace LASManager.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Reason: Failed to commit table changes..
+        ///   Looks up a localized string similar to Reason: Failed to commit changes to table {0}..
         /// </summary>
         public static string COMMIT_TABLE_FAILED {
             get {
@@ -105,7 +105,7 @@ namespace LASManager.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Failed to find downhole table..
+        ///   Looks up a localized string similar to Downhole table: {0}.
         /// </summary>
         public static string DRILLHOLE_DOWNHOLE_TABLE {
             get {
@@ -132,7 +132,7 @@ namespace LASManager.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Unable to retrieve drillhole project path..
+        ///   Looks up a localized string similar to Drillhole project: {0}.
         /// </summary>
         public static string DRILLHOLE_PROJECT_PATH {
             get {
@@ -240,7 +240,7 @@ namespace LASManager.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Dropping table {0}.
+        ///   Looks up a localized string similar to Dropping table {0} ({1}).
         /// </summary>
         public static string DROP_TABLE {
             get {
@@ -282,7 +282,7 @@ namespace LASManager.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Failed to save table..
+        ///   Looks up a localized string similar to Failed to save table {0}..
         /// </summary>
         public static string FAILED_TO_SAVE_TABLE {
             get {
@@ -351,7 +351,7 @@ namespace LASManager.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to 1 records containing errors were found in the file: {0}.
+        ///   Looks up a localized string similar to {0} records were found in the file..
         /// </summary>
         public static string FOUND_RECORDS_LASFILE {
             get {
@@ -369,7 +369,7 @@ namespace LASManager.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to HoleId field in drillhole table has width greater than width of field in LAS file.\rIncrease field width..
+        ///   Looks up a localized string similar to Hole Id {0} is wider than the HoleId field of the drillhole table.\rIncrease field width..
         /// </summary>
         public static string HOLE_ID_WIDTH_TOO_LARGE {
             get {
@@ -396,7 +396,7 @@ namespace LASManager.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Reading LAS file..
+        ///   Looks up a localized string similar to Reading LAS file {0}..
         /// </summary>
         public static string IMPORT_READING_LAS_FILE {
             get {
@@ -531,7 +531,7 @@ namespace LASManager.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Null Value.
+        ///   Looks up a localized string similar to Null Value: {0}.
         /// </summary>
         public static string NULL_VALUE {
             get {
@@ -558,7 +558,7 @@ namespace LASManager.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Processing LAS files..
+        ///   Looks up a localized string similar to Processing {0} LAS files..
         /// </summary>
         public static string PROCESSING_LAS_FILES {
             get {
@@ -567,7 +567,7 @@ namespace LASManager.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Records saved to table..
+        ///   Looks up a localized string similar to {0} records saved to table {1}..
         /// </summary>
         public static string RECORDS_SAVED_TABLE {
             get {
@@ -576,7 +576,7 @@ namespace LASManager.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Records transferred from temp table to drillhole table..
+        ///   Looks up a localized string similar to {0} records transferred from temp table {1} to drillhole table {2}..
         /// </summary>
         public static string RECORDS_TRANSFERRED_TEMP_TO_DRILLHOLE_TABLE {
             get {
@@ -621,7 +621,7 @@ namespace LASManager.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Hole Id and Depths must be fields and not parameters.
+        ///   Looks up a localized string similar to ----------------------------------------.
         /// </summary>
         public static string SEPARATOR {
             get {
@@ -630,7 +630,7 @@ namespace LASManager.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Failed to find descendents that represent tabs within MapInfo. Please be sure you are within a MapInfo frame..
+        ///   Looks up a localized string similar to Table file {0} was not found..
         /// </summary>
         public static string TAB_FILLE_NOT_FOUND {
             get {
@@ -675,7 +675,7 @@ namespace LASManager.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Template Mode type of undefined, should be either TemplateType.Append or TemplateType.New..
+        ///   Looks up a localized string similar to Template Mode type: {0}.
         /// </summary>
         public static string TEMPLATE_MODE_TYPE {
             get {
@@ -684,7 +684,7 @@ namespace LASManager.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Enter LAS Template Name.
+        ///   Looks up a localized string similar to LAS Template: {0}.
         /// </summary>
         public static string TEMPLATE_NAME {
             get {
@@ -702,7 +702,7 @@ namespace LASManager.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to LAS Template Saved!.
+        ///   Looks up a localized string similar to LAS Template {0} Saved!.
         /// </summary>
         public static string TEMPLATE_SAVED {
             get {
@@ -873,7 +873,7 @@ namespace LASManager.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Unable to create table.
+        ///   Looks up a localized string similar to Unable to create table {0}.
         /// </summary>
         public static string UNABLE_TO_CREATE_TABLE {
             get {
@@ -918,7 +918,7 @@ namespace LASManager.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Failed to update all projects within cross section..
+        ///   Looks up a localized string similar to Failed to update project {0} with table {1}..
         /// </summary>
         public static string XS_PROJECTS_FAILED_UPDATE {
             get {

@@ -54,9 +54,9 @@ namespace Galrono.Tests.LASManagerTests
             Assert.IsType<DllNotFoundException>(Record.Exception(() => model.ImportLASFileData(files)));
 
             string text = File.ReadAllText(log);
-            Assert.Contains("Template: Gamma", text);
-            Assert.Contains("Reading LAS file. DH001.las", text);
-            Assert.Contains("Reading LAS file. DH002.las", text);
+            Assert.Contains("LAS Template: Gamma", text);
+            Assert.Contains("Reading LAS file DH001.las.", text);
+            Assert.Contains("Reading LAS file DH002.las.", text);
             Assert.Contains("Processing DH002.", text);
             Assert.DoesNotContain("Enter LAS Template Name", text);
             Assert.DoesNotContain("errors", text);

@@ -351,7 +351,7 @@ namespace LASManager.Models.Import
             DataTable dt = null;
             if (!File.Exists(tableFilePath))
             {
-                throw new FileNotFoundException(Resources.DRILLHOLE_DOWNHOLE_TABLE + " " + tableFilePath);
+                throw new FileNotFoundException(String.Format(Resources.TAB_FILLE_NOT_FOUND, tableFilePath));
             }
             var tabFile = new MITabFile(_mapInfo, tableFilePath);
             var mapTable = tabFile.OpenTable();
@@ -505,7 +505,7 @@ namespace LASManager.Models.Import
             }
             else if (holeID.Length > maxLength)
             {
-                error = Resources.HOLE_ID_WIDTH_TOO_LARGE;
+                error = string.Format(Resources.HOLE_ID_WIDTH_TOO_LARGE, holeID);
                 success = false;
             }
             return success;
@@ -545,11 +545,12 @@ namespace LASManager.Models.Import
                     _drillholeTableFilePath = GetTableFilePath(_drillholeProjectPath, _drillholeTableName);
                     if (EnableLogging)
                     {
-                        _log.LogInfo(Resources.PROCESSING_LAS_FILES, LogType.Info);
-                        _log.LogInfo("Template: " + Template.TemplateName, LogType.Info);
-                        _log.LogInfo("Template mode: " + Template.ModeType.ToString(), LogType.Info);
-                        _log.LogInfo("Drillhole project: " + _drillholeProjectName, LogType.Info);
-                        _log.LogInfo("Drillhole table: " + _drillholeTableFilePath + Environment.NewLine, LogType.Info);
+                        _log.LogInfo(string.Format(Resources.PROCESSING_LAS_FILES, lasFiles.Count()), LogType.Info);
+                        _log.LogInfo(string.Format(Resources.TEMPLATE_NAME, Template.TemplateName), LogType.Info);
+                        _log.LogInfo(string.Format(Resources.TEMPLATE_MODE_TYPE, Template.ModeType.ToString()), LogType.Info);
+                        _log.LogInfo(string.Format(Resources.DRILLHOLE_PROJECT_PATH, _drillholeProjectName), LogType.Info);
+                        _log.LogInfo(string.Format(Resources.DRILLHOLE_DOWNHOLE_TABLE, _drillholeTableFilePath), LogType.Info);
+                        _log.LogInfo(Resources.SEPARATOR + Environment.NewLine, LogType.Info);
                     }
 
                     if (Template.ModeType == TemplateType.New)
@@ -579,7 +580,7 @@ namespace LASManager.Models.Import
                         DrillholeTable = GetDataTable(_drillholeTableFilePath);
                         if (DrillholeTable == null)
                         {
-                            string error = Resources.UNABLE_TO_CREATE_TABLE + " " + destTableName;
+                            string error = string.Format(Resources.UNABLE_TO_CREATE_TABLE, destTableName);
                             throw new LASImportException(error);
                         }
 
@@ -629,8 +630,8 @@ namespace LASManager.Models.Import
 
                             if (EnableLogging)
                             {
-                                _log.LogInfo(Resources.IMPORT_READING_LAS_FILE + " " + Path.GetFileName(reader.FilePath), LogType.Info);
-                                _log.LogInfo("Records: " + reader.LasDataset.Rows.Count, LogType.Info);
+                                _log.LogInfo(string.Format(Resources.IMPORT_READING_LAS_FILE, Path.GetFileName(reader.FilePath)), LogType.Info);
+                                _log.LogInfo(string.Format(Resources.FOUND_RECORDS_LASFILE, reader.LasDataset.Rows.Count), LogType.Info);
                             }
                             //LASRecords defaultNullValue 
                             if (replaceNullValueWrtTemplate && reader.WellInfo != null)
@@ -638,7 +639,7 @@ namespace LASManager.Models.Import
                                 // Only refreshed when the file has well info. Otherwise the
                                 // previous file's marker is kept.
                                 defaultNullValue = reader.WellInfo.Null;
-                                if (EnableLogging) _log.LogInfo(Resources.NULL_VALUE + ": " + defaultNullValue, LogType.Info);
+                                if (EnableLogging) _log.LogInfo(string.Format(Resources.NULL_VALUE, defaultNullValue), LogType.Info);
                             }
                             //WellId Value
                             wellId = GetHoleIdValue(reader.WellInfo.WellHoleId, templateWellId);
@@ -665,7 +666,7 @@ namespace LASManager.Models.Import
                         {
                             if (EnableLogging)
                             {
-                                _log.LogInfo(Resources.IMPORT_READING_LAS_FILE + " " + Path.GetFileName(reader.FilePath), LogType.Info);
+                                _log.LogInfo(string.Format(Resources.IMPORT_READING_LAS_FILE, Path.GetFileName(reader.FilePath)), LogType.Info);
                                 _log.LogInfo("Failed: " + e.Message + Environment.NewLine, LogType.Error);
                             }
 
@@ -718,11 +719,11 @@ namespace LASManager.Models.Import
                             // The temp table is written even when appending. It is the source for
                             // AppendRows below.
                             writer.SaveDataTableAs(DrillholeTable, destPath);
-                            if (EnableLogging) _log.LogInfo(Resources.RECORDS_SAVED_TABLE + " " + destTableName, LogType.Info);
+                            if (EnableLogging) _log.LogInfo(string.Format(Resources.RECORDS_SAVED_TABLE, DrillholeTable.Rows.Count, destTableName), LogType.Info);
                         }
                         catch (GalronoMITabException)
                         {
-                            throw new LASImportException(Resources.FAILED_TO_SAVE_TABLE + " " + destPath);
+                            throw new LASImportException(string.Format(Resources.FAILED_TO_SAVE_TABLE, destPath));
                         }
                     }
                     else
@@ -738,20 +739,20 @@ namespace LASManager.Models.Import
                             //Existing drillhole table: records were saved to the temp folder, now append them to the drillhole table
                             if (AppendRows(destPath, _drillholeTableFilePath, DrillholeTable.Columns.Count))
                             {
-                                if (EnableLogging) _log.LogInfo(Resources.RECORDS_TRANSFERRED_TEMP_TO_DRILLHOLE_TABLE + " " + _drillholeTableName, LogType.Info);
+                                if (EnableLogging) _log.LogInfo(string.Format(Resources.RECORDS_TRANSFERRED_TEMP_TO_DRILLHOLE_TABLE, DrillholeTable.Rows.Count, destTableName, _drillholeTableName), LogType.Info);
                             }
                             //Drop table created in temp directory after copying records
                             if (DropTable(destPath, destTableName))
                             {
-                                if (EnableLogging) _log.LogInfo(string.Format(Resources.DROP_TABLE, destTableName), LogType.Info); ;
+                                if (EnableLogging) _log.LogInfo(string.Format(Resources.DROP_TABLE, destTableName, destPath), LogType.Info); ;
                             }
                         }
                         else
                         {
                             //Attach table to project
-                            if (!AttachDrillholeTableToProject(_drillholeProjectName, _drillholeTableName, destPath))
+                            if (AttachDrillholeTableToProject(_drillholeProjectName, _drillholeTableName, destPath))
                             {
-                                if (EnableLogging) _log.LogInfo(string.Format(Resources.ATTACH_TABLE_DRILLHOLE_PROJECT, _drillholeTableName, _drillholeProjectName), LogType.Error);
+                                if (EnableLogging) _log.LogInfo(string.Format(Resources.ATTACH_TABLE_DRILLHOLE_PROJECT), LogType.Info);
                             }
                             // Marks columns 1 to 3 as hole, from and to, which matches the order
                             // CreateNewDrillholeTable uses.
@@ -922,7 +923,7 @@ namespace LASManager.Models.Import
                     // Commit willl make sure all new records in destTable are visible in MI Framework
                     if (!_mapInfo.DoRaw(string.Format("Commit Table \"{0}\"", destTableName)))
                     {
-                        throw new LASImportException(destTableName + " " + Resources.COMMIT_TABLE_FAILED);
+                        throw new LASImportException(String.Format(Resources.COMMIT_TABLE_FAILED, destTableName));
                     }
                 }
 
@@ -1125,7 +1126,7 @@ namespace LASManager.Models.Import
                 }
                 else
                 {
-                    throw new LASImportException(Resources.XS_PROJECTS_FAILED_UPDATE);
+                    throw new LASImportException(string.Format(Resources.XS_PROJECTS_FAILED_UPDATE, projectName, tableName));
                 }
                 table.Close();
                 _mapInfo.CloseTable(qName);

@@ -169,7 +169,7 @@ namespace LASManager.ViewModels.Template
 
 				_templateRepository.Save(_templateModel);
 				IsDirty = false;
-				_windowManager.ShowMessageBox(Resources.TEMPLATE_SAVED, DisplayName);
+				_windowManager.ShowMessageBox(string.Format(Resources.TEMPLATE_SAVED, _templateModel.TemplateName), DisplayName);
 			}
 			catch (Exception exception)
 			{
