@@ -12,7 +12,8 @@ namespace Galrono.GraphicsStream
     /// Writes what it is sent as a XAML layout: a Viewbox holding a Canvas of lines, polylines,
     /// polygons, points (ellipses) and text, in the stream's pen, fill, symbol and font. Given
     /// a coordinate system and placement, they are kept in the Canvas's Tag for locating the
-    /// layout in the world. Writing starts with Start (or the first shape) and ends with Finish.
+    /// layout in the world. Writing starts with Start (or the first shape); Finish writes what is
+    /// held so far, and BatchFinish writes it and ends it, so several exports share one file.
     /// </summary>
     public class GSXamlOutput : GraphicsStream
     {
@@ -58,10 +59,14 @@ namespace Galrono.GraphicsStream
             }
         }
 
+        /// <summary>Begins the body, or goes on with the one a batch has begun.</summary>
         public override bool Start()
         {
-            _body = new StringBuilder();
-            _maxX = _maxY = 0;
+            if (_body == null)
+            {
+                _body = new StringBuilder();
+                _maxX = _maxY = 0;
+            }
             return base.Start();
         }
 
@@ -73,14 +78,15 @@ namespace Galrono.GraphicsStream
             File.WriteAllText(_filename, string.Format(CultureInfo.InvariantCulture,
                 "<Viewbox xmlns=\"http://schemas.microsoft.com/winfx/2006/xaml/presentation\">\n<Canvas Width=\"{0}\" Height=\"{1}\"{2}>\n{3}</Canvas>\n</Viewbox>\n",
                 N(Math.Max(1, _maxX)), N(Math.Max(1, _maxY)), tag, _body));
-            _body = null;
             return base.Finish();
         }
 
         /// <summary>Ends a file written over several exports.</summary>
         public bool BatchFinish()
         {
-            return Finish();
+            bool written = Finish();
+            _body = null;
+            return written;
         }
 
         private string Points(IGSPoint[] points)

@@ -65,7 +65,8 @@ namespace Graphing
 
         public int IndexOf(string tableName)
         {
-            return _items.FindIndex(i => string.Equals(i.Table.Name, tableName, StringComparison.OrdinalIgnoreCase));
+            lock (_items)
+                return _items.FindIndex(i => string.Equals(i.Table.Name, tableName, StringComparison.OrdinalIgnoreCase));
         }
 
         public DataManagerItem GetByID(int id)

@@ -48,6 +48,7 @@ namespace Graphing
         internal void CreatePoints(System.ComponentModel.ISynchronizeInvoke synchronizingObject)
         {
             Points points = new Points(synchronizingObject, Table.Name, Table.RowCount);
+            points.AllowDispose = false;
             DataTableBackingStore store = Table as DataTableBackingStore;
             if (store != null)
             {

@@ -253,7 +253,7 @@ namespace Graphing
 
         public static GraphDisplayForm[] NewRose(IProgressCallback progress, bool inTabs, params GraphAxisAssignment[] fields)
         {
-            return Build(progress, inTabs, fields, (d, f) => AddGraphs(d, f, () => new GraphRose(), false));
+            return Build(progress, inTabs, fields, (d, f) => AddGroupedGraph(d, f, new GraphRose()));
         }
 
         public static GraphDisplayForm[] NewClock(IProgressCallback progress, bool inTabs, params GraphAxisAssignment[] fields)

@@ -22,6 +22,9 @@ namespace Graphing
             }
         }
 
+        private float _binSize;
+        private object[] _innerValues;
+
         /// <summary>How date values are binned (Unknown: by value).</summary>
         public DateTimeGrouping DateGrouping { get; set; }
 
@@ -43,10 +46,10 @@ namespace Graphing
 
             int column = _dataTable.Columns.IndexOf(_strGroup);
             int yColumn = _dataTable.Columns.IndexOf(_strY);
+            bool clock = _graphType == typeof(GraphDataClock) || _graphType == typeof(GraphRectClock);
             AoristicBinSize = DateGrouping;
-            IGrouping<object, IPointData>[] groups = _pointCache
-                .GroupBy(p => DateGrouping != DateTimeGrouping.Unknown ? BinningMethods.BinDateTime(p.DataSource[column], DateGrouping) : p.DataSource[column])
-                .OrderBy(g => g.Key, new GroupComparer()).ToArray();
+            IGrouping<object, IPointData>[] groups = Group(_pointCache, column);
+            _innerValues = clock ? Group(_pointCache, yColumn).Select(g => (object)Describe(g.Key)).ToArray() : null;
 
             _groupValues.Clear();
             _createdPoints = PointsFactory.CreatePoints(Resource.LabelPointsGroupPlot, groups.Length);
@@ -58,9 +61,7 @@ namespace Graphing
                     sub.AddRange(previous);
                 sub.AddRange(groups[i]);
                 previous = sub;
-                string description = groups[i].Key is DateTime && DateGrouping != DateTimeGrouping.Unknown
-                    ? GetDescripton(groups[i].Key, DateGrouping) : Convert.ToString(groups[i].Key);
-                GroupPointData point = NewGroupPoint(0, i, sub, description, _bIndependentBin);
+                GroupPointData point = NewGroupPoint(0, i, clock ? Cells(sub, yColumn) : sub, Describe(groups[i].Key), _bIndependentBin);
                 if (_graphType == typeof(GraphBoxAndWisker) && yColumn >= 0)
                 {
                     float[] values = sub.Select(p => p[yColumn]).Where(v => !float.IsNaN(v)).OrderBy(v => v).ToArray();
@@ -83,6 +84,59 @@ namespace Graphing
                 GraphingForm.Instance.ColorPanel.ColorPointsUnique(_createdPoints, GraphingForm.Progress);
             TriggerOnPointsCreated();
             return _createdPoints;
+        }
+
+        /// <summary>The points grouped by a column's values (or date bins), in order.</summary>
+        private IGrouping<object, IPointData>[] Group(IEnumerable<IPointData> points, int column)
+        {
+            bool dates = DateGrouping != DateTimeGrouping.Unknown && _dataTable.Columns[column].DataType == typeof(DateTime);
+            return points.GroupBy(p => dates ? BinningMethods.BinDateTime(p.DataSource[column], DateGrouping) : p.DataSource[column])
+                .OrderBy(g => g.Key, new GroupComparer()).ToArray();
+        }
+
+        /// <summary>The label of a group's key (a date by its bin).</summary>
+        private string Describe(object key)
+        {
+            return key is DateTime && DateGrouping != DateTimeGrouping.Unknown ? GetDescripton(key, DateGrouping) : Convert.ToString(key);
+        }
+
+        /// <summary>A clock's cells of one group: its points grouped again by the Y field.</summary>
+        private Points Cells(IEnumerable<IPointData> points, int column)
+        {
+            Points cells = PointsFactory.CreatePoints(Resource.LabelPointsGroupPlotSubPoints, 0);
+            foreach (IGrouping<object, IPointData> group in Group(points, column))
+            {
+                Points sub = PointsFactory.CreatePoints(Resource.LabelPointsGroupPlotSubPoints, group.Count());
+                sub.AddRange(group);
+                cells.Add(NewGroupPoint(0, cells.Count, sub, Describe(group.Key), _bIndependentBin));
+            }
+            return cells;
+        }
+
+        /// <summary>A clock also takes its outer groups (the group field) and inner ones (the Y field).</summary>
+        public override bool SetupGraph(IGraphDisplay display, IGraph graph)
+        {
+            GraphDataClock clock = graph as GraphDataClock;
+            if (clock != null)
+            {
+                clock.OuterGroups = _createdPoints.Cast<GroupPointData>().Select(p => (object)p.GroupDescription).ToArray();
+                clock.InnerGroups = _innerValues;
+            }
+            return base.SetupGraph(display, graph);
+        }
+
+        /// <summary>The groups hold single values, so the graphs read a bin size (0: unique) rather than aoristic weights.</summary>
+        public override bool SetProperty(string strProperty, object propValue)
+        {
+            if (strProperty != "Bin Size")
+                return base.SetProperty(strProperty, propValue);
+            _binSize = (float)propValue;
+            return true;
+        }
+
+        public override object GetProperty(string strProperty)
+        {
+            return strProperty == "Bin Size" ? _binSize : base.GetProperty(strProperty);
         }
     }
 

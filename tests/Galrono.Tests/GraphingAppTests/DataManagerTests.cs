@@ -56,6 +56,19 @@ namespace Galrono.Tests.GraphingAppTests
         }
 
         [Fact]
+        public void TableLookupWaitsForTheTableListLock()
+        {
+            // a file is added on a worker thread under this lock
+            System.Threading.Tasks.Task<int> find;
+            lock (DataManager.Instance.Items)
+            {
+                find = System.Threading.Tasks.Task.Run(() => DataManager.Instance.IndexOf("Soils"));
+                Assert.False(find.Wait(200));
+            }
+            Assert.Equal(-1, find.Result);
+        }
+
+        [Fact]
         public void WorkspaceListReopensTablesWithTheirMapColumns()
         {
             string csv = WriteCsv("Holes.csv", "East,North\n10,20\n30,40\n");

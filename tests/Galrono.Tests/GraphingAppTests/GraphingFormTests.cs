@@ -50,6 +50,82 @@ namespace Galrono.Tests.GraphingAppTests
             Directory.Delete(_dir, true);
         }
 
+        private DataManagerItem OpenDrilled()
+        {
+            System.Data.DataTable table = new System.Data.DataTable("Drilled");
+            table.Columns.Add("Au", typeof(double));
+            table.Columns.Add("Cu", typeof(double));
+            table.Columns.Add("Logged", typeof(DateTime));
+            for (int i = 0; i < 6; i++)
+                table.Rows.Add(0.5 + i % 3, 10 * i, new DateTime(2020, 1 + i, 5));
+            return DataManager.Instance.OpenDataTable(table, null);
+        }
+
+        /// <summary>Shows the window as the graph buttons do and draws its graph as the display's render loop does.</summary>
+        private IGraph Drawn(GraphDisplayForm[] windows)
+        {
+            _form.WindowAdd(windows);
+            GraphDisplay display = (GraphDisplay)windows.Single().GraphDisplayArray.Single();
+            IGraph graph = display.Graphs[0];
+            graph.Update(display.DrawArgs);
+            graph.Render(display.DrawArgs);
+            return graph;
+        }
+
+        [Fact]
+        public void ClosingAGraphWindowLeavesTheTablesPointsToItsOtherGraphs()
+        {
+            DataManagerItem item = OpenDrilled();
+            GraphDisplayForm[] scatter = GraphFactory.NewScatter(null, false, new GraphAxisAssignment("Drilled", "Au", "Cu"));
+            Drawn(scatter);
+            IGraph histogram = Drawn(GraphFactory.NewVerticalHistogram(null, false, new GraphAxisAssignment("Drilled", "Au", "")));
+
+            scatter[0].Close();
+
+            Assert.Equal(6, item.Points.Count);
+            Assert.Equal(6, histogram.PointCreator.CachePoints.Count);
+        }
+
+        [Fact]
+        public void PieRoseAndClocksDrawTheirGroupsOfNumbersAndDates()
+        {
+            OpenDrilled();
+            GraphAxisAssignment number = new GraphAxisAssignment("Drilled", "Au", "");
+            GraphAxisAssignment numbers = new GraphAxisAssignment("Drilled", "Au", "Au");
+            GraphAxisAssignment dates = new GraphAxisAssignment("Drilled", "Logged", "Logged") { DateGrouping = DateTimeGrouping.Month };
+
+            Assert.Equal(3, Drawn(GraphFactory.NewPie(null, false, number)).DataSource.Count);
+            Assert.Equal(3, Drawn(GraphFactory.NewRose(null, false, number)).DataSource.Count);
+            GraphDataClock clock = (GraphDataClock)Drawn(GraphFactory.NewClock(null, false, numbers));
+            Assert.Equal(new object[] { "0.5", "1.5", "2.5" }, clock.OuterGroups);
+            Assert.Equal(clock.OuterGroups, clock.InnerGroups);
+            clock = (GraphDataClock)Drawn(GraphFactory.NewRectClock(null, false, dates));
+            Assert.Equal(6, clock.OuterGroups.Length);
+            Drawn(GraphFactory.NewClock(null, false, dates));
+        }
+
+        [Fact]
+        public void XamlExportHoldsTheGraphsPointsAndItsAxes()
+        {
+            OpenDrilled();
+            GraphDisplayForm[] scatter = GraphFactory.NewScatter(null, false, new GraphAxisAssignment("Drilled", "Au", "Cu"));
+            Drawn(scatter);
+
+            string file = XamlUtilities.SaveXAML(scatter[0].GraphDisplayArray, null).Single();
+            string xaml = File.ReadAllText(file);
+            File.Delete(file);
+            Assert.True(System.Text.RegularExpressions.Regex.Matches(xaml, "<Ellipse").Count >= 4, xaml);
+            Assert.Contains("<Line", xaml);
+        }
+
+        [Fact]
+        public void GraphButtonsShowTheirNames()
+        {
+            foreach (string button in new[] { "Map", "PointScatter", "LineGraph", "BarGraph", "3DScatter", "Bubble", "Clock", "RectClock",
+                "Rose", "StereogramGraph", "Table", "TernaryGraph", "GraphBuilder", "XAxis", "YAxis", "ZAxis" })
+                Assert.NotEmpty(Reflect.Get<DevComponents.DotNetBar.ButtonItem>(_form, "buttonItem" + button).Text);
+        }
+
         [Fact]
         public void AssignedFieldsMakeAScatterWindowAndAWorkspaceReopensTheTable()
         {
