@@ -468,7 +468,8 @@ namespace Graphing.Cache
                 }
 
                 /// Get row count
-                rowCount = 100;
+                using (CsvReader rowReader = new CsvReader(new System.IO.StreamReader(inputFile), true))
+                    for (rowCount = 0; rowReader.Read(); rowCount++) { }
 
                 /// Database destination if necessary
                 if (!File.Exists(outputFile))
@@ -790,7 +791,7 @@ namespace Graphing.Cache
         protected bool ImportFileSqlCompact(IProgressCallback progress)
         {
             /// Fill data schema
-            string connectionString = string.Format(@"Data Source='{0}'", Input);
+            string connectionString = string.Format(@"Data Source='{0}'", Output);
 
             SqlCeConnection connection = null;
             bool resultOk = true;
@@ -824,8 +825,8 @@ namespace Graphing.Cache
 
                         foreach (DataRow row in schemaTable.Rows)
                         {
-                            // rowCount 0 is passed for every table, and only the result for the
-                            // last table decides the returned value.
+                            // Only the result for the last table decides the returned value.
+                            rowCount = (int)new SqlCeCommand(string.Format("SELECT COUNT(*) FROM [{0}]", EscapeIdentifier((string)row[0])), connection).ExecuteScalar();
                             resultOk = CalculateDatabaseStatistics(connection, (string)row[0], rowCount, progress);
                         }
                     }
@@ -932,9 +933,7 @@ namespace Graphing.Cache
                                         continue;
                                     }
                                     numValid = values.Length;
-                                    // numInvalid is rowCount minus the valid count; when rowCount
-                                    // is 0, as passed for compact databases, this value is
-                                    // negative. For example, 7 valid values gives -7.
+                                    // numInvalid is rowCount minus the valid count.
                                     numInvalid = rowCount - values.Length;
                                     // Because the array is sorted ascending, the first and last
                                     // elements are min and max; with values 2, 5, 9 the range is 9

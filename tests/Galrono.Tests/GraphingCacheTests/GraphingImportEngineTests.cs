@@ -37,9 +37,53 @@ namespace Galrono.Tests.GraphingCacheTests
                 int unique;
                 Assert.True(GraphingImportEngine.GetStatistics(connection, "assays", "AU", out first, out last, out unique));
                 Assert.Equal(new object[] { "1.5", "3.5", 3 }, new object[] { first, last, unique });
-                double max;
+                double max, invalid;
                 Assert.True(GraphingImportEngine.GetStatistics(connection, "assays", GraphingImportEngine.KEY_FIELD, GraphingImportEngine.StatisticType.Max, out max));
                 Assert.Equal(2, max);
+                Assert.True(GraphingImportEngine.GetStatistics(connection, "assays", GraphingImportEngine.KEY_FIELD, GraphingImportEngine.StatisticType.CountInvalid, out invalid));
+                Assert.Equal(0, invalid);
+            }
+        }
+
+        [Fact]
+        public void SdfIsCopiedAndTheCopyGetsTheStatistics()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "GraphingCacheTests");
+            Directory.CreateDirectory(dir);
+            string source = Path.Combine(dir, "logged.sdf"), cache = Path.Combine(dir, "logged_cache.sdf");
+            File.Delete(source);
+            new SqlCeEngine("Data Source='" + source + "'").CreateDatabase();
+            using (SqlCeConnection connection = new SqlCeConnection("Data Source='" + source + "'"))
+            {
+                connection.Open();
+                SqlCeCommand command = connection.CreateCommand();
+                command.CommandText = "CREATE TABLE [logged] ([DEPTH] FLOAT)";
+                command.ExecuteNonQuery();
+                foreach (string depth in new[] { "1.5", "NULL", "4", "2" })
+                {
+                    command.CommandText = "INSERT INTO [logged] ([DEPTH]) VALUES (" + depth + ")";
+                    command.ExecuteNonQuery();
+                }
+            }
+
+            GraphingImportEngine engine = new GraphingImportEngine();
+            engine.Input = source;
+            engine.Output = cache;
+            engine.CalculateStatistics = true;
+            Assert.True(engine.ImportFile(null), engine.LastError);
+
+            double valid, invalid;
+            using (SqlCeConnection connection = new SqlCeConnection("Data Source='" + cache + "'"))
+            {
+                connection.Open();
+                Assert.True(GraphingImportEngine.GetStatistics(connection, "logged", "DEPTH", GraphingImportEngine.StatisticType.CountValid, out valid));
+                Assert.True(GraphingImportEngine.GetStatistics(connection, "logged", "DEPTH", GraphingImportEngine.StatisticType.CountInvalid, out invalid));
+                Assert.Equal(new double[] { 3, 1 }, new[] { valid, invalid });
+            }
+            using (SqlCeConnection connection = new SqlCeConnection("Data Source='" + source + "'"))
+            {
+                connection.Open();
+                Assert.False(GraphingImportEngine.GetStatistics(connection, "logged", "DEPTH", GraphingImportEngine.StatisticType.CountValid, out valid));
             }
         }
     }
