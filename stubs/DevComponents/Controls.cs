@@ -59,10 +59,9 @@ namespace DevComponents.DotNetBar
         }
     }
 
-    /// <summary>A label showing markup text; its links raise MarkupLinkClick.</summary>
+    /// <summary>A label showing markup text (painted and measured as its plain text); its links raise MarkupLinkClick.</summary>
     public class LabelX : LinkLabel
     {
-        private string _markup = "";
         private StringAlignment _lineAlignment = StringAlignment.Center;
 
         public LabelX()
@@ -75,12 +74,10 @@ namespace DevComponents.DotNetBar
 
         public override string Text
         {
-            get { return _markup; }
             set
             {
-                _markup = value ?? "";
                 List<KeyValuePair<LinkArea, string>> links = new List<KeyValuePair<LinkArea, string>>();
-                base.Text = Markup.Parse(_markup, links);
+                base.Text = Markup.Parse(value, links);
                 Links.Clear();
                 foreach (KeyValuePair<LinkArea, string> link in links)
                     Links.Add(link.Key.Start, link.Key.Length, link.Value);

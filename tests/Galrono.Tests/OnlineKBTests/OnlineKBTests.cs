@@ -42,11 +42,15 @@ namespace Galrono.Tests.OnlineKBTests
                 using (AlertNewRSS alert = new AlertNewRSS())
                 {
                     alert.RssFeeds = new List<RssFeed> { RssReader.GetFeed(file), bad };
-                    string text = ((LabelX)typeof(AlertNewRSS).GetField("labelContent", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(alert)).Text;
+                    LabelX label = (LabelX)typeof(AlertNewRSS).GetField("labelContent", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(alert);
+                    string text = label.Text;
 
                     Assert.Equal(5, Regex.Matches(text, "Notice ").Count);
                     Assert.DoesNotContain("Notice 5", text);
                     Assert.Contains(bad.ErrorMessage, text);
+                    // the label paints the plain text its links are found in
+                    Assert.DoesNotContain("<", text);
+                    Assert.Equal("Notice 1", text.Substring(label.Links[1].Start, label.Links[1].Length));
                 }
             }
             finally { File.Delete(file); }
