@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.Serialization;
+using System.Windows.Forms;
 using Galrono;
 using Galrono.Windows.Forms;
 using Interop.MapInfo;
@@ -30,6 +31,7 @@ namespace Galrono.Tests.TableSplitTests
                     case "NumTables()": return "1";
                     case "TableInfo(1, 1)": return "_GroupQuery";
                     case "TableInfo(0, 1)": return "Out";
+                    case "TableInfo(Rocks, 8)": return "5";
                 }
                 return "";
             }
@@ -84,6 +86,45 @@ namespace Galrono.Tests.TableSplitTests
                 "Insert Into Out SELECT * FROM _GroupQuery",
                 "Commit Table Out",
             }, host.Commands);
+        }
+
+        private static TableSplitForm WithTableAndField(SplitHost host)
+        {
+            TableSplitForm form = NewForm(host);
+            Reflect.Get<ComboBox>(form, "tableList").Items.Add("Rocks");
+            Reflect.Get<ComboBox>(form, "tableList").SelectedItem = "Rocks";
+            Reflect.Get<ComboBox>(form, "splitFieldList").Items.Add("Lith");
+            Reflect.Get<ComboBox>(form, "splitFieldList").SelectedItem = "Lith";
+            return form;
+        }
+
+        [Fact]
+        public void ChoosingATable_ShowsItsRecordCount()
+        {
+            TableSplitForm form = WithTableAndField(new SplitHost { FieldType = "1" });
+            Assert.Equal("5 records", Reflect.Get<ToolTip>(form, "_toolTip").GetToolTip(Reflect.Get<ComboBox>(form, "tableList")));
+        }
+
+        [Fact]
+        public void CustomGroupOfTwoValues_IsNamedFromTheFirstAndTheSplitSaysHowManyTablesItSaved()
+        {
+            SplitHost host = new SplitHost { FieldType = "1" };
+            TableSplitForm form = WithTableAndField(host);
+            Reflect.Get<RadioButton>(form, "radioButtonCustom").Checked = true;
+            ItemSelect groupSelect = Reflect.Get<ItemSelect>(form, "groupSelect");
+            groupSelect.UnSelectedItems = new object[] { "Basalt", "Dolerite" };
+            groupSelect.UnSelectedListBox.SelectedItems.Add("Basalt");
+            groupSelect.UnSelectedListBox.SelectedItems.Add("Dolerite");
+            Reflect.Get<TextBox>(form, "outputFileEdit").Text = "/data/Rocks_{GROUP}.tab";
+
+            List<string> messages = Dialogs.Answered(() =>
+            {
+                Reflect.Call(form, "AddGroup");
+                Reflect.Call(form, "okBtn_Click");
+            }, typeof(GroupPropertiesForm));
+
+            Assert.Equal(new[] { "1 tables saved." }, messages);
+            Assert.Contains("Commit Table _GroupQuery As \"/data/Rocks_Basalt items.tab\"", host.Commands);
         }
 
         [Theory]
