@@ -2,7 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Reflection;
 using System.Runtime.Serialization;
+using System.Windows.Forms;
 using Galrono;
+using Galrono.Windows.Forms;
 using Interop.MapInfo;
 using TenementSearch;
 using Xunit;
@@ -84,6 +86,21 @@ namespace Galrono.Tests.TenementSearchTests
         {
             return (string)typeof(FormTenementSearch).Assembly.GetType("TenementSearch.Properties.Resources")
                 .GetProperty("ALL", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+        }
+    }
+
+    // Forms are made on the test threads; WinForms under Mono is not safe to use from several at once.
+    [Collection("WinForms")]
+    public class HolderAliasTests
+    {
+        [Fact]
+        public void HolderAlias_RefusesMoreHoldersThanTheLimitWithItsMessage()
+        {
+            FormDefineHolderAlias form = new FormDefineHolderAlias { HolderAliasLimit = 2 };
+            Reflect.Get<TextBox>(form, "textBoxHolderAlias").Text = "Big miners";
+            Reflect.Get<ItemSelect>(form, "itemSelectHolder").SelectedItems = new object[] { "Gold Ltd", "Iron Pty", "Nickel Co" };
+            Assert.Equal(new[] { "Too many holders have been selected (at most 2)." }, Dialogs.Answered(() => Reflect.Call(form, "buttonOK_Click")));
+            Assert.Equal(DialogResult.None, form.DialogResult);
         }
     }
 }
