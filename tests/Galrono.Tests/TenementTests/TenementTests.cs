@@ -1,11 +1,15 @@
 using System.Drawing;
 using System.Reflection;
 using System.Runtime.Serialization;
+using System.Windows.Forms;
+using Galrono.Windows.Forms;
 using Tenement;
 using Xunit;
 
 namespace Galrono.Tests.TenementTests
 {
+    // Forms are made on the test threads; WinForms under Mono is not safe to use from several at once.
+    [Collection("WinForms")]
     public class TenementTests
     {
         [Fact]
@@ -24,6 +28,21 @@ namespace Galrono.Tests.TenementTests
             foreach (string[] f in new[] { new[] { "_strSelectedState", state }, new[] { "_strDatum", datum }, new[] { "_strUTMZone", zone } })
                 typeof(FormTenementApp).GetField(f[0], BindingFlags.Instance | BindingFlags.NonPublic).SetValue(form, f[1]);
             return (string)typeof(FormTenementApp).GetMethod("GetCoordSysClause", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, null);
+        }
+
+        [Fact]
+        public void DatumRadio_KeepsTheStateDefaultOrRecordsTheDatumPicked()
+        {
+            FormTenementApp form = (FormTenementApp)FormatterServices.GetUninitializedObject(typeof(FormTenementApp));
+            typeof(UtilityForm).GetConstructor(System.Type.EmptyTypes).Invoke(form, null);
+            Reflect.Call(form, "InitializeComponent");
+            Reflect.Set(form, "_strDatum", "GDA94");
+            Reflect.Set(form, "_strSelectedDatum", "");
+
+            Assert.Empty(Dialogs.Answered(() => Reflect.Get<RadioButton>(form, "radioButtonGDA94").Checked = true));
+            Assert.Equal("", Reflect.Get<string>(form, "_strSelectedDatum"));
+            Assert.Single(Dialogs.Answered(() => Reflect.Get<RadioButton>(form, "radioButtonAGD84").Checked = true));
+            Assert.Equal("AGD84", Reflect.Get<string>(form, "_strSelectedDatum"));
         }
 
         [Fact]
