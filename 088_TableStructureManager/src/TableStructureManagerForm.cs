@@ -69,6 +69,8 @@ namespace TableStructureManager
         /// </summary>
         private void FillFields()
         {
+            // A row is selected as it is added, before its cells are set; the preview waits for the list.
+            fieldGrid.SelectionChanged -= UpdatePreview;
             fieldGrid.Rows.Clear();
             foreach (string table in CheckedTables())
             {
@@ -76,6 +78,7 @@ namespace TableStructureManager
                 for (int i = 0; i < fields.Length; i++)
                     fieldGrid.Rows.Add(table, i + 1, fields[i], _mapInfo.GetTableFieldTypeString(table, fields[i]));
             }
+            fieldGrid.SelectionChanged += UpdatePreview;
             UpdatePreview(null, EventArgs.Empty);
         }
 

@@ -46,14 +46,18 @@ namespace Galrono.Tests.TableStructureManagerTests
             {
                 if (command.StartsWith("Alter Table"))
                     Commands.Add(command);
+                Match m = Regex.Match(command, @"^Alter Table (\w+) \(Order (.+)\)$");
+                if (m.Success)
+                    Tables[m.Groups[1].Value] = m.Groups[2].Value.Split(',').Select(f => Tables[m.Groups[1].Value].First(c => c[0] == f.Trim())).ToArray();
             }
 
             public object MBApplications { get { return null; } }
         }
 
         // The constructor connects to the host (and ends the process when none runs), so the form
-        // is built as its constructor does, with a connection to the host above, then loaded.
-        private static TableStructureManagerForm NewForm(TablesHost host)
+        // is built as its constructor does, with a connection to the host above, then loaded
+        // (by showing it, if asked).
+        private static TableStructureManagerForm NewForm(TablesHost host, bool show = false)
         {
             host.Tables["Holes"] = new[] { new[] { "HoleID", "1" }, new[] { "Depth", "8" }, new[] { "Dip", "8" } };
             host.Tables["Assays"] = new[] { new[] { "HoleID", "1" }, new[] { "Depth", "3" }, new[] { "Au", "8" } };
@@ -65,7 +69,10 @@ namespace Galrono.Tests.TableStructureManagerTests
             Reflect.Set(mapInfo, "_mapInfoApp", host);
             Reflect.Set(mapInfo, "_threadID", -2);
             Reflect.Set(form, "_mapInfo", mapInfo);
-            Reflect.Call(form, "TableStructureManagerForm_Load");
+            if (show)
+                form.Show();
+            else
+                Reflect.Call(form, "TableStructureManagerForm_Load");
             return form;
         }
 
@@ -94,6 +101,25 @@ namespace Galrono.Tests.TableStructureManagerTests
             Assert.True(Reflect.Get<Button>(form, "applyBtn").Enabled, Reflect.Get<Label>(form, "previewLabel").Text);
             Reflect.Call(form, "applyBtn_Click");
             Assert.Equal(expected.Split('|'), host.Commands);
+        }
+
+        [Fact]
+        public void Move_OnTheShownForm_ListsTheFieldsInTheirNewOrder()
+        {
+            TablesHost host = new TablesHost();
+            TableStructureManagerForm form = NewForm(host, true);
+            try
+            {
+                Reflect.Get<ComboBox>(form, "operationList").SelectedIndex = 4;
+                Select(form, "Assays.Au");
+                Reflect.Call(form, "applyBtn_Click");
+                Assert.Equal(new[] { "Au", "HoleID", "Depth" }, Reflect.Get<DataGridView>(form, "fieldGrid").Rows.Cast<DataGridViewRow>()
+                    .Where(r => (string)r.Cells[0].Value == "Assays").Select(r => (string)r.Cells[2].Value));
+            }
+            finally
+            {
+                form.Close();
+            }
         }
 
         [Fact]
