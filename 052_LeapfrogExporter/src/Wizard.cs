@@ -919,7 +919,7 @@ namespace LeapfrogExporter
                 // the inputs, because names differ only by the suffix.
                 if (dirname.Equals(m_sDirectoryOut, StringComparison.OrdinalIgnoreCase))
                 {
-                    string strMsg = string.Format(Resources.INPUT_PATH_OUTPUT);
+                    string strMsg = string.Format(Resources.INPUT_PATH_OUTPUT, dirname, m_sDirectoryOut);
                     MessageBox.Show(strMsg, Text);
                     return false;
                 }

@@ -78,7 +78,7 @@ namespace TableSplit {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to {0} items for group {1} from {2} into {3}.
+        ///   Looks up a localized string similar to {0} items.
         /// </summary>
         internal static string FileGroupOutput_0 {
             get {
@@ -207,7 +207,7 @@ namespace TableSplit {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to {0} records ({1:.#% of current selection}, {2:.#% of total)).
+        ///   Looks up a localized string similar to {0} records.
         /// </summary>
         internal static string RecordCountTooltip_0 {
             get {
@@ -226,7 +226,7 @@ namespace TableSplit {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to %1 tables saved..
+        ///   Looks up a localized string similar to {0} tables saved..
         /// </summary>
         internal static string TablesSaved_0 {
             get {

@@ -321,7 +321,7 @@ namespace TenementSearch.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Too many {0} found in {1} layer have been selected..
+        ///   Looks up a localized string similar to Too many holders have been selected (at most {0})..
         /// </summary>
         internal static string TooManyHolders_1 {
             get {
