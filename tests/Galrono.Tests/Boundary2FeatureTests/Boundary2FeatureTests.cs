@@ -137,30 +137,6 @@ namespace Galrono.Tests.Boundary2FeatureTests
 
 
         // Runs an action while closing each message box it shows; returns their texts.
-        private static List<string> Messages(Action action)
-        {
-            List<string> messages = new List<string>();
-            Timer timer = new Timer { Interval = 200 };
-            timer.Tick += delegate
-            {
-                foreach (Form open in Application.OpenForms.Cast<Form>().Where(f => f.GetType().DeclaringType == typeof(MessageBox)).ToList())
-                {
-                    messages.Add((string)open.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(open));
-                    open.Close();
-                }
-            };
-            timer.Start();
-            try
-            {
-                action();
-            }
-            finally
-            {
-                timer.Dispose();
-            }
-            return messages;
-        }
-
         private FormBoundaryConverter.ExportSettings Settings(params string[] tables)
         {
             FormBoundaryConverter.ExportSettings settings = new FormBoundaryConverter.ExportSettings();
@@ -189,7 +165,7 @@ namespace Galrono.Tests.Boundary2FeatureTests
 
             // The boundary tables are read through MITABtoMFALlib.dll, which isn't here: the
             // export reports that in a message and fails.
-            List<string> messages = Messages(() => result = form.ExportBoundariesFile(settings, "", (PAApplicationOLD)application.GetTransparentProxy(), (Features)features.GetTransparentProxy()));
+            List<string> messages = Dialogs.Answered(() => result = form.ExportBoundariesFile(settings, "", (PAApplicationOLD)application.GetTransparentProxy(), (Features)features.GetTransparentProxy()));
 
             Assert.Equal(new[]
             {
@@ -233,7 +209,7 @@ namespace Galrono.Tests.Boundary2FeatureTests
             FormBoundaryConverter.ExportSettings settings = Settings("Gold_XS1");
             bool result = true;
 
-            Assert.Equal("Error exporting the boundaries: The COM server PA.InterfaceFeaturesCOM is not registered", Assert.Single(Messages(() => result = form.ExportBoundaries(settings))));
+            Assert.Equal("Error exporting the boundaries: The COM server PA.InterfaceFeaturesCOM is not registered", Assert.Single(Dialogs.Answered(() => result = form.ExportBoundaries(settings))));
             Assert.False(result);
             Assert.Equal(1, ((Progress)settings.ProgressCallback).Ends);
         }

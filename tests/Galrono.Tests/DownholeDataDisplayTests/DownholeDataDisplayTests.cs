@@ -58,25 +58,15 @@ namespace Galrono.Tests.DownholeDataDisplayTests
         {
             string path = Path.Combine(Path.GetTempPath(), "ddd_" + Guid.NewGuid().ToString("N") + ".downhole");
             File.WriteAllText(path, "not a settings file");
-            List<string> messages = new List<string>();
+            List<string> messages;
             using (DownholeDataDisplay.FormTreeSelector selector = new DownholeDataDisplay.FormTreeSelector())
-            using (Timer timer = new Timer { Interval = 200 })
             {
                 TreeView tree = (TreeView)typeof(DownholeDataDisplay.FormTreeSelector).GetField("treeView", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(selector);
                 TreeNode node = tree.Nodes.Add("Saved");
                 node.Tag = path;
                 tree.SelectedNode = node;
-                timer.Tick += delegate
-                {
-                    foreach (Form open in Application.OpenForms.Cast<Form>().Where(f => f.GetType().DeclaringType == typeof(MessageBox)).ToList())
-                    {
-                        messages.Add((string)open.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(open));
-                        open.Close();
-                    }
-                };
-                timer.Start();
-                typeof(DownholeDataDisplay.FormTreeSelector).GetMethod("buttonApply_Click", BindingFlags.Instance | BindingFlags.NonPublic)
-                    .Invoke(selector, new object[] { null, EventArgs.Empty });
+                messages = Dialogs.Answered(() => typeof(DownholeDataDisplay.FormTreeSelector).GetMethod("buttonApply_Click", BindingFlags.Instance | BindingFlags.NonPublic)
+                    .Invoke(selector, new object[] { null, EventArgs.Empty }));
             }
             File.Delete(path);
 

@@ -80,30 +80,6 @@ namespace Galrono.Tests.MultiColumnUpdateTests
         }
 
         // Runs the action, closing each message box as it shows; returns their texts.
-        private static List<string> Alerts(Action action)
-        {
-            List<string> texts = new List<string>();
-            Timer timer = new Timer { Interval = 100 };
-            timer.Tick += delegate
-            {
-                foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().DeclaringType == typeof(MessageBox)).ToList())
-                {
-                    texts.Add((string)box.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(box));
-                    box.Close();
-                }
-            };
-            timer.Start();
-            try
-            {
-                action();
-            }
-            finally
-            {
-                timer.Dispose();
-            }
-            return texts;
-        }
-
         [Fact]
         public void Update_SetsEachMappedTargetColumnFromTheSourceRowWithTheSameKey()
         {
@@ -140,12 +116,12 @@ namespace Galrono.Tests.MultiColumnUpdateTests
             MultiColumnUpdateForm form = Mapped(host);
             try
             {
-                Assert.Equal(new[] { "Error: Cu Field of type Char cannot be mapped to Cu Field of Type Integer" }, Alerts(() => Reflect.Call(form, "updateBtn_Click")));
+                Assert.Equal(new[] { "Error: Cu Field of type Char cannot be mapped to Cu Field of Type Integer" }, Dialogs.Answered(() => Reflect.Call(form, "updateBtn_Click")));
                 Assert.Empty(host.Done);
 
                 host.Answers.Remove("ColumnInfo(Collars, Cu, 3)");
                 Reflect.Get<DataGridView>(form, "mappingGrid").Rows[1].Cells[1].Value = "Au";
-                Assert.Equal(new[] { "Error: Target Table is invalid. It has at least one field used multiple times" }, Alerts(() => Reflect.Call(form, "updateBtn_Click")));
+                Assert.Equal(new[] { "Error: Target Table is invalid. It has at least one field used multiple times" }, Dialogs.Answered(() => Reflect.Call(form, "updateBtn_Click")));
                 Assert.Empty(host.Done);
             }
             finally
