@@ -16,6 +16,8 @@ namespace Galrono.Tests
         public static List<string> Answered(Action action, params Type[] accept)
         {
             List<string> texts = new List<string>();
+            // Events an earlier test left queued are handled first, so that none reaches the job's own message box.
+            Application.DoEvents();
             Timer timer = new Timer { Interval = 100 };
             timer.Tick += delegate
             {

@@ -82,25 +82,7 @@ namespace Galrono.Tests.CloseAll
             Tables(form).SetSelected(4, true);
 
             // The warning is a message box; it is closed as soon as it shows.
-            int warnings = 0;
-            Timer timer = new Timer { Interval = 200 };
-            timer.Tick += delegate
-            {
-                foreach (Form open in Application.OpenForms.Cast<Form>().Where(f => f.GetType().DeclaringType == typeof(MessageBox)).ToList())
-                {
-                    warnings++;
-                    open.Close();
-                }
-            };
-            timer.Start();
-            try
-            {
-                Reflect.Call(form, "okBtn_Click");
-            }
-            finally
-            {
-                timer.Dispose();
-            }
+            int warnings = Dialogs.Answered(() => Reflect.Call(form, "okBtn_Click")).Count;
 
             Assert.Equal(1, warnings);
             Assert.DoesNotContain(host.Done, c => c.StartsWith("Close Table"));
