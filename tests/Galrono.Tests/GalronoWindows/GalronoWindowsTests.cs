@@ -125,6 +125,8 @@ namespace Galrono.Tests.GalronoWindows
                     }
                 });
 
+                // Events an earlier test left queued are handled first, so that none ends the modal loop.
+                System.Windows.Forms.Application.DoEvents();
                 window.ShowDialog();
 
                 Assert.True(window.IsAborting);
