@@ -203,25 +203,7 @@ namespace Galrono.Tests.AlphaBetaAngles
                 Reflect.Get<ComboBox>(form, "betaCombo").SelectedItem = "Beta";
 
                 // The messages it shows are closed as they open.
-                List<string> messages = new List<string>();
-                Timer timer = new Timer { Interval = 200 };
-                timer.Tick += delegate
-                {
-                    foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().DeclaringType == typeof(MessageBox)).ToList())
-                    {
-                        messages.Add(string.Join(" ", box.Controls.Cast<Control>().Select(c => c.Text)));
-                        box.Close();
-                    }
-                };
-                timer.Start();
-                try
-                {
-                    Reflect.Call(form, "createButton_Click");
-                }
-                finally
-                {
-                    timer.Dispose();
-                }
+                List<string> messages = Dialogs.Answered(() => Reflect.Call(form, "createButton_Click"));
 
                 Assert.Equal(new[] { "Update Structures Set Dip = 0, DipDir = 180 Where RowID = 1", "Update Structures Set Dip = 60, DipDir = 0 Where RowID = 3" },
                     host.Updates.Select(u => Regex.Replace(u, @"-?\d+\.\d+", x => Math.Round(double.Parse(x.Value, System.Globalization.CultureInfo.InvariantCulture)).ToString())));
