@@ -653,10 +653,8 @@ namespace Galrono.Drillholes.Desurvey.Validation
 								collarLengths.Add(collar, double.NaN);
 							}
 						}
-						else if (checkEOHLengthMismatch)
+						else if (checkEOHLengthMismatch && !collarLengths.Contains(collar))
 						{
-							// Without the duplicate-name check, a repeated collar name makes
-							// Hashtable.Add throw.
 							collarLengths.Add(collar, (double)reader[7]);
 						}
 
@@ -700,6 +698,7 @@ namespace Galrono.Drillholes.Desurvey.Validation
 
 				////////////////////////////
 				int totalSurveys = 0, collarid = 0, numSurveys = 0;
+				HashSet<string> counted = new HashSet<string>();
 
 				// Set up
 				numSurveys = DbUtilities.GetTableRowCount(_connection, "Survey");
@@ -789,7 +788,7 @@ namespace Galrono.Drillholes.Desurvey.Validation
 										_surveyAzimuthThresholdDeg));
 								}
 
-								totalSurveys += table.Rows.Count;
+								totalSurveys += counted.Add(collar) ? table.Rows.Count : 0;
 							}
 							finally
 							{
@@ -832,6 +831,7 @@ namespace Galrono.Drillholes.Desurvey.Validation
 				}
 
 				int assays = 0, collarid = 0;
+				HashSet<string> counted = new HashSet<string>();
 				int numAssays = DbUtilities.GetTableRowCount(_connection, assayTable.Name);
 
 				string miBaseTable = assayTable.Name;
@@ -890,7 +890,7 @@ namespace Galrono.Drillholes.Desurvey.Validation
 										_assaySampleIntervalMaxGap));
 								}
 
-								assays += table.Rows.Count;
+								assays += counted.Add(collar) ? table.Rows.Count : 0;
 							}
 							finally
 							{
@@ -1016,6 +1016,7 @@ namespace Galrono.Drillholes.Desurvey.Validation
 
 				////////////////////////////
 				int totalSurveys = 0, collarid = 0, numSurveys = 0;
+				HashSet<string> counted = new HashSet<string>();
 
 				// Set up
 				numSurveys = DbUtilities.GetTableRowCount(_connection, "CosteanSurvey");
@@ -1076,7 +1077,7 @@ namespace Galrono.Drillholes.Desurvey.Validation
 										_surveyAzimuthThresholdDeg));
 								}
 
-								totalSurveys += table.Rows.Count;
+								totalSurveys += counted.Add(collar) ? table.Rows.Count : 0;
 							}
 							finally
 							{

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using DrillholeValidation;
 using Galrono.Drillholes.Desurvey.Validation;
 using Galrono.Tests.DesurveyTests;
@@ -56,6 +57,46 @@ namespace Galrono.Tests.DrillholeValidationTests
                 Assert.True(Utilities.SaveErrors(null, 1.0, file, false));
                 Assert.Single(File.ReadAllLines(file));
                 Assert.False(Utilities.SaveErrors(errors, 1.0, Path.Combine(cache.Directory, "missing", "x.csv"), false));
+            }
+        }
+
+        /// <summary>Plays the host's part for table metadata: each hole-ID field is the table's first column.</summary>
+        private class MetadataHost : Interop.MapInfo.DMapInfo
+        {
+            public string Eval(string expression) { return expression.StartsWith("GetMetaData$(") ? "0" : ""; }
+            public void Do(string command) { }
+            public object MBApplications { get { return null; } }
+        }
+
+        [Fact]
+        public void ARepeatedCollarLeavesHolesWithoutACollarReported_WithTheDuplicateCheckOff()
+        {
+            FieldInfo instance = Reflect.Static(typeof(MIConnection), "_instance");
+            object saved = instance.GetValue(null);
+            var mapInfo = new MIConnection(false);
+            Reflect.Set(mapInfo, "_mapInfoApp", new MetadataHost());
+            Reflect.Set(mapInfo, "_threadID", -2);
+            instance.SetValue(null, mapInfo);
+            try
+            {
+                using (var cache = new DesurveyCache())
+                {
+                    cache.Collars("Collar", new object[] { "A3", 0.0, 0.0, 0.0, -60.0, 90.0, 50.0 }, new object[] { "A3", 10.0, 10.0, 0.0, -60.0, 90.0, 40.0 });
+                    cache.Surveys("Survey", new object[] { "A3", 0.0, 90.0, -60.0, DBNull.Value, 0.0 }, new object[] { "GHOST", 0.0, 90.0, -60.0, DBNull.Value, 0.0 });
+                    cache.Assays("Assays", new object[] { "A3", 0.0, 10.0 }, new object[] { "NOHOLE", 0.0, 10.0 });
+                    var engine = new ValidationEngine(cache.Connection, new TestProject("Collars", "Surveys", "Assays"))
+                    {
+                        SurveyCollarEOHMismatch = true, SurveyCollarNameMismatch = true, AssayCollarNameMismatch = true
+                    };
+
+                    Assert.False(engine.ValidateDrillholes(null));
+                    Assert.Equal("", engine.LastError);
+                    Assert.Equal(new[] { "GHOST", "NOHOLE" }, engine.ValidationErrors.Select(e => e.Collar));
+                }
+            }
+            finally
+            {
+                instance.SetValue(null, saved);
             }
         }
     }
