@@ -246,9 +246,9 @@ namespace gINTImporter
                                     _mapInfo.InsertDrillholeProjectTable(_drillholeProjectName, downholeFile, DrillholeProjectTableType.Assay);
 
 
-                                _mapInfo.SetDrillholeDownholeField(g, DrillholeAssayColumns.HoleID, _downholeTables[i].HoleID);
-                                _mapInfo.SetDrillholeDownholeField(g, DrillholeAssayColumns.From, _downholeTables[i].StartDepth);
-                                _mapInfo.SetDrillholeDownholeField(g, DrillholeAssayColumns.To, _downholeTables[i].EndDepth);
+                                _mapInfo.SetDrillholeDownholeField(g, DrillholeAssayColumns.HoleID, ValidFieldName(_downholeTables[i].HoleID));
+                                _mapInfo.SetDrillholeDownholeField(g, DrillholeAssayColumns.From, ValidFieldName(_downholeTables[i].StartDepth));
+                                _mapInfo.SetDrillholeDownholeField(g, DrillholeAssayColumns.To, ValidFieldName(_downholeTables[i].EndDepth));
                                 break;
                             }
                     }
@@ -339,9 +339,9 @@ namespace gINTImporter
                 if (_createDrillholeProject)
                     _mapInfo.InsertDrillholeProjectTable(_drillholeProjectName, downholeFile, DrillholeProjectTableType.Assay);
 
-                _mapInfo.SetDrillholeDownholeField(g, DrillholeAssayColumns.HoleID, tableInfo.HoleID);
-                _mapInfo.SetDrillholeDownholeField(g, DrillholeAssayColumns.From, tableInfo.StartDepth);
-                _mapInfo.SetDrillholeDownholeField(g, DrillholeAssayColumns.To, tableInfo.EndDepth);
+                _mapInfo.SetDrillholeDownholeField(g, DrillholeAssayColumns.HoleID, ValidFieldName(tableInfo.HoleID));
+                _mapInfo.SetDrillholeDownholeField(g, DrillholeAssayColumns.From, ValidFieldName(tableInfo.StartDepth));
+                _mapInfo.SetDrillholeDownholeField(g, DrillholeAssayColumns.To, ValidFieldName(tableInfo.EndDepth));
             }
         }
 

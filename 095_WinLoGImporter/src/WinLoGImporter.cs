@@ -314,9 +314,9 @@ namespace WinLoGImporter
 
                               if (_createDrillholeProject) _mapInfo.InsertDrillholeProjectTable(_drillholeProjectName, outFile, DrillholeProjectTableType.Assay);
 
-                              _mapInfo.SetDrillholeDownholeField(tableAlias, DrillholeAssayColumns.HoleID,     _downholeTables[x].HoleID);
-                              _mapInfo.SetDrillholeDownholeField(tableAlias, DrillholeAssayColumns.From, _downholeTables[x].StartDepth);
-                              _mapInfo.SetDrillholeDownholeField(tableAlias, DrillholeAssayColumns.To,   _downholeTables[x].EndDepth);
+                              _mapInfo.SetDrillholeDownholeField(tableAlias, DrillholeAssayColumns.HoleID,     ValidFieldName(_downholeTables[x].HoleID));
+                              _mapInfo.SetDrillholeDownholeField(tableAlias, DrillholeAssayColumns.From, ValidFieldName(_downholeTables[x].StartDepth));
+                              _mapInfo.SetDrillholeDownholeField(tableAlias, DrillholeAssayColumns.To,   ValidFieldName(_downholeTables[x].EndDepth));
                               break;
                       }
 
@@ -361,9 +361,9 @@ namespace WinLoGImporter
 
                 if (_createDrillholeProject) _mapInfo.InsertDrillholeProjectTable(_drillholeProjectName, outFile, DrillholeProjectTableType.Assay);
 
-                _mapInfo.SetDrillholeDownholeField(tableAlias, DrillholeAssayColumns.HoleID, tableInfo.HoleID);
-                _mapInfo.SetDrillholeDownholeField(tableAlias, DrillholeAssayColumns.From, tableInfo.StartDepth);
-                _mapInfo.SetDrillholeDownholeField(tableAlias, DrillholeAssayColumns.To, tableInfo.EndDepth);
+                _mapInfo.SetDrillholeDownholeField(tableAlias, DrillholeAssayColumns.HoleID, ValidFieldName(tableInfo.HoleID));
+                _mapInfo.SetDrillholeDownholeField(tableAlias, DrillholeAssayColumns.From, ValidFieldName(tableInfo.StartDepth));
+                _mapInfo.SetDrillholeDownholeField(tableAlias, DrillholeAssayColumns.To, ValidFieldName(tableInfo.EndDepth));
             }
         }
 
