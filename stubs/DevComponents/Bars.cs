@@ -391,11 +391,12 @@ namespace DevComponents.DotNetBar
         public bool TabGroupsVisible { get; set; }
     }
 
-    /// <summary>The panel of a ribbon tab; its ribbon bars line up from the left.</summary>
+    /// <summary>The panel of a ribbon tab; its ribbon bars line up from the left, and it scrolls to those past its edge.</summary>
     public class RibbonPanel : Panel
     {
         public RibbonPanel()
         {
+            AutoScroll = true;
             Style = new ElementStyle();
             StyleMouseDown = new ElementStyle();
             StyleMouseOver = new ElementStyle();
