@@ -2149,7 +2149,7 @@ namespace Graphing
                 PointData.IPointData point = GetPointXYZ(n, out fX, out fY, out fZ);
                 GSPoint pt = Export3DPoint(fX, fY, fZ, graphSize);
                 
-                if (graphSize.Contains((float)pt.X, (float)pt.Y))
+                if (OnGraphArea(graphSize, (float)pt.X, (float)pt.Y))
                 {
                     metaData[0] = point.Key;
                     metaData[1] = (double)fX;
@@ -2192,7 +2192,7 @@ namespace Graphing
                         PointData.IPointData point = GetPointXYZ(n, out fX, out fY, out fZ);
                         GSPoint pt = Export3DPoint(fX, fY, fZ, graphSize);
 
-                        if (graphSize.Contains((float)pt.X, (float)pt.Y))
+                        if (OnGraphArea(graphSize, (float)pt.X, (float)pt.Y))
                         {
                             metaData[0] = point.Key;
                             metaData[1] = (double)fX;
@@ -2258,7 +2258,7 @@ namespace Graphing
                     vert.Z = (float)vertArray[n].Z;
                     vert = Vector3.Project(vert, vp.X, vp.Y, vp.Width, vp.Height, vp.MinZ, vp.MaxZ, mx);
 
-                    if (graphSize.Contains(vert.X, vert.Y))
+                    if (OnGraphArea(graphSize, vert.X, vert.Y))
                     {
                         metaData[0] = (int)n;
                         metaData[1] = (double)vertArray[n].X;
@@ -2300,6 +2300,13 @@ namespace Graphing
         }
         #endregion
         #region Helper Methods
+        /// <summary>
+        /// True when the point lies inside the graph area or on its edge.
+        /// </summary>
+        private static bool OnGraphArea(RectangleF area, float x, float y)
+        {
+            return x >= area.Left && x <= area.Right && y >= area.Top && y <= area.Bottom;
+        }
         /// <summary>
         /// Returns the cached bounds when they are set. Otherwise it scans every point's
         /// transformed position. Infinite values are skipped, and NaN values never pass the

@@ -241,14 +241,13 @@ namespace Tenement
                 // becomes "AGD66", which matches the datum names in the settings. A text shorter
                 // than four characters would throw here.
                 string strDatum = radioButton.Text.Remove(3, 1); // remove the / character.
-                // A datum is only recorded as the user's choice when it differs from the state's
-                // default, and the user is warned about it. Picking the default leaves
-                // _strSelectedDatum unchanged.
+                // The datum last picked is the user's choice; the user is warned when it differs
+                // from the state's default.
                 if (_strDatum != "" && _strDatum != strDatum)
                 {
                     AlertUser(Tenement.Properties.Resources.InvalidateDatum);
-                    _strSelectedDatum = strDatum;
                 }
+                _strSelectedDatum = strDatum;
             }
         }
 

@@ -1227,7 +1227,7 @@ namespace Galrono.Drillholes.Desurvey.Validation
 								collarLengths.Add(collar, double.NaN);
 							}
 						}
-						else if (checkEOHLengthMismatch)
+						else if (checkEOHLengthMismatch && !collarLengths.Contains(collar))
 						{
 							collarLengths.Add(collar, (double)reader[7]);
 						}

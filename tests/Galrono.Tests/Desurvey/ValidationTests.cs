@@ -96,7 +96,6 @@ namespace Galrono.Tests.DesurveyTests
                 using (var cache = new DesurveyCache())
                 {
                     cache.Collars("Collar", new object[] { "H1", 0.0, 0.0, 0.0, -60.0, 90.0, 50.0 }, new object[] { "H1", 10.0, 10.0, 0.0, -60.0, 90.0, 50.0 });
-                    // The repeated H1 counts its assay twice, so H9 has two for the unknown holes to show.
                     cache.Assays("Assays", new object[] { "H1", 0.0, 10.0 }, new object[] { "H9", 0.0, 10.0 }, new object[] { "H9", 10.0, 20.0 });
                     var engine = new ValidationEngine(cache.Connection, new TestProject("Collars", null, "Assays"))
                     {

@@ -114,7 +114,7 @@ namespace Galrono.Tests.GraphingAppTests
             string file = XamlUtilities.SaveXAML(scatter[0].GraphDisplayArray, null).Single();
             string xaml = File.ReadAllText(file);
             File.Delete(file);
-            Assert.True(System.Text.RegularExpressions.Regex.Matches(xaml, "<Ellipse").Count >= 4, xaml);
+            Assert.Equal(6, System.Text.RegularExpressions.Regex.Matches(xaml, "<Ellipse").Count);
             Assert.Contains("<Line", xaml);
         }
 

@@ -31,7 +31,7 @@ namespace Galrono.Tests.TenementTests
         }
 
         [Fact]
-        public void DatumRadio_KeepsTheStateDefaultOrRecordsTheDatumPicked()
+        public void DatumRadio_RecordsTheDatumLastPickedAndWarnsOffTheStateDefault()
         {
             FormTenementApp form = (FormTenementApp)FormatterServices.GetUninitializedObject(typeof(FormTenementApp));
             typeof(UtilityForm).GetConstructor(System.Type.EmptyTypes).Invoke(form, null);
@@ -39,10 +39,10 @@ namespace Galrono.Tests.TenementTests
             Reflect.Set(form, "_strDatum", "GDA94");
             Reflect.Set(form, "_strSelectedDatum", "");
 
-            Assert.Empty(Dialogs.Answered(() => Reflect.Get<RadioButton>(form, "radioButtonGDA94").Checked = true));
-            Assert.Equal("", Reflect.Get<string>(form, "_strSelectedDatum"));
             Assert.Single(Dialogs.Answered(() => Reflect.Get<RadioButton>(form, "radioButtonAGD84").Checked = true));
             Assert.Equal("AGD84", Reflect.Get<string>(form, "_strSelectedDatum"));
+            Assert.Empty(Dialogs.Answered(() => Reflect.Get<RadioButton>(form, "radioButtonGDA94").Checked = true));
+            Assert.Equal("GDA94", Reflect.Get<string>(form, "_strSelectedDatum"));
         }
 
         [Fact]
