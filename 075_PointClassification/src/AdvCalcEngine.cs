@@ -448,7 +448,7 @@ namespace PointClassification
 
 				if(j==lubPairs.Length-1)
 				{
-					upper = max+1;
+					upper = max;
 					upper++;
 				}
 
