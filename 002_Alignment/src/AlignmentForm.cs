@@ -703,14 +703,14 @@ namespace Alignment
 
             // The snapshot is indexed by row position, so restoring is refused when the selection
             // row count no longer matches the snapshot size.
-            if (_mapInfo.GetTableRowCount(_strLastSelectionTable) != _objOrigPointsX.Length)
+            originalPointsLength = (_unDoRecX.Count > 0) ? _unDoRecX[_unDoRecX.Count - 1].Count : _objOrigPointsX.Length;
+            if (_mapInfo.GetTableRowCount(_strLastSelectionTable) != originalPointsLength)
             {
                 MessageBox.Show(this, "Error, Number of items in selection has changed. Cannot Undo", Properties.Resources.PromptError);
                 return;
             }
 
             strWorkTable = _strLastSelectionTable;
-            originalPointsLength = _objOrigPointsX.Length;
             for (i = 0; i < originalPointsLength; i++)
             {
                 _mapInfo.SetTableCurrentRec(strWorkTable, i);

@@ -143,5 +143,21 @@ namespace Galrono.Tests.Alignment
             Reflect.Call(form, "undoBtn_Click");
             Assert.Equal(new[] { 2.0, 5, 9 }, Column(host, 0));
         }
+
+        [Fact]
+        public void Undo_RestoresEachOperationOverItsOwnSelection()
+        {
+            PointsHost host = new PointsHost();
+            AlignmentForm form = NewForm(host, 2, 1, 5, 3, 9, 7);
+            Reflect.Call(form, "leftBtn_Click");
+            host.Rows.Add(new[] { 4.0, 8 });
+            host.Rows.Add(new[] { 6.0, 9 });
+            Reflect.Call(form, "topBtn_Click");
+
+            Reflect.Call(form, "undoBtn_Click");
+            host.Rows.RemoveRange(3, 2);
+            Assert.Empty(Dialogs.Answered(() => Reflect.Call(form, "undoBtn_Click")));
+            Assert.Equal(new[] { 2.0, 5, 9 }, Column(host, 0));
+        }
     }
 }
