@@ -249,8 +249,8 @@ namespace AlphaBetaAngles
 
         /// <summary>
         /// Solves for a point on the line where the plane through D normal to CB meets the second
-        /// plane in the system; it picks X, then Y, then Z as the free coordinate, by whichever
-        /// denominator is usable.
+        /// plane in the system; it picks X, then Y as the free coordinate, by whichever
+        /// denominator is usable, else it steps along the line itself.
         /// </summary>
         private static Vector3D GeneratePointE( Vector3D B, Vector3D C, Vector3D D, double BCD  )
         {
@@ -318,10 +318,9 @@ namespace AlphaBetaAngles
                 }
                 else
                 {
-                    result.X = line3CalcX * D.Z + line3CalcY;
-                    result.Y = line3CalcX * D.Y + line3CalcY;
-
-                    result.Z = D.Z + 1;
+                    // Neither denominator is usable: E steps from D, which lies on both planes, along
+                    // their line of intersection, the cross product of C and CB.
+                    result = D + new Vector3D( C.Y * ( B.Z - C.Z ) - C.Z * ( B.Y - C.Y ), C.Z * ( B.X - C.X ) - C.X * ( B.Z - C.Z ), C.X * ( B.Y - C.Y ) - C.Y * ( B.X - C.X ) );
                 }
             return result;         
         }
