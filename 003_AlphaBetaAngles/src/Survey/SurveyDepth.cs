@@ -94,8 +94,8 @@ namespace AlphaBetaAngles.Survey
                 }
                 
                 // Returns the deepest station at or above the depth; a depth above the first
-                // station returns null.
-                return prev;
+                // station returns the first station.
+                return prev ?? se;
                 
 
             }

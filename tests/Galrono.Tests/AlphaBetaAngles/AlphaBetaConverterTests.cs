@@ -57,6 +57,18 @@ namespace Galrono.Tests.AlphaBetaAngles
             Assert.Equal(2, errors.Count);
         }
 
+        [Fact]
+        public void AStructureAboveTheFirstSurveyStationTakesThatStationsOrientation()
+        {
+            // The hole's first station lies at the end of its first 10 m segment.
+            DataTable survey = Table(new[] { "CollarID_DB", "SegmentLength_DB", "Azimuth_DB", "Dip_DB" }, new object[] { "H1", "10", "0", "-90" });
+            DataTable structures = Table(new[] { "Hole", "Depth", "Alpha", "Beta" }, new object[] { "H1", 5.0, 30.0, 0.0 });
+
+            Assert.Equal(1, AlphaBetaConverter.ConvertStructures(survey.CreateDataReader(), structures,
+                "Hole", "Depth", "Alpha", "Beta", "Dip", "DipDir", new List<string>()));
+            Assert.Equal(60, (double)structures.Rows[0]["Dip"], 6);
+        }
+
         [Theory]
         [InlineData("Dip", true)]
         [InlineData("", false)]
