@@ -334,6 +334,20 @@ namespace Boundary2Feature
                         // clean out an old version
                         if (File.Exists(settings.FeatureDatabaseFilename))
                         {
+                            //CLOSE DBASE IF OPEN
+                            int number_open = 0;
+                            features.GetNumberFeatureDatabases(ref number_open);
+                            for (int i = 0; i < number_open; i++)
+                            {
+                                object name = null;
+                                features.GetFeatureDatabaseNameAndPath(i, ref name);
+                                if ((string.Compare(settings.FeatureDatabaseFilename, name as string, true)==0))
+                                {
+                                    features.CloseFeatureDatabase(i);
+                                    break;
+                                }
+                            }
+
                             File.Delete(settings.FeatureDatabaseFilename);
                         }
 
