@@ -1154,14 +1154,21 @@ namespace Classifer
         private delegate void VoidDelegate();
 
         /// <summary>
-        /// Runs on a worker thread, so the button change is marshalled back with Invoke. EndInvoke
-        /// rethrows any exception from ClassifyTable, in which case the button is not re-enabled
-        /// and the progress bar is not ended.
+        /// Runs on a worker thread, so the button change is marshalled back with Invoke. An
+        /// exception from ClassifyTable, rethrown by EndInvoke, is reported like a failed result.
         /// </summary>
         void ClassificationFinishedCallback(IAsyncResult ar)
         {
             ClassifyDelegate caller = (ClassifyDelegate)ar.AsyncState;
-            bool result = caller.EndInvoke(ar);
+            bool result;
+            try
+            {
+                result = caller.EndInvoke(ar);
+            }
+            catch (Exception)
+            {
+                result = false;
+            }
             if (!result)
             {
                 AlertUser(Resource.ErrorCreatingClassification);
@@ -1379,7 +1386,7 @@ namespace Classifer
             int nextTableNumber = 0;
 	        strPath = _mapInfo.GetTablePath(m_strCurrentTable);
             // A table with no path gets no generated name, and _strOutputTable keeps its earlier
-            // value.
+            // value unless that value was a theme or source-table choice.
             if (strPath.Length > 0)
             {
                 //output to new table
@@ -1393,6 +1400,10 @@ namespace Classifer
                         Path.GetFileNameWithoutExtension(strPath),nextTableNumber++);
                 }
                 _strOutputTable = strOutput;
+            }
+            else if (_strOutputTable == "THEME" || _strOutputTable == m_strCurrentTable)
+            {
+                _strOutputTable = "";
             }
         }
 
