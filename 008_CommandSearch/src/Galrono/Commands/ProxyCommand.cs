@@ -312,7 +312,7 @@ namespace Galrono.Commands
       }
       if (command.Element("File") != null)
       {
-        this.SubCommandDefinitionFile = Path.Combine(commandDefinitionPath, command.Element("File").Value);
+        this.SubCommandDefinitionFile = Path.Combine(definitionDirectory, command.Element("File").Value);
       }
       else
       {
@@ -979,6 +979,8 @@ namespace Galrono.Commands
       myRow["Method"] = Method;
       myRow["Keywords"] = KeyWordsSingleLine;
       myRow["Condition"] = ConditionsSingleLine;
+      myRow["SizeXHint"] = ((int)SizeHint.Width).ToString();
+      myRow["SizeYHint"] = ((int)SizeHint.Height).ToString();
       table.Rows.Add(myRow);
     }
 
