@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Globalization;
 
 namespace Compositing
 {
@@ -18,13 +19,13 @@ namespace Compositing
 
             // In an upward hole elevation rises with depth, so the comparisons swap to keep
             // "collar side" and "far side" consistent.
-            if (bUpwardsHole) str = string.Format("({0} = '{1}') AND (MidZ_DB <= {2})", collarIDField, holeName, dZCoord);
-            else str = string.Format("({0} = '{1}') AND (MidZ_DB >= {2})", collarIDField, holeName, dZCoord);
+            if (bUpwardsHole) str = string.Format(CultureInfo.InvariantCulture, "({0} = '{1}') AND (MidZ_DB <= {2})", collarIDField, holeName, dZCoord);
+            else str = string.Format(CultureInfo.InvariantCulture, "({0} = '{1}') AND (MidZ_DB >= {2})", collarIDField, holeName, dZCoord);
             // These rows lie between the collar and dZCoord, deepest first, so [0] is the midpoint
             // nearest the target from the collar side.
             DataRow[] rowsDescendingZ = _surveyDataTable.Select(str, depthField + " DESC");
-            if (bUpwardsHole) str = string.Format("({0} = '{1}') AND (MidZ_DB >= {2})", collarIDField, holeName, dZCoord);
-            else str = string.Format("({0} = '{1}') AND (MidZ_DB <= {2})", collarIDField, holeName, dZCoord);
+            if (bUpwardsHole) str = string.Format(CultureInfo.InvariantCulture, "({0} = '{1}') AND (MidZ_DB >= {2})", collarIDField, holeName, dZCoord);
+            else str = string.Format(CultureInfo.InvariantCulture, "({0} = '{1}') AND (MidZ_DB <= {2})", collarIDField, holeName, dZCoord);
             DataRow[] rowsAscendingZ = _surveyDataTable.Select(str, depthField + " ASC");
 
             // first, find depth of higher midpoint
@@ -76,7 +77,7 @@ namespace Compositing
                     dDepth = 100 * bWeight;
                     bCalculatedRL = true;
                 }
-                return true;
+                return bCalculatedRL;
             }
             else
             {

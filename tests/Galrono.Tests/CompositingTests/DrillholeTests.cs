@@ -1,4 +1,6 @@
 using System.Data;
+using System.Globalization;
+using System.Threading;
 using Xunit;
 using SurveyDrillhole = Compositing.Drillhole;
 
@@ -53,6 +55,23 @@ namespace Galrono.Tests.CompositingTests
             Assert.True(SurveyDrillhole.GetHoleDepthAtRL(Surveys(true), "O'Neil", 115, ref depth, true));
             Assert.Equal(15.0, depth, 6);
             Assert.False(SurveyDrillhole.GetHoleDepthAtRL(Surveys(), "None", 85, ref depth, false));
+        }
+
+        [Fact]
+        public void AFractionalRLIsReadTheSameWhereTheDecimalSeparatorIsAComma()
+        {
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                double depth = -1;
+                Assert.True(SurveyDrillhole.GetHoleDepthAtRL(Surveys(), "O'Neil", 85.5, ref depth, false));
+                Assert.Equal(14.5, depth, 6);
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
         }
 
         [Fact]
