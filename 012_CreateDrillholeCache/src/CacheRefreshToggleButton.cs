@@ -150,7 +150,7 @@ namespace CreateDrillholeCache
                 var success = this.RefreshCache();
                 // Called directly because the checkbox may already be unchecked, and then no
                 // CheckedChanged event would redraw the icon.
-                this.UpdateChk();
+                this.InvokeIfRequired(() => this.UpdateChk());
                 return success;
             }
             else if (exitCode == CacheReturnCode.CANCEL)
@@ -174,6 +174,7 @@ namespace CreateDrillholeCache
             catch 
             {
                 // Failures while opening and while validating are both treated as a missing cache.
+                connection.Dispose();
                 exitCode = CacheReturnCode.DOES_NOT_EXIST;
             }
 
@@ -193,7 +194,7 @@ namespace CreateDrillholeCache
                 {
                     this.refreshNeeded = false;
                     var success = this.RefreshCache();
-                    this.UpdateChk();
+                    this.InvokeIfRequired(() => this.UpdateChk());
                     return success;
                 }
             }
