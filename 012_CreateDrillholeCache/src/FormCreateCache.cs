@@ -125,7 +125,9 @@ namespace CreateDrillholeCache
 
     private void backgroundWorker_RunWorkerCompleted(object sender, System.ComponentModel.RunWorkerCompletedEventArgs e)
     {
-      ExitCode = (CacheReturnCode)e.Result;
+      if (e.Error != null)
+        _lastError = e.Error.Message;
+      ExitCode = e.Error != null ? CacheReturnCode.CRITICAL : (CacheReturnCode)e.Result;
 
       _processingTime = DateTime.Now.Subtract(_startTime);
           
