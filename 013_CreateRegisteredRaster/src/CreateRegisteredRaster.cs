@@ -246,29 +246,29 @@ namespace CreateRegisteredRaster
             //Find Image Compressor install
             string erPath = (string)Registry.GetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\Earth Resource Mapping\ER Mapper Image Compressor 6.4", "Path", string.Empty);
 
-            if (erPath.Length == 0)
+            if (String.IsNullOrEmpty(erPath))
                 erPath = (string)Registry.GetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\Earth Resource Mapping\ER Mapper Image Compressor 6.5", "Path", string.Empty);
 
-            if (erPath.Length == 0)
+            if (String.IsNullOrEmpty(erPath))
                 erPath = (string)Registry.GetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\Earth Resource Mapping\ER Mapper Image Compressor 6.6", "Path", string.Empty);
 
-            if (erPath.Length == 0)
+            if (String.IsNullOrEmpty(erPath))
                 erPath = (string)Registry.GetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\Earth Resource Mapping\ER Mapper Image Compressor 6.7", "Path", string.Empty);
 
-            if (erPath.Length == 0)
+            if (String.IsNullOrEmpty(erPath))
                 erPath = (string)Registry.GetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\Earth Resource Mapping\ER Mapper Image Compressor 6.8", "Path", string.Empty);
 
-            if (erPath.Length == 0)
+            if (String.IsNullOrEmpty(erPath))
                 erPath = (string)Registry.GetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\Earth Resource Mapping\ER Mapper Image Compressor 6.9", "Path", string.Empty);
 
-            if (erPath.Length == 0)
+            if (String.IsNullOrEmpty(erPath))
                 erPath = (string)Registry.GetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\Earth Resource Mapping\ER Mapper Image Compressor 7.0", "Path", string.Empty);
 
-            if (erPath.Length == 0)
+            if (String.IsNullOrEmpty(erPath))
                 erPath = (string)Registry.GetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\Earth Resource Mapping\ER Mapper Image Compressor 7.1", "Path", string.Empty);
 
-            if (erPath.Length == 0)
-                erPath = (string)Registry.GetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\Earth Resource Mapping\ER Mapper Image Compressor 7.2", "Path", @"C:\Program Files\Earth Resource Mapping\ER Mapper Image Compressor 7.2" );
+            if (String.IsNullOrEmpty(erPath))
+                erPath = (string)Registry.GetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\Earth Resource Mapping\ER Mapper Image Compressor 7.2", "Path", @"C:\Program Files\Earth Resource Mapping\ER Mapper Image Compressor 7.2" ) ?? @"C:\Program Files\Earth Resource Mapping\ER Mapper Image Compressor 7.2";
 
             erPath = System.IO.Path.Combine(erPath, @"bin\win32\ecw_compress.exe");
 
