@@ -143,7 +143,9 @@ namespace CreateRegisteredRaster
 
         private void okBtn_Click(object sender, EventArgs e)
         {
-            if (this.ValidateChildren() == false)
+            System.ComponentModel.CancelEventArgs validateArgs = new System.ComponentModel.CancelEventArgs();
+            FormCreateRaster_Validating(this, validateArgs);
+            if (this.ValidateChildren() == false || validateArgs.Cancel)
             {
                 return;
             }

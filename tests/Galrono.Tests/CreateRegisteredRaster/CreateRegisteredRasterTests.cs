@@ -1,8 +1,12 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
+using System.Runtime.Serialization;
+using System.Windows.Forms;
 using CreateRegisteredRaster;
 using Galrono;
+using Galrono.Windows.Forms;
 using Interop.MapInfo;
 using Xunit;
 
@@ -68,6 +72,29 @@ namespace Galrono.Tests.CreateRegisteredRaster
             tab = File.ReadAllText(Path.Combine(dir, "site.tab"));
             Assert.Contains("RasterStyle 4 1", tab);
             Assert.Contains("RasterStyle 7 16777215", tab);
+        }
+
+        [Fact]
+        public void OK_WithTheOutputPathCleared_SavesNothing()
+        {
+            Host host = new Host();
+            MIConnection mapInfo = new MIConnection(false);
+            typeof(MIConnection).GetField("_mapInfoApp", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(mapInfo, host);
+            typeof(MIConnection).GetField("_threadID", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(mapInfo, -2);
+            // The form's constructor connects to the host, so it is built as the constructor does.
+            FormCreateRaster form = (FormCreateRaster)FormatterServices.GetUninitializedObject(typeof(FormCreateRaster));
+            typeof(UtilityForm).GetConstructor(Type.EmptyTypes).Invoke(form, null);
+            Reflect.Call(form, "InitializeComponent");
+            Reflect.Set(form, "_mapInfo", mapInfo);
+            ListBox windows = Reflect.Get<ListBox>(form, "listBoxWindows");
+            windows.Items.Add(Activator.CreateInstance(typeof(FormCreateRaster).GetNestedType("MapInfoWindowInfo", BindingFlags.NonPublic), 7, "Site"));
+            windows.SelectedIndex = 0;
+            Reflect.Get<TextBox>(form, "outputFileText").Text = "";
+            host.Commands.Clear();
+
+            Dialogs.Answered(() => Reflect.Call(form, "okBtn_Click"));
+
+            Assert.DoesNotContain(host.Commands, c => c.StartsWith("Save Window"));
         }
     }
 }
