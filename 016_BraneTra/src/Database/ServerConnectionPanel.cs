@@ -176,7 +176,7 @@ namespace BraneTra.Database
                     _testServerConnection = BuildConnection();
                     _delegateTestConnection = new DelegateTestConenction(TestConnection);
                     _testResult = this._delegateTestConnection.BeginInvoke
-                        (_testServerConnection, new AsyncCallback(TestConnectionCompleteCallBack), null);
+                        (_testServerConnection, new AsyncCallback(TestConnectionCompleteCallBack), _testServerConnection);
                 }
             }
         }
@@ -188,10 +188,12 @@ namespace BraneTra.Database
             // touching the UI or the fields of a newer test.
             if (ar == _testResult)
             {
+                ServerConnection testServerConnection = (ServerConnection)ar.AsyncState;
+                DelegateTestConenction delegateTestConnection = (DelegateTestConenction)((System.Runtime.Remoting.Messaging.AsyncResult)ar).AsyncDelegate;
                 // EndInvoke pairs with the BeginInvoke in buttonTest_Click and returns
                 // TestConnection's result; it runs on the callback's worker thread, not the UI
                 // thread.
-                bool state = _delegateTestConnection.EndInvoke(ar);
+                bool state = delegateTestConnection.EndInvoke(ar);
                 if (state)
                 {
                     MethodInvoker mi = new MethodInvoker(
@@ -221,7 +223,7 @@ namespace BraneTra.Database
                         labelConnectionStatus.Text = Properties.Resources.LabelConnectionFailed;
                         labelConnectionStatus.ForeColor = Color.Red;
                         buttonTest.Text = Properties.Resources.LabelTestConnection;
-                        MessageBox.Show(this, _testServerConnection.LastError, Properties.Resources.ErrorServerConnection);
+                        MessageBox.Show(this, testServerConnection.LastError, Properties.Resources.ErrorServerConnection);
                     }
                     );
                     if (labelConnectionStatus.InvokeRequired)
@@ -229,8 +231,7 @@ namespace BraneTra.Database
                     else
                         mi();
                 }
-                // Cleared only after Invoke returns, because Invoke waits for the delegate and the
-                // failure delegate reads _testServerConnection.LastError.
+                // Cleared only after Invoke returns, because Invoke waits for the delegate.
                 _testServerConnection = null;
                 _delegateTestConnection = null;
                 _testResult = null;
