@@ -650,8 +650,12 @@ namespace BraneTra
 		{
 			// A projection returned without "nonearth" in it is taken as the bare parameters of an
 			// earth projection and gets the "Earth Projection" prefix.
-			if (this._mapInfo.GetProjection(out this._projection, out this._projectionNiceName))
+			string projection;
+			string projectionNiceName;
+			if (this._mapInfo.GetProjection(out projection, out projectionNiceName))
 			{
+				this._projection = projection;
+				this._projectionNiceName = projectionNiceName;
 				if (this._projection.ToLower().IndexOf("nonearth") == -1)
 				{
 					this._projection = string.Format("Earth Projection {0}", this._projection);

@@ -624,7 +624,11 @@ namespace LocationDisplay
 		private void pos2SetupBtn_Click(object sender, EventArgs e)
 		{
 			// Get users current coordsys
-			_mapInfo.GetProjection(out _userProjection, out _userProjectionNiceName);
+			string projection, projectionNiceName;
+			if (!_mapInfo.GetProjection(out projection, out projectionNiceName))
+				return;
+			_userProjection = projection;
+			_userProjectionNiceName = projectionNiceName;
 			toolTip.SetToolTip(posLabel2, _userProjectionNiceName);
 
 			// Format the returned value to be used as a coordsys clause
