@@ -1175,8 +1175,8 @@ namespace DownholeDataDisplay
             comboBoxHoles.Items.Clear();
             foreach (var selectedSectionName in listBoxSections.SelectedItems)
             {
-                var section = (DrillholeSection)selectedSectionName;
-                string[] holeIDs = _mapInfo.GetTableFieldDistinctArray(section.Name + "D", "HOLE_ID");
+                string sectionName = selectedSectionName.ToString();
+                string[] holeIDs = _mapInfo.GetTableFieldDistinctArray(sectionName + "D", "HOLE_ID");
                 if (holeIDs != null)
                 {
                     comboBoxHoles.Items.AddRange(holeIDs);
@@ -1204,7 +1204,7 @@ namespace DownholeDataDisplay
                 MapInfoDrillholeSection section = GetSectionWithHoleID(selectedID);
                 if (section != null)
                 {
-                    if (_previewSection != section || _previewHoleID != selectedID)
+                    if (_previewSection == null || _previewSection.Name != section.Name || _previewHoleID != selectedID)
                     {
                         ClosePreview(_previewTables);
                         _previewTables = RecreatePreview(PREVIEW_NAME, section, selectedID);
@@ -1263,11 +1263,10 @@ namespace DownholeDataDisplay
 
             foreach (object selectedSectionName in listBoxSections.SelectedItems)
             {
-                MapInfoDrillholeSection section = (MapInfoDrillholeSection)selectedSectionName;
-                string[] holeIDs = _mapInfo.GetTableFieldDistinctArray(section.Name + "D", "HOLE_ID");
+                string[] holeIDs = _mapInfo.GetTableFieldDistinctArray(selectedSectionName + "D", "HOLE_ID");
                 if (holeIDs.Contains(holeID))
                 {
-                    return section;
+                    return new MapInfoDrillholeSection(_drillholeProject, selectedSectionName.ToString());
                 }
             }
             return null;
