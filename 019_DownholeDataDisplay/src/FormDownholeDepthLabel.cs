@@ -100,7 +100,9 @@ namespace DownholeDataDisplay
             data.IsDirty = true;
             data.Table = string.Empty; data.Field = string.Empty;
             data.ShowDepthTicks = checkBoxDepthTicks.Checked;
-            data.DepthInterval = double.Parse( textBoxDepthInterval.Text );
+            double depthInterval;
+            if (double.TryParse(textBoxDepthInterval.Text, out depthInterval))
+                data.DepthInterval = depthInterval;
 
             data.ShowLabels = checkBoxShowLabels.Checked;
             int showNthLabel;

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.Serialization;
 using System.Windows.Forms;
 using Galrono;
 using Galrono.Drillholes.Downhole;
@@ -72,5 +73,28 @@ namespace Galrono.Tests.DownholeDataDisplayTests
 
             Assert.StartsWith(path + "\n", messages[0]);
         }
+
+        [Fact]
+        public void DepthTicksOffWithNoIntervalStillSave()
+        {
+            // Made without its constructor, which asks the host for a font.
+            Type type = typeof(DownholeDataDisplay.FormDownholeDepthLabel);
+            Form form = (Form)FormatterServices.GetUninitializedObject(type);
+            typeof(Form).GetConstructor(Type.EmptyTypes).Invoke(form, null);
+            type.GetMethod("InitializeComponent", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, null);
+            Reflect.Get<CheckBox>(form, "checkBoxDepthTicks").Checked = false;
+            Reflect.Get<CheckBox>(form, "checkBoxShowLabels").Checked = false;
+            type.GetMethod("checkBoxDepthTicks_CheckedChanged", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, new object[] { null, null });
+            type.GetMethod("checkBoxShowLabels_CheckedChanged", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, new object[] { null, null });
+            Reflect.Get<TextBox>(form, "textBoxDepthInterval").Text = "";
+            DownholeDepthDisplay data = new DownholeDepthDisplay { DepthInterval = 10, ShowDepthTicks = true };
+
+            type.GetMethod("SaveTo", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, new object[] { data });
+            form.Dispose();
+
+            Assert.False(data.ShowDepthTicks);
+            Assert.Equal(10, data.DepthInterval);
+        }
+
     }
 }
