@@ -90,11 +90,11 @@ namespace DownholeDataDisplay
         {
             // Disabled controls count as valid here. Only enabled ones must parse as a double, so
             // empty text fails.
-            if (!ValidateEnabledDouble(textBoxDepthInterval, null))
+            if (!ValidateEnabledDouble(textBoxDepthInterval, null) || !ValidateEnabledDouble(comboBoxNthLabel, null))
+            {
+                DialogResult = DialogResult.None;
                 return;
-
-            if (!ValidateEnabledDouble(comboBoxNthLabel, null))
-                return;
+            }
 
             // Every save marks the data dirty, even when nothing was changed.
             data.IsDirty = true;

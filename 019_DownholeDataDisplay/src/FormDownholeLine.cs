@@ -182,6 +182,7 @@ namespace DownholeDataDisplay
 		{
 			// Runs numericScaleMM_Validating, which replaces unparsable scale text with the last
 			// valid value.
+			this.DialogResult = DialogResult.None;
 			if(!this.ValidateChildren())
 				return;
 
@@ -206,6 +207,7 @@ namespace DownholeDataDisplay
 			
 			// Copy to original
 			_data.DeepCopy(_dataOriginal);
+			this.DialogResult = DialogResult.OK;
 		}
 
 		private void SaveTo()

@@ -215,6 +215,7 @@ namespace DownholeDataDisplay
 
         private void okBtn_Click(object sender, EventArgs e)
         {
+            this.DialogResult = DialogResult.None;
             if (!this.ValidateChildren())
             {
                 return;
@@ -235,6 +236,7 @@ namespace DownholeDataDisplay
             }
 
             SaveTo(_data);
+            this.DialogResult = DialogResult.OK;
         }
 
         /// <summary>

@@ -185,6 +185,7 @@ namespace DownholeDataDisplay
       /// <param name="e">The <see cref="System.EventArgs"/> instance containing the event data.</param>
       private void okBtn_Click(object sender, EventArgs e)
       {
+         this.DialogResult = DialogResult.None;
          if (!this.ValidateChildren())
          {
             return;
@@ -207,6 +208,7 @@ namespace DownholeDataDisplay
          // settings.
          this.SaveTo();
          _data.DeepCopy(_dataOriginal);
+         this.DialogResult = DialogResult.OK;
       }
 
 

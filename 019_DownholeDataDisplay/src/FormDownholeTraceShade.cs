@@ -91,6 +91,7 @@ namespace DownholeDataDisplay
 
         void okBtn_Click(object sender, EventArgs e)
         {
+            DialogResult = DialogResult.None;
             if (!ValidateChildren())
             { return; }
 
@@ -112,6 +113,7 @@ namespace DownholeDataDisplay
 
             // Copy results back to own.
             SaveTo(_data);
+            DialogResult = DialogResult.OK;
         }
 
         private void SaveTo(DownholeTraceShadeDisplay data)
