@@ -261,7 +261,7 @@ namespace DownholeDataDisplay
                 data.Position = DownholeStructureDisplay.Positions.BOTTOM;
             }
 
-            if (comboBoxDipField.SelectedIndex > 0)
+            if (comboBoxDipField.SelectedIndex >= 0)
             {
                 data.DipDirectionField = (string)comboBoxDipField.SelectedItem;
             }
