@@ -498,13 +498,18 @@ namespace DownholeDataDisplay
 		}
 
 		/// <summary>
-		/// The reset menus bypass validation, and short.Parse throws if the null box does not hold
-		/// a valid short. The section variants pass the current section selection, and the table
-		/// variants pass null instead.
+		/// The reset menus bypass validation, so if the null box does not hold a valid short the
+		/// error is shown and nothing is reset. The section variants pass the current section
+		/// selection, and the table variants pass null instead.
 		/// </summary>
 		private void toSectionMaxToolStripMenuItem_Click(object sender, EventArgs e)
 		{
-			short numericNullValueText = short.Parse(this.numericNullValueText.Text);
+			short numericNullValueText;
+			if (!short.TryParse(this.numericNullValueText.Text, out numericNullValueText))
+			{
+				this.errorProvider.SetError(this.numericNullValueText, Properties.Resources.ValueMustBeANumber);
+				return;
+			}
 			string[] selectedSections = FormDownholeData.Instance.SelectedSections;
 			string str = this._table;
 			string str1 = this._field;
@@ -518,7 +523,12 @@ namespace DownholeDataDisplay
 
 		private void toSelectedSectionMinToolStripMenuItem_Click(object sender, EventArgs e)
 		{
-			short numericNullValueText = short.Parse(this.numericNullValueText.Text);
+			short numericNullValueText;
+			if (!short.TryParse(this.numericNullValueText.Text, out numericNullValueText))
+			{
+				this.errorProvider.SetError(this.numericNullValueText, Properties.Resources.ValueMustBeANumber);
+				return;
+			}
 			string[] selectedSections = FormDownholeData.Instance.SelectedSections;
 			string str = this._table;
 			string str1 = this._field;
@@ -532,13 +542,23 @@ namespace DownholeDataDisplay
 
 		private void toTableMaxToolStripMenuItem_Click(object sender, EventArgs e)
 		{
-			short numericNullValueText = short.Parse(this.numericNullValueText.Text);
+			short numericNullValueText;
+			if (!short.TryParse(this.numericNullValueText.Text, out numericNullValueText))
+			{
+				this.errorProvider.SetError(this.numericNullValueText, Properties.Resources.ValueMustBeANumber);
+				return;
+			}
 			Util.SetTableSectionMinMax(null, this._table, this._field, this.textBoxMin, this.textBoxMax, false, true, true, numericNullValueText);
 		}
 
 		private void toTableMinToolStripMenuItem_Click(object sender, EventArgs e)
 		{
-			short numericNullValueText = short.Parse(this.numericNullValueText.Text);
+			short numericNullValueText;
+			if (!short.TryParse(this.numericNullValueText.Text, out numericNullValueText))
+			{
+				this.errorProvider.SetError(this.numericNullValueText, Properties.Resources.ValueMustBeANumber);
+				return;
+			}
 			Util.SetTableSectionMinMax(null, this._table, this._field, this.textBoxMin, this.textBoxMax, true, false, true, numericNullValueText);
 		}
 	}

@@ -96,5 +96,19 @@ namespace Galrono.Tests.DownholeDataDisplayTests
             Assert.Equal(10, data.DepthInterval);
         }
 
+        [Fact]
+        public void ResettingTheRangeWithABadNullValueShowsTheError()
+        {
+            using (DownholeDataDisplay.FormLineOptions form = new DownholeDataDisplay.FormLineOptions("Assay", "Au", new DownholeLinegraphDisplay(), "m"))
+            {
+                TextBox nullValue = Reflect.Get<TextBox>(form, "numericNullValueText");
+                nullValue.Text = "abc";
+
+                typeof(DownholeDataDisplay.FormLineOptions).GetMethod("toTableMaxToolStripMenuItem_Click", BindingFlags.Instance | BindingFlags.NonPublic)
+                    .Invoke(form, new object[] { null, EventArgs.Empty });
+
+                Assert.Equal("Value must be a number.", Reflect.Get<ErrorProvider>(form, "errorProvider").GetError(nullValue));
+            }
+        }
     }
 }
