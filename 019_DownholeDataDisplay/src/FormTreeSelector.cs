@@ -122,8 +122,8 @@ namespace DownholeDataDisplay
             get
             {
                 // The name typed by the user is joined to the read-only category. With an empty
-                // category the result starts with a backslash.
-                string text = textBoxCategory.Text + @"\" + textBoxNewName.Text;
+                // category the name alone is returned.
+                string text = textBoxCategory.Text.Length > 0 ? textBoxCategory.Text + @"\" + textBoxNewName.Text : textBoxNewName.Text;
                 return text;
             }
             set
