@@ -265,7 +265,7 @@ namespace DownholeDataDisplay
             {
                 // The registry value LUT_PATH gives the pattern folder. The fixed path is used
                 // when the value is missing.
-                string directory = (string)Microsoft.Win32.Registry.GetValue(@"HKEY_CURRENT_USER\SOFTWARE\Galrono\Common", "LUT_PATH", @"C:\Program Files\Galrono\Common\LUT\");
+                string directory = (string)Microsoft.Win32.Registry.GetValue(@"HKEY_CURRENT_USER\SOFTWARE\Galrono\Common", "LUT_PATH", @"C:\Program Files\Galrono\Common\LUT\") ?? @"C:\Program Files\Galrono\Common\LUT\";
                 string fileExtension = "*.leg";
                 DirectoryInfo di = new DirectoryInfo(directory);
                 FileInfo[] fis = di.GetFiles(fileExtension, SearchOption.TopDirectoryOnly);
@@ -469,6 +469,7 @@ namespace DownholeDataDisplay
 
             downholeData.Table = sourceTable;
             downholeData.Field = column;
+            downholeData.MapScale = scale;
 
             return true;
         }
@@ -699,11 +700,14 @@ namespace DownholeDataDisplay
 
                                 // A missing field or a failed range lookup skips this section,
                                 // leaving retVal as it was.
-                                if (fieldToQuery == null || !GetTableMinMaxValue(sourceTable, fieldToQuery, out minValue, out maxValue, excludeNullValue, nullValue))
+                                double sectionMin, sectionMax;
+                                if (fieldToQuery == null || !GetTableMinMaxValue(sourceTable, fieldToQuery, out sectionMin, out sectionMax, excludeNullValue, nullValue))
                                 {
                                     break;
                                 }
 
+                                minValue = retVal ? Math.Min(minValue, sectionMin) : sectionMin;
+                                maxValue = retVal ? Math.Max(maxValue, sectionMax) : sectionMax;
                                 retVal = true;
                                 break;
                             }
