@@ -474,6 +474,8 @@ namespace DownholeDataDisplay
         #region OK_Click
         private void okBtn_Click(object sender, EventArgs e)
         {
+            // The dialog stays open unless every check below passes.
+            DialogResult = DialogResult.None;
             // This runs numericScaleMM_Validating before SaveTo reads ScalePerUnit.
             if (!ValidateChildren()) return;
 
@@ -498,6 +500,7 @@ namespace DownholeDataDisplay
             // Every edit goes to the clone made in the constructor. Apart from this call, the
             // dialog never touches the original, so leaving by Cancel does not pass edits back.
             _data.DeepCopy(_dataOriginal);
+            DialogResult = DialogResult.OK;
         }
         #endregion
 
