@@ -826,7 +826,8 @@ namespace DownholeMerge
 
                 updateCmd.CommandText =
                     string.Format(CultureInfo.InvariantCulture, "UPDATE {0} SET {1}", tempMergeDBTable, assignment);
-                updateCmd.ExecuteNonQuery();
+                if (assignment.Length > 0)
+                    updateCmd.ExecuteNonQuery();
             }
         }
 
@@ -1337,6 +1338,8 @@ namespace DownholeMerge
                     }
                 }
             }
+            if (e.Error != null)
+                AlertUser(e.Error.Message);
             progressBar.Visible = false;
             okButton.Visible = true;
             cancelBtn.Text = Properties.Resources.Close;

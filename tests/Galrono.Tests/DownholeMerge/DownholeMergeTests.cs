@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.Data.Common;
 using System.Reflection;
@@ -39,6 +40,24 @@ namespace Galrono.Tests.DownholeMergeTests
                     intervals.Load(reader);
                 Assert.Equal(new[] { "A 0-1", "A 1-2", "A 2-5", "B 3-4" },
                     Array.ConvertAll(intervals.Select(), r => string.Format("{0} {1}-{2}", r[0], r[1], r[2])));
+            }
+        }
+        [Fact]
+        public void OnlyTextFieldsGetTheirOutputColumns()
+        {
+            using (var cache = new DesurveyCache())
+            using (DbCommand command = cache.Connection.CreateCommand())
+            {
+                command.CommandText = "CREATE TABLE _MERGE_TEMP_ (CollarID_DB nvarchar(30),FromDepth_DB float,ToDepth_DB float)";
+                command.ExecuteNonQuery();
+                object form = FormatterServices.GetUninitializedObject(typeof(DownholeMergeForm));
+                var fields = new List<TableFieldInfo> { new TableFieldInfo("Lith", "Code", 0, ColumnType.Char, 10) };
+
+                typeof(DownholeMergeForm).GetMethod("AddOutputFieldsToTable", BindingFlags.Instance | BindingFlags.NonPublic)
+                    .Invoke(form, new object[] { cache.Connection, "_MERGE_TEMP_", fields, null });
+
+                command.CommandText = "SELECT COUNT(Lith_Code) FROM _MERGE_TEMP_";
+                Assert.Equal(0, Convert.ToInt32(command.ExecuteScalar()));
             }
         }
     }
