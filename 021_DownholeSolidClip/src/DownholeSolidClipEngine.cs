@@ -255,10 +255,9 @@ namespace DownholeSolidClip
                     {
                         if (progress.IsAborting == true)
                         {
-                            // This break leaves the loop, but the method still returns 0 below, so
-                            // a cancel here is not reported.
+                            // A cancel here leaves the loop and is reported to the caller.
                             status = 1; //canceled by the user
-                            break;
+                            return status;
                         }
 
                         progress.Increment(1);
