@@ -656,7 +656,7 @@ namespace DrillholeSetup
                             }
                             else
                             {
-                                _mapInfo.CloseTable(filename);
+                                _mapInfo.CloseTable(tablealias);
                             }
                         }
                     }
