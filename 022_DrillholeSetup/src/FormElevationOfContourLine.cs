@@ -86,6 +86,7 @@ namespace DrillholeSetup
             if (comboBoxDrillholeTopoElevation.SelectedIndex < 0)
             {
                 UtilityForm.AlertUser(this, Resources.PleaseSelectField);
+                DialogResult = DialogResult.None;
                 return;
             }
             _field = comboBoxDrillholeTopoElevation.SelectedItem as string;
