@@ -49,9 +49,9 @@ namespace DrillholeSetup
                 try
                 {
                     string projectDirectory = Path.GetDirectoryName(value);
-                    // Stripping the extension twice turns "Proj.setup.xml" into "Proj", so
+                    // Stripping the ".setup.xml" or ".zip" suffix turns "Proj.setup.xml" into "Proj", so
                     // toggling zip maps "C:\out\Proj.setup.xml" to "C:\out\Proj.zip" and back.
-                    string projectName = Path.GetFileNameWithoutExtension(Path.GetFileNameWithoutExtension(value));
+                    string projectName = GetProjectName(value);
                     if (checkBoxZip.Checked)
                     {
                         value = Path.Combine(projectDirectory, string.Format("{0}.zip", projectName));
@@ -67,6 +67,17 @@ namespace DrillholeSetup
                 // Refreshes the error and overwrite-warning icons for the new path.
                 ValidateChildren();
             }
+        }
+
+        private static string GetProjectName(string path)
+        {
+            string name = Path.GetFileName(path);
+            const string setupExt = ".setup.xml";
+            if (name.EndsWith(setupExt, StringComparison.OrdinalIgnoreCase))
+            {
+                return name.Substring(0, name.Length - setupExt.Length);
+            }
+            return Path.GetFileNameWithoutExtension(name);
         }
 
         public bool ZipProject
@@ -177,7 +188,7 @@ namespace DrillholeSetup
             engine.ZipProject = ZipProject;
             // The engine gets the folder and the bare project name, not a file name.
             success = engine.Export(_project, Path.GetDirectoryName(filePath),
-                Path.GetFileNameWithoutExtension(Path.GetFileNameWithoutExtension(filePath)), progressBar);
+                GetProjectName(filePath), progressBar);
             if (!success)
             {
                 UtilityForm.AlertUser(this, string.Format(Resources.ErrorExportingProject_0, engine.LastError));

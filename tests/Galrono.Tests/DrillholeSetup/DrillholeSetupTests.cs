@@ -64,5 +64,18 @@ namespace Galrono.Tests.DrillholeSetupTests
         {
             Assert.Equal(new[] { "A", "C" }, FormProjectSetup.SubsetArray(new[] { "A", "B", "C" }, new[] { "B" }));
         }
+        [Fact]
+        public void ExportPath_KeepsADottedProjectNameWhenZipIsToggled()
+        {
+            using (var form = new FormExportProject(null, null))
+            {
+                string dir = Path.GetTempPath();
+                form.ZipProject = true;
+                form.ProjectPath = Path.Combine(dir, "Gold.Creek.setup.xml");
+                Assert.Equal(Path.Combine(dir, "Gold.Creek.zip"), form.ProjectPath);
+                form.ZipProject = false;
+                Assert.Equal(Path.Combine(dir, "Gold.Creek.setup.xml"), form.ProjectPath);
+            }
+        }
     }
 }
