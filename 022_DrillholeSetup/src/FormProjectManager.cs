@@ -338,12 +338,11 @@ namespace DrillholeSetup
         {
             if (EditProject(ref project, true))
             {
-                // Validation is started before the save. It runs as a separate process while this
-                // dialog is hidden.
-                BeginValidateProject(project);
-
                 _drillholeProject = project;
                 _drillholeProjectManager.SaveProject(_drillholeProject);
+                // Validation is started after the save. It runs as a separate process while this
+                // dialog is hidden.
+                BeginValidateProject(project);
                 // The new project becomes the last used one, so reloading the list selects it.
                 _drillholeProjectManager.LastUsedProject = _drillholeProject.Name;
                 this.LoadProjects();
@@ -677,7 +676,7 @@ namespace DrillholeSetup
                 }
 
                 // Costean Surveys
-                if (dlgProjectSetup.CosteanCollarTable != null  && dlgProjectSetup.CosteanSurveyTable.Length > 0)
+                if (dlgProjectSetup.CosteanSurveyTable != null  && dlgProjectSetup.CosteanSurveyTable.Length > 0)
                 {
                     // Each optional costean survey field is assigned only when it exists in the
                     // chosen table. Inclination and Z are cleared when they are absent; order,
