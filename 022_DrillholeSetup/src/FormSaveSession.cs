@@ -120,7 +120,11 @@ namespace DrillholeSetup
                   this._sessionInfo.Created = DateTime.Now;
                 }
                 else
+                {
+                  if (this.TextBoxSessions.Text.ToUpper() != sessionName.ToUpper() && Galrono.Windows.Forms.UtilityForm.AlertUser((Form)this, DrillholeSetup.Properties.Resources.SessionExists, DrillholeSetup.Properties.Resources.SessionManager, MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.No)
+                    return;
                   this._sessionInfo.Created = created;
+                }
               }
               else
                 this._sessionInfo.Created = created;
@@ -148,7 +152,10 @@ namespace DrillholeSetup
                   // only renamed to follow the new session name.
                   path2 = Path.Combine(path, sessionName + ".wor");
                   if (File.Exists(path2))
+                  {
+                    File.Delete(Path.Combine(path, this._sessionInfo.Name + ".wor"));
                     File.Move(path2, Path.Combine(path, this._sessionInfo.Name + ".wor"));
+                  }
                   path2 = Path.Combine(path, sessionName + ".dwor");
                   if (File.Exists(path2))
                     File.Delete(path2);

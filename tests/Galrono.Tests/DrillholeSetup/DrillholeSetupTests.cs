@@ -65,6 +65,44 @@ namespace Galrono.Tests.DrillholeSetupTests
             Assert.Equal(new[] { "A", "C" }, FormProjectSetup.SubsetArray(new[] { "A", "B", "C" }, new[] { "B" }));
         }
         [Fact]
+        public void EditedSession_RenamedOntoAnotherOverwritesItOnlyAfterYes()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "sessions_" + Guid.NewGuid().ToString("N"));
+            string sessions = Path.Combine(dir, "Sessions");
+            Directory.CreateDirectory(sessions);
+            File.WriteAllText(Path.Combine(sessions, "Pit A.dwor"), "");
+            File.WriteAllText(Path.Combine(sessions, "Pit A.wor"), "workspace A");
+            File.WriteAllText(Path.Combine(sessions, "Pit B.dwor"), "session B");
+            File.WriteAllText(Path.Combine(sessions, "Pit B.wor"), "workspace B");
+            var form = new FormSaveSession(null, "Gold Creek", dir, new DrillholeSessionInfo { Name = "Pit A", Comments = "", Created = DateTime.Now });
+            ((TextBox)typeof(FormSaveSession).GetField("TextBoxSessions", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form)).Text = "Pit B";
+            DialogResult answer = DialogResult.No;
+            // Events an earlier test left queued are handled first, so that none answers the question.
+            Application.DoEvents();
+            using (var timer = new Timer { Interval = 100 })
+            {
+                timer.Tick += delegate
+                {
+                    foreach (Form open in Application.OpenForms.Cast<Form>().ToList())
+                        if (open.GetType().DeclaringType == typeof(MessageBox))
+                            open.DialogResult = answer;
+                };
+                timer.Start();
+                MethodInfo ok = typeof(FormSaveSession).GetMethod("okButton_Click", BindingFlags.Instance | BindingFlags.NonPublic);
+                ok.Invoke(form, new object[] { null, EventArgs.Empty });
+                Assert.Equal("session B", File.ReadAllText(Path.Combine(sessions, "Pit B.dwor")));
+                Assert.Equal("workspace B", File.ReadAllText(Path.Combine(sessions, "Pit B.wor")));
+
+                answer = DialogResult.Yes;
+                ok.Invoke(form, new object[] { null, EventArgs.Empty });
+            }
+
+            Assert.Equal(new[] { "Pit B.dwor", "Pit B.wor" }, Array.ConvertAll(Directory.GetFiles(sessions), Path.GetFileName).OrderBy(n => n));
+            Assert.Equal("workspace A", File.ReadAllText(Path.Combine(sessions, "Pit B.wor")));
+            Directory.Delete(dir, true);
+        }
+
+        [Fact]
         public void ExportPath_KeepsADottedProjectNameWhenZipIsToggled()
         {
             using (var form = new FormExportProject(null, null))
