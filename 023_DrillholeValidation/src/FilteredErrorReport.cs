@@ -147,7 +147,7 @@ namespace DrillholeValidation
 
             // Keeps the user's previous choice across reloads. Items are matched with Equals, so
             // the same string in the new list is found.
-            if (selected != null)
+            if (selected != null && comboBoxErrorTypes.Items.Contains(selected))
                 comboBoxErrorTypes.SelectedItem = selected;
             else
                 comboBoxErrorTypes.SelectedIndex = 0;
@@ -162,7 +162,7 @@ namespace DrillholeValidation
             comboBoxTables.Items.Add(Properties.Resources.ItemAll);
             comboBoxTables.Items.AddRange(tables.ToArray());
 
-            if (selected != null)
+            if (selected != null && comboBoxTables.Items.Contains(selected))
                 comboBoxTables.SelectedItem = selected;
             else
                 comboBoxTables.SelectedIndex = 0;

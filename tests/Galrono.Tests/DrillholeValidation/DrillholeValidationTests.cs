@@ -60,6 +60,19 @@ namespace Galrono.Tests.DrillholeValidationTests
             }
         }
 
+        [Fact]
+        public void NewErrorsLackingTheChosenType_AreShownUnfiltered()
+        {
+            new MIConnection(false);
+            var report = new FilteredErrorReport();
+            report.Errors = new IValidationError[] { new ValidationErrorDuplicateCollar("Collars", "H1") };
+            Reflect.Get<System.Windows.Forms.ComboBox>(report, "comboBoxErrorTypes").SelectedIndex = 1;
+
+            report.Errors = new IValidationError[0];
+
+            Assert.Empty(report.FilteredErrors);
+        }
+
         /// <summary>Plays the host's part for table metadata: each hole-ID field is the table's first column.</summary>
         private class MetadataHost : Interop.MapInfo.DMapInfo
         {
