@@ -543,6 +543,7 @@ namespace DrillholeValidation
             else
             {
                 project = new MapInfoDrillholeProject(_project.ProjectDatabase, _project.Name);
+                _validationEngine.DrillholeProject = project;
             }
         }
 
@@ -883,6 +884,7 @@ namespace DrillholeValidation
                 buttonBack.Visible = false;
                 buttonNext.Visible = false;
                 buttonOK.Visible = true;
+                SetReportControls(0);
             }
         }
 
