@@ -1,5 +1,6 @@
 using Galrono.Core.Geometry;
 using System;
+using System.Globalization;
 using System.Runtime.InteropServices;
 
 namespace Galrono.CHelperUtilities
@@ -259,13 +260,12 @@ namespace Galrono.CHelperUtilities
             // non-numeric field makes double.Parse throw FormatException.
             string[] vals = strRect.Split(delims);
 
-            // double.Parse uses the current culture. Under a culture whose decimal separator is a
-            // comma, a value like "1.5" parses wrong or fails, and a comma decimal would also
-            // split the fields apart.
-            double dNewX = double.Parse(vals[0].Trim());
-            double dNewY = double.Parse(vals[1].Trim());
-            double dNewW = double.Parse(vals[2].Trim());
-            double dNewH = double.Parse(vals[3].Trim());
+            // Values are parsed with the invariant culture, since the native reply uses a dot as
+            // the decimal separator whatever the current culture is.
+            double dNewX = double.Parse(vals[0].Trim(), CultureInfo.InvariantCulture);
+            double dNewY = double.Parse(vals[1].Trim(), CultureInfo.InvariantCulture);
+            double dNewW = double.Parse(vals[2].Trim(), CultureInfo.InvariantCulture);
+            double dNewH = double.Parse(vals[3].Trim(), CultureInfo.InvariantCulture);
 
             // Turns origin plus size back into corner form. For example, x=100, y=200, w=50, h=30
             // gives the rectangle (100,200)-(150,230).
