@@ -729,6 +729,10 @@ namespace Galrono
 			String strRedSym = @"Symbol(40,0,5)";    // Black square
 			String strQMarkSym = @"Symbol(35,0,6,""MapInfo Symbols"",0,0)"; // Question mark symbol
 
+			// Without custom symbols there is nothing to build the legend from.
+			if (_themeSymbols == null)
+				return false;
+
 			// An open table with the target path, or an earlier legend with the same name, is
 			// closed so the legend can be recreated over it.
 			mapInfo.CloseTabFile(strPath);
