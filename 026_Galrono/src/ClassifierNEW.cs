@@ -366,8 +366,8 @@ namespace Galrono
             {
                 this.m_bProcessing = true;
 
-                // Event processing is switched off here and is not switched back on in this
-                // method, so it stays off after it returns.
+                // Event processing is switched off here and switched back on in the finally
+                // block.
                 this.mapInfo.SetEventProcessing(false);
 
                 //Set the Classification Codes
@@ -534,6 +534,8 @@ namespace Galrono
                 {
                     progressCallback.End();
                 }
+
+                this.mapInfo.SetEventProcessing(true);
 
                 this.m_bProcessing = false;
             }
