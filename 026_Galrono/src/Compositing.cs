@@ -512,13 +512,20 @@ namespace Galrono
 							{
 								if (newRow[nItem] == System.DBNull.Value)
 								{
-									if (_bClearCharColumns && _inputTable.Columns[nItem].DataType == typeof(string))
+									if (_bClearCharColumns && nItem < _inputTable.Columns.Count && _inputTable.Columns[nItem].DataType == typeof(string))
 									{
 										newRow[nItem] = "";
 									}
-									else
+									else if (nItem < dataValuesFromInput.Length)
 									{
-										newRow[nItem] = dataValuesFromInput[nItem];
+										if (_inputTable.Columns[nItem].DataType == typeof(DateTime) && dataValuesFromInput[nItem].Length == 0)
+										{
+											newRow[nItem] = System.DBNull.Value;
+										}
+										else
+										{
+											newRow[nItem] = dataValuesFromInput[nItem];
+										}
 									}
 								}
 							}
@@ -576,13 +583,20 @@ namespace Galrono
 							{
 								if (newRow[nItem] == System.DBNull.Value)
 								{
-									if (_bClearCharColumns && _inputTable.Columns[nItem].DataType == typeof(string))
+									if (_bClearCharColumns && nItem < _inputTable.Columns.Count && _inputTable.Columns[nItem].DataType == typeof(string))
 									{
 										newRow[nItem] = "";
 									}
-									else
+									else if (nItem < dataValuesFromInput.Length)
 									{
-										newRow[nItem] = dataValuesFromInput[nItem];
+										if (_inputTable.Columns[nItem].DataType == typeof(DateTime) && dataValuesFromInput[nItem].Length == 0)
+										{
+											newRow[nItem] = System.DBNull.Value;
+										}
+										else
+										{
+											newRow[nItem] = dataValuesFromInput[nItem];
+										}
 									}
 								}
 							}
@@ -784,11 +798,10 @@ namespace Galrono
 							{
 								d1 = z1;
 								d2 = z2;
-								// Thickness is the difference in Z between the two ends and is not
-								// taken as absolute, so its sign depends on the direction in which
-								// Z runs down the hole. If either position lookup fails, the
-								// thickness test is skipped.
-								if (d2 - d1 < _dMinThickness)
+								// Thickness is the absolute difference in Z between the two ends, so
+								// it does not depend on the direction in which Z runs down the hole.
+								// If either position lookup fails, the thickness test is skipped.
+								if (System.Math.Abs(d2 - d1) < _dMinThickness)
 								{
 									bIsIncluded = false;
 								}

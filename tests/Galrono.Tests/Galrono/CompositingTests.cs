@@ -47,5 +47,33 @@ namespace Galrono.Tests.Library
             Assert.Equal(4.0, (double)composite["To"]);
             Assert.Equal(4.0, (double)composite["Au"], 6);
         }
+
+        [Fact]
+        public void ElevationSlicesFillAnOutputTableWiderThanTheInput()
+        {
+            DataTable input = Intervals("assays");
+            input.Rows.Add("H1", 0.0, 4.0, 2.0);
+            DataTable output = Intervals("composites");
+            output.Columns.Add("Note", typeof(string));
+
+            Compositing compositing = new Compositing(null, null);
+            compositing.CompositeUsingTable = input;
+            compositing.CompositeInputTable = input;
+            compositing.CompositeOutputTable = output;
+            compositing.Type = Compositing.CompositeType.Elevation;
+            compositing.HoleIDField = "Hole";
+            compositing.HoleProcessingArray = new[] { "H1" };
+            compositing.ValueField = "Au";
+            compositing.IntervalStartField = "From";
+            compositing.IntervalEndField = "To";
+            compositing.IncludedCompositeFields = new[] { "Au" };
+            compositing.CompositeAtElevationIntervals = true;
+            compositing.ElevationInterval = 2.0;
+            compositing.DepthInRL = false;
+
+            Assert.Empty(Dialogs.Answered(() => compositing.CreateComposite(null)));
+            Assert.Equal(Result.Success, compositing.ErrorCode);
+            Assert.Equal(new[] { 2.0, 4.0 }, output.Rows.Cast<DataRow>().Select(r => (double)r["To"]));
+        }
     }
 }
