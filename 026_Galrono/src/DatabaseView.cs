@@ -310,7 +310,7 @@ namespace Galrono
 
 			//Return if it didnt load
 			if(strMAX == "")
-				return bSuccess;
+				return false;
 
 			//Delete the current mapinfo table
 			this.mapInfo.DeleteTable(strTable);
@@ -688,8 +688,7 @@ namespace Galrono
 		/// <returns>returns the columns of a type dependent on the type of the column.</returns>
 		public static double[] GetFieldValueArray(DataTable sourceTable, string strField, double dErrorValue)
 		{
-			// This reads sourceTable.Rows directly, so element i always matches Rows[i]. The
-			// replace functions below rely on that.
+			// This reads sourceTable.Rows directly, so element i always matches Rows[i].
 			int rowCount = sourceTable.Rows.Count;
 			double[] rarrFieldValues	 = new double[rowCount];
 			int iParseErrorMax			 = 0;
@@ -897,12 +896,12 @@ namespace Galrono
 			// the filter as bare text. A date column also accepts "NULL", in any case, to match
 			// empty cells. Any other unparsable date replaces nothing and returns 0.
 			if(dataTable.Columns[strField].DataType == typeof(string))
-				strQuery = string.Format("([{0}] = '{1}')", strField, strReplace);
+				strQuery = string.Format("([{0}] = '{1}')", strField, strReplace.Replace("'", "''"));
 			else if(dataTable.Columns[strField].DataType == typeof(DateTime))
 			{
 				DateTime dtParse;
 				if(DateTime.TryParse(strReplace, out dtParse))
-					strQuery = string.Format("([{0}] = #{1}#)", strField, strReplace);
+					strQuery = string.Format("([{0}] = #{1}#)", strField, dtParse.ToString(System.Globalization.CultureInfo.InvariantCulture));
 				else if(strReplace.ToUpper() == "NULL")
 				{
 					strQuery = string.Format("([{0}] Is Null)", strField);
@@ -918,7 +917,7 @@ namespace Galrono
 			if(bDontChangeModifedRows)
 				dataRows = dataTable.Select(strQuery, string.Empty, DataViewRowState.Unchanged);
 			else
-				dataRows = dataTable.Select(strQuery, string.Empty, DataViewRowState.None);
+				dataRows = dataTable.Select(strQuery, string.Empty, DataViewRowState.CurrentRows);
 
 			foreach(DataRow currentRow in dataRows)
 			{
@@ -978,18 +977,19 @@ namespace Galrono
 		{
 			int	iReturn = 0;
 			// A NaN error value marks entries that failed to convert. The array lines up with
-			// dataTable.Rows by index.
-			double[] dblValues = DatabaseView.GetFieldValueArray(dataTable, strField, string.Empty, double.NaN);
+			// the selected rows by index.
+			DataRow[] dataRows;
+			double[] dblValues = DatabaseView.GetFieldValueArray(dataTable, strField, string.Empty, string.Empty, double.NaN, out dataRows);
 			for(int iCount = 0; iCount < dblValues.Length; iCount++)
 			{
-				if(!bDontChangeModifedRows || dataTable.Rows[iCount].RowState != DataRowState.Modified)
+				if(!bDontChangeModifedRows || dataRows[iCount].RowState != DataRowState.Modified)
 				{
 					// A date entry is NaN only when the value is empty, and a double cannot be
 					// stored in a date column, so date columns are never replaced.
 					if(double.IsNaN(dblValues[iCount]) &&
 						dataTable.Columns[strField].DataType != typeof(DateTime))
 					{
-						dataTable.Rows[iCount][strField] = dReplaceWith;
+						dataRows[iCount][strField] = dReplaceWith;
 						iReturn++;
 					}
 				}
@@ -1013,16 +1013,17 @@ namespace Galrono
 			)
 		{
 			int	iReturn = 0;
-			double[] dblValues = DatabaseView.GetFieldValueArray(dataTable, strField, string.Empty, double.NaN);
+			DataRow[] dataRows;
+			double[] dblValues = DatabaseView.GetFieldValueArray(dataTable, strField, string.Empty, string.Empty, double.NaN, out dataRows);
 			for(int iCount = 0; iCount < dblValues.Length; iCount++)
 			{
-				if(!bDontChangeModifedRows || dataTable.Rows[iCount].RowState != DataRowState.Modified)
+				if(!bDontChangeModifedRows || dataRows[iCount].RowState != DataRowState.Modified)
 				{
 					// NaN entries compare false, so values that failed to convert are left
 					// unchanged.
 					if(dblValues[iCount] < 0.0)
 					{
-						dataTable.Rows[iCount][strField] = dReplaceWith;
+						dataRows[iCount][strField] = dReplaceWith;
 						iReturn++;
 					}
 				}
@@ -1046,16 +1047,17 @@ namespace Galrono
 			)
 		{
 			int	iReturn = 0;
-			double[] dblValues = DatabaseView.GetFieldValueArray(dataTable, strField, string.Empty, double.NaN);
+			DataRow[] dataRows;
+			double[] dblValues = DatabaseView.GetFieldValueArray(dataTable, strField, string.Empty, string.Empty, double.NaN, out dataRows);
 			for(int iCount = 0; iCount < dblValues.Length; iCount++)
 			{
-				if(!bDontChangeModifedRows || dataTable.Rows[iCount].RowState != DataRowState.Modified)
+				if(!bDontChangeModifedRows || dataRows[iCount].RowState != DataRowState.Modified)
 				{
 					if(dblValues[iCount] < 0.0)
 					{
 						// The new value is the old one times the scale. For example, -4 with a
 						// scale of 0.5 becomes -2.
-						dataTable.Rows[iCount][strField] = dblValues[iCount] * dScale;
+						dataRows[iCount][strField] = dblValues[iCount] * dScale;
 						iReturn++;
 					}
 				}
