@@ -313,13 +313,13 @@ namespace Galrono
 							// written after the loop.
 							if ( nIndex < 1 || strPrevGroup == h2 )
 							{
-								strGroup.Add(curr);
+								strGroup.Add(_strOutputImageFormat == "*" ? Path.GetFileNameWithoutExtension(curr) : curr);
 							}
 							else
 							{
 								WriteDisplayGroup(wr,strPrevGroup,sys,strGroup.ToArray());
 								strGroup.Clear();
-								strGroup.Add(curr);
+								strGroup.Add(_strOutputImageFormat == "*" ? Path.GetFileNameWithoutExtension(curr) : curr);
 							}
 						}
 
@@ -370,6 +370,8 @@ namespace Galrono
 									// New file
 									if ( _eOutputType == FileCreationType.MultipleFile )
 									{
+										if ( wr != null )
+											wr.Close();
 										strPath = String.Format(@"{0}\{1}_{2}.egb",strFolder,strFilePrefix,curr);
 										wr = MIConnection.CreateText(strPath);										
 									}
@@ -437,6 +439,15 @@ namespace Galrono
 						// Other objects: one complete definition per record
 						else
 						{
+							if ( bHasOpenTag )
+							{
+								wr.WriteLine("   Registration End");
+								wr.WriteLine("ObjectDefinition End");
+								wr.WriteLine("");
+								if ( !bGrouped )
+									WriteDisplayGroup(wr,prev,sys,prev);
+								bHasOpenTag = false;
+							}
 							// If multi-file mode, then writer needs to be reset.
 							if ( _eOutputType == FileCreationType.MultipleFile )
 							{
