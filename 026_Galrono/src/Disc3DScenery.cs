@@ -276,6 +276,7 @@ namespace Galrono
 				Shape shapeObject = Shape.Cross;
 				int nVertCount;
 				int nVertIndex;
+				int nLineObjectID = 0;
 
 				strCoordSys = mapInfo.GetTableCoordSys( _strInputTable, out strGridFilename );
 
@@ -528,7 +529,7 @@ namespace Galrono
 							shapeObject = ShapeStringToValue( mapInfo.GetTableFieldValue( _strInputTable, _strShapeField, nIndex ) );
 
 						//*** Z of the object in the input table. ***
-						if( bZField )
+						if( bZField && !(bZGrid && (bXLine || bYLine)) )
 						{
 							if( bZGrid )
 							{
@@ -571,11 +572,17 @@ namespace Galrono
 								dAngleDeg = Transform2D.GetRotation( pX[nVertIndex], pY[nVertIndex], pX[nVertIndex + 1], pY[nVertIndex + 1] );
 							if( bWidthLine )
 								dWidthDiv2 = (Math.Sqrt( Math.Pow( pX[nVertIndex + 1] - pX[nVertIndex], 2 ) + Math.Pow( pY[nVertIndex + 1] - pY[nVertIndex], 2 ) )) / 2;
+							if( bZGrid && (bXLine || bYLine) )
+							{
+								if( Grid.GetAnyGridLocationValue( ptrGridFile, X, Y, ref dZ, ref lGridFileType ) == 0 )
+									lGridFileType = 1;
+								if( lGridFileType != 0 )
+									continue;
+							}
 
-							// IDs are row index plus vertex index plus one, so line objects from
-							// neighbouring rows can share IDs, e.g. row 0 vertex 1 and row 1
-							// vertex 0 both give "2".
-							strObjectID = string.Format( "{0}", nIndex + nVertIndex + 1 );
+							// Line objects are numbered in the order written, so each has its own
+							// ID; other rows use the row index plus one.
+							strObjectID = string.Format( "{0}", (bXLine || bYLine || bAngleLine || bWidthLine) ? ++nLineObjectID : nIndex + 1 );
 
 							// Write the row.
 							switch( shapeObject )
