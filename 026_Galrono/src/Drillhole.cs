@@ -2,6 +2,7 @@ using System;
 using System.Windows.Forms;
 using MapInfo;
 using System.Data;
+using System.Globalization;
 
 namespace Galrono
 {
@@ -25,6 +26,7 @@ namespace Galrono
 
         string m_strLastError;
         private string _strCurrentProject = "";
+        private string _strCollarProject = "";
         private DataTable _surveyDataTable;
         private DataTable _collarDataTable;
         private bool _bSurveyTableChanged;
@@ -111,6 +113,8 @@ namespace Galrono
             if (surveyTable == null)
             {
                 surveyTable = GetSurveyTable();
+                if (surveyTable == null)
+                    return retValue;
             }
 
             if (surveyTable.GetType() == typeof(string))
@@ -170,6 +174,8 @@ namespace Galrono
 
             if (surveyTable == null)
                 surveyTable = GetSurveyTable();
+            if (surveyTable == null)
+                return retValue;
 
             if (surveyTable.GetType() == typeof(string))
             {
@@ -437,7 +443,7 @@ namespace Galrono
                     throw new Exception("Unsupported type in SurveyTable");
             }
 
-            if (bResult)
+            if (bResult && bTableFile == false)
             {
                 string strHoleField = mapInfo.GetTableFieldName(surveyTable.ToString(),
                     Convert.ToInt32(mapInfo.GetTableMetadata(surveyTable.ToString(),
@@ -455,10 +461,10 @@ namespace Galrono
                     // below it shallowest first, so the first row of each is the pair that
                     // brackets the target.
                     strSql = String.Format("({0} = '{1}') AND (XR >= {2})", strHoleField,
-                        EscapeFilterValue(strHoleName), dZCoord);
+                        EscapeFilterValue(strHoleName), dZCoord.ToString(CultureInfo.InvariantCulture));
                     above = ((DataTable)surveyTable).Select(strSql, strDepthField + " DESC");
                     strSql = String.Format("({0} = '{1}') AND (XR <= {2})", strHoleField,
-                        EscapeFilterValue(strHoleName), dZCoord);
+                        EscapeFilterValue(strHoleName), dZCoord.ToString(CultureInfo.InvariantCulture));
                     below = ((DataTable)surveyTable).Select(strSql, strDepthField + " ASC");
                     if ((above.Length > 0) && (below.Length > 0))
                     {
@@ -830,13 +836,18 @@ namespace Galrono
                 }
                 else
                 {
-                    nArrayCount = 1;
+                    nArrayCount = 2;
                     dDepths = new double[nArrayCount];
                     dAzimuth = new double[nArrayCount];
                     dDip = new double[nArrayCount];
                     dDepths[0] = 0;
                     dAzimuth[0] = dCollarAzimuth;
                     dDip[0] = dCollarDip;
+                    dDepths[1] = dDepth;
+                    dAzimuth[1] = dCollarAzimuth;
+                    dDip[1] = dCollarDip;
+                    if (dDip[0] < 0)
+                        nVertShift *= -1;
                 }
 
 
@@ -962,7 +973,7 @@ namespace Galrono
                     // so the stored points line up one for one with the survey rows written back
                     // from row zero.
                     int nSubscript = atSurfaceSurvey ? nDepthToPoint + 1 : nDepthToPoint;
-                    while (nSubscript < pDepthX.Length)
+                    while (nSubscript < pDepthX.Length && nDepthToPoint < mapInfo.GetTableRowCount(querySelTable))
                     {
                         pt[0] = pDepthX[nSubscript];
                         pt[1] = pDepthY[nSubscript];
@@ -1021,7 +1032,7 @@ namespace Galrono
 
         public object GetCollarTable()
         {
-            if (_collarDataTable == null || _strCurrentProject != mapInfo.GetDrillholeProject())
+            if (_collarDataTable == null || _strCollarProject != mapInfo.GetDrillholeProject())
             {
                 string strTable = mapInfo.GetDrillholeCollarTable();
                 if (strTable == "")
@@ -1030,7 +1041,7 @@ namespace Galrono
                 _collarDataTable = mapInfo.CreateDataTableBasedOnTable(strTable);
                 if (mapInfo.GetTable(strTable, _collarDataTable) == true)
                 {
-                    _strCurrentProject = mapInfo.GetDrillholeProject();
+                    _strCollarProject = mapInfo.GetDrillholeProject();
                     return _collarDataTable;
                 }
 
