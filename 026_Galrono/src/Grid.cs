@@ -1325,9 +1325,9 @@ namespace Galrono
         {
             int nBreakCount = percentileBreaksArray.Length;
             double[] valueBreaksArray = new double[nBreakCount];
-            // retVal stays 0 when the .ghx path succeeds, so only a native call can change the
+            // retVal stays 1 when the .ghx path succeeds, so only a native call can change the
             // result.
-            int retVal = 0;
+            int retVal = 1;
 
             String strImageFile = mapInfo.GetTableImageFile(strTable, true);
 
@@ -1371,7 +1371,7 @@ namespace Galrono
                 retVal = CalcPercentileBreaks(mapInfo.GetMainWindow(), strImageFile, percentileBreaksArray.Length,
                     percentileBreaksArray, valueBreaksArray, 1);
             }
-            if (retVal == 1)
+            if (retVal != 1)
                 return null;
 
             return valueBreaksArray;
@@ -1388,7 +1388,7 @@ namespace Galrono
         {
             int nBreakCount = valueBreaksArray.Length;
             double[] percentileBreaksArray = new double[nBreakCount];
-            int retVal = 0;
+            int retVal = 1;
 
             String strImageFile = mapInfo.GetTableImageFile(strTable, true);
 
@@ -1428,7 +1428,7 @@ namespace Galrono
                     valueBreaksArray, percentileBreaksArray, 1);
             }
 
-            if (retVal == 1)
+            if (retVal != 1)
                 return null;
 
             return percentileBreaksArray;
