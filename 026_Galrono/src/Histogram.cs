@@ -388,10 +388,10 @@ namespace Galrono
 							// really know where in the bin the bucket was collected
 							double dOrigDifference = dHistogramMax-dHistogramMin;
 							double dValueDifference = maxValue-minValue;
-							// The source bins are treated as numHistogramBins sample points
-							// running from min to max, so the spacing uses n-1. For example, min
-							// 0, max 90 and 10 bins give a spacing of 10.
-							double dOrigInterval = dOrigDifference/(numHistogramBins-1);
+							// The source bins split the range from min to max evenly, and each
+							// is represented by its centre. For example, min 0, max 100 and 10
+							// bins give a spacing of 10.
+							double dOrigInterval = dOrigDifference/numHistogramBins;
 							double dValue = dHistogramMin+dOrigInterval/2.0;
 							
 							foreach(string sBinCount in strBinData)
@@ -1119,13 +1119,13 @@ namespace Galrono
 
 			if (nBinFrom < 0)
 				nBinFrom = 0;
-			else if (nBinFrom >= _binCounts.Length)
-				nBinFrom = _binCounts.Length-1;
+			else if (nBinFrom > _binCounts.Length)
+				nBinFrom = _binCounts.Length;
 
 			if (nBinTo < 0)
 				nBinTo = 0;
-			else if (nBinTo >= _binCounts.Length)
-				nBinTo = _binCounts.Length-1;
+			else if (nBinTo >= _binCounts.Length || dTo >= MaxValue)
+				nBinTo = _binCounts.Length;
 
 			long nCount = 0;
 			double dPercent = 0;

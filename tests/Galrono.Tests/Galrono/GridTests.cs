@@ -47,5 +47,38 @@ namespace Galrono.Tests.Library
             Assert.InRange(value, 48, 51);
             Assert.InRange(percentile, 24, 27);
         }
+
+        [Fact]
+        public void ARangeReachingTheMaximumCountsTheLastBin()
+        {
+            double[] data = new double[100];
+            for (int i = 0; i < data.Length; i++)
+                data[i] = i;
+            Histogram histogram = new Histogram(10, data);
+
+            long count;
+            double percent;
+            histogram.GetCount(0, 99, false, out count, out percent);
+
+            Assert.Equal(100, count);
+        }
+
+        [Fact]
+        public void StatisticsRebinnedOverTheirOwnRangeKeepEveryBin()
+        {
+            string path = Path.Combine(Path.GetTempPath(), "galrono_test.ghx");
+            File.WriteAllText(path, "<ghx><bands><band><histogram><min>0</min><max>100</max><nbins>10</nbins>" +
+                "<bins>1 2 3 4 5 6 7 8 9 10</bins></histogram></band></bands></ghx>");
+            try
+            {
+                Histogram histogram = new Histogram(path, 10, 0, 100, 1);
+                for (int i = 0; i < 10; i++)
+                    Assert.Equal(i + 1, histogram.Count(i));
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
     }
 }
