@@ -43,7 +43,7 @@ namespace Galrono
             if (_background == Color.Transparent)
                 return String.Format("Brush({0},{1})", _pattern, Color.FromArgb(0, _foreground).ToArgb());
             else
-                return String.Format("Brush({0},{1},{2})", _pattern, Color.FromArgb(0, _foreground).ToArgb(), _background.ToArgb());
+                return String.Format("Brush({0},{1},{2})", _pattern, Color.FromArgb(0, _foreground).ToArgb(), Color.FromArgb(0, _background).ToArgb());
         }
 
         int _pattern;
