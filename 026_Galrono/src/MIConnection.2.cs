@@ -381,8 +381,8 @@ namespace Galrono
 
             try
             {
-                Guid clsid;
-                CLSIDFromProgID("MapInfo.Application", out clsid);
+                // IID of IUnknown, the interface requested when binding each entry.
+                Guid clsid = new Guid("00000000-0000-0000-C000-000000000046");
 
                 NativeWIN32.GetRunningObjectTable(0, out runningObjectTable);
                 runningObjectTable.EnumRunning(out monikerEnumerator);
@@ -830,7 +830,7 @@ namespace Galrono
 
         public string GetConfigDirectory()
         {
-            return _strProgramDir;
+            return _strConfigDir;
         }
 
         /// <summary>
@@ -1175,9 +1175,9 @@ namespace Galrono
             strDipNegative = this.GetMBXVariable("xsects.mbx", "NegDip");
 
             double dblDipNegative;
-            // The value is parsed with invariant-style formatting that allows a decimal point but
-            // no sign. A value such as "-1" fails to parse and returns false.
-            if (double.TryParse(strDipNegative, NumberStyles.AllowDecimalPoint, US_CULTURE, out dblDipNegative))
+            // The value is parsed with invariant-style formatting that allows a decimal point and
+            // a leading sign. A value such as "-1" returns true.
+            if (double.TryParse(strDipNegative, NumberStyles.AllowDecimalPoint | NumberStyles.AllowLeadingSign, US_CULTURE, out dblDipNegative))
             {
                 if (dblDipNegative < 0.0)
                 {

@@ -124,7 +124,7 @@ namespace Galrono.Tests.Boundary2FeatureTests
             MIConnection mapInfo = new MIConnection(false);
             Reflect.Set(mapInfo, "_mapInfoApp", host);
             Reflect.Set(mapInfo, "_threadID", -2);
-            Reflect.Set(mapInfo, "_strProgramDir", _dir);
+            Reflect.Set(mapInfo, "_strConfigDir", _dir);
             Reflect.Set(form, "_mapInfo", mapInfo);
             MapInfoDrillholeProject project = (MapInfoDrillholeProject)FormatterServices.GetUninitializedObject(typeof(MapInfoDrillholeProject));
             DrillholeTable collars = (DrillholeTable)FormatterServices.GetUninitializedObject(typeof(DrillholeTable));
