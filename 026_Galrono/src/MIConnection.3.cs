@@ -942,7 +942,7 @@ namespace Galrono
             int width = 20;
 
             if (pointWidth >= 0 && pointWidth <= 203.7)
-                width = System.Convert.ToInt32(Eval(String.Format("PointsToPenWidth({0})", pointWidth)));
+                width = System.Convert.ToInt32(Eval(String.Format(US_CULTURE, "PointsToPenWidth({0})", pointWidth)));
             return width;
         }
 
@@ -1514,17 +1514,17 @@ namespace Galrono
 
                 if (ret > 0)
                 {
-                    // The original file is deleted before the new text is created. If anything
-                    // fails between the delete and the close, the catch reports 0 even though the
-                    // file may already be gone or partly written.
-                    File.Delete(strTablePath);
-                    StreamWriter fc2 = CreateText(strTablePath);
+                    // The new text is written to a side file first and then swapped in, so a
+                    // failed write leaves the original file as it was.
+                    string strTempPath = strTablePath + ".tmp";
+                    StreamWriter fc2 = CreateText(strTempPath);
                     for (int i = 0; i < lines.Count; i++)
                     {
                         line = (string)lines[i];
                         fc2.WriteLine(line);
                     }
                     fc2.Close();
+                    File.Replace(strTempPath, strTablePath, null);
                 }
             }
             catch

@@ -627,17 +627,16 @@ namespace Galrono.Core.MIController
 			// now write the entire file to disk (overwriting)
 			if (results > 0)
 			{
-				// The file is deleted before the new content is written, so if the write fails the
-				// original content is gone.
-				if (File.Exists(_filePathName))
-					File.Delete(_filePathName);
-
-				using (StreamWriter sw = GalronoUtilities.CreateText(_filePathName))
+				// The new content is written to a side file first and then swapped in, so a failed
+				// write leaves the original file as it was.
+				string tempPath = _filePathName + ".tmp";
+				using (StreamWriter sw = GalronoUtilities.CreateText(tempPath))
 				{
 					for (int i = 0; i < outputData.Count; i++)
 						sw.WriteLine(outputData[i]);
 					sw.Close();
 				}
+				File.Replace(tempPath, _filePathName, null);
 			}
 
 			return results;
