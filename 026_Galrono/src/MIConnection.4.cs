@@ -54,7 +54,7 @@ namespace Galrono
 
         /// <summary>
         /// Takes the first quoted name on a line containing "FILE ". A path with a separator after
-        /// its first character is resolved against the current directory; a bare name is joined to
+        /// its first character is resolved against the TAB file's folder; a bare name is joined to
         /// the TAB file's folder. Any error, including a FILE line with no quote, returns "" or
         /// whatever was already read.
         /// </summary>
@@ -80,7 +80,7 @@ namespace Galrono
                             // bare-name branch.
                             if (strImageFile.IndexOf("/") > 0 || strImageFile.IndexOf("\\") > 0)
                             {
-                                strImageFile = System.IO.Path.GetFullPath(strImageFile);
+                                strImageFile = System.IO.Path.GetFullPath(Path.Combine(Path.GetDirectoryName(strPath), strImageFile));
                             }
                             else
                             {
@@ -351,8 +351,8 @@ namespace Galrono
                 }
 
                 // IndexOf > 0 misses a match at offset 0. The "!version 100" check needs the exact
-                // line ending "\n" in the lowercased text.
-                if (strTab.IndexOf("type native") > 0 || strTab.IndexOf("!version 100\n") > 0)
+                // line ending "\n" or "\r\n" in the lowercased text.
+                if (strTab.IndexOf("type native") > 0 || strTab.IndexOf("!version 100\n") > 0 || strTab.IndexOf("!version 100\r\n") > 0)
                 {
                     isNative = true;
                 }
@@ -1348,7 +1348,7 @@ namespace Galrono
 
             if (sSourceFile == null) { return null; } // no FILE data!
             string sPath = Path.GetDirectoryName(sPathFileTAB);
-            string sPathFileSource = sPath + "\\" + sSourceFile;
+            string sPathFileSource = Path.Combine(sPath, sSourceFile);
             // Source file may not exist as is. Hardlinks won't, so this function returns the full path to the expected file
             return sPathFileSource;
         }
