@@ -96,7 +96,7 @@ namespace Galrono
                 // which makes the check below take the end of the string instead.
                 nEnd = strWinInfo.IndexOf("LAYER ", nStart + 1);
                 if (nEnd < nStart)
-                    nEnd = strWinInfo.Length;
+                    nEnd = strWinInfo.Length - 1;
                 // Keeps only the text from this layer's "LAYER n" marker up to the next "LAYER "
                 // marker, or to the end when no later layer exists, so the search below cannot
                 // match another layer's settings.
@@ -1019,7 +1019,10 @@ namespace Galrono
                         if (progressCallback != null)
                         {
                             if (progressCallback.IsAborting)
+                            {
                                 bOk = false;
+                                break;
+                            }
 
                             progressCallback.Increment(1);
                         }
