@@ -144,8 +144,7 @@ namespace Galrono
 									// temporary copy is removed first so it is not left behind.
 									if (phMifileSource == IntPtr.Zero)
 									{
-										if (bForceCopyOrigTable)
-											File.Delete(strOrigFilePath);
+										DeleteTempTableFiles(strOrigFilePath);
 
 										tabTableName = OpenTable(strOrigFile);
 										return SaveDataTableBasedOnMapInfoAs(dataTable, strNewTablePath, progressCallback);
@@ -188,6 +187,9 @@ namespace Galrono
 							{
 								if (phMifileSource != IntPtr.Zero)
 									MiTab.mitab_mfal_c_close(phMifileSource);
+
+								if (strOrigFilePath.Length > 0)
+									DeleteTempTableFiles(strOrigFilePath);
 
 								return false;
 							}
@@ -298,7 +300,10 @@ namespace Galrono
 								if (progressCallback != null)
 								{
 									if (progressCallback.IsAborting == true)
+									{
 										bReturn = false;
+										break;
+									}
 
 									if ((nRecordNo % progressStep) == 0)
 									{
@@ -474,8 +479,8 @@ namespace Galrono
 								CloseTable(tabTableName);
 							}
 
-							if (bForceCopyOrigTable)
-								File.Delete(strOrigFilePath);
+							if (strOrigFilePath.Length > 0)
+								DeleteTempTableFiles(strOrigFilePath);
 
 							if (progressCallback != null)
 								progressCallback.End();
@@ -484,6 +489,29 @@ namespace Galrono
 				}
 
 				return bReturn;
+			}
+
+			private static void DeleteTempTableFiles(string strTabPath)
+			{
+				File.Delete(Path.ChangeExtension(strTabPath, null));
+				string strPattern = Path.GetFileNameWithoutExtension(strTabPath) + ".*";
+				foreach (string strFile in Directory.GetFiles(Path.GetDirectoryName(strTabPath), strPattern))
+					File.Delete(strFile);
+			}
+
+			private static List<int> GetLiveFeatureIds(IntPtr phMifileSource)
+			{
+				List<int> liveFeatureIds = new List<int>();
+				int nFeatureId = MiTab.mitab_mfal_c_next_feature_id(phMifileSource, -1);
+				while (nFeatureId >= 0)
+				{
+					IntPtr phFeature = MiTab.mitab_mfal_c_read_feature(phMifileSource, nFeatureId);
+					if (!MiTab.mitab_mfal_c_get_deleted(phFeature))
+						liveFeatureIds.Add(nFeatureId);
+					MiTab.mitab_mfal_c_destroy_feature(phFeature);
+					nFeatureId = MiTab.mitab_mfal_c_next_feature_id(phMifileSource, nFeatureId);
+				}
+				return liveFeatureIds;
 			}
 
 			/// <summary>
@@ -571,7 +599,10 @@ namespace Galrono
 						if (progressCallback != null)
 						{
 							if (progressCallback.IsAborting == true)
+							{
 								bReturn = false;
+								break;
+							}
 
 							progressCallback.Increment(1);
 						}
@@ -579,7 +610,11 @@ namespace Galrono
 						for (int j = 0; j < dataTable.Rows[i].ItemArray.Length; j++)
 						{
 							//  Populate with non-string data
-							if (dataTable.Columns[j].DataType == typeof(bool))
+							if (dataTable.Rows[i].IsNull(j))
+							{
+								dataPointsForFeature[j] = "";
+							}
+							else if (dataTable.Columns[j].DataType == typeof(bool))
 							{
 								if ((bool)dataTable.Rows[i].ItemArray[j] == true)
 									dataPointsForFeature[j] = "1";
@@ -721,15 +756,23 @@ namespace Galrono
 					phMifileSource = MiTab.mitab_mfal_c_open(strOrigFile);
 				}
 
+				List<int> liveFeatureIds = null;
 				if (phMifileSource != IntPtr.Zero)
 				{
-					nFeatureId = MiTab.mitab_mfal_c_next_feature_id(phMifileSource, -1);
+					liveFeatureIds = GetLiveFeatureIds(phMifileSource);
 				}
 
 				foreach (DataRow row in dataRows)
 				{
 					IntPtr phFeatureSource = IntPtr.Zero;
 					IntPtr phFeatureRecord;
+
+					// Each row takes the live source feature at its own place in the table.
+					if (liveFeatureIds != null)
+					{
+						int nRowIndex = dataTable.Rows.IndexOf(row);
+						nFeatureId = (nRowIndex >= 0 && nRowIndex < liveFeatureIds.Count) ? liveFeatureIds[nRowIndex] : -1;
+					}
 
 					if (nFeatureId >= 0)
 					{

@@ -89,12 +89,16 @@ namespace Galrono.Core.MIController
 
       IntPtr hNewFeature, hOrigFeature;
 
-      int nOrigFeatureId = -1;
+      // Each row takes the source feature at its own place in the table.
+      var origFeatureIds = new List<int>();
       if (hOrigTab != IntPtr.Zero)
-        nOrigFeatureId = MiTab.mitab_mfal_c_next_feature_id(hOrigTab, -1);
+        for (int id = MiTab.mitab_mfal_c_next_feature_id(hOrigTab, -1); id >= 0; id = MiTab.mitab_mfal_c_next_feature_id(hOrigTab, id))
+          origFeatureIds.Add(id);
 
       foreach (var currRow in dataRows)
       {
+        int rowIndex = dataTable.Rows.IndexOf(currRow);
+        int nOrigFeatureId = rowIndex >= 0 && rowIndex < origFeatureIds.Count ? origFeatureIds[rowIndex] : -1;
         if (nOrigFeatureId >= 0)
         {
           hOrigFeature = MiTab.mitab_mfal_c_read_feature(hOrigTab, nOrigFeatureId);
@@ -124,9 +128,6 @@ namespace Galrono.Core.MIController
         }
 
         MiTab.mitab_mfal_c_destroy_feature(hNewFeature);
-
-        if (hOrigTab != IntPtr.Zero)
-          nOrigFeatureId = MiTab.mitab_mfal_c_next_feature_id(hOrigTab, nOrigFeatureId);
       }
 
       // Close the MITABFILE+
@@ -627,8 +628,8 @@ namespace Galrono.Core.MIController
           // If the copy could not be opened, the temporary file is removed before falling back.
           if (hOrigTab == IntPtr.Zero)
           {
-            if (success)
-              File.Delete(saveFile);
+            foreach (string tempFile in Directory.GetFiles(Path.GetDirectoryName(saveFile), Path.GetFileNameWithoutExtension(saveFile) + "*"))
+              File.Delete(tempFile);
 
             origTabFile.OpenTable();
             return SaveDataTableBasedOnMapInfoAs(dataTable, newTablePath, progressCallback);
@@ -704,7 +705,8 @@ namespace Galrono.Core.MIController
 
       // An empty saveFile means no temporary copy was made.
       if (saveFile != "")
-        File.Delete(saveFile);
+        foreach (string tempFile in Directory.GetFiles(Path.GetDirectoryName(saveFile), Path.GetFileNameWithoutExtension(saveFile) + "*"))
+          File.Delete(tempFile);
 
       return bRetVal;
     }
@@ -1220,11 +1222,11 @@ namespace Galrono.Core.MIController
       {
         if (progressCallback != null)
         {
-          // Aborting only marks the result as failed. The remaining rows are still written and the
-          // table is still closed.
+          // Aborting marks the result as failed and stops writing rows; the table is still closed.
           if (progressCallback.IsAborting)
           {
             success = false;
+            break;
           }
           progressCallback.Increment(1);
         }
