@@ -677,7 +677,7 @@ namespace Galrono
         {
             // The format is fixed month/day/year, independent of the current culture, and the
             // value is wrapped in '#'.
-            return "#" + dateTime.ToString("MM/dd/yyyy HH:mm:ss.fff") + "#";
+            return "#" + dateTime.ToString("MM/dd/yyyy HH:mm:ss.fff", CultureInfo.InvariantCulture) + "#";
         }
 
         public static string ToMapInfoDateNumber(DateTime dt)
@@ -964,7 +964,7 @@ namespace Galrono
                                 // The fraction is read by subtracting the integer part inside
                                 // MapInfo and scaling by 10^scale. For example, 0.05 with scale 14
                                 // gives 5000000000000.
-                                frac_part = Math.Round(Convert.ToDouble(Eval(string.Format("(({0}.{1})-{2})*{3}", strTable, col, int_part, sb.ToString()).ToString()))).ToString();
+                                frac_part = Math.Round(Convert.ToDouble(Eval(string.Format("(({0}.{1})-{2})*{3}", strTable, col, int_part, sb.ToString())).ToString(), MIConnection.US_CULTURE)).ToString();
                             }
 
                             // Between 0 and -1 the integer part carries no sign, so the sign is
