@@ -57,9 +57,8 @@ namespace Galrono
             for(int iClause=0; iClause<(parts.Length - 1); iClause++)
             {
                 // Index 5 is the style only in the 8-part font symbol form. In the 6-part bitmap
-                // form, index 5 is the trailing empty part, so the loop never reaches it and the
-                // clause comes back unchanged. Spaces inside the original parts are kept.
-                if (iClause == 5)
+                // form, the style sits at index 4 instead. Spaces inside the original parts are kept.
+                if (iClause == 5 || (iClause == 4 && parts.Length == 6))
                 {
                     strOut += nStyle.ToString();
                 }
@@ -529,12 +528,17 @@ namespace Galrono
                     strClause = GetObjectSymbol(strObject);
                     MatchCollection p_mc = Regex.Matches(strClause, p_strPattern);
                     // Seven or more matches means a font symbol: the colour replaces the second
-                    // argument and the other five are kept. Four or more means a plain symbol.
+                    // argument and the other five are kept. Exactly five means a custom bitmap
+                    // symbol, whose colour is also the second argument. Four or more means a plain symbol.
                     // Anything shorter leaves the object unchanged and returns false.
                     if (p_mc.Count >= 7)
                     {
                         strClause = string.Format("MakeFontSymbol({0},{1},{2},{3},{4},{5})",
                                         p_mc[1],nColor,p_mc[3],p_mc[4],p_mc[5],p_mc[6]);
+                    }
+                    else if (p_mc.Count == 5)
+                    {
+                        strClause = string.Format("MakeCustomSymbol({0},{1},{2},{3})", p_mc[1], nColor, p_mc[3], p_mc[4]);
                     }
                     else if (p_mc.Count >= 4)
                     {
