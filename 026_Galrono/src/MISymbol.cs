@@ -126,7 +126,7 @@ namespace Galrono
 
 		private string toTruetypeClause()
 		{
-			return string.Format("Symbol({0},{1},{2},\"{3}\",{4},{5})", new object[]
+			return string.Format(System.Globalization.CultureInfo.InvariantCulture, "Symbol({0},{1},{2},\"{3}\",{4},{5})", new object[]
 			{
 				this.Shape,
 				this.Color,
@@ -208,8 +208,8 @@ namespace Galrono
 				this.setup(SymbolType.MapInfo, Convert.ToInt32(array[1]), Convert.ToInt32(array[2]), Convert.ToInt32(array[3]), null, 0, 0f, null, 0);
 				break;
 			case SymbolType.TrueType:
-				// Rotation is parsed as an integer, so a decimal rotation in the clause throws.
-				this.setup(SymbolType.TrueType, Convert.ToInt32(array[1]), Convert.ToInt32(array[2]), Convert.ToInt32(array[3]), array[4].Replace("\"", ""), Convert.ToInt32(array[5]), Convert.ToInt32(array[6]), null, 0);
+				// Rotation is parsed as a float with the invariant culture, matching the clause writer.
+				this.setup(SymbolType.TrueType, Convert.ToInt32(array[1]), Convert.ToInt32(array[2]), Convert.ToInt32(array[3]), array[4].Replace("\"", ""), Convert.ToInt32(array[5]), Convert.ToSingle(array[6], System.Globalization.CultureInfo.InvariantCulture), null, 0);
 				break;
 			}
 		}
