@@ -627,7 +627,7 @@ namespace Galrono
 							}
 							else
 							{
-								dataPointsForFeature[j] = dataTable.Rows[i].ItemArray[j].ToString();
+								dataPointsForFeature[j] = Convert.ToString(dataTable.Rows[i].ItemArray[j], US_CULTURE);
 							}
 						}
 

@@ -853,10 +853,9 @@ namespace Galrono
 
 									case MiTab.FieldType.TABFT_Decimal:
 										{
-											// Decimal values are formatted with the current
-											// culture, while float values below use the invariant
-											// culture.
-											MiTab.mitab_mfal_c_set_field(feat, i, ((decimal)fieldValues[i]).ToString(CultureInfo.CurrentCulture));
+											// Decimal values are formatted with the invariant
+											// culture, like the float values below.
+											MiTab.mitab_mfal_c_set_field(feat, i, ((decimal)fieldValues[i]).ToString(CultureInfo.InvariantCulture));
 										} break;
 
 									case MiTab.FieldType.TABFT_Float:
