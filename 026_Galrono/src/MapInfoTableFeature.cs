@@ -22,17 +22,18 @@ namespace Galrono
         {
             int parts = MiTab.mitab_mfal_c_get_parts(hFeature);
             Type = MiTab.mitab_mfal_c_get_type(hFeature);
-            // X and Y are reallocated for every part, so only the last part's vertices are kept.
+            // X and Y are grown for every part, so all parts' vertices are kept in order.
             // With zero parts, both stay null.
             for (int x = 0; x < parts; x++)
             {
                 int vertices = MiTab.mitab_mfal_c_get_vertex_count(hFeature, x);
-                X = new double[vertices];
-                Y = new double[vertices];
+                int offset = X == null ? 0 : X.Length;
+                Array.Resize(ref X, offset + vertices);
+                Array.Resize(ref Y, offset + vertices);
                 for (int y = 0; y < vertices; y++)
                 {
-                    X[y] = MiTab.mitab_mfal_c_get_vertex_x(hFeature, x, y);
-                    Y[y] = MiTab.mitab_mfal_c_get_vertex_y(hFeature, x, y);
+                    X[offset + y] = MiTab.mitab_mfal_c_get_vertex_x(hFeature, x, y);
+                    Y[offset + y] = MiTab.mitab_mfal_c_get_vertex_y(hFeature, x, y);
                 }
             }
         }
