@@ -44,8 +44,8 @@ namespace Galrono.Projections
         public int EPSG { get { return _epsgCode; } }
 
         /// <summary>
-        /// Builds a two-element list, so for a projection type of 2 or more ParseParams reads index
-        /// 2 for the unit and throws IndexOutOfRangeException unless the datum is 999 or 9999.
+        /// Builds a two-element list, so for a projection type of 2 or more ParseParams finds no
+        /// unit at index 2 and keeps meters.
         /// </summary>
         public ProjectionInfo( string description, int type, int datum )
         {
@@ -216,7 +216,7 @@ namespace Galrono.Projections
                     {
                         // Standard projected systems carry the unit directly after the datum, e.g.
                         // "8, 104, "m", ..." gives meters.
-                        _unitCode = UnitStringToUnitCode( _projectionParams[ 2 ].ToString() );
+                        _unitCode = _projectionParams.Length > 2 ? UnitStringToUnitCode( _projectionParams[ 2 ].ToString() ) : UnitCode.Meters;
                     }
                 }
             }
@@ -248,11 +248,11 @@ namespace Galrono.Projections
 
                     if ( _projectionParams.Length == 6 )
                     {
-                        sb.AppendFormat( " Bounds ({0},{1}) ({2},{3})",
-                            Convert.ToDouble( _projectionParams[ 2 ] ),
-                            Convert.ToDouble( _projectionParams[ 3 ] ),
-                            Convert.ToDouble( _projectionParams[ 4 ] ),
-                            Convert.ToDouble( _projectionParams[ 5 ] ) );
+                        sb.AppendFormat( CultureInfo.InvariantCulture, " Bounds ({0},{1}) ({2},{3})",
+                            Convert.ToDouble( _projectionParams[ 2 ], CultureInfo.InvariantCulture ),
+                            Convert.ToDouble( _projectionParams[ 3 ], CultureInfo.InvariantCulture ),
+                            Convert.ToDouble( _projectionParams[ 4 ], CultureInfo.InvariantCulture ),
+                            Convert.ToDouble( _projectionParams[ 5 ], CultureInfo.InvariantCulture ) );
                     }
 
                 }
@@ -1231,8 +1231,8 @@ namespace Galrono.Projections
         public static bool EPSGCodeToMapInfoProjectionAndDatum(int epsgCode, out string projection, out string datum)
         {
             // Registry.GetValue returns the default only when the value is missing; it returns
-            // null when the key itself is absent, and GetDirectoryName then gives null.
-            string projectionFile = (string)Microsoft.Win32.Registry.GetValue("HKEY_LOCAL_MACHINE\\SOFTWARE\\Galrono\\Common\\", "PROJ_FILE", @"c:\Program Files\Galrono\Common\Projections\file.prj");
+            // null when the key itself is absent, so the default is applied for that case too.
+            string projectionFile = (string)Microsoft.Win32.Registry.GetValue("HKEY_LOCAL_MACHINE\\SOFTWARE\\Galrono\\Common\\", "PROJ_FILE", @"c:\Program Files\Galrono\Common\Projections\file.prj") ?? @"c:\Program Files\Galrono\Common\Projections\file.prj";
 
             string conversionFilePath = System.IO.Path.GetDirectoryName(projectionFile);
             string conversionFile = System.IO.Path.Combine(conversionFilePath, "EPSGtoERMapper.dat");
