@@ -97,8 +97,8 @@ namespace Galrono
 			//Fill the dataset with data values from the MapInfo table
 			mapInfo.GetTable(tableName, dt);
 
-			// tell the dataset that all rows have been committed
-			dataSet.AcceptChanges();
+			// tell the dataset that all rows of this table have been committed
+			dt.AcceptChanges();
 
 			// The session's row count, read before loading.
 			return rowCount;
@@ -215,7 +215,7 @@ namespace Galrono
 
 			// Marks all rows Unchanged and drops deleted rows, so a repeat call writes nothing and
 			// returns 0.
-			dataSet.AcceptChanges();
+			dt.AcceptChanges();
 			return modifyCounter;
 		}
 	}
