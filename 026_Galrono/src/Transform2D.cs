@@ -71,7 +71,7 @@ namespace Galrono
 			// result into 0..360; dX of zero gives a dY/dX of plus or minus infinity, or NaN when
 			// both points coincide.
 			double dAngle = Math.Atan(dY/dX)*57.29577951;
-			if ( dX < 0.0 && dY > 0.0 )
+			if ( dX < 0.0 && dY >= 0.0 )
 			{
 				dAngle = 180.0+dAngle;
 			}
