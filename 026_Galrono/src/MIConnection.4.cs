@@ -519,9 +519,9 @@ namespace Galrono
             bResult = Do(strLine);
             strLine = string.Format("Dim {0} As Alias", y);
             bResult = Do(strLine);
-            strLine = string.Format("{0} = {1}.{2}", x, strTable, columnX);
+            strLine = string.Format("{0} = \"{1}.{2}\"", x, strTable, columnX);
             bResult = Do(strLine);
-            strLine = string.Format("{0} = {1}.{2}", y, strTable, columnY);
+            strLine = string.Format("{0} = \"{1}.{2}\"", y, strTable, columnY);
             bResult = Do(strLine);
             // Progress bars are turned off around the Update and turned back on whatever its
             // result.

@@ -62,7 +62,7 @@ namespace Galrono.Core.MIController
 
             // The alias is bound as Table.Column, and the result of this assignment is what the
             // method returns.
-            string _tempAliasAssignment = String.Format(CultureInfo.InvariantCulture, "{0} = {1}.{2}", _aliasName, column.Table.Name, column.ColumnName);
+            string _tempAliasAssignment = String.Format(CultureInfo.InvariantCulture, "{0} = \"{1}.{2}\"", _aliasName, column.Table.Name, column.ColumnName);
             return _connection.DoRaw(_tempAliasAssignment);
         }
 
