@@ -64,9 +64,8 @@ namespace Galrono.Core.MIController
 					}
 					else
 					{
-						// Only InvalidCastException and ArgumentNullException fall back to the
-						// default, so text that fails to parse (FormatException) or overflows the
-						// target type propagates to the caller.
+						// InvalidCastException, ArgumentNullException, FormatException and
+						// OverflowException all fall back to the default for that row.
 						resultValues[rowIndex] = (T)(Convert.ChangeType(value, objType, System.Globalization.CultureInfo.InvariantCulture));
 					}
 				}
@@ -75,6 +74,14 @@ namespace Galrono.Core.MIController
 					resultValues[rowIndex] = defaultValue;
 				}
 				catch (ArgumentNullException)
+				{
+					resultValues[rowIndex] = defaultValue;
+				}
+				catch (FormatException)
+				{
+					resultValues[rowIndex] = defaultValue;
+				}
+				catch (OverflowException)
 				{
 					resultValues[rowIndex] = defaultValue;
 				}
@@ -140,6 +147,14 @@ namespace Galrono.Core.MIController
 					resultValues[i] = errorValue;
 				}
 				catch (ArgumentNullException)
+				{
+					resultValues[i] = errorValue;
+				}
+				catch (FormatException)
+				{
+					resultValues[i] = errorValue;
+				}
+				catch (OverflowException)
 				{
 					resultValues[i] = errorValue;
 				}
