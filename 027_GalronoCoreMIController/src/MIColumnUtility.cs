@@ -458,8 +458,8 @@ namespace Galrono.Core.MIController
 				return string.Empty;
 			}
 
-			// The raw length selects the output format: 8 is a date, 9 a time, 17 a date and time.
-			switch (mapInfoDateTimeValue.Length)
+			// The trimmed length selects the output format: 8 is a date, 9 a time, 17 a date and time.
+			switch (mapInfoDateTimeValue.Trim().Length)
 			{
 				case 8:
 					{
