@@ -362,8 +362,8 @@ namespace Galrono.Core.MIController
             object result;
             switch (columnType)
             {
-                // Char values come back with their inner quotes doubled, not as the raw text.
-                case ColumnType.miColTypeChar: result = columnValue.Replace("\"", "\"\"");
+                // Char values come back as the raw text.
+                case ColumnType.miColTypeChar: result = columnValue;
                     break;
                 case ColumnType.miColTypeInt:
                     result = Convert.ToInt32(columnValue, CultureInfo.InvariantCulture);

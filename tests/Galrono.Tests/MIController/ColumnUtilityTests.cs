@@ -22,5 +22,11 @@ namespace Galrono.Tests.MIController
             Assert.Equal("#03/07/2021 14:05:09.250#", MIColumnUtility.ToUSDateTimeString(value));
             Assert.Equal(MIColumnUtility.TimeOnlyYear, MIColumnUtility.ToDateTime("140509250").Year);
         }
+
+        [Fact]
+        public void CharValuesComeBackAsStored()
+        {
+            Assert.Equal("12\" core", Reflect.CallDeclared(null, typeof(MICurrentRow), "GetTypedColumnValue", ColumnType.Char, "12\" core"));
+        }
     }
 }
