@@ -93,7 +93,7 @@ namespace Galrono.Core.MIController
     }
 
     /// <summary>
-    /// Returns false only when the user aborts the load, so a failed file read still reports true.
+    /// Returns false when the user aborts the load or the table file cannot be opened.
     /// </summary>
     public bool GetTable(
       DataTable dataTable,
@@ -141,10 +141,10 @@ namespace Galrono.Core.MIController
       switch (num)
       {
         case 1:
-          this.LoadUseMIPro(dataTable, progressCallback, objXField, objYField);
+          flag1 = this.LoadUseMIPro(dataTable, progressCallback, objXField, objYField);
           break;
         case 3:
-          this.LoadUseMiTab(str1, dataTable, progressCallback, objXField, objYField);
+          flag1 = this.LoadUseMiTab(str1, dataTable, progressCallback, objXField, objYField);
           break;
       }
       this._connection.CoordSys = coordSys2;
@@ -358,7 +358,7 @@ namespace Galrono.Core.MIController
           row[nField] = (object) MiTab.mitab_mfal_c_get_field_as_string(hFeature, nField);
           break;
         case ColumnType.Integer:
-          row[nField] = (object) (short) MiTab.mitab_mfal_c_get_field_as_double(hFeature, nField);
+          row[nField] = (object) (int) MiTab.mitab_mfal_c_get_field_as_double(hFeature, nField);
           break;
         case ColumnType.SmallInt:
           row[nField] = (object) (short) MiTab.mitab_mfal_c_get_field_as_double(hFeature, nField);
