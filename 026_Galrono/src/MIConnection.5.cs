@@ -1194,7 +1194,7 @@ namespace Galrono
                             if (isColor[col]) // Write colors as ints
                                 s.Write(string.Format("{0}", ((System.Drawing.Color)row[col]).ToArgb()));
                             else if (isString[col]) // Write strings as strings
-                                s.Write(string.Format("\"{0}\"", row[col].ToString()));
+                                s.Write(string.Format("\"{0}\"", row[col].ToString().Replace("\"", "\"\"")));
                             else
                                 s.Write(string.Format("{0}", row[col])); // Write numeric types as numeric, with no special encoding
                         }

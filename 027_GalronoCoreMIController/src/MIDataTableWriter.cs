@@ -77,8 +77,10 @@ namespace Galrono.Core.MIController
 
       retVal = true;
 
-      // The fields are not committed here before features are created, unlike SaveDataTableRows.
+      // The fields are committed here before features are created, as in SaveDataTableRows.
       var miTypes = AddColumnsToTableNoLengthCheck(dataTable, hTab);
+
+      MiTab.mitab_mfal_c_commit_fields(hTab);
 
       // If we have metadata about the original table, copy it to the new table.
       if (bHasTableInfo && dataTable.ExtendedProperties.ContainsKey("OrigFile"))
@@ -104,6 +106,7 @@ namespace Galrono.Core.MIController
           hOrigFeature = MiTab.mitab_mfal_c_read_feature(hOrigTab, nOrigFeatureId);
           hNewFeature = MiTab.mitab_mfal_c_create_feature(hTab, (int)MiTab.mitab_mfal_c_get_type(hOrigFeature));
           MiTab2.CopyFeature(hOrigFeature, hNewFeature);
+          MiTab.mitab_mfal_c_destroy_feature(hOrigFeature);
         }
         else
         {
@@ -202,7 +205,7 @@ namespace Galrono.Core.MIController
               if (needColor[i])
                 sw.Write(String.Format(CultureInfo.InvariantCulture, "{0}", ((System.Drawing.Color)currRow[i]).ToArgb()));
               else if (needQuotes[i])
-                sw.Write(String.Format(CultureInfo.InvariantCulture, "\"{0}\"", currRow[i].ToString()));
+                sw.Write(String.Format(CultureInfo.InvariantCulture, "\"{0}\"", currRow[i].ToString().Replace("\"", "\"\"")));
               else
                 sw.Write(String.Format(CultureInfo.InvariantCulture, "{0}", currRow[i]));
             }
@@ -341,6 +344,7 @@ namespace Galrono.Core.MIController
           if (progressCallback.IsAborting)
           {
             success = false;
+            break;
           }
           progressCallback.Increment(1);
         }
@@ -392,7 +396,7 @@ namespace Galrono.Core.MIController
     public bool SaveDataTableAs1(DataTable dataTable, string newTablePath, IProgressCallback progressCallback)
     {
       // Assume the save table name is a tabfile
-      bool success = false;
+      bool success = true;
 
       // Create the columns
       int columnCount = dataTable.Columns.Count;
@@ -472,6 +476,8 @@ namespace Galrono.Core.MIController
                 }
 
                 success = createdTable.Rows.Add(columns, dataRow.ItemArray, origTable.Rows.CurrentObject);
+                if (!success)
+                  break;
 
                 // Move to the next row
                 origRows.MoveNext();
@@ -496,6 +502,8 @@ namespace Galrono.Core.MIController
                 }
 
                 success = createdTable.Rows.Add(columns, dataRow.ItemArray);
+                if (!success)
+                  break;
               }
             }
             if (progressCallback != null)
@@ -685,12 +693,18 @@ namespace Galrono.Core.MIController
         return false;
       }
 
-      bool bRetVal = SaveDataTableRows(dataTable, newTablePath, progressCallback, hTab, hOrigTab);
-
-      // Close the file
-      if (hOrigTab != IntPtr.Zero)
-        MiTab.mitab_mfal_c_close(hOrigTab);
-      MiTab.mitab_mfal_c_close(hTab);
+      bool bRetVal;
+      try
+      {
+        bRetVal = SaveDataTableRows(dataTable, newTablePath, progressCallback, hTab, hOrigTab);
+      }
+      finally
+      {
+        // Close the file
+        if (hOrigTab != IntPtr.Zero)
+          MiTab.mitab_mfal_c_close(hOrigTab);
+        MiTab.mitab_mfal_c_close(hTab);
+      }
 
       // A table created without a coordinate system still gets a map part from MITAB. It is
       // reopened and DeleteMap is called so only the attribute table remains.
@@ -771,6 +785,7 @@ namespace Galrono.Core.MIController
           hOrigFeature = MiTab.mitab_mfal_c_read_feature(hOrigTab, nOrigFeatureId);
           hNewFeature = MiTab.mitab_mfal_c_create_feature(hTab, (int)MiTab.mitab_mfal_c_get_type(hOrigFeature));
           MiTab2.CopyFeature(hOrigFeature, hNewFeature);
+          MiTab.mitab_mfal_c_destroy_feature(hOrigFeature);
         }
         else
         {
@@ -1239,7 +1254,11 @@ namespace Galrono.Core.MIController
           {
             if (!miNativeTable.AddFeature(dataRow.ItemArray, currObj))
             {
-              throw new GalronoMITabException(MiTab.mitab_mfal_c_getlasterrormsg());
+              var mitabError = MiTab.mitab_mfal_c_getlasterrormsg();
+              miNativeTable.Close();
+              if (currCSys != null)
+                _connection.CoordSys = currCSys;
+              throw new GalronoMITabException(mitabError);
             }
           }
           else

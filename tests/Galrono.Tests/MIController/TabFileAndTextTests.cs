@@ -42,5 +42,17 @@ namespace Galrono.Tests.MIController
             Assert.True(MIDataTableWriter.SaveDataTableAsDelimited(table, path, ",", null));
             Assert.Equal(new[] { "\"Name\",\"Depth\"", "\"DH1\",12.5", ",3" }, File.ReadAllLines(path));
         }
+
+        [Fact]
+        public void DelimitedTextDoublesQuotesInsideText()
+        {
+            var table = new DataTable();
+            table.Columns.Add("Name", typeof(string));
+            table.Rows.Add("12\" core");
+            string path = Path.Combine(Path.GetTempPath(), "mic_quoted.txt");
+
+            Assert.True(MIDataTableWriter.SaveDataTableAsDelimited(table, path, ",", null));
+            Assert.Equal("\"12\"\" core\"", File.ReadAllLines(path)[1]);
+        }
     }
 }
