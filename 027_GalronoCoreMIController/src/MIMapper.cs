@@ -381,9 +381,9 @@ namespace Galrono.Core.MIController
         /// <returns>true if successful</returns>
         public bool ZoomEntireLayer(MILayer layer)
         {
-            // layer.Id is written into the command without adjustment.
+            // layer.Id is zero-based, so Id + 1 gives MapInfo's one-based layer number.
             return _connection.DoRaw(String.Format(CultureInfo.InvariantCulture, "Set Map Window {0} Zoom Entire Layer {1}", 
-                WindowId, layer.Id));
+                WindowId, layer.Id + 1));
         }
 
         /// <summary>
