@@ -71,14 +71,13 @@ namespace Galrono.Core.MIController
             // false.
             try
             {
-                // Format$ fixes ten decimal places so the reply parses as a plain number, but this
-                // conversion uses the current culture, unlike the other reads, so a comma decimal
-                // separator can make it throw and return false.
+                // Format$ fixes ten decimal places so the reply parses as a plain number, and like
+                // the other reads it is converted with the invariant culture.
                 string cmd = string.Format("Format$(CentroidX({0}), \"0.0000000000\")", _objectName.ToString());
-                x = Convert.ToDouble(_connection.EvalRaw(cmd));
+                x = Convert.ToDouble(_connection.EvalRaw(cmd), CultureInfo.InvariantCulture);
 
                 cmd = string.Format("Format$(CentroidY({0}), \"0.0000000000\")", _objectName.ToString());
-                y = Convert.ToDouble(_connection.EvalRaw(cmd));
+                y = Convert.ToDouble(_connection.EvalRaw(cmd), CultureInfo.InvariantCulture);
                 return true;
             }
             catch
