@@ -1034,7 +1034,7 @@ namespace Galrono
                                 values[i] = string.Format(US_CULTURE, "{0}", dataTable.Rows[index][strFields[i]]);
                             }
                             else
-                                values[i] = string.Format("\"{0}\"", dataTable.Rows[index][strFields[i]]);
+                                values[i] = string.Format("\"{0}\"", dataTable.Rows[index][strFields[i]].ToString().Replace("\"", "\"\""));
                         }
 
                         bOk = SetTableFieldValues(srcTable, strFields, values, index);

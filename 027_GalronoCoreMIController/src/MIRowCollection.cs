@@ -109,7 +109,7 @@ namespace Galrono.Core.MIController
 								//  qotes.
 								s = string.Format(CultureInfo.InvariantCulture, "{0}", val);
 							else
-								s = @"""" + val.ToString() + @"""";
+								s = @"""" + val.ToString().Replace(@"""", @"""""") + @"""";
 						}
 					}
 					else if (valType == typeof(Boolean))
