@@ -221,7 +221,7 @@ namespace Galrono.Core.MIController
                 if (_symbolType == SymbolType.Custom)
                 {
                     // Strips the quote that starts and ends the stored file name.
-                    return _parts[1].Substring(1, _parts[1].Length - 2);
+                    return _parts[1].Trim().Substring(1, _parts[1].Trim().Length - 2);
                 }
                 return string.Empty;
             }
@@ -328,7 +328,7 @@ namespace Galrono.Core.MIController
             {
                 if (_symbolType == SymbolType.Font)
                 {
-                    return _parts[4].Substring(1, _parts[4].Length - 2);
+                    return _parts[4].Trim().Substring(1, _parts[4].Trim().Length - 2);
                 }
                 else if (_symbolType == SymbolType.Simple)
                 {
