@@ -391,11 +391,11 @@ namespace Galrono.Core.MIController
 						if (returnFullPath)
 						{
 							// A name holding a separator after its first character is resolved
-							// against the process's current directory, not the tab file's folder;
+							// against the tab file's folder unless it is already rooted;
 							// a bare name is joined to the tab file's folder.
 							if (imageFilePathName.IndexOf("/", StringComparison.Ordinal) > 0 || imageFilePathName.IndexOf("\\", StringComparison.Ordinal) > 0)
 							{
-								imageFilePathName = Path.GetFullPath(imageFilePathName);
+								imageFilePathName = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(Path.GetFullPath(this._filePathName)), imageFilePathName));
 							}
 							else
 							{

@@ -30,6 +30,13 @@ namespace Galrono.Tests.MIController
         }
 
         [Fact]
+        public void ARelativeImagePathIsTakenFromTheTabFilesFolder()
+        {
+            string tab = WriteTab("mic_image", "!table\n!version 300\nDefinition Table\n  File \"img/a.ecw\"\n  Type \"RASTER\"\n");
+            Assert.Equal(Path.Combine(Path.GetDirectoryName(tab), "img", "a.ecw"), new MITabFile(null, tab).GetTabImageFile(true));
+        }
+
+        [Fact]
         public void DelimitedTextQuotesTextAndLeavesNullsEmpty()
         {
             var table = new DataTable();
