@@ -346,10 +346,15 @@ namespace Galrono.Core.MIController
             if (ok)
             {
                 img = System.Drawing.Image.FromFile(tempFilename);
-                // The image from FromFile is returned as it is, so the temp file stays open for as
-                // long as the caller holds the image.
-                image = img;
+                // The image from FromFile is copied into a new Bitmap and disposed, so the temp
+                // file can be deleted below.
+                image = new System.Drawing.Bitmap(img);
+
+                img.Dispose();
+                img = null;
             }
+
+            System.IO.File.Delete(tempFilename);
 
             return image;
         }
@@ -380,8 +385,13 @@ namespace Galrono.Core.MIController
             if (ok)
             {
                 img = System.Drawing.Image.FromFile(tempFilename);
-                image = img;
+                image = new System.Drawing.Bitmap(img);
+
+                img.Dispose();
+                img = null;
             }
+
+            System.IO.File.Delete(tempFilename);
 
             return image;
         }
