@@ -83,14 +83,15 @@ namespace Galrono.Core.MIController
             for (int partIndex = 0; partIndex < NumberOfParts; partIndex++)
             {
                 vertexCounter = MiTab.mitab_mfal_c_get_vertex_count(_featureHandle, partIndex); //Returns the number of vertices in this part
-                // The arrays are sized to this part's vertex count, so each part reallocates them.
-                _x = new double[vertexCounter];
-                _y = new double[vertexCounter];
+                // The arrays grow by this part's vertex count, so every part's vertices are kept in order.
+                int offset = _x == null ? 0 : _x.Length;
+                Array.Resize(ref _x, offset + vertexCounter);
+                Array.Resize(ref _y, offset + vertexCounter);
 
                 for (int index = 0; index < vertexCounter; index++)
                 {
-                    _x[index] = MiTab.mitab_mfal_c_get_vertex_x(_featureHandle, partIndex, index); //Returns the X value of the vertex specified
-                    _y[index] = MiTab.mitab_mfal_c_get_vertex_y(_featureHandle, partIndex, index); //Returns the Y value of the vertex specified
+                    _x[offset + index] = MiTab.mitab_mfal_c_get_vertex_x(_featureHandle, partIndex, index); //Returns the X value of the vertex specified
+                    _y[offset + index] = MiTab.mitab_mfal_c_get_vertex_y(_featureHandle, partIndex, index); //Returns the Y value of the vertex specified
                 }
             }
         }
