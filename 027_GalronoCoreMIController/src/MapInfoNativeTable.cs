@@ -644,7 +644,7 @@ namespace Galrono.Core.MIController
 								case MiTab.FieldType.TYPE_DECIMAL:
 								case MiTab.FieldType.TYPE_FLOAT:
 								case MiTab.FieldType.TYPE_LOGICAL:
-									MiTab.mitab_mfal_c_set_field(hNewFeature, fieldIndex, fieldValues[fieldIndex].ToString());
+									MiTab.mitab_mfal_c_set_field(hNewFeature, fieldIndex, Convert.ToString(fieldValues[fieldIndex], CultureInfo.InvariantCulture));
 									break;
 								case MiTab.FieldType.TYPE_DATE:
 									DateTime dt = Convert.ToDateTime(fieldValues[fieldIndex], CultureInfo.InvariantCulture);
@@ -671,7 +671,7 @@ namespace Galrono.Core.MIController
 						}
 						catch
 						{
-							MiTab.mitab_mfal_c_set_field(hNewFeature, fieldIndex, fieldValues[fieldIndex].ToString());
+							MiTab.mitab_mfal_c_set_field(hNewFeature, fieldIndex, Convert.ToString(fieldValues[fieldIndex], CultureInfo.InvariantCulture));
 						}
 					}
 					else
