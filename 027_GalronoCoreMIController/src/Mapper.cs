@@ -391,13 +391,18 @@ namespace Galrono.Core.MIController
 				}
 
 				int pos;
-				// Five characters after "TRANSLUCENCY " are parsed with NumberStyles.Any so that
-				// trailing spaces are accepted.
+				// The spaces and digits after "TRANSLUCENCY " are parsed with NumberStyles.Any so
+				// that leading spaces are accepted.
 				int offset = definition.IndexOf("TRANSLUCENCY ", StringComparison.OrdinalIgnoreCase);
 				if (offset > 0)
 				{
 					//  Made revision for x64.  Got confused by date time string
-					transparency = int.Parse(definition.Substring(offset + 13, 5), 
+					int end = offset + 13;
+					while (end < definition.Length && definition[end] == ' ')
+						end++;
+					while (end < definition.Length && char.IsDigit(definition[end]))
+						end++;
+					transparency = int.Parse(definition.Substring(offset + 13, end - offset - 13), 
 						NumberStyles.Any, CultureInfo.InvariantCulture);
 				}
 				// An alpha value overrides translucency: transparency is (255 - alpha) / 255 *
