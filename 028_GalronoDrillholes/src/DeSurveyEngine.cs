@@ -452,8 +452,8 @@ namespace Galrono.Drillholes
     }
 
     /// <summary>
-    /// X takes the cosine and Y the sine, so 0° runs toward +X: origin (100, 200), length 50 at 0°
-    /// ends at (150, 200).
+    /// X takes the sine and Y the cosine, so 0° runs toward +Y: origin (100, 200), length 50 at 0°
+    /// ends at (100, 250).
     /// </summary>
     IGSPoint[] CreateSectionLine(double sectOriginX, double sectOriginY, double sectLength, double sectOrientationDeg) 
     {
@@ -463,8 +463,8 @@ namespace Galrono.Drillholes
       sectionLine[1] = new GSPoint();
       sectionLine[0].X = sectOriginX;
       sectionLine[0].Y = sectOriginY;
-      sectionLine[1].X = sectionLine[0].X + sectLength * Math.Cos(orientation);
-      sectionLine[1].Y = sectionLine[0].Y + sectLength * Math.Sin(orientation);
+      sectionLine[1].X = sectionLine[0].X + sectLength * Math.Sin(orientation);
+      sectionLine[1].Y = sectionLine[0].Y + sectLength * Math.Cos(orientation);
       return sectionLine;
     }
 
@@ -658,7 +658,7 @@ namespace Galrono.Drillholes
       // Finish the Graphics streams
       for (int i = 0; i < gsList.Count; i++)
       {
-        gsList[i].Finish();
+        if (gsList[i] != null) gsList[i].Finish();
       }
       gsList.Clear();
 
@@ -1183,6 +1183,7 @@ namespace Galrono.Drillholes
       double sinRL;
       double cosRL;
       double currRL;
+      double collarUnitToDepthUnit = DepthConversionFactor(_collarUnits, _depthUnits);
 
       long inGrid = 1; // 1 = out of grid, 0 = inside
 
@@ -1264,7 +1265,7 @@ namespace Galrono.Drillholes
             currRL = _mapInfo.GetTableFieldDoubleValue(queryResult, _surveyAzimuth);
             currRL *= DTOR;
             currDepth = _mapInfo.GetTableFieldDoubleValue(queryResult, _surveyLength);
-            currLength = currDepth - prevDepth;
+            currLength = (currDepth - prevDepth) * collarUnitToDepthUnit;
             currInc = _mapInfo.GetTableFieldDoubleValue(queryResult, _surveyInclination);
             currInc *= this._dipModifier*DTOR;
 
@@ -1290,7 +1291,7 @@ namespace Galrono.Drillholes
           {
             int currBenchIndex= benchCoords.Count - 1;
             point = new Point3D();
-            currLength = ninetyDegreeLength - prevDepth;
+            currLength = (ninetyDegreeLength - prevDepth) * collarUnitToDepthUnit;
             sinRL = Math.Sin(parentRL)*currLength;
             cosRL = Math.Cos(parentRL)*currLength;
             point.X = benchCoords[currBenchIndex].X + cosRL * Math.Sin(parentAzimuth);
@@ -1309,8 +1310,8 @@ namespace Galrono.Drillholes
         ninetyDegreeLength = _mapInfo.GetTableFieldDoubleValue(queryResult, _collarLength);
         parentInclination = _mapInfo.GetTableFieldDoubleValue(queryResult, _collarDip);
         parentInclination *= _dipModifier * DTOR;
-        sinRL = Math.Sin(parentInclination)*ninetyDegreeLength;
-        cosRL = Math.Cos(parentInclination)*ninetyDegreeLength;
+        sinRL = Math.Sin(parentInclination)*ninetyDegreeLength*collarUnitToDepthUnit;
+        cosRL = Math.Cos(parentInclination)*ninetyDegreeLength*collarUnitToDepthUnit;
         parentAzimuth *= DTOR;
         point.X = benchCoords[0].X + cosRL * Math.Sin(parentAzimuth);
         point.Y = benchCoords[0].Y + cosRL * Math.Cos(parentAzimuth);
