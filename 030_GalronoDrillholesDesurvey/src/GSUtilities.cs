@@ -264,10 +264,10 @@ namespace Galrono.Drillholes.Desurvey
                             else
                                 intersect2 = survey[i];
 
-                            // When both ends were cut, the piece crossed the envelope and left it
-                            // again, so it is written as a segment by itself; if the end is not
-                            // cut, the segment stays open for the next piece.
-                            if (clipped1)
+                            // When the end was cut, the piece left the envelope, so the segment
+                            // gathered so far is written out; if the end is not cut, the segment
+                            // stays open for the next piece.
+                            if (clipped1 || clipped2)
                             {
                                 if (clipped2)
                                 {
