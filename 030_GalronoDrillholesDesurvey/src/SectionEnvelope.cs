@@ -102,14 +102,23 @@ namespace Galrono.Drillholes.Desurvey
             else
                 result = line1.IntersectionWith(line2);
 
-            // Parallel neighbouring offsets can give infinite coordinates. Such a coordinate is
-            // set to 0 instead of being passed on.
-            if (double.IsInfinity(result.X))
-                result.X = 0;
-            if (double.IsInfinity(result.Y))
-                result.Y = 0;
+            // Parallel neighbouring offsets can give infinite coordinates (undefined ones when both
+            // are vertical). The joint is then taken as the end of line1 that meets line2.
+            if (double.IsInfinity(result.X) || double.IsInfinity(result.Y) || double.IsNaN(result.Y))
+                result = GetSharedEnd(line1, line2);
 
             return result;
+        }
+
+        private Point2D GetSharedEnd(LineSegment2D line1, LineSegment2D line2)
+        {
+            double dxEnd = line1.EndPoint.X - line2.StartPoint.X;
+            double dyEnd = line1.EndPoint.Y - line2.StartPoint.Y;
+            double dxStart = line1.StartPoint.X - line2.EndPoint.X;
+            double dyStart = line1.StartPoint.Y - line2.EndPoint.Y;
+            if (dxEnd * dxEnd + dyEnd * dyEnd <= dxStart * dxStart + dyStart * dyStart)
+                return line1.EndPoint.Copy();
+            return line1.StartPoint.Copy();
         }
     }
 }
