@@ -428,9 +428,9 @@ namespace Galrono.Drillholes.Desurvey.Validation
 			keyValueUsed = mapInfo.GetTableMetadata(tableName, metadataKey, defaultKeyValue);
 
 			// The metadata value is read as a 1-based field position, so "3" names fields[2]; a
-			// value that does not parse as an integer yields a null mapping, and a value below 1
-			// or above fields.Length throws.
-			if (int.TryParse(keyValueUsed, out var fieldIndex))
+			// value that does not parse as an integer, or is below 1 or above fields.Length,
+			// yields a null mapping.
+			if (int.TryParse(keyValueUsed, out var fieldIndex) && fieldIndex >= 1 && fieldIndex <= fields.Length)
 			{
 				fieldMapping = fields[fieldIndex - 1].Name;
 			}
