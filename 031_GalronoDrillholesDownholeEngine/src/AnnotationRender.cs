@@ -236,7 +236,7 @@ namespace Galrono.Drillholes.Downhole.Engine
             // Font names in the clause are quoted, so the quotes are trimmed.
             outputGS.FontFamily = font.Trim('"');
             outputGS.FontPointSize = size;
-            outputGS.FontForegroundColor = Color.FromArgb(foreColor);
+            outputGS.FontForegroundColor = Color.FromArgb(255, Color.FromArgb(foreColor));
             outputGS.FontBackgroundColor = Color.Transparent;
             outputGS.PenWidth = 1f;
             outputGS.PenColor = Color.Black;

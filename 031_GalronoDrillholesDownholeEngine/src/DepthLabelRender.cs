@@ -142,7 +142,7 @@ namespace Galrono.Drillholes.Downhole.Engine
             GetFontParts(defaultFont, out font, out style, out size, out foreColor, out backColor);
             outputGS.FontFamily = font.Trim('"');
             outputGS.FontPointSize = size;
-            outputGS.FontForegroundColor = Color.FromArgb(foreColor);
+            outputGS.FontForegroundColor = Color.FromArgb(255, Color.FromArgb(foreColor));
             outputGS.FontBackgroundColor = Color.Transparent;
             outputGS.PenWidth = 1f;
             outputGS.PenColor = Color.Black;

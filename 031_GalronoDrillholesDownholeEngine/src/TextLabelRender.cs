@@ -57,7 +57,7 @@ namespace Galrono.Drillholes.Downhole.Engine
                 {
                     text = entry.Comment;
                 }
-                outputGS.FontForegroundColor = (entry != null) ? entry.Brush.Foreground : Color.FromArgb(foreColor);
+                outputGS.FontForegroundColor = (entry != null) ? entry.Brush.Foreground : Color.FromArgb(255, Color.FromArgb(foreColor));
 
                 Survey3D first = reading.Points[0];
                 Survey3D last = reading.Points[reading.Points.Length - 1];
