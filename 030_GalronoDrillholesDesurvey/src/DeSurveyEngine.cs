@@ -2423,7 +2423,8 @@ namespace Galrono.Drillholes.Desurvey
 
                 segmentReading.Points = clippedSurveyCoords.ToArray();
 
-                command.CommandText = QueryFactory.CollarRecord(collarKey);
+                bool costean = referenceTable.Usage == DrillholeTable.TableUsage.CosteanCollar;
+                command.CommandText = costean ? QueryFactory.CosteanCollarRecord(collarKey) : QueryFactory.CollarRecord(collarKey);
 
                 if (fieldNames == null || fieldNames.Length == 0)
                 {
@@ -2437,7 +2438,7 @@ namespace Galrono.Drillholes.Desurvey
                     {
                         string origField;
                         string f1 = (string)drow[0];
-                        origField = DbMetadata.GetMetadata(connection, "Collar", f1, DbMetadata.METADATA_ORIG_FIELD, f1).ToString();
+                        origField = DbMetadata.GetMetadata(connection, costean ? QueryFactory.COSTEAN_COLLAR_TABLE : "Collar", f1, DbMetadata.METADATA_ORIG_FIELD, f1).ToString();
 
                         fieldsExisting[origField] = f1;
                         realFieldsExisting[f1] = origField;

@@ -884,7 +884,7 @@ namespace Galrono.Drillholes.Downhole.Engine
                   case DownholeDisplayType.CollarPoint:
                      {
                         List<string> displayFields = new List<string>();
-                        DrillholeTable thematicCollarTable = drillholeProject.DrillholeCollarTable;
+                        DrillholeTable thematicCollarTable = surveyMode == SurveyModes.Costean ? drillholeProject.CosteanCollarTable : drillholeProject.DrillholeCollarTable;
                         foreach (string field in thematicCollarTable.FieldNames)
                         {
                            displayFields.Add(field);

@@ -7,6 +7,7 @@ using Galrono.Drillholes.Desurvey;
 using Galrono.Drillholes.Downhole;
 using Galrono.Drillholes.Downhole.Engine;
 using Galrono.GraphicsStream;
+using Galrono.IO.Drillholes;
 using Galrono.Tests.DesurveyTests;
 using Xunit;
 
@@ -26,6 +27,7 @@ namespace Galrono.Tests.DownholeEngineTests
             public override bool Line3D(IGSPoint3D point1, IGSPoint3D point2, ArrayList metadata) { Lines++; return true; }
             public override bool Text3D(IGSPoint3D point1, IGSPoint3D point2, string strText, ArrayList metadata) { Texts.Add(strText); Anchors.Add(point1); return true; }
             public override bool Text3D(IGSPoint3D point1, IGSPoint3D point2, IGSPoint3D point3, IGSPoint3D point4, string strText, ArrayList metadata) { Texts.Add(strText); return true; }
+            public override bool Point3D(IGSPoint3D point1, ArrayList metadata) { Anchors.Add(point1); return true; }
         }
 
         [Fact]
@@ -103,6 +105,30 @@ namespace Galrono.Tests.DownholeEngineTests
 
                 Assert.Equal(new[] { "1.3" }, output.Texts);
                 Assert.Equal(-30, output.Anchors[0].Z, 6);
+            }
+        }
+    
+        [Fact]
+        public void CosteanCollarPointsAreReadFromTheCosteanCollarsOfAProjectWithoutDrillholes()
+        {
+            using (var cache = new DesurveyCache())
+            using (var command = cache.Connection.CreateCommand())
+            {
+                cache.Collars("CosteanCollar", new object[] { "T1", 500.0, 500.0, 0.0, 0.0, 0.0, 25.0 });
+                var project = new TestProject(null, null);
+                project.CosteanCollarTable = new DrillholeTable(project, "Trenches", "Trenches.TAB", DrillholeTable.TableType.Internal, DrillholeTable.TableUsage.CosteanCollar);
+                Reflect.Set(project.CosteanCollarTable, "_fields", new[] { new DrillholeTable.Field { Name = Galrono.Drillholes.QueryFactory.COLLAR_HOLEID } });
+                var segment = new SurveySegment();
+                segment.Survey = new[] { new Survey3D { X = 500, Y = 500, Z = 0 }, new Survey3D { X = 500, Y = 525, Z = 0, Length = 25 } };
+                segment.Depths = new[] { 0.0, 25.0 };
+                var store = new DownholeStore();
+                store.Add(new DownholeSectionCollarPointDisplay { Position = DownholeSectionCollarPointDisplay.Positions.Collar });
+                var output = new Recorder();
+
+                DownholeDisplayEngine.CreateDownholeDisplay("S1", "T1", project, segment, SegmentPosition.First | SegmentPosition.Last,
+                    new List<IGraphicsStream> { output }, store, 1.0, 1.0, new[] { new Plane(new Vector3(0, 1, 0), 0) }, command, SurveyModes.Costean, false, false, null, 1.0);
+
+                Assert.Equal(500, output.Anchors[0].Y, 6);
             }
         }
     }
