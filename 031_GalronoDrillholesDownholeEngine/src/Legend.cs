@@ -80,7 +80,7 @@ namespace Galrono.Drillholes.Downhole.Engine
 			DataTable colors = null;
 			// The LUT folder comes from the user's registry key, falling back to the default path
 			// when the key or value is absent.
-			string sDirectoryPath = (string)Registry.GetValue(@"HKEY_CURRENT_USER\SOFTWARE\Galrono\Common", "LUT_PATH", @"C:\Program Files\Galrono\Common\LUT\");
+			string sDirectoryPath = (string)Registry.GetValue(@"HKEY_CURRENT_USER\SOFTWARE\Galrono\Common", "LUT_PATH", @"C:\Program Files\Galrono\Common\LUT\") ?? @"C:\Program Files\Galrono\Common\LUT\";
 			string sFilePath = Path.Combine(sDirectoryPath, discoverLegendName + ".leg");
 			// A missing file gives an empty legend, so Matching always returns null and the
 			// defaults apply.
