@@ -163,7 +163,10 @@ namespace Galrono.Export.ProcessTables
                         }
 
                         if (dt == null)
+                        {
+                            tableInfo.TempExportOK = false;
                             continue;
+                        }
 
                         if (tableInfo.Type == TableInfoDrillhole.TableType.Collar)
                         {
@@ -192,13 +195,16 @@ namespace Galrono.Export.ProcessTables
                         FieldInfo dipField = tableInfo.FieldsInfo.Where(x => string.Compare(x.Alias, "Dip", true) == 0).FirstOrDefault<FieldInfo>();
 
                         string pathTab = tableInfo.PathFileTAB;
+                        string sourceTableName = tableInfo.TableName;
                         // When the survey is built from the collar table, rows come from the
                         // collar file and the output is written to "Survey.tab" rather than to the
                         // table's own name.
                         if (tableInfo.SourceTo == TableInfoDrillhole.Source.CollarToNewSurveyTable)
                         {
                             pathTab = info.PathFileTAB;
+                            sourceTableName = info.TableName;
                             pathOutFileTemp = SetOutputPathForTab(outputDirectory, "Survey");
+                            tableInfo.OutputTAB = pathOutFileTemp;
                         }
 
                         if (_mapInfo.IsNativeTable(pathTab))
@@ -207,12 +213,15 @@ namespace Galrono.Export.ProcessTables
                         }
                         else
                         {
-                            dt = _mapInfo.CreateDataTableBasedOnTable(tableInfo.TableName);
-                            _mapInfo.GetTable(tableInfo.TableName, dt);
+                            dt = _mapInfo.CreateDataTableBasedOnTable(sourceTableName);
+                            _mapInfo.GetTable(sourceTableName, dt);
                         }
 
                         if (dt == null)
+                        {
+                            tableInfo.TempExportOK = false;
                             continue;
+                        }
 
                         if (tableInfo.SourceTo != TableInfoDrillhole.Source.SurveyTableOnly)
                         {
@@ -250,7 +259,10 @@ namespace Galrono.Export.ProcessTables
                                     }
 
                                     if (dtCollarSource == null)
+                                    {
+                                        tableInfo.TempExportOK = false;
                                         continue;
+                                    }
 
                                     string bhidAlias = tableInfo.FieldsInfo.Where(x => string.Compare(x.Alias, "Bhid", true) == 0).Select(y => y.Name).FirstOrDefault<string>();
                                     string atAlias = tableInfo.FieldsInfo.Where(x => string.Compare(x.Alias, "At", true) == 0).Select(y => y.Name).FirstOrDefault<string>();
