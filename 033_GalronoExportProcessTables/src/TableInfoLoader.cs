@@ -257,7 +257,7 @@ namespace Galrono.Export.ProcessTables
 
                     // The survey layout is built from collar fields, so this branch reads
                     // FieldsInfo at the collar azimuth and dip indexes. Those are -1 when the
-                    // collar metadata lacks either key, and the lookup then gets an index of -1.
+                    // collar metadata lacks either key, and the azimuth and dip fields are then left out.
                     tableInfoDrillhole2.SourceTo = TableInfoDrillhole.Source.CollarToNewSurveyTable;
                     tableInfoDrillhole2.PathFileTAB = "";
                     // With no survey table to read, the name and path are fixed values: "Survey"
@@ -284,19 +284,22 @@ namespace Galrono.Export.ProcessTables
                     depthField1.SetDisplayType(ColumnType.Float); //numeric
                     tableInfoDrillhole2.FieldsInfo.AddFieldInfo(depthField1, true);
 
-                    var azimuthField1 = new FieldInfo();
-                    azimuthField1.Alias = ALIAS_BRG; //"Brg" - must be this name
-                    azimuthField1.Name = tableInfoDrillhole.FieldsInfo[indexOfAzimuthField1].Name;
-                    azimuthField1.SetDisplayType
-                        (tableInfoDrillhole.FieldsInfo[indexOfAzimuthField1].ColType, tableInfoDrillhole.FieldsInfo[indexOfAzimuthField1].Width);
-                    tableInfoDrillhole2.FieldsInfo.AddFieldInfo(azimuthField1, true);
+                    if (indexOfAzimuthField1 >= 0 && indexOfDipField1 >= 0)
+                    {
+                        var azimuthField1 = new FieldInfo();
+                        azimuthField1.Alias = ALIAS_BRG; //"Brg" - must be this name
+                        azimuthField1.Name = tableInfoDrillhole.FieldsInfo[indexOfAzimuthField1].Name;
+                        azimuthField1.SetDisplayType
+                            (tableInfoDrillhole.FieldsInfo[indexOfAzimuthField1].ColType, tableInfoDrillhole.FieldsInfo[indexOfAzimuthField1].Width);
+                        tableInfoDrillhole2.FieldsInfo.AddFieldInfo(azimuthField1, true);
 
-                    var dipField1 = new FieldInfo();
-                    dipField1.Alias = ALIAS_DIP; //required name "Dip"
-                    dipField1.Name = tableInfoDrillhole.FieldsInfo[indexOfDipField1].Name;
-                    dipField1.SetDisplayType
-                        (tableInfoDrillhole.FieldsInfo[indexOfDipField1].ColType, tableInfoDrillhole.FieldsInfo[indexOfDipField1].Width);
-                    tableInfoDrillhole2.FieldsInfo.AddFieldInfo(dipField1, true);
+                        var dipField1 = new FieldInfo();
+                        dipField1.Alias = ALIAS_DIP; //required name "Dip"
+                        dipField1.Name = tableInfoDrillhole.FieldsInfo[indexOfDipField1].Name;
+                        dipField1.SetDisplayType
+                            (tableInfoDrillhole.FieldsInfo[indexOfDipField1].ColType, tableInfoDrillhole.FieldsInfo[indexOfDipField1].Width);
+                        tableInfoDrillhole2.FieldsInfo.AddFieldInfo(dipField1, true);
+                    }
 
                     tableInfos.Add(tableInfoDrillhole2);
 
