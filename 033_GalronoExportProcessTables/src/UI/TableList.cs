@@ -219,6 +219,8 @@ namespace Galrono.Export.ProcessTables.UI
         }
         public void LoadVectorTabs(List<TableInfo> allTabs)
         {
+            _tables = null;
+            _rasters = null;
             if (allTabs != null && allTabs.Count > 0)
             {
                 IEnumerable<TableInfoVector> tabInfoList = allTabs.OfType<TableInfoVector>();
@@ -508,7 +510,7 @@ namespace Galrono.Export.ProcessTables.UI
 
         private void dgTableList_CellFormatting(object sender, DataGridViewCellFormattingEventArgs e)
         {             
-            if (e.ColumnIndex == dgTableList.Columns[Properties.Resources.COL_HEADER_VALID].DisplayIndex && e.RowIndex > -1)
+            if (e.ColumnIndex == dgTableList.Columns[Properties.Resources.COL_HEADER_VALID].Index && e.RowIndex > -1)
             {
                 DataGridViewCell cell = dgTableList.Rows[e.RowIndex].Cells[Properties.Resources.COL_HEADER_VALID];
 
@@ -546,7 +548,7 @@ namespace Galrono.Export.ProcessTables.UI
                     return;
                 }
             }
-            else if (e.ColumnIndex == dgTableList.Columns[Properties.Resources.COL_HEADER_TABLEFIELDSBUTTON].DisplayIndex && e.RowIndex > -1)
+            else if (e.ColumnIndex == dgTableList.Columns[Properties.Resources.COL_HEADER_TABLEFIELDSBUTTON].Index && e.RowIndex > -1)
             {
                 DataGridViewCell cell = dgTableList.Rows[e.RowIndex].Cells[Properties.Resources.COL_HEADER_TABLEFIELDSBUTTON];
                 cell.ToolTipText = Properties.Resources.TOOLTIP_VIEW_FIELDS;

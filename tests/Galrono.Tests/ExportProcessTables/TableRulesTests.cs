@@ -64,5 +64,23 @@ namespace Galrono.Tests.ExportProcessTables
                 Assert.Single(list.GetSelected());
             }
         }
+    
+        [Fact]
+        public void TableList_ReloadedForAWindowWithoutVectorTablesDropsTheOldOnes()
+        {
+            using (Form form = new Form())
+            {
+                TableList list = new TableList(null, TableList.Mode.CAEVector);
+                form.Controls.Add(list);
+                form.CreateControl();
+                list.LoadVectorTabs(new List<Galrono.Export.ProcessTables.TableInfo> { new TableInfoVector { TableName = "Soils" } });
+                Assert.True(list.AnySelected());
+
+                list.LoadVectorTabs(new List<Galrono.Export.ProcessTables.TableInfo>());
+
+                Assert.False(list.AnySelected());
+                Assert.Empty(list.Tables);
+            }
+        }
     }
 }
