@@ -291,6 +291,10 @@ namespace Graphing
 				position.X = (float)dDataCenterX;
 				position.Y = (float)(dDataCenterY);
 				position.Z = (float)(-dDataWidth);
+
+				target.X = dDataCenterX;
+				target.Y = dDataCenterY;
+				target.Z = dDataCenterZ;
 			}
 			else
 			{
