@@ -130,7 +130,7 @@ namespace Graphing
 			compilerParameters.ReferencedAssemblies.Add(CreateDllPath("Galrono.Graph.dll"));
 			compilerParameters.ReferencedAssemblies.Add(CreateDllPath("Galrono.Core.dll"));
 			compilerParameters.ReferencedAssemblies.Add(CreateDllPath(AppDomain.CurrentDomain.FriendlyName));
-			string value = "using System; using System.Data; using Graphing; using Galrono;public class DynamicCalcInstance:Graphing.DynamicColumn {public DynamicCalcInstance(){}" + strExpression + "}";
+			string value = "using System; using System.Data; using Graphing; using Galrono;public class DynamicCalcInstance:Graphing.DynamicCalc {public DynamicCalcInstance(){}" + strExpression + "}";
 			CompilerResults compilerResults = cSharpCodeProvider.CompileAssemblyFromSource(compilerParameters, new string[1]
 			{
 				value
