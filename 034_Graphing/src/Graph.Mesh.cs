@@ -97,6 +97,17 @@ namespace Graphing
 
             if (_mesh != null)
             {
+                // One material and one texture per subset, textures resolved beside the mesh file;
+                // read from the loaded mesh, as a clone carries no material list.
+                ExtendedMaterial[] extMaterials = _mesh.GetMaterials();
+                _meshMaterials = new Material[extMaterials.Length];
+                _meshTextures = new Texture[extMaterials.Length];
+                for (int i = 0; i < extMaterials.Length; i++)
+                {
+                    _meshMaterials[i] = extMaterials[i].MaterialD3D;
+                    if (!string.IsNullOrEmpty(extMaterials[i].TextureFileName))
+                        _meshTextures[i] = Texture.FromFile(device, Path.Combine(path, extMaterials[i].TextureFileName));
+                }
                 // Fixed-function lighting needs per-vertex normals. Meshes without them are cloned
                 // with a normal slot added and normals computed from the faces.
                 if ((_mesh.VertexFormat & VertexFormat.Normal) != VertexFormat.Normal)

@@ -136,6 +136,12 @@ namespace SlimDX.Direct3D9
         public Color4 Ambient;
     }
 
+    public struct ExtendedMaterial
+    {
+        public Material MaterialD3D { get; set; }
+        public string TextureFileName { get; set; }
+    }
+
     public class PresentParameters
     {
         public int BackBufferWidth;
@@ -403,6 +409,13 @@ namespace SlimDX.Direct3D9
         public Result ComputeNormals() { return new Result(0); }
 
         public Result DrawSubset(int subset) { return new Result(0); }
+
+        /// <summary>Mesh files are read without their material lists: one white subset, no texture.</summary>
+        public ExtendedMaterial[] GetMaterials()
+        {
+            Color4 white = System.Drawing.Color.White;
+            return new[] { new ExtendedMaterial { MaterialD3D = new Material { Diffuse = white, Ambient = white } } };
+        }
 
         Vector3[] Positions()
         {
