@@ -54,7 +54,7 @@ namespace Graphing
 
         /// <summary>
         /// Counts selected points only inside groups that are themselves selected. The selection
-        /// fill walks every group, so the two must agree on which groups hold selected points.
+        /// fill skips the same groups, so the two must agree on which groups hold selected points.
         /// </summary>
         public int TotalSelectedPointCount
         {
@@ -196,6 +196,7 @@ namespace Graphing
                     // For each list point
                     for (int listPointsCount = 0; listPointsCount < listPoints.Count; listPointsCount++)
                     {
+                        if (!listPoints[listPointsCount].Selected) continue;
                         // Extract grouped point data
                         groupPointData = listPoints[listPointsCount] as GroupPointData;
                         // For each grouped point
