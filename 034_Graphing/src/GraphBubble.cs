@@ -91,6 +91,7 @@ namespace Graphing
                     case "TEXTURED_TORUS":
                     case "TEXTURED_CYLINDER":
                     case "TEXTURED_BOX":
+                    case "TEXTURED_TEAPOT":
                     case "SPHERE":
                     case "TEAPOT":
                     case "TORUS":
@@ -417,10 +418,10 @@ namespace Graphing
                     
                     string dir = Path.GetDirectoryName(meshName);
 
-                    // Loaded meshes set neither _meshMaterials nor _meshTextures; after the reset
-                    // above both stay null, and Render then only calls RenderMesh once a colour
-                    // change is detected with materials present.
-                    _mesh = Mesh.FromFile(device, meshName, MeshFlags.Managed);
+                    // Loaded meshes set neither _meshMaterials nor _meshTextures; both are null
+                    // after the reset, and Render calls RenderMesh only with materials present.
+                    _meshMaterials = null;
+                    _mesh = Mesh.FromFile(device, File.Exists(meshName) ? meshName : Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), meshName), MeshFlags.Managed);
                     _bBlendColor = false;
 
                     break;
@@ -584,7 +585,7 @@ namespace Graphing
 
                         this.RenderMesh(device, true);
                     }
-                    else
+                    else if (_meshMaterials != null)
                     {
                         this.RenderMesh(device, false);
                     }
