@@ -309,6 +309,10 @@ namespace Graphing
 				}
 
 				_nLastVertexCount = nVertexCount;
+				if (nVertexCount == 0)
+				{
+					return;
+				}
 				_vertexBufferMain = new VertexBuffer(
 					_graphDisplay.DrawArgs._device,
 					Utility.SizeOf(typeof(PositionColored), nVertexCount),
@@ -665,7 +669,7 @@ namespace Graphing
 				return 0;
 			}
 
-			DataStream stream = _vertexBufferMain.Lock(0, 0, LockFlags.Discard);
+			DataStream stream = _vertexBufferMain.Lock(0, 0, LockFlags.ReadOnly);
 			try
 			{
 				PositionColored v = new PositionColored();
@@ -684,6 +688,7 @@ namespace Graphing
 
 					for (int vi = 0; vi < vcount && contained != false; vi += 2)
 					{
+						stream.Position = (startVertex + vi) * Utility.SizeOf(typeof(PositionColored), 1);
 						v = stream.Read<PositionColored>();
 						p.X = v.X;
 						p.Y = v.Y;

@@ -35,7 +35,7 @@ namespace SlimDX.Direct3D9
     public enum Pool { Default = 0, Managed = 1 }
 
     [Flags]
-    public enum LockFlags { None = 0, NoOverwrite = 0x1000, Discard = 0x2000 }
+    public enum LockFlags { None = 0, ReadOnly = 0x10, NoOverwrite = 0x1000, Discard = 0x2000 }
 
     public enum PrimitiveType { PointList = 1, LineList = 2, LineStrip = 3, TriangleList = 4, TriangleStrip = 5, TriangleFan = 6 }
 
