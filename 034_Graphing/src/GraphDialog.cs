@@ -22,7 +22,15 @@ namespace Graphing
         public Bitmap TextureBitmap
         {
             get { return _textureBitmap; }
-            set { this._textureBitmap = value; this.Changed = true; }
+            set
+            {
+                if( this._textureBitmap != value && this._texture != null )
+                {
+                    this._texture.Dispose();
+                    this._texture = null;
+                }
+                this._textureBitmap = value; this.Changed = true;
+            }
         }
         #endregion
 
@@ -123,7 +131,7 @@ namespace Graphing
 		#region texture loading helpers
 		/// <summary>
 		/// Uploads the bitmap once. It converts the bitmap to BMP in memory so Direct3D can read
-		/// it. An existing texture is kept even if TextureBitmap changes later. A failure is only
+		/// it. Setting TextureBitmap releases the existing texture so the new image is uploaded. A failure is only
 		/// reported through the return value, which the caller ignores, and the texture then stays
 		/// null.
 		/// </summary>
