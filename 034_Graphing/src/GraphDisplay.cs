@@ -1947,12 +1947,14 @@ namespace Graphing
             if (this.DesignMode)
             {
                 // Render the axis since a paint event occurred and we either aren't disposed or are disposing
-                RenderAxis(e.Graphics, _panel3D.CreateGraphics());
+                using (Graphics gPanel = _panel3D.CreateGraphics())
+                    RenderAxis(e.Graphics, gPanel);
             }
             else
             {
                 // Render the axis since a paint event occurred and we either aren't disposed or are disposing
-                RenderAxis(e.Graphics, _panel3D.CreateGraphics());
+                using (Graphics gPanel = _panel3D.CreateGraphics())
+                    RenderAxis(e.Graphics, gPanel);
                 if (_selected)
                 {
                     Rectangle rect = this.ClientRectangle;
