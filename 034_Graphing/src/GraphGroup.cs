@@ -418,14 +418,18 @@ namespace Graphing
 		public override void Export( IGraphicsStream exporter )
 		{
 			// we want to draw all of our subgraphs onto a single export frame.
+			bool bSupressFinish = exporter.SupressFinish;
 			exporter.SupressFinish = true;
 			for( int nGrpCnt = 0; nGrpCnt < this._graphs.Count; nGrpCnt++ )
 			{
 				this._graphs[ nGrpCnt ].Export( exporter );
 			} // next graph
 			// restore whatever the client set for this property, as we may be called again by the client to export a different graph somewhere else.
-			exporter.SupressFinish = false;
-			exporter.Finish();
+			exporter.SupressFinish = bSupressFinish;
+			if( !bSupressFinish )
+			{
+				exporter.Finish();
+			}
 		} // Export
 		#endregion
 	} // class GraphGroup

@@ -1038,14 +1038,16 @@ namespace Graphing
         public override void Export(IGraphicsStream exporter)
         {
             // Finish is held back while the children write, so the export is finished once for all
-            // of them.
+            // of them, unless the caller holds it back too.
+            bool bSupressFinish = exporter.SupressFinish;
             exporter.SupressFinish = true;
             for (int j = 0; j < _graphs.Count; j++)
             {
                 _graphs[j].Export(exporter);
             }
-            exporter.SupressFinish = false;
-            exporter.Finish();
+            exporter.SupressFinish = bSupressFinish;
+            if (!bSupressFinish)
+                exporter.Finish();
         }
 
         /// <summary>
