@@ -326,8 +326,8 @@ namespace Graphing
         public override bool DataBounds(out double dMinX, out double dMinY, out double dMinZ, out double dMaxX, out double dMaxY, out double dMaxZ)
         {
             bool result = base.DataBounds(out dMinX, out dMinY, out dMinZ, out dMaxX, out dMaxY, out dMaxZ);
-            // Bars always start at the X offset, so the X minimum is pinned there.
-            dMinX = _offsetX;
+            // Bars always start at the X offset, so the X minimum is extended to include it.
+            dMinX = Math.Min(dMinX, _offsetX);
             dMaxX = dMaxX + _fHalfSize * _scaleX;
             // Y is padded by half a bar so that the outer bars are not clipped at the edges.
             dMinY = dMinY - _fHalfSize * _scaleY;
@@ -363,7 +363,7 @@ namespace Graphing
             //Convert from world space to 2D graph display space.
             Viewport viewport = Display.Camera.Viewport;
             Vector3 point = new Vector3();
-            float px, py, pz;
+            float px, py, pz, fx, fy, fz;
             int selected = 0;
             IPointData pointData;
 
@@ -382,14 +382,15 @@ namespace Graphing
                 for (int i = 0; i < Count; i++)
                 {
                     pointData = GetPointXYZ(i, out px, out py, out pz);
-                    // This corner uses the raw data Y with an unscaled half-size, unlike the 2D
-                    // path, which uses the fixed slot, spacing and _scaleY.
-                    SetVertex(ref point, px, py - _fHalfSize, pz);
+                    // This corner uses the fixed slot, spacing and _scaleY, as the 2D path does.
+                    PointData_GetPointXYZ_Fixed(pointData, out fx, out fy, out fz);
+                    py = fy * _fSpacing * _scaleY + _offsetY;
+                    SetVertex(ref point, px, py - _fHalfSize * _scaleY, pz);
                     point = Vector3.Project(point, viewport.X, viewport.Y, viewport.Width, viewport.Height,
                         viewport.MinZ, viewport.MaxZ, worldViewProjection);
                     barRect.X = point.X;
                     barRect.Y = point.Y;
-                    SetVertex(ref point, 0, py + _fHalfSize, pz);
+                    SetVertex(ref point, _offsetX, py + _fHalfSize * _scaleY, pz);
                     point = Vector3.Project(point, viewport.X, viewport.Y, viewport.Width, viewport.Height,
                         viewport.MinZ, viewport.MaxZ, worldViewProjection);
                     // Projection can flip the Y direction, giving a negative height.
@@ -449,11 +450,10 @@ namespace Graphing
                     // The slot is mapped to world Y as in OnCreateMainVertexBuffer, so hit boxes
                     // match the drawn bars.
                     yReal = yReal * space + _offsetY;
-                    bar.X = _offsetX;
+                    bar.X = Math.Min(_offsetX, x);
                     bar.Y = yReal - halfSpace;
-                    // For a negative value the width is negative, and Contains never matches that
-                    // bar.
-                    bar.Width = x - bar.X;
+                    // The bar spans from the X offset to the value on whichever side it lies.
+                    bar.Width = Math.Abs(x - _offsetX);
                     bar.Height = yReal + halfSpace - bar.Y;
                     // Both corners of the drag must fall inside one bar. A rectangle spanning
                     // several bars selects none of them.
