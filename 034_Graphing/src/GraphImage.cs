@@ -42,7 +42,7 @@ namespace Graphing
             {
                 // The previous bitmap is disposed when it is replaced, so a caller must not keep
                 // using a bitmap it has handed in earlier.
-                if (_textureBitmap != null)
+                if (_textureBitmap != null && _textureBitmap != value)
                 {
                     _textureBitmap.Dispose();
                     _textureBitmap = null;
@@ -132,7 +132,7 @@ namespace Graphing
         public Color TransparentColor
         {
             get { return _transparentColor; }
-            // The key colour and alpha are baked into the bitmap's pixels, so changing either one
+            // The key colour and alpha are baked into the texture's pixels, so changing either one
             // forces a new texture upload.
             set { _transparentColor = value; _textureBitmapChanged = true; Changed = true; }
         }
@@ -280,9 +280,11 @@ namespace Graphing
                 }
                 if (_texture == null && _textureBitmap != null)
                 {
+                    Bitmap bitmap = _textureBitmap;
                     // set the transparent color into the image
                     if (_alpha != 1f || _transparentColor != Color.Transparent)
                     {
+                        bitmap = new Bitmap(_textureBitmap);
                         int width = _textureBitmap.Width;
                         int height = _textureBitmap.Height;
                         // Alpha 0.5 gives 127. The value is clamped so that alpha outside 0 to 1
@@ -303,10 +305,10 @@ namespace Graphing
                         {
                             for (int y = 0; y < height; y++)
                             {
-                                Color c = _textureBitmap.GetPixel(x, y);
+                                Color c = bitmap.GetPixel(x, y);
                                 // Pixels that match the key colour become fully transparent. Every
                                 // other pixel gets the overall alpha.
-                                if (c == _transparentColor)
+                                if (c.ToArgb() == _transparentColor.ToArgb())
                                 {
                                     c = Color.Transparent;
                                 }
@@ -317,15 +319,19 @@ namespace Graphing
                                         c = Color.FromArgb(trans, c);
                                     }
                                 }
-                                // This edits the stored bitmap itself, so applying it a second
-                                // time stacks on the earlier result.
-                                _textureBitmap.SetPixel(x, y, c == Color.Transparent ? c : Color.FromArgb(trans, c));
+                                // This edits a copy, so the stored bitmap keeps its original
+                                // pixels.
+                                bitmap.SetPixel(x, y, c == Color.Transparent ? c : Color.FromArgb(trans, c));
                             }
                         }
                     }
                     // The managed pool lets the texture survive a device reset. The vertex and
                     // index buffers are in the default pool and must be rebuilt.
-                    _texture = Utility.TextureFromBitmap(device, _textureBitmap, Usage.None, Pool.Managed);
+                    _texture = Utility.TextureFromBitmap(device, bitmap, Usage.None, Pool.Managed);
+                    if (bitmap != _textureBitmap)
+                    {
+                        bitmap.Dispose();
+                    }
                     _textureBitmapChanged = false;
                 }
                 return retVal;
