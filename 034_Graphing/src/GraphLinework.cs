@@ -139,7 +139,9 @@ namespace Graphing {
 
             if (this._textMeshs != null) {
                 for (int i = this._textMeshs.Length, j = 0; j < i; j++) {
-                    this._textMeshs[j].Dispose();
+                    if (this._textMeshs[j] != null) {
+                        this._textMeshs[j].Dispose();
+                    }
                 }
                 this._textMeshs = null;
             }
@@ -548,9 +550,9 @@ namespace Graphing {
                 if ((this._dataSet == null) || (this._dataSet.Tables.Count == 0) || (this._dataSet.Tables[0].Rows.Count == 0)) {
                     return;
                 }
-                // A label-only layer needs no vertex buffer, but it must still be marked ready so
-                // its text renders.
-                if (this.VertexCount < 1) {
+                // An unprojected label-only layer needs no vertex buffer, but it must still be
+                // marked ready so its text renders.
+                if ((this.VertexCount < 1) && ((this.LabelCount < 1) || !this._projectVerties)) {
                     if (this.LabelCount > 0) {
                         this._readyToRender = true;
                     }
@@ -567,7 +569,7 @@ namespace Graphing {
                 // and y are pixels.
                 if (this._projectVerties) {
                     this._vertexBufferMain = new VertexBuffer(this._graphDisplay.DrawArgs._device,
-                                                              Utility.SizeOf(typeof(PositionColored), this.VertexCount),
+                                                              Utility.SizeOf(typeof(PositionColored), Math.Max(this.VertexCount, 1)),
                                                               Usage.Dynamic,
                                                               VertexFormat.Position | VertexFormat.Diffuse,
                                                               Pool.Default);
@@ -616,13 +618,13 @@ namespace Graphing {
                                     v.Z = (float)z;
                                     v.Color = color.ToArgb();
                                     vertexData.Write(v);
+                                    count++;
                                 }
-                                count++;
                             }
                             // One batch entry covers all lines. When there is no line table, a 0
                             // keeps polygons starting at index 1, because Render treats index 0 as
                             // lines.
-                            verticesPerShape.Add(this.LineTable.Rows.Count * 2);
+                            verticesPerShape.Add(count);
                         }
                         else {
                             verticesPerShape.Add(0);
@@ -631,6 +633,7 @@ namespace Graphing {
                             // draw the polygons
                             foreach (DataRow row in this.PolygonTable.Rows) {
                                 DataRow[] pointRows = row.GetChildRows(this.PolygonTable.ChildRelations[0]);
+                                if (pointRows.Length == 0) continue;
                                 DataRelation relation = pointRows[0].Table.ChildRelations[0];
                                 // The count includes the closing vertex written after the loop.
                                 // That vertex is what lets the line strip close the outline.
@@ -661,7 +664,9 @@ namespace Graphing {
                             // every rebuild would leak device memory.
                             if (this._textMeshs != null) {
                                 for (int j = 0; j < this._textMeshs.Length; j++) {
-                                    this._textMeshs[j].Dispose();
+                                    if (this._textMeshs[j] != null) {
+                                        this._textMeshs[j].Dispose();
+                                    }
                                 }
                                 this._textMeshs = null;
                             }
@@ -698,6 +703,10 @@ namespace Graphing {
                                     num++;
                                 }
                                 catch {
+                                    if (this._textMeshs[num] != null) {
+                                        this._textMeshs[num].Dispose();
+                                        this._textMeshs[num] = null;
+                                    }
                                 }
                             }
                         }
@@ -723,10 +732,10 @@ namespace Graphing {
                                     v.Z = (float)z;
                                     v.Color = color.ToArgb();
                                     vertexData.Write(v);
+                                    count++;
                                 }
-                                count++;
                             }
-                            verticesPerShape.Add(this.LineTable.Rows.Count * 2);
+                            verticesPerShape.Add(count);
                         }
                         else {
                             verticesPerShape.Add(0);
@@ -735,6 +744,7 @@ namespace Graphing {
                             // draw the polygons
                             foreach (DataRow row in this.PolygonTable.Rows) {
                                 DataRow[] pointRows = row.GetChildRows(this.PolygonTable.ChildRelations[0]);
+                                if (pointRows.Length == 0) continue;
                                 DataRelation relation = pointRows[0].Table.ChildRelations[0];
                                 verticesPerShape.Add(pointRows.Length + 1);
                                 foreach (DataRow pointRow in pointRows) {
@@ -760,7 +770,9 @@ namespace Graphing {
                             bool hasRotation = this.LabelTable.Columns.IndexOf("rotation") >= 0;
                             if (this._textMeshs != null) {
                                 for (int j = 0; j < this._textMeshs.Length; j++) {
-                                    this._textMeshs[j].Dispose();
+                                    if (this._textMeshs[j] != null) {
+                                        this._textMeshs[j].Dispose();
+                                    }
                                 }
                                 this._textMeshs = null;
                             }
@@ -1064,6 +1076,10 @@ namespace Graphing {
                     List<GSPoint> points = new List<GSPoint>();
                     foreach (DataRow row in this.PolygonTable.Rows) {
                         DataRow[] rows = row.GetChildRows(this.PolygonTable.ChildRelations[0]);
+                        if (rows.Length == 0) {
+                            graphCount++;
+                            continue;
+                        }
                         DataRelation relation = rows[0].Table.ChildRelations[0];
                         points.Clear();
                         foreach (DataRow row2 in rows) {
