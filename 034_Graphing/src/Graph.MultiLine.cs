@@ -90,7 +90,7 @@ namespace Graphing
                     _vertexBufferMain = null;
                 }
 
-                _vertexBufferMain = new VertexBuffer(_graphDisplay.DrawArgs._device, Utility.SizeOf(typeof(PositionColored), this.TotalPointCount), Usage.Dynamic, PositionColored.Format, Pool.Default);
+                _vertexBufferMain = new VertexBuffer(_graphDisplay.DrawArgs._device, Utility.SizeOf(typeof(PositionColored), Math.Max(this.TotalPointCount, 1)), Usage.Dynamic, PositionColored.Format, Pool.Default);
                 
                 // Fill vertex buffer
                 OnCreateMainVertexBuffer(_vertexBufferMain, null);

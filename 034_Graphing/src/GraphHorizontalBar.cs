@@ -148,7 +148,7 @@ namespace Graphing
                 }
                 // The buffer holds Count * 5 vertices. Render issues one draw per point, so Count
                 // must not change between this allocation and Render.
-                _vertexBufferMain = new VertexBuffer(_graphDisplay.DrawArgs._device, Utility.SizeOf(typeof(PositionColored), Count * POINTS_PER_BAR), Usage.Dynamic, VertexFormat.Diffuse | VertexFormat.Position, Pool.Default);
+                _vertexBufferMain = new VertexBuffer(_graphDisplay.DrawArgs._device, Utility.SizeOf(typeof(PositionColored), Math.Max(Count * POINTS_PER_BAR, 1)), Usage.Dynamic, VertexFormat.Diffuse | VertexFormat.Position, Pool.Default);
                 OnCreateMainVertexBuffer(_vertexBufferMain, null);
             }
             else

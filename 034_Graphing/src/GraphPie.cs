@@ -267,7 +267,7 @@ namespace Graphing
 				_nLastVertexCount = vertexCount;
 				_vertexBufferMain = new VertexBuffer(
 					_graphDisplay.DrawArgs._device,
-					Utility.SizeOf(typeof(PositionColored), vertexCount),
+					Utility.SizeOf(typeof(PositionColored), Math.Max(vertexCount, 1)),
 					Usage.Dynamic,
 					VertexFormat.Position | VertexFormat.Diffuse,
 					Pool.Default );
@@ -612,7 +612,7 @@ namespace Graphing
 			if (Count < 1)
 				return 0;
 
-			DataStream data = _vertexBufferMain.Lock(0, 0, LockFlags.Discard);
+			DataStream data = _vertexBufferMain.Lock(0, 0, LockFlags.ReadOnly);
 			try
 			{
 				point = new PositionColored();

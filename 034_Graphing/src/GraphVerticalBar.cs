@@ -136,7 +136,7 @@ namespace Graphing
 					_vertexBufferMain.Dispose();
 					_vertexBufferMain = null;
 				}
-				_vertexBufferMain = new VertexBuffer(_graphDisplay.DrawArgs._device, Utility.SizeOf(typeof(PositionColored), Count * POINTS_PER_BAR), Usage.Dynamic, VertexFormat.Position | VertexFormat.Diffuse, Pool.Default);
+				_vertexBufferMain = new VertexBuffer(_graphDisplay.DrawArgs._device, Utility.SizeOf(typeof(PositionColored), Math.Max(Count * POINTS_PER_BAR, 1)), Usage.Dynamic, VertexFormat.Position | VertexFormat.Diffuse, Pool.Default);
 				OnCreateMainVertexBuffer(_vertexBufferMain, null);
 				return;
 			}

@@ -280,7 +280,7 @@ namespace Graphing
 
                 // 5 vertexs per bar
                 _vertexBufferMain = new VertexBuffer(_graphDisplay.DrawArgs._device,
-                    Utility.SizeOf(typeof (PositionColored), Count * 5),
+                    Utility.SizeOf(typeof (PositionColored), Math.Max(Count * 5, 1)),
                                                      Usage.Dynamic,
                                                      PositionColored.Format, Pool.Default);
                 OnCreateMainVertexBuffer(_vertexBufferMain, null);

@@ -105,6 +105,32 @@ namespace Galrono.Tests.GraphingAppTests
         }
 
         [Fact]
+        public void ARoseOfTextGroupsExports()
+        {
+            System.Data.DataTable table = new System.Data.DataTable("Logged");
+            table.Columns.Add("Rock", typeof(string));
+            foreach (string rock in new[] { "Granite", "Basalt", "Granite" })
+                table.Rows.Add(rock);
+            DataManager.Instance.OpenDataTable(table, null);
+            IGraph rose = Drawn(GraphFactory.NewRose(null, false, new GraphAxisAssignment("Logged", "Rock", "")));
+
+            Assert.Null(Record.Exception(() => rose.Export(new Galrono.Tests.GraphicsStreamTests.Recorder())));
+        }
+
+        [Fact]
+        public void GraphsOfAnEmptyTableDrawNothingWithoutFailing()
+        {
+            System.Data.DataTable table = new System.Data.DataTable("Empty");
+            table.Columns.Add("Au", typeof(double));
+            DataManager.Instance.OpenDataTable(table, null);
+            GraphAxisAssignment au = new GraphAxisAssignment("Empty", "Au", "");
+
+            Assert.Equal(0, Drawn(GraphFactory.NewPie(null, false, au)).DataSource.Count);
+            Assert.Equal(0, Drawn(GraphFactory.NewClock(null, false, new GraphAxisAssignment("Empty", "Au", "Au"))).DataSource.Count);
+            Assert.Equal(0, Drawn(GraphFactory.NewVerticalHistogram(null, false, au)).DataSource.Count);
+        }
+
+        [Fact]
         public void XamlExportHoldsTheGraphsPointsAndItsAxes()
         {
             OpenDrilled();
