@@ -119,6 +119,8 @@ namespace Graphing
 
 				_nLastVertexCount = nVertexCount;
 
+				if( nVertexCount > 0 )
+				{
 				_vertexBufferMain = new VertexBuffer
 				(
 					_graphDisplay.DrawArgs._device,
@@ -130,6 +132,7 @@ namespace Graphing
 
 				// Now fill the vertexBuffer with the correct data. Recursive - so we don't instantiate extra buffer
 				this.OnCreateMainVertexBuffer( _vertexBufferMain, null );
+				}
 				// The recursive call has already filled the new buffer, so nothing is left to do
 				// here.
 				return;
@@ -397,11 +400,11 @@ namespace Graphing
         public override bool DataBounds( out double dMinX, out double dMinY, out double dMinZ, out double dMaxX, out double dMaxY, out double dMaxZ )
         {
 
-            dMinX = _offsetX;
-            dMinY = _offsetY;
+            dMinX = _offsetX * _scaleX;
+            dMinY = _offsetY * _scaleY;
             dMinZ = _offsetZ;
-            dMaxX = _offsetX + SIZE_X * _scaleX;
-            dMaxY = _offsetY + SIZE_Y * _scaleY;
+            dMaxX = ( _offsetX + SIZE_X ) * _scaleX;
+            dMaxY = ( _offsetY + SIZE_Y ) * _scaleY;
             dMaxZ = _offsetZ;
             return true;
         } // . DataBounds
