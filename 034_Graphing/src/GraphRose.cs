@@ -551,11 +551,11 @@ namespace Graphing
                 radiusScaled = radius / radiusMax;
                 radiusScaled = this._fRadius * radiusScaled;
 
-                if (point != null)
+                float groupDeg;
+                if (point != null && float.TryParse(point.GroupDescription, out groupDeg))
                 {
-                    // Unlike the buffer builders, this parses the group description directly
-                    // instead of using TryParse.
-                    pieDeg = float.Parse(point.GroupDescription);
+                    // As in the buffer builders, a numeric group description sets the start angle.
+                    pieDeg = groupDeg;
                     pieDeg = Utilities.NorthBasedDegToMathBasedDeg(pieDeg);
                 }
                 pieDeg = ComputePieCoords(degSize, out xVertices, out yVertices, out zVertices, pieDeg, radiusScaled, this._fDisplaceRadius, this.Clockwise);
