@@ -100,14 +100,14 @@ namespace Graphing
 				if (_points == null)
 					return;
 				// Only polygons with more than three points are triangulated; a failed ear-cut
-				// drops the whole buffer, not just the fill.
+				// drops only the fill and keeps the outline.
+				_triangulation = null;
 				if (_points.Length > 3)
 				{
 					_triangulation = new PolygonTriangulation(_points);
 					if (!_triangulation.CutEar())
 					{
 						_triangulation = null;
-						return;
 					}
 				}
 				// Count is zero for a null triangulation with no points, so nothing is allocated.
@@ -224,7 +224,7 @@ namespace Graphing
 		{
 			Device dev = drawArgs._device;
 
-			if (_vertexBufferMain == null)
+			if (_vertexBufferMain == null || _points == null)
 			{
 				return;
 			}			
