@@ -250,8 +250,8 @@ namespace Graphing
 
                     foreach (IPointData data in _dataSourcePointOrCache.Selected)
                     {
-                        // pos is never incremented, so this guard always passes. The buffer size
-                        // relies on Selected not growing between allocation and this fill.
+                        // Writes stop at the bar count the buffer was sized for, in case the
+                        // selection grew since allocation.
                         if (pos < count)
                         {
                             point = GetPointXYZByKey(data.Key, out x, out y, out z);
@@ -266,6 +266,7 @@ namespace Graphing
                             {
                                 stream.Write(bar[i]);
                             }
+                            pos += POINTS_PER_BAR;
                         }
                     }
                 }

@@ -416,6 +416,7 @@ namespace Graphing
                             {
                                 stream.Write(bar[i]);
                             }
+                            pos += POINTS_PER_BAR;
                         }
                     }
 

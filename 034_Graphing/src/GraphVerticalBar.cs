@@ -235,6 +235,7 @@ namespace Graphing
 						{
 							gs.Write(vertex[jj]);
 						}
+						count += POINTS_PER_BAR;
 					}
 				}
 
@@ -315,16 +316,19 @@ namespace Graphing
 				for (int i = 0; i < Count; i++)
 				{
 					pnt = GetPointXYZ(i, out fX, out fY, out fZ);
-					// Corners use the unscaled half size and the raw X value, unlike the 2D test,
-					// which uses spacing and _scaleX.
-					SetVertex(ref vertexPosition, fX - _fHalfSize, fY, fZ);
+					float xVar, yVar, zVar;
+					PointData_GetPointXYZ_Fixed(pnt, out xVar, out yVar, out zVar);
+					// Corners use the same position, scaled half size and baseline as the drawn bar.
+					fX = xVar * _fSpacing * _scaleX + _offsetX;
+					float halfWidth = _fHalfSize * _scaleX;
+					SetVertex(ref vertexPosition, fX - halfWidth, fY, fZ);
 					vertexPosition = SlimDX.Vector3.Project(vertexPosition,
 						viewport.X, viewport.Y,
 						viewport.Width, viewport.Height,
 						viewport.MinZ, viewport.MaxZ, wvp);
 					screenBox.X = vertexPosition.X;
 					screenBox.Y = vertexPosition.Y;
-					SetVertex(ref vertexPosition, fX + _fHalfSize, 0, fZ);
+					SetVertex(ref vertexPosition, fX + halfWidth, _offsetY, fZ);
 					vertexPosition = SlimDX.Vector3.Project(vertexPosition,
 						viewport.X, viewport.Y,
 						viewport.Width, viewport.Height,

@@ -460,6 +460,7 @@ namespace Graphing
                         {
                             stream.Write(vertexs[j]);
                         }
+                        selCount += 5;
                     }
                 }
                 finally
