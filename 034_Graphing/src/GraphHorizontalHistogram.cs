@@ -76,9 +76,7 @@ namespace Graphing
         {
             get
             {
-                // This casts without a null check, so a creator returning null for "Cumulative"
-                // throws here, unlike Frequency.
-                return (PointCreator != null) && ((bool)PointCreator.GetProperty("Cumulative"));
+                return (PointCreator != null) && true.Equals(PointCreator.GetProperty("Cumulative"));
             }
             set
             {

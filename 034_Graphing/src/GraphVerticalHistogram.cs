@@ -86,7 +86,7 @@ namespace Graphing
 
         public bool Cumulative
         {
-            get { return PointCreator != null && (bool) PointCreator.GetProperty("Cumulative"); }
+            get { return PointCreator != null && true.Equals(PointCreator.GetProperty("Cumulative")); }
             set
             {
                 if (PointCreator != null)
