@@ -388,9 +388,13 @@ namespace Galrono.Graph.PointData
 						{
 							// When the point sets run out, loadSource keeps the last one, so the
 							// bins of any extra sources are applied to those same points.
-							if (pointsToColor.Length > currentPointToColor) 
+							if (pointsToColor.Length > dataSource) 
 							{
-								loadSource = pointsToColor[currentPointToColor];
+								loadSource = pointsToColor[dataSource];
+							}
+							else
+							{
+								loadSource = pointsToColor[pointsToColor.Length -1];
 							}
 							// Only a null entry in pointsToColor stops the loop, leaving the
 							// remaining sources unread.
