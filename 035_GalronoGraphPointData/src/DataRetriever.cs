@@ -98,7 +98,7 @@ namespace Galrono.Graph.PointData
 			}
 		}
 		/// <summary>
-		/// Opens the connection here. Close disposes the command and the adapter but never closes
+		/// Opens the connection here. Close disposes the command and the adapter and closes
 		/// this connection.
 		/// </summary>
 		public DataRetriever(DbProviderFactory dbProvider, string connectionString, string tableName)
@@ -130,6 +130,10 @@ namespace Galrono.Graph.PointData
 		{
             if (this._command != null)
             {
+                if (this._command.Connection != null)
+                {
+                    this._command.Connection.Close();
+                }
                 this._command.Dispose();
                 this._command = null;
             }
