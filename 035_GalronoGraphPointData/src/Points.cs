@@ -435,7 +435,8 @@ namespace Galrono.Graph.PointData
             set
             {
                 UnhookPoint(_list.Values[index]);
-                _list.Values[index] = value;
+                _list.RemoveAt(index);
+                _list.Add(value.Key, value);
                 HookPoint(value);   // Hooks will set selected flag
             }
         }
@@ -570,7 +571,7 @@ namespace Galrono.Graph.PointData
                     {
                         // The first point alone decides the type. Every point is then written with
                         // that type's serializer.
-                        string underlyingType = this[0].GetType().ToString();
+                        string underlyingType = _list.Values[0].GetType().ToString();
                         strSerializer.Serialize(xmWriter, underlyingType);
 
                         if (underlyingType == typeof(DetachedPointData).ToString())
@@ -578,9 +579,9 @@ namespace Galrono.Graph.PointData
                             var ptSerializer = new System.Xml.Serialization.XmlSerializer(typeof(DetachedPointData));
                             for (int i = 0; i < this.Count; i++)
                             {
-                                // Points are written through the indexer, so when Order is set
-                                // they come out in Order sequence.
-                                ptSerializer.Serialize(xmWriter, this[i]);
+                                // Points are written in key order. Order is saved separately
+                                // below.
+                                ptSerializer.Serialize(xmWriter, _list.Values[i]);
                             }
                         }
                         else if (underlyingType == typeof(WrappedPointData).ToString())
@@ -588,7 +589,7 @@ namespace Galrono.Graph.PointData
                             var ptSerializer = new System.Xml.Serialization.XmlSerializer(typeof(WrappedPointData));
                             for (int i = 0; i < this.Count; i++)
                             {
-                                ptSerializer.Serialize(xmWriter, this[i]);
+                                ptSerializer.Serialize(xmWriter, _list.Values[i]);
                             }
                         }
                         else
@@ -706,6 +707,7 @@ namespace Galrono.Graph.PointData
                         // Version 1.2 adds Order after the points. It is assigned to the field
                         // directly, so OnLocationChanged is not raised.
                         case ("1.2"):
+                        if (pointCount > 0)
                         {
                             //Check the Underlying Type of points
                             string underlyingType = (string)strSerializer.Deserialize(xmlReader);
@@ -729,7 +731,7 @@ namespace Galrono.Graph.PointData
                                     this.Add(basePoint);
                                 }
                             }
-                            else // _list consists of basePoints[index]
+                            else // _list consists of basePoints keys
                             {
                                 if (pointCount > 0)
                                 {
@@ -737,7 +739,7 @@ namespace Galrono.Graph.PointData
 
                                     foreach (int index in indexes)
                                     {
-                                        this.Add(basePoints[index]);
+                                        this.Add(basePoints.GetKey(index));
                                     }
                                 }
                             }
