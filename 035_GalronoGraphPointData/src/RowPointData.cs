@@ -177,6 +177,7 @@ namespace Galrono.Graph.PointData
                     if (_bin != null)
                     {
                         _bin.Remove(this);
+                        _bin.OnBinChanged -= new BinChangedHandler(bin_OnBinChanged);
                     }
 
                     //If any one is listening Let them know the point changed
@@ -195,9 +196,8 @@ namespace Galrono.Graph.PointData
                     if (_bin != null)
                     {
                         _bin.Add(this);
-                        // A handler is added each time the point joins a bin, and none is removed
-                        // when it leaves. Rejoining a bin it was in before therefore subscribes
-                        // again, and a single bin change can raise BinChanged more than once.
+                        // A handler is added each time the point joins a bin, and it is removed
+                        // when the point leaves that bin.
                         _bin.OnBinChanged += new BinChangedHandler(bin_OnBinChanged);
                     }
                 }//else same no need to set
