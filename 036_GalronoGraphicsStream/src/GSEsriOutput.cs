@@ -333,10 +333,15 @@ namespace Galrono.GraphicsStream
                 {
                     intWriteResult = ShapeLib.DBFWriteNULLAttribute(intrHandle, recordNum, i);
                 }
+                else if (t == typeof (short))
+                {
+                    intWriteResult = ShapeLib.DBFWriteIntegerAttribute(intrHandle, recordNum,
+                                                              i, (short)metadata[i]);
+                }
                 else
                 {
-                    // Any other boxed type, such as short, stops the whole row partway, leaving
-                    // earlier columns already written.
+                    // Any other boxed type stops the whole row partway, leaving earlier columns
+                    // already written.
                     throw new ArgumentOutOfRangeException("metadata");
                 }
             }
