@@ -629,6 +629,8 @@ namespace Galrono.GraphicsStream
 			List<IGSPoint> projected_points = new List<IGSPoint>();
 			for (int i = 1; i < points.Length; i++)
 			{
+				p1Clipped = false;
+				p2Clipped = false;
 				pt1.X = points[i - 1].X;
 				pt1.Y = points[i - 1].Y;
 				pt1.Z = points[i - 1].Z;
@@ -702,6 +704,8 @@ namespace Galrono.GraphicsStream
 			List<IGSPoint> projected_points = new List<IGSPoint>();
 			for (int i = 1; i < points.Length; i++)
 			{
+				p1Clipped = false;
+				p2Clipped = false;
 				pt1.X = points[i - 1].X;
 				pt1.Y = points[i - 1].Y;
 				pt1.Z = points[i - 1].Z;
@@ -1429,7 +1433,7 @@ namespace Galrono.GraphicsStream
 		/// </summary>
 		private static void CrossProduct(XYZ p1, XYZ p2, out XYZ p3)
 		{
-			p3.X = p1.X * p2.Z - p1.Z * p2.Y;
+			p3.X = p1.Y * p2.Z - p1.Z * p2.Y;
 			p3.Y = p1.Z * p2.X - p1.X * p2.Z;
 			p3.Z = p1.X * p2.Y - p1.Y * p2.X;
 		}

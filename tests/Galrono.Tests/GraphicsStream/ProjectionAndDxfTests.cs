@@ -89,6 +89,21 @@ namespace Galrono.Tests.GraphicsStreamTests
         }
 
         [Fact]
+        public void Polyline3D_ReportsOnlyTheCutEnd_AndSendsTheRunInsideAsOneLine()
+        {
+            Recorder rec = new Recorder();
+            GSProjectPlane plane = EastSection(rec);
+            List<int> cutEnds = new List<int>();
+            plane.OnLineClipped += (o, e) => cutEnds.Add(e.Index);
+
+            // enters the envelope from 20 south, then runs on inside it
+            Assert.True(plane.Polyline3D(new IGSPoint3D[] { new GSPoint3D(0, -20, 0), new GSPoint3D(20, 0, 0),
+                new GSPoint3D(40, 0, 0), new GSPoint3D(60, 0, 0) }, null));
+            Assert.Equal(new[] { 0 }, cutEnds.ToArray());
+            Assert.Equal(new[] { "Polyline" }, rec.Calls.ToArray());
+        }
+
+        [Fact]
         public void DxfImport_PushesEachEntityDownTheChain_WithWhiteRemapped()
         {
             string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".dxf");
