@@ -952,7 +952,7 @@ namespace Galrono.GraphicsStream
         private void SetPen()
         {
             // Valid for point and line features
-            DXFColor(PenColor.ToArgb());
+            DXFColor(ColorTranslator.ToWin32(PenColor));
         }
 
         /// <summary>
@@ -961,7 +961,7 @@ namespace Galrono.GraphicsStream
         private void SetBrush()
         {
             // Valid for polygon features
-            DXFColor(FillForegroundColor.ToArgb());
+            DXFColor(ColorTranslator.ToWin32(FillForegroundColor));
         }
 
         /// <summary>
@@ -970,7 +970,7 @@ namespace Galrono.GraphicsStream
         private void SetSymbol()
         {
             // Valid for point features
-            DXFColor(SymbolColor.ToArgb());
+            DXFColor(ColorTranslator.ToWin32(SymbolColor));
         }
 
         /// <summary>
