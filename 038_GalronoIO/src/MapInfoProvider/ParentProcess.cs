@@ -80,7 +80,11 @@ namespace Galrono.IO.MapInfoProvider {
 				}
 			} while ((ppid == 0) && (Process32Next(snapshot, ref entry)));
 			if (ppid > 0) {
-				_parentProcess = Process.GetProcessById(ppid);
+				try {
+					_parentProcess = Process.GetProcessById(ppid);
+				} catch (ArgumentException) {
+					// The parent has already exited; Process stays null.
+				}
 			}
 		}
 
