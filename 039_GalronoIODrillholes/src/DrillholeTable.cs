@@ -55,7 +55,15 @@ namespace Galrono.IO.Drillholes
                     DbCommand command = _project.ProjectDatabase.Connection.CreateCommand();
                     System.Collections.Generic.List<Field> fields = new System.Collections.Generic.List<Field>();
                     command.CommandText = Queries.Format("SELECT * FROM {T0}", _name);
+                    bool opened = _project.ProjectDatabase.Connection.State == ConnectionState.Closed;
 
+                    if (opened)
+                    {
+                        _project.ProjectDatabase.Connection.Open();
+                    }
+
+                    try
+                    {
                     using (IDataReader reader = command.ExecuteReader())
                     {
                         Field field;
@@ -66,6 +74,14 @@ namespace Galrono.IO.Drillholes
                             field.Name = reader.GetName(index);
 
                             fields.Add(field);
+                        }
+                    }
+                    }
+                    finally
+                    {
+                        if (opened)
+                        {
+                            _project.ProjectDatabase.Connection.Close();
                         }
                     }
 
@@ -159,6 +175,8 @@ namespace Galrono.IO.Drillholes
 
             _project.ProjectDatabase.Connection.Open();
 
+            try
+            {
             using (IDataReader reader = command.ExecuteReader())
             {
                 while (reader.Read())
@@ -173,8 +191,11 @@ namespace Galrono.IO.Drillholes
                     }
                 }
             }
-
-            _project.ProjectDatabase.Connection.Close();
+            }
+            finally
+            {
+                _project.ProjectDatabase.Connection.Close();
+            }
 
             return values.ToArray();
         }
