@@ -721,6 +721,9 @@ namespace Galrono.IO.Drillholes
                     LoadDrillholeSurfaceTable(surfaceTable);
             }
 
+            if (_polygonTable != null)
+                LoadDrillholeGeologyPlanTable(_polygonTable);
+
             if (_topographyTable != null)
             {
                 // The collar table is passed, not _topographyTable, so the topography Z column
@@ -1351,13 +1354,13 @@ namespace Galrono.IO.Drillholes
                     }
 
                     // The stored number is one-based, so column 2 in another table selects
-                    // FieldNames[1] here. There is no check that the number is within this table's
-                    // FieldNames length.
-                    if (string.IsNullOrEmpty(strHoleIDField) && holeIdCol > 0)
+                    // FieldNames[1] here. A number beyond this table's FieldNames length is
+                    // ignored.
+                    if (string.IsNullOrEmpty(strHoleIDField) && holeIdCol > 0 && holeIdCol <= assayTable.FieldNames.Length)
                         strHoleIDField = assayTable.FieldNames[holeIdCol - 1];
-                    if (string.IsNullOrEmpty(strFromField) && fromCol > 0)
+                    if (string.IsNullOrEmpty(strFromField) && fromCol > 0 && fromCol <= assayTable.FieldNames.Length)
                         strFromField = assayTable.FieldNames[fromCol - 1];
-                    if (string.IsNullOrEmpty(strToField) && toCol > 0)
+                    if (string.IsNullOrEmpty(strToField) && toCol > 0 && toCol <= assayTable.FieldNames.Length)
                         strToField = assayTable.FieldNames[toCol - 1];
 
                     if (!string.IsNullOrEmpty(strHoleIDField) && !string.IsNullOrEmpty(strFromField) && !string.IsNullOrEmpty(strToField))
