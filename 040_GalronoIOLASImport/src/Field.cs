@@ -38,7 +38,7 @@ namespace Galrono.IO.LASImport
         public bool _isRequired;
 
         private string _name;
-        internal Dictionary<string,bool> _validProperties;
+        internal Dictionary<string,bool> _validProperties = new Dictionary<string, bool>();
         public Field() { }
 
         public Field(string name, string dataType) : this(name, dataType, "",false) { }
@@ -156,7 +156,7 @@ namespace Galrono.IO.LASImport
         {
             if (other == null) return false;
             else
-                return this.Equals((IField)other);
+                return this.Equals(other as IField);
         }
 
         public bool Equals(IField other)
@@ -175,10 +175,9 @@ namespace Galrono.IO.LASImport
         public override int GetHashCode()
         {
             int result = 17;
-            result = base.GetHashCode();
-            if (DataType != null) result = result * 23 + DataType.GetHashCode();
-            if (Size != null) result = result * 23 + Size.GetHashCode();
-            if (Name != null) result = result * 23 + Name.GetHashCode();
+            if (DataType != null) result = result * 23 + StringComparer.CurrentCultureIgnoreCase.GetHashCode(DataType);
+            if (Size != null) result = result * 23 + StringComparer.CurrentCultureIgnoreCase.GetHashCode(Size);
+            if (Name != null) result = result * 23 + StringComparer.CurrentCultureIgnoreCase.GetHashCode(Name);
             return result;
         }
 
