@@ -406,8 +406,10 @@ namespace Galrono.IO.LASImport
                         }
                         break;
                 }
+                bool wasDirty = _isDirty;
                 _validProperties[columnName] = string.IsNullOrEmpty(result);
                 ValidateProperties();
+                _isDirty = wasDirty;
                 return result;
             }
         }
