@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
@@ -10,7 +11,7 @@ namespace Galrono.StylesLibrary.BaseLibrary
     /// Tracks removed items apart from the bound list, so changes can be collected after they leave
     /// the grid.
     /// </summary>
-    public class StylesCollection<T> : BindingList<T>,ITypedList where T : StyleBase
+    public class StylesCollection<T> : BindingList<T>,IList,ITypedList where T : StyleBase
     {
         PropertyDescriptorCollection properties;
         private List<T> _deletedItems;

@@ -98,6 +98,19 @@ namespace Galrono.Tests.StylesLibrary
         }
 
         [Fact]
+        public void StylesCollection_ARowDeletedInTheGridIsReportedAsDeleted()
+        {
+            StylesCollection<StyleBase> styles = new StylesCollection<StyleBase>();
+            styles.Add(new LineStyle("A", "", 1, 2, 0, false, ""));
+            styles.Add(new LineStyle("B", "", 1, 2, 0, false, ""));
+
+            new System.Windows.Forms.BindingSource { DataSource = styles }.RemoveAt(0);
+
+            Assert.Equal(EntityObjectBase.EntityStateType.Deleted, styles.GetChanges().Single().EntityState);
+            Assert.Equal(1, styles.Single().Id);
+        }
+
+        [Fact]
         public void StyleComparer_FindsDuplicateDescriptionsIgnoringCase()
         {
             StyleBase[] incoming = { new LineStyle("Road", "", 1, 2, 0, true, ""), new LineStyle("ROAD", "", 2, 2, 0, true, ""), new LineStyle("Track", "", 1, 2, 0, true, "") };
