@@ -307,7 +307,7 @@ namespace Galrono.StylesLibrary.Factory
                                             if (isText)
                                             {
                                                 legendRow[LUTCOL_TEXT_VALUE] = colourCart[0].Trim(crStrip);
-                                                legendRow[LUTCOL_FOREGROUND] = BGRToRGB(Convert.ToInt32(colourCart[2]));
+                                                legendRow[LUTCOL_FOREGROUND] = colourCart[2] == "4278190080" ? -1 : BGRToRGB(Convert.ToInt32(colourCart[2]));
                                                 if (colourCart[3] == "4278190080")
                                                 {
                                                     legendRow[LUTCOL_BACKGROUND] = -1;
@@ -321,7 +321,7 @@ namespace Galrono.StylesLibrary.Factory
                                                 if (colourCart[6] == "0")
                                                     colourCart[6] = "1";
                                                 legendRow[LUTCOL_FILLPATTERN] = Convert.ToInt32(colourCart[4]);
-                                                legendRow[LUTCOL_PENCOLOR] = BGRToRGB(Convert.ToInt32(colourCart[5]));
+                                                legendRow[LUTCOL_PENCOLOR] = colourCart[5] == "4278190080" ? -1 : BGRToRGB(Convert.ToInt32(colourCart[5]));
                                                 legendRow[LUTCOL_PENSTYLE] = Convert.ToInt32(colourCart[6]);
                                                 legendRow[LUTCOL_PENPATTERN] = Convert.ToDouble(colourCart[7]);
                                             }
@@ -332,7 +332,7 @@ namespace Galrono.StylesLibrary.Factory
                                                 // current culture.
                                                 legendRow[LUTCOL_NUMERIC_FROM] = Convert.ToDouble(colourCart[0].Trim(crStrip), CultureInfo.InvariantCulture);
                                                 legendRow[LUTCOL_NUMERIC_TO] = Convert.ToDouble(colourCart[1].Trim(crStrip), CultureInfo.InvariantCulture);
-                                                legendRow[LUTCOL_FOREGROUND] = BGRToRGB(Convert.ToInt32(colourCart[4]));
+                                                legendRow[LUTCOL_FOREGROUND] = colourCart[4] == "4278190080" ? -1 : BGRToRGB(Convert.ToInt32(colourCart[4]));
                                                 if (colourCart[5] == "4278190080")
                                                 {
                                                     legendRow[LUTCOL_BACKGROUND] = -1;
@@ -344,7 +344,7 @@ namespace Galrono.StylesLibrary.Factory
                                                 if (colourCart[6] == "0")
                                                     colourCart[6] = "1";
                                                 legendRow[LUTCOL_FILLPATTERN] = Convert.ToInt32(colourCart[6]);
-                                                legendRow[LUTCOL_PENCOLOR] = BGRToRGB(Convert.ToInt32(colourCart[7]));
+                                                legendRow[LUTCOL_PENCOLOR] = colourCart[7] == "4278190080" ? -1 : BGRToRGB(Convert.ToInt32(colourCart[7]));
                                                 legendRow[LUTCOL_PENSTYLE] = Convert.ToInt32(colourCart[8]);
                                                 legendRow[LUTCOL_PENPATTERN] = Convert.ToDouble(colourCart[9]);
                                             }

@@ -69,6 +69,7 @@ namespace Galrono.Tests.PicklistManagerTests
             {
                 new PolygonStyle("Granite", "", 2, Color.FromArgb(0, 255, 0, 0).ToArgb(), -1, 1, 2, Color.FromArgb(0, 0, 0, 255).ToArgb(), true, ""),
                 new PolygonStyle("Basalt", "", 5, Color.FromArgb(0, 0, 128, 0).ToArgb(), Color.FromArgb(0, 255, 255, 0).ToArgb(), 1, 2, 0, true, ""),
+                new PolygonStyle("Chert", "", 1, -1, -1, 1, 2, -1, true, ""),
             };
             using (ExportLEG export = new ExportLEG(styles, "Rocks"))
             {
@@ -81,8 +82,8 @@ namespace Galrono.Tests.PicklistManagerTests
             List<PolygonStyle> read = NewLegend().ReadLegFormat(Path.Combine(_folder, "Rocks.leg"), out duplicates).ToList();
 
             Assert.Empty(duplicates);
-            Assert.Equal(new[] { "Granite", "Basalt" }, read.Select(s => s.Description));
-            Assert.Equal(new[] { 2, 5 }, read.Select(s => s.Pattern));
+            Assert.Equal(new[] { "Granite", "Basalt", "Chert" }, read.Select(s => s.Description));
+            Assert.Equal(new[] { 2, 5, 1 }, read.Select(s => s.Pattern));
             Assert.Equal(styles.Select(s => s.ForeColour & 0xFFFFFF), read.Select(s => s.ForeColour & 0xFFFFFF));
         }
 
