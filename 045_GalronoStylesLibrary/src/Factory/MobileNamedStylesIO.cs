@@ -259,7 +259,7 @@ namespace Galrono.StylesLibrary.Factory
 					 from object cell in dr.ItemArray
 					 select cell is int
 						 ? cell.ToString()
-						 : "\"" + cell.ToString() + "\""
+						 : "\"" + cell.ToString().Replace("\"", "\"\"") + "\""
 					);
 			}
 		}
