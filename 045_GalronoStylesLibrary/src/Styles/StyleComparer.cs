@@ -79,7 +79,7 @@ namespace Galrono.StylesLibrary.Styles
             {
                 // Except also removes repeats within thatList, keeping the first, so two incoming
                 // styles with the same description yield one new style.
-                newStyles = thatList.Except(thisList, new StyleEqualityComparer()).ToList();
+                newStyles = thatList.Except(thisList ?? Enumerable.Empty<StyleBase>(), new StyleEqualityComparer()).ToList();
                 if (newStyles != null && newStyles.Any())
                 {
                     // OrderBy is deferred: appendStyles is re-evaluated on each enumeration, and
