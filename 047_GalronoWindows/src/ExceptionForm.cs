@@ -206,7 +206,7 @@ namespace Galrono.Windows
 
 				// Write the namespace, class and method
 				String sClass, sMethod;
-				sClass = sf.GetMethod().DeclaringType.ToString();
+				sClass = Convert.ToString(sf.GetMethod().DeclaringType);
 				if(!String.IsNullOrEmpty(sClass))
                     sb.Append("   at " + sClass);
 				sMethod = sf.GetMethod().Name;
