@@ -179,16 +179,17 @@ namespace Galrono.Windows.Forms
 			{
 				listBoxSelected.Items.Remove(item);
 				listBoxUnSelected.Items.Add(item);
-				return false;
+				return true;
 			}
 
-			return true;
+			return false;
 		}
 
 		public bool MoveSelectedSelectedItemUp()
 		{
 			object item = Selected_SelectedItem;
-			if (item == null)
+			// A sorted list puts items back in sorted order, so no move is possible.
+			if (item == null || listBoxSelected.Sorted)
 				return false;
 
 			// The swap is done on a copy and written back through SelectedItems. That setter
@@ -219,7 +220,8 @@ namespace Galrono.Windows.Forms
 		public bool MoveSelectedSelectedItemDown()
 		{
 			object item = Selected_SelectedItem;
-			if (item == null)
+			// A sorted list puts items back in sorted order, so no move is possible.
+			if (item == null || listBoxSelected.Sorted)
 				return false;
 
 			object[] items = SelectedItems;
