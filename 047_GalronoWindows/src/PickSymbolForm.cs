@@ -84,10 +84,8 @@ namespace Galrono.Windows
         {
             get
             {
-                // The cast keeps only the low byte, and Encoding.ASCII turns bytes above 127 into
-                // '?'.
-                byte[] byData = { (byte)_nChar };
-                return System.Text.Encoding.ASCII.GetString(byData);
+                // The code becomes the same character the list shows for it.
+                return Convert.ToChar(_nChar).ToString();
             }
         }
         /// <summary>
