@@ -202,6 +202,8 @@ namespace Galrono.Windows.Drillhole
         /// </summary>
         public BaseLogLayoutPanel()
         {
+            InitializeComponent();
+
             _mainTitleAlign = ContentAlignment.MiddleCenter;
             _columnTitleAlign = ContentAlignment.MiddleCenter;
 
