@@ -192,7 +192,8 @@ namespace Galrono.Windows.Drillhole
                         case "Locked":
                             break;
                         case "Bounds":
-                            SetControlPreferedSize(layoutEventArgs.AffectedControl);
+                            if (layoutEventArgs.AffectedControl != c)
+                                SetControlPreferedSize(layoutEventArgs.AffectedControl);
                             break;
                     }
                 }
@@ -279,7 +280,10 @@ namespace Galrono.Windows.Drillhole
             }
 
             // compute new bounds for  control
-            Rectangle newBounds = new Rectangle(nextControlLocation, new Size(nNewWidth, nNewHeight));
+            Size newSize = (_orientation == Orientation.Vertical)
+                ? new Size(nNewWidth, nNewHeight - (c.Margin.Top + c.Margin.Bottom))
+                : new Size(nNewWidth - (c.Margin.Left + c.Margin.Right), nNewHeight);
+            Rectangle newBounds = new Rectangle(nextControlLocation, newSize);
 
             return newBounds;
         }
