@@ -86,7 +86,7 @@ namespace Galrono.Windows.Drillhole
       string[] parts = filenameAndScheme.Split(';');
       if (parts.Length > 0)
       {
-        filename = parts[0];
+        filename = parts[0].Trim();
         if (parts.Length > 1)
           scheme = parts[1];
 
@@ -130,15 +130,16 @@ namespace Galrono.Windows.Drillhole
     }
 
     /// <summary>
-    /// The file stores colours as 0x00BBGGRR integers. Swapping R and B gives 0xFFRRGGBB. Example:
-    /// 255 (pure red in the file) becomes FF FF 00 00.
+    /// The file stores colours as 0x00BBGGRR integers. Swapping R and B gives 0x00RRGGBB. Example:
+    /// 255 (pure red in the file) becomes 00 FF 00 00.
     /// </summary>
     private static int BGRToRGB(int color)
     {
       Color cl = Color.FromArgb(color);
-      // The three-argument FromArgb sets alpha to 255. Because of that, -1 never survives this
-      // conversion, and the -1 transparency checks at draw time only catch values stored directly.
-      return Color.FromArgb(cl.B, cl.G, cl.R).ToArgb();
+      // The three-argument FromArgb sets alpha to 255, and the mask clears it again. Because of
+      // that, -1 never comes out of this conversion, and the -1 transparency checks at draw time
+      // only catch values stored directly.
+      return Color.FromArgb(cl.B, cl.G, cl.R).ToArgb() & 0x00FFFFFF;
     }
 
     /// <summary>
@@ -227,17 +228,23 @@ LEG
       string boolName = scheme;
 
       // Lines are split on '=', so the key decides the handling. A line with one part is either a
-      // closing brace or a data row inside LEG. A line with two parts is a header setting. Text
-      // rows and lines with several '=' signs have three or more parts and hit no case.
+      // closing brace or a data row inside LEG. A line with two parts is a header setting. Inside
+      // LEG a text legend's lines are kept whole as one part, since their rows contain '='. Other
+      // lines with several '=' signs have three or more parts and hit no case.
       foreach (string line in lines)
       {
         string[] items = line.Split(eqSpliter);
+        if (boolHasLeg && boolIsText && items.Length > 1)
+          items = new string[] { line };
         string key = items[0].Trim();
         switch (items.Length)
         {
           case 1:
             switch (key)
             {
+              case "LEG":
+                boolHasLeg = true;
+                break;
               case "}":
                 // }
                 if (boolHasLeg)
@@ -274,17 +281,17 @@ LEG
                       // 4278190080 is matched as text because it exceeds Int32.MaxValue and
                       // Convert.ToInt32 would throw on it.
                       if (parms[2] == "4278190080")
-                        row[LUTCOL_FOREGROUND] = Color.Transparent.ToArgb();
+                        row[LUTCOL_FOREGROUND] = -1;
                       else
                         row[LUTCOL_FOREGROUND] = BGRToRGB(Convert.ToInt32(parms[2]));
 
                       if (parms[3] == "4278190080")
-                        row[LUTCOL_BACKGROUND] = Color.Transparent.ToArgb();
+                        row[LUTCOL_BACKGROUND] = -1;
                       else
                         row[LUTCOL_BACKGROUND] = BGRToRGB(Convert.ToInt32(parms[3]));
 
                       // A style of 0 is forced to 1 before it is stored as P_Psty. In the numeric
-                      // branch the same check moves field 6 to 1 before it becomes the fill
+                      // branch the same check moves field 4 to 1 before it becomes the fill
                       // pattern.
                       if (parms[6] == "0")
                         parms[6] = "1";
@@ -292,7 +299,7 @@ LEG
                       row[LUTCOL_FILLPATTERN] = Convert.ToInt32(parms[4]);
 
                       if (parms[5] == "4278190080")
-                        row[LUTCOL_PENCOLOR] = Color.Transparent.ToArgb();
+                        row[LUTCOL_PENCOLOR] = -1;
                       else
                         row[LUTCOL_PENCOLOR] = BGRToRGB(Convert.ToInt32(parms[5]));
 
@@ -305,28 +312,28 @@ LEG
                       row[LUTCOL_NUMERIC_FROM] = Convert.ToDouble(parms[0].Trim(quoteChar), System.Globalization.CultureInfo.InvariantCulture);
                       row[LUTCOL_NUMERIC_TO] = Convert.ToDouble(parms[1].Trim(quoteChar), System.Globalization.CultureInfo.InvariantCulture);
 
-                      if (parms[4] == "4278190080")
-                        row[LUTCOL_FOREGROUND] = Color.Transparent.ToArgb();
+                      if (parms[2] == "4278190080")
+                        row[LUTCOL_FOREGROUND] = -1;
                       else
-                        row[LUTCOL_FOREGROUND] = BGRToRGB(Convert.ToInt32(parms[4]));
+                        row[LUTCOL_FOREGROUND] = BGRToRGB(Convert.ToInt32(parms[2]));
+
+                      if (parms[3] == "4278190080")
+                        row[LUTCOL_BACKGROUND] = -1;
+                      else
+                        row[LUTCOL_BACKGROUND] = BGRToRGB(Convert.ToInt32(parms[3]));
+
+                      if (parms[4] == "0")
+                        parms[4] = "1";
+
+                      row[LUTCOL_FILLPATTERN] = Convert.ToInt32(parms[4]);
 
                       if (parms[5] == "4278190080")
-                        row[LUTCOL_BACKGROUND] = Color.Transparent.ToArgb();
+                        row[LUTCOL_PENCOLOR] = -1;
                       else
-                        row[LUTCOL_BACKGROUND] = BGRToRGB(Convert.ToInt32(parms[5]));
+                        row[LUTCOL_PENCOLOR] = BGRToRGB(Convert.ToInt32(parms[5]));
 
-                      if (parms[6] == "0")
-                        parms[6] = "1";
-
-                      row[LUTCOL_FILLPATTERN] = Convert.ToInt32(parms[6]);
-
-                      if (parms[7] == "4278190080")
-                        row[LUTCOL_PENCOLOR] = Color.Transparent.ToArgb();
-                      else
-                        row[LUTCOL_PENCOLOR] = BGRToRGB(Convert.ToInt32(parms[7]));
-
-                      row[LUTCOL_PENSTYLE] = Convert.ToInt32(parms[8]);
-                      row[LUTCOL_PENPATTERN] = Convert.ToInt32(parms[9]);
+                      row[LUTCOL_PENSTYLE] = Convert.ToInt32(parms[6]);
+                      row[LUTCOL_PENPATTERN] = Convert.ToInt32(parms[7]);
                     }
 
                     // Every row is tagged with the legend's Name header if one was read, otherwise

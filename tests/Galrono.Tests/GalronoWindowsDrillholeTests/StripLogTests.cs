@@ -1,6 +1,9 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Data;
 using System.Drawing;
+using System.IO;
+using System.Linq;
 using Galrono.Windows.Drillhole;
 using Xunit;
 
@@ -37,6 +40,20 @@ namespace Galrono.Tests.GalronoWindowsDrillholeTests
             Assert.True(gs.Lines > 2);
             Assert.Contains("Depth", gs.Texts.Keys);
             Assert.True(gs.Texts["100"] < gs.Texts["150"] && gs.Texts["150"] < gs.Texts["200"]);
+        }
+
+        [Fact]
+        public void NumericLegendLoadsItsRowsAndKeepsWhiteOpaque()
+        {
+            string file = Path.GetTempFileName();
+            File.WriteAllLines(file, new[] { "Version = 630", "DataType = NUMERICCONTINUOUS", "LEG", "0.5\t10\t255\t16777215\t1\t0\t1\t0 # NUMERIC", "} # LEG" });
+            DataTable legend = ColorTableRenderer.LoadLeg(file, "Rock");
+            File.Delete(file);
+
+            DataRow row = Assert.Single(legend.Rows.Cast<DataRow>());
+            Assert.Equal(10.0, row["P_To"]);
+            Assert.Equal(0xFF0000, row["P_Bfcol"]);
+            Assert.Equal(0xFFFFFF, row["P_Bbcol"]);
         }
     }
 }
