@@ -275,7 +275,9 @@ namespace Galrono.Windows.Drillhole {
                 return false;
 
             // NOTE: at the moment, we will only search mapinfo data projects for metadata
-            MapInfoDrillholeProject p = (MapInfoDrillholeProject)this.DrillholeProject;
+            MapInfoDrillholeProject p = this.DrillholeProject as MapInfoDrillholeProject;
+            if (p == null)
+                return false;
             // The assigned table is stored only after the field names have been read.
             p.GetAssayFieldAssignments(table, out this._holeIDField, out this._depthFromField, out this._depthToField);
             this._table = table;
