@@ -83,7 +83,7 @@ namespace Galrono.Windows.Drillhole
                         // Browsable(false) goes in the extra last slot, which is why the array is
                         // Count + 1. All existing attributes, such as Category, are kept.
                         attrArray[oldAttributeCollection.Count] = new BrowsableAttribute(false);
-                        temp = TypeDescriptor.CreateProperty(this.GetType(), s, temp.PropertyType, attrArray);
+                        temp = TypeDescriptor.CreateProperty(temp.ComponentType, temp, attrArray);
 
                         // Replacing the dictionary entry is what removes the property from the
                         // grid. The list has no duplicates, so each entry is replaced once.
