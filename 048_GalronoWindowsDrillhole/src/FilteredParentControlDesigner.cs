@@ -42,7 +42,7 @@ namespace Galrono.Windows.Drillhole
                         oldAttributeCollection.CopyTo(attrArray, 0); // store the current attributes
                         // The existing attributes are copied first so only browsability changes.
                         attrArray[oldAttributeCollection.Count] = new BrowsableAttribute(false);
-                        temp = TypeDescriptor.CreateProperty(this.GetType(), s, temp.PropertyType, attrArray);
+                        temp = TypeDescriptor.CreateProperty(temp.ComponentType, temp, attrArray);
 
                         properties[s] = temp;
                     }
