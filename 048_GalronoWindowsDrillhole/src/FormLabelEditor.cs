@@ -240,7 +240,8 @@ namespace Galrono.Windows.Drillhole
                 // If we selected text without the token indictors, then
                 // we want to delete the current selection and just insert
                 // the new text case.
-                if (control.SelectedText[0] == '[' && control.SelectedText[control.SelectedText.Length - 1] == ']')
+                if ((control.SelectedText[0] == '[' && control.SelectedText[control.SelectedText.Length - 1] == ']')
+                    || (control.SelectedText[0] == '{' && control.SelectedText[control.SelectedText.Length - 1] == '}'))
                 {
                     // Only the delimited token is removed here; the new token is written in its
                     // place further down.
