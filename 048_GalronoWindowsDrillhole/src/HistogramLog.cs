@@ -519,6 +519,7 @@ namespace Galrono.Windows.Drillhole
             }
             catch
             {
+                throw;
             }
         }
 
