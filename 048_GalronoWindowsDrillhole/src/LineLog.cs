@@ -523,6 +523,7 @@ namespace Galrono.Windows.Drillhole
             }
             catch
             {
+                throw;
             }
         }
 
