@@ -53,15 +53,15 @@ namespace Galrono.Windows.Drillhole
             get { return _holeID; }
             set
             {
-                // Listeners notified here still see the previous hole's cached tables and depth
-                // range, because the cache is cleared and the range reloaded afterwards.
+                // Listeners are notified after the cache is cleared and the range reloaded, so they
+                // see the new hole's tables and depth range.
                 if (_holeID == value) return;
                 _holeID = value;
-                OnPropertyChanged("HoleID");
                 // Cached tables are keyed by table name only, so they must be dropped whenever the
                 // hole changes.
                 CacheClear();
                 SetHoleStartEnd();
+                OnPropertyChanged("HoleID");
             }
         }
         
@@ -204,6 +204,7 @@ namespace Galrono.Windows.Drillhole
 			// both are stored.
 			double start = double.MaxValue;
 			double end = double.MinValue;
+			string safeHoleID = _holeID == null ? null : _holeID.Replace("\"", "\"\"");
 
             try
             {
@@ -211,16 +212,18 @@ namespace Galrono.Windows.Drillhole
                 foreach (DrillholeTable ASet in project.AssayTables)
                 {
 					project.GetAssayFieldAssignments (ASet.Name, out TopField, out BottomField, out pkField);
-					sqlCmd.CommandText = Queries.Format("SELECT Min({F1}) FROM {T0}", ASet.Name, BottomField);
+					sqlCmd.CommandText = Queries.Format("SELECT Min({F1}) FROM {T0} WHERE ({F2} = \"{3}\")", ASet.Name, BottomField, TopField, safeHoleID);
                 	
-					// A NULL result from an empty table cannot convert to double. It lands in the
-					// catch, and the previous HoleStart and HoleEnd are kept.
-					val = Convert.ToDouble(sqlCmd.ExecuteScalar());
+					// A table with no intervals for the hole gives no result and is skipped.
+					object min = sqlCmd.ExecuteScalar();
+					if (min == null || min == DBNull.Value)
+						continue;
+					val = Convert.ToDouble(min);
                 	
 					if (val < start) 
 						start = val;
 							
-					sqlCmd.CommandText = Queries.Format("SELECT Max({F1}) FROM {T0}", ASet.Name, pkField);
+					sqlCmd.CommandText = Queries.Format("SELECT Max({F1}) FROM {T0} WHERE ({F2} = \"{3}\")", ASet.Name, pkField, TopField, safeHoleID);
 
                 	val = Convert.ToDouble(sqlCmd.ExecuteScalar());
                 		
