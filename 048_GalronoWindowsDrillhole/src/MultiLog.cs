@@ -90,10 +90,11 @@ namespace Galrono.Windows.Drillhole
             // DrawToBitmap raises a paint, which would take the cached-preview path if preview
             // mode were on; the flag is restored afterwards whatever the paint changed.
             bool saved = this._previewMode;
+            this._previewMode = false;
 
             // The bitmap is recreated whenever the control size changes, so a 300x200 panel always
             // renders into a 300x200 image.
-            DrawToBitmap(this._preview, this.Bounds);
+            DrawToBitmap(this._preview, new Rectangle(Point.Empty, this.Size));
 
             this._previewMode = saved;
         }
@@ -104,7 +105,7 @@ namespace Galrono.Windows.Drillhole
             {
                 if (this._preview != null)
                 {
-                    g.DrawImage(this._preview, this.Bounds);
+                    g.DrawImage(this._preview, new Rectangle(Point.Empty, this.Size));
                     return true;
                 }
             }
