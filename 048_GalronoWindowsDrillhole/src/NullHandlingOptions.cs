@@ -114,7 +114,7 @@ namespace Galrono.Windows.Drillhole
                     using (DbCommand c = project.ProjectDatabase.Connection.CreateCommand())
                     {
                         // Doubled quotes keep the value inside the quoted literal of the query.
-                        string replaceValue = SetCustomReplaceField == null ? null : SetCustomReplaceField.Replace("\"", "\"\"");
+                        string replaceValue = field == null ? null : field.Replace("\"", "\"\"");
                         c.CommandText = Queries.Format("SELECT * FROM {T0} WHERE {F1} = \"{2}\"",
                                                        SetCustomTable, SetCustomFieldField, replaceValue);
                         using (DbDataReader rdr = c.ExecuteReader())
