@@ -101,7 +101,7 @@ namespace Galrono.Windows.Drillhole
                 // The bound control must be sited. Its Site name is kept so the binding can be
                 // found again by name.
                 if (m_boundControl != null) m_boundControlName = m_boundControl.Site.Name;
-                else m_boundControlName = "";
+                else m_boundControlName = null;
             }
         }
 
@@ -116,7 +116,7 @@ namespace Galrono.Windows.Drillhole
             get
             {
                 if (m_boundControl != null)
-                    return m_boundControl.Site.Name;
+                    return m_boundControl.Site != null ? m_boundControl.Site.Name : m_boundControl.Name;
                 else
                     return m_boundControlName;
             }
@@ -354,7 +354,7 @@ namespace Galrono.Windows.Drillhole
                 // Set up font
                 gs.FontFamily = baseFont.FontFamily.Name;
                 gs.FontPointSize = baseFont.Size*fontScale;
-                textSize = new SizeF(expandedText.Length*textSize.Height, textSize.Height);
+                textSize = TextRenderer.MeasureText(expandedText, ft);
                 bool isRotated = (orient != 0);
 
                 if (isRotated)

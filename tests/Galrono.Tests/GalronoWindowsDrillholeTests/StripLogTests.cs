@@ -4,6 +4,7 @@ using System.Data;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Windows.Forms;
 using Galrono.Windows.Drillhole;
 using Xunit;
 
@@ -54,6 +55,16 @@ namespace Galrono.Tests.GalronoWindowsDrillholeTests
             Assert.Equal(10.0, row["P_To"]);
             Assert.Equal(0xFF0000, row["P_Bfcol"]);
             Assert.Equal(0xFFFFFF, row["P_Bbcol"]);
+        }
+
+        [Fact]
+        public void ExportedLabelReportsTheSizeOfItsText()
+        {
+            using (Label control = new Label())
+            {
+                SizeF size = TextLabel.ExportText(new TextRecorder(), new ArrayList(), control.Font, control, "Granite", 0, new Rectangle(0, 0, 200, 40), 1f, ContentAlignment.TopLeft);
+                Assert.True(size.Width > 0 && size.Height > 0);
+            }
         }
     }
 }
