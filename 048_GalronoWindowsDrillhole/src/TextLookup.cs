@@ -225,7 +225,7 @@ namespace Galrono.Windows.Drillhole
                     // Only the first collar row is read; an empty table yields null and the field
                     // stays unexpanded.
                     DataTable collars = control.LogView["COLLAR"];
-                    if (collars.Rows.Count > 0)
+                    if (collars != null && collars.Rows.Count > 0)
                     {
                         value = collars.Rows[0][field].ToString();
                     }
