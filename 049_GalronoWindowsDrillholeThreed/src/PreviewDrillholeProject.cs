@@ -1136,6 +1136,9 @@ namespace Galrono.Windows.Drillhole.Threed
 			downholeLinework.Clear();
 			using (DbConnection connection = ConnectDatabase(project))
 			{
+				if (connection == null)
+					return;
+
 				using (DbCommand command = connection.CreateCommand())
 				{
 					for (int i = 0; i < collars.Length; i++)

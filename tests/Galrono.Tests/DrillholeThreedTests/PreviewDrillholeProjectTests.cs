@@ -158,5 +158,16 @@ namespace Galrono.Tests.DrillholeThreedTests
                 Assert.Equal(new[] { "SELECT * FROM Collars WHERE HoleID IN (\"H1\",\"A\"\"B\")" }, host.Commands);
             });
         }
+
+        [Fact]
+        public void ADownholeBuildWithoutItsCacheDrawsNothing()
+        {
+            WithPreview((preview, cachePath, host) =>
+            {
+                preview.DrillholeProject = new CacheProject(cachePath + ".missing");
+                preview.DownholeSettings = new Galrono.Drillholes.Downhole.DownholeStore();
+                Assert.Null(Reflect.Call(preview, "UpdateDownholeGraph"));
+            });
+        }
     }
 }
