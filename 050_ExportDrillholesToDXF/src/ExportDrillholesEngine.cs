@@ -142,9 +142,8 @@ namespace ExportDrillholesToDXF
                         progress.Increment(1);
                         if (progress.IsAborting)
                         {
-                            // Aborting here skips pass 2 but still creates the file, and ret stays
-                            // true.
-                            break;
+                            // Aborting here skips pass 2 and no file is created.
+                            return false;
                         }
                     }
                 }
