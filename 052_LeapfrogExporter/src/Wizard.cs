@@ -1113,6 +1113,10 @@ namespace LeapfrogExporter
                     // A vector table may expand into several output tables, one per geometry type,
                     // so all of them are added.
                     m_listProcessOut.AddRange(ExportVector(suffix, tabUtils, sDirectoryOut, strDstCoordSys, nGridShift, src));
+                    if (m_nError != 0)
+                    {
+                        break;
+                    }
                 }
                 else if (src is TableInfoRaster)
                 {
@@ -1151,8 +1155,8 @@ namespace LeapfrogExporter
                         // reprojected to the output and deleted.
                         if(bEqualProj)
                         {
-                            // This call's result is not stored, so nResult stays 0 on this path.
-                            CUtilities.ExportGridToImage(gridin, fin, imageout, 0, dScale, true, MyCallback);
+                            // This call's result is stored, so a failure stops the loop on this path.
+                            nResult = CUtilities.ExportGridToImage(gridin, fin, imageout, 0, dScale, true, MyCallback);
                         }
                         else
                         {
@@ -1255,16 +1259,22 @@ namespace LeapfrogExporter
                 // A single split result takes the plain output name. Several results keep their
                 // split names plus the suffix, so they do not collide.
                 string tout = listTabFilesNoTypes.Count == 1 ? tabout : Galrono.PathBuilder.create(sDirectoryOut, Path.GetFileNameWithoutExtension(tabNoType) + suffix, "TAB");
-                // When the map's projection already matches the target, text-wise and ignoring
-                // case, the split file is moved instead of re-exported. This compares the map's
-                // projection, not the table's.
-                if (strMapperProj2.ToUpper().Equals(OutProj.ToUpper()))
+                // When the table's projection already matches the target, text-wise and ignoring
+                // case, the split file is moved instead of re-exported. This compares the table's
+                // projection, not the map's.
+                if (((TableInfo)thi).CoordSysTAB.ToUpper().Equals(OutProj.ToUpper()))
                 {
                     MoveTab(tabNoType, tout);
                 }
                 else
                 {
-                    CUtilities.ExportTABtoTAB(tabNoType, tout, sCoordSysDst, nGridShift, MyCallback);
+                    int nResult = CUtilities.ExportTABtoTAB(tabNoType, tout, sCoordSysDst, nGridShift, MyCallback);
+                    if (nResult != 0)
+                    {
+                        m_nError = nResult;
+                        DeleteTab(tabNoType);
+                        break;
+                    }
                 }
                 // Removes the temporary split table after it has been moved or exported.
                 DeleteTab(tabNoType);
@@ -1420,6 +1430,16 @@ namespace LeapfrogExporter
         private void backgroundWorker1_RunWorkerCompleted(
             object sender, RunWorkerCompletedEventArgs e)
         {
+            if (e != null && e.Error != null)
+            {
+                progressBarAll.Value = 0;
+                progressBarAll.Visible = false;
+                Cursor = Cursors.Default;
+                btnOK.Enabled = true;
+                m_bInProcessing = false;
+                MessageBox.Show(e.Error.Message, "Error");
+                return;
+            }
             {
                 string strTableName = Project.ProjectName;
                 string strTableDir = Project.ProjectPath;

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -108,6 +109,23 @@ namespace Galrono.Tests.LeapfrogExporterTests
             Assert.Contains("Set CoordSys Earth Projection 8, 104, \"m\", 117, 0, 0.9996, 500000, 10000000", host.Log);
             Assert.Equal("Set CoordSys Earth Projection 1, 104", host.Log.Last());
             Assert.Equal(4, host.Log.Count(l => l.StartsWith("Format$(MapperInfo(7, ")));
+        }
+
+        [Fact]
+        public void AnExportThatThrowsIsReportedAndWritesNoProject()
+        {
+            var host = new MapHost();
+            Wizard wizard = (Wizard)FormatterServices.GetUninitializedObject(typeof(Wizard));
+            typeof(UtilityForm).GetConstructor(Type.EmptyTypes).Invoke(wizard, null);
+            Reflect.Call(wizard, "InitializeComponent");
+            MIConnection mapInfo = new MIConnection(false);
+            Reflect.Set(mapInfo, "_mapInfoApp", host);
+            Reflect.Set(mapInfo, "_threadID", -2);
+            Reflect.Set(wizard, "_mapInfo", mapInfo);
+            var failed = new RunWorkerCompletedEventArgs(null, new DllNotFoundException("ETCoordSys.dll"), false);
+
+            Assert.Equal(new[] { "ETCoordSys.dll" }, Dialogs.Answered(() => Reflect.Call(wizard, "backgroundWorker1_RunWorkerCompleted", null, failed)));
+            Assert.Empty(host.Log);
         }
     }
 }
