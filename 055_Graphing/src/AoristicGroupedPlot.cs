@@ -230,10 +230,11 @@ namespace Graphing
             Dispose(false);
         }
         private bool _isDisposed = false;
+        protected bool _sharesPointCache = false;
         /// <summary>
         /// The point cache handed to Init is disposed here as well, on both the Dispose and the
-        /// finalizer path. A clone shares that cache, so disposing one plot disposes it for the
-        /// other.
+        /// finalizer path. A clone shares that cache with the plot it was cloned from and leaves
+        /// it undisposed.
         /// </summary>
         protected void Dispose(bool disposing)
         {
@@ -245,7 +246,7 @@ namespace Graphing
                     _dataTable = null;
                 }
                 // unmanaged
-                if (_pointCache != null) { _pointCache.Dispose(); _pointCache = null; }
+                if (_pointCache != null) { if (!_sharesPointCache) { _pointCache.Dispose(); } _pointCache = null; }
                 if (_createdPoints != null) { _createdPoints.Dispose(); _createdPoints = null; }
                 _isDisposed = true;
             }
@@ -264,6 +265,7 @@ namespace Graphing
         {
             AoristicGroupedPlot graphPlotClone = new AoristicGroupedPlot(_graphType);
             graphPlotClone.Init(_dataTable, _pointCache, _strKey, _strX, _strY, string.Empty, _strGroup);
+            graphPlotClone._sharesPointCache = true;
             graphPlotClone.Cumulative = Cumulative;
             graphPlotClone.AoristicBinSize=AoristicBinSize;
             return graphPlotClone;
@@ -698,6 +700,12 @@ namespace Graphing
                 _createdPoints.Add(NewGroupPoint(0F, nGroupIndex, poGroupPoints, GetDescripton(o, _aoristicBinSize),_bIndependentBin));
                 nGroupIndex++;
             }
+            // Placeholders for a count along X hold the position in Y, so swap them now and let
+            // the swap below move the weight into X and the position back into Y.
+            if (_bAutoXCount)
+            {
+                SwitchXYValuesInPoints(_createdPoints);
+            }
 
             // now total the points in the groups
             // first add the null'd points buffer
@@ -709,7 +717,7 @@ namespace Graphing
             {
                 if (nextGroup.Key is String)
                 {
-                    emptyPointsBuffer = 1;
+                    emptyPointsBuffer = nextGroup.Count();
                     ((GroupPointData)_createdPoints[nEmptyBuffer]).GroupPoints.AddRange(nextGroup);
                     _createdPoints[nEmptyBuffer].Y += emptyPointsBuffer;
                 }
@@ -741,6 +749,15 @@ namespace Graphing
                 nGroupIndex += 1;
             }
 
+            // In cumulative mode each dated bin adds the running total of the bins before it.
+            if (_cumulative)
+            {
+                int nDatedBins = _groupValues.Count - (_groupValues.Contains(Resource.NullLabel) ? 1 : 0);
+                for (int nBin = 1; nBin < nDatedBins; nBin++)
+                {
+                    _createdPoints[nBin].Y += _createdPoints[nBin - 1].Y;
+                }
+            }
             // Histograms that count along X store the weight in X and the bin position in Y.
             if (_bAutoXCount)
             {

@@ -33,6 +33,7 @@ namespace Graphing
             GroupedPlot clone = new GroupedPlot(_graphType);
             clone.DateGrouping = DateGrouping;
             clone.Init(_dataTable, _pointCache, _strKey, _strX, _strY, string.Empty, _strGroup);
+            clone._sharesPointCache = true;
             clone.Cumulative = Cumulative;
             return clone;
         }
