@@ -674,7 +674,7 @@ namespace Graphing
             if (callback != null)
             {
                 callback.Begin(0, groupCount);
-                if (callback.IsAborting) { return _createdPoints; }
+                if (callback.IsAborting) { callback.End(); _createdPoints = null; return null; }
                 callback.SetText(Resource.ProgressGroupedPoints);
                 // Kept at no less than 1, because it is used as a modulus below.
                 nUpdateProgress = groupCount / Util.DEFAULT_UPDATE_COUNT;
@@ -767,7 +767,7 @@ namespace Graphing
             {
                 callback.End();
             }
-            _recreatePoints = false;
+            _recreatePoints = callback != null && callback.IsAborting;
             // Pie slices each get their own colour.
             if (_bIndependentBin)
             {

@@ -157,7 +157,12 @@ namespace Graphing.AutoCaclulate
             {
                 counterProgress.Begin(0, groupCount);
 
-                if (counterProgress.IsAborting) return _createdPoints;
+                if (counterProgress.IsAborting)
+                {
+                    counterProgress.End();
+                    _createdPoints = null;
+                    return null;
+                }
 
                 counterProgress.SetText(Resource.ProgressGroupedPoints);
 
@@ -216,6 +221,7 @@ namespace Graphing.AutoCaclulate
             var groupIndex = _createdPoints.Count - 1;
 
             float keyWeight = 1f, temp = 1f;
+            var aborted = false;
             counter = 0;
 
             foreach (var group in groups)
@@ -257,7 +263,10 @@ namespace Graphing.AutoCaclulate
                     {
                         counterProgress.StepTo(counter);
                         if (counterProgress.IsAborting)
+                        {
+                            aborted = true;
                             break;
+                        }
                     }
                 }
 
@@ -271,7 +280,7 @@ namespace Graphing.AutoCaclulate
             if (counterProgress != null)
                 counterProgress.End();
 
-            _recreatePoints = false;
+            _recreatePoints = aborted;
 
             // Colouring runs after the swap and after all weights are final, since it scales
             // colours between the lowest and highest cell weights.
@@ -299,8 +308,7 @@ namespace Graphing.AutoCaclulate
             var toField = (string)_dataTable.Columns[_strGroupSecondary].ExtendedProperties[DataGrouping.MetaDataKeys.TO_FIELD];
 
             float keyWeight, temp;
-            int groupIndex = _createdPoints.Count - 1,
-                tempIndex;
+            int tempIndex;
             var combinedSum = 0f;
 
             groups = BinningMethods
@@ -312,9 +320,11 @@ namespace Graphing.AutoCaclulate
                 if (group.Key as String != null)
                 {
                     keyWeight = 1f;
-                    ((GroupPointData)_createdPoints[groupIndex]).GroupPoints.AddRange(group);
+                    tempIndex = groupValues.Count - 1;
+                    ((GroupPointData)binPoints[tempIndex]).GroupPoints.AddRange(group);
 
-                    _createdPoints[groupIndex].Y += keyWeight;
+                    binPoints[tempIndex].Y += keyWeight;
+                    combinedSum += keyWeight;
 
 
                 }
