@@ -256,24 +256,7 @@ namespace Boundary2Feature
                 connected = true;
                 
                 // clean out an old version
-                if (File.Exists(settings.FeatureDatabaseFilename))
-                {
-                    //CLOSE DBASE IF OPEN
-                    int number_open = 0;
-                    features.GetNumberFeatureDatabases(ref number_open);
-                    for (int i = 0; i < number_open; i++)
-                    {
-                        object name = null;
-                        features.GetFeatureDatabaseNameAndPath(i, ref name);
-                        if ((string.Compare(settings.FeatureDatabaseFilename, name as string, true)==0))
-                        {
-                            features.CloseFeatureDatabase(i);
-                            break;
-                        }
-                    }
-
-                    File.Delete(settings.FeatureDatabaseFilename);
-                }
+                DeleteFeatureDatabase(features, settings.FeatureDatabaseFilename);
 
                 if (string.IsNullOrEmpty(settings.MultiFileBasedOnField))
                 {
@@ -332,24 +315,7 @@ namespace Boundary2Feature
                         }
 
                         // clean out an old version
-                        if (File.Exists(settings.FeatureDatabaseFilename))
-                        {
-                            //CLOSE DBASE IF OPEN
-                            int number_open = 0;
-                            features.GetNumberFeatureDatabases(ref number_open);
-                            for (int i = 0; i < number_open; i++)
-                            {
-                                object name = null;
-                                features.GetFeatureDatabaseNameAndPath(i, ref name);
-                                if ((string.Compare(settings.FeatureDatabaseFilename, name as string, true)==0))
-                                {
-                                    features.CloseFeatureDatabase(i);
-                                    break;
-                                }
-                            }
-
-                            File.Delete(settings.FeatureDatabaseFilename);
-                        }
+                        DeleteFeatureDatabase(features, settings.FeatureDatabaseFilename);
 
                         // One failed level marks the overall result false but does not stop the
                         // remaining levels from being written.
@@ -387,6 +353,31 @@ namespace Boundary2Feature
             }
 
             return result;
+        }
+
+        /// <summary>
+        /// Deletes an old feature database, closing it first if the 3D application has it open.
+        /// </summary>
+        private static void DeleteFeatureDatabase(Features features, string filename)
+        {
+            if (File.Exists(filename))
+            {
+                //CLOSE DBASE IF OPEN
+                int number_open = 0;
+                features.GetNumberFeatureDatabases(ref number_open);
+                for (int i = 0; i < number_open; i++)
+                {
+                    object name = null;
+                    features.GetFeatureDatabaseNameAndPath(i, ref name);
+                    if ((string.Compare(filename, name as string, true)==0))
+                    {
+                        features.CloseFeatureDatabase(i);
+                        break;
+                    }
+                }
+
+                File.Delete(filename);
+            }
         }
 
         /// <summary>
