@@ -348,15 +348,7 @@ namespace Galrono
 								{
 									if ( bHasOpenTag )
 									{
-										wr.WriteLine("   Registration End");
-										wr.WriteLine("ObjectDefinition End");
-										wr.WriteLine("");
-
-										// In grouped mode the object is listed in its group block
-										// instead of getting its own group.
-										if ( !bGrouped )
-											WriteDisplayGroup(wr,prev,sys,prev);
-										
+										WriteObjectDefinitionEnd(wr,prev,sys,bGrouped);
 										bHasOpenTag = false;
 										// If multi-file mode, then writer needs to be reset.
 										if ( _eOutputType == FileCreationType.MultipleFile )
@@ -441,11 +433,7 @@ namespace Galrono
 						{
 							if ( bHasOpenTag )
 							{
-								wr.WriteLine("   Registration End");
-								wr.WriteLine("ObjectDefinition End");
-								wr.WriteLine("");
-								if ( !bGrouped )
-									WriteDisplayGroup(wr,prev,sys,prev);
+								WriteObjectDefinitionEnd(wr,prev,sys,bGrouped);
 								bHasOpenTag = false;
 							}
 							// If multi-file mode, then writer needs to be reset.
@@ -521,11 +509,7 @@ namespace Galrono
 										{
 											wr.WriteLine(String.Format(MIConnection.US_CULTURE,"\t\tBottomVertex = {0}, {1}, {2}",xCoords[nDim],yCoords[nDim],bottomHeight));
 										}
-										wr.WriteLine("   Registration End");
-										wr.WriteLine("ObjectDefinition End");
-										wr.WriteLine("");
-										if ( !bGrouped )
-											WriteDisplayGroup(wr,curr,sys,curr);
+										WriteObjectDefinitionEnd(wr,curr,sys,bGrouped);
 									}
 									catch (Exception Ex3) // Writing failed
 									{
@@ -549,11 +533,7 @@ namespace Galrono
 					// file ends inside an object definition.
 					if ( bHasOpenTag )
 					{
-						wr.WriteLine("   Registration End");
-						wr.WriteLine("ObjectDefinition End");
-						wr.WriteLine("");
-						if ( !bGrouped )
-							WriteDisplayGroup(wr,prev,sys,prev);
+						WriteObjectDefinitionEnd(wr,prev,sys,bGrouped);
 					}
 
 					if ( bGrouped )
@@ -629,6 +609,19 @@ namespace Galrono
 				WriteDisplayGroup(stm,displayGroupID,strCoordSys,objID);
 			}
 			return true;
+		}
+
+		/// <summary>
+		/// Closes the open object definition. In grouped mode the object is listed in its group
+		/// block instead of getting its own group.
+		/// </summary>
+		private static void WriteObjectDefinitionEnd ( TextWriter stm, string objID, string strCoordSys, bool bGrouped )
+		{
+			stm.WriteLine("   Registration End");
+			stm.WriteLine("ObjectDefinition End");
+			stm.WriteLine("");
+			if ( !bGrouped )
+				WriteDisplayGroup(stm,objID,strCoordSys,objID);
 		}
 
 		/// <summary>
