@@ -17,6 +17,23 @@ namespace Galrono.Tests.Library
             return table;
         }
 
+        /// <summary>Hole H1's Au over From-To, from input into output.</summary>
+        static Compositing Composite(DataTable input, DataTable output, Compositing.CompositeType type)
+        {
+            Compositing compositing = new Compositing(null, null);
+            compositing.CompositeUsingTable = input;
+            compositing.CompositeInputTable = input;
+            compositing.CompositeOutputTable = output;
+            compositing.Type = type;
+            compositing.HoleIDField = "Hole";
+            compositing.HoleProcessingArray = new[] { "H1" };
+            compositing.ValueField = "Au";
+            compositing.IntervalStartField = "From";
+            compositing.IntervalEndField = "To";
+            compositing.IncludedCompositeFields = new[] { "Au" };
+            return compositing;
+        }
+
         [Fact]
         public void CutOffGradeJoinsTheRunAboveTheGradeAndAveragesItByLength()
         {
@@ -27,17 +44,7 @@ namespace Galrono.Tests.Library
             input.Rows.Add("H1", 4.0, 5.0, 0.2);
             DataTable output = Intervals("composites");
 
-            Compositing compositing = new Compositing(null, null);
-            compositing.CompositeUsingTable = input;
-            compositing.CompositeInputTable = input;
-            compositing.CompositeOutputTable = output;
-            compositing.Type = Compositing.CompositeType.CutOffGrade;
-            compositing.HoleIDField = "Hole";
-            compositing.HoleProcessingArray = new[] { "H1" };
-            compositing.ValueField = "Au";
-            compositing.IntervalStartField = "From";
-            compositing.IntervalEndField = "To";
-            compositing.IncludedCompositeFields = new[] { "Au" };
+            Compositing compositing = Composite(input, output, Compositing.CompositeType.CutOffGrade);
             compositing.MinimumGrade = 1.0;
             compositing.CreateComposite(null);
 
@@ -56,17 +63,7 @@ namespace Galrono.Tests.Library
             DataTable output = Intervals("composites");
             output.Columns.Add("Note", typeof(string));
 
-            Compositing compositing = new Compositing(null, null);
-            compositing.CompositeUsingTable = input;
-            compositing.CompositeInputTable = input;
-            compositing.CompositeOutputTable = output;
-            compositing.Type = Compositing.CompositeType.Elevation;
-            compositing.HoleIDField = "Hole";
-            compositing.HoleProcessingArray = new[] { "H1" };
-            compositing.ValueField = "Au";
-            compositing.IntervalStartField = "From";
-            compositing.IntervalEndField = "To";
-            compositing.IncludedCompositeFields = new[] { "Au" };
+            Compositing compositing = Composite(input, output, Compositing.CompositeType.Elevation);
             compositing.CompositeAtElevationIntervals = true;
             compositing.ElevationInterval = 2.0;
             compositing.DepthInRL = false;

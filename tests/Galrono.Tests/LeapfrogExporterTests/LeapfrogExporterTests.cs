@@ -86,10 +86,9 @@ namespace Galrono.Tests.LeapfrogExporterTests
             public object MBApplications { get { return null; } }
         }
 
-        [Fact]
-        public void ClipBoxIsReadInTheMapsProjectionThenReprojectedNatively()
+        /// <summary>The wizard as its constructor builds it, with a connection to the host above.</summary>
+        private static Wizard NewWizard(MapHost host)
         {
-            var host = new MapHost();
             Wizard wizard = (Wizard)FormatterServices.GetUninitializedObject(typeof(Wizard));
             typeof(UtilityForm).GetConstructor(Type.EmptyTypes).Invoke(wizard, null);
             Reflect.Set(wizard, "m_listProcessOut", new List<TableInfo>());
@@ -98,6 +97,14 @@ namespace Galrono.Tests.LeapfrogExporterTests
             Reflect.Set(mapInfo, "_mapInfoApp", host);
             Reflect.Set(mapInfo, "_threadID", -2);
             Reflect.Set(wizard, "_mapInfo", mapInfo);
+            return wizard;
+        }
+
+        [Fact]
+        public void ClipBoxIsReadInTheMapsProjectionThenReprojectedNatively()
+        {
+            var host = new MapHost();
+            Wizard wizard = NewWizard(host);
             Reflect.Set(wizard, "_activeMapperWindowID", 7);
             Reflect.Set(wizard, "m_sProcessCoordSysDst", "CoordSys Earth Projection 1, 104");
 
@@ -115,13 +122,7 @@ namespace Galrono.Tests.LeapfrogExporterTests
         public void AnExportThatThrowsIsReportedAndWritesNoProject()
         {
             var host = new MapHost();
-            Wizard wizard = (Wizard)FormatterServices.GetUninitializedObject(typeof(Wizard));
-            typeof(UtilityForm).GetConstructor(Type.EmptyTypes).Invoke(wizard, null);
-            Reflect.Call(wizard, "InitializeComponent");
-            MIConnection mapInfo = new MIConnection(false);
-            Reflect.Set(mapInfo, "_mapInfoApp", host);
-            Reflect.Set(mapInfo, "_threadID", -2);
-            Reflect.Set(wizard, "_mapInfo", mapInfo);
+            Wizard wizard = NewWizard(host);
             var failed = new RunWorkerCompletedEventArgs(null, new DllNotFoundException("ETCoordSys.dll"), false);
 
             Assert.Equal(new[] { "ETCoordSys.dll" }, Dialogs.Answered(() => Reflect.Call(wizard, "backgroundWorker1_RunWorkerCompleted", null, failed)));
