@@ -351,13 +351,23 @@ namespace DownholeDataDisplay
 		private void numericNullValueText_Validating(object sender, System.ComponentModel.CancelEventArgs e)
 		{
 			short num1;
-			if (!short.TryParse(this.numericNullValueText.Text, out num1))
+			if (!TryGetNullValue(out num1))
 			{
-				this.errorProvider.SetError(this.numericNullValueText, Properties.Resources.ValueMustBeANumber);
 				e.Cancel = true;
 				return;
 			}
 			this.errorProvider.SetError(this.numericNullValueText, "");
+		}
+
+		/// <summary>
+		/// Reads the null box; when it does not hold a short, the error is shown and false returned.
+		/// </summary>
+		private bool TryGetNullValue(out short nullValue)
+		{
+			if (short.TryParse(this.numericNullValueText.Text, out nullValue))
+				return true;
+			this.errorProvider.SetError(this.numericNullValueText, Properties.Resources.ValueMustBeANumber);
+			return false;
 		}
 
 		/// <summary>
@@ -505,11 +515,8 @@ namespace DownholeDataDisplay
 		private void toSectionMaxToolStripMenuItem_Click(object sender, EventArgs e)
 		{
 			short numericNullValueText;
-			if (!short.TryParse(this.numericNullValueText.Text, out numericNullValueText))
-			{
-				this.errorProvider.SetError(this.numericNullValueText, Properties.Resources.ValueMustBeANumber);
+			if (!TryGetNullValue(out numericNullValueText))
 				return;
-			}
 			string[] selectedSections = FormDownholeData.Instance.SelectedSections;
 			string str = this._table;
 			string str1 = this._field;
@@ -524,11 +531,8 @@ namespace DownholeDataDisplay
 		private void toSelectedSectionMinToolStripMenuItem_Click(object sender, EventArgs e)
 		{
 			short numericNullValueText;
-			if (!short.TryParse(this.numericNullValueText.Text, out numericNullValueText))
-			{
-				this.errorProvider.SetError(this.numericNullValueText, Properties.Resources.ValueMustBeANumber);
+			if (!TryGetNullValue(out numericNullValueText))
 				return;
-			}
 			string[] selectedSections = FormDownholeData.Instance.SelectedSections;
 			string str = this._table;
 			string str1 = this._field;
@@ -543,22 +547,16 @@ namespace DownholeDataDisplay
 		private void toTableMaxToolStripMenuItem_Click(object sender, EventArgs e)
 		{
 			short numericNullValueText;
-			if (!short.TryParse(this.numericNullValueText.Text, out numericNullValueText))
-			{
-				this.errorProvider.SetError(this.numericNullValueText, Properties.Resources.ValueMustBeANumber);
+			if (!TryGetNullValue(out numericNullValueText))
 				return;
-			}
 			Util.SetTableSectionMinMax(null, this._table, this._field, this.textBoxMin, this.textBoxMax, false, true, true, numericNullValueText);
 		}
 
 		private void toTableMinToolStripMenuItem_Click(object sender, EventArgs e)
 		{
 			short numericNullValueText;
-			if (!short.TryParse(this.numericNullValueText.Text, out numericNullValueText))
-			{
-				this.errorProvider.SetError(this.numericNullValueText, Properties.Resources.ValueMustBeANumber);
+			if (!TryGetNullValue(out numericNullValueText))
 				return;
-			}
 			Util.SetTableSectionMinMax(null, this._table, this._field, this.textBoxMin, this.textBoxMax, true, false, true, numericNullValueText);
 		}
 	}
