@@ -1427,15 +1427,23 @@ namespace LeapfrogExporter
             }
         }
 
+        /// <summary>
+        /// Hides and clears the progress bar and gives back the cursor and the OK button.
+        /// </summary>
+        private void ResetProgress()
+        {
+            progressBarAll.Value = 0;
+            progressBarAll.Visible = false;
+            Cursor = Cursors.Default;
+            btnOK.Enabled = true;
+        }
+
         private void backgroundWorker1_RunWorkerCompleted(
             object sender, RunWorkerCompletedEventArgs e)
         {
             if (e != null && e.Error != null)
             {
-                progressBarAll.Value = 0;
-                progressBarAll.Visible = false;
-                Cursor = Cursors.Default;
-                btnOK.Enabled = true;
+                ResetProgress();
                 m_bInProcessing = false;
                 MessageBox.Show(e.Error.Message, "Error");
                 return;
@@ -1468,10 +1476,7 @@ namespace LeapfrogExporter
                 Application.DoEvents();
                 Thread.Sleep(200);
                 Application.DoEvents();
-                progressBarAll.Value = 0;
-                progressBarAll.Visible = false;
-                Cursor = Cursors.Default;
-                btnOK.Enabled = true;
+                ResetProgress();
 
                 Application.DoEvents();
                 // Cleared after the UI is reset, so the timer stops driving the bar only once the
