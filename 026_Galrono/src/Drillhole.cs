@@ -973,7 +973,8 @@ namespace Galrono
                     // so the stored points line up one for one with the survey rows written back
                     // from row zero.
                     int nSubscript = atSurfaceSurvey ? nDepthToPoint + 1 : nDepthToPoint;
-                    while (nSubscript < pDepthX.Length && nDepthToPoint < mapInfo.GetTableRowCount(querySelTable))
+                    int nSurveyRows = mapInfo.GetTableRowCount(querySelTable);
+                    while (nSubscript < pDepthX.Length && nDepthToPoint < nSurveyRows)
                     {
                         pt[0] = pDepthX[nSubscript];
                         pt[1] = pDepthY[nSubscript];
