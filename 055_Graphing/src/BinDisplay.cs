@@ -765,6 +765,11 @@ namespace Graphing
                 Util.AlertUser(Resource.BinMustShowOneColumn);
                 showColourToolStripMenuItem.Checked = true;
             }
+            _showDescription = showDescriptionToolStripMenuItem.Checked;
+            _showColor = showColourToolStripMenuItem.Checked;
+            _showSize = showSizeToolStripMenuItem.Checked;
+            _showTexture = showTextureToolStripMenuItem.Checked;
+            _showTable = showTableToolStripMenuItem.Checked;
             UpdateColumnFilters(!showDescriptionToolStripMenuItem.Checked, !showColourToolStripMenuItem.Checked, !showSizeToolStripMenuItem.Checked, !showTextureToolStripMenuItem.Checked, !showTableToolStripMenuItem.Checked);
         }
 
