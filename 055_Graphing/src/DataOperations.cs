@@ -278,8 +278,9 @@ namespace Graphing
 
         static int KeyValueComparer(KeyedValue v1, KeyedValue v2)
         {
-            // Any pair that is neither equal nor less returns 1, which includes pairs involving
-            // NaN.
+            // NaN is ordered after every other value and compares equal to itself.
+            if(Double.IsNaN(v1.Value) || Double.IsNaN(v2.Value))
+                return Double.IsNaN(v1.Value).CompareTo(Double.IsNaN(v2.Value));
             if(v1.Value == v2.Value)
                 return 0;
             if(v1.Value < v2.Value)
@@ -371,9 +372,9 @@ namespace Graphing
 
         public static IEnumerable<IGrouping<object, IEnumerable<IRowStore>>> Distinct(IEnumerable<IRowStore> rows, int fieldIndex)
         {
-            // The element selector returns the whole input sequence, not the row, so each group
-            // holds repeated references to all rows rather than its own members.
-            var items = rows.GroupBy(row => row[fieldIndex], row => rows).Select(grouping => grouping);
+            // The element selector wraps each row in a one-row sequence, so each group holds its
+            // own members.
+            var items = rows.GroupBy(row => row[fieldIndex], row => (IEnumerable<IRowStore>)new IRowStore[] { row }).Select(grouping => grouping);
              
             return items; 
         }
@@ -861,8 +862,8 @@ namespace Graphing
                 switch(Util.AlertUser(String.Format(Resource.ErrorTooManyGroupsForMaxSize_1, itemCount, maxGroups), MessageBoxButtons.YesNoCancel))
                 {
                     case DialogResult.No:
-                        // "No" still sizes every group, so sizes continue past maxSize. "Yes" only
-                        // shortens the progress range; the loop below still walks all groups.
+                        // "No" still sizes every group, so sizes continue past maxSize. "Yes" stops
+                        // the loop below after maxGroups groups.
                         stepCount = itemCount;
                         break;
                     case DialogResult.Yes:
@@ -886,6 +887,8 @@ namespace Graphing
             foreach(IGrouping<object, IPointData> grouping in items)
             {
                 propertyValue = grouping.First().DataSource[column].ToString(); 
+                if(index >= stepCount)
+                    break;
                 size = minSize + (index * sizeIncrement); 
                 foreach(IPointData point in grouping)
                 {   
@@ -942,7 +945,7 @@ namespace Graphing
             int index = 0;
 
             // The multiplier is computed before the zero check, so a zero range yields infinity
-            // here and is then reset to 0. All points then get size 1.
+            // here and is then reset to 0. All points then get minSize.
             double multiplier = (maxSize - minSize + 1) / range; 
             if(range == 0)
                 multiplier = 0;
@@ -952,7 +955,7 @@ namespace Graphing
                 value = point[(short)column];
                 if(float.IsNaN(value))
                 {
-                    // Null and negative-infinity values end up at size 1 after the +1 below.
+                    // Null and negative-infinity values end up at minSize below.
                     size = 0; 
                     propertyValue = Resource.NullLabel; 
                 }
@@ -968,10 +971,10 @@ namespace Graphing
 
                     propertyValue = value.ToString("0.00");
                 }
-                // Sizes are truncated and offset by one, so the smallest value gets size 1, not
-                // minSize. For example, with minSize 2, maxSize 10 and range 4, the multiplier is
-                // 9/4 = 2.25, so a value of min+2 gives (int)4.5 + 1 = 5.
-                point.Size = (float)((int)size + 1);
+                // Sizes are truncated, offset by minSize and capped at maxSize, so the smallest
+                // value gets minSize. For example, with minSize 2, maxSize 10 and range 4, the
+                // multiplier is 9/4 = 2.25, so a value of min+2 gives (int)4.5 + 2 = 6.
+                point.Size = (float)Math.Min((int)size + minSize, maxSize);
                 point.Bin.DescriptionSize = propertyValue;
                 if(progress != null && index % cutoffCounter == 0)
                 { 

@@ -190,5 +190,16 @@ namespace Galrono.Tests.GraphingAppTests
             GraphDisplayForm reopened = (GraphDisplayForm)_form.Layouts.Single().Form;
             Assert.Equal(3, reopened.GraphDisplayArray.Single().Graphs[0].DataSource.Count);
         }
+
+        [Fact]
+        public void SizeByRankRunsFromTheMinimumToTheMaximumSize()
+        {
+            DataManagerItem item = OpenDrilled();
+
+            DataOperations.SizeByRank(item, "Cu", "", 2, 16, null);
+
+            Assert.Equal(2f, item.Points.Cast<IPointData>().Min(p => p.Size));
+            Assert.Equal(16f, item.Points.Cast<IPointData>().Max(p => p.Size));
+        }
     }
 }
