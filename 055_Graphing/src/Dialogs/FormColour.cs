@@ -599,6 +599,7 @@ namespace Graphing.Dialogs
                 // The upper bounds are passed to the engine as the percentile breaks, and the
                 // counts are then recomputed from the indices it returns.
                 breakIndexes = AdvCalcEngine.GetPercentileBreaks(table, _filteredPoints, field, subQuery, sizes, out points, null);
+                totalCount = points.Count();
 
                 // recalcs %
                 for (int i = 0; i < breakIndexes.Length; i++)
@@ -609,8 +610,7 @@ namespace Graphing.Dialogs
                     }
                     else
                     {
-                        // Percent here is relative to every row of the table (totalCount), not to
-                        // the filtered points.
+                        // Percent here is relative to the filtered points (totalCount).
                         count = totalCount - breakIndexes[i];
                     }
 
@@ -681,7 +681,7 @@ namespace Graphing.Dialogs
 
         private void dataGridView_UserDeletedRow(object sender, DataGridViewRowEventArgs e)
         {
-            if (_dataItem.Table.Columns[_field].DataType != typeof(string))
+            if (_dataItem.Table.Columns[_field].DataType != typeof(string) && _rangeTable.Rows.Count > 0)
             {
                 _breakIndexs = CreateCustomFromGrid(_dataItem, _field, _subQuery, _formatType, out _points);
             }

@@ -484,11 +484,12 @@ namespace Graphing.Dialogs
                 bounds[i] = Convert.ToDouble(_rangeTable.Rows[i][_columnUBound]);
             }
 
-            // Counts in this branch are relative to table.Table.RowCount, the table's full row
-            // count. The last row runs up to that total.
+            // Counts in this branch are relative to the filtered points. The last row runs up to
+            // that total.
             if (type == GroupType.Percentile)
             {
                 breaks = AdvCalcEngine.GetPercentileBreaks(table, _filteredPoints, field, subQuery, bounds, out points, null);
+                totalCount = points.Count();
                 for (int j = 0; j < breaks.Length; j++)
                 {
                     if (j < breaks.Length - 1)

@@ -192,6 +192,19 @@ namespace Galrono.Tests.GraphingAppTests
         }
 
         [Fact]
+        public void TheColourDialogRecountsAfterItsLastRangeIsDeleted()
+        {
+            OpenDrilled();
+            using (Graphing.Dialogs.FormColour dialog = new Graphing.Dialogs.FormColour { Field = "Cu" })
+            {
+                dialog.Show();
+                Reflect.Call(dialog, "buttonRemoveAll_Click", this, EventArgs.Empty);
+
+                Assert.Null(Record.Exception(() => Reflect.Call(dialog, "dataGridView_UserDeletedRow", this, null)));
+            }
+        }
+
+        [Fact]
         public void SizeByRankRunsFromTheMinimumToTheMaximumSize()
         {
             DataManagerItem item = OpenDrilled();
