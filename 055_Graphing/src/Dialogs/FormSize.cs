@@ -318,7 +318,18 @@ namespace Graphing.Dialogs
         else
         {
           SetCustom();
-          _rangeTable.Rows[dataGridView.SelectedRows[0].Index].Delete();
+          int index = dataGridView.SelectedRows[0].Index;
+          _rangeTable.Rows[index].Delete();
+          if(_dataItem.Table.Columns[_field].DataType == typeof(string))
+          {
+            List<int> list = new List<int>(_breakIndexs);
+            list.RemoveAt(index);
+            _breakIndexs = list.ToArray();
+          }
+          else
+          {
+            _breakIndexs = CreateCustomFromGrid(_dataItem, _field, _subQuery, _formatType, out _points);
+          }
         }
       }
     }
@@ -659,7 +670,7 @@ namespace Graphing.Dialogs
       int i = 0, count = 0;
       double percent;
       int[] breakIndexs = new int[_rangeTable.Rows.Count];
-      int total = table.Table.RowCount;
+      int total = 0;
 
       // Custom ranges are still computed for grouped data, but the user is told once that custom
       // styles do not apply to groups.
@@ -683,6 +694,7 @@ namespace Graphing.Dialogs
       if(type == GroupType.Percentile)
       {
         breakIndexs = AdvCalcEngine.GetPercentileBreaks(table, _filteredPoints, field, subQuery, uBound, out points, null);
+        total = points.Count();
         for(int x = 0; x < breakIndexs.Length; x++)
         {
           if(x < breakIndexs.Length - 1) // all but max
@@ -691,7 +703,7 @@ namespace Graphing.Dialogs
           }
           else // max
           {
-            // For percentile ranges, the last count runs to the table's full row count. Percent is
+            // For percentile ranges, the last count runs to the end of the point list. Percent is
             // count / total.
             count = total - breakIndexs[x];
           }

@@ -242,7 +242,18 @@ namespace Graphing.Dialogs
                 else
                 {
                     SetCustom();
-                    _rangeTable.Rows[dataGridView.SelectedRows[0].Index].Delete();
+                    int index = dataGridView.SelectedRows[0].Index;
+                    _rangeTable.Rows[index].Delete();
+                    if (_dataItem.Table.Columns[_field].DataType == typeof(string))
+                    {
+                        var list = new List<int>(_breakIndexs);
+                        list.RemoveAt(index);
+                        _breakIndexs = list.ToArray();
+                    }
+                    else
+                    {
+                        _breakIndexs = CreateCustomFromGrid(_dataItem, _field, _subQuery, _formatType, out _points);
+                    }
                 }
             }
         }
