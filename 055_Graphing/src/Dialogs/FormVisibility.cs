@@ -522,7 +522,10 @@ namespace Graphing.Dialogs
                 // row 0 takes 1 and 2, so its break is 0 and its count is 2. Row 1 takes 5 and 7,
                 // so its break is 2 and its count is 2. Both rows show 50%. The walk only works
                 // because OrderedFilteredPoints returns values in ascending order.
-                bounds[bounds.Length - 1] += 1; // Shim to make the last bucket include the last value (just below the real max) 
+                if (bounds.Length > 0)
+                {
+                    bounds[bounds.Length - 1] += 1; // Shim to make the last bucket include the last value (just below the real max) 
+                }
                 points = DataOperations.OrderedFilteredPoints(table, field, _filter);
                 var vals = DataOperations.GetValues(points, field, false);
                 i = 0;

@@ -205,6 +205,19 @@ namespace Galrono.Tests.GraphingAppTests
         }
 
         [Fact]
+        public void TheVisibilityDialogRecountsAfterItsLastRangeIsDeleted()
+        {
+            OpenDrilled();
+            using (Graphing.Dialogs.FormVisibility dialog = new Graphing.Dialogs.FormVisibility { Field = "Cu" })
+            {
+                dialog.Show();
+                Reflect.Call(dialog, "buttonRemoveAll_Click", this, EventArgs.Empty);
+
+                Assert.Null(Record.Exception(() => Reflect.Call(dialog, "dataGridView_UserDeletedRow", this, null)));
+            }
+        }
+
+        [Fact]
         public void SizeByRankRunsFromTheMinimumToTheMaximumSize()
         {
             DataManagerItem item = OpenDrilled();
