@@ -138,14 +138,16 @@ namespace PointClassification
         }
 
         /// <summary>
-        /// Only the name, size type, range and table reference are taken. Method and Entries stay
-        /// at their defaults, and both objects share one DataTable.
+        /// The name, size type, range, Method and Entries are taken as they are, and both objects
+        /// share one DataTable.
         /// </summary>
         public LegendCreationMethod(LegendCreationMethod legendMethod)
         {
             _name = legendMethod.Name;
             _sizeType = legendMethod.SizeType;
             _range = legendMethod.Range;
+            _method = legendMethod.Method;
+            _legendEntries = legendMethod.Entries;
             _dataTable = legendMethod.DataTable;
         }
 

@@ -125,9 +125,10 @@ namespace Graphing.Dialogs
             this._name = legendMethod.Name;
             this._sizeType = legendMethod.SizeType;
             this._range = legendMethod.Range;
-            // Only the table reference is shared, not copied, and Method and Entries stay at their
-            // defaults here, so the copy's Method does not follow the table's columns as it would
-            // through the DataTable setter.
+            // Only the table reference is shared, not copied; Method and Entries are taken from the
+            // source as they are, so the copy matches the source's classification.
+            this._method = legendMethod.Method;
+            this._legendEntries = legendMethod.Entries;
             this._dataTable = legendMethod.DataTable;
         }
         #endregion
