@@ -50,18 +50,19 @@ namespace Graphing
 
             foreach (Graph graph in display.Graphs)
             {
+                bool wasLog = graph.LogX;
                 graph.LogX = log;
 
                 // The value is read back after setting, so changed is true when at least one graph
-                // holds the requested state after the assignment. With any graphs present this is
-                // true whether or not the value was already set.
-                if (graph.LogX == log)
+                // moved into the requested state with the assignment. A graph that already held
+                // the value does not count.
+                if (graph.LogX == log && wasLog != log)
                 {
                     changed = true;;
                 }
             }
 
-            // A repeated call with log true appends the log suffix to the title again; the else
+            // A repeated call with log true leaves the title as it is; the else
             // branch removes every copy.
             if ( log && changed != false )
             {
@@ -74,9 +75,9 @@ namespace Graphing
                     display.XAxis.Type = AxisType.Log;
                 }
             }
-            else
+            else if (!log || !LogX(display))
             {
-                // This branch also runs when log is true but no graph accepted it (or there are
+                // This branch also runs when log is true but no graph holds it (or there are
                 // none), so the suffix is removed and the axis goes back to linear.
                 display.XAxis.Title = display.XAxis.Title.Replace( Resource.AxisLog, "" );
 
@@ -132,10 +133,11 @@ namespace Graphing
 
             foreach (Graph graph in display.Graphs)
             {
+                bool wasLog = graph.LogY;
                 graph.LogY = log;
 
-                // Read back as in LogX: true once any graph holds the requested state.
-                if (graph.LogY == log)
+                // Read back as in LogX: true once any graph moves into the requested state.
+                if (graph.LogY == log && wasLog != log)
                 {
                     changed = true;;
                 }
@@ -151,7 +153,7 @@ namespace Graphing
                     display.YAxis.Type = AxisType.Log;
                 }
             }
-            else
+            else if (!log || !LogY(display))
             {
                 display.YAxis.Title = display.YAxis.Title.Replace( Resource.AxisLog, "" );
 
@@ -205,10 +207,11 @@ namespace Graphing
 
             foreach (Graph graph in display.Graphs)
             {
+                bool wasLog = graph.LogZ;
                 graph.LogZ = log;
 
-                // Read back as in LogX: true once any graph holds the requested state.
-                if (graph.LogZ == log)
+                // Read back as in LogX: true once any graph moves into the requested state.
+                if (graph.LogZ == log && wasLog != log)
                 {
                     changed = true;;
                 }
@@ -224,7 +227,7 @@ namespace Graphing
                     display.ZAxis.Type = AxisType.Log;
                 }
             }
-            else
+            else if (!log || !LogZ(display))
             {
                 display.ZAxis.Title = display.ZAxis.Title.Replace( Resource.AxisLog, "" );
 

@@ -227,5 +227,21 @@ namespace Galrono.Tests.GraphingAppTests
             Assert.Equal(2f, item.Points.Cast<IPointData>().Min(p => p.Size));
             Assert.Equal(16f, item.Points.Cast<IPointData>().Max(p => p.Size));
         }
+
+        [Fact]
+        public void TurningLogXOnTwiceLeavesOneLogSuffixOnTheTitle()
+        {
+            OpenDrilled();
+            GraphDisplayForm[] scatter = GraphFactory.NewScatter(null, false, new GraphAxisAssignment("Drilled", "Au", "Cu"));
+            Drawn(scatter);
+            IGraphDisplay display = scatter[0].GraphDisplayArray.Single();
+            System.Reflection.MethodInfo logX = typeof(GraphingForm).Assembly.GetType("Graphing.DisplayUtil").GetMethod("LogX", new[] { typeof(IGraphDisplay), typeof(bool) });
+
+            logX.Invoke(null, new object[] { display, true });
+            string title = display.XAxis.Title;
+            logX.Invoke(null, new object[] { display, true });
+
+            Assert.Equal(title, display.XAxis.Title);
+        }
     }
 }
