@@ -296,10 +296,10 @@ namespace Graphing
             bool inTabs = buttonItemWinsInTabs.Checked;
             GraphAxisAssignment[] fields = GraphFactory.GetFields(GraphType.Map, null, null, null, false, null, null, false, false);
             // The map table is the current table in the table panel. It is looked up before the
-            // null check on fields and is used without a null check of its own.
+            // null check on fields, and the command stops when either is missing.
             DataManagerItem mapTable = _dataManager[this.TablePanel.CurrentTable];
 
-            if (fields == null)
+            if (fields == null || mapTable == null)
             {
                 return;
             } else if ( fields.Length > 0 
@@ -325,7 +325,7 @@ namespace Graphing
 
             // Make sure we are using the currently assigned value from the list instead of the column selection
             if ( mapTable.Table.Columns.IndexOf( mapTable.MapX ) < 0 
-                && mapTable.Table.Columns.IndexOf(mapTable.MapY) < 0 )
+                || mapTable.Table.Columns.IndexOf(mapTable.MapY) < 0 )
             {
                 Util.AlertUser(Resource.GraphRequiresMapXY);
                 return;
