@@ -358,8 +358,9 @@ namespace Graphing
                                     backingStoreFile.Add(System.IO.Path.Combine(directory, string.Format("{0}.gCache", dataTable.Table.Name)));
                                     System.IO.File.Copy(dataTable.Filename, backingStoreFile[backingStoreFile.Count - 1]);
                                 }
-                                catch
+                                catch (Exception ex)
                                 {                                
+                                    Util.AlertUser(ex.Message);
                                     success = false;
                                 }
 
@@ -723,6 +724,11 @@ namespace Graphing
         private void buttonItemPreconditionData_MouseDown(object sender, MouseEventArgs e)
         {
             string tableName = TablePanel.CurrentTable;
+            if (_dataManager[tableName] == null)
+            {
+                Util.AlertUser(Resource.NoCurrentTableSet);
+                return;
+            }
 
             ItemSelectForm frm = new ItemSelectForm();
 

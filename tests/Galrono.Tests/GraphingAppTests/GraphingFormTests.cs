@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Runtime.Serialization;
@@ -242,6 +243,14 @@ namespace Galrono.Tests.GraphingAppTests
             logX.Invoke(null, new object[] { display, true });
 
             Assert.Equal(title, display.XAxis.Title);
+        }
+
+        [Fact]
+        public void PreconditioningWithoutATableTellsTheUser()
+        {
+            List<string> messages = Dialogs.Answered(() => Reflect.Call(_form, "buttonItemPreconditionData_MouseDown", this, new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0)));
+
+            Assert.Single(messages);
         }
     }
 }
