@@ -302,10 +302,10 @@ namespace Graphing.Panels
                     this.AutoClose(false, 0);
                     this.Hide();
                 }
-                else
+                else if (!this.Bounds.Contains(Cursor.Position))
                 {
-                    // This runs after every non-zero fade, including the fade to full opacity on
-                    // mouse enter, so the close countdown restarts then too.
+                    // This runs after every non-zero fade that ends while the pointer is away
+                    // from the toolbar, so hovering keeps the close countdown stopped.
                     this.AutoClose(true, this.AUTOCLOSEFAST);
                 }
             }
@@ -384,10 +384,11 @@ namespace Graphing.Panels
             if (float.TryParse(comboBoxItemSize.Text, out value))
             {
                 GraphingForm.Instance.ColorPanel.SelectionSize(value, GraphingForm.Progress);
-                // Writing the text back normalises it, so "8.0" becomes "8". This is not guarded
-                // by _ignorePropertyChanges, so a changed text raises this handler once more with
-                // the same size.
-                comboBoxItemSize.Text = value.ToString();
+                // Writing the text back normalises it, so "8.0" becomes "8", but only while the
+                // box is not being edited. This is not guarded by _ignorePropertyChanges, so a
+                // changed text raises this handler once more with the same size.
+                if (!comboBoxItemSize.ComboBoxEx.Focused)
+                    comboBoxItemSize.Text = value.ToString();
             }
         }
         #endregion
