@@ -57,10 +57,9 @@ namespace Graphing
                             Type[] types = dll.GetTypes();
                             foreach (Type type in types)
                             {
-                                // Every type in the library that can be assigned to IPlugIn is
-                                // created, including the interface itself or abstract classes,
-                                // which make CreateInstance throw and end the scan of that file.
-                                if (typeof(Graphing.PlugIn.IPlugIn).IsAssignableFrom(type))
+                                // Every concrete type in the library that can be assigned to
+                                // IPlugIn is created; interfaces and abstract classes are skipped.
+                                if (typeof(Graphing.PlugIn.IPlugIn).IsAssignableFrom(type) && !type.IsAbstract && !type.IsInterface)
                                 {
                                     // Each plug-in type needs a public parameterless constructor
                                     // for CreateInstance to succeed.
@@ -280,6 +279,7 @@ namespace Graphing
                 return false;
             }
             
+            axisAssignments = Array.ConvertAll(axisAssignments, a => (GraphAxisAssignment)a);
             var feedback = GraphingForm.Instance;
             // Tabs are used only when the user setting allows it and there is more than one
             // assignment to show.
@@ -367,6 +367,7 @@ namespace Graphing
                 return false;
             }
 
+            axisAssignments = Array.ConvertAll(axisAssignments, a => (GraphAxisAssignment)a);
             var feedback = GraphingForm.Instance;
             bool makeItInTabs = GraphingForm.Instance.CreateWindowsInTabs && axisAssignments.Length > 1;
 

@@ -252,5 +252,14 @@ namespace Galrono.Tests.GraphingAppTests
 
             Assert.Single(messages);
         }
+
+        [Fact]
+        public void APlugInGraphOfSingleAssignmentsOpensItsWindow()
+        {
+            OpenDrilled();
+
+            Assert.True(_form.Plugins.CreateGraph(GraphType.Scatter, new GraphAxisAssignment("Drilled", "Au", "Cu")));
+            Assert.Single(_form.Layouts);
+        }
     }
 }
