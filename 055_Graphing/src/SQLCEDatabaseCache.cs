@@ -316,15 +316,12 @@ namespace Graphing
         {
             bool elementSet = _dataSupply.SetElement(rowIndex, columnIndex, value);
 
-            if(!_cacheInvalid)
+            if(elementSet)
             {
-                if (elementSet)
-                {
-                    _cacheInvalid = true;
+                _cacheInvalid = true;
 
-                    _objectColumnCache.InvalidateColumnCache(columnIndex);
-                    _floatColumnCache.InvalidateColumnCache(columnIndex);
-                }
+                _objectColumnCache.InvalidateColumnCache(columnIndex);
+                _floatColumnCache.InvalidateColumnCache(columnIndex);
             }
 
             return elementSet; 

@@ -157,5 +157,28 @@ namespace Galrono.Tests.GraphingAppTests
             Assert.Equal(new[] { 0, 3 }, breaks);
             Assert.Equal(new[] { 3, 3 }, counts);
         }
+
+        [Fact]
+        public void ACacheReadsBackEachEditedColumn()
+        {
+            DataTable table = new DataTable("Edited");
+            table.Columns.Add("Au", typeof(double));
+            table.Columns.Add("Cu", typeof(double));
+            table.Rows.Add(1.0, 10.0);
+            string file = Path.Combine(_dir, "Edited.gCache");
+            SQLCEDataRetriever.CreateCache(table, file);
+            SQLCEDataRetriever retriever = new SQLCEDataRetriever(file);
+            SQLCEDatabaseCache cache = new SQLCEDatabaseCache(retriever, 1000, 2);
+            int au = retriever.Columns.IndexOf("Au"), cu = retriever.Columns.IndexOf("Cu");
+            cache.SetColumnCacheWanted(cu);
+            Assert.Equal(10f, cache.RetrieveElementAsFloat(0, cu));
+
+            cache.SetElement(0, au, 2.0);
+            cache.SetElement(0, cu, 20.0);
+
+            Assert.Equal(2.0, Convert.ToDouble(cache.RetrieveElement(0, au)));
+            Assert.Equal(20f, cache.RetrieveElementAsFloat(0, cu));
+            retriever.Close();
+        }
     }
 }
