@@ -182,6 +182,9 @@ namespace Graphing
             }
 
            
+            if (mapInfo == null)
+                mapInfo = new MIConnection();
+
             // Unless user specifically disable it, attempt to locate output via table coord sys if graph is mappable
             if (realWorldLocateIfPossible)
             {
@@ -218,11 +221,6 @@ namespace Graphing
                     }
                 }
             }
-
-            // A null connection is only replaced after the coordinate-system lookup, and that
-            // lookup dereferences mapInfo.
-            if (mapInfo == null)
-                mapInfo = new MIConnection();
 
             String propertyOrigFile = (string)graphPreBackingStore.ExtendedProperties["OrigFile"];
                 
