@@ -39,10 +39,9 @@ namespace GridColouring
             List<double> breaksList = new List<double>();
 
             // Steps down from the mean by whole standard deviations until at or below the minimum,
-            // so breaks align with the mean. A zero deviation would not end this loop while the
-            // mean is above the minimum.
+            // so breaks align with the mean. A zero deviation takes no steps here.
             double start = mean;
-            while (start > minimum) 
+            while (stdDev > 0 && start > minimum) 
             {
                 start = start - stdDev;
             }
@@ -51,7 +50,7 @@ namespace GridColouring
             // is added last as the top break. With mean 50, deviation 20 and range 0 to 100 the
             // breaks are 30, 50, 70, 90, 100.
             double current = start + stdDev;
-            while (current < maximum)
+            while (stdDev > 0 && current < maximum)
             {
                 breaksList.Add(current);
                 current = current + stdDev;

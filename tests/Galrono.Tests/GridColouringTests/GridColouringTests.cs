@@ -69,6 +69,35 @@ namespace Galrono.Tests.GridColouringTests
         }
 
         [Fact]
+        public void AGridWithValuesNearZeroShowsItsMinimumAndClip()
+        {
+            GridColorModel model = new GridColorModel();
+            model._bandInfo = new BandInfo { _dSampledMin = 0.0000001, _dSampledMax = 100 };
+            // The clip at the grid minimum, its text cleared as SynchronizeClips leaves it.
+            model._dMinCellValueToColour = 0.0000001;
+            model._sMinCellValueToColour = "";
+            model._colorLUT._list256 = new Color[256];
+            using (GridColorForm form = NewForm(model))
+            {
+                Reflect.Call(form, "ModelToControls", false, false, true, false, false, false, false);
+                Assert.Equal(0m, decimal.Parse(((TextBox)Reflect.Get(form, "textMinGrid")).Text));
+                Assert.Equal(0m, decimal.Parse(((TextBox)Reflect.Get(form, "textMinValue")).Text));
+            }
+        }
+
+        [Fact]
+        public void AnRgbHistogramFindsItsHandlesWithoutASingleBandHistogram()
+        {
+            GridColorModel model = new GridColorModel();
+            model._nDisplayType = 7;
+            using (HistogramChart chart = new HistogramChart())
+            {
+                chart.Setup(model);
+                Assert.Null(Reflect.Call(chart, "FindHandle", 10, 10, false));
+            }
+        }
+
+        [Fact]
         public void WithNoGridInTheFrontWindow_TheFormLoadsItsDefaults()
         {
             // The connection is this thread's, with no host behind it: no front window.
@@ -97,6 +126,23 @@ namespace Galrono.Tests.GridColouringTests
         {
             ArrayList ranges = NaturalBreaks.CalcNaturalBreaks(new double[] { 1, 2, 3, 50, 51, 52, 100, 101 }, 3, false);
             Assert.Equal(new double[] { 1, 50, 100 }, ranges.ToArray().Select(r => ((DataRange)r).dFrom));
+        }
+
+        [Fact]
+        public void StandardDeviationBreaksOfEqualValuesEndAtTheMaximum()
+        {
+            System.Threading.Tasks.Task<double[]> task = System.Threading.Tasks.Task.Run(
+                () => DataBreaks.GetMeanStandardDeviationBreaks(new double[] { 5, 5, 5 }, 0, 10));
+            Assert.True(task.Wait(5000));
+            Assert.Equal(new double[] { 10 }, task.Result);
+        }
+
+        [Fact]
+        public void NaturalBreaksStillMoveBoundariesWhenARangeHoldsEqualValues()
+        {
+            // 0.1 squared and summed leaves a variance a hair below zero.
+            ArrayList ranges = NaturalBreaks.CalcNaturalBreaks(new double[] { 0.1, 0.1, 0.1, 50, 50, 51, 51 }, 3, false);
+            Assert.Equal(new double[] { 0.1, 50, 51 }, ranges.ToArray().Select(r => ((DataRange)r).dFrom));
         }
 
         [Fact]
