@@ -8,6 +8,7 @@ using Galrono;
 using Galrono.Windows.Forms;
 using System.Xml.Linq;
 using System.Collections.Generic;
+using System.Globalization;
 
 
 namespace GridColouring
@@ -146,9 +147,8 @@ namespace GridColouring
             _model.remakeAllAutomaticAndCount(false,true);
             _model.ResetZoom();            // takes care of testing up and around colors
 
-            // This reads the band info without a null check, so a grid whose header gave no band
-            // info throws here.
-            double diff = _model._bandInfo._dSampledMax - _model._bandInfo._dSampledMin;
+            // A grid whose header gave no band info is treated as having a range of 0 here.
+            double diff = _model._bandInfo != null ? _model._bandInfo._dSampledMax - _model._bandInfo._dSampledMin : 0;
             // Narrow ranges get more decimals so their values stay distinct. A range of 0.5 gives
             // 10 places and a mask of "0.0000000000". A range of 5 gives 6 places and "0.000000".
             // A range of 500 gives 2 places and "0.00".
@@ -508,18 +508,18 @@ namespace GridColouring
                 if (bStretchMin)
                 {
                     // The sampled range and clips are rounded to 5 decimals for display.
-                    // Convert.ToDecimal throws on text that will not parse and on values too large
-                    // for a decimal, and scientific strings such as "1.000e-007" may not parse as
-                    // decimal.
-                    textMinGrid.Text = Math.Round(Convert.ToDecimal(sMin),5).ToString();
-                    textMinValue.Text = Math.Round(Convert.ToDecimal(sLowClip),5).ToString();
+                    // Parsing throws on text that will not parse and on values too large
+                    // for a decimal. The sampled range and clips are parsed allowing exponent
+                    // form, so scientific strings such as "1.000e-007" parse as decimal.
+                    textMinGrid.Text = Math.Round(decimal.Parse(sMin, NumberStyles.Float),5).ToString();
+                    textMinValue.Text = Math.Round(decimal.Parse(sLowClip, NumberStyles.Float | NumberStyles.AllowThousands),5).ToString();
                     textMinPercentage.Text = sMinPercent;
                     textMinPercentile.Text = sMinPercentile;
                 }
                 if (bStretchMax)
                 {
-                    textMaxGrid.Text = Math.Round(Convert.ToDecimal(sMax),5).ToString();
-                    textMaxValue.Text = Math.Round(Convert.ToDecimal(sHighClip),5).ToString();
+                    textMaxGrid.Text = Math.Round(decimal.Parse(sMax, NumberStyles.Float),5).ToString();
+                    textMaxValue.Text = Math.Round(decimal.Parse(sHighClip, NumberStyles.Float | NumberStyles.AllowThousands),5).ToString();
                     textMaxPercentage.Text = sMaxPercent;
                     textMaxPercentile.Text = sMaxPercentile;
                 }
@@ -1063,8 +1063,8 @@ namespace GridColouring
             meta._dSunAzimuth = Statistics.ToDouble(sunAngleText.Text);
             meta._dSunElevation = Statistics.ToDouble(sunElevationText.Text);
             meta._dSunColorSaturation = Statistics.ToDouble(sunSaturationText.Text);
-            meta._dSunIntensitySaturation = Convert.ToDouble(sunIntensityText.Text);
-            meta._dSunShadowDepth = Convert.ToDouble(sunShadowText.Text);
+            meta._dSunIntensitySaturation = Statistics.ToDouble(sunIntensityText.Text);
+            meta._dSunShadowDepth = Statistics.ToDouble(sunShadowText.Text);
 
             meta._bSunHighlight = specCheck.Checked;
             meta._dSunHighlightAzimuth = Statistics.ToDouble(specAngleText.Text);
