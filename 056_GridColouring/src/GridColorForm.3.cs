@@ -705,6 +705,7 @@ namespace GridColouring
       {
         MetaRange newRange = new MetaRange();
         DataRow drRow      = _dataTableBreaks.Rows[ i ];
+        if ( drRow.RowState == DataRowState.Deleted ) continue;
 
         newRange._dPercentage   = (double)drRow[ colPercentage ];
         newRange._dValue        = (double)drRow[ colValue ];
