@@ -102,7 +102,7 @@ namespace GridColouring
       
             // Population variance as mean of squares minus square of mean. For 1, 2, 3 the sum of
             // squares is 14, so 14/3 - 4 = 0.667.
-            dVariance = (dSumSquares / nRecords) - (dMean * dMean);
+            dVariance = Math.Max(0.0, (dSumSquares / nRecords) - (dMean * dMean));
             // The weighted figures scale by record count, so larger ranges weigh more in the score
             // the search minimises.
             dVarianceW = dVariance * nRecords;
@@ -325,7 +325,7 @@ namespace GridColouring
                         // values.
                         range1.dMean = range1.dSum / range1.nRecs;
                                     
-                        range1.dVariance = (range1.dSumSquares / range1.nRecs) - (range1.dMean * range1.dMean);
+                        range1.dVariance = Math.Max(0.0, (range1.dSumSquares / range1.nRecs) - (range1.dMean * range1.dMean));
                         range1.dVarianceW = range1.dVariance * range1.nRecs;
 
                         range1.dStdDev = System.Math.Sqrt(range1.dVariance);
@@ -337,7 +337,7 @@ namespace GridColouring
                     
                         range2.dMean = range2.dSum / range2.nRecs;
                                     
-                        range2.dVariance = (range2.dSumSquares / range2.nRecs) - (range2.dMean * range2.dMean);
+                        range2.dVariance = Math.Max(0.0, (range2.dSumSquares / range2.nRecs) - (range2.dMean * range2.dMean));
                         range2.dVarianceW = range2.dVariance * range2.nRecs;
 
                         range2.dStdDev = System.Math.Sqrt(range2.dVariance);
@@ -364,7 +364,7 @@ namespace GridColouring
                     
                         range1.dMean = range1.dSum / range1.nRecs;
                                     
-                        range1.dVariance = (range1.dSumSquares / range1.nRecs) - (range1.dMean * range1.dMean);
+                        range1.dVariance = Math.Max(0.0, (range1.dSumSquares / range1.nRecs) - (range1.dMean * range1.dMean));
                         range1.dVarianceW = range1.dVariance * range1.nRecs;
 
                         range1.dStdDev = System.Math.Sqrt(range1.dVariance);
@@ -376,7 +376,7 @@ namespace GridColouring
 
                         range2.dMean = range2.dSum / range2.nRecs;
                                     
-                        range2.dVariance = (range2.dSumSquares / range2.nRecs) - (range2.dMean * range2.dMean);
+                        range2.dVariance = Math.Max(0.0, (range2.dSumSquares / range2.nRecs) - (range2.dMean * range2.dMean));
                         range2.dVarianceW = range2.dVariance * range2.nRecs;
 
                         range2.dStdDev = System.Math.Sqrt(range2.dVariance);
