@@ -897,8 +897,6 @@ public class HistogramChart : UserControl
     {
         double dPosition = (double)nPixelX / (double)this.Width;
 
-        double dMin = _model._bandInfo._histFull._dSampledMin;
-        double dMax = _model._bandInfo._histFull._dSampledMax;
         // used to find a handle we are mouse nearby
         double dWidth = (double)this.Width;
         double dZoomRange = dZoomMax - dZoomMin;
