@@ -136,7 +136,7 @@ namespace GridQuery
 					{
 						// On abort the grid is still closed and the worker finished by the finally
 						// block.
-						if ( progressCallback.IsAborting ) return false;
+						if ( progressCallback.IsAborting ) { t.Close(); return false; }
 				        progressCallback.Increment(1);
 					}
 
@@ -241,7 +241,7 @@ namespace GridQuery
 
                 // The union runs under Combine version 950, and 951 is set again afterwards.
                 mapInfo.DoRaw("Set Combine Version 950");
-				CombineRegions(mapInfo, strContourTablePath, strLevelName, cColorArray, dAreaMinArray, dAreaMaxArray, nNumPolyAreas, progressCallback);
+				bResult = CombineRegions(mapInfo, strContourTablePath, strLevelName, cColorArray, dAreaMinArray, dAreaMaxArray, nNumPolyAreas, progressCallback);
                 mapInfo.DoRaw("Set Combine Version 951");
 
 				//Reopen the new contour file.
@@ -290,7 +290,7 @@ namespace GridQuery
 				{
 					if ( progressCallback != null )
 					{
-						if ( progressCallback.IsAborting ) return false;
+						if ( progressCallback.IsAborting ) { bResult = false; break; }
 				        progressCallback.Increment(1);
 					}
 
