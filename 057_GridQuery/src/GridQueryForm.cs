@@ -125,15 +125,19 @@ namespace GridQuery
         return;
       
       _bInColChangingFunction = true;
-
-      // The columns are matched by caption. This works because Columns.Add with a name also sets
-      // the caption to that name.
-      if(e.Column.Caption == Resource.LabelPercentile)
-        e.Row[Resource.LabelValue] = PercentToValue((double)e.ProposedValue);
-      else if(e.Column.Caption == Resource.LabelValue)
-        e.Row[Resource.LabelPercentile] = ValueToPercent((double)e.ProposedValue);
-
-      _bInColChangingFunction = false;
+      try
+      {
+        // The columns are matched by caption. This works because Columns.Add with a name also sets
+        // the caption to that name.
+        if(e.Column.Caption == Resource.LabelPercentile)
+          e.Row[Resource.LabelValue] = PercentToValue((double)e.ProposedValue);
+        else if(e.Column.Caption == Resource.LabelValue)
+          e.Row[Resource.LabelPercentile] = ValueToPercent((double)e.ProposedValue);
+      }
+      finally
+      {
+        _bInColChangingFunction = false;
+      }
     }
 
     private void _dataTable_RowDeleted(object sender, System.Data.DataRowChangeEventArgs e)
@@ -518,9 +522,20 @@ namespace GridQuery
       // Retrieve the delegate.
       QueryDelegate d = (QueryDelegate) ar.AsyncState;
 
-      // EndInvoke also rethrows any exception raised by the engine. If that happens, the lines
-      // that re-enable the OK button and end the progress bar are skipped.
-      bool bRetValue = d.EndInvoke(ar);
+      // EndInvoke also rethrows any exception raised by the engine. If that happens, the user is
+      // told, the OK button is re-enabled and the progress bar is ended.
+      bool bRetValue;
+      try
+      {
+        bRetValue = d.EndInvoke(ar);
+      }
+      catch(Exception ex)
+      {
+        AlertUser(String.Format(Resource.ErrorCreatingQuery_0, ex.Message));
+        EnableOk(true);
+        progressBar.End();
+        return;
+      }
 
       if(bRetValue==true)
       {

@@ -39,5 +39,28 @@ namespace Galrono.Tests.GridQueryTests
             row["Percentile"] = 75.0;
             Assert.Throws<ConstraintException>(() => levels.Rows.Add(row));
         }
+
+        [Fact]
+        public void Levels_StayInStepAfterAnEditBreaksTheUniqueRule()
+        {
+            GridQueryForm form = (GridQueryForm)FormatterServices.GetUninitializedObject(typeof(GridQueryForm));
+            typeof(UtilityForm).GetConstructor(Type.EmptyTypes).Invoke(form, null);
+            foreach (string method in new[] { "InitializeComponent", "SetupLevelGrid" })
+                typeof(GridQueryForm).GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, null);
+            Reflect.Set(form, "_dGridMin", 100.0);
+            Reflect.Set(form, "_dGridMax", 300.0);
+            DataTable levels = (DataTable)Reflect.Get(form, "_dataTable");
+            foreach (double percentile in new[] { 25.0, 75.0 })
+            {
+                DataRow row = levels.NewRow();
+                row["Percentile"] = percentile;
+                levels.Rows.Add(row);
+            }
+
+            // The first level moved onto the second one's value is refused.
+            Assert.Throws<ConstraintException>(() => levels.Rows[0]["Percentile"] = 75.0);
+            levels.Rows[0]["Percentile"] = 50.0;
+            Assert.Equal(200.0, levels.Rows[0]["Value"]);
+        }
     }
 }
