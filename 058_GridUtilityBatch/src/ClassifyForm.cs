@@ -218,7 +218,8 @@ namespace GridUtilityBatch
                 dlg.FilterIndex = m_nGridSaveDefaultIndex;
                 // The extension is dropped so the name is not tied to the previously chosen
                 // format.
-                dlg.FileName = Path.GetDirectoryName(textOutputGrid.Text) + "\\" + Path.GetFileNameWithoutExtension(textOutputGrid.Text);
+                if (textOutputGrid.Text.Trim().Length > 0)
+                    dlg.FileName = Path.GetDirectoryName(textOutputGrid.Text) + "\\" + Path.GetFileNameWithoutExtension(textOutputGrid.Text);
 
                 if (dlg.ShowDialog() == DialogResult.OK)
                 {
@@ -283,11 +284,16 @@ namespace GridUtilityBatch
         /// </summary>
         private void EnableControls()
         {
-            // Delete stays disabled when the last entry of SelectedRows is the new-row
+            // Delete stays disabled when any entry of SelectedRows is the new-row
             // placeholder, because that row cannot be removed.
+            bool bNewRowSelected = false;
+            foreach (DataGridViewRow row in dataGridView1.SelectedRows)
+            {
+                if (row.IsNewRow) bNewRowSelected = true;
+            }
             buttonDeleteRow.Enabled =
                 dataGridView1.SelectedRows.Count > 0 &&
-                !(dataGridView1.SelectedRows[dataGridView1.SelectedRows.Count - 1].Index == dataGridView1.RowCount - 1);
+                !bNewRowSelected;
         }
 
         /// <summary>
