@@ -135,8 +135,9 @@ namespace GridUtilityBatch
                 dialog.FilterIndex = m_nGridSaveDefaultIndex;
                 // The name is passed without its extension so the save dialog can apply the one
                 // for the chosen filter.
-                dialog.FileName = System.IO.Path.GetDirectoryName(textOutputGrid.Text) + "\\" +
-                                  System.IO.Path.GetFileNameWithoutExtension(textOutputGrid.Text);
+                dialog.FileName = textOutputGrid.Text.Length > 0 ?
+                                  System.IO.Path.Combine(System.IO.Path.GetDirectoryName(textOutputGrid.Text) ?? "",
+                                  System.IO.Path.GetFileNameWithoutExtension(textOutputGrid.Text)) : "";
                 DialogResult result = dialog.ShowDialog();
                 if (result == DialogResult.OK)
                 {
