@@ -206,7 +206,8 @@ namespace GridUtilityBatch
                 dlg.Filter = m_sGridSaveFilter;
                 dlg.FilterIndex = m_nGridSaveDefaultIndex;
                 // The extension is dropped so the filter picked in the dialog supplies it.
-                dlg.FileName = Path.GetDirectoryName(textOutputGrid.Text) + "\\" + Path.GetFileNameWithoutExtension(textOutputGrid.Text);
+                if (textOutputGrid.Text.Trim().Length > 0)
+                    dlg.FileName = Path.GetDirectoryName(textOutputGrid.Text) + "\\" + Path.GetFileNameWithoutExtension(textOutputGrid.Text);
                 if (dlg.ShowDialog() == DialogResult.OK)
                 {
                     // Remembered so a later browse reopens on the same format.
@@ -220,6 +221,13 @@ namespace GridUtilityBatch
 
         private void buttonOK_Click(object sender, System.EventArgs e)
         {
+            float fNull;
+            if (!float.TryParse(textBoxNullValue.Text, out fNull))
+            {
+                MessageBox.Show(this, new ResourceManager("GridUtilityBatch.Resources.StringResources", typeof(ConvertForm).Assembly).GetString("NullValueNotANumber"), Text, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                textBoxNullValue.Focus();
+                return;
+            }
             DialogResult = DialogResult.OK;
             Close();
         }

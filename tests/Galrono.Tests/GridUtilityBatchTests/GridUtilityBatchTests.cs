@@ -165,5 +165,17 @@ namespace Galrono.Tests.GridUtilityBatchTests
             Assert.EndsWith("a_shifted.ers", ((ShiftProperties)back[0]).sOutputGridFile);
             Assert.Equal((int)GridUtilityBatch.EnvPages.Statistics.eObjectsToProcess.OnlyBiggestObject, ((StatisticsProperties)back[1]).nObjectsToProcess);
         }
+
+        [Fact]
+        public void ConvertDialog_KeepsOKBackWhileTheNullValueIsNoNumber()
+        {
+            using (ConvertForm form = new ConvertForm(false, 0, "", 1, "", 1))
+            {
+                form.SetProps(new ConvertProperties());
+                ((TextBox)Reflect.Get(form, "textBoxNullValue")).Text = "none";
+                Assert.Single(Dialogs.Answered(() => Reflect.Call(form, "buttonOK_Click", null, EventArgs.Empty)));
+                Assert.NotEqual(DialogResult.OK, form.DialogResult);
+            }
+        }
     }
 }
