@@ -134,7 +134,8 @@ namespace GridUtilityBatch
                 dlg.Filter = m_sGridSaveFilter;
                 dlg.FilterIndex = m_nGridSaveDefaultIndex;
                 // The extension is dropped so the filter chosen in the dialog supplies it.
-                dlg.FileName = Path.GetDirectoryName(textOutputGrid.Text) + "\\" + Path.GetFileNameWithoutExtension(textOutputGrid.Text);
+                if (textOutputGrid.Text.Trim().Length > 0)
+                    dlg.FileName = Path.GetDirectoryName(textOutputGrid.Text) + "\\" + Path.GetFileNameWithoutExtension(textOutputGrid.Text);
                 if (dlg.ShowDialog() == DialogResult.OK)
                 {
                     // Remembered so a later browse reopens on the same format.

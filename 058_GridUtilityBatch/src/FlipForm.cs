@@ -106,7 +106,8 @@ namespace GridUtilityBatch
                 fileDialog.Filter = m_sGridSaveFilter;
                 fileDialog.FilterIndex = m_nGridSaveDefaultIndex;
                 // The extension is dropped so that the chosen save filter decides it.
-                fileDialog.FileName = Path.GetDirectoryName(textOutputGrid.Text) + @"\" + Path.GetFileNameWithoutExtension(textOutputGrid.Text);
+                if (textOutputGrid.Text.Trim().Length > 0)
+                    fileDialog.FileName = Path.GetDirectoryName(textOutputGrid.Text) + @"\" + Path.GetFileNameWithoutExtension(textOutputGrid.Text);
                 if (fileDialog.ShowDialog() == DialogResult.OK)
                 {
                     // This is kept so the next browse in this dialog opens on the same format.

@@ -158,7 +158,8 @@ namespace GridUtilityBatch
                 SaveFileDialog dlg = new SaveFileDialog();
                 dlg.Filter = m_sGridSaveFilter;
                 dlg.FilterIndex = m_nGridSaveDefaultIndex;
-                dlg.FileName = Path.GetDirectoryName(textOutputGrid.Text) + "\\" + Path.GetFileNameWithoutExtension(textOutputGrid.Text);
+                if (textOutputGrid.Text.Trim().Length > 0)
+                    dlg.FileName = Path.GetDirectoryName(textOutputGrid.Text) + "\\" + Path.GetFileNameWithoutExtension(textOutputGrid.Text);
                 if (dlg.ShowDialog() == DialogResult.OK)
                 {
                     m_nGridSaveDefaultIndex = dlg.FilterIndex;
