@@ -305,6 +305,8 @@ namespace GridUtilityBatch
 		{
 			// Remove and Properties need a selection, while Run and Save need at least one queued
 			// job. Up and Down stay enabled and check the selection themselves.
+			// Stop is enabled only while a run goes; a row clicked then must not re-enable these.
+			if( buttonStop.Enabled) return;
 			Int32 nNofRows = UtilProperties.Count;
 			Int32 nSelectedRows = listView1.SelectedItems.Count;
 
@@ -599,6 +601,8 @@ namespace GridUtilityBatch
 		/// </summary>
 		private void DeleteSelectedRows()
 		{
+			// The row menu's Remove must not shrink the queue while a run goes.
+			if( buttonStop.Enabled) return;
 			int nSelected = listView1.SelectedItems.Count;
 			string sMessageBoxText = resman.GetString("AboutToRemove");
 			string sRows =  resman.GetString("Row") + (nSelected > 1 ? "s" : "");
@@ -1079,6 +1083,12 @@ namespace GridUtilityBatch
 				return;
 			}
 			buttonStop.Enabled = true;
+			buttonRun.Enabled = false;
+			buttonAdd.Enabled = false;
+			buttonRemove.Enabled = false;
+			buttonLoadRecipe.Enabled = false;
+			buttonUp.Enabled = false;
+			buttonDown.Enabled = false;
 
 			// Initialise result strings
 			int nNofRows = UtilProperties.Count;
@@ -1648,7 +1658,7 @@ namespace GridUtilityBatch
 
 									// A single-band grid in the input grid's coordinate system,
 									// found above.
-									API.GUCreateGrid( nGridEngine,
+									retval = API.GUCreateGrid( nGridEngine,
 										new API.ProgressCallback(MyCallback), 0,
 										sstatsGridErs,
 										"ERMapper",
@@ -1663,7 +1673,8 @@ namespace GridUtilityBatch
 										0.0f,				// ... same null fill value
 										sCoordSys);	// coordsys
 
-									API.GUOverlayEx( nGridEngine,
+									if( retval == GU_SUCCESS)
+									retval = API.GUOverlayEx( nGridEngine,
 										MyCallback,
 										0,
 										sstatsGridErs,			// The constant grid
@@ -1680,7 +1691,8 @@ namespace GridUtilityBatch
 										0);
 
 									// Make TAB for final output grid
-									CreateTABandOpenOutputGrid(statisticsProperties.sInputGridFile, statisticsProperties.sOutputFile, statisticsProperties.bOpenOutputFiles, "");
+									if( retval == GU_SUCCESS)
+										CreateTABandOpenOutputGrid(statisticsProperties.sInputGridFile, statisticsProperties.sOutputFile, statisticsProperties.bOpenOutputFiles, "");
 								}
 								else
 								{
@@ -1830,6 +1842,9 @@ namespace GridUtilityBatch
 			MainForm.statProgMsg.Hide();
 			this.labelProgress.Show();
 			buttonStop.Enabled = false;
+			buttonAdd.Enabled = true;
+			buttonLoadRecipe.Enabled = true;
+			EnableButtons();
 		}
 
 		private void buttonStop_Click(object sender, System.EventArgs e)
@@ -2814,10 +2829,10 @@ namespace GridUtilityBatch
 					ref nColumns,						// columns to output
 					ref nRows,							// rows to output
 					ref nBands,							// bands 
-					ref dCellX,
-					ref dCellY,
 					ref dMinX,
 					ref dMinY,
+					ref dCellX,
+					ref dCellY,
 					ref dMaxX,							// max X to output
 					ref dMaxY,							// max Y to output
 					ref nullValue,						// null value
