@@ -159,7 +159,10 @@ namespace GridUtilityBatch
                 sfd.FilterIndex = m_nGridSaveDefaultIndex;
                 // The extension is dropped so the pre-filled name has none: C:\out\a.ers becomes
                 // C:\out\a.
-                sfd.FileName = Path.GetDirectoryName(textOutputGrid.Text) + @"\" + Path.GetFileNameWithoutExtension(textOutputGrid.Text);
+                if (textOutputGrid.Text.Length > 0)
+                {
+                    sfd.FileName = Path.GetDirectoryName(textOutputGrid.Text) + @"\" + Path.GetFileNameWithoutExtension(textOutputGrid.Text);
+                }
                 if (sfd.ShowDialog() == DialogResult.OK)
                 {
                     m_nGridSaveDefaultIndex = sfd.FilterIndex;
@@ -174,7 +177,14 @@ namespace GridUtilityBatch
 
         private void buttonOK_Click(object sender, EventArgs e)
         {
-            // The vector file is the only entry checked before closing with OK.
+            float fValue;
+            if (!float.TryParse(textBoxOverlayValue.Text, out fValue) || !float.TryParse(textBoxBufferZone.Text, out fValue) ||
+                !float.TryParse(textBoxBackgroundValue.Text, out fValue))
+            {
+                System.Windows.Forms.MessageBox.Show(this, resman.GetString("OverlayValuesNotNumbers"));
+                return;
+            }
+            // Besides the three numbers above, the vector file is the only entry checked.
             bool bAllEntered = (textBoxVectorFile.Text.Length > 0);
             if (bAllEntered)
             {
