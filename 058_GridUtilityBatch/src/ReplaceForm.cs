@@ -170,7 +170,7 @@ namespace GridUtilityBatch
                 saveFileDialog.FilterIndex = m_nGridSaveDefaultIndex;
                 // The extension is dropped so that the dialog adds the one for the selected
                 // filter.
-                saveFileDialog.FileName = System.IO.Path.GetDirectoryName(textOutputGrid.Text) + "\\" + System.IO.Path.GetFileNameWithoutExtension(textOutputGrid.Text);
+                saveFileDialog.FileName = String.IsNullOrEmpty(textOutputGrid.Text) ? "" : System.IO.Path.GetDirectoryName(textOutputGrid.Text) + "\\" + System.IO.Path.GetFileNameWithoutExtension(textOutputGrid.Text);
 
                 if (saveFileDialog.ShowDialog() == DialogResult.OK)
                 {
