@@ -848,24 +848,24 @@ namespace ImageTools
 				if (gRed != 0 || gGreen != 0 || gBlue != 0)
 				{
 					double newRed, newGreen, newBlue;
-					// For negative values the factor is 0.2 + (value / -100) * 0.8, so -50 gives
+					// For negative values the factor is 1.0 - (value / -100) * 0.8, so -50 gives
 					// 0.6.
 					if (gRed < 0)
-						newRed = ((double)0.2 + ((double)gRed / (double)-100.0 * ((double)1.0 - (double)0.2)));
+						newRed = ((double)1.0 - ((double)gRed / (double)-100.0 * ((double)1.0 - (double)0.2)));
 					else if (gRed > 0)
 						newRed = ((double)1.0 + ((double)gRed / (double)100.0 * ((double)5.0 - (double)1.0)));
 					else
 						newRed = (double)1.0;
 
 					if (gGreen < 0)
-						newGreen = ((double)0.2 + ((double)gGreen / (double)-100.0 * ((double)1.0 - (double)0.2)));
+						newGreen = ((double)1.0 - ((double)gGreen / (double)-100.0 * ((double)1.0 - (double)0.2)));
 					else if (gGreen > 0)
 						newGreen = ((double)1.0 + ((double)gGreen / (double)100.0 * ((double)5.0 - (double)1.0)));
 					else
 						newGreen = (double)1.0;
 
 					if (gBlue < 0)
-						newBlue = ((double)0.2 + ((double)gBlue / (double)-100.0 * ((double)1.0 - (double)0.2)));
+						newBlue = ((double)1.0 - ((double)gBlue / (double)-100.0 * ((double)1.0 - (double)0.2)));
 					else if (gBlue > 0)
 						newBlue = ((double)1.0 + ((double)gBlue / (double)100.0 * ((double)5.0 - (double)1.0)));
 					else
@@ -1378,6 +1378,7 @@ namespace ImageTools
 		private bool CreateResult(IntPtr baseImage, string sourceTabFilename, string strFilename, int nOutputType, int nQuality, bool bCreateWorldFile)
 		{
 			bool bRetVal = true;
+			IntPtr workImage = IntPtr.Zero;
 			try
 			{
 				_mapInfo.WorkerStarted();
@@ -1387,7 +1388,8 @@ namespace ImageTools
 				if (_progressCallback != null && _progressCallback.IsAborting)
 					return false;
 
-				resImage = ProcessImage(baseImage, false);
+				workImage = CxImage.NewImageFromImage(baseImage);
+				resImage = ProcessImage(workImage, false);
 
 				// did we get cancelled?
 				if (_progressCallback != null && _progressCallback.IsAborting)
@@ -1568,6 +1570,8 @@ namespace ImageTools
 			}
 			finally
 			{
+				if (workImage != IntPtr.Zero)
+					CxImage.DeleteImage(workImage);
 				_mapInfo.WorkerFinished();
 			}
 			return bRetVal;
