@@ -1168,7 +1168,7 @@ namespace ImageUtility.UI
                     ImageInfo oInfo = listImageInfo[i];
 	                m_listProcess.Add(oInfo);
 
-                    if (i == 0) sProcessImage = oInfo.strTableName;
+                    if (sProcessImage.Length == 0) sProcessImage = oInfo.strTableName;
                     continue;
                 }
             }

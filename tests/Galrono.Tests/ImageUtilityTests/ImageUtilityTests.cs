@@ -110,6 +110,31 @@ namespace Galrono.Tests.ImageUtilityTests
         }
 
         [Fact]
+        public void Clip_ReadsTheSelectionInTheCoordSysOfTheSelectedImage()
+        {
+            SelectionHost host = new SelectionHost();
+            host.Rows.Add(new double[] { (int)ObjectType.Rect, 1, 2, 11, 7 });
+            ImageReproject form = NewForm("clip", host);
+            // A second image is listed and it alone is selected.
+            object info = Activator.CreateInstance(typeof(ImageReproject).Assembly.GetType("ImageUtility.ImageInfo"), true);
+            info.GetType().GetField("strTableName").SetValue(info, "Scan");
+            info.GetType().GetField("strPathFileTAB").SetValue(info, Path.Combine(Path.GetTempPath(), "Scan.tab"));
+            info.GetType().GetField("strPathFileIMG").SetValue(info, Path.Combine(Path.GetTempPath(), "Scan.png"));
+            ((IList)Reflect.Get(form, "listImageInfo")).Add(info);
+            ListBox images = (ListBox)Reflect.Get(form, "lstImageTables");
+            images.Items.Add("Scan");
+            images.SetSelected(0, false);
+            images.SetSelected(1, true);
+            ComboBox polygons = (ComboBox)Reflect.Get(form, "cmbPolygonTables");
+            polygons.Items.Add("* Selection *");
+            polygons.SelectedIndex = 0;
+
+            Reflect.Call(form, "doProcessing");
+
+            Assert.Contains("Set CoordSys Table Scan", host.Done);
+        }
+
+        [Fact]
         public void Reproject_PassesTheProjectionAndMethod_AndWhiteForATransparentBackground()
         {
             ImageReproject form = NewForm("-reproject", new SelectionHost());
