@@ -763,14 +763,17 @@ namespace Intialize
             string UserProjFile = Path.Combine(UserProjDir, "Galrono.prj");
             string UserProjFile_Backup = Path.Combine(UserProjDir, "Galrono_backup.prj");
 
-            // The whole projection folder is refreshed with overwrite, so the user's Galrono.prj is
-            // replaced; it is backed up from the HKCU path on the next line only after this copy,
-            // so the backup holds the new file when that path already points to it.
-            DeepCopy(UserProjDir, ENCOMproj_dir, true);
+            // Create target dir if not exist
+            if (!Directory.Exists(UserProjDir))
+                Directory.CreateDirectory(UserProjDir);
 
             // File refreshed on each launch:
             if (File.Exists(GALRONO_user_proj))
                 System.IO.File.Copy(GALRONO_user_proj, UserProjFile_Backup, true);
+
+            // The whole projection folder is refreshed with overwrite, so the user's Galrono.prj is
+            // replaced after it has been backed up from the HKCU path above.
+            DeepCopy(UserProjDir, ENCOMproj_dir, true);
 
             // Update HKCU projection path
             Registry.SetValue(HKCU_Common, "PROJ_FILE", UserProjFile);
