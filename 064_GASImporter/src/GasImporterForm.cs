@@ -1245,11 +1245,11 @@ namespace GASImporter
                     double x;
                     double y;
 					// Only rows whose easting and northing both parse as doubles are written. The
-					// casts assume the CSV reader stored these cells as strings, and any other
-					// stored type throws into the outer catch. Rows that fail to parse are skipped
+					// cells are read as text, so an empty (DBNull) cell counts as not parsing. Rows
+					// that fail to parse are skipped
 					// silently and get no table record.
-					if (   double.TryParse((string)dataTable.Rows[i][strEasting], out x)
-					    && double.TryParse((string)dataTable.Rows[i][strNorthing], out y) )
+					if (   double.TryParse(dataTable.Rows[i][strEasting].ToString(), out x)
+					    && double.TryParse(dataTable.Rows[i][strNorthing].ToString(), out y) )
 					{
                       	mapInfo.CreatePoint(strObj, x, y, strRow);
                     
