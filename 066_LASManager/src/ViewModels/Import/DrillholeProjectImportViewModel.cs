@@ -94,7 +94,9 @@ namespace LASManager.ViewModels.Import
             DownholeTables = _drillholeProjectModel.GetDownholeTables().ToBindableCollection();
             DrillholeProjectName = _drillholeProjectModel.DrillholeProjectName;
             _drillholeProjectPath = _drillholeProjectModel.DrillholeProjectPath;
+            NotifyOfPropertyChange(() => DrillholeProjectPath);
             _isDrillholeProjectRunning = _drillholeProjectModel.IsDrillholeModuleRunning();
+            NotifyOfPropertyChange(() => IsDrillholeProjectRunning);
         }
 
         public bool IsDrillholeProjectRunning
