@@ -32,6 +32,7 @@ namespace LASManager.ViewModels.Template
         {
             DisplayName = "Import Options";
             _importOptions = importOptions;
+            SetViewModel(_importOptions);
         }
 
         /// <summary>
