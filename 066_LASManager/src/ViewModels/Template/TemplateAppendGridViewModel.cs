@@ -201,9 +201,8 @@ namespace LASManager.ViewModels.Template
                 _fieldCollection.Add(fld);
             }
 
-            // Assigns the field, bypassing the setter, so no FromFields change notification is
-            // raised here.
-            _fromFields = new BindableCollection<string>(_fromFieldsCopy.Except(excludeFields));
+            // Assigns through the setter, so a FromFields change notification is raised here.
+            FromFields = new BindableCollection<string>(_fromFieldsCopy.Except(excludeFields));
         }
 
         public void LoadFromToFields(List<string> fromFields, List<string> toFields)
@@ -221,9 +220,9 @@ namespace LASManager.ViewModels.Template
 
             // When fromFields is shorter, the extra To columns get NONE; e.g. 2 from and 3 to
             // fields give the third row NONE. Surplus from fields just stay in the drop-down.
-            for (int i = 0; i < toFields.Count; i++)
+            for (int i = 0; i < (toFields != null ? toFields.Count : 0); i++)
             {
-                if (i > (fromFields.Count - 1))
+                if (fromFields == null || i > (fromFields.Count - 1))
                     FieldCollection.Add(new FromToFieldViewModel(NONE, toFields[i]));
                 else
                     FieldCollection.Add(new FromToFieldViewModel(fromFields[i], toFields[i]));
