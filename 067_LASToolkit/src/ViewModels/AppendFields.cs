@@ -181,7 +181,7 @@ namespace LASToolkit.ViewModels
 
         public void Filter(params string[] excludeFields)
         {
-            if (_fieldCollection == null || excludeFields == null || excludeFields.Length == 0)
+            if (_fieldCollection == null || excludeFields == null)
                 return;
 
             // Saves the current choices into the copy before the live list is rebuilt from it.

@@ -205,12 +205,11 @@ namespace LASToolkit.ViewModels
         }
 
         /// <summary>
-        /// With no names given, nothing changes, so an earlier exclusion is not undone. Name
-        /// matching is case-sensitive.
+        /// With no names given, every field is shown again. Name matching is case-sensitive.
         /// </summary>
         public void Filter(params string[] excludeFields)
         {
-            if (_fieldCollection == null || excludeFields == null || excludeFields.Length == 0 )
+            if (_fieldCollection == null || excludeFields == null)
                 return;
 
             // Must run before the Clear below, or edits to the shown fields are lost when the list

@@ -176,12 +176,11 @@ namespace LASManager.ViewModels.Template
         }
 
         /// <summary>
-        /// Does nothing for a null or empty exclude list, so passing an empty list leaves the
-        /// previous filter in place.
+        /// Does nothing for a null exclude list, leaving the previous filter in place.
         /// </summary>
         public void Filter(List<string> excludeFields)
         {
-            if (_fieldCollection == null || excludeFields == null || excludeFields.Count == 0)
+            if (_fieldCollection == null || excludeFields == null)
                 return;
 
             // Must run before the Clear below, or choices made since the last filter would be lost

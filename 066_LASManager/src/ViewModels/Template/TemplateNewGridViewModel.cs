@@ -149,11 +149,11 @@ namespace LASManager.ViewModels.Template
         }
 
         /// <summary>
-        /// An empty or null exclude list is ignored, leaving the last filter in place.
+        /// A null exclude list is ignored, leaving the last filter in place.
         /// </summary>
         public void Filter(List<string> excludeFields)
         {
-            if (_fieldCollection == null || excludeFields == null || excludeFields.Count == 0)
+            if (_fieldCollection == null || excludeFields == null)
                 return;
 
             // Saves edits into the snapshot first; Clear below would otherwise drop them for rows
