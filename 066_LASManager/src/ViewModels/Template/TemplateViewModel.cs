@@ -220,16 +220,17 @@ namespace LASManager.ViewModels.Template
 			get { return _selecteDataTemplate; }
 			set
 			{
+				// Save runs before the new name is stored, so the current template keeps its own name.
+				if (value != null && _isNewTemplate == false && SaveMessageBox() == MessageBoxResult.Yes)
+				{
+					Save();
+				}
 				_selecteDataTemplate = value;
 				NotifyOfPropertyChange(() => SelectedDataTemplate);
 				// While AddTemplate runs, _isNewTemplate is true. This stops the freshly created,
 				// unsaved model from being replaced by a repository lookup of the new name.
 				if (value != null && _isNewTemplate == false)
 				{
-					if (SaveMessageBox() == MessageBoxResult.OK)
-					{
-						Save();
-					}
 					LoadTemplate();
 				}
 			}
