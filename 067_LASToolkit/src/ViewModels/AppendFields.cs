@@ -198,9 +198,9 @@ namespace LASToolkit.ViewModels
             }
             
             // For example, choices [A, B, C, (None)] filtered by [B] give [A, C, (None)], and a
-            // target mapped to B becomes (None). Except also drops duplicates. The field is set
-            // directly, so no FromFields change notice is raised.
-            _fromFields = new ObservableCollection<string>(_fromFieldsCopy.Except(excludeFields));
+            // target mapped to B becomes (None). Except also drops duplicates. The setter raises
+            // a FromFields change notice.
+            FromFields = new ObservableCollection<string>(_fromFieldsCopy.Except(excludeFields));
         }
         
 
@@ -219,9 +219,9 @@ namespace LASToolkit.ViewModels
 
             // Pairs by position. For example, from [A, B] and to [X, Y, Z] give X←A, Y←B and
             // Z←(None). Extra source fields stay in the choices only.
-            for (int i = 0; i < toFields.Count; i++)
+            for (int i = 0; toFields != null && i < toFields.Count; i++)
             {
-                if ( i > (fromFields.Count - 1))
+                if (fromFields == null || i > (fromFields.Count - 1))
                     FieldCollection.Add(new FromToField(NONE, toFields[i]));
                 else
                     FieldCollection.Add(new FromToField(fromFields[i], toFields[i]));
