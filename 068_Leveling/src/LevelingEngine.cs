@@ -700,10 +700,12 @@ namespace Leveling
 							}
 
 							double parseValue;
+							SummaryInfo[] unsortedInfos = translationList.ToArray();
 							foreach (DataRow levelingRow in this._inputTable.Rows)
 							{
-								foreach (SummaryInfo info in translationList)
+								for (int li = 0; li < unsortedInfos.Length; li++)
 								{
+									SummaryInfo info = unsortedInfos[li];
 									// Missing or non-numeric cells are read as 0. A NaN output
 									// written as NullOutputValue therefore only passes the
 									// threshold test if it parses to a number above it.
@@ -715,7 +717,7 @@ namespace Leveling
 									{
 										info.LevelOutputValue = 0;
 									}
-									if (double.TryParse(levelingRow[info.LevelFieldName].ToString(), out parseValue))
+									if (double.TryParse(levelingRow[this.m_strLevelFieldsArray[li]].ToString(), out parseValue))
 									{
 										info.LevelFieldValue = parseValue;
 									}
@@ -1385,9 +1387,13 @@ namespace Leveling
 			this._valuesOfCategories = new double[strGroupArray.Length][];
 			if (bLogValues)
 			{
-				// When no selected type needs log values, this array is not reset. The caller's
-				// null check therefore only covers the case where it was never allocated.
+				// When no selected type needs log values, this array is set to null, which the
+				// caller's null check covers.
 				this._logValuesOfCategories = new double[strGroupArray.Length][];
+			}
+			else
+			{
+				this._logValuesOfCategories = null;
 			}
 			// The group index counts up with the distinct list. Slot n of every cache therefore
 			// belongs to strGroupArray[n], which is the index the Make methods receive as

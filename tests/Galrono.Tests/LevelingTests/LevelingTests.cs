@@ -52,5 +52,40 @@ namespace Galrono.Tests.LevelingTests
             double sd = System.Math.Sqrt((100 + 64 + 36 + 4 + 64 + 324) / 5.0);
             Assert.Equal(30 / sd, Column(engine, "Au_SD")[5], 10);
         }
+
+        [Fact]
+        public void AnEngineRunAgainWithGroupsAndNoLogType_LevelsEveryGroup()
+        {
+            LevelingEngine engine = Run(new string[0], LevelingEngine.LevelingType.Log_Mean);
+            DataTable table = engine.InputTable.Copy();
+            engine.InputTable = table;
+            engine.OutputTable = table;
+            engine.GroupFieldsArray = new[] { "Zone" };
+            engine.LevelingOperationsArray = new[] { LevelingEngine.LevelingType.Mean };
+            Assert.Empty(Dialogs.Answered(() => engine.CreateLeveling(null)));
+            Assert.Equal(Result.Success, engine.ErrorCode);
+            Assert.Equal(new[] { 0.5, 1, 1.5, 0.5, 1, 1.5 }, Column(engine, "Au_Zone_Mean"));
+        }
+
+        [Fact]
+        public void SummaryColumns_ListTheFieldByItsCaption()
+        {
+            DataTable table = new DataTable("Samples");
+            table.Columns.Add("Au", typeof(double)).Caption = "Gold";
+            foreach (double au in new double[] { 2, 4, 6, 10, 20, 30 })
+                table.Rows.Add(au);
+            LevelingEngine engine = new LevelingEngine(new MIConnection(false));
+            engine.InputTable = table;
+            engine.OutputTable = table;
+            engine.LevelFieldsArray = new[] { "Au" };
+            engine.GroupFieldsArray = new string[0];
+            engine.LevelingOperationsArray = new[] { LevelingEngine.LevelingType.Mean };
+            engine.IncludeSummaryColumns = true;
+            engine.Threshold = 1;
+            Assert.Empty(Dialogs.Answered(() => engine.CreateLeveling(null)));
+            Assert.Equal(Result.Success, engine.ErrorCode);
+            Assert.Equal("Gold(2.5)", table.Rows[5]["Summary_Mean_1"]);
+            Assert.Equal("Gold(30)", table.Rows[5]["SummaryRaw_Mean_1"]);
+        }
     }
 }
