@@ -649,14 +649,13 @@ namespace PicklistManager.Controllers
 
         private bool ApplyPicklistItem(Object pickList, Object listItem)
         {
-            // Failures are swallowed, and the result is false whether or not the style was
-            // applied.
+            // Failures are swallowed; the result tells whether the style was applied.
             bool operationSuccessful = false;
             try
             {
                 ObjectType theType = BindingObject.GetPicklistType((PicklistBaseStyle)pickList);
                 string[] clauses = BindingObject.GetStyleClause(listItem);
-                MapInfoConnection.ApplyStyleSettings(clauses, theType);
+                operationSuccessful = MapInfoConnection.ApplyStyleSettings(clauses, theType);
             }
             catch (Exception)
             {
@@ -674,7 +673,7 @@ namespace PicklistManager.Controllers
                 string styleDescription = ((StyleBase)listItem).Description;
                 var clauses = BindingObject.GetStyleClause(listItem);
                 MapInfoConnection.ApplyObjectStyle(clauses[0], clauses[1]);
-                MapInfoConnection.ApplyAttributeSettings(attributeArgs, type, styleDescription);
+                operationSuccessful = MapInfoConnection.ApplyAttributeSettings(attributeArgs, type, styleDescription);
             }
             catch (Exception)
             {

@@ -112,6 +112,7 @@ namespace PicklistManager.Controllers
                     // selection style is refreshed.
                     StyleDisplay.setDigSampOff();
                     StyleDisplay.updateSelectionStyle(theType);
+                    applied = true;
                 }
             }
             catch (Exception ex)
@@ -140,6 +141,7 @@ namespace PicklistManager.Controllers
                     // selection style is refreshed.
                     StyleDisplay.setDigSampOn(tableName, columnName, columnValue, theType);
                     StyleDisplay.updateSelectionStyle(theType);
+                    applied = true;
                 }
             }
             catch (Exception ex)
