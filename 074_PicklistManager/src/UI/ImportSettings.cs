@@ -47,6 +47,7 @@ namespace PicklistManager.UI
         public ImportSettings(string caption)
         {
             InitializeComponent();
+            existingList = new List<string>();
             this.Caption = caption;
         }
 
