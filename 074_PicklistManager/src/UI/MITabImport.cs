@@ -69,7 +69,7 @@ namespace PicklistManager.UI
 
         private void cboTables_SelectedIndexChanged(object sender, EventArgs e)
         {
-            string[] tableColumns = miCon.GetTableFieldArray(cboTables.SelectedValue.ToString());
+            string[] tableColumns = cboTables.SelectedValue == null ? new string[0] : miCon.GetTableFieldArray(cboTables.SelectedValue.ToString());
             cboFields.DataSource = tableColumns;
         }
 
@@ -182,7 +182,12 @@ namespace PicklistManager.UI
 
         private void backgroundWorker1_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            if (backgroundWorker1.CancellationPending)
+            if (e.Error != null)
+            {
+                MessageBox.Show(e.Error.Message, Resources.errorInvalidImportCaption, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                DialogResult = DialogResult.Cancel;
+            }
+            else if (backgroundWorker1.CancellationPending)
                 DialogResult = DialogResult.Cancel;
             else
                 DialogResult = DialogResult.OK;
