@@ -41,6 +41,12 @@ namespace PointClassification
 				fieldArray = DatabaseView.GetFieldValueArray(table,field,subQuery,field,Double.NaN,out rows);
 			}
 
+			int nanCount = 0;
+			while(nanCount<fieldArray.Length && Double.IsNaN(fieldArray[nanCount]))
+			{
+				nanCount++;
+			}
+
 			fieldArray = Statistics.GetNonNullArray(fieldArray,true);
 			Statistics.MinMaxNonInfinite(fieldArray,out min, out max);
 
@@ -100,7 +106,7 @@ namespace PointClassification
 			for(int j = 0;j<lubPairs.Length;j++)
 			{
 				i = 0;
-				lubPairs[j] = new LUBPair(count,count);
+				lubPairs[j] = new LUBPair(nanCount+count,nanCount+count);
 				upper = ranges[j];
 
 				if(j==lubPairs.Length-1)
@@ -125,7 +131,7 @@ namespace PointClassification
 					}
 				}
 				
-				lubPairs[j].UBound = count;
+				lubPairs[j].UBound = nanCount+count;
 
 				// Percent is a fraction from 0 to 1. For example, 12 of 40 values gives 0.3.
 				double percent = (double)i / (double)fieldArray.Length;
@@ -340,6 +346,12 @@ namespace PointClassification
 				fieldArray = DatabaseView.GetFieldValueArray(table,field,subQuery,field,Double.NaN,out rows);
 			}
 
+			int nanCount = 0;
+			while(nanCount<fieldArray.Length && Double.IsNaN(fieldArray[nanCount]))
+			{
+				nanCount++;
+			}
+
 			fieldArray = Statistics.GetNonNullArray(fieldArray,true);
 			Statistics.MinMaxNonInfinite(fieldArray,out min, out max);
 
@@ -357,7 +369,7 @@ namespace PointClassification
 			for(int j = 0;j<lubPairs.Length;j++)
 			{
 				i = 0;
-				lubPairs[j] = new LUBPair(count,count);
+				lubPairs[j] = new LUBPair(nanCount+count,nanCount+count);
 
 				pLower = pUpper;
 				// The percentiles are cumulative upper bounds from 0 to 100 and are expected in
@@ -388,7 +400,7 @@ namespace PointClassification
 					}
 				}
 
-				lubPairs[j].UBound = count;
+				lubPairs[j].UBound = nanCount+count;
 
 				// addRowDelegate may be null here, when only the breaks are needed.
 				if(addRowDelegate!=null)

@@ -31,7 +31,7 @@ namespace windowAnimator
 
             double[] values;
 
-            int start = 0, i;
+            int start = 0, nullCount = 0, i;
             int numSame;
 
             double[] percentiles = new double[numRanges];
@@ -45,6 +45,10 @@ namespace windowAnimator
             else
             {
                 values = DatabaseView.GetFieldValueArray(table, field, subQuery, field, double.NaN, out rows);
+            }
+            while (nullCount < values.Length && double.IsNaN(values[nullCount]))
+            {
+                nullCount++;
             }
             //moved off of the column, now get rid of nulls;
             values = Statistics.GetNonNullArray(values, true);
@@ -109,7 +113,7 @@ namespace windowAnimator
             for (int pairIndex = 0; pairIndex < pairs.Length; pairIndex++)
             {
                 numSame = 0;
-                pairs[pairIndex] = new LUBPair(start, start);
+                pairs[pairIndex] = new LUBPair(nullCount + start, nullCount + start);
 
                 upBound = percentiles[pairIndex];
                 if (pairIndex == pairs.Length - 1)
@@ -139,7 +143,7 @@ namespace windowAnimator
                     }
                 }
 
-                pairs[pairIndex].UBound = start;
+                pairs[pairIndex].UBound = nullCount + start;
                 // Share is of non-null values only. With no values this divides by zero and
                 // reports NaN.
                 double myPercent = ((double)numSame) / values.Length;
@@ -373,7 +377,7 @@ namespace windowAnimator
 
             double[] values;
 
-            int start = 0, i;
+            int start = 0, nullCount = 0, i;
             int numSame;
 
             double percentage;
@@ -387,6 +391,10 @@ namespace windowAnimator
                 values = DatabaseView.GetFieldValueArray(table, field, subQuery, field, double.NaN, out rows);
             }
 
+            while (nullCount < values.Length && double.IsNaN(values[nullCount]))
+            {
+                nullCount++;
+            }
             //moved off the column, now get rid of nulls;
             values = Statistics.GetNonNullArray(values, true);
 
@@ -406,7 +414,7 @@ namespace windowAnimator
             for (int pairIndex = 0; pairIndex < pairs.Length; pairIndex++)
             {
                 numSame = 0;
-                pairs[pairIndex] = new LUBPair(start, start);
+                pairs[pairIndex] = new LUBPair(nullCount + start, nullCount + start);
 
                 // Holds the previous cut so the row reads from the last percentile to this one,
                 // starting at 0.
@@ -441,7 +449,7 @@ namespace windowAnimator
                     }
                 }
 
-                pairs[pairIndex].UBound = start;
+                pairs[pairIndex].UBound = nullCount + start;
 
                 double myPercent = ((double)numSame) / values.Length;
 

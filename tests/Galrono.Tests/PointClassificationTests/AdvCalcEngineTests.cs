@@ -60,6 +60,22 @@ namespace Galrono.Tests.PointClassificationTests
         }
 
         [Fact]
+        public void UpperTailAndPercentileBreaks_SpanTheValuedRowsAfterTheNullRowsSortedFirst()
+        {
+            DataTable table = Values(5, 1, 3, 2, 4, 6, 7, 8, 9, 10);
+            table.Rows.Add(System.DBNull.Value);
+            table.Rows.Add(System.DBNull.Value);
+            DataRow[] rows;
+            LUBPair[] tail = AdvCalcEngine.GroupUpperTail(table, "V", "", "", 6, out rows, (d, lo, hi, p, count) => { });
+            LUBPair[] halves = AdvCalcEngine.GetPercentileBreaks(table, "V", "", "", new double[] { 50, 100 }, out rows, null);
+            foreach (LUBPair[] pairs in new[] { tail, halves })
+            {
+                Assert.Equal(2, pairs[0].LBound);
+                Assert.Equal(rows.Length, pairs[pairs.Length - 1].UBound);
+            }
+        }
+
+        [Fact]
         public void MeanClassesHoldEveryValue_TheTopOneRunsPastTheMaximum()
         {
             // Mean 6.75 of values from 1: below it eight, above it the rest, the outlier 40 too.
