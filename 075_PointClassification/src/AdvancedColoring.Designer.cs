@@ -681,7 +681,7 @@ namespace PointClassification {
             // special case if the preset has an embedded datatable.  apply those ranges manually
             if(preset.DataTable != null && type != SizeType.Exponential &&
                     type != SizeType.Group && type != SizeType.Log && type != SizeType.Rank) {
-                _breakIndexs = CreateCustomFromGrid(_dataTable, _field, _subQuery, _formatType, out _rows);
+                _breakIndexs = CreateCustomFromGrid(_dataTable, _field, subQuery, _formatType, out _rows);
             }
         }
 
@@ -834,7 +834,8 @@ namespace PointClassification {
             mapInfo.CreateObjectVariable(objVar);
 
             foreach(DataRow row in _dataTable.Rows) {
-                if(Double.IsNaN((double)row[classField]) == false) {
+                object value = row[_field];
+                if(value != DBNull.Value && !(value is double && Double.IsNaN((double)value))) {
                     continue;
                 }
 

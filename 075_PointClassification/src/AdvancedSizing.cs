@@ -432,7 +432,25 @@ namespace PointClassification
                     SetCustom();
                     // The grid's row index is used as the range table index. The grid is bound
                     // directly to _rangeTable.
-                    _rangeTable.Rows[dataGridView.SelectedRows[0].Index].Delete();
+                    int rowIndex = dataGridView.SelectedRows[0].Index;
+                    _rangeTable.Rows[rowIndex].Delete();
+
+                    // A programmatic delete raises neither UserDeletingRow nor UserDeletedRow, so
+                    // the break list is brought in line here the same way.
+                    if (_dataTable != null && !string.IsNullOrEmpty(_field))
+                    {
+                        if (_dataTable.Columns[_field].DataType != typeof(string))
+                        {
+                            _breakIndexs = CreateCustomFromGrid(_dataTable, _field, _subQuery,
+                                _formatType, out _rows);
+                        }
+                        else if (_breakIndexs != null && rowIndex < _breakIndexs.Length)
+                        {
+                            List<LUBPair> pairs = new List<LUBPair>(_breakIndexs);
+                            pairs.RemoveAt(rowIndex);
+                            _breakIndexs = pairs.ToArray();
+                        }
+                    }
                 }
             }
         }
@@ -649,7 +667,7 @@ namespace PointClassification
                 useType != SizeType.Exponential && useType != SizeType.Group && 
                 useType != SizeType.Log && useType != SizeType.Rank)
             {
-                _breakIndexs = CreateCustomFromGrid(_dataTable, _field, _subQuery, 
+                _breakIndexs = CreateCustomFromGrid(_dataTable, _field, subQuery, 
                     _formatType, out _rows);
             }
         }
@@ -924,8 +942,9 @@ namespace PointClassification
 
             foreach (DataRow row in _dataTable.Rows)
             {
-                // Every cell in classField must hold a boxed double, or this cast throws.
-                if ( double.IsNaN ( (double)row [ classField ] ) )
+                // Empty cells and cells holding a boxed double NaN in the sized field get the null size.
+                object v = row [ _field ];
+                if ( v == null || v == DBNull.Value || ( v is double && double.IsNaN ( (double)v ) ) )
                 {
                     curIndex = _dataTable.Rows.IndexOf(row);
 

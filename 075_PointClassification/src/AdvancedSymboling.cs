@@ -562,7 +562,7 @@ namespace PointClassification
         (effectiveSizeType != SizeType.Log) &&
         (effectiveSizeType != SizeType.Rank))
       {
-        _breakIndexs = this.CreateCustomFromGrid(_dataTable, _field, _subQuery, _formatType, out _rows);
+        _breakIndexs = this.CreateCustomFromGrid(_dataTable, _field, subQuery, _formatType, out _rows);
       }
     }
 
@@ -802,8 +802,8 @@ namespace PointClassification
     }
 
     /// <summary>
-    /// Gives the null symbol to every record whose class field value is NaN. The record index is
-    /// taken as the data table row index. Every class field value must unbox as double.
+    /// Gives the null symbol to every record whose symbolised field value is empty or NaN. The
+    /// record index is taken as the data table row index.
     /// </summary>
     public void ApplyNullSymbols(MIConnection mapInfo, string outputTable,
       string classField, string nullSymbol, IProgressCallback progressCallback)
@@ -816,7 +816,8 @@ namespace PointClassification
 
       foreach (DataRow row in _dataTable.Rows)
       {
-        if (double.IsNaN((double)row[classField]))
+        object value = row[_field];
+        if ((value == DBNull.Value) || ((value is double) && double.IsNaN((double)value)))
         {
           int legendIndex = _dataTable.Rows.IndexOf(row);
 
