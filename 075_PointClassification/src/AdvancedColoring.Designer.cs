@@ -506,6 +506,17 @@ namespace PointClassification {
                     SetCustom();
                     int selectedIndex = dataGridView.SelectedRows[0].Index;
                     _rangeTable.Rows[selectedIndex].Delete();
+
+                    // deleting a row here raises no grid event, so the breaks are brought in line here
+                    if(_dataTable != null && !string.IsNullOrEmpty(_field)) {
+                        if(_dataTable.Columns[_field].DataType != typeof(string)) {
+                            _breakIndexs = CreateCustomFromGrid(_dataTable, _field, _subQuery, _formatType, out _rows);
+                        } else if(_breakIndexs != null && selectedIndex < _breakIndexs.Length) {
+                            List<LUBPair> temp = new List<LUBPair>(_breakIndexs);
+                            temp.RemoveAt(selectedIndex);
+                            _breakIndexs = temp.ToArray();
+                        }
+                    }
                 }
             }
         }

@@ -380,8 +380,26 @@ namespace PointClassification
         else
         {
           SetCustom();
-          //deleting row will cause protentially a cell edit event, which will recreate the breaks, so no need to do it here.
-          _rangeTable.Rows[dataGridView.SelectedRows[0].Index].Delete();
+          //deleting row raises no cell edit event, so the breaks are recreated here.
+          int rowIndex = dataGridView.SelectedRows[0].Index;
+          _rangeTable.Rows[rowIndex].Delete();
+
+          if ((_dataTable != null) && !string.IsNullOrEmpty(_field))
+          {
+            if (this._dataTable.Columns[this._field].DataType == typeof(string))
+            {
+              if ((_breakIndexs != null) && (rowIndex < _breakIndexs.Length))
+              {
+                List<LUBPair> currentPairs = new List<LUBPair>(_breakIndexs);
+                currentPairs.RemoveAt(rowIndex);
+                _breakIndexs = currentPairs.ToArray();
+              }
+            }
+            else
+            {
+              _breakIndexs = CreateCustomFromGrid(_dataTable, _field, _subQuery, (SizeType)_formatType, out _rows);
+            }
+          }
         }
       }
     }

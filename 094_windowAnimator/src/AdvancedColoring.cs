@@ -497,7 +497,25 @@ namespace windowAnimator
                     // The grid row index is used directly as the table row index. This holds
                     // because every column uses programmatic sorting, so the user cannot reorder
                     // the rows.
-                    _rangeTable.Rows[dataGridView.SelectedRows[0].Index].Delete();
+                    int rowIndex = dataGridView.SelectedRows[0].Index;
+                    _rangeTable.Rows[rowIndex].Delete();
+
+                    // A programmatic delete raises no UserDeletingRow/UserDeletedRow, so the
+                    // pairs are brought in line here the same way.
+                    if (_dataTable != null && !string.IsNullOrEmpty(_field))
+                    {
+                        if (_dataTable.Columns[_field].DataType != typeof(string))
+                        {
+                            _breakIndexs = CreateCustomFromGrid(_dataTable, _field, _fieldDateRange.ToDataTableQuery(),
+                                _formatType, out _rows);
+                        }
+                        else if (_breakIndexs != null && rowIndex < _breakIndexs.Length)
+                        {
+                            List<LUBPair> tempPairs = new List<LUBPair>(_breakIndexs);
+                            tempPairs.RemoveAt(rowIndex);
+                            _breakIndexs = tempPairs.ToArray();
+                        }
+                    }
                 }
             }
         }
