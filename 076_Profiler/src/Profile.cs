@@ -405,6 +405,10 @@ namespace Profiler
 		//Add Extra row where boundaries occur for colouring in LOs
 		public void UpdateLOSColour(double losHeight)
 		{
+			if (_readings.Rows.Count == 0)
+			{
+				return;
+			}
 			double ptViewX     = (double)_readings.Rows[0][0];
 			double ptViewY     = (double)_readings.Rows[0][1] + losHeight;
 

@@ -75,5 +75,16 @@ namespace Galrono.Tests.ProfilerTests
             Assert.Equal(new[] { Color.Green, Color.Green, Color.Red, Color.Green }, colors);
             Assert.Contains(profile.Readings.Rows.Cast<System.Data.DataRow>(), r => (string)r[7] == "Visible -> Invisible");
         }
+
+        [Fact]
+        public void Update_WithLineOfSightAndNoCrossings_LeavesNoReadings()
+        {
+            Profile profile = NewProfile();
+            profile.ShowLOS = true;
+
+            profile.Update(null);
+
+            Assert.Equal(0, profile.Readings.Rows.Count);
+        }
     }
 }
