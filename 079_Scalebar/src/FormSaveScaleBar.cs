@@ -201,6 +201,7 @@ namespace Scalebar
 
 		private void FormSaveScaleBar_FormClosing(object sender, FormClosingEventArgs e)
 		{
+			this._ddeListener.OnDDEExecute -= this.ddeListener_OnDDEExecute;
 			this._mapInfo = null;
 		}
 

@@ -164,5 +164,31 @@ namespace Galrono.Tests.ScalebarTests
                 form.Dispose();
             }
         }
+
+        [Fact]
+        public void APointSentAfterTheSaveDialogClosed_IsIgnored()
+        {
+            Host host = new Host { ToolRunning = true };
+            MIConnection mapInfo = Connect(host);
+            FormSaveScaleBar form = NewForm<FormSaveScaleBar>(typeof(Form), mapInfo);
+            DDEListener listener = new DDEListener();
+            listener.OnDDEExecute += (DDEExecuteEventHandler)Delegate.CreateDelegate(typeof(DDEExecuteEventHandler), form, "ddeListener_OnDDEExecute");
+            Reflect.Set(form, "_ddeListener", listener);
+            Reflect.Set(form, "_winID", 3);
+            try
+            {
+                form.Show();
+                form.Close();
+
+                DDEExecuteEventHandler handlers = (DDEExecuteEventHandler)typeof(DDEListener).GetField("OnDDEExecute", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(listener);
+                if (handlers != null)
+                    handlers(listener, new[] { "WINXY;3;1234.5;678.25" });
+            }
+            finally
+            {
+                form.Dispose();
+                listener.Dispose();
+            }
+        }
     }
 }
