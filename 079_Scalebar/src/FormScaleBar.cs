@@ -143,7 +143,7 @@ namespace Scalebar
 
             // The default file goes beside the first layer's table. If that table has no path, the
             // bare file name is kept.
-            if (_mapInfo.GetTablePath(layerArray[0]).Length > 0)
+            if (layerArray.Length > 0 && _mapInfo.GetTablePath(layerArray[0]).Length > 0)
             {
                 defaultFilename = System.IO.Path.Combine(
                     System.IO.Path.GetDirectoryName(_mapInfo.GetTablePath(layerArray[0])),
