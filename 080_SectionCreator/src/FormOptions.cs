@@ -97,9 +97,9 @@ namespace SectionCreator
             // DepthUnits must be set before the form loads, because the label text is only built
             // here.
             labelEnvelopeTop.Text = string.Format(Resources.LabelSectionTop_0, _depthUnits);
-            // The box always starts at 0.0, so a SectionOriginZ set by the caller is not shown,
-            // and OK replaces it with this box's value.
-            textBoxEnvelopeTop.Text = "0.0";
+            // The box starts at the SectionOriginZ set by the caller, and OK replaces it with
+            // this box's value.
+            textBoxEnvelopeTop.Text = _sectionOriginZ.ToString();
 
 
             UpdateEnhancedOptions();

@@ -108,6 +108,19 @@ namespace Galrono.Tests.SectionCreatorFormTests
         }
 
         [Fact]
+        public void OptionsKeepTheSectionTopTheCallerSet()
+        {
+            var engine = new SectionCreatorEngine(new MIConnection(false), null);
+            using (var options = new FormOptions(engine))
+            {
+                options.SectionOriginZ = 250.5;
+                Reflect.Call(options, "FormOptions_Load", options, EventArgs.Empty);
+                Reflect.Call(options, "buttonOK_Click", options, EventArgs.Empty);
+                Assert.Equal(250.5, options.SectionOriginZ);
+            }
+        }
+
+        [Fact]
         public void OutputNamesMustBeGivenShortAndValidTableNames()
         {
             Assert.Null(Reflect.CallDeclared(null, typeof(SectionCreatorForm), "CheckOutputName", "Section_1"));
