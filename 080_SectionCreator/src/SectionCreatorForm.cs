@@ -613,7 +613,8 @@ namespace SectionCreator
     private void SaveSettings()
     {
       // The null check also covers a failed PickStore, where no engine was ever created.
-      if (_sectionEngine == null)	/* this can happen if the form is closed with OK, after updating the record... */
+      // A null _drillholeProject means Load stopped before the settings were loaded.
+      if (_sectionEngine == null || _drillholeProject == null)	/* this can happen if the form is closed with OK, after updating the record... */
       {
         return;
       }
