@@ -19,6 +19,7 @@ namespace SectionCreator
 		private void buttonTablePopulateFromSelectedLines_Click(object sender, EventArgs e)
 		{
 			this.itemSelectSectionLines.SelectedItems = null;
+			this._selectedLines = null;
 
 			string sectionLineTable = _drillholeProject.GetSectionLineTable();
 			if (!string.IsNullOrEmpty(sectionLineTable))
