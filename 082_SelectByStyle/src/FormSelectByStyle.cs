@@ -283,8 +283,8 @@ namespace SelectByStyle
                 else
                 {
                     string test = this._mapInfo.EvalRaw(string.Format("TextSize({0},{1})", this._nWinID, this._objectHandle));
-                    // This throws if the evaluated result is not an integer string.
-                    this._nTextSize = Convert.ToInt32(test);
+                    // TextSize gives a float point size, so it is read as a number and rounded.
+                    this._nTextSize = (int)Math.Round(double.Parse(test.Replace(',', '.'), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture));
                 }
 
                 bool hasText = (this._font.Length > 0);

@@ -114,6 +114,24 @@ namespace Galrono.Tests.SelectByStyleTests
         }
 
         [Fact]
+        public void GetStyle_OfTextWithAFractionalSize_ReadsItAndClosesTheSelection()
+        {
+            Host host = new Host(10, "Font (\"Arial\",1,0,255,16777215)", "");
+            host.Answers["TextSize(7,_CloneSource)"] = "9.6";
+            FormSelectByStyle form = NewForm(host);
+            try
+            {
+                Reflect.Call(form, "buttonGetStyle_Click");
+                Assert.Equal("10 pt", ((Label)Reflect.Get(form, "labelTextSize")).Text);
+                Assert.Contains("Close Table Query1", host.Done);
+            }
+            finally
+            {
+                form.Dispose();
+            }
+        }
+
+        [Fact]
         public void Symbols_TrueTypeAlsoMatchRotationFontAndStyle_OthersShapeColourAndSize()
         {
             Host host = new Host(5, "Symbol (35,255,12,\"Arial\",1,45)", "");
