@@ -215,7 +215,7 @@ namespace SingleRecordEntryDock.Models
                     // Info 3 sets the brush and Info 2 the pen, both from the current style just
                     // set.
                     MIConnection.Instance.DoRaw(String.Format(CultureInfo.InvariantCulture,"Alter object {0} Info 3, CurrentBrush()", mapObject));
-                    MIConnection.Instance.DoRaw(String.Format(CultureInfo.InvariantCulture, "Alter object {0} Info 2, CurrentPen()", mapObject));
+                    MIConnection.Instance.DoRaw(String.Format(CultureInfo.InvariantCulture, "Alter object {0} Info 2, CurrentBorderPen()", mapObject));
                     //need to update the selection so that the selection query will reflect the changes.
                     MIConnection.Instance.DoRaw(String.Format(CultureInfo.InvariantCulture,"Update Selection set obj = {0}", mapObject));
                     updateSelectionStyle(ObjectType.Region);
