@@ -371,14 +371,17 @@ namespace SingleRecordEntryDock.Models
 
                     var newRow1 = previousRow;
                     // This steps back from the highest grid id until MoveAbsolute succeeds, to
-                    // find the previous row's values. Nothing stops this loop if no id at or below
-                    // it can be reached.
-                    while (!_miTable.Rows.MoveAbsolute(newRow1))
+                    // find the previous row's values. The loop stops below id 0, and the previous
+                    // row's values are then skipped.
+                    while (newRow1 >= 0 && !_miTable.Rows.MoveAbsolute(newRow1))
                     {
                         newRow1 -= 1;
                     }
 
-                    _tableMetadata.CreateDefaultValuesPreviousRow(newValues, _miTable.Rows.CurrentRow);
+                    if (newRow1 >= 0)
+                    {
+                        _tableMetadata.CreateDefaultValuesPreviousRow(newValues, _miTable.Rows.CurrentRow);
+                    }
 
                     newRow1 = previousRow + 1;
                     // This steps forward to the first reachable row after the previous one, which
@@ -461,10 +464,10 @@ namespace SingleRecordEntryDock.Models
                     DataRow newRow = _table.NewRow();
 
                     CurrentRowId = _miTable.Rows.CurrentRow.RowId;
-                    newRow[ROW_ID] = CurrentRowId;
-                    // ItemArray is assigned after RowID here, so the RowID column ends up with
-                    // whatever GetItemArray supplies for that position.
+                    // RowID is set after ItemArray because assigning ItemArray overwrites
+                    // every column, RowID included.
                     newRow.ItemArray = _miTable.Rows.CurrentRow.GetItemArray();
+                    newRow[ROW_ID] = CurrentRowId;
 
                     _table.Rows.Add(newRow);
 
