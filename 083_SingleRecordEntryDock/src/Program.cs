@@ -24,7 +24,7 @@ namespace SingleRecordEntryDock
         #endregion
 
         /// <summary>
-        /// Closes the dock before disposing the view it hosts; both fields keep their references
+        /// Closes the dock before disposing the view it hosts; both fields are cleared
         /// afterwards.
         /// </summary>
         public static void CloseRecordViewer()
@@ -34,6 +34,9 @@ namespace SingleRecordEntryDock
 
             if (_recordView != null)
                 _recordView.Dispose();
+
+            _dockController = null;
+            _recordView = null;
         }
         /// <summary>
         /// Creates a fresh view without showing a dock, replacing any view already held.
