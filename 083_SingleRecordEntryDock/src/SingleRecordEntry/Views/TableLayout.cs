@@ -120,10 +120,7 @@ namespace SingleRecordEntry.Views
 
             string                    name;
             bool                      first;
-            // ctrl is not reset per column, so for a ColumnType.Undefined column it still holds
-            // the previous column's control and the Add to _controls below throws on a duplicate
-            // key only if indexes repeat; otherwise the earlier control is registered a second
-            // time under this column's index.
+            // ctrl is reset per column, so a ColumnType.Undefined column gets no control.
             Control                   ctrl = null, cb = null;
             double                    maxWidth  = 0.0;
             GridSplitter              gs;
@@ -131,6 +128,7 @@ namespace SingleRecordEntry.Views
             for (int i = 0; i < columnLookups.Count; i += 1)
             {
                 first = true;
+                ctrl = null;
 
                 name = string.Empty;
                 col = columnLookups[i].Column;
@@ -232,7 +230,7 @@ case ColumnType.Time:
                     }
                     // Stores "_<column index>" on the row so RowVisibility can map each grid row
                     // back to its column. Rows whose column type yields no control keep an empty
-                    // name, and RowVisibility's Substring(1) on them would throw.
+                    // name, and RowVisibility skips them.
                     _displayGrid.RowDefinitions[i].Name = name;
                 }
             }
@@ -257,6 +255,8 @@ case ColumnType.Time:
             {
                 // Strips the leading underscore from the row name set in LoadTableInfo; "_7" gives
                 // index 7, which is used both for fields[] and for the _controls key "7".
+                if (string.IsNullOrEmpty(_displayGrid.RowDefinitions[i].Name))
+                    continue;
                 var index = Convert.ToInt32(_displayGrid.RowDefinitions[i].Name.Substring(1));
                 if (fields[index].IsVisible)
                 {
