@@ -725,7 +725,7 @@ namespace SingleRecordEntryDock
 
                         else if (rule.RuleName == "MinNumericValue")
                         {
-                            if (DBNull.Value.Equals(newFieldValue))
+                            if (string.IsNullOrEmpty(newFieldValue))
                             {
                                 hasError = false;
                             }
@@ -768,14 +768,14 @@ namespace SingleRecordEntryDock
                             {
                                 // For Dip, -99 is accepted even though it is outside 0..90.
                                 // DipDirection accepts 0..360 inclusive.
-                                if (Convert.ToDouble(newFieldValue) != -99 && (Convert.ToDouble(newFieldValue) < 0 || Convert.ToDouble(newFieldValue) > 90))
+                                if (string.IsNullOrEmpty(newFieldValue) || Convert.ToDouble(newFieldValue) != -99 && (Convert.ToDouble(newFieldValue) < 0 || Convert.ToDouble(newFieldValue) > 90))
                                 {
                                     hasError = false;
                                 }
                             }
                             else if (ruleValue == "DipDirection")
                             {
-                                if (Convert.ToDouble(newFieldValue) < 0 || Convert.ToDouble(newFieldValue) > 360)
+                                if (string.IsNullOrEmpty(newFieldValue) || Convert.ToDouble(newFieldValue) < 0 || Convert.ToDouble(newFieldValue) > 360)
                                 {
                                     hasError = false;
                                 }

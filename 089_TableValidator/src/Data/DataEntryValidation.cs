@@ -2052,7 +2052,7 @@ namespace TableValidator.Data
 								{
 									// Dip must be from 0 to 90 unless it is the -99 marker; dip
 									// direction must be from 0 to 360.
-									if ((Convert.ToDouble(row[col]) != -99)
+									if (DBNull.Value.Equals(row[col]) || (Convert.ToDouble(row[col]) != -99)
 										&&
 										((Convert.ToDouble(row[col]) < 0) || (Convert.ToDouble(row[col]) > 90)))
 									{
@@ -2061,7 +2061,7 @@ namespace TableValidator.Data
 								}
 								else if (functionCol == "DipDirection")
 								{
-									if ((Convert.ToDouble(row[col]) < 0) || (Convert.ToDouble(row[col]) > 360))
+									if (DBNull.Value.Equals(row[col]) || (Convert.ToDouble(row[col]) < 0) || (Convert.ToDouble(row[col]) > 360))
 									{
 										noError = false;
 									}

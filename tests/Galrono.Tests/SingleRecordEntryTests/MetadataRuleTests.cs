@@ -34,6 +34,24 @@ namespace Galrono.Tests.SingleRecordEntryTests
         }
 
         [Fact]
+        public void AnEmptyValueFailsTheMinimumRuleInsteadOfThrowing()
+        {
+            var metadata = WithRules(new MetadataRule(MetadataRule.MINNUMERICVALUE, 10.0));
+            var picklists = new SingleRecordEntryDock.Models.PicklistManager(System.IO.Path.GetTempPath());
+
+            Assert.NotEqual("", metadata.ApplyRules(picklists, "Depth", typeof(double), ""));
+        }
+
+        [Fact]
+        public void AnEmptyDipFailsTheDipRuleInsteadOfThrowing()
+        {
+            var metadata = WithRules(new MetadataRule(MetadataRule.FUNCTION, "Dip"));
+            var picklists = new SingleRecordEntryDock.Models.PicklistManager(System.IO.Path.GetTempPath());
+
+            Assert.Equal("Dip or Dip direction not within bounds.", metadata.ApplyRules(picklists, "Depth", typeof(double), ""));
+        }
+
+        [Fact]
         public void MetadataRulesAreLookedUpByColumnAndRule()
         {
             var metadata = WithRules(new MetadataRule(MetadataRule.VISIBLE, false), new MetadataRule(MetadataRule.OPTIONAL, true));
