@@ -323,10 +323,13 @@ namespace SingleRecordEntryDock.Views
 
                 // Suppress field-change events while the navigator moves to the synced row, so
                 // refilling the fields is not sent back to EditRecord as user edits; re-enabled
-                // right after the move.
+                // once the deferred binding has refilled the fields.
                 _tableLayout._loadingComplete = false;
                 navigator.MoveRecordTo(newRow);
-                _tableLayout._loadingComplete = true;
+                this.Dispatcher.BeginInvoke(DispatcherPriority.ContextIdle, new Action(delegate()
+                {
+                    _tableLayout._loadingComplete = true;
+                }));
             }
             catch (Exception ex)
             {
