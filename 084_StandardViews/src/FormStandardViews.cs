@@ -24,6 +24,7 @@ namespace StandardViews
     public class FormStandardViews : UtilityForm
     {
         private string _viewFile;
+        private bool _loadFailed;
         private System.ComponentModel.IContainer components;
         private System.Windows.Forms.Button cancelBtn;
         private Galrono.Windows.Forms.BrandedTitleBar brandedTitleBar;
@@ -135,11 +136,15 @@ namespace StandardViews
 
         /// <summary>
         /// Views are written on every close, including the cancel button, so adds, deletes and
-        /// moves are kept however the form is closed.
+        /// moves are kept however the form is closed. They are not written when the file could not
+        /// be read in full, so views that were not read are kept in it.
         /// </summary>
         void FormStandardViews_FormClosing (object sender, FormClosingEventArgs e)
         {
-            SaveViews (_viewFile, _views.ToArray ());
+            if (!_loadFailed)
+            {
+                SaveViews (_viewFile, _views.ToArray ());
+            }
         }
 
         private void buttonRestore_Click (object sender, EventArgs e)
@@ -250,7 +255,7 @@ namespace StandardViews
                 {
                     // The '[' argument matches the first character of the "[Version 6.0]" line
                     // that SaveViews writes at the top.
-                    using (IDataReader csv = new CsvReader (new StreamReader (viewFile), false, ',', '"', '\0', '[', true))
+                    using (IDataReader csv = new CsvReader (new StreamReader (viewFile), false, ',', '"', '"', '[', true))
                     {
                         int numValues = csv.FieldCount;
                         object [] oValues = new object [numValues];
@@ -284,7 +289,10 @@ namespace StandardViews
                         }
                     }
                 }
-                catch { }
+                catch
+                {
+                    _loadFailed = true;
+                }
             }
             return viewList.ToArray ();
         }
@@ -306,7 +314,7 @@ namespace StandardViews
                 foreach (ViewInfo v in views)
                 {
                     sw.Write (String.Format (culture, "\"{0}\",{1},{2},{3},{4},{5}",
-                        v.Description, v.X, v.Y, v.ZoomKm, v.SizeX, v.SizeY ));
+                        v.Description.Replace ("\"", "\"\""), v.X, v.Y, v.ZoomKm, v.SizeX, v.SizeY ));
                     sw.Write (sw.NewLine);
                 }
                 sw.Close ();

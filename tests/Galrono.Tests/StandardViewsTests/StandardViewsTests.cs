@@ -55,5 +55,32 @@ namespace Galrono.Tests.StandardViewsTests
                 File.Delete(file);
             }
         }
+
+        [Fact]
+        public void ViewNameWithQuotes_IsReadBackAsSaved()
+        {
+            string file = Path.GetTempFileName();
+            File.WriteAllLines(file, new[] { "[Version 6.0]" });
+            try
+            {
+                FormStandardViews form = NewForm(file);
+                Reflect.Call(form, "FormStandardViews_Load", form, EventArgs.Empty);
+                Type viewInfo = typeof(FormStandardViews).GetNestedType("ViewInfo", BindingFlags.NonPublic);
+                object view = Activator.CreateInstance(viewInfo, true);
+                viewInfo.GetProperty("Description").SetValue(view, "Pit \"A\", north");
+                viewInfo.GetProperty("ZoomKm").SetValue(view, 5.0);
+                ((IList)typeof(FormStandardViews).GetField("_views", Any).GetValue(form)).Add(view);
+                Reflect.Call(form, "FormStandardViews_FormClosing", form, new FormClosingEventArgs(CloseReason.UserClosing, false));
+
+                FormStandardViews again = NewForm(file);
+                Reflect.Call(again, "FormStandardViews_Load", again, EventArgs.Empty);
+                IList views = (IList)typeof(FormStandardViews).GetField("_views", Any).GetValue(again);
+                Assert.Equal("Pit \"A\", north (5)", views[0].ToString());
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
     }
 }
