@@ -192,6 +192,7 @@ namespace StateGrid
             // The datum radio button is set from the state's configured default. Setting it raises
             // radioButtonDatum_CheckedChanged, which sees _strDatum already equal to the tag and
             // so does not warn.
+            _strSelectedDatum = "";
             if (_strDatum != "")
             {
                 if (_strDatum == "GDA94")
@@ -310,6 +311,7 @@ namespace StateGrid
 
                 if (_strDatum != "")
                 {
+                    _strSelectedDatum = "";
                     if (_strDatum != str)
                     {
                         //让用户知道他们更改了一些特定设置。
@@ -794,6 +796,16 @@ namespace StateGrid
                         UtilityForm.AlertUser(this, StateGrid.Properties.Resources.ErrorStateGridHelperNotRunning);
                     }
                 }
+                else
+                {
+                    UtilityForm.AlertUser(this, StateGrid.Properties.Resources.ErrorCreateTableFailed);
+                    return false;
+                }
+            }
+            else
+            {
+                UtilityForm.AlertUser(this, StateGrid.Properties.Resources.ErrorCreateTableFailed);
+                return false;
             }
             return true;
         }

@@ -35,5 +35,20 @@ namespace Galrono.Tests.StateGridTests
             typeof(FormStateGrid).GetField("_strUTMZone", any).SetValue(form, zone);
             Assert.Equal(clause, typeof(FormStateGrid).GetMethod("GetCoordSysClause", any).Invoke(form, null));
         }
+
+        [Fact]
+        public void DatumChangedBackToTheStateDefault_LeavesNoOverride()
+        {
+            FormStateGrid form = (FormStateGrid)FormatterServices.GetUninitializedObject(typeof(FormStateGrid));
+            typeof(Galrono.Windows.Forms.UtilityForm).GetConstructor(Type.EmptyTypes).Invoke(form, null);
+            BindingFlags any = BindingFlags.Instance | BindingFlags.NonPublic;
+            typeof(FormStateGrid).GetField("_strDatum", any).SetValue(form, "GDA94");
+            Dialogs.Answered(() =>
+            {
+                Reflect.Call(form, "radioButtonDatum_CheckedChanged", new System.Windows.Forms.RadioButton { Tag = "AGD66", Checked = true }, EventArgs.Empty);
+                Reflect.Call(form, "radioButtonDatum_CheckedChanged", new System.Windows.Forms.RadioButton { Tag = "GDA94", Checked = true }, EventArgs.Empty);
+            });
+            Assert.Equal("", typeof(FormStateGrid).GetField("_strSelectedDatum", any).GetValue(form));
+        }
     }
 }
