@@ -340,10 +340,8 @@ namespace SubsetDrillholes {
 				{
 					if (AlertUser(Resource.ProjectExists, MessageBoxButtons.OKCancel) == DialogResult.OK)
 					{
-						// Clearing the query rows deletes the matching rows from the projects
-						// table it was built on, and saving makes that removal permanent.
-						_mapInfo.ClearTable(MATCHING_PROJECTS_TABLE);
-						_mapInfo.SaveTable(PROJECTS_TABLE);
+						// The matching rows are removed once the output files are known not to
+						// exist yet.
 					}
 					else
 					{
@@ -445,6 +443,14 @@ namespace SubsetDrillholes {
 					AlertUser(Resource.OneOrMoreFilesExist);
 					return;
 				}
+			}
+
+			if (nProjectRows > 0 && _mapInfo.CreateTableQuery(strWhere, MATCHING_PROJECTS_TABLE)) {
+				// Clearing the query rows deletes the matching rows from the projects
+				// table it was built on, and saving makes that removal permanent.
+				_mapInfo.ClearTable(MATCHING_PROJECTS_TABLE);
+				_mapInfo.SaveTable(PROJECTS_TABLE);
+				_mapInfo.CloseTable(MATCHING_PROJECTS_TABLE);
 			}
 
 			reportTextBox.Clear();

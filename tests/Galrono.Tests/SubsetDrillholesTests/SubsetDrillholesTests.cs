@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Runtime.Serialization;
 using System.Windows.Forms;
 using Galrono.Windows.Forms;
@@ -10,6 +11,7 @@ using Xunit;
 
 namespace Galrono.Tests.SubsetDrillholesTests
 {
+    [Collection("WinForms")]
     public class SubsetDrillholesTests
     {
         // Plays the host's part for a drillhole project whose only table is the collar table
@@ -71,6 +73,58 @@ namespace Galrono.Tests.SubsetDrillholesTests
             Assert.DoesNotContain(host.Commands, c => c.Contains("DH3"));
             Assert.Contains("SELECT * FROM Collar WHERE COL2 IN (SELECT COL1 FROM _CollarSubsetSelection) into _TableSubset NoSelect", host.Commands);
             Assert.Contains("SUBSETTED Collar INTO", ((RichTextBox)Reflect.Get(form, "reportTextBox")).Text);
+        }
+
+        // The project name is already registered; the user agrees to replace it, but an output file
+        // is already there, so the run stops and the old registration must stay.
+        private class RegisteredProjectHost : ProjectHost, DMapInfo
+        {
+            public new string Eval(string expression)
+            {
+                return expression == "TableInfo(_matchingProjects, 8)" ? "1" : base.Eval(expression);
+            }
+        }
+
+        [Fact]
+        public void Ok_WhenAnOutputFileExists_KeepsTheExistingProjectEntry()
+        {
+            RegisteredProjectHost host = new RegisteredProjectHost();
+            SubsetDrillholeForm form = (SubsetDrillholeForm)FormatterServices.GetUninitializedObject(typeof(SubsetDrillholeForm));
+            typeof(UtilityForm).GetConstructor(Type.EmptyTypes).Invoke(form, null);
+            Reflect.Set(form, "_strProjectName", "");
+            Reflect.Call(form, "InitializeComponent");
+            MIConnection mapInfo = new MIConnection(false);
+            Reflect.Set(mapInfo, "_mapInfoApp", host);
+            Reflect.Set(mapInfo, "_threadID", -2);
+            Reflect.Set(mapInfo, "_strConfigDir", "/data/config");
+            Reflect.Set(form, "_mapInfo", mapInfo);
+            ListBox holes = (ListBox)Reflect.Get(form, "drillholeListBox");
+            holes.Items.Add("DH1");
+            holes.SetSelected(0, true);
+            string dir = Path.Combine(Path.GetTempPath(), "subset" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            File.WriteAllText(Path.Combine(dir, "Collar_s.tab"), "");
+            ((TextBox)Reflect.Get(form, "projectNameText")).Text = "Small";
+            ((TextBox)Reflect.Get(form, "projectDirectoryText")).Text = dir;
+            ((TextBox)Reflect.Get(form, "suffixText")).Text = "_s";
+
+            // Events an earlier test left queued are handled first, so that none answers the question.
+            Application.DoEvents();
+            using (Timer timer = new Timer { Interval = 100 })
+            {
+                timer.Tick += delegate
+                {
+                    foreach (Form open in Application.OpenForms.Cast<Form>().ToList())
+                        if (open.GetType().DeclaringType == typeof(MessageBox))
+                            open.DialogResult = DialogResult.OK;
+                };
+                timer.Start();
+                Reflect.Call(form, "okBtn_Click", null, EventArgs.Empty);
+            }
+
+            Assert.DoesNotContain(host.Commands, c => c.StartsWith("Delete From"));
+            Assert.DoesNotContain("Commit Table xs_projects", host.Commands);
+            Directory.Delete(dir, true);
         }
     }
 }
