@@ -294,7 +294,7 @@ namespace TableSplit
             {
                 // In unique mode the group list is rebuilt from every distinct value on each run,
                 // whatever the picker shows.
-                totalGroupsSelected = _totalUniqueGroups;
+                totalGroupsSelected = _allUniqueGroupsArray.Length;
                 _groups.Clear();
                 foreach (string str in _allUniqueGroupsArray)
                 {
@@ -539,6 +539,11 @@ namespace TableSplit
                                 strWhereString = String.Format(MIConnection.US_CULTURE, "SELECT * FROM {0} WHERE {1} = 0",
                                             strTable, strGroupField);
                             }
+                        }
+                        else if (isObjectField)
+                        {
+                            strWhereString = String.Format(MIConnection.US_CULTURE, "SELECT * FROM {0} WHERE Str$({1}) = \"{2}\"",
+                                            strTable, strGroupField, QuoteValue(groups[groupIndex].Groups[j]));
                         }
                         else if (isNumericField)
                         {

@@ -139,5 +139,34 @@ namespace Galrono.Tests.TableSplitTests
             SaveGroups(NewForm(host), group);
             Assert.Equal(query, host.Commands[0]);
         }
+
+        [Fact]
+        public void UniqueSplit_AfterTheValueLookupFailed_SaysNoGroupInsteadOfSaving()
+        {
+            TableSplitForm form = WithTableAndField(new SplitHost { FieldType = "1" });
+            // An earlier field left a count of two values; the lookup for this one gave none.
+            Reflect.Set(form, "_totalUniqueGroups", 2);
+            Reflect.Set(form, "_allUniqueGroupsArray", new string[0]);
+            Reflect.Get<RadioButton>(form, "radioButtonCustom").Checked = false;
+            Reflect.Get<TextBox>(form, "outputFileEdit").Text = "/data/Rocks_{GROUP}.tab";
+
+            List<string> messages = Dialogs.Answered(() => Reflect.Call(form, "okBtn_Click"));
+
+            Assert.Equal(new[] { "Unable to select because there is no Unique ID in this table." }, messages);
+        }
+
+        [Fact]
+        public void CustomGroupOfObjectTypes_MatchesEachTypeByItsText()
+        {
+            SplitHost host = new SplitHost { FieldType = "1" };
+            TableSplitForm.Group group = new TableSplitForm.Group { Name = "Shapes" };
+            group.Groups.AddRange(new[] { "Point", "Region" });
+
+            MethodInfo save = typeof(TableSplitForm).GetMethod("SaveGroups", BindingFlags.Instance | BindingFlags.NonPublic);
+            save.Invoke(NewForm(host), new object[] { "Rocks", new List<TableSplitForm.Group> { group }, "Obj", "/data/Rocks_{GROUP}.tab" });
+
+            Assert.Equal("SELECT * FROM Rocks WHERE Str$(Obj) = \"Point\" into _GroupQuery NoSelect", host.Commands[0]);
+            Assert.Contains("SELECT * FROM Rocks WHERE Str$(Obj) = \"Region\" into _GroupQuery NoSelect", host.Commands);
+        }
     }
 }
