@@ -58,7 +58,8 @@ namespace TableValidator.Controllers
         internal void Dispose()
         {
             RemoveHandlers();
-            this.m_tableValidation.Dispose();
+            if (this.m_tableValidation != null)
+                this.m_tableValidation.Dispose();
             if (this._LabelDialog != null)
             {
                 this._LabelDialog.Dispose();
@@ -295,18 +296,15 @@ namespace TableValidator.Controllers
                 if (cell.ValueType == typeof(decimal))
                 {
                     // Try to save the value
-                    if (!IsDecimalCellValueInvalid(cell))
-                    {
-                        cell.Value = value;
-                    }
+                    cell.Value = value;
+                    IsDecimalCellValueInvalid(cell);
                 }
                 else if(cell.ValueType == typeof(string))
                 {
                     string truncated;
-                    // The string check is run on the cell's current value, not on the incoming
-                    // value. When that current value is too long for the column width, the
-                    // truncated current value is kept and the new value is never written.
-                    if (CellValueValidation.IsStringValueTruncated(cell.OwningColumn.Name, ColumnTypeHelper.GetMapInfoTableColumnWidth(this.m_tableName, cell.OwningColumn.DataPropertyName), Convert.ToString(cell.Value), out truncated))
+                    // The string check is run on the incoming value. When it is too long for the
+                    // column width, the truncated value is written instead.
+                    if (CellValueValidation.IsStringValueTruncated(cell.OwningColumn.Name, ColumnTypeHelper.GetMapInfoTableColumnWidth(this.m_tableName, cell.OwningColumn.DataPropertyName), Convert.ToString(value), out truncated))
                     {
                         cell.Value = truncated;
                     }
@@ -367,10 +365,10 @@ namespace TableValidator.Controllers
                                 {
                                     // Try to open the table
                                     DataEntryValidation tableValidation = new DataEntryValidation(selected.Path);
-                                    tableList.Add(selected);
                                     tableValidation.GetTabFileData();
                                     m_tableList.Add(selected.TableName,new DataContext(tableValidation,selected));
                                     SetupHandlers(tableValidation);
+                                    tableList.Add(selected);
                                 }
                             }
                         }
@@ -465,7 +463,8 @@ namespace TableValidator.Controllers
         {
             // Only detaches from the currently selected model. Models of other open tables keep
             // their RowWarning subscription.
-            m_tableValidation.RowWarning -= new EventHandler<RowWarningArgs>(_tableValidation_RowWarning);
+            if (m_tableValidation != null)
+                m_tableValidation.RowWarning -= new EventHandler<RowWarningArgs>(_tableValidation_RowWarning);
         }
 
         internal DataTable GetTabFileData()
@@ -664,11 +663,11 @@ namespace TableValidator.Controllers
                         {
                             Semaphore.CanDo = true;
                         }
-                        // Restores the cell's previous value into the list. A null value is let
-                        // through here, but DBNull and empty strings are not.
+                        // Restores the cell's previous value into the list. Null, DBNull and
+                        // empty strings are not restored.
                         if (!DBNull.Value.Equals(tmpValue))
                         {
-                            if (tmpValue == null || tmpValue.ToString() != string.Empty)
+                            if (tmpValue != null && tmpValue.ToString() != string.Empty)
                             {
                                 if (!DBNull.Value.Equals(tmpValue))
                                     cboValues.SelectedValue = tmpValue;
