@@ -244,12 +244,12 @@ namespace TableValidator.Controllers
         {
             // Check that none of the selected tables are read only tables
             if ((this.selectTables.Selectedtables.Count > 0) &&
-                (this.selectTables.Selectedtables[0].IsReadOnly))
+                this.selectTables.Selectedtables.Any(t => t.IsReadOnly))
             {
-                // Only the first selected table is checked. Since OK is the only button, this
+                // The first read-only selected table is named. Since OK is the only button, this
                 // return always takes place and the dialog stays open.
                 DialogResult dr = MessageBox.Show(
-                    string.Format(Properties.Resources.MsgBoxReadOnlyTableBody, this.selectTables.Selectedtables[0].TableName),
+                    string.Format(Properties.Resources.MsgBoxReadOnlyTableBody, this.selectTables.Selectedtables.First(t => t.IsReadOnly).TableName),
                     Properties.Resources.MsgBoxReadOnlyTableTitle,
                     MessageBoxButtons.OK,
                     MessageBoxIcon.Asterisk);
