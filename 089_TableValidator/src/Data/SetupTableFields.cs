@@ -576,11 +576,11 @@ namespace TableValidator.Data
                                     fieldsMetadata.Add(fieldRoot + Settings.Default.MetadataRuleIncrement, incrementValue.ToString(MIConnection.US_CULTURE));
                                 }
                             }
-                            else if (columnType == ColumnType.Float)
+                            else if (columnType == ColumnType.SmallInt)
                             {
                                 var doubleValue = Math.Truncate(Convert.ToDouble(row[Settings.Default.MetadataRuleIncrement]));
                                 short incrementValue;
-                                // Float increments are narrowed to short. For example, 40000 fails
+                                // SmallInt increments are narrowed to short. For example, 40000 fails
                                 // to parse and no key is written, while 12.7 is stored as 12.
                                 if (short.TryParse(Convert.ToString(doubleValue), out incrementValue))
                                 {
@@ -643,9 +643,9 @@ namespace TableValidator.Data
                                         fieldsMetadata.Add(fieldRoot + Settings.Default.MetadataRuleDefaultValue, decimalValue.ToString(MIConnection.US_CULTURE));
                                     }
                                 }
-                                else if (columnType == ColumnType.Float)
+                                else if (columnType == ColumnType.SmallInt)
                                 {
-                                    // Float defaults must parse as a short, so text such as "1.5"
+                                    // SmallInt defaults must parse as a short, so text such as "1.5"
                                     // or "40000" is dropped.
                                     short shortValue;
                                     if (short.TryParse(defaultValue, out shortValue))
@@ -711,7 +711,7 @@ namespace TableValidator.Data
                                     fieldsMetadata.Add(fieldRoot + Settings.Default.MetadataRuleMinNumericValue, incrementValue.ToString(MIConnection.US_CULTURE));
                                 }
                             }
-                            else if (columnType == ColumnType.Float)
+                            else if (columnType == ColumnType.SmallInt)
                             {
                                 var doubleValue = Math.Truncate(Convert.ToDouble(row[Settings.Default.MetadataRuleMinNumericValue]));
                                 short incrementValue;
@@ -746,7 +746,7 @@ namespace TableValidator.Data
                                     fieldsMetadata.Add(fieldRoot + Settings.Default.MetadataRuleMaxNumericValue, incrementValue.ToString(MIConnection.US_CULTURE));
                                 }
                             }
-                            else if (columnType == ColumnType.Float)
+                            else if (columnType == ColumnType.SmallInt)
                             {
                                 var doubleValue = Math.Truncate(Convert.ToDouble(row[Settings.Default.MetadataRuleMaxNumericValue]));
                                 short incrementValue;
