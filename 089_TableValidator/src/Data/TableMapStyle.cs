@@ -368,7 +368,7 @@ namespace TableValidator.Data
                             {
                                 if (symbol.LoadMapObject(rowId))
                                 {
-                                    symbol.UpdateSymbol(rowId, (int)code, ((StructureStyle)style).Colour, ((StructureStyle)style).Size, ((StructureStyle)style).FontName, ((StructureStyle)style).FontStyle, dipDirection);
+                                    rc = symbol.UpdateSymbol(rowId, (int)code, ((StructureStyle)style).Colour, ((StructureStyle)style).Size, ((StructureStyle)style).FontName, ((StructureStyle)style).FontStyle, dipDirection);
                                     if (bAddTextLabel)
                                     {
                                         symbol.DrawText(rowId, discoverCode, dip, dipDirection, ((StructureStyle)style).Size, bDipValid, bPlotDip );
