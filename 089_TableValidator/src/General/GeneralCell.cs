@@ -119,7 +119,7 @@ namespace TableValidator.General
                 }
                 // An empty cell starts at today's midnight, and that value is also stored as text
                 // in the picker's format.
-                if (this.Value == DBNull.Value || String.IsNullOrEmpty(this.Value.ToString()))
+                if (this.Value == null || this.Value == DBNull.Value || String.IsNullOrEmpty(this.Value.ToString()))
                 {
                     calendarCtl.Value = (DateTime)this.DefaultNewRowValue;
                     this.Value = ((DateTime)this.DefaultNewRowValue).ToString(calendarCtl.CustomFormat.ToString());
