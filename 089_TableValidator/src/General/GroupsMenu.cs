@@ -82,7 +82,6 @@ namespace TableValidator.General
                 // Each group becomes one top-level entry, in list order.
                 this.Items.Add(toolStrip);
             }
-            this.Items.Add(toolStrip);
         }
 
         private void DropDown_KeyDown(object sender, KeyEventArgs arg)
