@@ -140,11 +140,14 @@ namespace TableValidator.UI
 
             if( comboBox != null && comboBox.SelectedItem != null )
             {
-                // Whatever the answer to the prompt, the grid is then reloaded with the newly
-                // selected table.
+                // If the prompted save fails, the grid keeps the current table; otherwise it is
+                // reloaded with the newly selected table.
                 if ( dgvTableFields.DataSource != null && _myController.NeedToSaveValidationRules() )
                 {
-                    PromptToSave();
+                    if( !PromptToSave() )
+                    {
+                        return;
+                    }
                 }
 
                 PopulateTableFields( comboBox.SelectedItem.ToString() );
@@ -153,10 +156,9 @@ namespace TableValidator.UI
 
         private void TableOptionsOpenTable( object sender, EventArgs e )
 		{
-            // The prompt's result is not checked; the open-table dialog follows either way.
-            if( dgvTableFields.DataSource != null && _myController.NeedToSaveValidationRules() )
+            if( dgvTableFields.DataSource != null && _myController.NeedToSaveValidationRules() && !PromptToSave() )
             {
-                PromptToSave();
+                return;
             }
 
             bool tableOpened = _myController.LoadMapInfoTable( this );
@@ -422,7 +424,7 @@ namespace TableValidator.UI
             {
                 if( column.Visible )
                 {
-                    dgvTableFields.Width = column.GetPreferredWidth( DataGridViewAutoSizeColumnMode.DisplayedCells, true );
+                    column.Width = column.GetPreferredWidth( DataGridViewAutoSizeColumnMode.DisplayedCells, true );
                 }
             }
 		}
