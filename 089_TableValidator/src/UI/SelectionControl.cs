@@ -44,6 +44,8 @@ namespace TableValidator.UI
 
         private void HandleTabDropped(string target, string source)
         {
+            if (source == null || !ContainsKey(source)) { return; }
+
             //get our target index
             List<TabButton> ordered = this.GetTabsByPosition(true);
             // A null target comes from a drop on empty panel space and sends the source to the
@@ -489,8 +491,7 @@ namespace TableValidator.UI
 
         private void pnlTabs_DragDrop(object sender, DragEventArgs e)
         {
-            // The drag data must be the dragged tab's key as a string.
-            HandleTabDropped(null, (string)e.Data.GetData(typeof(string)));
+            HandleTabDropped(null, e.Data.GetData(typeof(string)) as string);
         }
 
         private void pnlTabs_DragOver(object sender, DragEventArgs e)
