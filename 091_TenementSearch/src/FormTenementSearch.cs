@@ -383,9 +383,10 @@ namespace TenementSearch
             _searchParams.searchTable = comboBoxTenementTable.Text;
             // The entry is created when the table combo's selection handler opens the table. The
             // table may have been closed in MapInfo since then, so it is reopened here if needed.
-            string _tableName = _AliasTableNameDictionary[_searchParams.searchTable].Key;
+            KeyValuePair<string, bool> _tableEntry;
+            string _tableName = _AliasTableNameDictionary.TryGetValue(_searchParams.searchTable, out _tableEntry) ? _tableEntry.Key : null;
             // Only open the table, not in map.
-            if (_mapInfo.GetTableOpen(_tableName) == false)
+            if (string.IsNullOrEmpty(_tableName) || _mapInfo.GetTableOpen(_tableName) == false)
             {
                 string _tabFile = _AliasTabFileDictionary[_searchParams.searchTable];
                 _tableName = _mapInfo.OpenTable(_tabFile);
@@ -1085,7 +1086,8 @@ namespace TenementSearch
                 return;
             }
             // Get the opened table name.
-            string _tableName = _AliasTableNameDictionary[_tableKey].Key;
+            KeyValuePair<string, bool> _tableEntry;
+            string _tableName = _AliasTableNameDictionary.TryGetValue(_tableKey, out _tableEntry) ? _tableEntry.Key : null;
             // Get holder field name which is user selected.
             string _holderKey = comboBoxHolder.SelectedItem as string;
             if (string.IsNullOrEmpty(_tableName) || string.IsNullOrEmpty(_holderKey))

@@ -14,10 +14,11 @@ namespace Galrono.Tests.TenementSearchTests
     public class TenementSearchTests
     {
         // Plays the host: records each command and reports one row in any table.
-        private class Host : DMapInfo
+        internal class Host : DMapInfo
         {
             public List<string> Commands = new List<string>();
-            public string Eval(string expression) { return "1"; }
+            public string Result = "1";
+            public string Eval(string expression) { return Result; }
             public void Do(string command) { Commands.Add(command); }
             public object MBApplications { get { return null; } }
         }
@@ -101,6 +102,25 @@ namespace Galrono.Tests.TenementSearchTests
             Reflect.Get<ItemSelect>(form, "itemSelectHolder").SelectedItems = new object[] { "Gold Ltd", "Iron Pty", "Nickel Co" };
             Assert.Equal(new[] { "Too many holders have been selected (at most 2)." }, Dialogs.Answered(() => Reflect.Call(form, "buttonOK_Click")));
             Assert.Equal(DialogResult.None, form.DialogResult);
+        }
+
+        [Fact]
+        public void Search_ReopensATableWhoseOpenFailedWhenPicked()
+        {
+            // The host opens nothing: the table picked is never entered as open.
+            MIConnection mapInfo = new MIConnection(false);
+            Reflect.Set(mapInfo, "_mapInfoApp", new TenementSearchTests.Host { Result = "" });
+            Reflect.Set(mapInfo, "_threadID", -2);
+            FormTenementSearch form = (FormTenementSearch)FormatterServices.GetUninitializedObject(typeof(FormTenementSearch));
+            typeof(UtilityForm).GetConstructor(Type.EmptyTypes).Invoke(form, null);
+            Reflect.Call(form, "InitializeComponent");
+            Reflect.Set(form, "_mapInfo", mapInfo);
+            Reflect.Set(form, "_AliasTabFileDictionary", new Dictionary<string, string> { { "WA tenements", "/data/WA_Ten.tab" } });
+            Reflect.Set(form, "_AliasTableNameDictionary", new Dictionary<string, KeyValuePair<string, bool>>());
+            ComboBox tables = Reflect.Get<ComboBox>(form, "comboBoxTenementTable");
+            tables.Items.Add("WA tenements");
+            Assert.Equal(new[] { "Can not open table /data/WA_Ten.tab", "Can not open table /data/WA_Ten.tab" },
+                Dialogs.Answered(() => { tables.SelectedIndex = 0; Reflect.Call(form, "buttonOK_Click"); }));
         }
     }
 }
