@@ -231,6 +231,13 @@ namespace ViewDownholeDataIn3D
 				}    
 
 				tableListComboBox.EndUpdate();
+
+				// The output name is only reset when the rebuilt list ends up on a different table.
+				string newTable = tableListComboBox.SelectedItem as string ?? string.Empty;
+				if (newTable != oldTable)
+				{
+					SetOutputFileName();
+				}
         
 			}
 			finally
@@ -248,7 +255,10 @@ namespace ViewDownholeDataIn3D
 
 		private void tableListComboBox_SelectedIndexChanged(object sender, EventArgs e)
 		{
-			SetOutputFileName();
+			if (!_loadingSections)
+			{
+				SetOutputFileName();
+			}
 		}
 
 		private void SetOutputFileName()

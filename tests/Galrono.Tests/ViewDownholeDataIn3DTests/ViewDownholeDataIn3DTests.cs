@@ -141,6 +141,17 @@ namespace Galrono.Tests.ViewDownholeDataIn3DTests
             Assert.Equal("\tLine = \"HOLE\"", ehf[7]);
         }
 
+        [Fact]
+        public void ChosenOutputFile_SurvivesTheListReloadOnActivation()
+        {
+            TextBox outputFile = (TextBox)Reflect.Get(_form, "outputFileEdit");
+            string chosen = Path.Combine(_cache.Directory, "MyAssays.tab");
+            outputFile.Text = chosen;
+            // As the form's Activated does when the save dialog closes: the table list is rebuilt.
+            Reflect.Call(_form, "LoadDownholeTableList");
+            Assert.Equal(chosen, outputFile.Text);
+        }
+
         private static object Position(string name)
         {
             return Enum.Parse(typeof(ViewDownholeDataIn3DForm).GetNestedType("PointPosition", BindingFlags.NonPublic), name);
