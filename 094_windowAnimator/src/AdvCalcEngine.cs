@@ -510,7 +510,7 @@ namespace windowAnimator
 
                 if (pairIndex == pairs.Length - 1)
                 {
-                    upBound++;
+                    upBound = Math.Max(upBound, maxValue) + 1;
                 }
 
                 //same lbound & upper bind

@@ -58,5 +58,14 @@ namespace Galrono.Tests.WindowAnimatorTests
             Assert.Equal(new[] { 2, 6, 2, 0 }, Counts(oneToTen, (DataTable t, out DataRow[] r, AdvCalcEngine.AddRowDelegate a) =>
                 AdvCalcEngine.GroupStdDev(t, "V", "", "", out r, a)));
         }
+
+        [Fact]
+        public void MeanPutsTheLargestValuesAboveTheMean()
+        {
+            // Mean 20.8: four values below, and 100 (past twice the mean) above it.
+            DataTable skewed = Values(1, 1, 1, 1, 100);
+            Assert.Equal(new[] { 4, 1 }, Counts(skewed, (DataTable t, out DataRow[] r, AdvCalcEngine.AddRowDelegate a) =>
+                AdvCalcEngine.GroupMean(t, "V", "", "", out r, a)));
+        }
     }
 }
