@@ -71,6 +71,9 @@ namespace windowAnimator
                 return;
 
             _strLayer = tableName;
+            _selectField = string.Empty;
+            _selectedFieldType = (ColumnType)(-1);
+            _selectedFieldTypeParam = null;
 
             DataTable layerTable = _mapInfo.CreateDataTableBasedOnTable(tableName);
             _mapInfo.GetTable(tableName, layerTable, progressBar);
