@@ -99,6 +99,7 @@ namespace windowAnimator
             // The table reference is shared, not cloned, so edits made through either instance's
             // DataTable show up in both.
             _dataTable = legendMethod.DataTable;
+            _legendEntries = legendMethod._legendEntries;
             _appliedColumnType = legendMethod._appliedColumnType;
         }
 
@@ -183,10 +184,10 @@ namespace windowAnimator
                                                         subQuery));
                             else if (equalVal == "AM")
                                 conditionList.Add(new FieldGroupQuery(tableName, fieldName, fieldType,
-                                                                      CompareOperator.IsLessThanOrEqual, "12", groupFunc, subQuery));
+                                                                      CompareOperator.IsLessThanOrEqual, "11", groupFunc, subQuery));
                             else
                                 conditionList.Add(new FieldGroupQuery(tableName, fieldName, fieldType,
-                                                                      CompareOperator.IsGreaterThan, "12", groupFunc, subQuery));
+                                                                      CompareOperator.IsGreaterThanOrEqual, "12", groupFunc, subQuery));
                         }
                         break;
                     case windowAnimator.SizeType.YearMonth:
