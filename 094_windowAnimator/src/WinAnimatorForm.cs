@@ -142,6 +142,8 @@ namespace windowAnimator
 				if( !LoadAnimation( openFileDialog.FileName ) )
 				{
 					base.AlertUser( Resource.ErrorLoadingAnimation );
+					ShowFrame(null);
+					UpdateFrameList();
 					return;
 				}
 				inputFileEdit.Text = System.IO.Path.GetFileName( openFileDialog.FileName );
@@ -345,6 +347,7 @@ namespace windowAnimator
 				DisplayFrame frame = _frameArray[ nRow ];
 				
 				_frameArray.RemoveAt( nRow );
+				_changed = true;
 				
 				ShowFrame( null );
 
@@ -578,8 +581,8 @@ namespace windowAnimator
 		{
 			_currentFrame = frame;
 			// The delay is in seconds and the timer interval is in milliseconds. A delay of 1.5
-			// gives 1500. A delay of 0 would give an interval of 0, which Timer rejects.
-			timerPlayback.Interval = (int)( delay * 1000 );
+			// gives 1500. Intervals under 1 ms are raised to 1, the smallest the Timer accepts.
+			timerPlayback.Interval = Math.Max( 1, (int)( delay * 1000 ) );
 		}
 
 		private void RenderFrame( DisplayFrame frame )

@@ -54,6 +54,15 @@ namespace Galrono.Tests.WindowAnimatorTests
         }
 
         [Fact]
+        public void PlaybackAcceptsAFrameWithNoDelay()
+        {
+            DisplayFrame first = Frame("Frame 1", 0f, Color.Red);
+            WinAnimatorForm form = NewForm(first, Frame("Frame 2", 1f, Color.Blue));
+            Reflect.Call(form, "NextFrame", first, 0f);
+            Assert.Equal(1, ((System.Windows.Forms.Timer)Reflect.Get(form, "timerPlayback")).Interval);
+        }
+
+        [Fact]
         public void ExportWritesEachFrameOncePerTenthOfItsDelay()
         {
             string file = Path.GetTempFileName();
