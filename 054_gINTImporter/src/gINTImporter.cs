@@ -51,7 +51,7 @@ namespace gINTImporter
         /// Field-name setters run ValidFieldName so the stored names match the column names after
         /// FixDataTableColumnNames renames them.
         /// </summary>
-        public string CollarTable { get { return _collarTable; } set { _collarTable = ValidFieldName(value); } }
+        public string CollarTable { get { return _collarTable; } set { _collarTable = value; } }
         public string CollarHoleID { get { return _collarHoleID; } set { _collarHoleID = ValidFieldName(value); } }
         public string CollarX { get { return _collarX; } set { _collarX = ValidFieldName(value); } }
         public string CollarY { get { return _collarY; } set { _collarY = ValidFieldName(value); } }

@@ -68,9 +68,9 @@ namespace WinLoGImporter
         public string CollarTable
         {
             get { return _collarTable; }
-            // Field-name setters pass through ValidFieldName so the stored names match the columns
-            // as written to the .tab files.
-            set { _collarTable = ValidFieldName(value); }
+            // Table names are stored as given, as the queries need them; only the field-name
+            // setters pass through ValidFieldName.
+            set { _collarTable = value; }
         }
         public string CollarHoleID
         {
@@ -105,7 +105,7 @@ namespace WinLoGImporter
         public string SurveyTable
         {
             get { return _surveyTable; }
-            // Unlike the other names, the survey table name is stored as given, not sanitised.
+            // Like the collar table name, the survey table name is stored as given, not sanitised.
             set { _surveyTable = value; }
         }
         public string SurveyHoleID
@@ -201,7 +201,7 @@ namespace WinLoGImporter
                     // Any open copy of the output file is closed first so it can be overwritten.
                     _mapInfo.CloseTabFile(outFile);                                        
 
-                    collarDataTable = LoadTable(_collarTable, String.Format("SELECT * FROM {0}", _collarTable));
+                    collarDataTable = LoadTable(_collarTable, String.Format("SELECT * FROM [{0}]", _collarTable));
                     // Must run before saving so that the default Azimuth and Dip columns are
                     // written into the file.
                     ProcessWinLoGCollar(collarDataTable, _surveyTable);
@@ -263,7 +263,7 @@ namespace WinLoGImporter
                     outFile = Path.Combine(_outputDirectory, String.Format("{0}.tab", _surveyTable));
                     _mapInfo.CloseTabFile(outFile);
 
-                    surveyDataTable = LoadTable(_surveyTable, String.Format("SELECT * FROM {0}", _surveyTable));
+                    surveyDataTable = LoadTable(_surveyTable, String.Format("SELECT * FROM [{0}]", _surveyTable));
                     // Needs the collar table loaded above. When no collar table is selected, the
                     // survey rows are saved without conversion.
                     ProcessWinLoGSurvey(collarDataTable, surveyDataTable);
@@ -307,7 +307,7 @@ namespace WinLoGImporter
                               // CommaSeperatedFieldNames may replace EndDepth, so the entry is
                               // passed by ref and the later EndDepth mapping uses the generated
                               // column name.
-                              surveyDataTable = LoadTable(_downholeTables[x].Table, String.Format("SELECT {1} FROM {0}", _downholeTables[x].Table, CommaSeperatedFieldNames(ref _downholeTables[x])));
+                              surveyDataTable = LoadTable(_downholeTables[x].Table, String.Format("SELECT {1} FROM [{0}]", _downholeTables[x].Table, CommaSeperatedFieldNames(ref _downholeTables[x])));
 
                               _mapInfo.SaveDataTableAs(surveyDataTable, outFile);
                               tableAlias = _mapInfo.OpenTable(outFile);
@@ -354,7 +354,7 @@ namespace WinLoGImporter
 
                 // Single quotes in the value are doubled so it stays inside the SQL string
                 // literal.
-                DataTable surveyDataTable = LoadTable(tableInfo.Table, String.Format("SELECT {1} FROM {0} WHERE {2} = '{3}'", tableInfo.Table, CommaFields, uniqueColumn, (cont ?? String.Empty).Replace("'", "''")));
+                DataTable surveyDataTable = LoadTable(tableInfo.Table, String.Format("SELECT {1} FROM [{0}] WHERE {2} = '{3}'", tableInfo.Table, CommaFields, uniqueColumn, (cont ?? String.Empty).Replace("'", "''")));
 
                 _mapInfo.SaveDataTableAs(surveyDataTable, outFile);
                 string tableAlias = _mapInfo.OpenTable(outFile);
@@ -375,8 +375,8 @@ namespace WinLoGImporter
         {
             if (_surveyTable.Length < 1)
             {
-                int AzimuthCol = collarDataTable.Columns.Add(_azimuthCol, typeof(double)).Ordinal;
-                int DipCol = collarDataTable.Columns.Add(_dipCol, typeof(double)).Ordinal;
+                int AzimuthCol = collarDataTable.Columns.Contains(_azimuthCol) ? collarDataTable.Columns[_azimuthCol].Ordinal : collarDataTable.Columns.Add(_azimuthCol, typeof(double)).Ordinal;
+                int DipCol = collarDataTable.Columns.Contains(_dipCol) ? collarDataTable.Columns[_dipCol].Ordinal : collarDataTable.Columns.Add(_dipCol, typeof(double)).Ordinal;
 
                 foreach (DataRow row in collarDataTable.Rows)
                 {

@@ -3,7 +3,9 @@ using System.Data;
 using System.Data.Common;
 using System.Data.SqlServerCe;
 using System.IO;
+using System.Reflection;
 using System.Runtime.Serialization;
+using System.Threading;
 using System.Windows.Forms;
 using WinLoGImporter;
 using Galrono.Windows.Forms;
@@ -90,6 +92,51 @@ namespace Galrono.Tests.WinLoGImporterTests
             Assert.Equal(5.0, lithology.Rows[0]["Depth_End"]);
             Assert.Equal("BIF", lithology.Rows[0]["Rock"]);
             form.Dispose();
+        }
+
+        [Fact]
+        public void ACollarTableWithASpacedName_IsReadAndGoesOnToBeWritten()
+        {
+            FormWinLoG form = NewForm();
+            SqlCeConnection database = MakeDatabase();
+            database.Open();
+            foreach (string sql in new[] { "CREATE TABLE [Collar Data] (Hole NVARCHAR(20), East FLOAT, North FLOAT)", "INSERT INTO [Collar Data] VALUES ('H1', 1, 2)" })
+            {
+                DbCommand command = database.CreateCommand();
+                command.CommandText = sql;
+                command.ExecuteNonQuery();
+            }
+            database.Close();
+            Assert.True((bool)Reflect.Call(form, "OpenDatabase", database));
+            Choose(form, "collarTableCombo", "Collar Data");
+            ((TextBox)Reflect.Get(form, "outputEdit")).Text = Path.Combine(Path.GetTempPath(), "winlog" + Guid.NewGuid().ToString("N"));
+            // The connection is this thread's, with no host behind it.
+            FieldInfo instance = Reflect.Static(typeof(MIConnection), "_instance");
+            object previous = instance.GetValue(null);
+            MIConnection mapInfo = new MIConnection(false);
+            instance.SetValue(null, previous);
+            Reflect.Set(mapInfo, "_threadID", Thread.CurrentThread.ManagedThreadId);
+            Reflect.Set(form, "_mapInfo", mapInfo);
+            object importer = Reflect.Call(form, "CreateImporter");
+
+            // The collar is read and prepared; writing the table file then needs the native tab
+            // library, absent here.
+            Exception e = Record.Exception(() => Reflect.Call(importer, "ImportWinLog", new object[] { null }));
+            Assert.IsType<DllNotFoundException>(e.InnerException);
+            Assert.Contains("SaveDataTableAs", e.InnerException.StackTrace);
+            form.Dispose();
+        }
+
+        [Fact]
+        public void WithoutASurvey_ACollarWithItsOwnDipColumn_IsMadeVertical()
+        {
+            object importer = Activator.CreateInstance(typeof(FormWinLoG).Assembly.GetType("WinLoGImporter.WinLoGImporter"), new object[] { null });
+            DataTable collar = new DataTable("Collar");
+            collar.Columns.Add("Hole_ID", typeof(string));
+            collar.Columns.Add("Dip", typeof(double));
+            collar.Rows.Add("H1", 60.0);
+            Reflect.Call(importer, "ProcessWinLoGCollar", collar, "");
+            Assert.Equal(new object[] { 0.0, 90.0 }, new[] { collar.Rows[0]["Azimuth"], collar.Rows[0]["Dip"] });
         }
     }
 }
