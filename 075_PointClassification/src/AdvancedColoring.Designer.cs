@@ -505,18 +505,13 @@ namespace PointClassification {
                 } else {
                     SetCustom();
                     int selectedIndex = dataGridView.SelectedRows[0].Index;
+                    // deleting a row here raises no grid event, so the delete handlers run here
+                    bool hasField = _dataTable != null && !string.IsNullOrEmpty(_field);
+                    if(hasField && _breakIndexs != null && selectedIndex < _breakIndexs.Length)
+                        dataGridView_UserDeletingRow(this, new DataGridViewRowCancelEventArgs(dataGridView.Rows[selectedIndex]));
                     _rangeTable.Rows[selectedIndex].Delete();
-
-                    // deleting a row here raises no grid event, so the breaks are brought in line here
-                    if(_dataTable != null && !string.IsNullOrEmpty(_field)) {
-                        if(_dataTable.Columns[_field].DataType != typeof(string)) {
-                            _breakIndexs = CreateCustomFromGrid(_dataTable, _field, _subQuery, _formatType, out _rows);
-                        } else if(_breakIndexs != null && selectedIndex < _breakIndexs.Length) {
-                            List<LUBPair> temp = new List<LUBPair>(_breakIndexs);
-                            temp.RemoveAt(selectedIndex);
-                            _breakIndexs = temp.ToArray();
-                        }
-                    }
+                    if(hasField)
+                        dataGridView_UserDeletedRow(this, null);
                 }
             }
         }

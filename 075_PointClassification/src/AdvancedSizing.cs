@@ -433,24 +433,14 @@ namespace PointClassification
                     // The grid's row index is used as the range table index. The grid is bound
                     // directly to _rangeTable.
                     int rowIndex = dataGridView.SelectedRows[0].Index;
-                    _rangeTable.Rows[rowIndex].Delete();
-
                     // A programmatic delete raises neither UserDeletingRow nor UserDeletedRow, so
-                    // the break list is brought in line here the same way.
-                    if (_dataTable != null && !string.IsNullOrEmpty(_field))
-                    {
-                        if (_dataTable.Columns[_field].DataType != typeof(string))
-                        {
-                            _breakIndexs = CreateCustomFromGrid(_dataTable, _field, _subQuery,
-                                _formatType, out _rows);
-                        }
-                        else if (_breakIndexs != null && rowIndex < _breakIndexs.Length)
-                        {
-                            List<LUBPair> pairs = new List<LUBPair>(_breakIndexs);
-                            pairs.RemoveAt(rowIndex);
-                            _breakIndexs = pairs.ToArray();
-                        }
-                    }
+                    // both handlers run here.
+                    bool hasField = _dataTable != null && !string.IsNullOrEmpty(_field);
+                    if (hasField && _breakIndexs != null && rowIndex < _breakIndexs.Length)
+                        dataGridView_UserDeletingRow(this, new DataGridViewRowCancelEventArgs(dataGridView.Rows[rowIndex]));
+                    _rangeTable.Rows[rowIndex].Delete();
+                    if (hasField)
+                        dataGridView_UserDeletedRow(this, null);
                 }
             }
         }

@@ -380,26 +380,14 @@ namespace PointClassification
         else
         {
           SetCustom();
-          //deleting row raises no cell edit event, so the breaks are recreated here.
+          //deleting row raises no cell edit event or UserDeletingRow/UserDeletedRow, so both run here.
           int rowIndex = dataGridView.SelectedRows[0].Index;
+          bool hasField = (_dataTable != null) && !string.IsNullOrEmpty(_field);
+          if (hasField && (_breakIndexs != null) && (rowIndex < _breakIndexs.Length))
+            dataGridView_UserDeletingRow(this, new DataGridViewRowCancelEventArgs(dataGridView.Rows[rowIndex]));
           _rangeTable.Rows[rowIndex].Delete();
-
-          if ((_dataTable != null) && !string.IsNullOrEmpty(_field))
-          {
-            if (this._dataTable.Columns[this._field].DataType == typeof(string))
-            {
-              if ((_breakIndexs != null) && (rowIndex < _breakIndexs.Length))
-              {
-                List<LUBPair> currentPairs = new List<LUBPair>(_breakIndexs);
-                currentPairs.RemoveAt(rowIndex);
-                _breakIndexs = currentPairs.ToArray();
-              }
-            }
-            else
-            {
-              _breakIndexs = CreateCustomFromGrid(_dataTable, _field, _subQuery, (SizeType)_formatType, out _rows);
-            }
-          }
+          if (hasField)
+            dataGridView_UserDeletedRow(this, null);
         }
       }
     }

@@ -498,24 +498,14 @@ namespace windowAnimator
                     // because every column uses programmatic sorting, so the user cannot reorder
                     // the rows.
                     int rowIndex = dataGridView.SelectedRows[0].Index;
+                    // A programmatic delete raises no UserDeletingRow/UserDeletedRow, so both
+                    // handlers run here.
+                    bool hasField = _dataTable != null && !string.IsNullOrEmpty(_field);
+                    if (hasField && _breakIndexs != null && rowIndex < _breakIndexs.Length)
+                        dataGridView_UserDeletingRow(this, new DataGridViewRowCancelEventArgs(dataGridView.Rows[rowIndex]));
                     _rangeTable.Rows[rowIndex].Delete();
-
-                    // A programmatic delete raises no UserDeletingRow/UserDeletedRow, so the
-                    // pairs are brought in line here the same way.
-                    if (_dataTable != null && !string.IsNullOrEmpty(_field))
-                    {
-                        if (_dataTable.Columns[_field].DataType != typeof(string))
-                        {
-                            _breakIndexs = CreateCustomFromGrid(_dataTable, _field, _fieldDateRange.ToDataTableQuery(),
-                                _formatType, out _rows);
-                        }
-                        else if (_breakIndexs != null && rowIndex < _breakIndexs.Length)
-                        {
-                            List<LUBPair> tempPairs = new List<LUBPair>(_breakIndexs);
-                            tempPairs.RemoveAt(rowIndex);
-                            _breakIndexs = tempPairs.ToArray();
-                        }
-                    }
+                    if (hasField)
+                        dataGridView_UserDeletedRow(this, null);
                 }
             }
         }

@@ -298,18 +298,10 @@ namespace Graphing.Dialogs
                     SetCustom();
                     // The grid row index is used as the table row index, which holds only while
                     // the grid keeps the table's row order.
-                    int index = dataGridView.SelectedRows[0].Index;
-                    _rangeTable.Rows[index].Delete();
-                    if (_dataItem.Table.Columns[_field].DataType == typeof(string))
-                    {
-                        List<int> list = new List<int>(_breakIndexs);
-                        list.RemoveAt(index);
-                        _breakIndexs = list.ToArray();
-                    }
-                    else if (_rangeTable.Rows.Count > 0)
-                    {
-                        _breakIndexs = CreateCustomFromGrid(_dataItem, _field, _subQuery, _formatType, out _points);
-                    }
+                    // A programmatic delete raises neither UserDeletingRow nor UserDeletedRow, so both run here.
+                    dataGridView_UserDeletingRow(this, new DataGridViewRowCancelEventArgs(dataGridView.SelectedRows[0]));
+                    _rangeTable.Rows[dataGridView.SelectedRows[0].Index].Delete();
+                    dataGridView_UserDeletedRow(this, null);
                 }
             }
         }
