@@ -193,29 +193,17 @@ namespace Galrono.Tests.GraphingAppTests
         }
 
         [Fact]
-        public void TheColourDialogRecountsAfterItsLastRangeIsDeleted()
+        public void TheColourAndVisibilityDialogsRecountAfterTheirLastRangeIsDeleted()
         {
             OpenDrilled();
-            using (Graphing.Dialogs.FormColour dialog = new Graphing.Dialogs.FormColour { Field = "Cu" })
-            {
-                dialog.Show();
-                Reflect.Call(dialog, "buttonRemoveAll_Click", this, EventArgs.Empty);
+            foreach (Func<Form> open in new Func<Form>[] { () => new Graphing.Dialogs.FormColour { Field = "Cu" }, () => new Graphing.Dialogs.FormVisibility { Field = "Cu" } })
+                using (Form dialog = open())
+                {
+                    dialog.Show();
+                    Reflect.Call(dialog, "buttonRemoveAll_Click", this, EventArgs.Empty);
 
-                Assert.Null(Record.Exception(() => Reflect.Call(dialog, "dataGridView_UserDeletedRow", this, null)));
-            }
-        }
-
-        [Fact]
-        public void TheVisibilityDialogRecountsAfterItsLastRangeIsDeleted()
-        {
-            OpenDrilled();
-            using (Graphing.Dialogs.FormVisibility dialog = new Graphing.Dialogs.FormVisibility { Field = "Cu" })
-            {
-                dialog.Show();
-                Reflect.Call(dialog, "buttonRemoveAll_Click", this, EventArgs.Empty);
-
-                Assert.Null(Record.Exception(() => Reflect.Call(dialog, "dataGridView_UserDeletedRow", this, null)));
-            }
+                    Assert.Null(Record.Exception(() => Reflect.Call(dialog, "dataGridView_UserDeletedRow", this, null)));
+                }
         }
 
         [Fact]

@@ -4,7 +4,6 @@ using System.Drawing;
 using System.IO;
 using System.Runtime.Serialization;
 using System.Linq;
-using System.Threading;
 using System.Windows.Forms;
 using Galrono;
 using Galrono.Windows.Forms;
@@ -101,11 +100,7 @@ namespace Galrono.Tests.GridColouringTests
         public void WithNoGridInTheFrontWindow_TheFormLoadsItsDefaults()
         {
             // The connection is this thread's, with no host behind it: no front window.
-            System.Reflection.FieldInfo instance = Reflect.Static(typeof(MIConnection), "_instance");
-            object previous = instance.GetValue(null);
-            MIConnection mapInfo = new MIConnection(false);
-            instance.SetValue(null, previous);
-            Reflect.Set(mapInfo, "_threadID", Thread.CurrentThread.ManagedThreadId);
+            MIConnection mapInfo = Hosts.WithoutHost();
             string dir = TempDir();
             File.WriteAllText(Path.Combine(dir, "Ramp.CLR"), "!Ramp\n 0 255 0 0\n 1 0 0 255\n");
             Reflect.Set(mapInfo, "_strConfigDir", dir);

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
+using System.Reflection;
 using System.Runtime.Serialization;
 using System.Windows.Forms;
 using Galrono.Windows.Forms;
@@ -45,10 +45,9 @@ namespace Galrono.Tests.SubsetDrillholesTests
             }
         }
 
-        [Fact]
-        public void Ok_SubsetsTheCollarTableToTheChosenHoles()
+        // The form as the host starts it, on the given host stand-in.
+        private static SubsetDrillholeForm NewForm(DMapInfo host)
         {
-            ProjectHost host = new ProjectHost();
             SubsetDrillholeForm form = (SubsetDrillholeForm)FormatterServices.GetUninitializedObject(typeof(SubsetDrillholeForm));
             typeof(UtilityForm).GetConstructor(Type.EmptyTypes).Invoke(form, null);
             Reflect.Set(form, "_strProjectName", "");
@@ -58,6 +57,14 @@ namespace Galrono.Tests.SubsetDrillholesTests
             Reflect.Set(mapInfo, "_threadID", -2);
             Reflect.Set(mapInfo, "_strConfigDir", "/data/config");
             Reflect.Set(form, "_mapInfo", mapInfo);
+            return form;
+        }
+
+        [Fact]
+        public void Ok_SubsetsTheCollarTableToTheChosenHoles()
+        {
+            ProjectHost host = new ProjectHost();
+            SubsetDrillholeForm form = NewForm(host);
             ListBox holes = (ListBox)Reflect.Get(form, "drillholeListBox");
             holes.Items.AddRange(new object[] { "DH1", "DH\"2", "DH3" });
             holes.SetSelected(0, true);
@@ -89,15 +96,7 @@ namespace Galrono.Tests.SubsetDrillholesTests
         public void Ok_WhenAnOutputFileExists_KeepsTheExistingProjectEntry()
         {
             RegisteredProjectHost host = new RegisteredProjectHost();
-            SubsetDrillholeForm form = (SubsetDrillholeForm)FormatterServices.GetUninitializedObject(typeof(SubsetDrillholeForm));
-            typeof(UtilityForm).GetConstructor(Type.EmptyTypes).Invoke(form, null);
-            Reflect.Set(form, "_strProjectName", "");
-            Reflect.Call(form, "InitializeComponent");
-            MIConnection mapInfo = new MIConnection(false);
-            Reflect.Set(mapInfo, "_mapInfoApp", host);
-            Reflect.Set(mapInfo, "_threadID", -2);
-            Reflect.Set(mapInfo, "_strConfigDir", "/data/config");
-            Reflect.Set(form, "_mapInfo", mapInfo);
+            SubsetDrillholeForm form = NewForm(host);
             ListBox holes = (ListBox)Reflect.Get(form, "drillholeListBox");
             holes.Items.Add("DH1");
             holes.SetSelected(0, true);
@@ -108,19 +107,9 @@ namespace Galrono.Tests.SubsetDrillholesTests
             ((TextBox)Reflect.Get(form, "projectDirectoryText")).Text = dir;
             ((TextBox)Reflect.Get(form, "suffixText")).Text = "_s";
 
-            // Events an earlier test left queued are handled first, so that none answers the question.
-            Application.DoEvents();
-            using (Timer timer = new Timer { Interval = 100 })
-            {
-                timer.Tick += delegate
-                {
-                    foreach (Form open in Application.OpenForms.Cast<Form>().ToList())
-                        if (open.GetType().DeclaringType == typeof(MessageBox))
-                            open.DialogResult = DialogResult.OK;
-                };
-                timer.Start();
-                Reflect.Call(form, "okBtn_Click", null, EventArgs.Empty);
-            }
+            // Every message box is answered OK, the replace question included.
+            Dialogs.Answered(() => Reflect.Call(form, "okBtn_Click", null, EventArgs.Empty),
+                typeof(MessageBox).GetNestedType("MessageBoxForm", BindingFlags.NonPublic));
 
             Assert.DoesNotContain(host.Commands, c => c.StartsWith("Delete From"));
             Assert.DoesNotContain("Commit Table xs_projects", host.Commands);

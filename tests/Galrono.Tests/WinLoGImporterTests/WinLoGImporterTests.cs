@@ -3,9 +3,7 @@ using System.Data;
 using System.Data.Common;
 using System.Data.SqlServerCe;
 using System.IO;
-using System.Reflection;
 using System.Runtime.Serialization;
-using System.Threading;
 using System.Windows.Forms;
 using WinLoGImporter;
 using Galrono.Windows.Forms;
@@ -111,11 +109,7 @@ namespace Galrono.Tests.WinLoGImporterTests
             Choose(form, "collarTableCombo", "Collar Data");
             ((TextBox)Reflect.Get(form, "outputEdit")).Text = Path.Combine(Path.GetTempPath(), "winlog" + Guid.NewGuid().ToString("N"));
             // The connection is this thread's, with no host behind it.
-            FieldInfo instance = Reflect.Static(typeof(MIConnection), "_instance");
-            object previous = instance.GetValue(null);
-            MIConnection mapInfo = new MIConnection(false);
-            instance.SetValue(null, previous);
-            Reflect.Set(mapInfo, "_threadID", Thread.CurrentThread.ManagedThreadId);
+            MIConnection mapInfo = Hosts.WithoutHost();
             Reflect.Set(form, "_mapInfo", mapInfo);
             object importer = Reflect.Call(form, "CreateImporter");
 

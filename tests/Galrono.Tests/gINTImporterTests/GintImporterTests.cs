@@ -4,9 +4,7 @@ using System.Data;
 using System.Data.Common;
 using System.Data.SqlServerCe;
 using System.IO;
-using System.Reflection;
 using System.Runtime.Serialization;
-using System.Threading;
 using System.Windows.Forms;
 using gINTImporter;
 using Galrono.Windows.Forms;
@@ -116,11 +114,7 @@ namespace Galrono.Tests.gINTImporterTests
             ((ComboBox)Reflect.Get(form, "azimuthCombo")).SelectedItem = "HOLE AZI";
             ((TextBox)Reflect.Get(form, "outputEdit")).Text = Path.Combine(Path.GetTempPath(), "gint" + Guid.NewGuid().ToString("N"));
             // The connection is this thread's, with no host behind it: the host's answers are empty.
-            FieldInfo instance = Reflect.Static(typeof(MIConnection), "_instance");
-            object previous = instance.GetValue(null);
-            MIConnection mapInfo = new MIConnection(false);
-            instance.SetValue(null, previous);
-            Reflect.Set(mapInfo, "_threadID", Thread.CurrentThread.ManagedThreadId);
+            MIConnection mapInfo = Hosts.WithoutHost();
             Reflect.Set(form, "_mapInfo", mapInfo);
             object importer = Reflect.Call(form, "CreateImporter");
 
