@@ -1,229 +1,131 @@
+using System;
 using System.Windows.Forms;
-using Galrono.IO.Drillholes;
-using Galrono.Drillholes.Desurvey;
-using Galrono.Drillholes.Desurvey.Validation;
-using CreateDrillholeCache.Properties;
-using Galrono.Core;
+
+using Galrono;
 using Galrono.IO;
-using Galrono.Windows;
-using TaskDialog = Galrono.TaskDialog;
+using Galrono.IO.MapInfoProvider;
+using Galrono.IO.Drillholes;
+using Galrono.Windows.Forms;
 
 namespace CreateDrillholeCache
 {
-    #region ErrorHost : Class
-    /// <summary>
-    /// Shows a task dialog for a cache result and turns the button the user clicks into a new
-    /// CacheReturnCode, which the caller then acts on.
-    /// </summary>
-    public class ErrorHost
+    static class Program
     {
-        #region Constants
-
         /// <summary>
-        /// Button ids must be distinct, since the callback tells the clicked button apart by id
-        /// alone.
+        /// The main entry point for the application.
         /// </summary>
-        private const int VALIDATE = 101;
-        private const int CANCEL = 102;
-        private const int IGNORE = 103;
-        private const int REFRESH = 104;
-
-        #endregion
-        #region Public Members
-
-        /// <summary>
-        /// Set only by the dialog callback; if the user closes a dialog without clicking a listed
-        /// button it keeps whatever value it held before.
-        /// </summary>
-        public CacheReturnCode ExitCode;
-
-        #endregion
-        #region Private Members
-
-        private string callBackCommand = string.Empty;
-        private IMapInfoDrillholeProject _dhp;
-        private CacheReturnCode valid;
-       
-
-        #endregion
-        
-        #region Constructors
-        public ErrorHost(IMapInfoDrillholeProject dhp)
+        [STAThread]
+        static int Main(string[] args)
         {
-            _dhp = dhp;
-        }
-        #endregion
-        
-        #region Private Methods
-        /// <summary>
-        /// Offers validate or cancel; the result is whatever the callback left in ExitCode once the
-        /// modal dialog returns.
-        /// </summary>
-        private CacheReturnCode ShowCriticalError(IWin32Window owner)
-        {
-            TaskDialog.TaskDialog td = new TaskDialog.TaskDialog();
-            td.UseCommandLinks = true;
-            td.WindowTitle = Resources.criticalWindowTitle;
-            td.Content = Resources.criticalError;
-            td.Buttons = new TaskDialog.TaskDialogButton[]
+            Application.SetUnhandledExceptionMode(UnhandledExceptionMode.ThrowException);
+            Application.EnableVisualStyles();
+            Application.DoEvents();
+
+            string arg_ProjectName = string.Empty;
+            bool arg_Desurvey = true;
+            bool arg_CheckChange = true;
+            bool arg_PreValidatedProject = false;
+
+            MIConnection miConn = new MIConnection();
+
+            // 1. Open data stores
+            DataStore ds = new DataStore(MapInfoProvider.Instance);
+            ds.Connect("DRILLHOLE");
+
+            // 2. - get drillhole project
+            for (int i = 0; i < args.Length; i++)
+            {
+                // Matching ignores case, and unrecognised arguments are skipped without error.
+                switch (args[i].ToLower())
                 {
-                    new TaskDialog.TaskDialogButton((int)VALIDATE, Resources.validateText),
-                    new TaskDialog.TaskDialogButton((int)CANCEL, Resources.cancelText)
-                };
-
-            td.MainIcon = TaskDialog.TaskDialogIcon.Error;
-            td.Callback = new TaskDialog.TaskDialogCallback(this.TaskDialogCallback);
-
-            this.HostTD(owner, td);
-
-            return ExitCode;
-
-        }
-
-        private CacheReturnCode ShowNonCriticalError(IWin32Window owner)
-        {
-            TaskDialog.TaskDialog td = new TaskDialog.TaskDialog();                
-
-            td.WindowTitle = Resources.nonCriticalWindowTitle;
-            td.Content = Resources.CacheInvalidData;
-            td.UseCommandLinks = true;
-
-            td.Buttons = new TaskDialog.TaskDialogButton[]
-                {
-                    new TaskDialog.TaskDialogButton((int)VALIDATE, Resources.validateText),
-                    new TaskDialog.TaskDialogButton((int)IGNORE, Resources.IgnoreText)
-                };
-
-            // The checkbox starts from the project's stored Validate flag, so the dialog reflects
-            // the saved setting.
-            td.VerificationFlagChecked = _dhp.Validate;
-            td.VerificationText = Resources.VerifyOnUse;
-
-            td.MainIcon = TaskDialog.TaskDialogIcon.Warning;
-            td.Callback = new TaskDialog.TaskDialogCallback(this.TaskDialogCallback);
-
-            this.HostTD(owner, td);
-
-            return ExitCode;
-
-        }
-
-        /// <summary>
-        /// Offers refresh or cancel. Refresh maps back to DOES_NOT_EXIST so the caller rebuilds the
-        /// cache.
-        /// </summary>
-        private CacheReturnCode ShowMissingError(IWin32Window owner)
-        {
-            TaskDialog.TaskDialog td = new TaskDialog.TaskDialog();
-            td.UseCommandLinks = true;
-            td.WindowTitle = Resources.refreshProject;
-            td.Content = Resources.refreshRequired;
-            td.Buttons = new TaskDialog.TaskDialogButton[]
-                {
-                    new TaskDialog.TaskDialogButton((int)REFRESH, Resources.Refresh),
-                    new TaskDialog.TaskDialogButton((int)CANCEL, Resources.cancelText)
-                };
-
-            td.MainIcon = TaskDialog.TaskDialogIcon.Error;
-            td.Callback = new TaskDialog.TaskDialogCallback(this.TaskDialogCallback);
-
-            this.HostTD(owner, td);
-
-            return ExitCode;
-        }
-
-        /// <summary>
-        /// The dialog is parented to a hidden, topmost form with no taskbar entry rather than
-        /// directly to the owner.
-        /// </summary>
-        private void HostTD(IWin32Window owner, TaskDialog.TaskDialog td)
-        {
-            //Create a new form to host the dialog, and disable taskbar. We do this for MapInfo 9. 
-            Form hostForm = new Form();
-            hostForm.ShowInTaskbar = false;
-            hostForm.TopMost = true;
-
-            // Showing the form first creates its handle and ties it to the owner; hiding it right
-            // away keeps it out of sight while the dialog uses it as parent.
-            hostForm.Show(owner);
-            hostForm.Hide();
-
-            // The host form is closed even if the dialog throws, so no hidden window is left
-            // behind.
-            try
-            {
-                //Show the dialog as child of the form (which is a child of the owner)
-                td.Show(hostForm.Handle);
-            }
-            finally
-            {
-                //Release the host form.
-                hostForm.Close();
-            }
-        }
-
-        private bool TaskDialogCallback(TaskDialog.ActiveTaskDialog taskDialog, TaskDialog.TaskDialogNotificationArgs args, object callbackData)
-        {
-            if (args.Notification == TaskDialog.TaskDialogNotification.ButtonClicked)
-            {
-                // Ids are compared as strings; the result is the same as comparing the integers. A
-                // button id not listed here leaves ExitCode unchanged.
-                if (IGNORE.ToString() == args.ButtonId.ToString())
-                    ExitCode = CacheReturnCode.IGNORE_ERRORS;
-                else if (VALIDATE.ToString() == args.ButtonId.ToString())
-                    ExitCode = CacheReturnCode.REQUIRES_VALIDATION;
-                else if (CANCEL.ToString() == args.ButtonId.ToString())
-                    ExitCode = CacheReturnCode.CANCEL;
-                else if (REFRESH.ToString() == args.ButtonId.ToString())
-                    ExitCode = CacheReturnCode.DOES_NOT_EXIST;
-
+                    case "-skipdesurvey":
+                        arg_Desurvey = false;
+                        break;
+                    // Passing -checkchange sets the flag to false, and the form receives it as
+                    // ForceImport, so leaving the switch out forces a rebuild.
+                    case "-checkchange":
+                        arg_CheckChange = false;
+                        break;
+                    case "-prevalidated":
+                        arg_PreValidatedProject = true;
+                        break;
+                    case "-project":
+                        // Takes the next argument as the project name; a trailing -project with no
+                        // value throws IndexOutOfRangeException.
+                        ++i;
+                        arg_ProjectName = args[i];
+                        break;
+                }
             }
 
-            // The checkbox change is saved to project metadata at once, so it persists even if the
-            // user then cancels.
-            if (args.Notification == TaskDialog.TaskDialogNotification.VerificationClicked)
+            if(String.IsNullOrEmpty(arg_ProjectName))
             {
-                _dhp.Validate = args.VerificationFlagChecked;                    
-                _dhp.SaveMetadata();
+                // Falls back to the project open in the host application when no -project argument
+                // names one.
+                arg_ProjectName = miConn.GetDrillholeProject();
             }
 
-            // Returning false lets the dialog carry on with its default handling, so a button
-            // click still closes it.
-            return false;
-        }
-        #endregion
-
-        #region Public Methods
-        /// <summary>
-        /// Provides a consistent, user friendly error handler
-        /// </summary>
-        /// <param name="result">The result to present to user</param>
-        /// <param name="owner">The owning window. Specify a null or Nothing value to make the MapInfo main window the owner</param>
-        public CacheReturnCode ShowError(CacheReturnCode result, IWin32Window owner)
-        {
-            //Assume no change on cancel
-            CacheReturnCode exitCode = result;
-
-            // Results other than these three go back to the caller unchanged and no dialog is
-            // shown.
-            switch (result)
+            if(String.IsNullOrEmpty(arg_ProjectName))
             {
-                case CacheReturnCode.REQUIRES_VALIDATION:
-                    exitCode = ShowNonCriticalError(owner);
-                    break;
-
-                case CacheReturnCode.CRITICAL:
-                    exitCode = ShowCriticalError(owner);
-                    break;
-
-                case CacheReturnCode.DOES_NOT_EXIST:
-                    exitCode = ShowMissingError(owner);
-                    break;
+                return (int)CacheReturnCode.CRITICAL;
             }
 
-            return exitCode;
+            MapInfoDrillholeProject drillholeProject = new MapInfoDrillholeProject(ds, arg_ProjectName);
+
+            if (NativeWIN32.IsKeyDown(Keys.ControlKey))
+            {
+                MessageBox.Show(
+                    String.Format("Desurvey = {0}, ForceImport = {1}, PreValidatedProject = {2}, ProjectName = {3}",
+                    arg_Desurvey, arg_CheckChange, arg_PreValidatedProject, arg_ProjectName),
+                    "Import Options", MessageBoxButtons.OK);
+            }
+
+            if (!Import.IsImportPossible(drillholeProject))
+            {
+                return (int)CacheReturnCode.CRITICAL; ;
+            }
+
+            // Skips the rebuild and reports success only when -checkchange was passed, the project
+            // was not marked prevalidated, and the import check finds nothing new to bring in.
+            if (!arg_CheckChange && !arg_PreValidatedProject && !Import.IsImportNeeded(drillholeProject))
+            {
+                return (int)CacheReturnCode.SUCCESS;
+            }
+
+            Application.EnableVisualStyles();
+            FormCreateCache saveForm = new FormCreateCache(miConn, ds, drillholeProject);
+            saveForm.Desurvey = arg_Desurvey;
+            saveForm.ForceImport = arg_CheckChange;
+            saveForm.PrevalidatedProject = arg_PreValidatedProject;
+            saveForm.ProjectName = arg_ProjectName;
+
+            WindowWrapper msWin = new WindowWrapper(miConn.GetMainWindow());
+            NativeWIN32.RECT rect = new NativeWIN32.RECT();
+            NativeWIN32.GetWindowRect(msWin.Handle, out rect);
+            // Places the form in the bottom-right corner of the host's main window, e.g. right
+            // 1920, bottom 1080 and a 400x150 form gives (1520, 930).
+            saveForm.Location = new System.Drawing.Point(rect.Right - saveForm.Width, rect.Bottom - saveForm.Height);
+
+            // Showing the form with the host window as owner keeps it in front of that window.
+            saveForm.Show(msWin);
+
+            Application.Run(saveForm);
+
+            // The exit code is whatever status the form set, cast from CacheReturnCode.
+            return (int)saveForm.ExitCode;
         }
-        #endregion
     }
-    #endregion
+
+    /// <summary>
+    /// These values are the process exit codes, so their order must not change.
+    /// </summary>
+    public enum CacheReturnCode 
+    {
+	    SUCCESS = 0,
+	    IGNORE_ERRORS,
+	    REQUIRES_VALIDATION,
+	    CANCEL,
+	    CRITICAL,
+        DOES_NOT_EXIST
+    }
 }
