@@ -2022,7 +2022,7 @@ namespace Galrono
                     // When a table has more than 255 colours, it is resampled to 255 evenly spaced
                     // entries by rounding. For example, with 256 colours and j = 127: dPercent =
                     // 127/254 = 0.5, and nInd = floor(0.5 * 255 + 0.5) = 128.
-                    nInd = (int)Math.Floor(((double)dPercent * (colorTable.Length - 1)) + 0.5);
+                    nInd = (int)Math.Floor((dPercent * (colorTable.Length - 1)) + 0.5);
                 }
                 else
                 {
@@ -2034,7 +2034,7 @@ namespace Galrono
                 // Each inflection places its colour at a value spread linearly between the minimum
                 // and maximum. For example, with min 0, max 100 and 3 colours, the positions are
                 // 0, 50 and 100.
-                encodedColorString.AppendFormat(MIConnection.US_CULTURE, " {0}:{1}", red, ((double)dPercent) * dGridRange + dGridMinValue);
+                encodedColorString.AppendFormat(MIConnection.US_CULTURE, " {0}:{1}", red, dPercent * dGridRange + dGridMinValue);
             }
             return encodedColorString.ToString();
         }
