@@ -1993,7 +1993,7 @@ namespace Galrono
 
             double dPercent;
             int nInd;
-            int red;
+            int packedColor;
             bool bOversampled = false;
             int nNumColors;
 
@@ -2030,11 +2030,11 @@ namespace Galrono
                 }
                 // Packs the colour into one 24-bit integer as R*65536 + G*256 + B. For example,
                 // pure red (255,0,0) becomes 16711680.
-                red = (colorTable[nInd].R * 256 * 256) + (colorTable[nInd].G * 256) + colorTable[nInd].B;
+                packedColor = (colorTable[nInd].R * 256 * 256) + (colorTable[nInd].G * 256) + colorTable[nInd].B;
                 // Each inflection places its colour at a value spread linearly between the minimum
                 // and maximum. For example, with min 0, max 100 and 3 colours, the positions are
                 // 0, 50 and 100.
-                encodedColorString.AppendFormat(MIConnection.US_CULTURE, " {0}:{1}", red, dPercent * dGridRange + dGridMinValue);
+                encodedColorString.AppendFormat(MIConnection.US_CULTURE, " {0}:{1}", packedColor, dPercent * dGridRange + dGridMinValue);
             }
             return encodedColorString.ToString();
         }
