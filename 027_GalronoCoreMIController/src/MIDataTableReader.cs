@@ -101,15 +101,15 @@ namespace Galrono.Core.MIController
       string objXField,
       string objYField)
     {
-      bool flag1 = true;
-      int num = 3;
+      bool success = true;
+      int loadMode = 3;
       MITabFile tabFile = this._table.TabFile;
-      string str1 = tabFile.FilePathName;
-      string origFile = str1;
-      bool flag2 = false;
-      if (str1.Length > 1 && tabFile.IsNativeTable())
+      string tabFilePath = tabFile.FilePathName;
+      string origFile = tabFilePath;
+      bool savedTempCopy = false;
+      if (tabFilePath.Length > 1 && tabFile.IsNativeTable())
       {
-        num = 3;
+        loadMode = 3;
       }
       else
       {
@@ -117,43 +117,43 @@ namespace Galrono.Core.MIController
         // so the file reader can open it; if the save fails, rows are read through the live
         // session instead.
         string tempFile = Path.GetTempFileName() + ".tab";
-        flag2 = this._table.SaveAs(tempFile);
-        if (!flag2)
+        savedTempCopy = this._table.SaveAs(tempFile);
+        if (!savedTempCopy)
         {
-          num = 1;
+          loadMode = 1;
         }
         else
         {
-          str1 = tempFile;
+          tabFilePath = tempFile;
           // A table with no path of its own reports the temporary file as its origin, so
           // "OrigFile" is never left empty after a successful save.
           if (origFile.Length < 1)
-            origFile = str1;
-          num = 3;
+            origFile = tabFilePath;
+          loadMode = 3;
         }
       }
-      MICoordSys coordSys1 = this._table.CoordSys;
-      MICoordSys coordSys2 = this._connection.CoordSys;
+      MICoordSys tableCoordSys = this._table.CoordSys;
+      MICoordSys previousCoordSys = this._connection.CoordSys;
       // The session coordinate system is switched to the table's own so that point locations read
       // from the session come out in table units; the previous value is put back once loading
       // ends.
-      this._connection.CoordSys = coordSys1;
-      switch (num)
+      this._connection.CoordSys = tableCoordSys;
+      switch (loadMode)
       {
         case 1:
-          flag1 = this.LoadUseMIPro(dataTable, progressCallback, objXField, objYField);
+          success = this.LoadUseMIPro(dataTable, progressCallback, objXField, objYField);
           break;
         case 3:
-          flag1 = this.LoadUseMiTab(str1, dataTable, progressCallback, objXField, objYField);
+          success = this.LoadUseMiTab(tabFilePath, dataTable, progressCallback, objXField, objYField);
           break;
       }
-      this._connection.CoordSys = coordSys2;
+      this._connection.CoordSys = previousCoordSys;
       // Consumers read the source path, coordinate system and extent from the data table's
       // extended properties rather than from the session.
       dataTable.ExtendedProperties.Add((object) "OrigFile", (object) origFile);
-      if (coordSys1 != null)
+      if (tableCoordSys != null)
       {
-        dataTable.ExtendedProperties.Add((object) "CoordSys", (object) coordSys1);
+        dataTable.ExtendedProperties.Add((object) "CoordSys", (object) tableCoordSys);
         this._connection.SetCoordSysTable(this._table);
         Galrono.Core.Geometry.IRectangle2D coordSysCapacity = this._table.CoordSysCapacity;
         dataTable.ExtendedProperties.Add((object) "MinX", (object) coordSysCapacity.X);
@@ -164,9 +164,9 @@ namespace Galrono.Core.MIController
         dataTable.ExtendedProperties.Add((object) "MaxY", (object) (coordSysCapacity.Y + coordSysCapacity.Height));
       }
       // The temporary copy is removed only when one was made; the original file is never deleted.
-      if (flag2)
-        File.Delete(str1);
-      return flag1;
+      if (savedTempCopy)
+        File.Delete(tabFilePath);
+      return success;
     }
 
     internal bool LoadUseMIPro(
@@ -175,9 +175,9 @@ namespace Galrono.Core.MIController
       string objXField,
       string objYField)
     {
-      bool flag1 = true;
+      bool success = true;
       int rowCount = this._table.Rows.Count;
-      int num1 = 1;
+      int progressStep = 1;
       if (progressCallback != null)
       {
         progressCallback.Begin(0, rowCount);
@@ -188,14 +188,14 @@ namespace Galrono.Core.MIController
         // Progress and the abort check happen about every hundredth of the rows: 2500 rows check
         // every 25, and fewer than 100 rows check every row, since the step is never allowed to be
         // zero.
-        num1 = rowCount / 100;
-        if (num1 == 0)
-          num1 = 1;
+        progressStep = rowCount / 100;
+        if (progressStep == 0)
+          progressStep = 1;
       }
-      int num2 = 0;
+      int rowIndex = 0;
       // Point columns are filled only for a mappable table with both field names given; otherwise
       // the whole session row is copied as it stands.
-      bool flag2 = this._table.IsMappable && objXField.Length > 0 && objYField.Length > 0;
+      bool fillPointColumns = this._table.IsMappable && objXField.Length > 0 && objYField.Length > 0;
       foreach (DataColumn column in dataTable.Columns)
       {
         ColumnType dataType = this._table.Columns[column.ColumnName].DataType;
@@ -204,18 +204,18 @@ namespace Galrono.Core.MIController
       dataTable.BeginLoadData();
       foreach (MICurrentRow row in (IEnumerable<MICurrentRow>)this._table.Rows)
       {
-        if (progressCallback != null && num2 % num1 == 0)
+        if (progressCallback != null && rowIndex % progressStep == 0)
         {
           if (progressCallback.IsAborting)
           {
-            flag1 = false;
+            success = false;
             break;
           }
-          progressCallback.StepTo(num2);
+          progressCallback.StepTo(rowIndex);
         }
-        ++num2;
+        ++rowIndex;
         DataRow dataRow = dataTable.NewRow();
-        if (flag2)
+        if (fillPointColumns)
         {
           foreach (DataColumn column in dataTable.Columns)
           {
@@ -247,7 +247,7 @@ namespace Galrono.Core.MIController
       if (progressCallback != null)
         progressCallback.End();
       dataTable.EndLoadData();
-      return flag1;
+      return success;
     }
 
     internal bool LoadUseMiTab(
@@ -257,7 +257,7 @@ namespace Galrono.Core.MIController
       string objXField,
       string objYField)
     {
-      bool flag = true;
+      bool success = true;
       bool useObjectXY = false;
       // Both names must be non-empty for coordinates to be written; the first vertex of the first
       // part stands in for the object location.
@@ -266,14 +266,14 @@ namespace Galrono.Core.MIController
       IntPtr hTable = MiTab.mitab_mfal_c_open(tabFilePath);
       if (hTable == IntPtr.Zero)
         return false;
-      int featureCount1 = MiTab.mitab_mfal_c_get_field_count(hTable);
+      int fieldCount = MiTab.mitab_mfal_c_get_field_count(hTable);
       int count = MiTab.mitab_mfal_c_get_feature_count(hTable);
       IntPtr featureFast = IntPtr.Zero;
       int previousId = -1;
-      int num1 = 0;
+      int featureIndex = 0;
       if (hTable == IntPtr.Zero)
         return false;
-      int num2 = 1;
+      int progressStep = 1;
       if (progressCallback != null)
       {
         progressCallback.Begin(0, count);
@@ -281,9 +281,9 @@ namespace Galrono.Core.MIController
         {
           (object) this._table.Name
         }));
-        num2 = count / 100;
-        if (num2 == 0)
-          num2 = 1;
+        progressStep = count / 100;
+        if (progressStep == 0)
+          progressStep = 1;
       }
       ColumnType[] columnDataTypeArray = this._table.GetColumnDataTypeArray();
       try
@@ -293,21 +293,21 @@ namespace Galrono.Core.MIController
         // the previous one, so a reader that wraps around or repeats an id cannot loop forever.
         for (featureId = MiTab.mitab_mfal_c_next_feature_id(hTable, -1); featureId >= 0 && featureId > previousId; featureId = MiTab.mitab_mfal_c_next_feature_id(hTable, featureId))
         {
-          if (progressCallback != null && num1 % num2 == 0)
+          if (progressCallback != null && featureIndex % progressStep == 0)
           {
             if (progressCallback.IsAborting)
             {
-              flag = false;
+              success = false;
               break;
             }
-            progressCallback.StepTo(num1);
+            progressCallback.StepTo(featureIndex);
           }
           featureFast = MiTab.mitab_mfal_c_read_feature(hTable, featureId);
           DataRow row = dataTable.NewRow();
           // Field values are placed by index, so the data table's columns must follow the file's
           // field order and the type array must have at least as many entries as the file has
           // fields.
-          for (int nField = 0; nField < featureCount1; ++nField)
+          for (int nField = 0; nField < fieldCount; ++nField)
             MIDataTableReader.SetFeatureValue(dataTable, featureFast, row, columnDataTypeArray[nField], nField);
           if (useObjectXY)
           {
@@ -329,7 +329,7 @@ namespace Galrono.Core.MIController
           // a time.
           MiTab.mitab_mfal_c_destroy_feature(featureFast);
           previousId = featureId;
-          ++num1;
+          ++featureIndex;
         }
       }
       finally
@@ -341,7 +341,7 @@ namespace Galrono.Core.MIController
       }
       MiTab.mitab_mfal_c_close(hTable);
       dataTable.EndLoadData();
-      return flag;
+      return success;
     }
 
     private static void SetFeatureValue(
