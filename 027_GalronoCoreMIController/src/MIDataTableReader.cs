@@ -39,12 +39,12 @@ namespace Galrono.Core.MIController
     {
       int rowCount = this._table.Rows.Count;
       dataTable.BeginLoadData();
-      foreach (MICurrentRow row in (IEnumerable<MICurrentRow>)this._table.Rows)
+      foreach (MICurrentRow row in this._table.Rows)
       {
         DataRow dataRow = dataTable.NewRow();
         // The row id always goes into the last column, which is only correct when the table was
         // built with the RowId column added.
-        dataRow[dataTable.Columns.Count - 1] = (object)row.RowId;
+        dataRow[dataTable.Columns.Count - 1] = row.RowId;
         dataTable.Rows.Add(dataRow);
       }
       dataTable.EndLoadData();
@@ -67,13 +67,13 @@ namespace Galrono.Core.MIController
           case ColumnType.Date:
             // These markers let consumers tell date-only and time-only columns apart, since all
             // three kinds map to the same system type.
-            dataColumn.ExtendedProperties.Add((object) "DateOnly", (object) true);
+            dataColumn.ExtendedProperties.Add("DateOnly", true);
             break;
           case ColumnType.Time:
-            dataColumn.ExtendedProperties.Add((object) "TimeOnly", (object) true);
+            dataColumn.ExtendedProperties.Add("TimeOnly", true);
             break;
           case ColumnType.DateTime:
-            dataColumn.ExtendedProperties.Add((object) "DateTime", (object) true);
+            dataColumn.ExtendedProperties.Add("DateTime", true);
             break;
         }
       }
@@ -84,7 +84,7 @@ namespace Galrono.Core.MIController
 
     public bool GetTable(DataTable dataTable)
     {
-      return this.GetTable(dataTable, (IProgressCallback) null);
+      return this.GetTable(dataTable, null);
     }
 
     public bool GetTable(DataTable dataTable, IProgressCallback progressCallback)
@@ -150,18 +150,18 @@ namespace Galrono.Core.MIController
       this._connection.CoordSys = previousCoordSys;
       // Consumers read the source path, coordinate system and extent from the data table's
       // extended properties rather than from the session.
-      dataTable.ExtendedProperties.Add((object) "OrigFile", (object) origFile);
+      dataTable.ExtendedProperties.Add("OrigFile", origFile);
       if (tableCoordSys != null)
       {
-        dataTable.ExtendedProperties.Add((object) "CoordSys", (object) tableCoordSys);
+        dataTable.ExtendedProperties.Add("CoordSys", tableCoordSys);
         this._connection.SetCoordSysTable(this._table);
         Galrono.Core.Geometry.IRectangle2D coordSysCapacity = this._table.CoordSysCapacity;
-        dataTable.ExtendedProperties.Add((object) "MinX", (object) coordSysCapacity.X);
-        dataTable.ExtendedProperties.Add((object) "MinY", (object) coordSysCapacity.Y);
+        dataTable.ExtendedProperties.Add("MinX", coordSysCapacity.X);
+        dataTable.ExtendedProperties.Add("MinY", coordSysCapacity.Y);
         // The extent is stored as corners: X 100, Y 200, width 50 and height 30 give MinX 100,
         // MinY 200, MaxX 150 and MaxY 230.
-        dataTable.ExtendedProperties.Add((object) "MaxX", (object) (coordSysCapacity.X + coordSysCapacity.Width));
-        dataTable.ExtendedProperties.Add((object) "MaxY", (object) (coordSysCapacity.Y + coordSysCapacity.Height));
+        dataTable.ExtendedProperties.Add("MaxX", coordSysCapacity.X + coordSysCapacity.Width);
+        dataTable.ExtendedProperties.Add("MaxY", coordSysCapacity.Y + coordSysCapacity.Height);
       }
       // The temporary copy is removed only when one was made; the original file is never deleted.
       if (savedTempCopy)
@@ -181,9 +181,9 @@ namespace Galrono.Core.MIController
       if (progressCallback != null)
       {
         progressCallback.Begin(0, rowCount);
-        progressCallback.SetText(string.Format((IFormatProvider) CultureInfo.CurrentCulture, "Loading {0}", new object[1]
+        progressCallback.SetText(string.Format(CultureInfo.CurrentCulture, "Loading {0}", new object[1]
         {
-          (object) this._table.Name
+          this._table.Name
         }));
         // Progress and the abort check happen about every hundredth of the rows: 2500 rows check
         // every 25, and fewer than 100 rows check every row, since the step is never allowed to be
@@ -199,10 +199,10 @@ namespace Galrono.Core.MIController
       foreach (DataColumn column in dataTable.Columns)
       {
         ColumnType dataType = this._table.Columns[column.ColumnName].DataType;
-        column.ExtendedProperties[(object) "ColumnType"] = (object) dataType;
+        column.ExtendedProperties["ColumnType"] = dataType;
       }
       dataTable.BeginLoadData();
-      foreach (MICurrentRow row in (IEnumerable<MICurrentRow>)this._table.Rows)
+      foreach (MICurrentRow row in this._table.Rows)
       {
         if (progressCallback != null && rowIndex % progressStep == 0)
         {
@@ -229,15 +229,15 @@ namespace Galrono.Core.MIController
           if (currentObject.ObjectType != ObjectType.Empty)
           {
             Galrono.Core.Geometry.IPoint2D pointObjectLocation = currentObject.PointObjectLocation;
-            dataRow[objXField] = (object) (float) pointObjectLocation.X;
-            dataRow[objYField] = (object) (float) pointObjectLocation.Y;
+            dataRow[objXField] = (float) pointObjectLocation.X;
+            dataRow[objYField] = (float) pointObjectLocation.Y;
           }
           else
           {
             // A row with no map object gets NaN coordinates instead of a null, so the columns must
             // accept float values.
-            dataRow[objXField] = (object) float.NaN;
-            dataRow[objYField] = (object) float.NaN;
+            dataRow[objXField] = float.NaN;
+            dataRow[objYField] = float.NaN;
           }
         }
         else
@@ -277,9 +277,9 @@ namespace Galrono.Core.MIController
       if (progressCallback != null)
       {
         progressCallback.Begin(0, count);
-        progressCallback.SetText(string.Format((IFormatProvider) CultureInfo.CurrentCulture, "Loading {0}", new object[1]
+        progressCallback.SetText(string.Format(CultureInfo.CurrentCulture, "Loading {0}", new object[1]
         {
-          (object) this._table.Name
+          this._table.Name
         }));
         progressStep = count / 100;
         if (progressStep == 0)
@@ -315,13 +315,13 @@ namespace Galrono.Core.MIController
             {
               double xc = MiTab.mitab_mfal_c_get_vertex_x(featureFast, 0, 0);
               double yc = MiTab.mitab_mfal_c_get_vertex_y(featureFast, 0, 0);
-              row[objXField] = (object) (float) xc;
-              row[objYField] = (object) (float) yc;
+              row[objXField] = (float) xc;
+              row[objYField] = (float) yc;
             }
             else
             {
-              row[objXField] = (object) float.NaN;
-              row[objYField] = (object) float.NaN;
+              row[objXField] = float.NaN;
+              row[objYField] = float.NaN;
             }
           }
           dataTable.Rows.Add(row);
@@ -355,83 +355,83 @@ namespace Galrono.Core.MIController
       switch (columnType)
       {
         case ColumnType.Char:
-          row[nField] = (object) MiTab.mitab_mfal_c_get_field_as_string(hFeature, nField);
+          row[nField] = MiTab.mitab_mfal_c_get_field_as_string(hFeature, nField);
           break;
         case ColumnType.Integer:
-          row[nField] = (object) (int) MiTab.mitab_mfal_c_get_field_as_double(hFeature, nField);
+          row[nField] = (int) MiTab.mitab_mfal_c_get_field_as_double(hFeature, nField);
           break;
         case ColumnType.SmallInt:
-          row[nField] = (object) (short) MiTab.mitab_mfal_c_get_field_as_double(hFeature, nField);
+          row[nField] = (short) MiTab.mitab_mfal_c_get_field_as_double(hFeature, nField);
           break;
         case ColumnType.Logical:
           text = MiTab.mitab_mfal_c_get_field_as_string(hFeature, nField);
           // Only "T" maps to true; any other text, including an empty field, becomes "false".
           text = text == "T" ? "true" : "false";
-          row[nField] = (object) text;
+          row[nField] = text;
           break;
         case ColumnType.Decimal:
         case ColumnType.Float:
-          double value = (double) MiTab.mitab_mfal_c_get_field_as_double(hFeature, nField);
+          double value = MiTab.mitab_mfal_c_get_field_as_double(hFeature, nField);
           // A value equal to float.MinValue after narrowing is read as missing and stored as NaN.
           if ((float) value == float.MinValue)
-            row[nField] = (object) double.NaN;
+            row[nField] = double.NaN;
           else
-            row[nField] = (object) value;
+            row[nField] = value;
           break;
         case ColumnType.Date:
           text = MiTab.mitab_mfal_c_get_field_as_string(hFeature, nField);
           if (text.Length == 0)
           {
-            row[nField] = (object) DBNull.Value;
+            row[nField] = DBNull.Value;
             break;
           }
           // Dates arrive as yyyyMMdd text, so "20240315" gives 15 March 2024; an empty field
           // becomes DBNull.
-          row[nField] = (object) new DateTime(
-            Convert.ToInt32(text.Substring(0, 4), (IFormatProvider) CultureInfo.InvariantCulture),
-            Convert.ToInt32(text.Substring(4, 2), (IFormatProvider) CultureInfo.InvariantCulture),
-            Convert.ToInt32(text.Substring(6, 2), (IFormatProvider) CultureInfo.InvariantCulture));
+          row[nField] = new DateTime(
+            Convert.ToInt32(text.Substring(0, 4), CultureInfo.InvariantCulture),
+            Convert.ToInt32(text.Substring(4, 2), CultureInfo.InvariantCulture),
+            Convert.ToInt32(text.Substring(6, 2), CultureInfo.InvariantCulture));
           break;
         case ColumnType.Time:
           text = MiTab.mitab_mfal_c_get_field_as_string(hFeature, nField);
           if (text.Length == 0)
           {
-            row[nField] = (object) DBNull.Value;
+            row[nField] = DBNull.Value;
             break;
           }
           // Times arrive as HHmmssfff text and are pinned to 1 January 1901, so "134501250" gives
           // 13:45:01.250.
-          row[nField] = (object) new DateTime(1901, 1, 1,
-            Convert.ToInt32(text.Substring(0, 2), (IFormatProvider) CultureInfo.InvariantCulture),
-            Convert.ToInt32(text.Substring(2, 2), (IFormatProvider) CultureInfo.InvariantCulture),
-            Convert.ToInt32(text.Substring(4, 2), (IFormatProvider) CultureInfo.InvariantCulture),
-            Convert.ToInt32(text.Substring(6, 3), (IFormatProvider) CultureInfo.InvariantCulture));
+          row[nField] = new DateTime(1901, 1, 1,
+            Convert.ToInt32(text.Substring(0, 2), CultureInfo.InvariantCulture),
+            Convert.ToInt32(text.Substring(2, 2), CultureInfo.InvariantCulture),
+            Convert.ToInt32(text.Substring(4, 2), CultureInfo.InvariantCulture),
+            Convert.ToInt32(text.Substring(6, 3), CultureInfo.InvariantCulture));
           break;
         case ColumnType.DateTime:
           text = MiTab.mitab_mfal_c_get_field_as_string(hFeature, nField);
           if (text.Length == 0)
           {
-            row[nField] = (object) DBNull.Value;
+            row[nField] = DBNull.Value;
             break;
           }
           // Date-times arrive as yyyyMMddHHmmssfff text, which needs at least 17 characters.
-          row[nField] = (object) new DateTime(
-            Convert.ToInt32(text.Substring(0, 4), (IFormatProvider) CultureInfo.InvariantCulture),
-            Convert.ToInt32(text.Substring(4, 2), (IFormatProvider) CultureInfo.InvariantCulture),
-            Convert.ToInt32(text.Substring(6, 2), (IFormatProvider) CultureInfo.InvariantCulture),
-            Convert.ToInt32(text.Substring(8, 2), (IFormatProvider) CultureInfo.InvariantCulture),
-            Convert.ToInt32(text.Substring(10, 2), (IFormatProvider) CultureInfo.InvariantCulture),
-            Convert.ToInt32(text.Substring(12, 2), (IFormatProvider) CultureInfo.InvariantCulture),
-            Convert.ToInt32(text.Substring(14, 3), (IFormatProvider) CultureInfo.InvariantCulture));
+          row[nField] = new DateTime(
+            Convert.ToInt32(text.Substring(0, 4), CultureInfo.InvariantCulture),
+            Convert.ToInt32(text.Substring(4, 2), CultureInfo.InvariantCulture),
+            Convert.ToInt32(text.Substring(6, 2), CultureInfo.InvariantCulture),
+            Convert.ToInt32(text.Substring(8, 2), CultureInfo.InvariantCulture),
+            Convert.ToInt32(text.Substring(10, 2), CultureInfo.InvariantCulture),
+            Convert.ToInt32(text.Substring(12, 2), CultureInfo.InvariantCulture),
+            Convert.ToInt32(text.Substring(14, 3), CultureInfo.InvariantCulture));
           break;
         default:
           text = MiTab.mitab_mfal_c_get_field_as_string(hFeature, nField);
           // Any other type is parsed from text with the invariant culture, so decimal points are
           // always dots.
           if (dataTable.Columns[nField].DataType != typeof (string))
-            row[nField] = Convert.ChangeType((object) text, dataTable.Columns[nField].DataType, (IFormatProvider) CultureInfo.InvariantCulture);
+            row[nField] = Convert.ChangeType(text, dataTable.Columns[nField].DataType, CultureInfo.InvariantCulture);
           else
-            row[nField] = (object) text;
+            row[nField] = text;
           break;
       }
     }
