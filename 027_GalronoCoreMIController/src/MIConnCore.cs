@@ -355,21 +355,21 @@ namespace Galrono.Core.MIController
 
         private string EvalUseDotNet(string strCommand)
         {
-            string args;
+            string strAns;
             try
             {
                 // Runs in process on the owning thread without taking the communication lock,
                 // unlike the other channels.
-                args = MapInfo.MiPro.Interop.InteropServices.MapInfoApplication.Eval(strCommand);
-                if (args == null)
+                strAns = MapInfo.MiPro.Interop.InteropServices.MapInfoApplication.Eval(strCommand);
+                if (strAns == null)
                 {
-                    args = string.Empty;
+                    strAns = string.Empty;
                 }
             }
             catch (COMException ex1)
             {
                 m_strLastError = ex1.Message;
-                args = "";
+                strAns = "";
                 // These three HRESULTs are treated as loss of the MapInfo connection. When
                 // ExitIfConnectionFails is set, the process terminates with that code.
                 if (_exitIfConnectionFails && (ex1.ErrorCode == -2147023179 || ex1.ErrorCode == -2147023174 || 
@@ -381,9 +381,9 @@ namespace Galrono.Core.MIController
             catch (Exception ex2)
             {
                 m_strLastError = ex2.Message;
-                args = "";
+                strAns = "";
             }
-            return args;
+            return strAns;
         }
 
         [SecurityPermission(SecurityAction.LinkDemand, Flags = SecurityPermissionFlag.UnmanagedCode)]
@@ -495,11 +495,11 @@ namespace Galrono.Core.MIController
 
         private bool DoUseDotNet(string strCommand)
         {
-            bool flag = false;
+            bool success = false;
             try
             {
                 MapInfo.MiPro.Interop.InteropServices.MapInfoApplication.Do(strCommand);
-                flag = true;
+                success = true;
             }
             catch (COMException ex1)
             {
@@ -518,13 +518,13 @@ namespace Galrono.Core.MIController
             {
                 m_strLastError = ex2.Message;
             }
-            return flag;
+            return success;
         }
 
         [SecurityPermission(SecurityAction.LinkDemand, Flags = SecurityPermissionFlag.UnmanagedCode)]
         private bool DoUseDialogsDll(string strCommand)
         {
-            bool flag;
+            bool success;
             try
             {
                 // Run the command and get the answer.
@@ -532,19 +532,19 @@ namespace Galrono.Core.MIController
                 {
                     if (NativeMethods.MapInfoDo(_mapInfoApp, strCommand))
                     {
-                        flag = true;
-                        return flag;
+                        success = true;
+                        return success;
                     }
                     // The native call reports failure only through its return value, so the
                     // message has to be fetched separately.
                     m_strLastError = NativeMethods.MapInfoLastError();
-                    flag = false;
+                    success = false;
                 }
             }
             catch (COMException ex1)
             {
                 m_strLastError = ex1.Message;
-                flag = false;
+                success = false;
 
                 if (_exitIfConnectionFails && (ex1.ErrorCode == -2147023179 || ex1.ErrorCode == -2147023174 ||
                     ex1.ErrorCode == -2147023170))
@@ -559,9 +559,9 @@ namespace Galrono.Core.MIController
             catch (Exception)
             {
                 m_strLastError = NativeMethods.MapInfoLastError();
-                flag = false;
+                success = false;
             }
-            return flag;
+            return success;
         }
 
         /// <summary>
@@ -569,7 +569,7 @@ namespace Galrono.Core.MIController
         /// </summary>
         internal bool DoUseCOM(string strCommand)
         {
-            bool args;
+            bool success;
             lock (_mapInfoCommunicationLock)
             {
                 try
@@ -582,12 +582,12 @@ namespace Galrono.Core.MIController
                     {
                         _mapInfoApp.Do(strCommand);
                     }
-                    args = true;
+                    success = true;
                 }
                 catch (COMException ex1)
                 {
                     m_strLastError = ex1.Message;
-                    args = false;
+                    success = false;
                     if (_exitIfConnectionFails && (ex1.ErrorCode == -2147023179 || ex1.ErrorCode == -2147023174
                         || ex1.ErrorCode == -2147023170))
                     {
@@ -595,7 +595,7 @@ namespace Galrono.Core.MIController
                     }
                 }
             }
-            return args;
+            return success;
         }
 
         /// <summary>
