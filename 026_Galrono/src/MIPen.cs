@@ -140,27 +140,27 @@ namespace Galrono
 		{
 			if (points != null && points.Length >= 2)
 			{
-				int num = points.Length;
-				MIPen.API_Point[] array = new MIPen.API_Point[num];
-				for (int i = 0; i < num; i++)
+				int pointCount = points.Length;
+				MIPen.API_Point[] apiPoints = new MIPen.API_Point[pointCount];
+				for (int i = 0; i < pointCount; i++)
 				{
-					array[i].x = points[i].X;
-					array[i].y = points[i].Y;
+					apiPoints[i].x = points[i].X;
+					apiPoints[i].y = points[i].Y;
 				}
 				// Builds a value whose ToArgb has zero alpha and red and blue swapped, so it reads
 				// as 0x00BBGGRR.
 				Color color = Color.FromArgb(0, (int)this._foreground.B, (int)this._foreground.G, (int)this._foreground.R);
-				int num2 = this._pattern;
+				int pattern = this._pattern;
 				// Patterns above 128 have 128 taken off before the native call, e.g. 130 is drawn
 				// as 2.
-				if (num2 > 128)
+				if (pattern > 128)
 				{
-					num2 -= 128;
+					pattern -= 128;
 				}
 				// The device context must be released after the native draw or later drawing on
 				// this Graphics fails.
 				IntPtr hdc = g.GetHdc();
-				MIPen.DrawMIStyleLine(hdc.ToInt32(), MIConnection.GetMapInfoPenFile(), num2, color.ToArgb(), this._width, array, num);
+				MIPen.DrawMIStyleLine(hdc.ToInt32(), MIConnection.GetMapInfoPenFile(), pattern, color.ToArgb(), this._width, apiPoints, pointCount);
 				g.ReleaseHdc(hdc);
 			}
 		}
@@ -203,16 +203,16 @@ namespace Galrono
 			};
 			// Empty entries are kept, so "Pen(1,2,0)" splits into five parts, the last being empty
 			// after ')'.
-			string[] array = penClause.Split(separator);
+			string[] parts = penClause.Split(separator);
 			bool result;
-			switch (array.Length)
+			switch (parts.Length)
 			{
 			case 4:
 			case 5:
-				width = Convert.ToInt32(array[1]);
-				pattern = Convert.ToInt32(array[2]);
+				width = Convert.ToInt32(parts[1]);
+				pattern = Convert.ToInt32(parts[2]);
 				// The packed number is read as ARGB and alpha forced to 255.
-				foreground = Color.FromArgb(255, Color.FromArgb(Convert.ToInt32(array[3])));
+				foreground = Color.FromArgb(255, Color.FromArgb(Convert.ToInt32(parts[3])));
 				result = true;
 				return result;
 			}
