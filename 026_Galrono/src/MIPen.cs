@@ -189,8 +189,7 @@ namespace Galrono
 			}
 			// Packs channels as red*65536+green*256+blue, e.g. (255,0,0) gives 16711680; values
 			// below zero are not clamped.
-			long num = (long)(nRed * 65536 + nGreen * 256 + nBlue);
-			return num;
+			return (long)(nRed * 65536 + nGreen * 256 + nBlue);
 		}
 
 		private static bool TryParse(string penClause, out int width, out int pattern, out Color foreground)
@@ -204,7 +203,6 @@ namespace Galrono
 			// Empty entries are kept, so "Pen(1,2,0)" splits into five parts, the last being empty
 			// after ')'.
 			string[] parts = penClause.Split(separator);
-			bool result;
 			switch (parts.Length)
 			{
 			case 4:
@@ -213,14 +211,12 @@ namespace Galrono
 				pattern = Convert.ToInt32(parts[2]);
 				// The packed number is read as ARGB and alpha forced to 255.
 				foreground = Color.FromArgb(255, Color.FromArgb(Convert.ToInt32(parts[3])));
-				result = true;
-				return result;
+				return true;
 			}
 			width = 1;
 			pattern = 2;
 			foreground = Color.Black;
-			result = false;
-			return result;
+			return false;
 		}
 	}
 }
