@@ -100,7 +100,7 @@ namespace Galrono
 		/// <summary>
 		/// Default pen is width 1, pattern 2 (Solid), black.
 		/// </summary>
-		public MIPen() : this(1, 2, Color.Black)
+		public MIPen() : this(1, (int)MIPen.KnownPatterns.Solid, Color.Black)
 		{
 		}
 
@@ -214,7 +214,7 @@ namespace Galrono
 				return true;
 			}
 			width = 1;
-			pattern = 2;
+			pattern = (int)MIPen.KnownPatterns.Solid;
 			foreground = Color.Black;
 			return false;
 		}
