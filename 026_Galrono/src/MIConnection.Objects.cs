@@ -259,7 +259,7 @@ namespace Galrono
         public int GetObjectPoints(string strObject, out double[] xArray, out double[] yArray)
         {
             string strProcedure;
-            int num = 0;
+            int nodeCount = 0;
             bool bValue = true;
 
             try
@@ -280,10 +280,10 @@ namespace Galrono
                     case ObjectType.Rect:
                     case ObjectType.RoundRect:
                     case ObjectType.Text:
-                        num = 5;
+                        nodeCount = 5;
                         break;
                     case ObjectType.Line:
-                        num = 2;
+                        nodeCount = 2;
                         break;
                     case ObjectType.PolyLine:
                         strProcedure = string.Format(
@@ -293,7 +293,7 @@ namespace Galrono
                         );
                         // ObjectInfo code 20 is the total node count, used to size the flat
                         // arrays. Code 21 is the number of parts.
-                        num = Convert.ToInt32(Eval(strProcedure));
+                        nodeCount = Convert.ToInt32(Eval(strProcedure));
                         nParts = Convert.ToInt32(Eval(string.Format(
                             "ObjectInfo({0}, {1})",
                             strObject,
@@ -306,7 +306,7 @@ namespace Galrono
                             strObject,
                             20
                         );
-                        num = Convert.ToInt32(Eval(strProcedure));
+                        nodeCount = Convert.ToInt32(Eval(strProcedure));
                         nParts = Convert.ToInt32(Eval(string.Format(
                             "ObjectInfo({0}, {1})",
                             strObject,
@@ -314,7 +314,7 @@ namespace Galrono
                             )));
                         break;
                     case ObjectType.Point:
-                        num = 1;
+                        nodeCount = 1;
                         break;
                     default:
                         bValue = false;
@@ -324,8 +324,8 @@ namespace Galrono
                 {
                     // Arrays are allocated before the nodes are read. If a node read fails later,
                     // the arrays stay allocated with partial data while the return value is 0.
-                    xArray = new double[num];
-                    yArray = new double[num];
+                    xArray = new double[nodeCount];
+                    yArray = new double[nodeCount];
 
                     switch (objType)
                     {
@@ -535,9 +535,9 @@ namespace Galrono
             }
             if (!bValue)
             {
-                num = 0;
+                nodeCount = 0;
             }
-            return num;
+            return nodeCount;
         }
 
         /// <summary>
@@ -549,7 +549,7 @@ namespace Galrono
         {
             ObjectType objType = GetObjectType(strObject);
             string strProcedure;
-            int num = 0;
+            int nodeCount = 0;
             bool bValue = true;
 
             switch (objType)
@@ -560,10 +560,10 @@ namespace Galrono
                 case ObjectType.Rect:
                 case ObjectType.RoundRect:
                 case ObjectType.Text:
-                    num = 5;
+                    nodeCount = 5;
                     break;
                 case ObjectType.Line:
-                    num = 2;
+                    nodeCount = 2;
                     break;
                 case ObjectType.PolyLine:
                 case ObjectType.Region:
@@ -572,10 +572,10 @@ namespace Galrono
                         strObject,
                         20
                     );
-                    num = Convert.ToInt32(Eval(strProcedure));
+                    nodeCount = Convert.ToInt32(Eval(strProcedure));
                     break;
                 case ObjectType.Point:
-                    num = 1;
+                    nodeCount = 1;
                     break;
                 default:
                     bValue = false;
@@ -700,14 +700,14 @@ namespace Galrono
                     case ObjectType.PolyLine:
                     case ObjectType.Region:
                     {
-                        // Nodes are assigned in part order from a single running index, num2,
+                        // Nodes are assigned in part order from a single running index, nodeIndex,
                         // matching the flat layout of GetObjectPoints.
                         int parts = Convert.ToInt32(Eval(string.Format(
                                 "ObjectInfo({0}, {1})",
                                 strObject,
                                 21
                                 )));
-                        int num2 = 0;
+                        int nodeIndex = 0;
                         for (int x = 1; x <= parts; x++)
                         {
                             int pointsInPart = Convert.ToInt32(Eval(string.Format(
@@ -718,22 +718,22 @@ namespace Galrono
                             for (int y = 1; y <= pointsInPart; y++)
                             {
                                 // only set the points that are listed 'not any extras'
-                                if (num2 < num)
+                                if (nodeIndex < nodeCount)
                                 {
                                     if (bValue)
                                     {
-                                        if (num2 < xArray.Length)
+                                        if (nodeIndex < xArray.Length)
                                         {
                                             strProcedure = string.Format(US_CULTURE,
                                                 "Alter Object {0} Node Set Position {1}, {2} ({3}, {4})",
                                                 strObject,
                                                 x,
                                                 y,
-                                                xArray[num2],
-                                                yArray[num2]
+                                                xArray[nodeIndex],
+                                                yArray[nodeIndex]
                                             );
                                             bValue = Do(strProcedure);
-                                            num2++;
+                                            nodeIndex++;
                                         }
                                     }
                                 }
