@@ -181,14 +181,14 @@ namespace Galrono
 			};
 			// Empty entries are kept, so the form is chosen by part count:
 			// "Symbol(\"a.bmp\",0,12,0)" gives six parts and is a bitmap.
-			string[] array = sc.Split(separator);
-			if (array.Length == 6)
+			string[] parts = sc.Split(separator);
+			if (parts.Length == 6)
 			{
 				this.SymbolType = SymbolType.Bitmap;
 			}
 			else
 			{
-				if (array.Length == 8)
+				if (parts.Length == 8)
 				{
 					// Eight parts mark the TrueType form; any other count is taken as the
 					// shape-only form.
@@ -202,14 +202,14 @@ namespace Galrono
 			switch (this.SymbolType)
 			{
 			case SymbolType.Bitmap:
-				this.setup(SymbolType.Bitmap, 0, Convert.ToInt32(array[2]), Convert.ToInt32(array[3]), string.Empty, 0, 0f, array[1].Replace("\"", ""), Convert.ToInt32(array[4]));
+				this.setup(SymbolType.Bitmap, 0, Convert.ToInt32(parts[2]), Convert.ToInt32(parts[3]), string.Empty, 0, 0f, parts[1].Replace("\"", ""), Convert.ToInt32(parts[4]));
 				break;
 			case SymbolType.MapInfo:
-				this.setup(SymbolType.MapInfo, Convert.ToInt32(array[1]), Convert.ToInt32(array[2]), Convert.ToInt32(array[3]), null, 0, 0f, null, 0);
+				this.setup(SymbolType.MapInfo, Convert.ToInt32(parts[1]), Convert.ToInt32(parts[2]), Convert.ToInt32(parts[3]), null, 0, 0f, null, 0);
 				break;
 			case SymbolType.TrueType:
 				// Rotation is parsed as a float with the invariant culture, matching the clause writer.
-				this.setup(SymbolType.TrueType, Convert.ToInt32(array[1]), Convert.ToInt32(array[2]), Convert.ToInt32(array[3]), array[4].Replace("\"", ""), Convert.ToInt32(array[5]), Convert.ToSingle(array[6], System.Globalization.CultureInfo.InvariantCulture), null, 0);
+				this.setup(SymbolType.TrueType, Convert.ToInt32(parts[1]), Convert.ToInt32(parts[2]), Convert.ToInt32(parts[3]), parts[4].Replace("\"", ""), Convert.ToInt32(parts[5]), Convert.ToSingle(parts[6], System.Globalization.CultureInfo.InvariantCulture), null, 0);
 				break;
 			}
 		}
