@@ -133,9 +133,9 @@ namespace Galrono
 
 		public override string ToString()
 		{
-			int num = this._parts.Length;
+			int partCount = this._parts.Length;
 			// Trims the stored parts in place, so calling ToString also normalises the object.
-			for (int i = 0; i < num; i++)
+			for (int i = 0; i < partCount; i++)
 			{
 				this._parts[i] = this._parts[i].Trim();
 			}
