@@ -36,7 +36,7 @@ namespace Galrono.Core.MIController
         {
             // Parts may still hold spaces from the original clause; trimming them here keeps the
             // rebuilt clause compact.
-            for (int num10 = _parts.Length, i = 0; i < num10; i++)
+            for (int partCount = _parts.Length, i = 0; i < partCount; i++)
             {
                 _parts[i] = _parts[i].Trim();
             }

@@ -51,7 +51,7 @@ namespace Galrono.Core.MIController
 
         public override string ToString()
         {
-            for (int num10 = _parts.Length, i = 0; i < num10; i++)
+            for (int partCount = _parts.Length, i = 0; i < partCount; i++)
             {
                 _parts[i] = _parts[i].Trim();
             }
@@ -92,7 +92,7 @@ namespace Galrono.Core.MIController
         /// </summary>
         public string ToMakeSymbolString()
         {
-            for (int num10 = _parts.Length, i = 0; i < num10; i++)
+            for (int partCount = _parts.Length, i = 0; i < partCount; i++)
             {
                 _parts[i] = _parts[i].Trim();
             }
