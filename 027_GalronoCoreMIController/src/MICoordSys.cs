@@ -25,14 +25,14 @@ namespace Galrono.Core.MIController
             {
                 // The upper-cased copy is used only for the keyword checks. The stored text keeps
                 // the caller's casing.
-                string coordSys2 = coordSys.ToUpperInvariant();
+                string upperCoordSys = coordSys.ToUpperInvariant();
                 // Is this a complete coordsys? eg: "Coordsys Earth"
-                if (coordSys2.IndexOf("COORDSYS", StringComparison.Ordinal) >= 0)
+                if (upperCoordSys.IndexOf("COORDSYS", StringComparison.Ordinal) >= 0)
                 {
                     _coordSys = coordSys;
                 }
                 // Is only the second half present? eg: "Earth"
-                else if (coordSys2.IndexOf("EARTH", StringComparison.Ordinal) >= 0)
+                else if (upperCoordSys.IndexOf("EARTH", StringComparison.Ordinal) >= 0)
                 {
                     _coordSys = "CoordSys " + coordSys;
                 }
