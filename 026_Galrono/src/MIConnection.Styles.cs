@@ -1228,25 +1228,25 @@ namespace Galrono
                     value = value * (double)1000;
                     break;
                 case "cm":
-                    value = value * (double).01;
+                    value = value * .01;
                     break;
                 case "m":
                     break;
                 case "mm":
-                    value = value * (double).001;
+                    value = value * .001;
                     break;
                 case "in":
-                    value = value * (double).0254;
+                    value = value * .0254;
                     break;
                 case "ft":
                 case "survey ft":
-                    value = value * (double).3048;
+                    value = value * .3048;
                     break;
                 case "yd":
-                    value = value * (double).9144;
+                    value = value * .9144;
                     break;
                 case "mi":
-                    value = value * (double)1609.344;
+                    value = value * 1609.344;
                     break;
                 case "nmi":
                     value = value * (double)1852;
@@ -1259,7 +1259,7 @@ namespace Galrono
             switch (toUnit)
             {
                 case "km":
-                    value = value * (double).001;
+                    value = value * .001;
                     break;
                 case "cm":
                     value = value * (double)100;
@@ -1272,20 +1272,20 @@ namespace Galrono
                 case "in":
                     // These are rounded reciprocals, so a round trip drifts slightly. For example,
                     // 1 ft becomes 0.3048 m, which becomes 0.3048*3.28083 = 0.99999698 ft.
-                    value = value * (double)39.36996;
+                    value = value * 39.36996;
                     break;
                 case "ft":
                 case "survey ft":
-                    value = value * (double)3.28083;
+                    value = value * 3.28083;
                     break;
                 case "yd":
-                    value = value * (double)1.09361;
+                    value = value * 1.09361;
                     break;
                 case "mi":
-                    value = value * (double).0006214;
+                    value = value * .0006214;
                     break;
                 case "nmi":
-                    value = value * (double).00054;
+                    value = value * .00054;
                     break;
                 default:
                     break;
