@@ -380,7 +380,7 @@ namespace Galrono
 										dr[i] = (decimal)MiTab.mitab_mfal_c_get_field_as_double(readFeat, i);
 										break;
 									case MiTab.FieldType.TABFT_Float:
-										dr[i] = (double)MiTab.mitab_mfal_c_get_field_as_double(readFeat, i);
+										dr[i] = MiTab.mitab_mfal_c_get_field_as_double(readFeat, i);
 										break;
 									case MiTab.FieldType.TABFT_Date:
 										string tempString = MiTab.mitab_mfal_c_get_field_as_string(readFeat, i);
