@@ -289,7 +289,7 @@ namespace Galrono
                         strProcedure = string.Format(
                             "ObjectInfo({0}, {1})",
                             strObject,
-                            20
+                            (int)ObjectInfo.NumPoints
                         );
                         // ObjectInfo code 20 is the total node count, used to size the flat
                         // arrays. Code 21 is the number of parts.
@@ -297,20 +297,20 @@ namespace Galrono
                         nParts = Convert.ToInt32(Eval(string.Format(
                             "ObjectInfo({0}, {1})",
                             strObject,
-                            21
+                            (int)ObjectInfo.NumPolygons
                             )));
                         break;
                     case ObjectType.Region:
                         strProcedure = string.Format(
                             "ObjectInfo({0}, {1})",
                             strObject,
-                            20
+                            (int)ObjectInfo.NumPoints
                         );
                         nodeCount = Convert.ToInt32(Eval(strProcedure));
                         nParts = Convert.ToInt32(Eval(string.Format(
                             "ObjectInfo({0}, {1})",
                             strObject,
-                            21
+                            (int)ObjectInfo.NumPolygons
                             )));
                         break;
                     case ObjectType.Point:
@@ -570,7 +570,7 @@ namespace Galrono
                     strProcedure = string.Format(
                         "ObjectInfo({0}, {1})",
                         strObject,
-                        20
+                        (int)ObjectInfo.NumPoints
                     );
                     nodeCount = Convert.ToInt32(Eval(strProcedure));
                     break;
@@ -705,7 +705,7 @@ namespace Galrono
                         int parts = Convert.ToInt32(Eval(string.Format(
                                 "ObjectInfo({0}, {1})",
                                 strObject,
-                                21
+                                (int)ObjectInfo.NumPolygons
                                 )));
                         int nodeIndex = 0;
                         for (int x = 1; x <= parts; x++)
