@@ -101,14 +101,14 @@ namespace Galrono
 
         public string GetTableCoordSys(string strTable, out string strCoordSysNiceName)
         {
-            string strValue = Eval(string.Format("TableInfo({0}, {1})", strTable, 29));
-            strCoordSysNiceName = Eval(string.Format("TableInfo({0}, {1})", strTable, 30));
+            string strValue = Eval(string.Format("TableInfo({0}, {1})", strTable, (int)TableInfo.CoordSysClause));
+            strCoordSysNiceName = Eval(string.Format("TableInfo({0}, {1})", strTable, (int)TableInfo.CoordSysName));
             return strValue;
         }
 
         public string GetTableCoordSysWithoutBounds(string strTable)
         {
-            return Eval(string.Format("TableInfo({0}, {1})", strTable, 37));
+            return Eval(string.Format("TableInfo({0}, {1})", strTable, (int)TableInfo.CoordSysClauseWithoutBounds));
         }
 
         public bool GetTableBounds(string strTable, out double dMinX, out double dMinY, out double dMaxX, out double dMaxY)
@@ -158,14 +158,14 @@ namespace Galrono
         /// <param name="strTable"></param>
         public bool GetTableBase(string strTable)
         {
-            int iBaseProperty = System.Convert.ToInt32(Eval(string.Format("TableInfo({0}, {1})", strTable, 3)));
+            int iBaseProperty = System.Convert.ToInt32(Eval(string.Format("TableInfo({0}, {1})", strTable, (int)TableInfo.Type)));
             if (iBaseProperty == 1) { return true; }
             return false;
         }
 
         public bool GetTableEdited(string strTable)
         {
-            string strValue = Eval(string.Format("TableInfo({0}, {1})", strTable, 9));
+            string strValue = Eval(string.Format("TableInfo({0}, {1})", strTable, (int)TableInfo.Edited));
             if (strValue == "T") { return true; }
             return false;
         }
@@ -394,7 +394,7 @@ namespace Galrono
             }
             else
             {
-                string value = Eval(string.Format("TableInfo({0}, {1})", strTable, 3));
+                string value = Eval(string.Format("TableInfo({0}, {1})", strTable, (int)TableInfo.Type));
                 if (value != "")
                 {
                     return (TableType)System.Convert.ToInt32(value);
@@ -413,7 +413,7 @@ namespace Galrono
             bool strFound = false;
             for (int i = 0; i < iCount; i++)
             {
-                strOpenTable = Eval(string.Format("TableInfo({0}, {1})", i + 1, 1));
+                strOpenTable = Eval(string.Format("TableInfo({0}, {1})", i + 1, (int)TableInfo.Name));
                 if (strTable == strOpenTable)
                 {
                     strFound = true;
@@ -442,7 +442,7 @@ namespace Galrono
             strTablePath = strTablePath.ToLower();
             for (int i = 0; i < iCount; i++)
             {
-                strOpenTablePath = Eval(string.Format("TableInfo({0}, {1})", i + 1, 19));
+                strOpenTablePath = Eval(string.Format("TableInfo({0}, {1})", i + 1, (int)TableInfo.TabFile));
                 strOpenTablePath = strOpenTablePath.ToLower();
 
                 if (strTablePath == strOpenTablePath)
@@ -463,10 +463,10 @@ namespace Galrono
 
             for (int i = 0; i < iCount; i++)
             {
-                strOpenTablePath = Eval(string.Format("TableInfo({0}, {1})", i + 1, 19));
+                strOpenTablePath = Eval(string.Format("TableInfo({0}, {1})", i + 1, (int)TableInfo.TabFile));
                 if (string.Compare(strTablePath, strOpenTablePath, true) == 0)
                 {
-                    strResult = Eval(string.Format("TableInfo({0}, {1})", i + 1, 1));
+                    strResult = Eval(string.Format("TableInfo({0}, {1})", i + 1, (int)TableInfo.Name));
                     break;
                 }
             }
@@ -569,7 +569,7 @@ namespace Galrono
             arrTable = new string[iCount];
             for (int j = 0; j < iCount; j++)
             {
-                arrTable[j] = Eval(string.Format("TableInfo({0}, {1})", j + 1, 1));
+                arrTable[j] = Eval(string.Format("TableInfo({0}, {1})", j + 1, (int)TableInfo.Name));
             }
             return arrTable;
         }
@@ -586,7 +586,7 @@ namespace Galrono
             {
                 string strTable;
                 bool bInclude = true;
-                strTable = Eval(string.Format("TableInfo({0}, {1})", j + 1, 1));
+                strTable = Eval(string.Format("TableInfo({0}, {1})", j + 1, (int)TableInfo.Name));
                 TableType iTableType = GetTableType(strTable);
                 switch (iTableType)
                 {
@@ -666,7 +666,7 @@ namespace Galrono
         public bool GetTableMappable(string table)
         {
             bool success = false;
-            string value = Eval(string.Format("TableInfo({0}, {1})", table, 5));
+            string value = Eval(string.Format("TableInfo({0}, {1})", table, (int)TableInfo.Mappable));
             if (value == "T")
             {
                 success = true;
@@ -699,7 +699,7 @@ namespace Galrono
             {
                 // We only want the path if its the only table in the selection
                 string strSelTable = this.GetSelectionBaseTable();
-                strFilePath = Eval(string.Format("TableInfo({0}, {1})", strSelTable, 19));
+                strFilePath = Eval(string.Format("TableInfo({0}, {1})", strSelTable, (int)TableInfo.TabFile));
             }
             else
             {
@@ -714,13 +714,13 @@ namespace Galrono
 
         public string GetTablePath(string strTable)
         {
-            string strValue = Eval(string.Format("TableInfo({0}, {1})", strTable, 19));
+            string strValue = Eval(string.Format("TableInfo({0}, {1})", strTable, (int)TableInfo.TabFile));
             return strValue;
         }
 
         public bool GetTableReadOnly(string strTable)
         {
-            string strValue = Eval(string.Format("TableInfo({0}, {1})", strTable, 6));
+            string strValue = Eval(string.Format("TableInfo({0}, {1})", strTable, (int)TableInfo.ReadOnly));
             if (strValue == "T") { return true; }
             return false;
         }
@@ -734,7 +734,7 @@ namespace Galrono
 
             int rowCount = 0;
             // A non-numeric or empty engine reply gives 0.
-            if (int.TryParse(Eval(string.Format("TableInfo({0}, {1})", strTable, 8)), out rowCount))
+            if (int.TryParse(Eval(string.Format("TableInfo({0}, {1})", strTable, (int)TableInfo.NRows)), out rowCount))
             {
                 return rowCount;
             }
@@ -924,7 +924,7 @@ namespace Galrono
             {
                 try
                 {
-                    iCount = System.Convert.ToInt32(Eval(string.Format("TableInfo({0}, {1})", strTable, 4)));
+                    iCount = System.Convert.ToInt32(Eval(string.Format("TableInfo({0}, {1})", strTable, (int)TableInfo.NCols)));
                 }
                 catch
                 {
@@ -935,14 +935,14 @@ namespace Galrono
         public bool GetTableFieldIndexed(string strTable, string strField)
         {
             string strValue;
-            strValue = Eval(string.Format("ColumnInfo({0}, {1}, {2})", strTable, strField, 6));
+            strValue = Eval(string.Format("ColumnInfo({0}, {1}, {2})", strTable, strField, (int)ColumnInfo.Indexed));
             if (strValue == "T") { return true; }
             return false;
         }
         public ColumnType GetTableFieldType(string strTable, string strField)
         {
             ColumnType iColumnType;
-            string strValue = Eval(string.Format("ColumnInfo({0}, {1}, {2})", strTable, strField, 3));
+            string strValue = Eval(string.Format("ColumnInfo({0}, {1}, {2})", strTable, strField, (int)ColumnInfo.Type));
             // An empty reply, as for an unknown column, is reported as Char.
             if (strValue.Length == 0) { return ColumnType.Char; }
             iColumnType = (ColumnType)System.Convert.ToInt32(strValue);
@@ -951,17 +951,17 @@ namespace Galrono
 
         public bool GetTableFieldType(string strTable, string strField, out ColumnType columnType, out string columnParam)
         {
-            string strValue = Eval(string.Format("ColumnInfo({0}, {1}, {2})", strTable, strField, 3));
+            string strValue = Eval(string.Format("ColumnInfo({0}, {1}, {2})", strTable, strField, (int)ColumnInfo.Type));
             if (strValue.Length == 0) { columnType = ColumnType.Char; }
             else columnType = (ColumnType)System.Convert.ToInt32(strValue);
             switch (columnType)
             {
                 case ColumnType.Char:
-                    columnParam = Eval(string.Format("ColumnInfo({0}, {1}, {2})", strTable, strField, 4));
+                    columnParam = Eval(string.Format("ColumnInfo({0}, {1}, {2})", strTable, strField, (int)ColumnInfo.Width));
                     break;
                 case ColumnType.Decimal:
-                    int iDecimal = System.Convert.ToInt32(Eval(string.Format("ColumnInfo({0}, {1}, {2})", strTable, strField, 5)));
-                    int iWidth = System.Convert.ToInt32(Eval(string.Format("ColumnInfo({0}, {1}, {2})", strTable, strField, 4)));
+                    int iDecimal = System.Convert.ToInt32(Eval(string.Format("ColumnInfo({0}, {1}, {2})", strTable, strField, (int)ColumnInfo.DecimalPlaces)));
+                    int iWidth = System.Convert.ToInt32(Eval(string.Format("ColumnInfo({0}, {1}, {2})", strTable, strField, (int)ColumnInfo.Width)));
                     // Formatted as "width,decimals", for example "10,2".
                     columnParam = string.Format("{0},{1}", iWidth, iDecimal);
                     break;
@@ -978,7 +978,7 @@ namespace Galrono
             string strValue;
             string strValueString = "";
             strValue = strField;
-            string value = Eval(string.Format("ColumnInfo({0}, {1}, {2})", strTable, strValue, 3));
+            string value = Eval(string.Format("ColumnInfo({0}, {1}, {2})", strTable, strValue, (int)ColumnInfo.Type));
             int iNumber;
             if (int.TryParse(value, out iNumber))
             {
@@ -989,13 +989,13 @@ namespace Galrono
                         // NoOp to silence the compiler
                         break;
                     case ColumnType.Char:
-                        strValueString = string.Format("Char({0})", Convert.ToInt32(Eval(string.Format("ColumnInfo({0}, {1}, {2})", strTable, strValue, 4))));
+                        strValueString = string.Format("Char({0})", Convert.ToInt32(Eval(string.Format("ColumnInfo({0}, {1}, {2})", strTable, strValue, (int)ColumnInfo.Width))));
                         break;
                     case ColumnType.Date:
                         strValueString = "Date";
                         break;
                     case ColumnType.Decimal:
-                        strValueString = string.Format("Decimal({0},{1})", Convert.ToInt32(Eval(string.Format("ColumnInfo({0}, {1}, {2})", strTable, strValue, 4))), Convert.ToInt32(Eval(string.Format("ColumnInfo({0}, {1}, {2})", strTable, strValue, 5))));
+                        strValueString = string.Format("Decimal({0},{1})", Convert.ToInt32(Eval(string.Format("ColumnInfo({0}, {1}, {2})", strTable, strValue, (int)ColumnInfo.Width))), Convert.ToInt32(Eval(string.Format("ColumnInfo({0}, {1}, {2})", strTable, strValue, (int)ColumnInfo.DecimalPlaces))));
                         break;
                     case ColumnType.Float:
                         strValueString = "Float";
@@ -1022,14 +1022,14 @@ namespace Galrono
 
         public int GetTableFieldWidth(string strTable, string strCol)
         {
-            string strValue = Eval(string.Format("ColumnInfo({0}, {1}, {2})", strTable, strCol, 4));
+            string strValue = Eval(string.Format("ColumnInfo({0}, {1}, {2})", strTable, strCol, (int)ColumnInfo.Width));
             if (strValue == "") { return 0; }
             return System.Convert.ToInt32(strValue);
         }
 
         public int GetTableFieldDecimals(string strTable, string strCol)
         {
-            string strValue = Eval(string.Format("ColumnInfo({0}, {1}, {2})", strTable, strCol, 5));
+            string strValue = Eval(string.Format("ColumnInfo({0}, {1}, {2})", strTable, strCol, (int)ColumnInfo.DecimalPlaces));
             // -1 marks an empty reply, so it can be told apart from a real 0 decimals.
             if (strValue == "") { return -1; }
             return System.Convert.ToInt32(strValue);
