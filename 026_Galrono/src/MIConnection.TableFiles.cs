@@ -170,7 +170,7 @@ namespace Galrono
 				// TableInfo with table 0 refers to the most recently opened table, and attribute 1
 				// is its name. That name may differ from the requested alias if MapInfo assigned
 				// another.
-				s = String.Format("TableInfo(0, {0})", 1);
+				s = String.Format("TableInfo(0, {0})", (int)TableInfo.Name);
 				return Eval(s);
 			} 
 			
@@ -187,7 +187,7 @@ namespace Galrono
 			
 			if (bRetVal) 
 			{
-				s = String.Format("TableInfo(0, {0})", 1);
+				s = String.Format("TableInfo(0, {0})", (int)TableInfo.Name);
 				return Eval(s); 
 			} 
 			
@@ -924,7 +924,7 @@ namespace Galrono
 
                     case ColumnType.Decimal:
                         // Downgrade the precision of decimal values (5 = column decimal places)
-                        int colDecimals = Convert.ToInt32(Eval(string.Format("ColumnInfo(\"{0}\",\"Col{1}\",{2})", strTable, nCol + 1, 5)));
+                        int colDecimals = Convert.ToInt32(Eval(string.Format("ColumnInfo(\"{0}\",\"Col{1}\",{2})", strTable, nCol + 1, (int)ColumnInfo.DecimalPlaces)));
 
                         // For example, 3 decimal places give the pattern "#.###". The value is
                         // rounded to the column's own precision so that it matches what the grid

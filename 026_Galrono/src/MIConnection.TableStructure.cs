@@ -66,7 +66,7 @@ namespace Galrono
         {
             // WindowInfo is evaluated before the nWinID == 0 check, so it is also called for
             // window 0.
-            string strWinInfo = Eval(string.Format("WindowInfo({0}, {1})", nWinID, 15)).ToUpper();
+            string strWinInfo = Eval(string.Format("WindowInfo({0}, {1})", nWinID, (int)WindowInfo.CloneWindow)).ToUpper();
             int nTrans = 0;
             int nStart;
             int nEnd;
