@@ -160,7 +160,7 @@ namespace Galrono.Core.MIController
 			{
 				return _connection.EvalRaw(
 										string.Format(CultureInfo.InvariantCulture, "LayerInfo({0}, {1}, {2})",
-											_Mapper.WindowId, _Id + 1, 1));
+											_Mapper.WindowId, _Id + 1, (int)LAYER_INFO_PARAMS.LAYER_INFO_NAME));
 			}
 		}
 
