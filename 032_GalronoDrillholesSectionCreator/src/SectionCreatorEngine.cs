@@ -30,8 +30,7 @@ namespace Galrono.Drillholes.SectionCreator
         private bool _desurveyAssayTables = true;
         private SurveyModes _surveyMode = SurveyModes.Downhole | SurveyModes.Costean;
         /// <summary>
-        /// Degrees-to-radians and radians-to-degrees factors. The geometry methods below repeat
-        /// these literals inline.
+        /// Degrees-to-radians and radians-to-degrees factors.
         /// </summary>
         public const double DTOR = 0.017453292519943295;
         /// <summary>
@@ -1482,8 +1481,8 @@ namespace Galrono.Drillholes.SectionCreator
             // Bearings are north-based, so sine drives the X offset and cosine drives the Y
             // offset. Orientation 90 and length 100 from (0,0) give an end point at (100,0). The
             // end X is derived from the origin X.
-            double y = this._sectOriginX + (this._sectLength * Math.Sin(this._sectOrientationDeg * 0.017453292519943295));
-            DPoint[] pointArray = new DPoint[] { new DPoint(this._sectOriginX, this._sectOriginY), new DPoint(y, this._sectOriginY + (this._sectLength * Math.Cos(this._sectOrientationDeg * 0.017453292519943295))) };
+            double y = this._sectOriginX + (this._sectLength * Math.Sin(this._sectOrientationDeg * DTOR));
+            DPoint[] pointArray = new DPoint[] { new DPoint(this._sectOriginX, this._sectOriginY), new DPoint(y, this._sectOriginY + (this._sectLength * Math.Cos(this._sectOrientationDeg * DTOR))) };
             return pointArray;
         }
 
@@ -1515,7 +1514,7 @@ namespace Galrono.Drillholes.SectionCreator
                     // Atan2 returns a math angle measured anticlockwise from east. It is converted
                     // to a bearing clockwise from north, for example dx=0 and dy=1 gives 90° math
                     // and 0° bearing.
-                    sectOrientationDeg = Galrono.Core.Geometry.Utilities.MathBasedDegToNorthBasedDeg(Math.Atan2(num3, num2) * 57.29577951308232);
+                    sectOrientationDeg = Galrono.Core.Geometry.Utilities.MathBasedDegToNorthBasedDeg(Math.Atan2(num3, num2) * RTOD);
                     sectSegmentLength = Math.Sqrt((num2 * num2) + (num3 * num3));
                     sectTotalLength += sectSegmentLength;
                 }
@@ -1620,8 +1619,8 @@ namespace Galrono.Drillholes.SectionCreator
             // The region is a rectangle whose width is offset on both sides of the line, so the
             // full envelope is twice the width passed in. For orientation 0, length 100 and width
             // 10 at (0,0), the corners are (-10,0), (-10,100), (10,100) and (10,0).
-            double num = (orientDeg - 90.0) * 0.017453292519943295;
-            double num2 = orientDeg * 0.017453292519943295;
+            double num = (orientDeg - 90.0) * DTOR;
+            double num2 = orientDeg * DTOR;
             double num3 = length * Math.Sin(num2);
             double num4 = length * Math.Cos(num2);
             double num5 = width * Math.Sin(num);
