@@ -594,7 +594,7 @@ namespace Galrono.Drillholes.SectionCreator
 
         public bool CreateSection(bool isCreateNew)
         {
-            bool flag = false;
+            bool success = false;
             try
             {
                 if (this._initThreadWorker)
@@ -609,8 +609,8 @@ namespace Galrono.Drillholes.SectionCreator
                 DeleteSectionLayersForRegeneration(this._mapInfo, Path.Combine(((MapInfoDrillholeProject)this._drillholeProject).ProjectPath, this._name));
                 // Either engine must leave the section tables on disk before OpenSection runs. The
                 // placeholder is removed only after the real layers are back in its window.
-                flag = this._useNewSectionEngine ? this.CreateSectionUsingDotNet() : this.CreateSectionUsingMapBasic(this._mapInfo);
-                if (flag)
+                success = this._useNewSectionEngine ? this.CreateSectionUsingDotNet() : this.CreateSectionUsingMapBasic(this._mapInfo);
+                if (success)
                 {
                     string openWithTable = this.PickTableToOpenWith();
                     OpenSection(this._mapInfo, this._name, openWithTable, this._closedTablePaths, isCreateNew);
@@ -623,7 +623,7 @@ namespace Galrono.Drillholes.SectionCreator
             catch (Exception exception)
             {
                 this._lastErrorMessage = exception.ToString();
-                flag = false;
+                success = false;
             }
             finally
             {
@@ -633,7 +633,7 @@ namespace Galrono.Drillholes.SectionCreator
                     this._mapInfo.WorkerFinished();
                 }
             }
-            return flag;
+            return success;
         }
 
         private string PickTableToOpenWith()
@@ -657,7 +657,7 @@ namespace Galrono.Drillholes.SectionCreator
 
         public static bool IsNewEngineAvailable(DrillholeProject drillholeProject)
         {
-            bool flag = false;
+            bool available = false;
             string cachePath = ((MapInfoDrillholeProject)drillholeProject).CachePath;
             // The cache is considered usable only if the file exists and a connection to it can be
             // opened.
@@ -670,15 +670,15 @@ namespace Galrono.Drillholes.SectionCreator
                     {
                         connection.Open();
                         connection.Close();
-                        flag = true;
+                        available = true;
                     }
                 }
                 catch
                 {
-                    flag = false;
+                    available = false;
                 }
             }
-            return flag;
+            return available;
         }
 
         public static DbConnection PrepareDatabase(MIConnection mapInfo, string dbPath, bool forceImport, bool desurveyOnImport, DrillholeProject drillholeProject, IProgressCallback progress, ref string _lastErrorMessage)
@@ -883,14 +883,14 @@ namespace Galrono.Drillholes.SectionCreator
                             {
                                 x = (double)reader[0];
                                 y = (double)reader[1];
-                                double num1 = DeSurveyMethods.GridValue(hGrid, this._drillholeProject.CosteanZOffset, x, y, 0.0);
-                                if (minRL > num1)
+                                double gridRL = DeSurveyMethods.GridValue(hGrid, this._drillholeProject.CosteanZOffset, x, y, 0.0);
+                                if (minRL > gridRL)
                                 {
-                                    minRL = num1;
+                                    minRL = gridRL;
                                 }
-                                if (maxRL < num1)
+                                if (maxRL < gridRL)
                                 {
-                                    maxRL = num1;
+                                    maxRL = gridRL;
                                 }
                             }
                         }
@@ -911,7 +911,7 @@ namespace Galrono.Drillholes.SectionCreator
 
         private bool CreateSectionUsingDotNet()
         {
-            bool flag = true;
+            bool success = true;
             DbConnection connection = PrepareDatabase(this._mapInfo, ((MapInfoDrillholeProject)this._drillholeProject).CachePath, true, true, this._drillholeProject, null, ref this._lastErrorMessage);
             if (connection == null)
             {
@@ -923,11 +923,11 @@ namespace Galrono.Drillholes.SectionCreator
                 string outputBaseFilename = Path.Combine(((MapInfoDrillholeProject)this._drillholeProject).ProjectPath, this._name);
                 DeSurveyEngine desurveyEngine = new DeSurveyEngine(connection, this._mapInfo, this._drillholeProject);
                 this.SetupDeSurveyEngine(desurveyEngine);
-                flag = desurveyEngine.CreateDeSurvey(null);
-                if (flag)
+                success = desurveyEngine.CreateDeSurvey(null);
+                if (success)
                 {
                     string filename = Path.Combine(outputBaseFilename, string.Format(Galrono.Drillholes.SectionCreator.Properties.Resources.DefinitionPathTemplate_0, this.Name));
-                    flag = SaveToXML(this, filename);
+                    success = SaveToXML(this, filename);
                 }
                 // The cache is closed before downhole data is applied, which opens its own
                 // connections. The finally block also covers an early exception.
@@ -963,12 +963,12 @@ namespace Galrono.Drillholes.SectionCreator
                     connection = null;
                 }
             }
-            return flag;
+            return success;
         }
 
         private bool ApplyDownholeData(bool showDownholeData, string profileName, string sectionDir)
         {
-            bool flag = true;
+            bool success = true;
             try
             {
                 DownholeStore store = null;
@@ -984,16 +984,16 @@ namespace Galrono.Drillholes.SectionCreator
                 }
                 if (store == null)
                 {
-                    flag = CreateSectionDepthLabels(this._mapInfo, this, new string[] { this.Name });
+                    success = CreateSectionDepthLabels(this._mapInfo, this, new string[] { this.Name });
                 }
                 else
                 {
                     DownholeDepthDisplay display = null;
-                    foreach (IDownholeDisplay display2 in store.Items)
+                    foreach (IDownholeDisplay storeDisplay in store.Items)
                     {
-                        if (display2 is DownholeDepthDisplay)
+                        if (storeDisplay is DownholeDepthDisplay)
                         {
-                            display = display2 as DownholeDepthDisplay;
+                            display = storeDisplay as DownholeDepthDisplay;
                             break;
                         }
                     }
@@ -1011,12 +1011,12 @@ namespace Galrono.Drillholes.SectionCreator
                     List<string> designIds = new List<string>();
                     designIds.Add(this.Name);
                     DownholeDisplayEngine engine = new DownholeDisplayEngine(this._mapInfo, (MapInfoDrillholeProject)this.DrillholeProject);
-                    flag = engine.ApplySectionDownholeData(designIds, true, true, null, store);
-                    if (flag)
+                    success = engine.ApplySectionDownholeData(designIds, true, true, null, store);
+                    if (success)
                     {
-                        foreach (string str in designIds)
+                        foreach (string designId in designIds)
                         {
-                            string filename = Path.Combine(sectionDir, string.Format(Galrono.Drillholes.SectionCreator.Properties.Resources.SettingsPathTemplate_0, str));
+                            string filename = Path.Combine(sectionDir, string.Format(Galrono.Drillholes.SectionCreator.Properties.Resources.SettingsPathTemplate_0, designId));
                             Util.SaveToXML(store, filename);
                         }
                     }
@@ -1024,47 +1024,47 @@ namespace Galrono.Drillholes.SectionCreator
             }
             catch
             {
-                flag = false;
+                success = false;
             }
-            return flag;
+            return success;
         }
 
         private bool CreateSectionUsingMapBasic(MIConnection mapInfo)
         {
-            bool flag;
+            bool success;
             string path = Path.Combine(this._tempDirectory, "sectionXML.xml");
             if (File.Exists(path))
             {
                 File.Delete(path);
             }
-            flag = SaveToXML(this, path);
-            if (!flag)
+            success = SaveToXML(this, path);
+            if (!success)
             {
-                return flag;
+                return success;
             }
             string mbxFunction = string.Format("CreateSectionFromXML;{0}", path);
-            string str3 = string.Empty;
+            string reply = string.Empty;
             try
             {
-                str3 = mapInfo.DoMBXQuery("xsects.mbx", mbxFunction);
+                reply = mapInfo.DoMBXQuery("xsects.mbx", mbxFunction);
             }
             catch (Exception exception)
             {
-                str3 = string.Format("F;{0}", exception.Message);
+                reply = string.Format("F;{0}", exception.Message);
             }
             // The MapBasic tool replies "T;outputPath;warning;warning…" on success or "F;message"
             // on failure. Anything else is reported as unexpected. Exceptions are converted into
             // the "F;" form.
-            if (str3.IndexOf("T;") == 0)
+            if (reply.IndexOf("T;") == 0)
             {
                 string directoryName;
-                string[] strArray = str3.Split(new char[] { ';' });
+                string[] replyParts = reply.Split(new char[] { ';' });
                 StringBuilder builder = new StringBuilder();
-                this._outputPath = Path.ChangeExtension(strArray[1], ".tab");
-                flag = true;
-                for (int i = 2; i < strArray.Length; i++)
+                this._outputPath = Path.ChangeExtension(replyParts[1], ".tab");
+                success = true;
+                for (int i = 2; i < replyParts.Length; i++)
                 {
-                    builder.AppendLine(strArray[i]);
+                    builder.AppendLine(replyParts[i]);
                 }
                 try
                 {
@@ -1081,27 +1081,27 @@ namespace Galrono.Drillholes.SectionCreator
                 }
                 catch
                 {
-                    flag = false;
+                    success = false;
                     this._lastErrorMessage = Galrono.Drillholes.SectionCreator.Properties.Resources.ErrorCopyingSettingFile;
                 }
                 this._lastWarningMessage = builder.ToString();
             }
-            else if (str3.IndexOf("F;") == 0)
+            else if (reply.IndexOf("F;") == 0)
             {
-                this._lastErrorMessage = str3.Replace("F;", "");
-                flag = false;
+                this._lastErrorMessage = reply.Replace("F;", "");
+                success = false;
             }
             else
             {
-                this._lastErrorMessage = string.Format("Unexpected Result '{0}'", str3);
-                flag = false;
+                this._lastErrorMessage = string.Format("Unexpected Result '{0}'", reply);
+                success = false;
             }
-            return flag;
+            return success;
         }
 
         public static bool SaveToXML(SectionCreatorEngine sectionEngine, string filename)
         {
-            bool flag = false;
+            bool saved = false;
             // Passing null for the encoding writes UTF-8. Closing in finally releases the file
             // even when serialization fails.
             XmlTextWriter textWriter = new XmlTextWriter(filename, null);
@@ -1110,110 +1110,110 @@ namespace Galrono.Drillholes.SectionCreator
             {
                 XmlSerializer serializer = new XmlSerializer(typeof(SectionCreatorEngine));
                 serializer.Serialize(textWriter, sectionEngine);
-                flag = true;
+                saved = true;
             }
             catch
             {
-                flag = false;
+                saved = false;
             }
             finally
             {
                 textWriter.Close();
             }
-            return flag;
+            return saved;
         }
 
         public static string[] CloseSection(MIConnection mapInfo, string sectionBaseName, out string placeHolderTable)
         {
-            List<string> list = new List<string>();
-            string[] strArray = SectionTables(mapInfo, sectionBaseName);
+            List<string> tablePaths = new List<string>();
+            string[] sectionTables = SectionTables(mapInfo, sectionBaseName);
             placeHolderTable = null;
-            if (strArray.Length == 0)
+            if (sectionTables.Length == 0)
             {
-                return list.ToArray();
+                return tablePaths.ToArray();
             }
-            int[] numArray;
-            int[] numArray2;
-            mapInfo.GetTableMapperUsage(strArray[0], out numArray, out numArray2);
-            if (numArray.Length > 0)
+            int[] mapperWindowIDs;
+            int[] mapperLayerPositions;
+            mapInfo.GetTableMapperUsage(sectionTables[0], out mapperWindowIDs, out mapperLayerPositions);
+            if (mapperWindowIDs.Length > 0)
             {
                 string coordSysUnits;
-                string name = strArray[0];
+                string name = sectionTables[0];
                 // When a map window still shows the section, an empty table with the same
                 // structure is added to it. This keeps the window alive while the real tables are
                 // closed, so it can be reused.
-                string str2 = string.Format("_placeHolder{0}", sectionBaseName);
-                string path = Path.Combine(mapInfo.GetTempDirectory(), string.Format("{0}.tab", str2));
+                string placeHolderName = string.Format("_placeHolder{0}", sectionBaseName);
+                string path = Path.Combine(mapInfo.GetTempDirectory(), string.Format("{0}.tab", placeHolderName));
                 string fileCoordSys = mapInfo.GetTableCoordSys(name, out coordSysUnits);
-                mapInfo.CloseTable(str2);
-                if (mapInfo.CreateTableBasedOn(str2, path, name))
+                mapInfo.CloseTable(placeHolderName);
+                if (mapInfo.CreateTableBasedOn(placeHolderName, path, name))
                 {
-                    mapInfo.CreateTableMap(str2, fileCoordSys);
+                    mapInfo.CreateTableMap(placeHolderName, fileCoordSys);
                 }
-                mapInfo.AddLayersToMapper(numArray[0], new string[] { str2 });
-                placeHolderTable = str2;
+                mapInfo.AddLayersToMapper(mapperWindowIDs[0], new string[] { placeHolderName });
+                placeHolderTable = placeHolderName;
             }
-            list.Clear();
-            foreach (string str3 in strArray)
+            tablePaths.Clear();
+            foreach (string table in sectionTables)
             {
-                list.Add(mapInfo.GetTablePath(str3));
-                mapInfo.CloseTable(str3);
+                tablePaths.Add(mapInfo.GetTablePath(table));
+                mapInfo.CloseTable(table);
             }
-            return list.ToArray();
+            return tablePaths.ToArray();
         }
 
         public static bool OpenSection(MIConnection mapInfo, string sectionBaseName, string openWithTable, string[] closedTablePaths, bool isCreateNew)
         {
-            int num;
-            List<string> list = new List<string>(SectionTables(mapInfo, sectionBaseName));
-            bool flag = false;
-            if (list.Count == 0)
+            int count;
+            List<string> tables = new List<string>(SectionTables(mapInfo, sectionBaseName));
+            bool success = false;
+            if (tables.Count == 0)
             {
-                return flag;
+                return success;
             }
             if (closedTablePaths != null)
             {
-                foreach (string str in closedTablePaths)
+                foreach (string closedPath in closedTablePaths)
                 {
                     // Tables closed earlier are reopened only if no open table already uses that
                     // path.
-                    if (!mapInfo.GetTablePathOpen(str))
+                    if (!mapInfo.GetTablePathOpen(closedPath))
                     {
-                        string item = mapInfo.OpenTable(str);
-                        if (!string.IsNullOrEmpty(item))
+                        string reopenedTable = mapInfo.OpenTable(closedPath);
+                        if (!string.IsNullOrEmpty(reopenedTable))
                         {
-                            list.Add(item);
+                            tables.Add(reopenedTable);
                         }
                     }
                 }
             }
             if (!isCreateNew)
             {
-                num = list.Count;
+                count = tables.Count;
                 // A single-element Combine returns its argument, so this is the lowercase name of
                 // the legend table. The legend and a TitleBlock table each get their own window
                 // instead of joining the section map.
-                string str3 = Path.Combine(new string[] { sectionBaseName.ToLower() + "_legend" });
-                for (int i = 0; i < num; i++)
+                string legendTable = Path.Combine(new string[] { sectionBaseName.ToLower() + "_legend" });
+                for (int i = 0; i < count; i++)
                 {
-                    string str4 = list[i].ToLower();
-                    if (str4 == str3)
+                    string lowerName = tables[i].ToLower();
+                    if (lowerName == legendTable)
                     {
-                        mapInfo.NewMapper(list[i]);
+                        mapInfo.NewMapper(tables[i]);
                         // Removing and breaking straight away keeps the loop count valid after the
                         // list shrinks.
-                        list.RemoveAt(i);
+                        tables.RemoveAt(i);
                         break;
                     }
                 }
-                num = list.Count;
-                for (int j = 0; j < num; j++)
+                count = tables.Count;
+                for (int j = 0; j < count; j++)
                 {
-                    string strB = mapInfo.GetTableMetadata(list[j], "\\Discover\\Type", "");
-                    if (string.Compare(strB, "TitleBlock", true) == 0)
+                    string tableType = mapInfo.GetTableMetadata(tables[j], "\\Discover\\Type", "");
+                    if (string.Compare(tableType, "TitleBlock", true) == 0)
                     {
-                        mapInfo.NewMapper(list[j]);
-                        list.RemoveAt(j);
+                        mapInfo.NewMapper(tables[j]);
+                        tables.RemoveAt(j);
                         break;
                     }
                 }
@@ -1223,20 +1223,20 @@ namespace Galrono.Drillholes.SectionCreator
                 int tableWindowID = mapInfo.GetTableWindowID(openWithTable);
                 if (tableWindowID > 0)
                 {
-                    flag = mapInfo.AddLayersToMapper(tableWindowID, list.ToArray());
+                    success = mapInfo.AddLayersToMapper(tableWindowID, tables.ToArray());
                     mapInfo.SetWindowFront(tableWindowID);
                     UpdateSectionPreview(mapInfo, sectionBaseName, tableWindowID);
                 }
             }
             // If the existing window could not be reused, a new 15 by 10 cm map is opened and its
             // preview image is saved.
-            if (!flag)
+            if (!success)
             {
-                flag = NewMapper(mapInfo, 15.0, 10.0, "cm", list.ToArray());
+                success = NewMapper(mapInfo, 15.0, 10.0, "cm", tables.ToArray());
                 int lastOpenedWindowID = mapInfo.GetLastOpenedWindowID();
                 UpdateSectionPreview(mapInfo, sectionBaseName, lastOpenedWindowID);
             }
-            return flag;
+            return success;
         }
 
         private static void UpdateSectionPreview(MIConnection mapInfo, string sectionBaseName, int winID)
@@ -1258,35 +1258,35 @@ namespace Galrono.Drillholes.SectionCreator
 
         private bool DeleteSectionLayersForRegeneration(MIConnection mapInfo, string sectionDir)
         {
-            bool flag = true;
-            string key = "\\Discover\\xsects\\name";
-            string str2 = "\\Discover\\xsects\\type";
+            bool success = true;
+            string nameKey = "\\Discover\\xsects\\name";
+            string typeKey = "\\Discover\\xsects\\type";
             try
             {
                 string[] files = Directory.GetFiles(sectionDir, string.Format("{0}*.tab", this._name));
-                foreach (string str3 in files)
+                foreach (string tabFile in files)
                 {
-                    string fileNameWithoutExtension = Path.GetFileNameWithoutExtension(str3);
+                    string fileNameWithoutExtension = Path.GetFileNameWithoutExtension(tabFile);
                     // Only files whose name ends in 'D' or a digit are candidates. The metadata
                     // check below must also match this section's name and the type "Section"
                     // before a table is deleted.
                     char ch = fileNameWithoutExtension[fileNameWithoutExtension.Length - 1];
                     if ((ch == 'D') || char.IsDigit(ch))
                     {
-                        Hashtable tableFileMetadata = this._mapInfo.GetTableFileMetadata(str3);
-                        if (((tableFileMetadata.Contains(key) && (tableFileMetadata[key].ToString() == this._name)) && tableFileMetadata.Contains(str2)) && (tableFileMetadata[str2].ToString() == "Section"))
+                        Hashtable tableFileMetadata = this._mapInfo.GetTableFileMetadata(tabFile);
+                        if (((tableFileMetadata.Contains(nameKey) && (tableFileMetadata[nameKey].ToString() == this._name)) && tableFileMetadata.Contains(typeKey)) && (tableFileMetadata[typeKey].ToString() == "Section"))
                         {
-                            string tableName = mapInfo.OpenTable(str3);
-                            flag = mapInfo.DeleteTable(tableName);
+                            string tableName = mapInfo.OpenTable(tabFile);
+                            success = mapInfo.DeleteTable(tableName);
                         }
                     }
                 }
             }
             catch
             {
-                flag = false;
+                success = false;
             }
-            return flag;
+            return success;
         }
 
         private bool DeleteUnusedAssays(MIConnection mapInfo, string sectionDir)
@@ -1295,30 +1295,30 @@ namespace Galrono.Drillholes.SectionCreator
             {
                 return false;
             }
-            bool flag = false;
+            bool deleted = false;
             string[] files = Directory.GetFiles(sectionDir, string.Format("{0}*.tab", this._name));
-            string key = "\\Discover\\xsects\\source";
-            List<string> list = new List<string>();
-            foreach (string str2 in files)
+            string sourceKey = "\\Discover\\xsects\\source";
+            List<string> keptSources = new List<string>();
+            foreach (string tabFile in files)
             {
-                Hashtable tableFileMetadata = this._mapInfo.GetTableFileMetadata(str2);
-                if (tableFileMetadata.Contains(key))
+                Hashtable tableFileMetadata = this._mapInfo.GetTableFileMetadata(tabFile);
+                if (tableFileMetadata.Contains(sourceKey))
                 {
-                    string item = tableFileMetadata[key].ToString();
+                    string source = tableFileMetadata[sourceKey].ToString();
                     // For each source table, the first file found is kept. Later files with the
                     // same source, and files from excluded tables, are opened and deleted.
-                    if (this._downholeTableExclusionArray.Contains<string>(item) || list.Contains(item))
+                    if (this._downholeTableExclusionArray.Contains<string>(source) || keptSources.Contains(source))
                     {
-                        string tableName = mapInfo.OpenTable(str2);
-                        flag = mapInfo.DeleteTable(tableName);
+                        string tableName = mapInfo.OpenTable(tabFile);
+                        deleted = mapInfo.DeleteTable(tableName);
                     }
                     else
                     {
-                        list.Add(item);
+                        keptSources.Add(source);
                     }
                 }
             }
-            return flag;
+            return deleted;
         }
 
         private static string[] SectionTables(MIConnection mapInfo, string sectionName)
@@ -1328,19 +1328,19 @@ namespace Galrono.Drillholes.SectionCreator
             // that length fixes the directory used below.
             int length = sectionName.Length + 1;
             string[] allTableNames = mapInfo.GetTableArray();
-            List<string> list2 = new List<string>();
-            string item = string.Empty;
-            foreach (string str3 in allTableNames)
+            List<string> tables = new List<string>();
+            string mainTable = string.Empty;
+            foreach (string tableName in allTableNames)
             {
-                if (str3.StartsWith(sectionName) && (str3.Length == length))
+                if (tableName.StartsWith(sectionName) && (tableName.Length == length))
                 {
-                    item = str3;
+                    mainTable = tableName;
                     break;
                 }
             }
-            if (!string.IsNullOrEmpty(item))
+            if (!string.IsNullOrEmpty(mainTable))
             {
-                string tablePath = mapInfo.GetTablePath(item);
+                string tablePath = mapInfo.GetTablePath(mainTable);
                 FileInfo info = new FileInfo(tablePath);
                 string directoryName = info.DirectoryName;
                 if (!directoryName.EndsWith(Path.DirectorySeparatorChar.ToString()))
@@ -1350,14 +1350,14 @@ namespace Galrono.Drillholes.SectionCreator
                 // Any open table that starts with the section name and lives in the same directory
                 // as the main table counts as part of this section. A table with the same prefix
                 // in another folder is left out.
-                foreach (string str7 in allTableNames)
+                foreach (string tableName in allTableNames)
                 {
-                    if (str7.StartsWith(sectionName) && (str7.Length >= length))
+                    if (tableName.StartsWith(sectionName) && (tableName.Length >= length))
                     {
-                        string str5 = mapInfo.GetTablePath(str7);
-                        if (str5.StartsWith(directoryName))
+                        string candidatePath = mapInfo.GetTablePath(tableName);
+                        if (candidatePath.StartsWith(directoryName))
                         {
-                            list2.Add(str7);
+                            tables.Add(tableName);
                         }
                     }
                 }
@@ -1366,13 +1366,13 @@ namespace Galrono.Drillholes.SectionCreator
             // match is inserted at index 0, so these tables end up in reverse order of how they
             // were found.
             string dhownholeTablePrefix = string.Format("{0}A", sectionName);
-            List<string> list3 = list2.FindAll(x => x.StartsWith(dhownholeTablePrefix));
-            foreach (string str8 in list3)
+            List<string> downholeTables = tables.FindAll(x => x.StartsWith(dhownholeTablePrefix));
+            foreach (string downholeTable in downholeTables)
             {
-                list2.Remove(str8);
-                list2.Insert(0, str8);
+                tables.Remove(downholeTable);
+                tables.Insert(0, downholeTable);
             }
-            return list2.ToArray();
+            return tables.ToArray();
         }
 
         public static bool NewMapper(MIConnection mapInfo, double sizeX, double sizeY, string units, params string[] strLayers)
@@ -1388,22 +1388,22 @@ namespace Galrono.Drillholes.SectionCreator
                 builder.Append(strLayers[i]);
             }
             builder.AppendFormat(" Width {0} Units \"{2}\" Height {1} Units \"{2}\"", sizeX, sizeY, units);
-            bool flag = mapInfo.DoRaw(builder.ToString());
-            if (flag && LayersHaveContent(mapInfo, strLayers))
+            bool success = mapInfo.DoRaw(builder.ToString());
+            if (success && LayersHaveContent(mapInfo, strLayers))
             {
                 // Zoom entire only runs when at least one layer has rows. An empty map would have
                 // no extent to zoom to.
                 string str = "Set Map Window FrontWindow() Zoom entire";
-                flag = mapInfo.DoRaw(str);
+                success = mapInfo.DoRaw(str);
             }
-            return flag;
+            return success;
         }
 
         public static bool LayersHaveContent(MIConnection mapInfo, params string[] strLayers)
         {
-            foreach (string str in strLayers)
+            foreach (string layer in strLayers)
             {
-                if (mapInfo.GetTableRowCount(str) > 0)
+                if (mapInfo.GetTableRowCount(layer) > 0)
                 {
                     return true;
                 }
@@ -1413,25 +1413,25 @@ namespace Galrono.Drillholes.SectionCreator
 
         private bool DeleteTabs(string[] tabFiles)
         {
-            bool flag = true;
-            foreach (string str in tabFiles)
+            bool success = true;
+            foreach (string tableName in tabFiles)
             {
                 // Every file belonging to each table is deleted. Deletion carries on after a
                 // failure, and false is returned if any file could not be deleted.
-                string[] tableFileParts = ((MapInfoDrillholeProject)this._drillholeProject).MapInfoConnection.GetTableFileParts(str);
-                foreach (string str2 in tableFileParts)
+                string[] tableFileParts = ((MapInfoDrillholeProject)this._drillholeProject).MapInfoConnection.GetTableFileParts(tableName);
+                foreach (string filePart in tableFileParts)
                 {
                     try
                     {
-                        File.Delete(str2);
+                        File.Delete(filePart);
                     }
                     catch
                     {
-                        flag = false;
+                        success = false;
                     }
                 }
             }
-            return flag;
+            return success;
         }
 
         public static SectionCreatorEngine LoadFromXML(string filename, ref string lastError)
@@ -1453,10 +1453,10 @@ namespace Galrono.Drillholes.SectionCreator
                             MIConnection instance = MIConnection.Instance;
                             if (instance.GetTableOpen(options.Name) && (!instance.IsGridTable(options.Name)))
                             {
-                                string str2 = instance.GetTableMetadata(options.Name, MapInfoDrillholeProject.MetaDataKey(PolygonFields.Z));
-                                if (!string.IsNullOrEmpty(str2))
+                                string zFieldNumber = instance.GetTableMetadata(options.Name, MapInfoDrillholeProject.MetaDataKey(PolygonFields.Z));
+                                if (!string.IsNullOrEmpty(zFieldNumber))
                                 {
-                                    options.ZField = instance.GetTableFieldName(options.Name, int.Parse(str2) - 1);
+                                    options.ZField = instance.GetTableFieldName(options.Name, int.Parse(zFieldNumber) - 1);
                                 }
                             }
                         }
@@ -1481,8 +1481,8 @@ namespace Galrono.Drillholes.SectionCreator
             // Bearings are north-based, so sine drives the X offset and cosine drives the Y
             // offset. Orientation 90 and length 100 from (0,0) give an end point at (100,0). The
             // end X is derived from the origin X.
-            double y = this._sectOriginX + (this._sectLength * Math.Sin(this._sectOrientationDeg * DTOR));
-            DPoint[] pointArray = new DPoint[] { new DPoint(this._sectOriginX, this._sectOriginY), new DPoint(y, this._sectOriginY + (this._sectLength * Math.Cos(this._sectOrientationDeg * DTOR))) };
+            double endX = this._sectOriginX + (this._sectLength * Math.Sin(this._sectOrientationDeg * DTOR));
+            DPoint[] pointArray = new DPoint[] { new DPoint(this._sectOriginX, this._sectOriginY), new DPoint(endX, this._sectOriginY + (this._sectLength * Math.Cos(this._sectOrientationDeg * DTOR))) };
             return pointArray;
         }
 
@@ -1507,20 +1507,20 @@ namespace Galrono.Drillholes.SectionCreator
             // the orientation and segment length. A single point gives zero for both.
             for (int i = 0; i < (sectionLine.Length - 1); i++)
             {
-                double num2 = sectionLine[i + 1].X - sectionLine[i].X;
-                double num3 = sectionLine[i + 1].Y - sectionLine[i].Y;
+                double dX = sectionLine[i + 1].X - sectionLine[i].X;
+                double dY = sectionLine[i + 1].Y - sectionLine[i].Y;
                 if (i == segmentStartPoint)
                 {
                     // Atan2 returns a math angle measured anticlockwise from east. It is converted
                     // to a bearing clockwise from north, for example dx=0 and dy=1 gives 90° math
                     // and 0° bearing.
-                    sectOrientationDeg = Galrono.Core.Geometry.Utilities.MathBasedDegToNorthBasedDeg(Math.Atan2(num3, num2) * RTOD);
-                    sectSegmentLength = Math.Sqrt((num2 * num2) + (num3 * num3));
+                    sectOrientationDeg = Galrono.Core.Geometry.Utilities.MathBasedDegToNorthBasedDeg(Math.Atan2(dY, dX) * RTOD);
+                    sectSegmentLength = Math.Sqrt((dX * dX) + (dY * dY));
                     sectTotalLength += sectSegmentLength;
                 }
                 else
                 {
-                    sectTotalLength += Math.Sqrt((num2 * num2) + (num3 * num3));
+                    sectTotalLength += Math.Sqrt((dX * dX) + (dY * dY));
                 }
             }
         }
@@ -1528,7 +1528,7 @@ namespace Galrono.Drillholes.SectionCreator
         public string CreateSectionEnvelopeObject(DrillholeProject projet)
         {
             string objNameIn = "_GalronoSectEnvelopeObj";
-            bool flag = false;
+            bool created = false;
             // A straight line uses a simple rectangle. A bent polyline needs the buffered
             // envelope, built in the coordinate units of a collar table.
             if (this.SectionPolyline.Length <= 2)
@@ -1537,24 +1537,24 @@ namespace Galrono.Drillholes.SectionCreator
                 double[] dY;
                 this._mapInfo.CreateObjectVariable(objNameIn);
                 GetRegionPoints(this._envelopeWidth, this._sectLength, this._sectOrientationDeg, this._sectOriginX, this._sectOriginY, out dX, out dY);
-                flag = this._mapInfo.CreateRegion(objNameIn, dX, dY);
+                created = this._mapInfo.CreateRegion(objNameIn, dX, dY);
             }
             else
             {
-                string str2;
+                string coordSysUnits;
                 string unitsMapInfo;
                 if (projet.DrillholeCollarTable != null)
                 {
-                    unitsMapInfo = this._mapInfo.GetCoordSysUnits(this._mapInfo.GetTableCoordSys(projet.DrillholeCollarTable.Name, out str2));
+                    unitsMapInfo = this._mapInfo.GetCoordSysUnits(this._mapInfo.GetTableCoordSys(projet.DrillholeCollarTable.Name, out coordSysUnits));
                 }
                 else
                 {
-                    unitsMapInfo = this._mapInfo.GetCoordSysUnits(this._mapInfo.GetTableCoordSys(projet.CosteanCollarTable.Name, out str2));
+                    unitsMapInfo = this._mapInfo.GetCoordSysUnits(this._mapInfo.GetTableCoordSys(projet.CosteanCollarTable.Name, out coordSysUnits));
                 }
                 objNameIn = Galrono.Drillholes.Desurvey.Utilities.CreateSectionEnvelopeObject(this._mapInfo, this._sectionPolyline, this._envelopeWidth, unitsMapInfo);
                 if (!string.IsNullOrEmpty(objNameIn))
                 {
-                    flag = true;
+                    created = true;
                 }
             }
             Galrono.MIBrush brush = new Galrono.MIBrush(1);
@@ -1565,7 +1565,7 @@ namespace Galrono.Drillholes.SectionCreator
             this._mapInfo.SetObjectBrush(objNameIn, brush.BrushClause);
             this._mapInfo.SetObjectPen(objNameIn, pen.PenClause);
             // Style is applied before the success check. On failure, the caller still gets null.
-            if (flag)
+            if (created)
             {
                 return objNameIn;
             }
@@ -1575,7 +1575,7 @@ namespace Galrono.Drillholes.SectionCreator
         public string CreateSectionLineObject(string lineDirection = "right", bool addedToSectionlineTable = false)
         {
             string objNameIn = "_GalronoSectEnvelopeObj";
-            bool flag = false;
+            bool created = false;
             this._mapInfo.CreateObjectVariable(objNameIn);
             IPoint2D[] sectionPolyline = this.SectionPolyline;
             double[] dX = new double[sectionPolyline.Length];
@@ -1587,13 +1587,13 @@ namespace Galrono.Drillholes.SectionCreator
             }
             if (lineDirection == "right")
             {
-                flag = this._mapInfo.CreatePolyLineIntoExistingVariable(objNameIn, dX, dY);
+                created = this._mapInfo.CreatePolyLineIntoExistingVariable(objNameIn, dX, dY);
             }
             else
             {
                 Array.Reverse(dX);
                 Array.Reverse(dY);
-                flag = this._mapInfo.CreatePolyLineIntoExistingVariable(objNameIn, dX, dY);
+                created = this._mapInfo.CreatePolyLineIntoExistingVariable(objNameIn, dX, dY);
             }
             Galrono.MIBrush brush = new Galrono.MIBrush(1);
             Galrono.MIPen pen;
@@ -1607,7 +1607,7 @@ namespace Galrono.Drillholes.SectionCreator
             }
             this._mapInfo.SetObjectBrush(objNameIn, brush.BrushClause);
             this._mapInfo.SetObjectPen(objNameIn, pen.PenClause);
-            if (flag)
+            if (created)
             {
                 return objNameIn;
             }
@@ -1619,22 +1619,22 @@ namespace Galrono.Drillholes.SectionCreator
             // The region is a rectangle whose width is offset on both sides of the line, so the
             // full envelope is twice the width passed in. For orientation 0, length 100 and width
             // 10 at (0,0), the corners are (-10,0), (-10,100), (10,100) and (10,0).
-            double num = (orientDeg - 90.0) * DTOR;
-            double num2 = orientDeg * DTOR;
-            double num3 = length * Math.Sin(num2);
-            double num4 = length * Math.Cos(num2);
-            double num5 = width * Math.Sin(num);
-            double num6 = width * Math.Cos(num);
+            double widthAngle = (orientDeg - 90.0) * DTOR;
+            double lengthAngle = orientDeg * DTOR;
+            double lengthDX = length * Math.Sin(lengthAngle);
+            double lengthDY = length * Math.Cos(lengthAngle);
+            double widthDX = width * Math.Sin(widthAngle);
+            double widthDY = width * Math.Cos(widthAngle);
             dX = new double[4];
             dY = new double[4];
-            dX[0] = startX + (num5 * 1.0);
-            dY[0] = startY + (num6 * 1.0);
-            dX[1] = dX[0] + (num3 * 1.0);
-            dY[1] = dY[0] + (num4 * 1.0);
-            dX[2] = dX[1] - (num5 * 2.0);
-            dY[2] = dY[1] - (num6 * 2.0);
-            dX[3] = dX[2] - (num3 * 1.0);
-            dY[3] = dY[2] - (num4 * 1.0);
+            dX[0] = startX + (widthDX * 1.0);
+            dY[0] = startY + (widthDY * 1.0);
+            dX[1] = dX[0] + (lengthDX * 1.0);
+            dY[1] = dY[0] + (lengthDY * 1.0);
+            dX[2] = dX[1] - (widthDX * 2.0);
+            dY[2] = dY[1] - (widthDY * 2.0);
+            dX[3] = dX[2] - (lengthDX * 1.0);
+            dY[3] = dY[2] - (lengthDY * 1.0);
         }
 
         public string[] CollarsWithinEnvelope(DrillholeProject project)
@@ -1649,43 +1649,43 @@ namespace Galrono.Drillholes.SectionCreator
             {
                 return null;
             }
-            List<string> list = new List<string>();
-            string str2 = "_SelectedCollars";
+            List<string> holeIDs = new List<string>();
+            string queryName = "_SelectedCollars";
             // The same query name is reused for both collar tables. Each query replaces the
             // previous result, which is read before the next query runs.
             if (((this._surveyMode & SurveyModes.Downhole) == SurveyModes.Downhole) && (project.DrillholeCollarTable != null))
             {
                 string query = string.Format("SELECT * FROM {0} WHERE Obj Entirely Within {1}", project.DrillholeCollarTable.Name, bufferObjectName);
-                this._mapInfo.CreateTableQuery(query, str2);
-                list.AddRange(this._mapInfo.GetTableFieldValueArray(str2, project[DrillholeCollarFields.HoleID]));
+                this._mapInfo.CreateTableQuery(query, queryName);
+                holeIDs.AddRange(this._mapInfo.GetTableFieldValueArray(queryName, project[DrillholeCollarFields.HoleID]));
             }
             if (((this._surveyMode & SurveyModes.Costean) == SurveyModes.Costean) && (project.CosteanCollarTable != null))
             {
-                string str4 = string.Format("SELECT * FROM {0} WHERE Obj Entirely Within {1}", project.CosteanCollarTable.Name, bufferObjectName);
-                this._mapInfo.CreateTableQuery(str4, str2);
-                list.AddRange(this._mapInfo.GetTableFieldValueArray(str2, project[CosteanCollarFields.HoleID]));
+                string query = string.Format("SELECT * FROM {0} WHERE Obj Entirely Within {1}", project.CosteanCollarTable.Name, bufferObjectName);
+                this._mapInfo.CreateTableQuery(query, queryName);
+                holeIDs.AddRange(this._mapInfo.GetTableFieldValueArray(queryName, project[CosteanCollarFields.HoleID]));
             }
-            this._mapInfo.CloseTable(str2);
-            return list.ToArray();
+            this._mapInfo.CloseTable(queryName);
+            return holeIDs.ToArray();
         }
 
         public string[] CollarsWithinProject(DrillholeProject project)
         {
-            List<string> list = new List<string>();
+            List<string> holeIDs = new List<string>();
             if (((this._surveyMode & SurveyModes.Downhole) == SurveyModes.Downhole) && (project.DrillholeCollarTable != null))
             {
-                list.AddRange(this._mapInfo.GetTableFieldValueArray(project.DrillholeCollarTable.Name, project[DrillholeCollarFields.HoleID]));
+                holeIDs.AddRange(this._mapInfo.GetTableFieldValueArray(project.DrillholeCollarTable.Name, project[DrillholeCollarFields.HoleID]));
             }
             if (((this._surveyMode & SurveyModes.Costean) == SurveyModes.Costean) && (project.CosteanCollarTable != null))
             {
-                list.AddRange(this._mapInfo.GetTableFieldValueArray(project.CosteanCollarTable.Name, project[CosteanCollarFields.HoleID]));
+                holeIDs.AddRange(this._mapInfo.GetTableFieldValueArray(project.CosteanCollarTable.Name, project[CosteanCollarFields.HoleID]));
             }
-            return list.ToArray();
+            return holeIDs.ToArray();
         }
 
         public string[] GetSelectedCollars(DrillholeProject project)
         {
-            List<string> list = new List<string>();
+            List<string> holeIDs = new List<string>();
             string selectionBaseTable = this._mapInfo.GetSelectionBaseTable();
             if (!string.IsNullOrEmpty(selectionBaseTable))
             {
@@ -1694,19 +1694,19 @@ namespace Galrono.Drillholes.SectionCreator
                 // on any other table yields no holes.
                 if ((((this._surveyMode & SurveyModes.Downhole) == SurveyModes.Downhole) && (project.DrillholeCollarTable != null)) && (project.DrillholeCollarTable.Name == selectionBaseTable))
                 {
-                    list.AddRange(this._mapInfo.GetTableFieldValueArray(selectionName, project[DrillholeCollarFields.HoleID]));
+                    holeIDs.AddRange(this._mapInfo.GetTableFieldValueArray(selectionName, project[DrillholeCollarFields.HoleID]));
                 }
                 if ((((this._surveyMode & SurveyModes.Costean) == SurveyModes.Costean) && (project.CosteanCollarTable != null)) && (project.CosteanCollarTable.Name == selectionBaseTable))
                 {
-                    list.AddRange(this._mapInfo.GetTableFieldValueArray(selectionName, project[CosteanCollarFields.HoleID]));
+                    holeIDs.AddRange(this._mapInfo.GetTableFieldValueArray(selectionName, project[CosteanCollarFields.HoleID]));
                 }
             }
-            return list.ToArray();
+            return holeIDs.ToArray();
         }
 
         public bool LoadDownholeDepthLabelDefaults()
         {
-            bool flag = false;
+            bool loaded = false;
             try
             {
                 DownholeDepthDisplay display = Util.LoadDefaultAnnotation((MapInfoDrillholeProject)this._drillholeProject, false);
@@ -1746,14 +1746,14 @@ namespace Galrono.Drillholes.SectionCreator
                     {
                         this.TickLabelEveryNth = 0;
                     }
-                    flag = true;
+                    loaded = true;
                 }
             }
             catch
             {
-                flag = false;
+                loaded = false;
             }
-            return flag;
+            return loaded;
         }
 
         public static string GetDownholeDisplayDirectory(MIConnection mapInfo)
@@ -1767,12 +1767,12 @@ namespace Galrono.Drillholes.SectionCreator
             {
                 string[] settings = Directory.GetFiles(storePath, "*.downhole", SearchOption.AllDirectories);
                 string[] strArray2 = settings;
-                string str = storePath + @"\";
+                string rootPrefix = storePath + @"\";
                 for (int i = 0; i < strArray2.Length; i++)
                 {
                     // The extension and the root folder are removed, leaving names relative to the
                     // settings folder, such as "Geology\Logs" for a file in a subfolder.
-                    settings[i] = settings[i].Replace(".downhole", "").Replace(str, "");
+                    settings[i] = settings[i].Replace(".downhole", "").Replace(rootPrefix, "");
                 }
                 return settings;
             }
@@ -1784,32 +1784,32 @@ namespace Galrono.Drillholes.SectionCreator
 
         public static DownholeStore LoadDownholeSetting(MIConnection mapInfo, string downholeSettingName)
         {
-            string str;
+            string path;
             if (File.Exists(downholeSettingName))
             {
-                str = downholeSettingName;
+                path = downholeSettingName;
             }
             else
             {
-                str = Path.Combine(GetDownholeDisplayDirectory(mapInfo), string.Format(Galrono.Drillholes.SectionCreator.Properties.Resources.ItemDownholeFile_0, downholeSettingName));
+                path = Path.Combine(GetDownholeDisplayDirectory(mapInfo), string.Format(Galrono.Drillholes.SectionCreator.Properties.Resources.ItemDownholeFile_0, downholeSettingName));
             }
-            return Util.LoadFromXML(str, false);
+            return Util.LoadFromXML(path, false);
         }
 
         public static bool CreateSections(SectionCreatorEngine baseSectionEngine, SectionLine[] lines, bool isCreateNew, IProgressCallback progress)
         {
-            bool flag = true;
-            int num = 1;
-            StringBuilder builder = new StringBuilder();
-            StringBuilder builder2 = new StringBuilder();
+            bool success = true;
+            int steps = 1;
+            StringBuilder errors = new StringBuilder();
+            StringBuilder warnings = new StringBuilder();
             string downholeDataProfileName = baseSectionEngine.DownholeDataProfileName;
             bool displayDownholeData = baseSectionEngine.DisplayDownholeData;
             DownholeStore store = null;
             MIConnection mapInfo = MIConnection.Instance;
-            List<string> item = new List<string>();
+            List<string> createdSections = new List<string>();
             if (lines != null)
             {
-                num = lines.Length;
+                steps = lines.Length;
             }
             // On the MapBasic path, downhole data is applied once for all sections after the loop.
             // It is switched off on the engine while each section is made. The extra step is
@@ -1832,7 +1832,7 @@ namespace Galrono.Drillholes.SectionCreator
                     {
                         store.DataLegend = false;
                         store.HistogramScale = false;
-                        num++;
+                        steps++;
                     }
                 }
                 else
@@ -1842,9 +1842,9 @@ namespace Galrono.Drillholes.SectionCreator
             }
             if (progress != null)
             {
-                progress.Begin(0, num + 1);
+                progress.Begin(0, steps + 1);
             }
-            foreach (SectionCreatorEngine engine2 in LineEnumerator(mapInfo, baseSectionEngine, lines))
+            foreach (SectionCreatorEngine sectionEngine in LineEnumerator(mapInfo, baseSectionEngine, lines))
             {
                 if (progress != null)
                 {
@@ -1854,26 +1854,26 @@ namespace Galrono.Drillholes.SectionCreator
                         break;
                     }
                 }
-                if (!engine2.CreateSection(isCreateNew))
+                if (!sectionEngine.CreateSection(isCreateNew))
                 {
-                    if (!string.IsNullOrEmpty(engine2.LastErrorMessage))
+                    if (!string.IsNullOrEmpty(sectionEngine.LastErrorMessage))
                     {
-                        builder.AppendLine(engine2.LastErrorMessage);
+                        errors.AppendLine(sectionEngine.LastErrorMessage);
                     }
-                    flag = false;
+                    success = false;
                 }
                 else
                 {
-                    if (!string.IsNullOrEmpty(engine2.LastWarningMessage))
+                    if (!string.IsNullOrEmpty(sectionEngine.LastWarningMessage))
                     {
-                        builder2.AppendLine(engine2.LastWarningMessage);
+                        warnings.AppendLine(sectionEngine.LastWarningMessage);
                     }
-                    item.Add(engine2.Name);
+                    createdSections.Add(sectionEngine.Name);
                     // The section line table is only updated for hand-drawn envelopes. Lines read
                     // from a table already exist there.
                     if (baseSectionEngine.EnvelopeSelectionType == EnvelopeSelectionTypes.Manual)
                     {
-                        AddOrUpdateSectionLines(engine2);
+                        AddOrUpdateSectionLines(sectionEngine);
                     }
                 }
             }
@@ -1890,10 +1890,10 @@ namespace Galrono.Drillholes.SectionCreator
                 }
                 if (applyDownhole)
                 {
-                    flag = store.ApplySectionDownholeData(mapInfo, item, true, null);
-                    if (flag)
+                    success = store.ApplySectionDownholeData(mapInfo, createdSections, true, null);
+                    if (success)
                     {
-                        foreach (string sectionName in item)
+                        foreach (string sectionName in createdSections)
                         {
                             // A section's folder is found from its table named with the section
                             // name plus "A". That table must be open at this point.
@@ -1904,7 +1904,7 @@ namespace Galrono.Drillholes.SectionCreator
                     }
                     else
                     {
-                        builder2.AppendLine(string.Format(Galrono.Drillholes.SectionCreator.Properties.Resources.WarningApplyingDownhole_0, store.Name));
+                        warnings.AppendLine(string.Format(Galrono.Drillholes.SectionCreator.Properties.Resources.WarningApplyingDownhole_0, store.Name));
                     }
                 }
             }
@@ -1915,9 +1915,9 @@ namespace Galrono.Drillholes.SectionCreator
             // The profile settings switched off above are restored on the caller's engine.
             baseSectionEngine.DisplayDownholeData = displayDownholeData;
             baseSectionEngine.DownholeDataProfileName = downholeDataProfileName;
-            baseSectionEngine.LastErrorMessage = builder.ToString();
-            baseSectionEngine.LastWarningMessage = builder2.ToString();
-            return flag;
+            baseSectionEngine.LastErrorMessage = errors.ToString();
+            baseSectionEngine.LastWarningMessage = warnings.ToString();
+            return success;
         }
 
         private static void AddOrUpdateSectionLines(SectionCreatorEngine sectionEngine)
@@ -1965,25 +1965,25 @@ namespace Galrono.Drillholes.SectionCreator
 
         private static void UpdatePreviewImages(MapInfoDrillholeProject drillholeProject, List<string> createdSectionNames)
         {
-            foreach (string str in createdSectionNames)
+            foreach (string sectionName in createdSectionNames)
             {
-                MapInfoDrillholeSection section = new MapInfoDrillholeSection(drillholeProject, str);
+                MapInfoDrillholeSection section = new MapInfoDrillholeSection(drillholeProject, sectionName);
                 MapInfoDrillholeProjectManager.CreatePreviewImage(drillholeProject.MapInfoConnection, section.Files, 10.0, 5.0, Path.Combine(section.SectionPath, section.SectionPreviewImageFile));
             }
         }
 
         public static bool CreateSectionDepthLabels(MIConnection mapInfo, SectionCreatorEngine sectionEngine, params string[] sectionNames)
         {
-            bool flag;
+            bool success;
             DownholeDisplayEngine engine = new DownholeDisplayEngine(mapInfo, (MapInfoDrillholeProject)sectionEngine.DrillholeProject);
             List<string> designIds = new List<string>();
             DownholeStore store = new DownholeStore();
             DownholeDepthDisplay display = CreateDownholeSettingForLabels(sectionEngine);
             store.Add(display);
             designIds.AddRange(sectionNames);
-            flag = engine.ApplySectionDownholeData(designIds, true, true, null, store);
+            success = engine.ApplySectionDownholeData(designIds, true, true, null, store);
             Util.SaveDefaultAnnotation(display, (MapInfoDrillholeProject)sectionEngine.DrillholeProject, false);
-            return flag;
+            return success;
         }
 
         public static DownholeDepthDisplay CreateDownholeSettingForLabels(SectionCreatorEngine sectionEngine)
@@ -2025,7 +2025,7 @@ namespace Galrono.Drillholes.SectionCreator
         public static string MakeValidTableName(string proposedTableName)
         {
             StringBuilder builder = new StringBuilder();
-            char[] chArray = new char[] { ' ', '%', '!', '@', '$', '^', '&', '(', ')', '-', '+', '=', '[', ']', '{', '}', ';', '\'', ',', '.', '`' };
+            char[] reservedChars = new char[] { ' ', '%', '!', '@', '$', '^', '&', '(', ')', '-', '+', '=', '[', ']', '{', '}', ';', '\'', ',', '.', '`' };
             // 0x1c is 28: names are cut to 28 characters, or 27 after a leading "_" is added. An
             // empty name becomes "_".
             int totalWidth = 0x1c;
@@ -2050,13 +2050,13 @@ namespace Galrono.Drillholes.SectionCreator
             {
                 builder = builder.Replace(ch, '_');
             }
-            foreach (char ch2 in Path.GetInvalidPathChars())
+            foreach (char ch in Path.GetInvalidPathChars())
             {
-                builder = builder.Replace(ch2, '_');
+                builder = builder.Replace(ch, '_');
             }
-            foreach (char ch3 in chArray)
+            foreach (char ch in reservedChars)
             {
-                builder = builder.Replace(ch3, '_');
+                builder = builder.Replace(ch, '_');
             }
             return builder.ToString();
         }
@@ -2113,48 +2113,48 @@ namespace Galrono.Drillholes.SectionCreator
 
         private static string CreateName(MIConnection mapInfo, string baseName, int lineIndex, int numLines, SectionCreatorEngine sectionEngine, SectionLine sectionLine)
         {
-            string str = sectionEngine.Name;
+            string name = sectionEngine.Name;
             if ((sectionLine != null) && sectionLine.Attributes.ContainsKey(NAME_TEMPLATE_FIELD))
             {
-                str = MakeValidTableName(sectionLine.Attributes[NAME_TEMPLATE_FIELD]);
+                name = MakeValidTableName(sectionLine.Attributes[NAME_TEMPLATE_FIELD]);
             }
             else if (baseName == null)
             {
-                str = string.Empty;
+                name = string.Empty;
             }
             else if (baseName == Galrono.Drillholes.SectionCreator.Properties.Resources.LabelMultiSectionNameBasedOnNothing)
             {
-                str = string.Format(Galrono.Drillholes.SectionCreator.Properties.Resources.LabelLineByNorthingTemplate_0, sectionEngine.SectionOriginY);
+                name = string.Format(Galrono.Drillholes.SectionCreator.Properties.Resources.LabelLineByNorthingTemplate_0, sectionEngine.SectionOriginY);
             }
             else if (baseName == Galrono.Drillholes.SectionCreator.Properties.Resources.LabelMultiSectionNameBasedOnEasting)
             {
-                str = string.Format(Galrono.Drillholes.SectionCreator.Properties.Resources.LabelLineByEastingTemplate_0, sectionEngine.SectionOriginX);
+                name = string.Format(Galrono.Drillholes.SectionCreator.Properties.Resources.LabelLineByEastingTemplate_0, sectionEngine.SectionOriginX);
             }
             else
             {
                 int index = Galrono.Drillholes.SectionCreator.Properties.Resources.LabelMultiSectionNameBasedOnField_0_1.IndexOf('{');
                 if (index != -1)
                 {
-                    string str2 = Galrono.Drillholes.SectionCreator.Properties.Resources.LabelMultiSectionNameBasedOnField_0_1.Substring(0, index);
-                    if (baseName.StartsWith(str2))
+                    string fieldPrefix = Galrono.Drillholes.SectionCreator.Properties.Resources.LabelMultiSectionNameBasedOnField_0_1.Substring(0, index);
+                    if (baseName.StartsWith(fieldPrefix))
                     {
                         // The field name is the text between the first pair of single quotes in
                         // baseName. If there is no quote or no attribute of that name, the result
                         // is an empty name.
-                        string str3 = baseName.Split(new char[] { '\'' })[1];
+                        string fieldName = baseName.Split(new char[] { '\'' })[1];
                         try
                         {
-                            str = MakeValidTableName(sectionLine.Attributes[str3]);
+                            name = MakeValidTableName(sectionLine.Attributes[fieldName]);
                             // 0x19 is 25. Field-based names are shortened a second time to 25
                             // characters.
-                            if (str.Length > 0x19)
+                            if (name.Length > 0x19)
                             {
-                                str = str.Substring(0, 0x19);
+                                name = name.Substring(0, 0x19);
                             }
                         }
                         catch
                         {
-                            str = string.Empty;
+                            name = string.Empty;
                         }
                     }
                     else
@@ -2163,13 +2163,13 @@ namespace Galrono.Drillholes.SectionCreator
                         // becomes "Sect1", "Sect2" and so on.
                         if (numLines > 1)
                         {
-                            str = string.Format("{0}{1}", baseName, lineIndex + 1);
+                            name = string.Format("{0}{1}", baseName, lineIndex + 1);
                         }
-                        str = MakeValidTableName(str);
+                        name = MakeValidTableName(name);
                     }
                 }
             }
-            return str;
+            return name;
         }
 
         private static double CreateSectionEnvelopeWidth(double baseSectionEnvelopeWidth, SectionCreatorEngine sectionEngine, SectionLine sectionLine)
@@ -2183,13 +2183,13 @@ namespace Galrono.Drillholes.SectionCreator
                 int index = (int)(-result);
                 if (index < sectionLine.Attributes.Count)
                 {
-                    string[] strArray = sectionLine.Attributes.Values.ToArray<string>();
-                    NumberStyles val1 = NumberStyles.AllowLeadingWhite | NumberStyles.AllowTrailingWhite | NumberStyles.AllowLeadingSign | NumberStyles.AllowDecimalPoint | NumberStyles.AllowThousands | NumberStyles.AllowExponent;
+                    string[] values = sectionLine.Attributes.Values.ToArray<string>();
+                    NumberStyles styles = NumberStyles.AllowLeadingWhite | NumberStyles.AllowTrailingWhite | NumberStyles.AllowLeadingSign | NumberStyles.AllowDecimalPoint | NumberStyles.AllowThousands | NumberStyles.AllowExponent;
                     IFormatProvider provider = CultureInfo.InvariantCulture;
                     // The invariant culture is tried first, so "1,250.5" parses as 1250.5 on any
                     // machine. The current-culture parse is the fallback. If neither parse
                     // succeeds, the width becomes 0.
-                    if (!double.TryParse(strArray[(int)(-result)], val1, provider, out result) && !double.TryParse(strArray[(int)(-result)], out result))
+                    if (!double.TryParse(values[(int)(-result)], styles, provider, out result) && !double.TryParse(values[(int)(-result)], out result))
                     {
                         result = 0.0;
                     }
