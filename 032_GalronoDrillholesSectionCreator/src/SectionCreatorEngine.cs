@@ -1393,8 +1393,7 @@ namespace Galrono.Drillholes.SectionCreator
             {
                 // Zoom entire only runs when at least one layer has rows. An empty map would have
                 // no extent to zoom to.
-                string str = "Set Map Window FrontWindow() Zoom entire";
-                success = mapInfo.DoRaw(str);
+                success = mapInfo.DoRaw("Set Map Window FrontWindow() Zoom entire");
             }
             return success;
         }
@@ -1482,8 +1481,7 @@ namespace Galrono.Drillholes.SectionCreator
             // offset. Orientation 90 and length 100 from (0,0) give an end point at (100,0). The
             // end X is derived from the origin X.
             double endX = this._sectOriginX + (this._sectLength * Math.Sin(this._sectOrientationDeg * DTOR));
-            DPoint[] pointArray = new DPoint[] { new DPoint(this._sectOriginX, this._sectOriginY), new DPoint(endX, this._sectOriginY + (this._sectLength * Math.Cos(this._sectOrientationDeg * DTOR))) };
-            return pointArray;
+            return new DPoint[] { new DPoint(this._sectOriginX, this._sectOriginY), new DPoint(endX, this._sectOriginY + (this._sectLength * Math.Cos(this._sectOrientationDeg * DTOR))) };
         }
 
         private void SetupSectionFromLine(IPoint2D[] sectionLine, int segmentStartPoint, out double sectOriginX, out double sectOriginY, out double sectOriginZ, out double sectSegmentLength, out double sectTotalLength, out double sectOrientationDeg)
@@ -1766,9 +1764,8 @@ namespace Galrono.Drillholes.SectionCreator
             try
             {
                 string[] settings = Directory.GetFiles(storePath, "*.downhole", SearchOption.AllDirectories);
-                string[] strArray2 = settings;
                 string rootPrefix = storePath + @"\";
-                for (int i = 0; i < strArray2.Length; i++)
+                for (int i = 0; i < settings.Length; i++)
                 {
                     // The extension and the root folder are removed, leaving names relative to the
                     // settings folder, such as "Geology\Logs" for a file in a subfolder.
@@ -2074,10 +2071,9 @@ namespace Galrono.Drillholes.SectionCreator
                 double baseZ = baseSectionEngine.PlanCentralElevation;
                 int currentIndex = 0;
                 int numSections = sectionLines.Length;
-                SectionLine[] lineArray = sectionLines;
-                for (int i = 0; i < lineArray.Length; i++)
+                for (int i = 0; i < sectionLines.Length; i++)
                 {
-                    SectionLine line = lineArray[i];
+                    SectionLine line = sectionLines[i];
                     if (line.Line != null)
                     {
                         baseSectionEngine.SectionPolyline = line.Line;
