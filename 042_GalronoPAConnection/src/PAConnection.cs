@@ -117,19 +117,19 @@ namespace Galrono.PAConnection
             {                
                 // The COM call fills these variant arrays by reference; they are created empty
                 // here and copied out to typed arrays only on success.
-                object vControl = PAVariantWrapper.StringArray();
-                object vLineCount = PAVariantWrapper.IntArray();
+                object vLineName = PAVariantWrapper.StringArray();
+                object vFieldCount = PAVariantWrapper.IntArray();
                 object vStationCount = PAVariantWrapper.IntArray();
                 object vChordStartX = PAVariantWrapper.DoubleArray();
                 object vChordStartY = PAVariantWrapper.DoubleArray();
                 object vChordStartZ = PAVariantWrapper.DoubleArray();
 
-                rcResult = dataset.GetLineInfo(ref vControl, ref vLineCount, ref vStationCount, ref vChordStartX, ref vChordStartY, ref vChordStartZ);
+                rcResult = dataset.GetLineInfo(ref vLineName, ref vFieldCount, ref vStationCount, ref vChordStartX, ref vChordStartY, ref vChordStartZ);
                 if (RCResult.Success == rcResult)
                 {
-                    vsLineName = PAVariantWrapper.StringArrayOut(vControl);
+                    vsLineName = PAVariantWrapper.StringArrayOut(vLineName);
                     // The second array from GetLineInfo goes into the field-count output.
-                    vnFieldCount = PAVariantWrapper.IntArrayOut(vLineCount);
+                    vnFieldCount = PAVariantWrapper.IntArrayOut(vFieldCount);
                     vnStationCount = PAVariantWrapper.IntArrayOut(vStationCount);
                     vdChordStartX = PAVariantWrapper.DoubleArrayOut(vChordStartX);
                     vdChordStartY = PAVariantWrapper.DoubleArrayOut(vChordStartY);
