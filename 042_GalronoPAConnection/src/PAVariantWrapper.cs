@@ -172,12 +172,9 @@ namespace Galrono.PAConnection
 
 		internal static double[,] Double2DArrayOut(object obj)
 		{
-			double[,]	retDoubleArray = null;
 			// Only a cast, with no copy, so the caller gets the same array instance that was
 			// passed in, unlike the one-dimensional Out helpers.
-			retDoubleArray = (double[,])obj;
-			
-			return	retDoubleArray;
+			return	(double[,])obj;
 		}
 
 		internal static bool[] BoolArrayOut(object obj)
