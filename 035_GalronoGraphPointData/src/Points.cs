@@ -735,11 +735,11 @@ namespace Galrono.Graph.PointData
                             {
                                 if (pointCount > 0)
                                 {
-                                    int[] indexes = (int[])intArraySerializer.Deserialize(xmlReader);
+                                    int[] keys = (int[])intArraySerializer.Deserialize(xmlReader);
 
-                                    foreach (int index in indexes)
+                                    foreach (int key in keys)
                                     {
-                                        this.Add(basePoints.GetKey(index));
+                                        this.Add(basePoints.GetKey(key));
                                     }
                                 }
                             }
