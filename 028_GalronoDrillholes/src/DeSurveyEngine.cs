@@ -1968,9 +1968,9 @@ namespace Galrono.Drillholes
             // Interpolate lower point from survey
             double scale = (queryFrom - surveyDHDepths[surveyRowIndex]) / (surveyDHDepths[queryFromIndex] - surveyDHDepths[surveyRowIndex]);
             point = new Point3D();
-            point.X = surveyCoords[surveyRowIndex].X + (double)(scale * (surveyCoords[queryFromIndex].X - surveyCoords[surveyRowIndex].X));
-            point.Y = surveyCoords[surveyRowIndex].Y + (double)(scale * (surveyCoords[queryFromIndex].Y - surveyCoords[surveyRowIndex].Y));
-            point.Z = surveyCoords[surveyRowIndex].Z + (double)(scale * (surveyCoords[queryFromIndex].Z - surveyCoords[surveyRowIndex].Z));
+            point.X = surveyCoords[surveyRowIndex].X + (scale * (surveyCoords[queryFromIndex].X - surveyCoords[surveyRowIndex].X));
+            point.Y = surveyCoords[surveyRowIndex].Y + (scale * (surveyCoords[queryFromIndex].Y - surveyCoords[surveyRowIndex].Y));
+            point.Z = surveyCoords[surveyRowIndex].Z + (scale * (surveyCoords[queryFromIndex].Z - surveyCoords[surveyRowIndex].Z));
             // The tag is the assay row, so SaveSurvey joins all points of one interval into a
             // single polyline.
             point.Tag = i;
