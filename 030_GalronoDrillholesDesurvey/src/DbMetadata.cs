@@ -19,8 +19,8 @@ namespace Galrono.Drillholes.Desurvey
             using (DbCommand dbCommand = connection.CreateCommand())
             {
                 dbCommand.CommandText = string.Format("CREATE TABLE [{0}] ([{1}] int IDENTITY(0,1), [Table] nvarchar(260), [Field] nvarchar(150), [Key] nvarchar(150), [Value] nvarchar(600), [KeyType] nvarchar(600), [ValueType] nvarchar(600))", DbMetadata.METADATA_TABLE, "__Key_DB");
-                int num = dbCommand.ExecuteNonQuery();
-                if (num != 0)
+                int rowsAffected = dbCommand.ExecuteNonQuery();
+                if (rowsAffected != 0)
                 {
                     return true;
                 }
@@ -57,8 +57,8 @@ namespace Galrono.Drillholes.Desurvey
                         field
                     });
                 }
-                int num = dbCommand.ExecuteNonQuery();
-                if (num != 0)
+                int rowsAffected = dbCommand.ExecuteNonQuery();
+                if (rowsAffected != 0)
                 {
                     return true;
                 }
@@ -76,9 +76,9 @@ namespace Galrono.Drillholes.Desurvey
             {
                 using (DbCommand dbCommand = connection.CreateCommand())
                 {
-                    foreach (object current in metadata.Keys)
+                    foreach (object key in metadata.Keys)
                     {
-                        DbMetadata.SaveMetadata(dbCommand, table, field, current, metadata[current]);
+                        DbMetadata.SaveMetadata(dbCommand, table, field, key, metadata[key]);
                     }
                 }
                 result = true;
@@ -95,7 +95,7 @@ namespace Galrono.Drillholes.Desurvey
         }
         public static int GetTableMetadata(DbConnection connection, string table, string field, PropertyCollection metadata)
         {
-            int num = 0;
+            int count = 0;
             int result;
             try
             {
@@ -114,22 +114,22 @@ namespace Galrono.Drillholes.Desurvey
                     {
                         while (dbDataReader.Read())
                         {
-                            string @string = dbDataReader.GetString(3);
-                            string string2 = dbDataReader.GetString(4);
-                            Type type = DbMetadata.TypeFinder(dbDataReader.GetString(5));
-                            Type type2 = DbMetadata.TypeFinder(dbDataReader.GetString(6));
-                            object key = Convert.ChangeType(@string, type);
-                            object value = Convert.ChangeType(string2, type2);
+                            string keyText = dbDataReader.GetString(3);
+                            string valueText = dbDataReader.GetString(4);
+                            Type keyType = DbMetadata.TypeFinder(dbDataReader.GetString(5));
+                            Type valueType = DbMetadata.TypeFinder(dbDataReader.GetString(6));
+                            object key = Convert.ChangeType(keyText, keyType);
+                            object value = Convert.ChangeType(valueText, valueType);
                             metadata.Add(key, value);
-                            num++;
+                            count++;
                         }
                     }
                 }
-                result = num;
+                result = count;
             }
             catch
             {
-                result = num;
+                result = count;
             }
             return result;
         }
@@ -146,16 +146,16 @@ namespace Galrono.Drillholes.Desurvey
                 }
                 if (origFieldNames != null)
                 {
-                    foreach (string dictKey2 in fieldNameMapping.Keys)
+                    foreach (string fieldName in fieldNameMapping.Keys)
                     {
-                        int num = Array.IndexOf<string>(origFieldNames, dictKey2);
-                        if (num == -1)
+                        int fieldIndex = Array.IndexOf<string>(origFieldNames, fieldName);
+                        if (fieldIndex == -1)
                         {
-                            num = Array.IndexOf<string>(origFieldNames, fieldNameMapping[dictKey2]);
+                            fieldIndex = Array.IndexOf<string>(origFieldNames, fieldNameMapping[fieldName]);
                         }
-                        if (num >= 0)
+                        if (fieldIndex >= 0)
                         {
-                            DbMetadata.SaveMetadata(dbCommand, table, dictKey2, DbMetadata.METADATA_ORIG_FIELD_INDEX, num);
+                            DbMetadata.SaveMetadata(dbCommand, table, fieldName, DbMetadata.METADATA_ORIG_FIELD_INDEX, fieldIndex);
                         }
                     }
                 }
@@ -184,8 +184,8 @@ namespace Galrono.Drillholes.Desurvey
                 key.GetType().AssemblyQualifiedName,
                 value.GetType().AssemblyQualifiedName
             });
-            int num = command.ExecuteNonQuery();
-            if (num != 0)
+            int rowsAffected = command.ExecuteNonQuery();
+            if (rowsAffected != 0)
             {
                 return true;
             }
@@ -271,7 +271,7 @@ namespace Galrono.Drillholes.Desurvey
             Type type = Type.GetType(typeString);
             if (type == null)
             {
-                string[] array = typeString.Split(new char[]
+                string[] typeParts = typeString.Split(new char[]
                 {
                     ','
                 });
@@ -279,7 +279,7 @@ namespace Galrono.Drillholes.Desurvey
                 for (int i = 0; i < assemblies.Length; i++)
                 {
                     Assembly assembly = assemblies[i];
-                    type = assembly.GetType(array[0]);
+                    type = assembly.GetType(typeParts[0]);
                     if (type != null)
                     {
                         break;
