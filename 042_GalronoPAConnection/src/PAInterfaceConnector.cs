@@ -1263,7 +1263,7 @@ namespace Galrono.PAConnection
 
 			for ( int i = 0; i < pvsSerieses.Length; i++ )
 			{
-				vwTmp[i] = (object)(pvsSerieses[i]);
+				vwTmp[i] = pvsSerieses[i];
 			}
 
 			// The wrapper forces by-ref VARIANT marshalling of the object array that the COM
@@ -1299,7 +1299,7 @@ namespace Galrono.PAConnection
 
 			for ( i = 0; i < pvsSerieses.Length; i++ )
 			{
-				vwTmp[i] = (object)(pvsSerieses[i]);
+				vwTmp[i] = pvsSerieses[i];
 			}
 			vwSerieses = new VariantWrapper( vwTmp );
 
@@ -1310,7 +1310,7 @@ namespace Galrono.PAConnection
 			vwTmp = new object[pvsProperties.Length];
 			for ( i = 0; i < pvsProperties.Length; i++ )
 			{
-				vwTmp[i] = (object)(pvsProperties[i]);
+				vwTmp[i] = pvsProperties[i];
 			}
 			vwProperties = new VariantWrapper( vwTmp );
 
