@@ -161,8 +161,8 @@ namespace Galrono.Drillholes.Downhole.Engine
             Survey3D startSegment, Survey3D endSegment, bool bDrawLabel, int slot, Vector3AndLength VL,
             double tickLength)
         {
-            Vector3 xxx = new Vector3(endSegment.X - startSegment.X, endSegment.Y - startSegment.Y, endSegment.Z - startSegment.Z);
-            Vector3 vNormal = xxx.CrossProduct(sectionPlane.Normal);
+            Vector3 vSegment = new Vector3(endSegment.X - startSegment.X, endSegment.Y - startSegment.Y, endSegment.Z - startSegment.Z);
+            Vector3 vNormal = vSegment.CrossProduct(sectionPlane.Normal);
 
             double ptTempStarta = vNormal.X * plotSide;
             double ptTempStartb = vNormal.Y * plotSide;
