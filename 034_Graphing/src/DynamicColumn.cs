@@ -100,8 +100,8 @@ namespace Graphing
 			{
 				return false;
 			}
-			bool flag = false;
-			flag = ((strExpression.IndexOf("public override void UpdateColumn(IBackingStore table, string strColumn)") != 0) ? ((strExpression.IndexOf('?') != -1) ? InitConditional(strExpression) : InitStandard(strExpression)) : InitFull(strExpression));
+			bool initialised = false;
+			initialised = ((strExpression.IndexOf("public override void UpdateColumn(IBackingStore table, string strColumn)") != 0) ? ((strExpression.IndexOf('?') != -1) ? InitConditional(strExpression) : InitStandard(strExpression)) : InitFull(strExpression));
 			if (_table.Columns[_strColumn].ExtendedProperties.ContainsKey(DYNAMIC_COL_EXPRESSION))
 			{
 				_table.Columns[_strColumn].ExtendedProperties[DYNAMIC_COL_EXPRESSION] = strExpression;
@@ -110,7 +110,7 @@ namespace Graphing
 			{
 				_table.Columns[_strColumn].ExtendedProperties.Add(DYNAMIC_COL_EXPRESSION, strExpression);
 			}
-			return flag;
+			return initialised;
 		}
 
 		protected bool InitFull(string strExpression)
@@ -342,53 +342,53 @@ namespace Graphing
 
 		private string Parse(string strExpression)
 		{
-			int index = 0;
-			int index2 = 0;
-			string text;
-			System.Collections.Generic.List<string> list = new System.Collections.Generic.List<string>();
+			int openIndex = 0;
+			int closeIndex = 0;
+			string columnName;
+			System.Collections.Generic.List<string> dependentColumns = new System.Collections.Generic.List<string>();
 			StringBuilder stringBuilder = new StringBuilder();
-			char c = CultureInfo.CurrentCulture.TextInfo.ListSeparator[0];
-			char c2 = CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator[0];
+			char listSeparator = CultureInfo.CurrentCulture.TextInfo.ListSeparator[0];
+			char decimalSeparator = CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator[0];
 			for (int i = 0; i < strExpression.Length; i++)
 			{
 				switch (strExpression[i])
 				{
 				case '[':
 				{
-					index = i;
+					openIndex = i;
 					while (i < strExpression.Length)
 					{
 						if (strExpression[i] == ']')
 						{
-							index2 = i;
-							text = strExpression.Substring(index + 1, index2 - index - 1);
-							text = text.Trim('"');
-							int num = _table.Columns.IndexOf(text);
-							if (num >= 0)
+							closeIndex = i;
+							columnName = strExpression.Substring(openIndex + 1, closeIndex - openIndex - 1);
+							columnName = columnName.Trim('"');
+							int columnIndex = _table.Columns.IndexOf(columnName);
+							if (columnIndex >= 0)
 							{
-								if (list.IndexOf(text) < 0)
+								if (dependentColumns.IndexOf(columnName) < 0)
 								{
-									list.Add(text);
+									dependentColumns.Add(columnName);
 								}
 							}
 							else
 							{
-								_strErrors = string.Format(Resource.ErrorCalcNoSuchColumn_0, text);
+								_strErrors = string.Format(Resource.ErrorCalcNoSuchColumn_0, columnName);
 								return "";
 							}
-							if (_table.Columns[num].DataType == typeof(string))
+							if (_table.Columns[columnIndex].DataType == typeof(string))
 							{
-								stringBuilder.AppendFormat("row[{0}].ToString()", num);
+								stringBuilder.AppendFormat("row[{0}].ToString()", columnIndex);
 							}
 							else
 							{
-								stringBuilder.AppendFormat("Convert.ToDouble(row[{0}])", num);
+								stringBuilder.AppendFormat("Convert.ToDouble(row[{0}])", columnIndex);
 							}
 							break;
 						}
 						i++;
 					}
-					if (index <= index2)
+					if (openIndex <= closeIndex)
 					{
 						continue;
 					}
@@ -404,11 +404,11 @@ namespace Graphing
 				case '|':
 					break;
 				}
-				if (strExpression[i] == c2)
+				if (strExpression[i] == decimalSeparator)
 				{
 					stringBuilder.Append('.');
 				}
-				else if (strExpression[i] == c)
+				else if (strExpression[i] == listSeparator)
 				{
 					stringBuilder.Append(',');
 				}
@@ -418,9 +418,9 @@ namespace Graphing
 				}
 			}
 			strExpression = stringBuilder.ToString();
-			if (list.Count > 0)
+			if (dependentColumns.Count > 0)
 			{
-				_strDependentColumns = list.ToArray();
+				_strDependentColumns = dependentColumns.ToArray();
 			}
 			else
 			{
@@ -446,7 +446,7 @@ namespace Graphing
 			MIConnection mapInfo = new MIConnection();
 			int columnIndex = table.Columns.IndexOf(strColumn);
 			IColumnInfo columnInfo = table.Columns[columnIndex];
-			string text = (string)columnInfo.ExtendedProperties["strBaseColumn"];
+			string baseField = (string)columnInfo.ExtendedProperties["strBaseColumn"];
 			bool bSetNegative = (bool)columnInfo.ExtendedProperties["bSetNegative"];
 			string strSetNegative = (string)columnInfo.ExtendedProperties["strSetNegative"];
 			bool bMultNegitive = (bool)columnInfo.ExtendedProperties["bMultNegitive"];
@@ -466,16 +466,16 @@ namespace Graphing
 			if (bChangeType)
 			{
 				int errorCount;
-				ConvertField(table, text, strColumn, newType, strDateTimeFormat, progressCallback, out errorCount);
+				ConvertField(table, baseField, strColumn, newType, strDateTimeFormat, progressCallback, out errorCount);
 			}
-			PreProcessInputData(mapInfo, !bChangeType, text, strColumn, bSetNegative, strSetNegative, bMultNegitive, strMultNegative, bSetNonNumeric, strSetNonNumeric, bSetZeros, strSetZeros, bSetCustom, strSetCustomTable, strSetCustomField, strSetCustomReplace, strSetCustomReplaceWith, progressCallback);
+			PreProcessInputData(mapInfo, !bChangeType, baseField, strColumn, bSetNegative, strSetNegative, bMultNegitive, strMultNegative, bSetNonNumeric, strSetNonNumeric, bSetZeros, strSetZeros, bSetCustom, strSetCustomTable, strSetCustomField, strSetCustomReplace, strSetCustomReplaceWith, progressCallback);
 		}
 
 		protected void UpdateColumn(ITableStore table, string strColumn, IProgressCallback progressCallback)
 		{
 			int columnIndex = table.Columns.IndexOf(strColumn);
-			int num = 1;
-			int num2 = 0;
+			int progressStep = 1;
+			int rowNumber = 0;
 			if (progressCallback != null)
 			{
 				progressCallback.SetText(Resource.StatusUpdatingDynamicColumn);
@@ -484,10 +484,10 @@ namespace Graphing
 				{
 					return;
 				}
-				num = table.RowCount / 50;
-				if (num < 1)
+				progressStep = table.RowCount / 50;
+				if (progressStep < 1)
 				{
-					num = 1;
+					progressStep = 1;
 				}
 			}
 			if (table is ICachedTableStore && _strDependentColumns != null)
@@ -495,10 +495,10 @@ namespace Graphing
 				string[] strDependentColumns = _strDependentColumns;
 				foreach (string name in strDependentColumns)
 				{
-					int num3 = table.Columns.IndexOf(name);
-					if (num3 != -1)
+					int dependentIndex = table.Columns.IndexOf(name);
+					if (dependentIndex != -1)
 					{
-						((IDatabaseCacheProvider)(ICachedTableStore)table).Cache.SetColumnCacheWanted(num3);
+						((IDatabaseCacheProvider)(ICachedTableStore)table).Cache.SetColumnCacheWanted(dependentIndex);
 					}
 				}
 			}
@@ -506,15 +506,15 @@ namespace Graphing
 			foreach (IRowStore row in table.Rows)
 			{
 				row[columnIndex] = _expressionObj.Eval(row);
-				if (progressCallback != null && num2 % num == 0)
+				if (progressCallback != null && rowNumber % progressStep == 0)
 				{
-					progressCallback.StepTo(num2);
+					progressCallback.StepTo(rowNumber);
 					if (progressCallback.IsAborting)
 					{
 						break;
 					}
 				}
-				num2++;
+				rowNumber++;
 			}
 			_expressionObj.Finish();
 			if (progressCallback != null)
@@ -532,16 +532,16 @@ namespace Graphing
 
 		protected void PreProcessInputData(MIConnection mapInfo, bool initTargetFieldFromBase, string strBaseField, string strField, bool bSetNegative, string strSetNegative, bool bMultNegitive, string strMultNegative, bool bSetNonNumeric, string strSetNonNumeric, bool bSetZeros, string strSetZeros, bool bSetCustom, string strSetCustomTable, string strSetCustomField, string strSetCustomReplace, string strSetCustomReplaceWith, IProgressCallback progressCallback)
 		{
-			int columnIndex = _table.Columns.IndexOf(strBaseField);
-			int columnIndex2 = _table.Columns.IndexOf(strField);
+			int baseColumnIndex = _table.Columns.IndexOf(strBaseField);
+			int fieldColumnIndex = _table.Columns.IndexOf(strField);
 			double[] fieldValueArray;
 			if (initTargetFieldFromBase)
 			{
-				int num = 0;
+				int rowIndex = 0;
 				fieldValueArray = DataCalculations.GetFieldValueArray(_table, strBaseField, double.NaN);
 				foreach (IRowStore row in _table.Rows)
 				{
-					row[columnIndex2] = fieldValueArray[num++];
+					row[fieldColumnIndex] = fieldValueArray[rowIndex++];
 				}
 			}
 			else
@@ -588,20 +588,20 @@ namespace Graphing
 			}
 			if (bSetCustom)
 			{
-				string result2 = "_tempFieldMatch";
+				string queryTableName = "_tempFieldMatch";
 				string command = $"SELECT * FROM [{strSetCustomTable}] WHERE {strSetCustomField} = \"{(strField ?? string.Empty).Replace("\"", "\"\"")}\"";
-				if (mapInfo.CreateTableQuery(command, result2))
+				if (mapInfo.CreateTableQuery(command, queryTableName))
 				{
-					string[] tableFieldValueArray = mapInfo.GetTableFieldValueArray(result2, strSetCustomReplace);
-					string[] tableFieldValueArray2 = mapInfo.GetTableFieldValueArray(result2, strSetCustomReplaceWith);
-					for (int i = 0; i < tableFieldValueArray.Length; i++)
+					string[] replaceValues = mapInfo.GetTableFieldValueArray(queryTableName, strSetCustomReplace);
+					string[] replaceWithValues = mapInfo.GetTableFieldValueArray(queryTableName, strSetCustomReplaceWith);
+					for (int i = 0; i < replaceValues.Length; i++)
 					{
-						string testValue2 = tableFieldValueArray[i];
-						string replacementValue = tableFieldValueArray2[i];
-						DataCalculations.DataTableReplaceValue(_table, strField, testValue2, replacementValue, true);
+						string customTestValue = replaceValues[i];
+						string replacementValue = replaceWithValues[i];
+						DataCalculations.DataTableReplaceValue(_table, strField, customTestValue, replacementValue, true);
 					}
 				}
-				mapInfo.CloseTable(result2);
+				mapInfo.CloseTable(queryTableName);
 			}
 		}
 
@@ -626,15 +626,15 @@ namespace Graphing
 				{
 					((IDatabaseCacheProvider)(ICachedTableStore)table).Cache.SetColumnCacheWanted(columnIndex);
 				}
-				int num = table.Columns.IndexOf(newField);
-				if (num == -1)
+				int newColumnIndex = table.Columns.IndexOf(newField);
+				if (newColumnIndex == -1)
 				{
 					table.Columns.Add(newField, newType);
-					num = table.Columns.IndexOf(newField);
+					newColumnIndex = table.Columns.IndexOf(newField);
 				}
 				if (newType == typeof(DateTime))
 				{
-					bool flag = dateTimeFomat.IndexOfAny(new char[4]
+					bool timeOnly = dateTimeFomat.IndexOfAny(new char[4]
 					{
 						'M',
 						'y',
@@ -645,15 +645,15 @@ namespace Graphing
 					{
 						try
 						{
-							DateTime result2;
+							DateTime parsedDate;
 							string value = row[columnIndex].ToString();
-							if (DateTime.TryParseExact(value, dateTimeFomat, CultureInfo.InvariantCulture, DateTimeStyles.AllowInnerWhite | DateTimeStyles.AllowLeadingWhite | DateTimeStyles.AllowTrailingWhite | DateTimeStyles.AssumeLocal, out result2) || DateTime.TryParseExact("0" + value.TrimStart(' '), dateTimeFomat, CultureInfo.InvariantCulture, DateTimeStyles.AllowInnerWhite | DateTimeStyles.AllowLeadingWhite | DateTimeStyles.AllowTrailingWhite | DateTimeStyles.AssumeLocal, out result2) || DateTime.TryParseExact("00" + value.TrimStart(' '), dateTimeFomat, CultureInfo.InvariantCulture, DateTimeStyles.AllowInnerWhite | DateTimeStyles.AllowLeadingWhite | DateTimeStyles.AllowTrailingWhite | DateTimeStyles.AssumeLocal, out result2) || DateTime.TryParseExact("000" + value.TrimStart(' '), dateTimeFomat, CultureInfo.InvariantCulture, DateTimeStyles.AllowInnerWhite | DateTimeStyles.AllowLeadingWhite | DateTimeStyles.AllowTrailingWhite | DateTimeStyles.AssumeLocal, out result2))
+							if (DateTime.TryParseExact(value, dateTimeFomat, CultureInfo.InvariantCulture, DateTimeStyles.AllowInnerWhite | DateTimeStyles.AllowLeadingWhite | DateTimeStyles.AllowTrailingWhite | DateTimeStyles.AssumeLocal, out parsedDate) || DateTime.TryParseExact("0" + value.TrimStart(' '), dateTimeFomat, CultureInfo.InvariantCulture, DateTimeStyles.AllowInnerWhite | DateTimeStyles.AllowLeadingWhite | DateTimeStyles.AllowTrailingWhite | DateTimeStyles.AssumeLocal, out parsedDate) || DateTime.TryParseExact("00" + value.TrimStart(' '), dateTimeFomat, CultureInfo.InvariantCulture, DateTimeStyles.AllowInnerWhite | DateTimeStyles.AllowLeadingWhite | DateTimeStyles.AllowTrailingWhite | DateTimeStyles.AssumeLocal, out parsedDate) || DateTime.TryParseExact("000" + value.TrimStart(' '), dateTimeFomat, CultureInfo.InvariantCulture, DateTimeStyles.AllowInnerWhite | DateTimeStyles.AllowLeadingWhite | DateTimeStyles.AllowTrailingWhite | DateTimeStyles.AssumeLocal, out parsedDate))
 							{
-								if (flag)
+								if (timeOnly)
 								{
-									result2 = new DateTime(1901, 1, 1, result2.Hour, result2.Minute, result2.Second, result2.Millisecond);
+									parsedDate = new DateTime(1901, 1, 1, parsedDate.Hour, parsedDate.Minute, parsedDate.Second, parsedDate.Millisecond);
 								}
-								row[num] = result2;
+								row[newColumnIndex] = parsedDate;
 							}
 							else
 							{
@@ -681,9 +681,9 @@ namespace Graphing
 					{
 						try
 						{
-							object value2 = row2[columnIndex];
-							object value3 = Convert.ChangeType(value2, newType);
-							row2[num] = value3;
+							object baseValue = row2[columnIndex];
+							object convertedValue = Convert.ChangeType(baseValue, newType);
+							row2[newColumnIndex] = convertedValue;
 						}
 						catch
 						{
