@@ -526,8 +526,7 @@ namespace Graphing
 		public static string CreateDllPath(string dllFile)
 		{
 			string dirName = Path.GetDirectoryName(System.Windows.Forms.Application.ExecutablePath);
-			string result = Path.Combine(dirName, dllFile);
-			return result;
+			return Path.Combine(dirName, dllFile);
 		}
 
 		protected void PreProcessInputData(MIConnection mapInfo, bool initTargetFieldFromBase, string strBaseField, string strField, bool bSetNegative, string strSetNegative, bool bMultNegitive, string strMultNegative, bool bSetNonNumeric, string strSetNonNumeric, bool bSetZeros, string strSetZeros, bool bSetCustom, string strSetCustomTable, string strSetCustomField, string strSetCustomReplace, string strSetCustomReplaceWith, IProgressCallback progressCallback)
