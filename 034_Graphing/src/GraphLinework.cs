@@ -658,7 +658,7 @@ namespace Graphing {
                             }
                         }
                         if ((this.LabelTable != null) && (!this.IsAborting)) {
-                            int num = 0;
+                            int labelIndex = 0;
                             bool hasRotation = this.LabelTable.Columns.IndexOf("rotation") >= 0;
                             // Old meshes are disposed before new ones are made. Without this,
                             // every rebuild would leak device memory.
@@ -673,7 +673,7 @@ namespace Graphing {
                             this._textMeshs = new Mesh[this.LabelCount];
                             this._textLocations = new TextLocation[this.LabelCount];
                             foreach (DataRow row in this.LabelTable.Rows) {
-                                // A label row that fails to convert is skipped. num advances only
+                                // A label row that fails to convert is skipped. labelIndex advances only
                                 // on success, so the last slots stay empty, and RenderText's catch
                                 // absorbs those slots.
                                 try {
@@ -682,7 +682,7 @@ namespace Graphing {
                                     // Mesh.CreateText takes a deviation of 0.01 and an extrusion
                                     // depth of 0.1 in font units. The label size is applied later
                                     // through the world matrix.
-                                    this._textMeshs[num] = Mesh.CreateText(this._graphDisplay.DrawArgs._device, this._labelFont, row["text"].ToString(), 0.01f, 0.1f);
+                                    this._textMeshs[labelIndex] = Mesh.CreateText(this._graphDisplay.DrawArgs._device, this._labelFont, row["text"].ToString(), 0.01f, 0.1f);
                                     temp.x = (float)x;
                                     temp.y = (float)y;
                                     temp.z = (float)z;
@@ -699,13 +699,13 @@ namespace Graphing {
                                     else {
                                         temp.angle = 0.0f;
                                     }
-                                    this._textLocations[num] = temp;
-                                    num++;
+                                    this._textLocations[labelIndex] = temp;
+                                    labelIndex++;
                                 }
                                 catch {
-                                    if (this._textMeshs[num] != null) {
-                                        this._textMeshs[num].Dispose();
-                                        this._textMeshs[num] = null;
+                                    if (this._textMeshs[labelIndex] != null) {
+                                        this._textMeshs[labelIndex].Dispose();
+                                        this._textMeshs[labelIndex] = null;
                                     }
                                 }
                             }
@@ -766,7 +766,7 @@ namespace Graphing {
                             }
                         }
                         if ((this.LabelTable != null) && (!this.IsAborting)) {
-                            int num = 0;
+                            int labelIndex = 0;
                             bool hasRotation = this.LabelTable.Columns.IndexOf("rotation") >= 0;
                             if (this._textMeshs != null) {
                                 for (int j = 0; j < this._textMeshs.Length; j++) {
@@ -781,7 +781,7 @@ namespace Graphing {
                             foreach (DataRow row in this.LabelTable.Rows) {
                                 TextLocation temp = new TextLocation();
                                 this.RowPointXYZ(row, row.Table.ChildRelations[0], out x, out y, out z, out color);
-                                this._textMeshs[num] = Mesh.CreateText(this._graphDisplay.DrawArgs._device, this._labelFont, row["text"].ToString(), 0.01f, 0.1f);
+                                this._textMeshs[labelIndex] = Mesh.CreateText(this._graphDisplay.DrawArgs._device, this._labelFont, row["text"].ToString(), 0.01f, 0.1f);
                                 temp.x = (float)x;
                                 temp.y = (float)y;
                                 temp.z = (float)z;
@@ -793,8 +793,8 @@ namespace Graphing {
                                 else {
                                     temp.angle = 0.0f;
                                 }
-                                this._textLocations[num] = temp;
-                                num++;
+                                this._textLocations[labelIndex] = temp;
+                                labelIndex++;
                             }
                         }
 

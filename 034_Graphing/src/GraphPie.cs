@@ -604,7 +604,7 @@ namespace Graphing
 			int vertexCount;
 			Vector3 vector = new Vector3();
 			PositionColored point;
-			Vector2[] array;
+			Vector2[] slicePolygon;
 			bool contains;
 			Matrix worldViewProjection = Display.WorldViewProjection;
 
@@ -626,7 +626,7 @@ namespace Graphing
 
 					// One extra entry repeats the first projected vertex, closing the polygon for
 					// the point-in-polygon test.
-					array = new Vector2[vertexCount+1];
+					slicePolygon = new Vector2[vertexCount+1];
 
 					for (int j = 0; j < vertexCount; ++j)
 					{
@@ -638,10 +638,10 @@ namespace Graphing
 
 						vector = Vector3.Project(vector, vp.X, vp.Y, vp.Width, vp.Height, vp.MinZ, vp.MaxZ, worldViewProjection);
 
-						array[j] = new Vector2(vector.X, vector.Y);
+						slicePolygon[j] = new Vector2(vector.X, vector.Y);
 						if ( j == 0 )
 						{
-							array[vertexCount] = new Vector2(vector.X, vector.Y);
+							slicePolygon[vertexCount] = new Vector2(vector.X, vector.Y);
 						}
 
 						// A slice is picked outright when every projected vertex lies inside the
@@ -653,10 +653,10 @@ namespace Graphing
 					// by all four band corners.
 					if ( !contains )
 					{
-						contains = GraphDisplay.PointInPolygon( vertexCount+1, array, rectInScreenCoords.Left, rectInScreenCoords.Top );
-						contains &= GraphDisplay.PointInPolygon( vertexCount+1, array, rectInScreenCoords.Left, rectInScreenCoords.Bottom );
-						contains &= GraphDisplay.PointInPolygon( vertexCount+1, array, rectInScreenCoords.Right, rectInScreenCoords.Top );
-						contains &= GraphDisplay.PointInPolygon( vertexCount+1, array, rectInScreenCoords.Right, rectInScreenCoords.Bottom );
+						contains = GraphDisplay.PointInPolygon( vertexCount+1, slicePolygon, rectInScreenCoords.Left, rectInScreenCoords.Top );
+						contains &= GraphDisplay.PointInPolygon( vertexCount+1, slicePolygon, rectInScreenCoords.Left, rectInScreenCoords.Bottom );
+						contains &= GraphDisplay.PointInPolygon( vertexCount+1, slicePolygon, rectInScreenCoords.Right, rectInScreenCoords.Top );
+						contains &= GraphDisplay.PointInPolygon( vertexCount+1, slicePolygon, rectInScreenCoords.Right, rectInScreenCoords.Bottom );
 					}
 
 					if (contains)

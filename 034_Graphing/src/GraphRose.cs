@@ -41,19 +41,19 @@ namespace Graphing
             get { return base.BinSize; }
             set
             {
-                float value2 = value;
+                float binSize = value;
                 // The bin size is clamped to the range 1 to 360 degrees. When the data is not
                 // scaled, this keeps the derived bin count between 1 and 360.
-                if (value2 < 1.0f)
-                    value2 = 1.0f;
-                else if (value2 > 360.0f)
-                    value2 = 360.0f;
+                if (binSize < 1.0f)
+                    binSize = 1.0f;
+                else if (binSize > 360.0f)
+                    binSize = 360.0f;
 
                 if (!_scaleData)
                 {
-                    _numBins = (int)(360.0f / value2);
+                    _numBins = (int)(360.0f / binSize);
                 }
-                base.BinSize = value2;
+                base.BinSize = binSize;
             }
         }
 

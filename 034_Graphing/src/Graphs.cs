@@ -194,7 +194,7 @@ namespace Graphing
         }
         public int RemoveGraphType(Type type)
         {
-            int num = 0;
+            int removedCount = 0;
             // Walks backwards so RemoveAt does not shift the charts that are still to be checked.
             for (int i = (this.Count - 1); i >= 0; i--)
             {
@@ -203,11 +203,11 @@ namespace Graphing
                     if (this[i] is IDisposable)
                         ((IDisposable)this[i]).Dispose();
                     this.RemoveAt(i);
-                    num++;
+                    removedCount++;
                 }
             }
 
-            return num;
+            return removedCount;
         }
         /// <summary>
         /// Gets all graphs of type given type
