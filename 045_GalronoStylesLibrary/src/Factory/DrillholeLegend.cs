@@ -222,7 +222,7 @@ namespace Galrono.StylesLibrary.Factory
         /// <returns>DataTable</returns>
         private DataTable CreateEmptyColourTable(string name)
         {
-            DataTable colourTable = new DataTable(name) { Columns = 
+            return new DataTable(name) { Columns = 
                                                         { {LUTCOL_ID, typeof(string)},
                                                             {LUTCOL_NUMERIC_FROM, typeof(double)},
                                                             {LUTCOL_NUMERIC_TO, typeof(double)},                                         
@@ -233,8 +233,6 @@ namespace Galrono.StylesLibrary.Factory
                                                             {LUTCOL_PENSTYLE, typeof(int)},
                                                             {LUTCOL_PENPATTERN, typeof(double)},
                                                             {LUTCOL_PENCOLOR, typeof(int)}}};
-
-            return colourTable;
         }
         
         private int BGRToRGB(int color)

@@ -90,8 +90,7 @@ namespace Galrono.StylesLibrary.Factory
 
 		internal static string[] ParseLine(string line)
 		{
-			var s = line.Split(new[] { "[$]" }, StringSplitOptions.None);
-			return s;
+			return line.Split(new[] { "[$]" }, StringSplitOptions.None);
 		}
 
 	}

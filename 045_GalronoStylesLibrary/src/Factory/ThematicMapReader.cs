@@ -139,25 +139,25 @@ namespace Galrono.StylesLibrary.Factory
                                             styleValue.StyleName = valuesList[0];
                                         }
                                     }
-                                    else if ((valuesList[i] as string).StartsWith("(") && (valuesList[i] as string).EndsWith(")"))
+                                    else if (valuesList[i].StartsWith("(") && valuesList[i].EndsWith(")"))
                                     {
                                         if (string.Compare(valuesList[i - 1], "brush", true) == 0)
                                         {
-                                            styleValue.Brush = valuesList[i] as string;
+                                            styleValue.Brush = valuesList[i];
                                         }
 
                                         if (string.Compare(valuesList[i - 1], "pen", true) == 0)
                                         {
-                                            styleValue.Pen = valuesList[i] as string;
+                                            styleValue.Pen = valuesList[i];
                                         }
 
                                         if (string.Compare(valuesList[i - 1], "line", true) == 0)
                                         {
-                                            styleValue.Line = valuesList[i] as string;
+                                            styleValue.Line = valuesList[i];
                                         }
                                         if (string.Compare(valuesList[i - 1], "symbol", true) == 0)
                                         {
-                                            styleValue.Symbol = valuesList[i] as string;
+                                            styleValue.Symbol = valuesList[i];
                                         }
                                     }
                                 }
