@@ -787,11 +787,10 @@ namespace Galrono.StructureSymbols
             double sinTheta = System.Math.Sin(theta);
             double cosTheta = System.Math.Cos(theta);
             double dlen, XC, YC, XX, YY, X1, Y1;
-            int struct1 = structType;
             // The cases are Discover codes, not symbol codes. They pick how far along the dip
             // direction the label sits: 0.5, 1.2 or 1.5 symbol lengths. Unlisted codes put it on
             // the symbol centre.
-            switch (struct1)
+            switch (structType)
             {
                 case 1:
                 case 2:
@@ -947,12 +946,11 @@ namespace Galrono.StructureSymbols
         public static bool PlotDipForStruct(int asciiCode)
         {
             bool bPlotDip = true;
-            int struct1 = asciiCode;
             // The ranges only split the switch. Listed codes plot no dip; all others, Unknown
             // included, return true.
-            if (struct1 <= 87)
+            if (asciiCode <= 87)
             {
-                switch (struct1)
+                switch (asciiCode)
                 {
                     case 71:
                     case 79:
@@ -962,9 +960,9 @@ namespace Galrono.StructureSymbols
                         break;
                 }
             }
-            else if (struct1 <= 132)
+            else if (asciiCode <= 132)
             {
-                switch (struct1)
+                switch (asciiCode)
                 {
                     case 96:
                     case 97:
@@ -987,7 +985,7 @@ namespace Galrono.StructureSymbols
             }
             else
             {
-                switch (struct1)
+                switch (asciiCode)
                 {
                     case 140:
                     case 142:
