@@ -1564,7 +1564,7 @@ namespace Galrono.StructureSymbols
 
                     // A row is drawn only when the code maps to a symbol and the azimuth is valid;
                     // a bad dip blocks the row only when the symbol plots a dip.
-                    bool processSymbol = !((int)symbolChar == 0 || (!dipValid && plotDip == true || !azmValid));
+                    bool processSymbol = !(symbolChar == SymbolAsciiCode.Unknown || (!dipValid && plotDip == true || !azmValid));
 
                     // Warnings are counted even for rows that are still drawn, so a bad dip on a
                     // symbol without a dip label is reported and drawn anyway.
@@ -1578,7 +1578,7 @@ namespace Galrono.StructureSymbols
                         numAzmWarning++;
                     }
 
-                    if ((int)symbolChar == 0)
+                    if (symbolChar == SymbolAsciiCode.Unknown)
                     {
                         numStructWarning++;
                     }
