@@ -1799,7 +1799,7 @@ namespace Galrono.StructureSymbols
         private void WarnUserInvalidData(int dipWarningCount, int azmWarningCount, int structWarningCount)
         {
             StringBuilder sb = new StringBuilder();
-            bool needLasStop = false;
+            bool needsNewLine = false;
             bool needsWarningDialog = false;
 
             // The header is always written, but the event fires only when at least one count is
@@ -1812,32 +1812,32 @@ namespace Galrono.StructureSymbols
             if (dipWarningCount > 0)
             {
                 sb.Append(string.Format("{0} invalid dip(s)", dipWarningCount));
-                needLasStop = true;
+                needsNewLine = true;
                 needsWarningDialog = true;
             }
 
             if (azmWarningCount > 0)
             {
-                if (needLasStop)
+                if (needsNewLine)
                 {
                     sb.Append(Environment.NewLine);
                 }
 
                 sb.Append(string.Format("{0} invalid azimuth(s)", azmWarningCount));
-                needLasStop = true;
+                needsNewLine = true;
                 needsWarningDialog = true;
             }
 
             if (structWarningCount > 0)
             {
-                if (needLasStop)
+                if (needsNewLine)
                 {
                     sb.Append(Environment.NewLine);
                 }
 
                 sb.Append(string.Format("{0} invalid struct code(s)", structWarningCount));
 
-                needLasStop = false;
+                needsNewLine = false;
                 needsWarningDialog = true;
             }
             
