@@ -132,22 +132,22 @@ namespace Galrono.UsageModel.Utilities
         public static string GetUserGUID()
         {
             string guid;
-            object obj = null;
+            object storedGuid = null;
 
             RegistryKey key = Registry.CurrentUser.OpenSubKey(Settings.Default.USER_GUID_REG_KEY, true);
 
             //Write a GUID to the registry for the current user 
             string path = Settings.Default.USER_GUID_REG_VALUE;
            
-            obj = key.GetValue(path);
+            storedGuid = key.GetValue(path);
 
-            if (obj == null)
+            if (storedGuid == null)
             {       
                 //write a new guid
-                obj = Guid.NewGuid().ToString();            
-                key.SetValue(path, obj);
+                storedGuid = Guid.NewGuid().ToString();            
+                key.SetValue(path, storedGuid);
             }
-            guid = obj.ToString();
+            guid = storedGuid.ToString();
             
             return guid;
         }
