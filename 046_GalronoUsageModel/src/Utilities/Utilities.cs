@@ -37,15 +37,12 @@ namespace Galrono.UsageModel.Utilities
         public static int GetUsagePeriod(int offsetMonths)
         {
             string sMonth;
-            int usagePeriod;
 
             DateTime dtNow = DateTime.Now;
 
             sMonth = dtNow.AddMonths(offsetMonths).ToString("yyMM");
 
-            usagePeriod = int.Parse(sMonth);
-
-            return usagePeriod;
+            return int.Parse(sMonth);
         }
 
         public static Report CreateReport(ClientReport rep, string sid)
@@ -65,12 +62,9 @@ namespace Galrono.UsageModel.Utilities
 
         public static string GetDiscoverVersion()
         {
-            string discoverVersion = null;
-
             // Gives "0" when the key exists without the value, and null when the key path is
             // missing.
-            discoverVersion = (string)Registry.GetValue(Settings.Default.DISCOVER_HKLM_BASE, Constants.VERSION_KEY, "0");
-            return discoverVersion;
+            return (string)Registry.GetValue(Settings.Default.DISCOVER_HKLM_BASE, Constants.VERSION_KEY, "0");
         }
 
         
