@@ -85,9 +85,7 @@ namespace Graphing
 			if (Application.OpenForms.Count > 0)
 				Owner = Application.OpenForms[0];
 
-			DialogResult dr = MessageBox.Show(Owner, message, Application.ProductName, buttons);
-
-			return dr;
+			return MessageBox.Show(Owner, message, Application.ProductName, buttons);
 		}
 	}
 }

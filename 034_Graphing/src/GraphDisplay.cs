@@ -3480,8 +3480,7 @@ namespace Graphing
         {
             // The rectangle is one pixel wider on the left than the panel, so the Y axis line lies
             // just outside the rendered scene.
-            RectangleF axisrect = new RectangleF(_panel3D.Left - 1, _panel3D.Top, _panel3D.Width+1,  _panel3D.Height);
-            return axisrect;
+            return new RectangleF(_panel3D.Left - 1, _panel3D.Top, _panel3D.Width+1,  _panel3D.Height);
         }
         /// <summary>
         /// Determines whether the point defined by (x,y) lies in a polygon of "npoint" 

@@ -219,8 +219,7 @@ namespace Graphing {
         /// </summary>
         public int VertexCount {
             get {
-                int count = this.LineCount * 2 + this.PolygonAllPointCount + this.PolygonCount;
-                return count;
+                return this.LineCount * 2 + this.PolygonAllPointCount + this.PolygonCount;
             }
         }
 

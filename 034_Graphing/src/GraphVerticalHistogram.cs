@@ -161,8 +161,7 @@ namespace Graphing
                     break;
             }
 
-            object v = base.GetProperty(strProperty);
-            return v;
+            return base.GetProperty(strProperty);
         }
 
         /// <summary>
