@@ -518,9 +518,8 @@ namespace Graphing
         {
             float x, y, z;
             float fx, fy, fz;
-            // halfSizeX holds the full column spacing, and halfSizeX2 holds half the bar width.
-            float halfSizeX = _fSpacing * _scaleX;
-            float halfSizeX2 = _fHalfSize * _scaleX;
+            float columnSpacingX = _fSpacing * _scaleX;
+            float halfBarWidthX = _fHalfSize * _scaleX;
             Galrono.Graph.PointData.GroupPointData pointData;
             int iFound = 0;
             double binSize = BinSize;
@@ -556,7 +555,7 @@ namespace Graphing
                     x = GetHistogramIndex(pointData, binSize, numericBins);
 
                     // Calculate x position
-                    x = x * halfSizeX + _offsetX;
+                    x = x * columnSpacingX + _offsetX;
 
                     if (x >= min.X && x <= max.X && y >= min.Y && y <= max.Y)
                     {
@@ -582,7 +581,7 @@ namespace Graphing
                     x = GetHistogramIndex(pointData, binSize, numericBins);
 
                     // Calculate x position
-                    x = x * halfSizeX + _offsetX;
+                    x = x * columnSpacingX + _offsetX;
 
                     if (x >= min.X && x <= max.X && y >= min.Y && y <= max.Y)
                     {
@@ -617,13 +616,13 @@ namespace Graphing
                     fx = GetHistogramIndex(pointData, binSize, numericBins);
 
                     // Calculate x position
-                    x = fx * halfSizeX + _offsetX;
+                    x = fx * columnSpacingX + _offsetX;
 
                     // The rectangle spans the bar width from the baseline to the bar top. A hit
                     // needs both drag corners inside it, meaning the drag box lies within one bar.
-                    r.X = (float) (x - halfSizeX2);
+                    r.X = (float) (x - halfBarWidthX);
                     r.Y = (float) (_offsetY);
-                    r.Width = (float) (x + halfSizeX2 - r.X);
+                    r.Width = (float) (x + halfBarWidthX - r.X);
                     r.Height = (float) (y - r.Y);
 
                     if (r.Contains(min.X, min.Y) && r.Contains(max.X, max.Y))
