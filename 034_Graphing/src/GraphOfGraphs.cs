@@ -568,7 +568,7 @@ namespace Graphing
 
             bool hasZData = false;
             double newOffsetX = 0, newOffsetY = 0, newOffsetZ = 0;
-            double parentMinX, parentMaxX;
+            double extentX, extentY;
             double scaleX = 1, scaleY = 1;
             #endregion
             for (int i = 0; i < _graphs.Count; i++)
@@ -685,23 +685,21 @@ namespace Graphing
                                     minY -= .5f;
                                 }
                             }
-                            // Despite the names, these hold the X and Y extents of the child's
-                            // data.
-                            parentMinX = maxX - minX;
-                            parentMaxX = maxY - minY;
+                            extentX = maxX - minX;
+                            extentY = maxY - minY;
 
                             if ((graph.DrawingHints & Graph.DrawHintFlags.FixedAspect) == Graph.DrawHintFlags.FixedAspect)
                             {
                                 // With fixed aspect, both axes are fitted to the width. For
                                 // example, extents of 10 and 5 with width 200 give scales of 20
                                 // and 40.
-                                scaleX = (1 / (parentMinX) * _subGraphSize.Width);
-                                scaleY = (1 / (parentMaxX) * _subGraphSize.Width);
+                                scaleX = (1 / (extentX) * _subGraphSize.Width);
+                                scaleY = (1 / (extentY) * _subGraphSize.Width);
                             }
                             else
                             {
-                                scaleX = (1 / (parentMinX) * _subGraphSize.Width);
-                                scaleY = (1 / (parentMaxX) * _subGraphSize.Height);
+                                scaleX = (1 / (extentX) * _subGraphSize.Width);
+                                scaleY = (1 / (extentY) * _subGraphSize.Height);
                             }
                             minX *= scaleX;
                             minY *= scaleY;
@@ -709,13 +707,13 @@ namespace Graphing
                             maxX *= scaleX;
                             maxY *= scaleY;
 
-                            parentMinX *= scaleX;
-                            parentMaxX *= scaleY;
+                            extentX *= scaleX;
+                            extentY *= scaleY;
 
                             // This centres the scaled data on the parent position. For example, a
                             // scaled X from 0 to 200 at parent 250 gives an offset of 150.
-                            newOffsetX -= minX + (parentMinX / 2);
-                            newOffsetY -= minY + (parentMaxX / 2);
+                            newOffsetX -= minX + (extentX / 2);
+                            newOffsetY -= minY + (extentY / 2);
 
                             if (hasZData)
                             {
