@@ -215,7 +215,7 @@ namespace Graphing
             List<GroupPointData> dataGroupList = new List<GroupPointData>();
 
 			float[] xCoordsOuter, xCoordsInner, zCoords1;
-			float cellXOuterVal1, cellXOuterVal2, cellYInnerVal1, cellYInnerVal2, cellYInnerValSel;
+			float cellXOuterVal1, cellXOuterVal2, cellYInnerVal1, cellYInnerVal2, cellXSelectionEnd;
             int nVertexCount = 0;
             int vertexcount = 0;
 
@@ -254,15 +254,13 @@ namespace Graphing
                         if ( groupInnerData.GroupPoints is AoristicPoints )
                         {
                             AoristicPoints aoristicPoints = (AoristicPoints) groupInnerData.GroupPoints;
-                            // Despite the name, this value is an X position: the right edge of the
-                            // selection strip.
-                            cellYInnerValSel = cellXOuterVal1 + currentOuterWidth * ( (float) aoristicPoints.AoristicSelectionWeight / (float) aoristicPoints.AoristicWeight );
+                            cellXSelectionEnd = cellXOuterVal1 + currentOuterWidth * ( (float) aoristicPoints.AoristicSelectionWeight / (float) aoristicPoints.AoristicWeight );
                         }
                         else
-	                        cellYInnerValSel = cellXOuterVal1 + currentOuterWidth * ( (float) groupInnerData.GroupPoints.Selected.Count / (float) groupInnerData.GroupPoints.Count );
+	                        cellXSelectionEnd = cellXOuterVal1 + currentOuterWidth * ( (float) groupInnerData.GroupPoints.Selected.Count / (float) groupInnerData.GroupPoints.Count );
 
 						ComputeCellCoords( cellXOuterVal1,
-			                          cellYInnerValSel,
+			                          cellXSelectionEnd,
 			                          cellYInnerVal1,
 			                          cellYInnerVal2,
 			                          out xCoordsOuter,
