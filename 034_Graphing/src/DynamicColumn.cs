@@ -130,10 +130,10 @@ namespace Graphing
 			compilerParameters.ReferencedAssemblies.Add(CreateDllPath("Galrono.Graph.dll"));
 			compilerParameters.ReferencedAssemblies.Add(CreateDllPath("Galrono.Core.dll"));
 			compilerParameters.ReferencedAssemblies.Add(CreateDllPath(AppDomain.CurrentDomain.FriendlyName));
-			string value = "using System; using System.Data; using Graphing; using Galrono;public class DynamicCalcInstance:Graphing.DynamicCalc {public DynamicCalcInstance(){}" + strExpression + "}";
+			string source = "using System; using System.Data; using Graphing; using Galrono;public class DynamicCalcInstance:Graphing.DynamicCalc {public DynamicCalcInstance(){}" + strExpression + "}";
 			CompilerResults compilerResults = cSharpCodeProvider.CompileAssemblyFromSource(compilerParameters, new string[1]
 			{
-				value
+				source
 			});
 			foreach (CompilerError error in compilerResults.Errors)
 			{
@@ -178,25 +178,25 @@ namespace Graphing
 		{
 			CSharpCodeProvider cSharpCodeProvider = new CSharpCodeProvider();
 			CompilerParameters compilerParameters = new CompilerParameters();
-			string[] array = strExpression.Split('?', '|');
+			string[] parts = strExpression.Split('?', '|');
 			_strErrors = "";
 			_strExpression = strExpression;
-			if (array.Length != 3)
+			if (parts.Length != 3)
 			{
 				return false;
 			}
-			array[0] = Parse(array[0]);
-			array[1] = Parse(array[1]);
-			array[2] = Parse(array[2]);
-			if (array[0].Length == 0)
+			parts[0] = Parse(parts[0]);
+			parts[1] = Parse(parts[1]);
+			parts[2] = Parse(parts[2]);
+			if (parts[0].Length == 0)
 			{
 				return false;
 			}
-			if (array[1].Length == 0)
+			if (parts[1].Length == 0)
 			{
 				return false;
 			}
-			if (array[2].Length == 0)
+			if (parts[2].Length == 0)
 			{
 				return false;
 			}
@@ -208,10 +208,10 @@ namespace Graphing
 			compilerParameters.ReferencedAssemblies.Add(CreateDllPath("Galrono.Graph.dll"));
 			compilerParameters.ReferencedAssemblies.Add(CreateDllPath("Galrono.Core.dll"));
 			compilerParameters.ReferencedAssemblies.Add(CreateDllPath(AppDomain.CurrentDomain.FriendlyName));
-			string value = "using System; using System.Data; using Graphing; using Galrono; using Galrono.Graph.PointData;public class DynamicCalcInstance:Graphing.DynamicCalc {public DynamicCalcInstance(){}public override double Eval(IRowStore row){try {if (" + array[0] + ") return (" + array[1] + ");else return (" + array[2] + ");} catch { return double.NaN; }}}";
+			string source = "using System; using System.Data; using Graphing; using Galrono; using Galrono.Graph.PointData;public class DynamicCalcInstance:Graphing.DynamicCalc {public DynamicCalcInstance(){}public override double Eval(IRowStore row){try {if (" + parts[0] + ") return (" + parts[1] + ");else return (" + parts[2] + ");} catch { return double.NaN; }}}";
 			CompilerResults compilerResults = cSharpCodeProvider.CompileAssemblyFromSource(compilerParameters, new string[1]
 			{
-				value
+				source
 			});
 			foreach (CompilerError error in compilerResults.Errors)
 			{
@@ -271,10 +271,10 @@ namespace Graphing
 			compilerParameters.ReferencedAssemblies.Add(CreateDllPath("Galrono.Graph.dll"));
 			compilerParameters.ReferencedAssemblies.Add(CreateDllPath("Galrono.Core.dll"));
 			compilerParameters.ReferencedAssemblies.Add(CreateDllPath(AppDomain.CurrentDomain.FriendlyName));
-			string value = "using System; using System.Data; using Graphing; using Galrono; using Galrono.Graph.PointData;public class DynamicCalcInstance:Graphing.DynamicCalc {public DynamicCalcInstance(){}public override double Eval(IRowStore row){try {return (" + strExpression + ");} catch { return double.NaN; }}}";
+			string source = "using System; using System.Data; using Graphing; using Galrono; using Galrono.Graph.PointData;public class DynamicCalcInstance:Graphing.DynamicCalc {public DynamicCalcInstance(){}public override double Eval(IRowStore row){try {return (" + strExpression + ");} catch { return double.NaN; }}}";
 			CompilerResults compilerResults = cSharpCodeProvider.CompileAssemblyFromSource(compilerParameters, new string[1]
 			{
-				value
+				source
 			});
 			foreach (CompilerError error in compilerResults.Errors)
 			{
