@@ -498,7 +498,7 @@ namespace Graphing
 					int dependentIndex = table.Columns.IndexOf(name);
 					if (dependentIndex != -1)
 					{
-						((IDatabaseCacheProvider)(ICachedTableStore)table).Cache.SetColumnCacheWanted(dependentIndex);
+						((ICachedTableStore)table).Cache.SetColumnCacheWanted(dependentIndex);
 					}
 				}
 			}
@@ -623,7 +623,7 @@ namespace Graphing
 				}
 				if (table is ICachedTableStore)
 				{
-					((IDatabaseCacheProvider)(ICachedTableStore)table).Cache.SetColumnCacheWanted(columnIndex);
+					((ICachedTableStore)table).Cache.SetColumnCacheWanted(columnIndex);
 				}
 				int newColumnIndex = table.Columns.IndexOf(newField);
 				if (newColumnIndex == -1)
