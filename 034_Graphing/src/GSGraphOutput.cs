@@ -28,7 +28,7 @@ namespace Graphing
             set
             {
                 // Colours are forced opaque, and the same value is passed on to the next stream.
-                _penColor = Color.FromArgb((int)255, value);
+                _penColor = Color.FromArgb(255, value);
                 if (_nextGS != null) { _nextGS.PenColor = _penColor; }
             }
         }
@@ -40,7 +40,7 @@ namespace Graphing
             }
             set
             {
-                _symbolColor = Color.FromArgb((int)255, value);
+                _symbolColor = Color.FromArgb(255, value);
                 if (_nextGS != null) { _nextGS.SymbolColor = _symbolColor; }
             }
         }
@@ -53,7 +53,7 @@ namespace Graphing
             }
             set
             {
-                _fillForeground = Color.FromArgb((int)255, value);
+                _fillForeground = Color.FromArgb(255, value);
                 if (_nextGS != null) { _nextGS.FillForegroundColor = _fillForeground; }
             }
         }
@@ -65,7 +65,7 @@ namespace Graphing
             }
             set
             {
-                _fillBackground = Color.FromArgb((int)255, value);
+                _fillBackground = Color.FromArgb(255, value);
                 if (_nextGS != null) { _nextGS.FillBackgroundColor = _fillBackground; }
             }
         }
@@ -78,7 +78,7 @@ namespace Graphing
             }
             set
             {
-                _fontForeColor = Color.FromArgb((int)255, value);
+                _fontForeColor = Color.FromArgb(255, value);
                 if (_nextGS != null) { _nextGS.FontForegroundColor = _fontForeColor; }
             }
         }
@@ -91,7 +91,7 @@ namespace Graphing
             }
             set
             {
-                _fontBackColor = Color.FromArgb((int)255, value);
+                _fontBackColor = Color.FromArgb(255, value);
                 if (_nextGS != null) { _nextGS.FontBackgroundColor = _fontBackColor; }
             }
         }
