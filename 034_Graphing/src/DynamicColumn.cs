@@ -676,13 +676,13 @@ namespace Graphing
 				}
 				else
 				{
-					foreach (IRowStore row2 in table.Rows)
+					foreach (IRowStore row in table.Rows)
 					{
 						try
 						{
-							object baseValue = row2[columnIndex];
+							object baseValue = row[columnIndex];
 							object convertedValue = Convert.ChangeType(baseValue, newType);
-							row2[newColumnIndex] = convertedValue;
+							row[newColumnIndex] = convertedValue;
 						}
 						catch
 						{
