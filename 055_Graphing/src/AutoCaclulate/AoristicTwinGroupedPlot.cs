@@ -184,28 +184,28 @@ namespace Graphing.AutoCaclulate
             var counter = 0;
             var counter2 = 0;
 
-            Points pointtestjgfjhgfjgf = null;
-            GroupPointData gtest, gtest2;
+            Points subPoints = null;
+            GroupPointData groupPoint, subGroupPoint;
             // The grid is built empty first, one primary group per primary value, each holding one
             // sub-group per secondary value. Cells then exist even for periods with no records, so
             // charts show gaps as zero-weight cells.
             foreach (var key in _groupValues)
             {
-                pointtestjgfjhgfjgf = PointsFactory.CreateAoristicPoints(Resource.LabelPointsGroupPlotSubPoints, 0);
+                subPoints = PointsFactory.CreateAoristicPoints(Resource.LabelPointsGroupPlotSubPoints, 0);
 
-                gtest = NewGroupPoint(0, counter, pointtestjgfjhgfjgf,
+                groupPoint = NewGroupPoint(0, counter, subPoints,
                                  GetDescripton(key, _aoristicBinSize),
                                  _bIndependentBin);
 
                 foreach (var key2 in _groupSecondaryValues)
                 {
-                    pointtestjgfjhgfjgf = PointsFactory.CreateAoristicPoints(Resource.LabelPointsGroupPlotSubPoints, 0);
+                    subPoints = PointsFactory.CreateAoristicPoints(Resource.LabelPointsGroupPlotSubPoints, 0);
                 
-                    gtest2 = NewGroupPoint(0, counter2, pointtestjgfjhgfjgf,
+                    subGroupPoint = NewGroupPoint(0, counter2, subPoints,
                                          GetDescripton(key2, _aoristicBinSizeSecondary),
                                          _bIndependentBin);
 
-                    gtest.GroupPoints.Add(gtest2);
+                    groupPoint.GroupPoints.Add(subGroupPoint);
                     
                     // counter2 is not reset per primary group, so sub-group indices keep running
                     // across the whole grid. With 3 primary and 24 secondary values they run from
@@ -213,7 +213,7 @@ namespace Graphing.AutoCaclulate
                     counter2++;
                 }
 
-                _createdPoints.Add(gtest);
+                _createdPoints.Add(groupPoint);
                 counter++;
             }
 
