@@ -499,16 +499,16 @@ namespace GridColouring
             string sItemPure = selection.Trim();
             // These prefix checks must use the same Resource strings as the items added to the
             // combo. Any item that matches none of them counts as a breaks method.
-            bool b1 = sItemPure.StartsWith(Resource.Clear);
-            bool b2 = sItemPure.StartsWith(Resource.AutomaticColour);
-            bool b4 = sItemPure.StartsWith(Resource.PercentageBreaks);
-            bool b5 = sItemPure.StartsWith(Resource.PercentileBreaks);
-            bool bOther = !b1 && !b2 && !b4 && !b5;
-            bool bBreaks = b4 || b5 || bOther;
+            bool bClear = sItemPure.StartsWith(Resource.Clear);
+            bool bAutomaticColour = sItemPure.StartsWith(Resource.AutomaticColour);
+            bool bPercentageBreaks = sItemPure.StartsWith(Resource.PercentageBreaks);
+            bool bPercentileBreaks = sItemPure.StartsWith(Resource.PercentileBreaks);
+            bool bOther = !bClear && !bAutomaticColour && !bPercentageBreaks && !bPercentileBreaks;
+            bool bBreaks = bPercentageBreaks || bPercentileBreaks || bOther;
 
 
             // must have existing histogram for automatic colours and for the other generation methods
-            if (b2 || bOther)
+            if (bAutomaticColour || bOther)
             {
                 if (_model._bandInfo == null || _model._bandInfo._histFull256 == null)
                 {
@@ -575,7 +575,7 @@ namespace GridColouring
 
             // Breaks replace the existing ranges. Stretch and automatic colour keep the current
             // list.
-            if (b1 || bBreaks)
+            if (bClear || bBreaks)
             {
                 _model.ClearRanges();
             }
