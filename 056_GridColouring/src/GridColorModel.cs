@@ -304,9 +304,7 @@ namespace GridColouring
 
             Color clr = _colorLUT._list256[nPos255];
             // The table alpha is replaced so the result is always opaque.
-            Color clr2 = Color.FromArgb(255, clr);
-
-            return clr2;
+            return Color.FromArgb(255, clr);
         }
 
         public Color MakeAutomaticColor(double dIn, int nDisplayType, int nAlpha)
@@ -340,9 +338,7 @@ namespace GridColouring
                 Color clr = _colorLUT._list256[n];
 
                 // Set it to the desired transparency.
-                Color clr2 = Color.FromArgb(nAlpha, clr);
-
-                return clr2;
+                return Color.FromArgb(nAlpha, clr);
             }
             else if (nDisplayType == DISPLAY_TYPE_VALUE_RANGES)
             {
@@ -372,9 +368,7 @@ namespace GridColouring
                 }
 
                 Color clr = _colorLUT._list256[n];
-                Color clr2 = Color.FromArgb(nAlpha, clr);
-
-                return clr2;
+                return Color.FromArgb(nAlpha, clr);
             }
 
             // Display types other than the three handled fall back to brown.
