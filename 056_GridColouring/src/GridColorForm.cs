@@ -67,7 +67,7 @@ namespace GridColouring
 			private GridColorModel _model = new GridColorModel();
 			private bool _bSyncColChanges = true;
 			private System.Drawing.Color _undefinedColorColor = System.Drawing.Color.FromArgb(0, 0, 0);
-			private System.Drawing.Color _autoColor = System.Drawing.Color.FromArgb((int)System.Drawing.Color.Transparent.A, System.Drawing.Color.Black);
+			private System.Drawing.Color _autoColor = System.Drawing.Color.FromArgb(System.Drawing.Color.Transparent.A, System.Drawing.Color.Black);
 			private System.Data.DataTable _dataTableBreaks;
 			private System.Data.DataView _dataViewBreaks;
 

@@ -325,7 +325,7 @@ namespace GridColouring
                 // Convert percentage to 0-255.
                 // Percentage - 56.567
 
-                int n = (int)System.Math.Round((double)(255.0f*dIn/100.0f));
+                int n = (int)System.Math.Round(255.0f*dIn/100.0f);
                 if (n < 0)
                 {
                     n = 0;
@@ -357,7 +357,7 @@ namespace GridColouring
 
                 // The value is placed between the sampled minimum and maximum; halfway gives 128
                 // after rounding 127.5.
-                int n = (int)System.Math.Round((double)(255.0f*(dIn-dSampledMin)/dRange));
+                int n = (int)System.Math.Round(255.0f*(dIn-dSampledMin)/dRange);
                 if (n < 0)
                 {
                     n = 0;

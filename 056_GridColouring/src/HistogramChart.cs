@@ -830,7 +830,7 @@ public class HistogramChart : UserControl
                         // Uncoloured columns switch between the two dashed pens every 10 pixels.
                         // The second pattern starts with 1 on and 9 off, so neighbouring groups
                         // are out of step and the area reads as a hatch rather than a solid grey.
-                        bool bTest2 = ((int)i / 10) % 2 == 0;
+                        bool bTest2 = (i / 10) % 2 == 0;
                         if (bTest2)
                             g.DrawLine(pseudoBarPen, pStart, pEnd);
                         else
