@@ -305,7 +305,7 @@ namespace GridColouring
 						ColorLutItem clut = (ColorLutItem)comboLUT.Items[0];
 
 						// Get the path and first selected item
-						string strTest = clut.strColorLutPath;
+						string strLutPath = clut.strColorLutPath;
 						// The first colour table in the list is the fallback when no settings file
 						// was given; only its file name is stored on the model.
 						string strFirst = clut.ToString();
@@ -315,7 +315,7 @@ namespace GridColouring
 						try
 						{
 							// strColorLutPath
-							strNameLut = Path.GetFileName(strTest);
+							strNameLut = Path.GetFileName(strLutPath);
 							_model._sNameLUT = strNameLut;
 						}
 						catch
