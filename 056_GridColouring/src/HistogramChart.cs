@@ -830,8 +830,8 @@ public class HistogramChart : UserControl
                         // Uncoloured columns switch between the two dashed pens every 10 pixels.
                         // The second pattern starts with 1 on and 9 off, so neighbouring groups
                         // are out of step and the area reads as a hatch rather than a solid grey.
-                        bool bTest2 = (i / 10) % 2 == 0;
-                        if (bTest2)
+                        bool bEvenGroup = (i / 10) % 2 == 0;
+                        if (bEvenGroup)
                             g.DrawLine(pseudoBarPen, pStart, pEnd);
                         else
                             g.DrawLine(pseudoBarPen2, pStart, pEnd);
