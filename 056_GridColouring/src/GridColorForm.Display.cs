@@ -389,29 +389,29 @@ namespace GridColouring
                 // current radio as it is.
                 switch (_model._nDisplayType)
                 {
-                    case 2:
+                    case MetaHolder.DISPLAY_TYPE_AUTOCLIP:
                         radioAutoClip.Checked = true;
                         break;
-                    case 3:
+                    case MetaHolder.DISPLAY_TYPE_HISTOGRAM:
                         radioEqualization.Checked = true;
                         break;
-                    case 4:
+                    case MetaHolder.DISPLAY_TYPE_PERCENTAGE_RANGES:
                         radioPercentile.Checked = true;
                         break;
-                    case 5:
+                    case MetaHolder.DISPLAY_TYPE_VALUE_RANGES:
                         radioData.Checked = true;
                         break;
-                    case 6:
+                    case MetaHolder.DISPLAY_TYPE_PERCENTILE_RANGES:
                         radioAdvanced.Checked = true;
                         break;
-                    case 7:
+                    case MetaHolder.DISPLAY_TYPE_RGB:
                         radioRGB.Checked = true;
                         break;
                 }
 
                 // Type 7 is RGB, where the colours come from the bands and the colour table
                 // controls do not apply.
-                bool bDataSelected = _model._nDisplayType == 7;
+                bool bDataSelected = _model._nDisplayType == MetaHolder.DISPLAY_TYPE_RGB;
                 comboLUT.Enabled = !bDataSelected;            // accessibility
                 btnLUTEdit.Enabled = !bDataSelected;
                 btnLUTFactory.Enabled = !bDataSelected;

@@ -200,9 +200,9 @@ namespace GridColouring
             else
             {
                 // Display type 1 is stored as type 2 before saving.
-                if(_model._nDisplayType == 1)
+                if(_model._nDisplayType == MetaHolder.DISPLAY_TYPE_LINEAR)
                 {
-                    _model._nDisplayType = 2;
+                    _model._nDisplayType = MetaHolder.DISPLAY_TYPE_AUTOCLIP;
                 }
 
                 foreach (string colId in SelectedGrids)
@@ -302,16 +302,16 @@ namespace GridColouring
                 _model._nClipKey = nClipKey;
                 switch (_model._nClipKey)
                 {
-                    case 1:
+                    case MetaHolder.CLIPKEY_TYPE_GRID:
                         radioKeyGrid.Checked = true;
                         break;
-                    case 2:
+                    case MetaHolder.CLIPKEY_TYPE_VALUE:
                         radioKeyValue.Checked = true;
                         break;
-                    case 3:
+                    case MetaHolder.CLIPKEY_TYPE_PERCENTAGE:
                         radioKeyPercentage.Checked = true;
                         break;
-                    case 4:
+                    case MetaHolder.CLIPKEY_TYPE_PERCENTILE:
                         radioKeyPercentile.Checked = true;
                         break;
                     default:

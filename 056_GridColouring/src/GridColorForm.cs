@@ -345,8 +345,8 @@ namespace GridColouring
 						ModelToControls(true, true, true, true, true, true, false);
 						// Display type 1 is never shown on opening; it is switched to 2 before the
 						// method panel is chosen, so the panel and the model agree.
-						if (_model._nDisplayType == 1) {
-							_model._nDisplayType = 2;
+						if (_model._nDisplayType == MetaHolder.DISPLAY_TYPE_LINEAR) {
+							_model._nDisplayType = MetaHolder.DISPLAY_TYPE_AUTOCLIP;
 							}
 						ShowMethodPanel(_model._nDisplayType);
 						PaintColorBar();
@@ -402,8 +402,8 @@ namespace GridColouring
 						ModelToControls(true, true, true, true, true, true, true);
 						// Same rule as in text-only mode: display type 1 becomes 2 before the
 						// method panel is shown.
-						if (_model._nDisplayType == 1) {
-							_model._nDisplayType = 2;
+						if (_model._nDisplayType == MetaHolder.DISPLAY_TYPE_LINEAR) {
+							_model._nDisplayType = MetaHolder.DISPLAY_TYPE_AUTOCLIP;
 							}
 						ShowMethodPanel(_model._nDisplayType);
 						PaintColorBar();

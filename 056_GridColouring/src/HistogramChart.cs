@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
+using Galrono;
 
 namespace GridColouring
 {
@@ -101,7 +102,7 @@ public class HistogramChart : UserControl
 
         // In RGB mode, each band's zoom is its 256-bin histogram's sampled range. The single-band
         // zoom fields and the colour list are left unchanged.
-        if (_model._nDisplayType == 7)
+        if (_model._nDisplayType == MetaHolder.DISPLAY_TYPE_RGB)
         {
             if (_model._bandInfoR != null && _model._bandInfoR._histFull256 != null)
             {
@@ -149,7 +150,7 @@ public class HistogramChart : UserControl
             _dHeighestBin256 = _model._bandInfo._histFull256.GetMaxHeight();
         }
             
-        if (_model._nDisplayType == 4 || _model._nDisplayType == 5 ||  _model._nDisplayType == 6)
+        if (_model._nDisplayType == MetaHolder.DISPLAY_TYPE_PERCENTAGE_RANGES || _model._nDisplayType == MetaHolder.DISPLAY_TYPE_VALUE_RANGES ||  _model._nDisplayType == MetaHolder.DISPLAY_TYPE_PERCENTILE_RANGES)
         {
             // For break types, the zoom is forced to the full sampled range and written back to
             // the model. Painting, double-click and FindHandle all assume the zoom and the sampled
@@ -187,7 +188,7 @@ public class HistogramChart : UserControl
 
         // Stretch types get two handles, low at position 0 and high at position 1; FindHandle and
         // MouseUp depend on that order.
-        if (_model._nDisplayType == 1 || _model._nDisplayType == 2 || _model._nDisplayType == 3)
+        if (_model._nDisplayType == MetaHolder.DISPLAY_TYPE_LINEAR || _model._nDisplayType == MetaHolder.DISPLAY_TYPE_AUTOCLIP || _model._nDisplayType == MetaHolder.DISPLAY_TYPE_HISTOGRAM)
         {
             // only two handles
 
@@ -204,7 +205,7 @@ public class HistogramChart : UserControl
             _listHandle.Add(handleHigh);
 
         }
-        else if (_model._nDisplayType == 4 || _model._nDisplayType == 5 ||  _model._nDisplayType == 6)
+        else if (_model._nDisplayType == MetaHolder.DISPLAY_TYPE_PERCENTAGE_RANGES || _model._nDisplayType == MetaHolder.DISPLAY_TYPE_VALUE_RANGES ||  _model._nDisplayType == MetaHolder.DISPLAY_TYPE_PERCENTILE_RANGES)
         {
             // One handle is made per meta range, in the same order, so positions in _listHandle
             // and listMetaRange agree.
@@ -223,7 +224,7 @@ public class HistogramChart : UserControl
                 _listHandle.Add(handle);
             }
         }
-        else if (_model._nDisplayType == 7)
+        else if (_model._nDisplayType == MetaHolder.DISPLAY_TYPE_RGB)
         {
             // The band handles are cleared first so that an absent band leaves null fields. The
             // paint and drag code compare handles against these fields.
@@ -289,7 +290,7 @@ public class HistogramChart : UserControl
         double dBinWidth = (dMax - dMin) / (nBinCount > 0 ? nBinCount : 1);
         bool bClip = _model._bClip;
         Color colorWhite = Color.FromArgb(0,Color.White);
-        if (_model._nDisplayType == 1 || _model._nDisplayType == 2 || _model._nDisplayType == 3)
+        if (_model._nDisplayType == MetaHolder.DISPLAY_TYPE_LINEAR || _model._nDisplayType == MetaHolder.DISPLAY_TYPE_AUTOCLIP || _model._nDisplayType == MetaHolder.DISPLAY_TYPE_HISTOGRAM)
         {
             double dMinValue = _model._dMinCellValueToColour;
             double dMaxValue = _model._dMaxCellValueToColour;
@@ -351,7 +352,7 @@ public class HistogramChart : UserControl
             }
 
             // in between
-            if (_model._nDisplayType != 3)
+            if (_model._nDisplayType != MetaHolder.DISPLAY_TYPE_HISTOGRAM)
             {
                 // This is a linear ramp: step i gets table entry floor(256 * (i - min) / range).
                 // With limits at steps 64 and 192 the range is 128, so step 128 gets entry 128 and
@@ -398,7 +399,7 @@ public class HistogramChart : UserControl
                 _listColor[i] = cMax;
             }
         }
-        else if (_model._nDisplayType == 4 || _model._nDisplayType == 5 ||  _model._nDisplayType == 6)
+        else if (_model._nDisplayType == MetaHolder.DISPLAY_TYPE_PERCENTAGE_RANGES || _model._nDisplayType == MetaHolder.DISPLAY_TYPE_VALUE_RANGES ||  _model._nDisplayType == MetaHolder.DISPLAY_TYPE_PERCENTILE_RANGES)
         {
              // Break types copy the colour bar as built, which needs at least 256 entries. The bar
              // must be rebuilt before this runs whenever breaks or colours change.
@@ -417,7 +418,7 @@ public class HistogramChart : UserControl
         if (_model == null)
             return;
 
-        if (_model._nDisplayType == 7)
+        if (_model._nDisplayType == MetaHolder.DISPLAY_TYPE_RGB)
         {
             Histogram_PaintRGB(sender, e);
             return;
@@ -772,7 +773,7 @@ public class HistogramChart : UserControl
         int nPreviousHeight=0;
         // Clipping applies only to the stretch types. There, columns outside the low and high
         // limits are drawn dashed even when the colour list has an opaque colour for them.
-        bool bClip = (  _model._nDisplayType == 1 || _model._nDisplayType == 2 || _model._nDisplayType == 3) && _model._bClip;
+        bool bClip = (  _model._nDisplayType == MetaHolder.DISPLAY_TYPE_LINEAR || _model._nDisplayType == MetaHolder.DISPLAY_TYPE_AUTOCLIP || _model._nDisplayType == MetaHolder.DISPLAY_TYPE_HISTOGRAM) && _model._bClip;
         for (int i = 0; i < nWidth; i++)
         {
             double dXPosition = (double)i / dWidth;
@@ -850,7 +851,7 @@ public class HistogramChart : UserControl
 
         pen.Color = Color.Black;
 
-        if (_model._nDisplayType == 1 || _model._nDisplayType == 2 || _model._nDisplayType == 3)
+        if (_model._nDisplayType == MetaHolder.DISPLAY_TYPE_LINEAR || _model._nDisplayType == MetaHolder.DISPLAY_TYPE_AUTOCLIP || _model._nDisplayType == MetaHolder.DISPLAY_TYPE_HISTOGRAM)
         {
             // The two stretch limits use the same bottom-to-top layout.
             HistogramChartHandle hl = _listHandle[0];
@@ -904,7 +905,7 @@ public class HistogramChart : UserControl
 
         bool bUpperHistogram = (nPixelY < this.Height/2);
 
-        bool bRGB = (_model._nDisplayType == 7);
+        bool bRGB = (_model._nDisplayType == MetaHolder.DISPLAY_TYPE_RGB);
 
         _handlePrev = null;
         _handleNext = null;
@@ -1081,7 +1082,7 @@ public class HistogramChart : UserControl
         nMouseDownY = e.Y;
 
         // RGB mode uses the per-band 256-bin histograms, so only the other types need _histFull.
-        bool bHaveHistogram = (_model._nDisplayType == 7 || _bHaveHistFull);
+        bool bHaveHistogram = (_model._nDisplayType == MetaHolder.DISPLAY_TYPE_RGB || _bHaveHistFull);
         if (bHaveHistogram == false)
             return;
 
@@ -1106,7 +1107,7 @@ public class HistogramChart : UserControl
                 this.Capture = true;
                 this.Cursor = Cursors.SizeWE;
 
-                bool nRGB = (_model._nDisplayType == 7);
+                bool nRGB = (_model._nDisplayType == MetaHolder.DISPLAY_TYPE_RGB);
                 if (nRGB)
                 {
                     // This is kept until MouseUp so that repaints keep showing the readout for the
@@ -1118,7 +1119,7 @@ public class HistogramChart : UserControl
         else if (e.Button == MouseButtons.Right)
         {
             // RGB band limits have no colour to pick.
-            if (_model._nDisplayType == 7)
+            if (_model._nDisplayType == MetaHolder.DISPLAY_TYPE_RGB)
                 return;
 
             // bring up the colour selection window for user breaks 
@@ -1159,7 +1160,7 @@ public class HistogramChart : UserControl
 
         bool bStretch = _model.isStretch();
         bool bBreaks = _model.isBreaks();
-        bool bRGB = (_model._nDisplayType == 7);
+        bool bRGB = (_model._nDisplayType == MetaHolder.DISPLAY_TYPE_RGB);
 
         if (bRGB)
         {
@@ -1396,7 +1397,7 @@ public class HistogramChart : UserControl
 
         double dPosition = (double)nMouseX / (double)this.Width;
 
-        if (_model._nDisplayType == 7)
+        if (_model._nDisplayType == MetaHolder.DISPLAY_TYPE_RGB)
         {
 
             bool bRed = _model._nBandRed > 0 && _model._bandInfoR != null;
@@ -1551,7 +1552,7 @@ public class HistogramChart : UserControl
     {
         bool bStretch = _model.isStretch();
         bool bBreaks = _model.isBreaks();
-        bool bRGB = (_model._nDisplayType == 7);
+        bool bRGB = (_model._nDisplayType == MetaHolder.DISPLAY_TYPE_RGB);
 
         double dPosition = (double)e.X / (double)this.Width;
         _handleRGB = null;
@@ -1961,7 +1962,7 @@ public class HistogramChart : UserControl
             colorSelector = null;
         }
 
-        if (_model._nDisplayType == 4 ||  _model._nDisplayType == 5 ||  _model._nDisplayType == 6)
+        if (_model._nDisplayType == MetaHolder.DISPLAY_TYPE_PERCENTAGE_RANGES ||  _model._nDisplayType == MetaHolder.DISPLAY_TYPE_VALUE_RANGES ||  _model._nDisplayType == MetaHolder.DISPLAY_TYPE_PERCENTILE_RANGES)
         {
 
             int nX = e.X;
