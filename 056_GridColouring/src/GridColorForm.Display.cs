@@ -448,7 +448,7 @@ namespace GridColouring
 
                 // The red band's display type alone sets the RGB stretch radio: 1 means linear,
                 // and every other value means equalised.
-                if (_model._nDisplayTypeRed == 1)
+                if (_model._nDisplayTypeRed == MetaHolder.DISPLAY_TYPE_LINEAR)
                 {
                     radioRGBLinear.Checked = true;
                 }

@@ -238,31 +238,31 @@ namespace GridColouring
             if (sender == btn100)
             {
                 dMinPercentage = 100.0;
-                nClipKey = 1;
+                nClipKey = MetaHolder.CLIPKEY_TYPE_GRID;
             }
             else if (sender == btn999age)
             {
                 dMinPercentage = 99.9;
                 bUseAutoInflections = false;
-                nClipKey = 3;
+                nClipKey = MetaHolder.CLIPKEY_TYPE_PERCENTAGE;
             }
             else if (sender == btn999ile)
             {
                 dMinPercentage = 99.9;
                 bUseAutoInflections = true;
-                nClipKey = 4;
+                nClipKey = MetaHolder.CLIPKEY_TYPE_PERCENTILE;
             }
             else if (sender == btn99age)
             {
                 dMinPercentage = 99.0;
                 bUseAutoInflections = false;
-                nClipKey = 3;
+                nClipKey = MetaHolder.CLIPKEY_TYPE_PERCENTAGE;
             }
             else if (sender == btn99ile)
             {
                 dMinPercentage = 99.0;
                 bUseAutoInflections = true;
-                nClipKey = 4;
+                nClipKey = MetaHolder.CLIPKEY_TYPE_PERCENTILE;
             }
 
             if (!bUseAutoInflections)
@@ -320,12 +320,12 @@ namespace GridColouring
                 }
                 // Only the text boxes for the active clip key can be edited. The other boxes just
                 // display derived values.
-                textMinValue.Enabled = _model._nClipKey == 2;
-                textMaxValue.Enabled = _model._nClipKey == 2;
-                textMinPercentage.Enabled = _model._nClipKey == 3;
-                textMaxPercentage.Enabled = _model._nClipKey == 3;
-                textMinPercentile.Enabled = _model._nClipKey == 4;
-                textMaxPercentile.Enabled = _model._nClipKey == 4;
+                textMinValue.Enabled = _model._nClipKey == MetaHolder.CLIPKEY_TYPE_VALUE;
+                textMaxValue.Enabled = _model._nClipKey == MetaHolder.CLIPKEY_TYPE_VALUE;
+                textMinPercentage.Enabled = _model._nClipKey == MetaHolder.CLIPKEY_TYPE_PERCENTAGE;
+                textMaxPercentage.Enabled = _model._nClipKey == MetaHolder.CLIPKEY_TYPE_PERCENTAGE;
+                textMinPercentile.Enabled = _model._nClipKey == MetaHolder.CLIPKEY_TYPE_PERCENTILE;
+                textMaxPercentile.Enabled = _model._nClipKey == MetaHolder.CLIPKEY_TYPE_PERCENTILE;
             }
 
             Invoke(new MethodInvoker(
@@ -625,7 +625,7 @@ namespace GridColouring
                    || sItemPure.StartsWith(Resource.EqualizationPercentile))
             {
                 // Equalization methods use display type 3 and linear methods use type 2.
-                nDisplayType = sItemPure.StartsWith(Resource.EqualizationPercentage) || sItemPure.StartsWith(Resource.EqualizationPercentile) ? 3 : 2;
+                nDisplayType = sItemPure.StartsWith(Resource.EqualizationPercentage) || sItemPure.StartsWith(Resource.EqualizationPercentile) ? MetaHolder.DISPLAY_TYPE_HISTOGRAM : MetaHolder.DISPLAY_TYPE_AUTOCLIP;
                 bStretch = true;
                 bool bPercentile = sItemPure.StartsWith(Resource.LinearPercentile) || sItemPure.StartsWith(Resource.EqualizationPercentile);
                 if (!bPercentile)
@@ -634,11 +634,11 @@ namespace GridColouring
                     // uses the percentage key. Any smaller percentage span leaves the key at 0.
                     if (dPercentSpan >= 100.0)
                     {
-                        nClipKey = 1;
+                        nClipKey = MetaHolder.CLIPKEY_TYPE_GRID;
                     }
                     else if (dPercentSpan >= 99.9)
                     {
-                        nClipKey = 3;
+                        nClipKey = MetaHolder.CLIPKEY_TYPE_PERCENTAGE;
                     }
                     double dValueForPercentage = (100.0 - dPercentSpan) * 0.5;
                     double dPercentageForValue = dValueForPercentage + dPercentSpan;
@@ -651,7 +651,7 @@ namespace GridColouring
                 }
                 else if (bPercentile)
                 {
-                    nClipKey = 4;
+                    nClipKey = MetaHolder.CLIPKEY_TYPE_PERCENTILE;
                     double dPercentileForPercentile = (100.0 - dPercentSpan) * 0.5;
                     double dPercentageForPercentile = dPercentileForPercentile + dPercentSpan;
                     _model._dMinCellValueToColourPercentile = dPercentileForPercentile;
@@ -664,7 +664,7 @@ namespace GridColouring
             }
             else if (sItemPure.StartsWith(Resource.PercentageBreaks))
             {
-                nDisplayType = 4;
+                nDisplayType = MetaHolder.DISPLAY_TYPE_PERCENTAGE_RANGES;
                 // When nBreaks is 0 the step is infinite. There are nBreaks + 1 inflections, so 4
                 // breaks give 0, 25, 50, 75 and 100%.
                 dStep = 100.0 / nBreaks;
@@ -694,7 +694,7 @@ namespace GridColouring
             }
             else if (sItemPure.StartsWith(Resource.ValueBreaks))
             {
-                nDisplayType = 5;
+                nDisplayType = MetaHolder.DISPLAY_TYPE_VALUE_RANGES;
                 // Equal value steps across the sampled range. With min 0, max 100 and 4 breaks,
                 // the inflections are 0, 25, 50, 75 and 100.
                 dStep = dSpan / nBreaks;
@@ -712,7 +712,7 @@ namespace GridColouring
             }
             else if (sItemPure.StartsWith(Resource.PercentileBreaks))
             {
-                nDisplayType = 6;
+                nDisplayType = MetaHolder.DISPLAY_TYPE_PERCENTILE_RANGES;
                 dStep = 100.0 / nBreaks;
                 for (int i = 0; i <= nBreaks; ++i)
                 {
@@ -740,7 +740,7 @@ namespace GridColouring
             }
             else if (sItemPure.StartsWith(Resource.MeanBreaks))
             {
-                nDisplayType = 5;
+                nDisplayType = MetaHolder.DISPLAY_TYPE_VALUE_RANGES;
                 // The step is the distance from min to mean, and inflections go up in that step
                 // until max. With min 0, mean 30, max 100 and 5 breaks, this gives 30, 60, 90 and
                 // then a last one clamped to 100.
@@ -795,7 +795,7 @@ namespace GridColouring
             }
             else if (sItemPure.StartsWith(Resource.StdDevBreaks))
             {
-                nDisplayType = 5;
+                nDisplayType = MetaHolder.DISPLAY_TYPE_VALUE_RANGES;
                 int nUnder = 0;
                 int nOver = 0;
                 int nMax = 0;
@@ -884,7 +884,7 @@ namespace GridColouring
             {
                 Cursor = Cursors.WaitCursor;
 
-                nDisplayType = 5;
+                nDisplayType = MetaHolder.DISPLAY_TYPE_VALUE_RANGES;
 
                 int nNumberBreaks = nBreaks;
                 // If bin 0 is taller than every other bin, it is treated as a spike. It is left
@@ -1222,15 +1222,15 @@ namespace GridColouring
             // equalized.
             if (sender == radioRGBLinear)
             {
-                _model._nDisplayTypeRed = 1;
-                _model._nDisplayTypeGreen = 1;
-                _model._nDisplayTypeBlue = 1;
+                _model._nDisplayTypeRed = MetaHolder.DISPLAY_TYPE_LINEAR;
+                _model._nDisplayTypeGreen = MetaHolder.DISPLAY_TYPE_LINEAR;
+                _model._nDisplayTypeBlue = MetaHolder.DISPLAY_TYPE_LINEAR;
             }
             else if (sender == radioRGBEqualized)
             {
-                _model._nDisplayTypeRed = 3;
-                _model._nDisplayTypeGreen = 3;
-                _model._nDisplayTypeBlue = 3;
+                _model._nDisplayTypeRed = MetaHolder.DISPLAY_TYPE_HISTOGRAM;
+                _model._nDisplayTypeGreen = MetaHolder.DISPLAY_TYPE_HISTOGRAM;
+                _model._nDisplayTypeBlue = MetaHolder.DISPLAY_TYPE_HISTOGRAM;
             }
         }
     }

@@ -1815,9 +1815,9 @@ public class HistogramChart : UserControl
                         _model.ValueToOther(dValue, out _model._dMaxCellValueToColourPercentage, out _model._dMaxCellValueToColourPercentile);
 
                     }
-                    if (_model._nClipKey == 1)
+                    if (_model._nClipKey == MetaHolder.CLIPKEY_TYPE_GRID)
                     {
-                        _model._nClipKey = 2;
+                        _model._nClipKey = MetaHolder.CLIPKEY_TYPE_VALUE;
                     }                  
                 }
                 else if (bBreaks)
