@@ -396,16 +396,14 @@ namespace Graphing
         public virtual String[] AxisXLabels(IGraph graph)
         {
             if (graph.GetType() == typeof(GraphHorizontalHistogram)) { return null; }
-            String[] strings=GroupLabels().ToArray();
-            return strings;
+            return GroupLabels().ToArray();
         }
 
         public virtual String[] AxisYLabels(IGraph graph)
         {
             if (graph.GetType() == typeof(GraphHorizontalHistogram))
             {
-                String[] strings=GroupLabels().ToArray();
-                return strings;
+                return GroupLabels().ToArray();
             }
             return null;
         }

@@ -365,18 +365,14 @@ namespace Graphing
         {
             int column = points.First().DataSource.Columns.IndexOf(strGroupField);  
 
-            var items = points.GroupBy(point => point.DataSource[column]).Select(grouping => grouping);
-            
-            return items; 
+            return points.GroupBy(point => point.DataSource[column]).Select(grouping => grouping);
         }
 
         public static IEnumerable<IGrouping<object, IEnumerable<IRowStore>>> Distinct(IEnumerable<IRowStore> rows, int fieldIndex)
         {
             // The element selector wraps each row in a one-row sequence, so each group holds its
             // own members.
-            var items = rows.GroupBy(row => row[fieldIndex], row => (IEnumerable<IRowStore>)new IRowStore[] { row }).Select(grouping => grouping);
-             
-            return items; 
+            return rows.GroupBy(row => row[fieldIndex], row => (IEnumerable<IRowStore>)new IRowStore[] { row }).Select(grouping => grouping);
         }
         #endregion 
 
@@ -643,14 +639,12 @@ namespace Graphing
         public static IEnumerable<IPointData> OrderedPoints(IEnumerable<IPointData> points, int orderColumnIndex)           
         {
             // Ordering uses GroupComparer. Descending order is this result reversed.
-            IEnumerable<IPointData> orderedPoints = points.OrderBy(point => point.DataSource[orderColumnIndex], new GroupComparer()); 
-            return orderedPoints; 
+            return points.OrderBy(point => point.DataSource[orderColumnIndex], new GroupComparer()); 
         }
 
         public static IEnumerable<IPointData> OrderedPointsDescending(IEnumerable<IPointData> points, int orderColumnIndex)           
         {
-            IEnumerable<IPointData> reversedPoints = OrderedPoints(points,  orderColumnIndex).Reverse();
-            return reversedPoints; 
+            return OrderedPoints(points,  orderColumnIndex).Reverse();
         }
 
         public static IEnumerable<IRowStore> Rows(ITableStore table)

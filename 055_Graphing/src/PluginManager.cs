@@ -264,8 +264,7 @@ namespace Graphing
 
         public IGraphAxisAssignment[] SelectedFields(GraphType graphType, bool? requireXorY, bool? requireX, bool? requireY, bool? requireZ, bool? requireGroup, bool? requireFilter, bool? requireOrder, bool showErrorMessages, bool dipErrors)
         {
-            var fields = GraphFactory.GetFields(graphType, requireXorY,requireX,requireY,requireZ,requireGroup,requireFilter,requireOrder, showErrorMessages, dipErrors);
-            return fields;
+            return GraphFactory.GetFields(graphType, requireXorY,requireX,requireY,requireZ,requireGroup,requireFilter,requireOrder, showErrorMessages, dipErrors);
         }
 
         /// <summary>
