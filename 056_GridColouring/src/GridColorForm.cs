@@ -43,8 +43,7 @@ namespace GridColouring
 				{
 					// Empty entries are dropped, so an empty text or stray separators give an
 					// empty array rather than blank names.
-					string[] arrGrids = textboxGridList.Text.Split(new char[] { '|' }, StringSplitOptions.RemoveEmptyEntries);
-					return arrGrids;
+					return textboxGridList.Text.Split(new char[] { '|' }, StringSplitOptions.RemoveEmptyEntries);
 				}
 			}
 
