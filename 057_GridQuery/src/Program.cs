@@ -62,9 +62,7 @@ namespace GridQuery
     private static WindowWrapper GetWindowWrapper(int hMainWnd)
     {
       IntPtr hwnd = new IntPtr(hMainWnd);
-      WindowWrapper wnd = new WindowWrapper(hwnd);
-
-      return wnd;
+      return new WindowWrapper(hwnd);
     }
   }
 }
