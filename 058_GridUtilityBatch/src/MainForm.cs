@@ -702,8 +702,7 @@ namespace GridUtilityBatch
 		/// </summary>
 		public static string GetTABFileForGrid(string sGridFile)
 		{
-			string sTABFile = Path.GetDirectoryName(sGridFile) + "\\" + Path.GetFileNameWithoutExtension(sGridFile) + ".TAB";
-			return sTABFile;
+			return Path.GetDirectoryName(sGridFile) + "\\" + Path.GetFileNameWithoutExtension(sGridFile) + ".TAB";
 		}
 		
 		/// <summary>
