@@ -186,7 +186,7 @@ namespace GridQuery
         else
         {
           // Inverse of PercentToValue. With min 100 and max 300, the value 150 gives 25.
-          dPercent = (((double)(dValue - _dGridMin)) / (_dGridMax - _dGridMin)) * 100;
+          dPercent = ((dValue - _dGridMin) / (_dGridMax - _dGridMin)) * 100;
         }
       }
       catch
