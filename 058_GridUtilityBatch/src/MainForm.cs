@@ -1303,14 +1303,14 @@ namespace GridUtilityBatch
 						overlayProperties.sOutputGridFile,
 						overlayProperties.sOutputFormat,
 						overlayProperties.sInputVectorFile,
-						(Int32)overlayProperties.nOverlayType,
+						overlayProperties.nOverlayType,
 						overlayProperties.fOverlayValue,
 						overlayProperties.sOverlayFieldName,
 						overlayProperties.fBufferZone,
-						(Int32)overlayProperties.nBufferZoneUnits,
-						(Int32)overlayProperties.nBackgroundType,
+						overlayProperties.nBufferZoneUnits,
+						overlayProperties.nBackgroundType,
 						overlayProperties.fBackgroundValue,
-						(Int32)overlayProperties.nOverlapOption);
+						overlayProperties.nOverlapOption);
 					if( retval == GU_SUCCESS)
 					{
 						CreateTABandOpenOutputGrid(overlayProperties.sInputGridFile, overlayProperties.sOutputGridFile,
@@ -1327,10 +1327,10 @@ namespace GridUtilityBatch
 						replaceProperties.sInputGridFile,
 						replaceProperties.sOutputGridFile,
 						replaceProperties.sOutputFormat,
-						(Int32)replaceProperties.nFindNulls,
+						replaceProperties.nFindNulls,
 						replaceProperties.fFindRangeMinimum,
 						replaceProperties.fFindRangeMaximum,
-						(Int32)replaceProperties.nReplaceWithNulls,
+						replaceProperties.nReplaceWithNulls,
 						replaceProperties.fReplaceWithValue);
 					if( retval == GU_SUCCESS)
 					{
@@ -1351,7 +1351,7 @@ namespace GridUtilityBatch
 						reprojectProperties.sTargetCoordSys,
 						reprojectProperties.nUseNTv2GridShift,		// bUseNTv2GridShift 0 or >0=Sydney method
 						reprojectProperties.nInterpMethod,
-						(Int32) reprojectProperties.nMakeCellsSquare);
+						reprojectProperties.nMakeCellsSquare);
 					if( retval == GU_SUCCESS)
 					{
 						// Reproject passes the target coordinate system for the output TAB. Every
@@ -1389,8 +1389,8 @@ namespace GridUtilityBatch
 						rotateProperties.sOutputGridFile,
 						rotateProperties.sOutputFormat,
 						rotateProperties.dRotationAngle,
-						(Int32)rotateProperties.nRotateAbout,
-						(Int32)rotateProperties.nInterpMethod);
+						rotateProperties.nRotateAbout,
+						rotateProperties.nInterpMethod);
 					if( retval == GU_SUCCESS)
 					{
 						CreateTABandOpenOutputGrid(rotateProperties.sInputGridFile, rotateProperties.sOutputGridFile,
@@ -1428,8 +1428,8 @@ namespace GridUtilityBatch
 						slopeProperties.sOutputGridFile,
 						slopeProperties.sOutputFormat,
 						slopeProperties.fPreConditionScale,
-						(Int32)slopeProperties.nOutputType,
-						(Int32)slopeProperties.nOutputUnits);
+						slopeProperties.nOutputType,
+						slopeProperties.nOutputUnits);
 					if( retval == GU_SUCCESS)
 					{
 						CreateTABandOpenOutputGrid(slopeProperties.sInputGridFile, slopeProperties.sOutputGridFile,
@@ -1680,7 +1680,7 @@ namespace GridUtilityBatch
 										statisticsProperties.sOutputFile,
 										statisticsProperties.sOutputFormat,
 										sGridderPath,		// statistics table to overlay
-										(Int32)(3),			// nType 0=free text 1=int from 2=float from 3=regionize by RGB
+										3,			// nType 0=free text 1=int from 2=float from 3=regionize by RGB
 										0,					// fOverlayValue, nType==1 relevant only. Value to put in area covered by poly
 										sOutputProperty,	// text string e.g. "TotalCells"
 										0,					// fBufferZone, always 0 
