@@ -1452,7 +1452,7 @@ namespace GridUtilityBatch
 					// Input type 1 regionizes the vector file to a grid first, then runs
 					// statistics against that grid. The intermediate grid is written beside the
 					// vector file: "C:\v\parcels.TAB" gives "C:\v\parcels_regionized.ers".
-					if( statisticsProperties.nInputType == 1)
+					if( statisticsProperties.nInputType == (int)EnvPages.Statistics.eInputType.InputVectorFile)
 					{
 						// First regionize input vector, then set that as input grid path
 						// and run regionized statistics utility.
@@ -1518,11 +1518,11 @@ namespace GridUtilityBatch
 						string sRegionCoordSys = null;
 						// nFormat is 0 for input types 0 and 1 and 1 for type 2. Only type 2
 						// passes a region coordinate system; otherwise null is passed.
-						if( statisticsProperties.nInputType == 0)
+						if( statisticsProperties.nInputType == (int)EnvPages.Statistics.eInputType.InputGridBBox)
 						{							
 							nFormat = 0;
 						}
-						else if( statisticsProperties.nInputType == 1)
+						else if( statisticsProperties.nInputType == (int)EnvPages.Statistics.eInputType.InputVectorFile)
 						{
 							nFormat = 0;
 
@@ -1540,7 +1540,7 @@ namespace GridUtilityBatch
 								1, // all polygons are outlines
 								null);	// no colour table sampling
 						}
-						else if( statisticsProperties.nInputType == 2)
+						else if( statisticsProperties.nInputType == (int)EnvPages.Statistics.eInputType.UseIntegerGrid)
 						{
 							nFormat = 1;
 							sRegionCoordSys = GetCoordSysFromTABorPromptUser(statisticsProperties.sInputGridFile);
@@ -1554,7 +1554,7 @@ namespace GridUtilityBatch
 						// Output type 0 writes the final table directly, so any open table of that
 						// name is closed first. Type 1 ends in CreateTABandOpenOutputGrid, which
 						// closes its own table.
-						if( statisticsProperties.nOutputType == 0)
+						if( statisticsProperties.nOutputType == (int)EnvPages.Statistics.eOutputType.OutputToVectorFile)
 						{
 							if( statisticsProperties.bOpenOutputFiles == true)
 							{
@@ -1571,7 +1571,7 @@ namespace GridUtilityBatch
 						// Set output gridder to the final result if outputting a table, else
 						// to temporary table
 						string sGridderPath = statisticsProperties.sOutputFile;
-						if( statisticsProperties.nOutputType == 1)
+						if( statisticsProperties.nOutputType == (int)EnvPages.Statistics.eOutputType.OutputToGrid)
 						{
 							// For grid output the statistics table is an intermediate file beside
 							// the input grid: "C:\g\dem.ers" gives "C:\g\dem_stats_tmp.TAB".
@@ -1592,7 +1592,7 @@ namespace GridUtilityBatch
 
 							if( retval == GU_SUCCESS)
 							{
-								if( statisticsProperties.nOutputType == 1)		// Outputting grid
+								if( statisticsProperties.nOutputType == (int)EnvPages.Statistics.eOutputType.OutputToGrid)		// Outputting grid
 								{
 									// Make some constants for overlay
 									string sstatsGridErs = Path.GetDirectoryName(statisticsProperties.sOutputFile) + "\\" + Path.GetFileNameWithoutExtension(statisticsProperties.sOutputFile) + "_grid_tmp.ers";
@@ -1602,34 +1602,34 @@ namespace GridUtilityBatch
 									// text empty.
 									switch( statisticsProperties.nGridOutputProperty)
 									{
-										case 0:
+										case (int)EnvPages.Statistics.eGridOutputProperty.TotalCells:
 											sOutputProperty = "TotalCells";
 											break;
-										case 1:
+										case (int)EnvPages.Statistics.eGridOutputProperty.ValidCells:
 											sOutputProperty = "ValidCells";
 											break;
-										case 2:
+										case (int)EnvPages.Statistics.eGridOutputProperty.NullCells:
 											sOutputProperty = "NullCells";
 											break;
-										case 3:
+										case (int)EnvPages.Statistics.eGridOutputProperty.Min:
 											sOutputProperty = "Min";
 											break;
-										case 4:
+										case (int)EnvPages.Statistics.eGridOutputProperty.Max:
 											sOutputProperty = "Max";
 											break;
-										case 5:
+										case (int)EnvPages.Statistics.eGridOutputProperty.Mean:
 											sOutputProperty = "Mean";
 											break;
-										case 6:
+										case (int)EnvPages.Statistics.eGridOutputProperty.Range:
 											sOutputProperty = "Range";
 											break;
-										case 7:
+										case (int)EnvPages.Statistics.eGridOutputProperty.Variance:
 											sOutputProperty = "Variance";
 											break;
-										case 8:
+										case (int)EnvPages.Statistics.eGridOutputProperty.StdDev:
 											sOutputProperty = "StdDev";
 											break;
-										case 9:
+										case (int)EnvPages.Statistics.eGridOutputProperty.Sum:
 											sOutputProperty = "Sum";
 											break;
 									}
@@ -1754,7 +1754,7 @@ namespace GridUtilityBatch
 					string sColourTab = null;
 					// Colouring is matched only when the input's .TAB exists; otherwise null is
 					// passed and the engine gets no colour table.
-					if( vectorizeProperties.nMatchColouring == 1)
+					if( vectorizeProperties.nMatchColouring == (int)EnvPages.Vectorize.eState.Yes)
 					{
 						sColourTab = GetTABFileForGrid(vectorizeProperties.sInputGridFile);
 						if( File.Exists(sColourTab) == false)
