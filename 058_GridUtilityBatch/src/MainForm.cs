@@ -1710,9 +1710,9 @@ namespace GridUtilityBatch
 				else if( sUtilityName == "Surface area")
 				{
 					SurfaceAreaProperties surfaceAreaProperties = (SurfaceAreaProperties) UtilProperties[i];
-					double x = 0.0;
-					double y = 0.0;
-					double sum = 0.0;
+					double dSurfaceArea = 0.0;
+					double dPlanarArea = 0.0;
+					double dRoughness = 0.0;
 					retval = API.GUSurfaceArea( nGridEngine,
 						MyCallback,
 						0,
@@ -1720,9 +1720,9 @@ namespace GridUtilityBatch
 						surfaceAreaProperties.sOutputGridFile,
 						surfaceAreaProperties.sOutputFormat,
                         surfaceAreaProperties.nSurfaceAreaType,
-						ref x,
-						ref y,
-						ref sum);
+						ref dSurfaceArea,
+						ref dPlanarArea,
+						ref dRoughness);
 					if( retval == GU_SUCCESS)
 					{
 						CreateTABandOpenOutputGrid(surfaceAreaProperties.sInputGridFile, surfaceAreaProperties.sOutputGridFile,
