@@ -738,8 +738,8 @@ namespace Graphing
                 // are skipped. If there is no finite value, or the column is not numeric, First
                 // throws and the method returns false, which callers treat as a sign to group by
                 // category instead.
-                min = (points.First(point => {float num = point[(short)column]; return!(float.IsInfinity(num) || float.IsNaN(num));}))[(short)column];
-                max = (points.Last(point => {float num = point[(short)column]; return!(float.IsInfinity(num) || float.IsNaN(num));}))[(short)column]; 
+                min = (points.First(point => {float value = point[(short)column]; return!(float.IsInfinity(value) || float.IsNaN(value));}))[(short)column];
+                max = (points.Last(point => {float value = point[(short)column]; return!(float.IsInfinity(value) || float.IsNaN(value));}))[(short)column]; 
                 range = max - min;
                 return true; 
             }
