@@ -1287,7 +1287,7 @@ namespace Graphing
                     for(int j = 0; j < point.GroupPoints.Count; j++)
                     {
                         point2 = (GroupPointData)point.GroupPoints[j];
-                        colorIndex = (int)(Math.Floor((double)((point2.GroupPoints.Count - minPoints) * colorIndexShift)));
+                        colorIndex = (int)(Math.Floor((point2.GroupPoints.Count - minPoints) * colorIndexShift));
                         point2.Color = colorTable[colorIndex];
                     }    
                     // The outer point takes the colour of its last inner group.
@@ -1295,7 +1295,7 @@ namespace Graphing
                 }
                 else 
                 {
-                    colorIndex = (int)(Math.Floor((double)((point.GroupPoints.Count - minPoints) * colorIndexShift)));
+                    colorIndex = (int)(Math.Floor((point.GroupPoints.Count - minPoints) * colorIndexShift));
                     point.Color = colorTable[colorIndex];
                 }
             }               
