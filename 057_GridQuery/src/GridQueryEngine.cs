@@ -209,7 +209,7 @@ namespace GridQuery
 								if (bLastAreaArray[i] == true)
 								{
 									//Make a new polygon outline, with completed edges.
-									CompleteAndSaveRegion(mapInfo, (ArrayList)dRegionX[i], (ArrayList)dRegionY[i], t, XRes, YRes, strLevelName[i], dAreaMinArray[i], dAreaMaxArray[i]);
+									CompleteAndSaveRegion(mapInfo, dRegionX[i], dRegionY[i], t, XRes, YRes, strLevelName[i], dAreaMinArray[i], dAreaMaxArray[i]);
 									bLastAreaArray[i] = false;
 								}
 							}
@@ -225,7 +225,7 @@ namespace GridQuery
 						if (bLastAreaArray[i] == true)
 						{
 							//Make a new polygon outline, with completed edges.
-							CompleteAndSaveRegion(mapInfo, (ArrayList)dRegionX[i], (ArrayList)dRegionY[i], t, XRes, YRes, strLevelName[i], dAreaMinArray[i], dAreaMaxArray[i]);
+							CompleteAndSaveRegion(mapInfo, dRegionX[i], dRegionY[i], t, XRes, YRes, strLevelName[i], dAreaMinArray[i], dAreaMaxArray[i]);
 							bLastAreaArray[i] = false;
 						}
 					}
