@@ -1107,8 +1107,8 @@ public class HistogramChart : UserControl
                 this.Capture = true;
                 this.Cursor = Cursors.SizeWE;
 
-                bool nRGB = (_model._nDisplayType == MetaHolder.DISPLAY_TYPE_RGB);
-                if (nRGB)
+                bool bRGB = (_model._nDisplayType == MetaHolder.DISPLAY_TYPE_RGB);
+                if (bRGB)
                 {
                     // This is kept until MouseUp so that repaints keep showing the readout for the
                     // band being dragged.
