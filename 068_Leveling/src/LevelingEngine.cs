@@ -609,13 +609,13 @@ namespace Leveling
 									outputValueArray = Galrono.DatabaseView.GetFieldValueArray(this._inputTable, strOutputDBFieldName, "", Double.NaN);
 									double inputMean = Statistics.Mean(valueArray);
 									double outputMean = Statistics.Mean(outputValueArray);
-									double sigmaRatio = Statistics.StandardDeviation(valueArray);
+									double inputSigma = Statistics.StandardDeviation(valueArray);
 									double outputSigma = Statistics.StandardDeviation(outputValueArray);
 									// The ratio of the input standard deviation to the output
 									// standard deviation. For example, 10 / 2 = 5 stretches each
 									// output value's distance from the output mean by five, and
 									// the input mean is then added.
-									outputSigma = sigmaRatio / outputSigma;
+									outputSigma = inputSigma / outputSigma;
 									for (int idx = 0; idx < outputValueArray.Length; idx++)
 									{
 										outputValueArray[idx] = ((outputValueArray[idx] - outputMean) * outputSigma + inputMean);
@@ -730,8 +730,8 @@ namespace Leveling
 								// first. The loop below stops at the first entry not above the
 								// threshold, so any entries after it are never listed.
 								translationList.Sort();
-								StringBuilder beforeValues = new StringBuilder();
-								StringBuilder afterValues = new StringBuilder();
+								StringBuilder levelledValues = new StringBuilder();
+								StringBuilder rawValues = new StringBuilder();
 								for (int tr = 0; tr < translationList.Count; tr++)
 								{
 									SummaryInfo info = translationList[tr];
@@ -741,20 +741,20 @@ namespace Leveling
 										// because the four-decimal format would show them as 0.
 										if (info.LevelOutputValue > 0.01)
 										{
-											beforeValues.AppendFormat("{0}({1:0.####}),", info.LevelFieldName, info.LevelOutputValue);
+											levelledValues.AppendFormat("{0}({1:0.####}),", info.LevelFieldName, info.LevelOutputValue);
 										}
 										else
 										{
-											beforeValues.AppendFormat("{0}({1}),", info.LevelFieldName, info.LevelOutputValue);
+											levelledValues.AppendFormat("{0}({1}),", info.LevelFieldName, info.LevelOutputValue);
 										}
 										if (info.LevelFieldValue > 0.01)
 										{
-											afterValues.AppendFormat("{0}({1:0.####}),", info.LevelFieldName, info.LevelFieldValue);
+											rawValues.AppendFormat("{0}({1:0.####}),", info.LevelFieldName, info.LevelFieldValue);
 
 										}
 										else
 										{
-											afterValues.AppendFormat("{0}({1}),", info.LevelFieldName, info.LevelFieldValue);
+											rawValues.AppendFormat("{0}({1}),", info.LevelFieldName, info.LevelFieldValue);
 										}
 									}
 									else
@@ -763,25 +763,25 @@ namespace Leveling
 									}
 								}
 								//remove last character comma.
-								if (beforeValues.Length > 1)
+								if (levelledValues.Length > 1)
 								{
-									beforeValues.Remove(beforeValues.Length - 1, 1);
-									afterValues.Remove(afterValues.Length - 1, 1);
+									levelledValues.Remove(levelledValues.Length - 1, 1);
+									rawValues.Remove(rawValues.Length - 1, 1);
 									// Text longer than 254 characters is cut to 253 characters and
 									// ended with ">" to show that it was truncated, giving 254
 									// characters in all.
-									if (beforeValues.Length > 254)
+									if (levelledValues.Length > 254)
 									{
-										beforeValues.Remove(253, beforeValues.Length - 253);
-										beforeValues.Append(">");
+										levelledValues.Remove(253, levelledValues.Length - 253);
+										levelledValues.Append(">");
 									}
-									if (afterValues.Length > 254)
+									if (rawValues.Length > 254)
 									{
-										afterValues.Remove(253, afterValues.Length - 253);
-										afterValues.Append(">");
+										rawValues.Remove(253, rawValues.Length - 253);
+										rawValues.Append(">");
 									}
-									levelingRow[strSummaryOutputField] = beforeValues.ToString();
-									levelingRow[strRawFieldOutputField] = afterValues.ToString();
+									levelingRow[strSummaryOutputField] = levelledValues.ToString();
+									levelingRow[strRawFieldOutputField] = rawValues.ToString();
 								}
 							}
 						}
