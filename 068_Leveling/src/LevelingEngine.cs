@@ -792,8 +792,7 @@ namespace Leveling
 				catch (ThreadInterruptedException) { }
 				catch (Exception e)
 				{
-					string message = e.Message;
-					MessageBox.Show(message);
+					MessageBox.Show(e.Message);
 					m_nLastResult = Result.ErrorProcessingValue;
 				}
 				finally
