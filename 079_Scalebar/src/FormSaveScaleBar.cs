@@ -120,26 +120,26 @@ namespace Scalebar
 
 		private void ddeListener_OnDDEExecute(object sender, string[] commands)
 		{
-			char[] array = new char[]
+			char[] separators = new char[]
 			{
 				';'
 			};
-			bool flag = false;
-			foreach (string text in commands)
+			bool locationSet = false;
+			foreach (string command in commands)
 			{
-				string[] array2 = text.Split(array);
-				if (array2.Length >= 4 && !(array2[0] != "WINXY"))
+				string[] fields = command.Split(separators);
+				if (fields.Length >= 4 && !(fields[0] != "WINXY"))
 				{
 					// Expects "WINXY;window;x;y" with US-culture numbers; other commands are
-					// skipped and a bad number throws. Each WINXY overwrites the flag, so the last
+					// skipped and a bad number throws. Each WINXY overwrites locationSet, so the last
 					// one decides.
-					int nWinID = Convert.ToInt32(array2[1], MIConnection.US_CULTURE);
-					double xLoc = Convert.ToDouble(array2[2], MIConnection.US_CULTURE);
-					double yLoc = Convert.ToDouble(array2[3], MIConnection.US_CULTURE);
-					flag = this.SetBarLocation(nWinID, xLoc, yLoc);
+					int nWinID = Convert.ToInt32(fields[1], MIConnection.US_CULTURE);
+					double xLoc = Convert.ToDouble(fields[2], MIConnection.US_CULTURE);
+					double yLoc = Convert.ToDouble(fields[3], MIConnection.US_CULTURE);
+					locationSet = this.SetBarLocation(nWinID, xLoc, yLoc);
 				}
 			}
-			if (flag)
+			if (locationSet)
 			{
 				this._mapInfo.DoMBXCommand("LocationTool.mbx", "SETPOINTER;");
 				// Once a location is accepted the map pointer is restored and the dialog closes as
@@ -173,14 +173,14 @@ namespace Scalebar
 
 		private void selectFromBtn_CheckedChanged(object sender, EventArgs e)
 		{
-			bool flag = true;
+			bool toolRunning = true;
 			if (!this._mapInfo.IsMBXRunning("LocationTool.mbx"))
 			{
 				// The tool is started on demand; if it cannot run, the alert is shown and the box
 				// keeps its new state.
-				flag = this._mapInfo.RunApplication(Path.Combine(this._mapInfo.GetDiscoverProgramDirectory(), "LocationTool.mbx"));
+				toolRunning = this._mapInfo.RunApplication(Path.Combine(this._mapInfo.GetDiscoverProgramDirectory(), "LocationTool.mbx"));
 			}
-			if (flag)
+			if (toolRunning)
 			{
 				if (this.selectFromBtn.Checked)
 				{
