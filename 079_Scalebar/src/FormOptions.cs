@@ -99,18 +99,18 @@ namespace Scalebar
 			}
 			set
 			{
-				string text = string.Format("({0})", value);
-				int num = 0;
-				while (num < this.comboBoxUnits.Items.Count)
+				string unitTag = string.Format("({0})", value);
+				int index = 0;
+				while (index < this.comboBoxUnits.Items.Count)
 				{
 					// Selects the first item holding the tag past its first character; an unknown
 					// unit leaves the selection unchanged.
-					if (this.comboBoxUnits.Items[num].ToString().IndexOf(text) <= 0)
+					if (this.comboBoxUnits.Items[index].ToString().IndexOf(unitTag) <= 0)
 					{
-						num++;
+						index++;
 						continue;
 					}
-					this.comboBoxUnits.SelectedIndex = num;
+					this.comboBoxUnits.SelectedIndex = index;
 					break;
 				}
 			}
