@@ -24,7 +24,7 @@ namespace Scalebar
                 Application.SetCompatibleTextRenderingDefault(false);
                 _defaultForm = new FormScaleBar();
                 _defaultForm.LoadGalronoSettings(Properties.Settings.Default);
-                Application.Run((Form)_defaultForm);
+                Application.Run(_defaultForm);
             }
         }
 
@@ -57,8 +57,7 @@ namespace Scalebar
         static WindowWrapper GetWindowWrapper(int hMainWnd)
         {
             IntPtr wMainWnd = new IntPtr(hMainWnd);
-            WindowWrapper wwMainWnd = new WindowWrapper(wMainWnd);
-            return wwMainWnd;
+            return new WindowWrapper(wMainWnd);
         }
     }
 }
