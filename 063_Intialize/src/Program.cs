@@ -231,10 +231,10 @@ namespace Intialize
             string IniFileBase = Path.Combine(InstallDir, Product + ".ini");
             string IniFileUser = Path.Combine(UserSettingsDir, Product + ".ini");
 
-            // Named ini_base but writes the user ini, so the program folder entry is refreshed on
-            // every run, not only on setup runs.
-            IniFile ini_base = new IniFile(IniFileUser);
-            ini_base.WriteValue("Directories", Product + " Program Files Directory", InstallDir);
+            // Writes the user ini, so the program folder entry is refreshed on every run, not only
+            // on setup runs.
+            IniFile ini_user = new IniFile(IniFileUser);
+            ini_user.WriteValue("Directories", Product + " Program Files Directory", InstallDir);
             MIConnection _mapInfo = new MIConnection(false);
             IniFile ini = null;
 
