@@ -1963,14 +1963,14 @@ namespace ImageTools
 		{
 			try
 			{
-				int num = Convert.ToInt32(qualityText.Text);
-				if (num < qualityBar.Minimum || num > qualityBar.Maximum)
+				int quality = Convert.ToInt32(qualityText.Text);
+				if (quality < qualityBar.Minimum || quality > qualityBar.Maximum)
 				{
 					AlertUser(string.Format(Resource.ErrorEnterValueBetween_0_1, qualityBar.Minimum, qualityBar.Maximum));
 					e.Cancel = true;
 				}
 				else
-					qualityBar.Value = num;
+					qualityBar.Value = quality;
 			}
 			catch
 			{
