@@ -851,25 +851,25 @@ namespace ImageTools
 					// For negative values the factor is 1.0 - (value / -100) * 0.8, so -50 gives
 					// 0.6.
 					if (gRed < 0)
-						newRed = ((double)1.0 - ((double)gRed / (double)-100.0 * ((double)1.0 - (double)0.2)));
+						newRed = (1.0 - ((double)gRed / -100.0 * (1.0 - 0.2)));
 					else if (gRed > 0)
-						newRed = ((double)1.0 + ((double)gRed / (double)100.0 * ((double)5.0 - (double)1.0)));
+						newRed = (1.0 + ((double)gRed / 100.0 * (5.0 - 1.0)));
 					else
-						newRed = (double)1.0;
+						newRed = 1.0;
 
 					if (gGreen < 0)
-						newGreen = ((double)1.0 - ((double)gGreen / (double)-100.0 * ((double)1.0 - (double)0.2)));
+						newGreen = (1.0 - ((double)gGreen / -100.0 * (1.0 - 0.2)));
 					else if (gGreen > 0)
-						newGreen = ((double)1.0 + ((double)gGreen / (double)100.0 * ((double)5.0 - (double)1.0)));
+						newGreen = (1.0 + ((double)gGreen / 100.0 * (5.0 - 1.0)));
 					else
-						newGreen = (double)1.0;
+						newGreen = 1.0;
 
 					if (gBlue < 0)
-						newBlue = ((double)1.0 - ((double)gBlue / (double)-100.0 * ((double)1.0 - (double)0.2)));
+						newBlue = (1.0 - ((double)gBlue / -100.0 * (1.0 - 0.2)));
 					else if (gBlue > 0)
-						newBlue = ((double)1.0 + ((double)gBlue / (double)100.0 * ((double)5.0 - (double)1.0)));
+						newBlue = (1.0 + ((double)gBlue / 100.0 * (5.0 - 1.0)));
 					else
-						newBlue = (double)1.0;
+						newBlue = 1.0;
 
 					BitmapFilter.Gamma(baseImage, newRed, newGreen, newBlue, _progressCallback);
 				}
@@ -1416,7 +1416,7 @@ namespace ImageTools
 							// 5 is passed as the TIFF codec option together with the type; per the
 							// inline comment this selects LZW compression.
 							int compFlag = 5;
-							CxImage.SetCodecOption(resImage, compFlag, (int)nOutputType);
+							CxImage.SetCodecOption(resImage, compFlag, nOutputType);
 						}
 						bRetVal = CxImage.Save(resImage, strFilename, nOutputType);
 						if (!bRetVal)
