@@ -243,7 +243,7 @@ namespace ImageUtility.UI
                 int ncSelectedCount = listCurrentlySelected.Count;
                 for (int i = 0; i < ncSelectedCount; i++)
                 {
-                    string strSelectedTable = (string)listCurrentlySelected[i];
+                    string strSelectedTable = listCurrentlySelected[i];
 
                     for (int j = 0; j < nFrontWindowCount; j++)
                     {
@@ -659,7 +659,7 @@ namespace ImageUtility.UI
             if (strSelectedName != "* Selection *")
             {
                 string strClipPath = _mapInfo.GetTablePath(strSelectedName);
-                nHasPoly = ImageUtilHasPolygons((string)strClipPath);
+                nHasPoly = ImageUtilHasPolygons(strClipPath);
             }
             else
             {
@@ -750,7 +750,7 @@ namespace ImageUtility.UI
             int n = sTabFile.LastIndexOf('\\');
             // The folder keeps its trailing backslash. "C:\maps\a.tab" naming "a.jpg" gives
             // "C:\maps\a.jpg".
-            string sFolder = sTabFile.Substring((int)0, (int)n + 1);
+            string sFolder = sTabFile.Substring(0, n + 1);
             string sSrcFile = sFolder + sFile;
             return sSrcFile;
         }
@@ -779,7 +779,7 @@ namespace ImageUtility.UI
 			int nBegin = nColon + sColon.Length;
 			int nEnd = sSource.IndexOf('\n', nBegin);
 			int nLength = nEnd - nBegin;
-			sVal = sSource.Substring((int)nBegin, (int)nLength);
+			sVal = sSource.Substring(nBegin, nLength);
 			
 			return sVal;
         }
@@ -1218,7 +1218,7 @@ namespace ImageUtility.UI
                 m_bClip = true;
                 // Outside-polygon maps to 0 and inside-polygon to 1; the native clip reads this
                 // integer, so the mapping must not be swapped.
-                m_nClipOutside = rbClipOutsidePolygon.Checked ? (int)0 : (int)1;
+                m_nClipOutside = rbClipOutsidePolygon.Checked ? 0 : 1;
                 m_sFileVec = "";
                 string strPolygonName = (string)cmbPolygonTables.SelectedItem;
                 if (strPolygonName != "* Selection *")
@@ -1486,8 +1486,8 @@ namespace ImageUtility.UI
                 int nCount = this.m_listToOpenTAB.Count;
                 for (int i = 0; i < nCount; ++i)
                 {
-                    string strPath = (string)m_listToOpenTAB[i];
-                    string strBase = (string)m_listToOpenFile[i];
+                    string strPath = m_listToOpenTAB[i];
+                    string strBase = m_listToOpenFile[i];
                     _mapInfo.OpenTableAs(strPath, strBase, false);
                     _mapInfo.NewMapper(strBase);
                 }
