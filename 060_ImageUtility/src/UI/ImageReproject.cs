@@ -1407,24 +1407,24 @@ namespace ImageUtility.UI
                 // Output goes beside the source image, or to the custom folder when that option is
                 // chosen.
                 string strFileTargetBase = (this.m_bImageFolder) ? strInDir : this.m_sTextFolder;
-                string strFormat = Path.GetFileNameWithoutExtension(sPathFileIMG);
+                string strInBase = Path.GetFileNameWithoutExtension(sPathFileIMG);
 
                 // Determine output filename by appending the suffix,and checking whether there is already such file in output folder. If so, we append a number after the suffix.
-                string strFormat2 = strFormat + this.m_sSuffix;
-                strFormat2 = GetFreeFileName(
+                string strOutBase = strInBase + this.m_sSuffix;
+                strOutBase = GetFreeFileName(
                         strFileTargetBase,     // folder
-                        strFormat2,    // filebase
+                        strOutBase,    // filebase
                         this.m_sOutputExt);        // extension
 
-                string strBaseOut = strFileTargetBase + @"\" + strFormat2 + this.m_sOutputExt;
-                string strBaseOutTAB = strFileTargetBase + @"\" + strFormat2 + ".tab";
+                string strBaseOut = strFileTargetBase + @"\" + strOutBase + this.m_sOutputExt;
+                string strBaseOutTAB = strFileTargetBase + @"\" + strOutBase + ".tab";
                 // The percentage is converted to a fraction, so 25 becomes 0.25 and the output is
                 // a quarter size in each dimension.
                 double aScale = this.m_dScale / 100.0;
-                int nm = 0;
+                int nErrorCode = 0;
                 if (this.m_bClip)
                 {
-                    nm = ImageUtilClip(sPathFileIMG,
+                    nErrorCode = ImageUtilClip(sPathFileIMG,
                             sPathFileTAB,
                             this.m_sFileVec,
                             strBaseOut,
@@ -1437,7 +1437,7 @@ namespace ImageUtility.UI
                 }
                 else
                 {
-                    nm = ImageUtilWarp(sPathFileIMG,
+                    nErrorCode = ImageUtilWarp(sPathFileIMG,
                         sPathFileTAB,
                         strBaseOut,
                             this.m_sProjOut,
@@ -1459,15 +1459,15 @@ namespace ImageUtility.UI
 
                 // Zero means success; the .tab path and the base name, used as the table alias,
                 // are kept in matching order for opening later.
-                if (nm == 0)
+                if (nErrorCode == 0)
                 {
                     // open later
                     m_listToOpenTAB.Add(strBaseOutTAB);
-                    m_listToOpenFile.Add(strFormat2);
+                    m_listToOpenFile.Add(strOutBase);
                 }
                 else
                 {
-                    m_nError = nm; // immediately fail
+                    m_nError = nErrorCode; // immediately fail
                     break;
                 }
 
