@@ -138,7 +138,7 @@ namespace ImportGrid
 				// or tabs.
 				Regex r = new Regex(@"\s+", RegexOptions.None);
 
-				double topLeftY2 = 0;
+				double lowerLeftY = 0;
 				double xllcenter = 0;
 				double yllcenter = 0;
 				bool hasCenters = false;
@@ -167,7 +167,7 @@ namespace ImportGrid
 								retVal = Double.TryParse(substrings[1], NumberStyles.Any, Galrono.MIConnection.US_CULTURE, out topLeftX);
 								break;
 							case "yllcorner":
-								retVal = Double.TryParse(substrings[1], NumberStyles.Any, Galrono.MIConnection.US_CULTURE, out topLeftY2);
+								retVal = Double.TryParse(substrings[1], NumberStyles.Any, Galrono.MIConnection.US_CULTURE, out lowerLeftY);
 								break;
 							case "xllcenter":
 								hasCenters = true;
@@ -196,11 +196,11 @@ namespace ImportGrid
 				if (hasCenters)
 				{
 					topLeftX = xllcenter - cellSizeX / 2;
-					topLeftY2 = yllcenter - cellSizeY / 2;
+					lowerLeftY = yllcenter - cellSizeY / 2;
 				}
 				// The header gives the lower-left Y; the top edge is that plus rows times cell
 				// size. For example, 1000 plus 10 times 50 rows gives 1500.
-				topLeftY = topLeftY2 + cellSizeY * ySize;
+				topLeftY = lowerLeftY + cellSizeY * ySize;
 
 				retVal = true;
 			}
