@@ -124,8 +124,7 @@ namespace ImportGrid
 		private static Galrono.Windows.Forms.WindowWrapper GetWindowWrapper(int hMainWnd)
 		{
 			IntPtr hwndParent = new IntPtr(hMainWnd);
-			Galrono.Windows.Forms.WindowWrapper parentHwnd = new Galrono.Windows.Forms.WindowWrapper(hwndParent);
-			return parentHwnd;
+			return new Galrono.Windows.Forms.WindowWrapper(hwndParent);
 		}
 		#endregion
 
