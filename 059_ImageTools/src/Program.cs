@@ -215,8 +215,7 @@ namespace ImageTools{
             // The host passes its window handle as an int, and it is widened to the IntPtr that
             // IWin32Window expects.
             IntPtr hWnd = new IntPtr(hMainWnd);
-            WindowWrapper parentWnd = new WindowWrapper(hWnd);
-            return parentWnd;
+            return new WindowWrapper(hWnd);
         }
     }
 }
