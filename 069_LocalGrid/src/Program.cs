@@ -55,8 +55,7 @@ namespace LocalGrid
 		private static WindowWrapper GetWindowWrapper(int hMainWnd)
 		{
 			var hwnd = new IntPtr(hMainWnd);
-			WindowWrapper window = new WindowWrapper(hwnd);
-			return window;
+			return new WindowWrapper(hwnd);
 		}
     }
 }
