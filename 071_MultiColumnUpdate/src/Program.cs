@@ -50,8 +50,7 @@ namespace MultiColumnUpdate
 		private static WindowWrapper GetWindowWrapper(int hMainWnd)
 		{
 			IntPtr win = new IntPtr(hMainWnd);
-			WindowWrapper wrapper = new WindowWrapper(win);
-			return wrapper;
+			return new WindowWrapper(win);
 		}
 	}
 }
