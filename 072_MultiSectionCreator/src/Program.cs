@@ -64,8 +64,7 @@ namespace MultiSectionCreator
         private static WindowWrapper GetWindowWrapper(int hMainWnd)
         {
             IntPtr windowHandle = new IntPtr(hMainWnd);
-            WindowWrapper MapInfoWindow = new WindowWrapper(windowHandle);
-            return MapInfoWindow;
+            return new WindowWrapper(windowHandle);
         }
     }
 }
