@@ -130,8 +130,7 @@ namespace PicklistManager
         {
             // The int handle is widened to IntPtr so the host window can act as the owner.
             IntPtr ptr = new IntPtr(hMainWnd);
-            WindowWrapper wrapper = new WindowWrapper(ptr);
-            return wrapper;
+            return new WindowWrapper(ptr);
         }
         #endregion
     }
