@@ -82,8 +82,7 @@ namespace Profiler
         private static Galrono.Windows.Forms.WindowWrapper GetWindowWrapper(int hMainWnd)
         {
             IntPtr ptp = new IntPtr(hMainWnd);
-            Galrono.Windows.Forms.WindowWrapper mapinfoWindow = new Galrono.Windows.Forms.WindowWrapper(ptp);
-            return mapinfoWindow;
+            return new Galrono.Windows.Forms.WindowWrapper(ptp);
         }
         #endregion
     }
