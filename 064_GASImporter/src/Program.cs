@@ -87,8 +87,7 @@ namespace GASImporter
             // The host handle arrives as a 32-bit int and is widened to IntPtr so the form can be
             // owned by the host window.
             System.IntPtr ip = new System.IntPtr(hMainWnd);
-            Galrono.Windows.Forms.WindowWrapper windowWrapper = new Galrono.Windows.Forms.WindowWrapper(ip);
-            return windowWrapper;
+            return new Galrono.Windows.Forms.WindowWrapper(ip);
         }
         #endregion
     }
