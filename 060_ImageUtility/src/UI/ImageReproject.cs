@@ -751,8 +751,7 @@ namespace ImageUtility.UI
             // The folder keeps its trailing backslash. "C:\maps\a.tab" naming "a.jpg" gives
             // "C:\maps\a.jpg".
             string sFolder = sTabFile.Substring(0, n + 1);
-            string sSrcFile = sFolder + sFile;
-            return sSrcFile;
+            return sFolder + sFile;
         }
 
         /// <summary>
