@@ -731,8 +731,7 @@ namespace GASImporter
 
 		static int GetGASPointSize(DataRow row)
 		{
-			int size = Convert.ToInt32( row["size"] );
-			return size;
+			return Convert.ToInt32( row["size"] );
 		}
 
 		static int GetGASColor(MIConnection mapInfo, DataRow row)
