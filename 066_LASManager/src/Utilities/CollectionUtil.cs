@@ -14,8 +14,7 @@ namespace LASManager.Utilities
         {
             if(items!=null)
             {
-                var bc = new BindableCollection<string>(items);
-                return bc;
+                return new BindableCollection<string>(items);
             }
             return null;
             
