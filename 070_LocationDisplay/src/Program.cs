@@ -72,8 +72,7 @@ namespace LocationDisplay
 			// .NET dialog is always-on-top as far as MapInfo
 
 			IntPtr Handle = new IntPtr(hMainWnd);
-			var Wrapper = new WindowWrapper(Handle);
-			return Wrapper;
+			return new WindowWrapper(Handle);
 		}
 	}
 }
