@@ -35,8 +35,7 @@ namespace QuickSettingsEditor
             // The visual must already be shown in a window. Otherwise there is no HwndSource, and
             // source is null.
             var source = PresentationSource.FromVisual(visual) as HwndSource;
-            IWin32Window win = new OldWindow(source.Handle);
-            return win;
+            return new OldWindow(source.Handle);
         }
 
         public static String SelectDirectory (Visual parent, string title, String directory)
