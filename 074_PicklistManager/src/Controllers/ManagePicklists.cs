@@ -339,10 +339,10 @@ namespace PicklistManager.Controllers
                         // is saved again. The second output is ignored.
                         if (c.append)
                         {
-                            IEnumerable<StyleBase> b1;
-                            IEnumerable<StyleBase> b2;
-                            picklist.Append(c.selectedAppender, out b1, out b2);
-                            picklist.Styles.AddRange(b1);
+                            IEnumerable<StyleBase> added;
+                            IEnumerable<StyleBase> duplicates;
+                            picklist.Append(c.selectedAppender, out added, out duplicates);
+                            picklist.Styles.AddRange(added);
                             picklist.Save();
                         }
                         // The new picklist is added to the cached list only after a successful OK.
