@@ -85,17 +85,17 @@ namespace LASManager.ViewModels.Template
         /// </summary>
         public bool IsValid()
         {
-            bool flag = true;
+            bool isValid = true;
             
             if (_fieldCollection != null)
             {
                 // IsValid is refreshed only when the grid asks IDataErrorInfo for a cell, so it
                 // reflects the last binding check.
                 if (_fieldCollection.Where(x => x.IsValid == false && x.IsRequired).Any())
-                    flag = false;
+                    isValid = false;
             }
 
-            return flag;
+            return isValid;
         }
 
         public BindableCollection<FromFieldViewModel> FieldCollection
