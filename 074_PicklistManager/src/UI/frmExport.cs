@@ -128,7 +128,7 @@ namespace PicklistManager.UI
 
         private void InitializeComponent()
         {
-            this.components = (IContainer)new System.ComponentModel.Container();
+            this.components = new System.ComponentModel.Container();
             ComponentResourceManager componentResourceManager = new ComponentResourceManager(typeof(frmExport));
             this.brandedTitleBar1 = new BrandedTitleBar();
             this.bntOK = new Button();
@@ -149,21 +149,21 @@ namespace PicklistManager.UI
             ((ISupportInitialize)this.picTypeLeg).BeginInit();
             this.groupBox1.SuspendLayout();
             this.SuspendLayout();
-            ((Control)this.brandedTitleBar1).BackgroundImageLayout = ImageLayout.None;
+            this.brandedTitleBar1.BackgroundImageLayout = ImageLayout.None;
             this.brandedTitleBar1.Branding = (BrandedTitleBar.Brand)1;
             this.brandedTitleBar1.Description = "Export picklist to external file";
-            ((Control)this.brandedTitleBar1).Dock = DockStyle.Top;
-            ((Control)this.brandedTitleBar1).Font = new Font("Microsoft Sans Serif", 8.25f, FontStyle.Italic);
+            this.brandedTitleBar1.Dock = DockStyle.Top;
+            this.brandedTitleBar1.Font = new Font("Microsoft Sans Serif", 8.25f, FontStyle.Italic);
             this.brandedTitleBar1.Image = (Image)componentResourceManager.GetObject("brandedTitleBar1.Image");
             this.brandedTitleBar1.ImageWidth = 47;
-            ((Control)this.brandedTitleBar1).Location = new Point(0, 0);
-            ((Control)this.brandedTitleBar1).Margin = new Padding(5);
-            ((Control)this.brandedTitleBar1).Name = "brandedTitleBar1";
-            ((Control)this.brandedTitleBar1).Padding = new Padding(0, 6, 0, 0);
+            this.brandedTitleBar1.Location = new Point(0, 0);
+            this.brandedTitleBar1.Margin = new Padding(5);
+            this.brandedTitleBar1.Name = "brandedTitleBar1";
+            this.brandedTitleBar1.Padding = new Padding(0, 6, 0, 0);
             this.brandedTitleBar1.ShowHelp = false;
-            ((Control)this.brandedTitleBar1).Size = new Size(344, 43);
+            this.brandedTitleBar1.Size = new Size(344, 43);
             this.brandedTitleBar1.SizeMode = PictureBoxSizeMode.CenterImage;
-            ((Control)this.brandedTitleBar1).TabIndex = 7;
+            this.brandedTitleBar1.TabIndex = 7;
             this.brandedTitleBar1.TextColor = Color.Black;
             this.brandedTitleBar1.TextHaloColor = Color.Transparent;
             this.bntOK.Anchor = AnchorStyles.Right;
@@ -256,7 +256,7 @@ namespace PicklistManager.UI
             this.picTypeMobileNamedStyles.SizeMode = PictureBoxSizeMode.Zoom;
             this.picTypeMobileNamedStyles.TabIndex = 21;
             this.picTypeMobileNamedStyles.TabStop = false;
-            this.picTypeLeg.Image = (Image)Resources.Legend_editor_16;
+            this.picTypeLeg.Image = Resources.Legend_editor_16;
             this.picTypeLeg.ImeMode = ImeMode.NoControl;
             this.picTypeLeg.Location = new Point(80, 27);
             this.picTypeLeg.Margin = new Padding(3, 2, 3, 2);
@@ -266,15 +266,15 @@ namespace PicklistManager.UI
             this.picTypeLeg.TabIndex = 22;
             this.picTypeLeg.TabStop = false;
             this.groupBox1.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
-            this.groupBox1.Controls.Add((Control)this.picTypeLeg);
-            this.groupBox1.Controls.Add((Control)this.picTypeMobileNamedStyles);
-            this.groupBox1.Controls.Add((Control)this.picTypeMobilePicklist);
-            this.groupBox1.Controls.Add((Control)this.lblTypeLeg);
-            this.groupBox1.Controls.Add((Control)this.lblTypeMobileNamedStyle);
-            this.groupBox1.Controls.Add((Control)this.lblTypeMobilePicklist);
-            this.groupBox1.Controls.Add((Control)this.optTypeLeg);
-            this.groupBox1.Controls.Add((Control)this.optTypeMobileNamedStyles);
-            this.groupBox1.Controls.Add((Control)this.optTypeMobilePicklist);
+            this.groupBox1.Controls.Add(this.picTypeLeg);
+            this.groupBox1.Controls.Add(this.picTypeMobileNamedStyles);
+            this.groupBox1.Controls.Add(this.picTypeMobilePicklist);
+            this.groupBox1.Controls.Add(this.lblTypeLeg);
+            this.groupBox1.Controls.Add(this.lblTypeMobileNamedStyle);
+            this.groupBox1.Controls.Add(this.lblTypeMobilePicklist);
+            this.groupBox1.Controls.Add(this.optTypeLeg);
+            this.groupBox1.Controls.Add(this.optTypeMobileNamedStyles);
+            this.groupBox1.Controls.Add(this.optTypeMobilePicklist);
             this.groupBox1.Location = new Point(17, 50);
             this.groupBox1.Margin = new Padding(3, 2, 3, 2);
             this.groupBox1.Name = "groupBox1";
@@ -286,10 +286,10 @@ namespace PicklistManager.UI
             this.AutoScaleDimensions = new SizeF(8f, 16f);
             this.AutoScaleMode = AutoScaleMode.Font;
             this.ClientSize = new Size(344, 237);
-            this.Controls.Add((Control)this.brandedTitleBar1);
-            this.Controls.Add((Control)this.bntOK);
-            this.Controls.Add((Control)this.groupBox1);
-            this.Controls.Add((Control)this.bntCancel);
+            this.Controls.Add(this.brandedTitleBar1);
+            this.Controls.Add(this.bntOK);
+            this.Controls.Add(this.groupBox1);
+            this.Controls.Add(this.bntCancel);
             this.FormBorderStyle = FormBorderStyle.FixedSingle;
             this.MaximizeBox = false;
             this.MaximumSize = new Size(380, 319);
