@@ -150,7 +150,7 @@ namespace PicklistManager.UI
             this.groupBox1.SuspendLayout();
             this.SuspendLayout();
             this.brandedTitleBar1.BackgroundImageLayout = ImageLayout.None;
-            this.brandedTitleBar1.Branding = (BrandedTitleBar.Brand)1;
+            this.brandedTitleBar1.Branding = BrandedTitleBar.Brand.None;
             this.brandedTitleBar1.Description = "Export picklist to external file";
             this.brandedTitleBar1.Dock = DockStyle.Top;
             this.brandedTitleBar1.Font = new Font("Microsoft Sans Serif", 8.25f, FontStyle.Italic);
