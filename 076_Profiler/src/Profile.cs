@@ -582,7 +582,7 @@ namespace Profiler
 						double value = (double)_readings.Rows[(int)i + j][1];
 						if (!Double.IsNaN(value))
 						{
-							cellSum += (value * filter[(int)(j + halfFilterWidth)]);
+							cellSum += (value * filter[j + halfFilterWidth]);
 						}
 					}
 					cellSum /= filterTotal;
@@ -877,7 +877,7 @@ namespace Profiler
 			mapInfo.DoRaw(string.Format("{0} = {1}", profObjBase, profObj));
 			if (mapInfo.CreateTableQuery(strSQL, iObjs))
 			{
-				int intersections = (int)mapInfo.GetTableRowCount(iObjs);
+				int intersections = mapInfo.GetTableRowCount(iObjs);
 				double[] origX, origY;
 				mapInfo.GetObjectPoints(profObjBase, out origX, out origY);
 				double[] newX, newY, extraDistances;
@@ -1117,7 +1117,7 @@ namespace Profiler
 						currentColor = Color.FromArgb(255, Color.LightGray);
 					}
 					pointData = new Galrono.Graph.PointData.DetachedPointData(j, (float)_intersections[j].Distance, (float)_intersections[j].ProfileValue);
-					pointData.Bin = Galrono.Graph.PointData.BinManager.GetBin(currentColor, _lineIntersectionSize, (int)_lineIntersectionSymbol, _tableIndex, null);
+					pointData.Bin = Galrono.Graph.PointData.BinManager.GetBin(currentColor, _lineIntersectionSize, _lineIntersectionSymbol, _tableIndex, null);
 					points.Add(pointData);
 				}
 			}
