@@ -101,17 +101,17 @@ namespace PicklistManager.UI
         {
             if (this.optTypeLeg.Checked)
             {
-                using (ExportLEG exportLeg = new ExportLEG((IEnumerable<PolygonStyle>) ((IEnumerable<StyleBase>) this.stylesForExport ?? Enumerable.Empty<StyleBase>()).OfType<PolygonStyle>(), this.name))
+                using (ExportLEG exportLeg = new ExportLEG((this.stylesForExport ?? Enumerable.Empty<StyleBase>()).OfType<PolygonStyle>(), this.name))
                     exportLeg.ShowDialog();
             }
             if (this.optTypeMobileNamedStyles.Checked)
             {
-                using (ExportMobile exportMobile = new ExportMobile((IEnumerable<StyleBase>) this.stylesForExport ?? Enumerable.Empty<StyleBase>(), this.name))
+                using (ExportMobile exportMobile = new ExportMobile(this.stylesForExport ?? Enumerable.Empty<StyleBase>(), this.name))
                     exportMobile.ShowDialog();
             }
             if (this.optTypeMobilePicklist.Checked)
             {
-                using (ExportMobilePicklists exportMobilePicklists = new ExportMobilePicklists((IEnumerable<StyleBase>) this.stylesForExport ?? Enumerable.Empty<StyleBase>(), this.name))
+                using (ExportMobilePicklists exportMobilePicklists = new ExportMobilePicklists(this.stylesForExport ?? Enumerable.Empty<StyleBase>(), this.name))
                     exportMobilePicklists.ShowDialog();
             }
             // The dialog closes with OK whatever the export dialog returned.
