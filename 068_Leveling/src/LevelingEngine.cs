@@ -1020,20 +1020,20 @@ namespace Leveling
 				// Groups with fewer than two values are counted as zero before the overall mean
 				// and spread are averaged, because their standard deviation carries no spread. The
 				// array length is unchanged, so these groups still count in the divisor.
-				double[] validArray = new double[this._meanOfCategories.Length];
-				double[] validArray2 = new double[this._stdDevOfCategories.Length];
-				this._meanOfCategories.CopyTo(validArray, 0);
-				this._stdDevOfCategories.CopyTo(validArray2, 0);
-				for (int i = 0; i < validArray.Length; i++)
+				double[] validMeans = new double[this._meanOfCategories.Length];
+				double[] validStdDevs = new double[this._stdDevOfCategories.Length];
+				this._meanOfCategories.CopyTo(validMeans, 0);
+				this._stdDevOfCategories.CopyTo(validStdDevs, 0);
+				for (int i = 0; i < validMeans.Length; i++)
 				{
 					if (this._valuesOfCategories[i].Length < 2)
 					{
-						validArray[i] = 0;
-						validArray2[i] = 0;
+						validMeans[i] = 0;
+						validStdDevs[i] = 0;
 					}
 				}
-				double overallMean = Statistics.Mean(validArray);
-				double overallStd = Statistics.Mean(validArray2);
+				double overallMean = Statistics.Mean(validMeans);
+				double overallStd = Statistics.Mean(validStdDevs);
 				// When the average spread is zero, the group's own mean and deviation are used
 				// unchanged.
 				if (overallStd != 0)
@@ -1074,20 +1074,20 @@ namespace Leveling
 			double stdDevValue = this._logStdDevOfCategories[nCategoryIndex];
 			if (this._bMatchToInput)
 			{
-				double[] validArray = new double[this._logMeanOfCategories.Length];
-				double[] validArray2 = new double[this._logStdDevOfCategories.Length];
-				this._logMeanOfCategories.CopyTo(validArray, 0);
-				this._logStdDevOfCategories.CopyTo(validArray2, 0);
-				for (int i = 0; i < validArray.Length; i++)
+				double[] validMeans = new double[this._logMeanOfCategories.Length];
+				double[] validStdDevs = new double[this._logStdDevOfCategories.Length];
+				this._logMeanOfCategories.CopyTo(validMeans, 0);
+				this._logStdDevOfCategories.CopyTo(validStdDevs, 0);
+				for (int i = 0; i < validMeans.Length; i++)
 				{
 					if (this._valuesOfCategories[i].Length < 2)
 					{
-						validArray[i] = 0;
-						validArray2[i] = 0;
+						validMeans[i] = 0;
+						validStdDevs[i] = 0;
 					}
 				}
-				double overallMean = Statistics.Mean(validArray);
-				double overallStd = Statistics.Mean(validArray2);
+				double overallMean = Statistics.Mean(validMeans);
+				double overallStd = Statistics.Mean(validStdDevs);
 				if (overallStd != 0)
 				{
 					meanValue -= overallMean;
@@ -1164,13 +1164,13 @@ namespace Leveling
 			// average MAD over all groups.
 			if (this._bMatchToInput)
 			{
-				double mean1 = Statistics.Mean(this._medianOfCategories);
-				double mean2 = Statistics.Mean(this._madOfCategories);
+				double meanMedian = Statistics.Mean(this._medianOfCategories);
+				double meanMAD = Statistics.Mean(this._madOfCategories);
 				for (int i = 0; i < ret.Length; i++)
 				{
 					if (!double.IsNaN(valueArray[i]))
 					{
-						ret[i] = (ret[i] * mean2) + mean1;
+						ret[i] = (ret[i] * meanMAD) + meanMedian;
 					}
 				}
 			}
