@@ -1454,14 +1454,14 @@ namespace GASImporter
 			if(bRet)
 			{
 				mapInfo.NewMapper(strLegend);
-				int[] mapp;
-				int[] win;
-				mapInfo.GetTableMapperUsage(strLegend, out mapp, out win);
-				if (mapp.Length > 0)
+				int[] mapperIDs;
+				int[] layerPositions;
+				mapInfo.GetTableMapperUsage(strLegend, out mapperIDs, out layerPositions);
+				if (mapperIDs.Length > 0)
 				{
-					mapInfo.SetWindowSize(mapp[0], 6, 10);
+					mapInfo.SetWindowSize(mapperIDs[0], 6, 10);
                     // set zoom to layer
-                    mapInfo.SetMapperZoomEntireLayer(mapp[0], win[0]);
+                    mapInfo.SetMapperZoomEntireLayer(mapperIDs[0], layerPositions[0]);
                 }
 			}
 
