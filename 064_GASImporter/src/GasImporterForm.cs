@@ -507,7 +507,7 @@ namespace GASImporter
 					this.keyFieldCombo.Items.AddRange(strRet);
 					this.eastingFieldCombo.Items.AddRange(strRet);
 					this.northingFieldCombo.Items.AddRange(strRet);
-					this.itemSelectDataCol.UnSelectedItems = (object[])strRet;
+					this.itemSelectDataCol.UnSelectedItems = strRet;
 					if (_metadata.Tables.Contains("specialColumns") && _metadata.Tables["specialColumns"].Rows.Count > 0)
 					{
 						if (_metadata.Tables["specialColumns"].Columns.Contains("id"))
