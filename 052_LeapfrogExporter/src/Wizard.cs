@@ -782,9 +782,9 @@ namespace LeapfrogExporter
         {
             // The export routines are used only with version 1 of the native utility library. Any
             // other version stops the run before any file is touched.
-            int xx = CUtilities.GetSynelinUtilitiesVersion();
+            int utilitiesVersion = CUtilities.GetSynelinUtilitiesVersion();
 
-            if (xx != 1)
+            if (utilitiesVersion != 1)
             {
                 MessageBox.Show("Error. Required: SynelinUtilities.dll version 1");
                 return false;
@@ -862,7 +862,7 @@ namespace LeapfrogExporter
             }
 
             m_sProcessCoordSysDst = ReprojectOptions.ProjectionCoordSys;
-            string strTest = m_sProcessCoordSysDst;
+            string strDstCoordSys = m_sProcessCoordSysDst;
 
             m_bGridShiftRequested = ReprojectOptions.IsNTv2GridShift;
 
@@ -934,23 +934,23 @@ namespace LeapfrogExporter
 
                 // Reprojection and grid-shift support are checked only when the source and target
                 // projections differ. Equal projections pass regardless of those results.
-                bEqualProj = CUtilities.EqualProjection(cin, strTest) != 0 ? true : false;
-                bCanReproj = CUtilities.CanReproject(cin, strTest) != 0 ? true : false;
-                bGridShift = CUtilities.GridShiftSupported(cin, strTest) != 0 ? true : false;
+                bEqualProj = CUtilities.EqualProjection(cin, strDstCoordSys) != 0 ? true : false;
+                bCanReproj = CUtilities.CanReproject(cin, strDstCoordSys) != 0 ? true : false;
+                bGridShift = CUtilities.GridShiftSupported(cin, strDstCoordSys) != 0 ? true : false;
 
                 if (!bEqualProj)
                 {
                     if (!bCanReproj)
                     {
                         string strMsg;
-                        strMsg = string.Format(Resources.CANT_REPROJECT, cin, strTest);
+                        strMsg = string.Format(Resources.CANT_REPROJECT, cin, strDstCoordSys);
                         MessageBox.Show(strMsg, Text);
                         return false;
                     }
                     else if (m_bGridShiftRequested && !bGridShift)
                     {
                         string strMsg;
-                        strMsg = string.Format(Resources.GRID_SHIFT_NOT_SUPPORTED, cin, strTest);
+                        strMsg = string.Format(Resources.GRID_SHIFT_NOT_SUPPORTED, cin, strDstCoordSys);
                         MessageBox.Show(strMsg, Text);
                         return false;
                     }
@@ -1247,9 +1247,9 @@ namespace LeapfrogExporter
             strMapperProj2 = _mapInfo.GetMapperCoordSys(_activeMapperWindowID, out strMapperName);
             
             // The source coordiante system the current table is in.
-            string imagePath = _mapInfo.GetTablePathTableName(tabin);
+            string tableName = _mapInfo.GetTablePathTableName(tabin);
             string strTableProj;
-            string strTableBounds = _mapInfo.GetTableCoordSys(imagePath, out strTableProj);
+            string strTableBounds = _mapInfo.GetTableCoordSys(tableName, out strTableProj);
 
 
             // Only the fields ticked in the field dialog are carried into the split tables.
