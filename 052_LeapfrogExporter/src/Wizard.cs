@@ -1234,7 +1234,7 @@ namespace LeapfrogExporter
             listMessageLog.Add(strLog);
 
             TableInfoVector thi = (TableInfoVector)ph;
-            string tabin = ((TableInfo)thi).PathFileTAB;
+            string tabin = thi.PathFileTAB;
             string onlytabnamein = Path.GetFileNameWithoutExtension(tabin);
             string temptabout = Galrono.PathBuilder.create(m_sTempDir, onlytabnamein + "_temp", "tab");
             string tabout = Galrono.PathBuilder.create(sDirectoryOut, onlytabnamein + suffix, "TAB");
@@ -1262,7 +1262,7 @@ namespace LeapfrogExporter
                 // When the table's projection already matches the target, text-wise and ignoring
                 // case, the split file is moved instead of re-exported. This compares the table's
                 // projection, not the map's.
-                if (((TableInfo)thi).CoordSysTAB.ToUpper().Equals(OutProj.ToUpper()))
+                if (thi.CoordSysTAB.ToUpper().Equals(OutProj.ToUpper()))
                 {
                     MoveTab(tabNoType, tout);
                 }
