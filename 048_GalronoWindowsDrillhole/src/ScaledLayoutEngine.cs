@@ -72,7 +72,7 @@ namespace Galrono.Windows.Drillhole
             {
                 if (layoutEventArgs.AffectedControl != null && layoutEventArgs.AffectedProperty != null)
                 {
-                    if ((object)layoutEventArgs.AffectedControl != container)
+                    if (layoutEventArgs.AffectedControl != container)
                     {
                         // A child moved, resized or shown/hidden by other code: its new bounds
                         // become the reference for later scaling.
