@@ -452,7 +452,7 @@ namespace Galrono.Windows.Drillhole.Threed
 
 		public void SetVerticalExaggeration(float verticalExaggeration)
 		{
-			_scaleZ = (float)verticalExaggeration;
+			_scaleZ = verticalExaggeration;
 			foreach (IGraph graph in graphDisplay.Graphs)
 			{
 				if (graph != _focusPoint)
