@@ -46,8 +46,7 @@ namespace LeapfrogExporter
 		private static WindowWrapper GetWindowWrapper(int hMainWnd)
 		{
 			IntPtr windowHandle = new IntPtr(hMainWnd);
-			WindowWrapper windowWrapper = new WindowWrapper(windowHandle);
-			return windowWrapper;
+			return new WindowWrapper(windowHandle);
 		}
 	}
 }
