@@ -55,8 +55,7 @@ namespace ExportDrillholesToDXF
         {
             IntPtr intPtr = new IntPtr(hMainWnd);
 
-            WindowWrapper mapinfoWindow = new WindowWrapper(intPtr);
-            return mapinfoWindow;
+            return new WindowWrapper(intPtr);
         }
     }
 }
