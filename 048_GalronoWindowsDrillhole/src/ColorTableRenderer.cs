@@ -124,9 +124,7 @@ namespace Galrono.Windows.Drillhole
     /// <returns>DataTable representing specified colour table</returns>
     public static DataTable LoadTab(string filename, string scheme)
     {
-      DataTable colTable = null;
-      colTable = MapInfoTable.ReadAll(filename, LUTCOL_ID, scheme);
-      return colTable;
+      return MapInfoTable.ReadAll(filename, LUTCOL_ID, scheme);
     }
 
     /// <summary>

@@ -47,8 +47,7 @@ namespace Galrono.Windows.Drillhole
                 window = Application.OpenForms[0];
             }
 
-            DialogResult result = MessageBox.Show(window, message, Application.ProductName, buttons);
-            return result;
+            return MessageBox.Show(window, message, Application.ProductName, buttons);
         }
 
         private delegate void BoolStringInvoker(string value);
