@@ -672,8 +672,7 @@ namespace Galrono.Windows.Drillhole.Threed
 
 		GraphLinework CreateFocusPoint()
 		{
-			GraphLinework graph = new GraphLinework();
-			return graph;
+			return new GraphLinework();
 		}
 
 		/// <summary>
