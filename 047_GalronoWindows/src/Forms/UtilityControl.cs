@@ -93,8 +93,7 @@ namespace Galrono.Windows.Forms
 
             if (File.Exists(assemblyPath))
             {
-                Assembly loadingAssembly = Assembly.LoadFrom(assemblyPath);
-                return loadingAssembly;
+                return Assembly.LoadFrom(assemblyPath);
             }
             else
             {
