@@ -152,7 +152,7 @@ namespace Galrono.Windows.Forms
                             // message is then zeroed and written back through the same pointer, so
                             // the dispatch that follows has nothing to act on and the key is not
                             // handled twice.
-                            if ((int)msgControl.PreProcessControlMessage(ref message) == 0)
+                            if (msgControl.PreProcessControlMessage(ref message) == PreProcessControlState.MessageProcessed)
                             {
                                 message.Msg = 0;
                                 message.LParam = IntPtr.Zero;
