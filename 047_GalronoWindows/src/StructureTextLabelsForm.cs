@@ -212,7 +212,7 @@ namespace Galrono.Windows {
             {
                 /// <summary>
                 /// SetInputsState and FontPickerSetup get these values through GetHashCode and
-                /// compare them to the literals 1, 2 and 3, so renumbering the members breaks both.
+                /// compare them as ints.
                 /// </summary>
                 NoLabel = 1,
                 DisplayDip = 2,
@@ -711,9 +711,9 @@ namespace Galrono.Windows {
         /// <param name="labelType"></param>
         private void SetInputsState(int labelType) {
             // determine selected
-            bool selNone = (labelType == 1);
-            bool selAuto = (labelType == 2);
-            bool selCosm = (labelType == 3);
+            bool selNone = (labelType == (int)Label.LabelType.NoLabel);
+            bool selAuto = (labelType == (int)Label.LabelType.DisplayDip);
+            bool selCosm = (labelType == (int)Label.LabelType.DisplayDipCosmetic);
 
             // set selected labels
             optTextLabelsNone.Checked = selNone;
@@ -742,13 +742,13 @@ namespace Galrono.Windows {
         /// <param name="labelType"></param>
         /// <param name="fontClause"></param>
         private void FontPickerSetup(int labelType, string fontClause) {
-            // Values above 1 are the two font-picker types: 2 picks the auto button, any other
-            // value the cosmetic one.
-            if (labelType > 1)
+            // Values above NoLabel are the two font-picker types: DisplayDip picks the auto
+            // button, any other value the cosmetic one.
+            if (labelType > (int)Label.LabelType.NoLabel)
             {
                 PickFontButton f;
 
-                if (labelType == 2)
+                if (labelType == (int)Label.LabelType.DisplayDip)
                     f = btnAutoTextTool;
                 else
                     f = btnCosmeticTextTool;
