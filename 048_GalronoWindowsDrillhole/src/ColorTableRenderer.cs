@@ -619,9 +619,9 @@ LEG
       try
       {
         Color color = Color.Black;
-        int colorInt = Convert.ToInt32(row[LUTCOL_PENSTYLE]);
+        int penStyle = Convert.ToInt32(row[LUTCOL_PENSTYLE]);
         // A pen style of 1 means no outline, whatever the pen colour is.
-        if (colorInt == 1)
+        if (penStyle == 1)
           color = Color.Transparent;
         else
         {
