@@ -350,33 +350,33 @@ namespace gINTImporter
         /// was chosen, converts text bearings to numbers, and fills empty dip-column values with
         /// -90.
         /// </summary>
-        private void ProcessgINTCollar(DataTable collarDataTable, string _surveyInclination, string _surveyAzimuth)
+        private void ProcessgINTCollar(DataTable collarDataTable, string azimuthField, string dipField)
         {
-            int inclOrd, azimuthNo = -1;
-            if (_surveyInclination == Resource.NONE)
+            int azimuthOrd, azimuthNo = -1;
+            if (azimuthField == Resource.NONE)
             {
                 if (collarDataTable.Columns.Contains(_azimuthCol))
-                    inclOrd = collarDataTable.Columns[_azimuthCol].Ordinal;
+                    azimuthOrd = collarDataTable.Columns[_azimuthCol].Ordinal;
                 else
                     // create a dummy azimuth field if not given as required by MapInfo when using the hide none dip checkbox
-                    inclOrd = collarDataTable.Columns.Add(_azimuthCol, typeof(double)).Ordinal;
+                    azimuthOrd = collarDataTable.Columns.Add(_azimuthCol, typeof(double)).Ordinal;
             }
             else
             {
-                inclOrd = collarDataTable.Columns[_surveyInclination].Ordinal;
+                azimuthOrd = collarDataTable.Columns[azimuthField].Ordinal;
                 // convert the string bearings (N45E or S30W, e.t.c) to azimuths (numbers)
-                if (collarDataTable.Columns[_surveyInclination].DataType == typeof(string))
+                if (collarDataTable.Columns[azimuthField].DataType == typeof(string))
                 {
                     // A text bearing column cannot hold the converted numbers, so a temporary
                     // double column is added and later renamed over the original.
                     azimuthNo = collarDataTable.Columns.Add(_azimuthNumberCol, typeof(double)).Ordinal;
                 }
             }
-            int aziOrd;
-            if (_surveyAzimuth == Resource.NONE)
-                aziOrd = collarDataTable.Columns.Add(_dipCol, typeof(double)).Ordinal;
+            int dipOrd;
+            if (dipField == Resource.NONE)
+                dipOrd = collarDataTable.Columns.Add(_dipCol, typeof(double)).Ordinal;
             else
-                aziOrd = collarDataTable.Columns[_surveyAzimuth].Ordinal;
+                dipOrd = collarDataTable.Columns[dipField].Ordinal;
 
             for (int i = 0; i < collarDataTable.Rows.Count; i++)
             {
@@ -384,23 +384,23 @@ namespace gINTImporter
                 if (azimuthNo != -1)
                 {
                     // An empty or missing bearing is stored as 0.
-                    if (dr[inclOrd] == DBNull.Value || dr[inclOrd] as string == "")
+                    if (dr[azimuthOrd] == DBNull.Value || dr[azimuthOrd] as string == "")
                         dr[azimuthNo] = "0";
                     else
-                        dr[azimuthNo] = ConvertBearingToNumber(dr[inclOrd] as string);
+                        dr[azimuthNo] = ConvertBearingToNumber(dr[azimuthOrd] as string);
                 }
                 // A null value in this column defaults to -90, which is straight down given the
                 // dip-negative setting.
-                if (dr[aziOrd] == DBNull.Value)
-                    dr[aziOrd] = -90f;
+                if (dr[dipOrd] == DBNull.Value)
+                    dr[dipOrd] = -90f;
             }
             // Changes are committed before the columns are swapped, so the rename keeps the
             // converted values.
             collarDataTable.AcceptChanges();
             if (azimuthNo != -1)
             {
-                collarDataTable.Columns.Remove(_surveyInclination);
-                collarDataTable.Columns[_azimuthNumberCol].ColumnName = _surveyInclination;
+                collarDataTable.Columns.Remove(azimuthField);
+                collarDataTable.Columns[_azimuthNumberCol].ColumnName = azimuthField;
             }
         }
 
