@@ -154,18 +154,18 @@ namespace gINTImporter
                     // ProcessgINTCollar converts bearings in its first field and defaults dips in its second.
                     ProcessgINTCollar(collarDt, _surveyAzimuth, _surveyInclination);
 
-                    string g;
+                    string tableName;
                     if (_mapInfo.SaveDataTableAs(collarDt, collarFile))
                     {
-                        g = _mapInfo.OpenTable(collarFile);
+                        tableName = _mapInfo.OpenTable(collarFile);
                         // The table must be made mappable and given its coordinate system before
                         // point objects can be built from the X and Y columns.
-                        if (_mapInfo.CreateTableMap(g, _collarProjection))
+                        if (_mapInfo.CreateTableMap(tableName, _collarProjection))
                         {
-                            _mapInfo.SaveTable(g);
-                            _mapInfo.SetCoordSysTable(g);
-                            _mapInfo.CreateTablePoints(g, _collarX, _collarY);
-                            _mapInfo.SaveTable(g);
+                            _mapInfo.SaveTable(tableName);
+                            _mapInfo.SetCoordSysTable(tableName);
+                            _mapInfo.CreateTablePoints(tableName, _collarX, _collarY);
+                            _mapInfo.SaveTable(tableName);
                         }
                     }
                     else
@@ -178,28 +178,28 @@ namespace gINTImporter
                     if (_createDrillholeProject)
                         _mapInfo.InsertDrillholeProjectTable(_drillholeProjectName, collarFile, DrillholeProjectTableType.Collar);
 
-                    _mapInfo.SetDrillholeCollarField(g, DrillholeCollarColumns.HoleID, _collarHoleID);
-                    _mapInfo.SetDrillholeCollarField(g, DrillholeCollarColumns.Easting, _collarX);
-                    _mapInfo.SetDrillholeCollarField(g, DrillholeCollarColumns.Northing, _collarY);
-                    _mapInfo.SetDrillholeCollarField(g, DrillholeCollarColumns.RL, _collarZ);
-                    _mapInfo.SetDrillholeCollarField(g, DrillholeCollarColumns.TotalDepth, _collarLength);
+                    _mapInfo.SetDrillholeCollarField(tableName, DrillholeCollarColumns.HoleID, _collarHoleID);
+                    _mapInfo.SetDrillholeCollarField(tableName, DrillholeCollarColumns.Easting, _collarX);
+                    _mapInfo.SetDrillholeCollarField(tableName, DrillholeCollarColumns.Northing, _collarY);
+                    _mapInfo.SetDrillholeCollarField(tableName, DrillholeCollarColumns.RL, _collarZ);
+                    _mapInfo.SetDrillholeCollarField(tableName, DrillholeCollarColumns.TotalDepth, _collarLength);
 
                     // When no field was chosen, the collar fields point at the placeholder columns
                     // that ProcessgINTCollar created.
                     if (_surveyInclination == Resource.NONE)
-                        _mapInfo.SetDrillholeCollarField(g, DrillholeCollarColumns.Dip, _dipCol);
+                        _mapInfo.SetDrillholeCollarField(tableName, DrillholeCollarColumns.Dip, _dipCol);
                     else
-                        _mapInfo.SetDrillholeCollarField(g, DrillholeCollarColumns.Dip, _surveyInclination);
+                        _mapInfo.SetDrillholeCollarField(tableName, DrillholeCollarColumns.Dip, _surveyInclination);
 
                     if (_surveyAzimuth == Resource.NONE)
-                        _mapInfo.SetDrillholeCollarField(g, DrillholeCollarColumns.Azimuth, _azimuthCol);
+                        _mapInfo.SetDrillholeCollarField(tableName, DrillholeCollarColumns.Azimuth, _azimuthCol);
                     else
-                        _mapInfo.SetDrillholeCollarField(g, DrillholeCollarColumns.Azimuth, _surveyAzimuth);
+                        _mapInfo.SetDrillholeCollarField(tableName, DrillholeCollarColumns.Azimuth, _surveyAzimuth);
 
-                    _mapInfo.SetDrillholeCollarDepthUnits(g, "m");
+                    _mapInfo.SetDrillholeCollarDepthUnits(tableName, "m");
                     // Depths are registered in metres and dip is stored as negative downward,
                     // which matches the -90 default filled in for empty values.
-                    _mapInfo.SetDrillholeCollarDipDownNegative(g, true);
+                    _mapInfo.SetDrillholeCollarDipDownNegative(tableName, true);
 
                     if (statusProgress != null)
                     {
@@ -241,14 +241,14 @@ namespace gINTImporter
 
                                 FixDataTableColumnNames(downholeDt);
                                 _mapInfo.SaveDataTableAs(downholeDt, downholeFile);
-                                string g = _mapInfo.OpenTable(downholeFile);
+                                string tableName = _mapInfo.OpenTable(downholeFile);
                                 if (_createDrillholeProject)
                                     _mapInfo.InsertDrillholeProjectTable(_drillholeProjectName, downholeFile, DrillholeProjectTableType.Assay);
 
 
-                                _mapInfo.SetDrillholeDownholeField(g, DrillholeAssayColumns.HoleID, ValidFieldName(_downholeTables[i].HoleID));
-                                _mapInfo.SetDrillholeDownholeField(g, DrillholeAssayColumns.From, ValidFieldName(_downholeTables[i].StartDepth));
-                                _mapInfo.SetDrillholeDownholeField(g, DrillholeAssayColumns.To, ValidFieldName(_downholeTables[i].EndDepth));
+                                _mapInfo.SetDrillholeDownholeField(tableName, DrillholeAssayColumns.HoleID, ValidFieldName(_downholeTables[i].HoleID));
+                                _mapInfo.SetDrillholeDownholeField(tableName, DrillholeAssayColumns.From, ValidFieldName(_downholeTables[i].StartDepth));
+                                _mapInfo.SetDrillholeDownholeField(tableName, DrillholeAssayColumns.To, ValidFieldName(_downholeTables[i].EndDepth));
                                 break;
                             }
                     }
@@ -335,13 +335,13 @@ namespace gINTImporter
 
                 FixDataTableColumnNames(downholeDt);
                 _mapInfo.SaveDataTableAs(downholeDt, downholeFile);
-                string g = _mapInfo.OpenTable(downholeFile);
+                string tableName = _mapInfo.OpenTable(downholeFile);
                 if (_createDrillholeProject)
                     _mapInfo.InsertDrillholeProjectTable(_drillholeProjectName, downholeFile, DrillholeProjectTableType.Assay);
 
-                _mapInfo.SetDrillholeDownholeField(g, DrillholeAssayColumns.HoleID, ValidFieldName(tableInfo.HoleID));
-                _mapInfo.SetDrillholeDownholeField(g, DrillholeAssayColumns.From, ValidFieldName(tableInfo.StartDepth));
-                _mapInfo.SetDrillholeDownholeField(g, DrillholeAssayColumns.To, ValidFieldName(tableInfo.EndDepth));
+                _mapInfo.SetDrillholeDownholeField(tableName, DrillholeAssayColumns.HoleID, ValidFieldName(tableInfo.HoleID));
+                _mapInfo.SetDrillholeDownholeField(tableName, DrillholeAssayColumns.From, ValidFieldName(tableInfo.StartDepth));
+                _mapInfo.SetDrillholeDownholeField(tableName, DrillholeAssayColumns.To, ValidFieldName(tableInfo.EndDepth));
             }
         }
 
