@@ -71,9 +71,7 @@ namespace gINTImporter
         private static WindowWrapper GetWindowWrapper(int hMainWnd)
         {
             IntPtr hWnd = new IntPtr(hMainWnd);
-            WindowWrapper window = new WindowWrapper(hWnd);
-
-            return window;
+            return new WindowWrapper(hWnd);
         }
     }
 }
