@@ -240,13 +240,13 @@ namespace gINTImporter
 
         private ComboBox AddCombo(GroupBox group, string label, int y)
         {
-            Label text = new Label();
-            text.Text = label;
-            text.SetBounds(10, y + 3, 110, 18);
+            Label caption = new Label();
+            caption.Text = label;
+            caption.SetBounds(10, y + 3, 110, 18);
             ComboBox combo = new ComboBox();
             combo.DropDownStyle = ComboBoxStyle.DropDownList;
             combo.SetBounds(125, y, 200, 21);
-            group.Controls.Add(text);
+            group.Controls.Add(caption);
             group.Controls.Add(combo);
             return combo;
         }
