@@ -721,7 +721,7 @@ namespace FavouriteTables
                 {
                     fieldValues[0] = favourite.Description;
                     fieldValues[1] = favourite.File;
-                    this._mapInfo.InsertTableFieldValue(table, fieldNames, (object[])fieldValues);
+                    this._mapInfo.InsertTableFieldValue(table, fieldNames, fieldValues);
                 }
                 this._mapInfo.SaveTable(table);
                 this._mapInfo.PackTable(table);
