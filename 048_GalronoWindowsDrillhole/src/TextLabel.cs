@@ -242,14 +242,14 @@ namespace Galrono.Windows.Drillhole
             // Restored before returning, so the caller's Graphics keeps its transform.
             GraphicsState savedState = g.Save();
 
-            string s2 = TextLookup.ExpandText(text, control);
+            string expandedText = TextLookup.ExpandText(text, control);
 
             // Text that overflows the box is not trimmed or given an ellipsis.
             sf.Trimming = StringTrimming.None;
             bool isRotated;
             using (var ft = new Font(baseFont.FontFamily, baseFont.Size * fontScale, baseFont.Style))
             {
-                textSize = g.MeasureString(s2, ft);
+                textSize = g.MeasureString(expandedText, ft);
                 // Zero orientation skips both the transforms and the square box.
                 isRotated = orient != 0;
 
@@ -330,7 +330,7 @@ namespace Galrono.Windows.Drillhole
                     rect.Height = max;
                 }
 
-                g.DrawString(s2, ft, brush, rect, sf);
+                g.DrawString(expandedText, ft, brush, rect, sf);
             }
             g.Restore(savedState);
             return textSize;
