@@ -32,7 +32,7 @@ namespace LeapfrogExporter
 
         private const int TIMER_INTERVAL = 100;
 
-        private int _currentTabIndex = 0;
+        private int _currentTabIndex = PROJECT_TAB;
 
         #endregion
         private int _activeMapperWindowID;
