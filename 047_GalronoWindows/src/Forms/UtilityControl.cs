@@ -491,12 +491,12 @@ namespace Galrono.Windows.Forms
             ms_oThread.Start(isDiscover);
         }
 
-        private void ShowForm(object startPercent)
+        private void ShowForm(object isDiscover)
         {
             _loadingForm = new LoadingForm();
             _loadingForm.StartPercent = 0; 
             
-            if ((bool)startPercent)
+            if ((bool)isDiscover)
             {
                 _loadingForm.IsDiscover = true;
             }
