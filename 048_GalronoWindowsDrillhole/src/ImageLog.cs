@@ -98,7 +98,7 @@ namespace Galrono.Windows.Drillhole
                 if (rect.Y > this.Height)
                     return;
 
-                y = (float)DepthToControlY(depthToValues[i]);
+                y = DepthToControlY(depthToValues[i]);
 
                 // Truncated pixel span. For example, From at y 40 and To at y 95.6 give a Height
                 // of 55.

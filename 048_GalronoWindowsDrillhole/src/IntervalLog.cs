@@ -125,7 +125,7 @@ namespace Galrono.Windows.Drillhole
             {
                 if (_labelFrom)
                 {
-                    y = (float) DepthToControlY(dFrom[i]);
+                    y = DepthToControlY(dFrom[i]);
                     // on drawing problem
                     if (float.IsNaN(y)) { continue; }
                     rect.Y = (int)(y - sizeLabel.Height);
@@ -133,7 +133,7 @@ namespace Galrono.Windows.Drillhole
                 }
                 if (_labelTo)
                 {
-                    y = (float) DepthToControlY(dTo[i]);
+                    y = DepthToControlY(dTo[i]);
                     if (float.IsNaN(y)) { continue; }
                     rect.Y = (int)(y - sizeLabel.Height);
                     DrawLabel(g, rect, y, dTo[i].ToString());
@@ -190,7 +190,7 @@ namespace Galrono.Windows.Drillhole
             {
                 if (_labelFrom)
                 {
-                    y = (float)DepthToControlY(dFrom[i]);
+                    y = DepthToControlY(dFrom[i]);
                     // on drawing problem
                     if (float.IsNaN(y)) { continue; }
                     rect.Y = (int)(y - sizeLabel.Height);
@@ -198,7 +198,7 @@ namespace Galrono.Windows.Drillhole
                 }
                 if (_labelTo)
                 {
-                    y = (float)DepthToControlY(dTo[i]);
+                    y = DepthToControlY(dTo[i]);
                     if (float.IsNaN(y)) { continue; }
                     rect.Y = (int)(y - sizeLabel.Height);
                     ExportLabel(gs, metadata, rect, y, dTo[i].ToString());
