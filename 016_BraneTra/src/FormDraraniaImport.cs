@@ -158,7 +158,7 @@ namespace BraneTra
 
 		private void FormDraraniaImport_Load(object sender, EventArgs e)
 		{
-			string[] array;
+			string[] recentFiles;
 			// The stored default projection replaces the WGS 84 values the fields start with.
 			// SetAllowMappable may then override it again with the projection from the table's map
 			// catalog.
@@ -171,11 +171,11 @@ namespace BraneTra
 			// new output files. If that folder no longer exists, the Personal folder is used.
 			if (Properties.Settings.Default.RecentFiles.Length > 0)
 			{
-				array = Properties.Settings.Default.RecentFiles.Split(new char[]
+				recentFiles = Properties.Settings.Default.RecentFiles.Split(new char[]
                 {
 					';'
 				});
-				string directoryName = System.IO.Path.GetDirectoryName(array[array.Length - 1]);
+				string directoryName = System.IO.Path.GetDirectoryName(recentFiles[recentFiles.Length - 1]);
 				if (System.IO.Directory.Exists(directoryName))
 				{
 					this._defaultDirectory = directoryName;
@@ -214,8 +214,8 @@ namespace BraneTra
 			try
 			{
 				string path = System.IO.Path.Combine(base.CurrentApplicationPath, "DraraNiaExclusions.txt");
-				string[] array = System.IO.File.ReadAllLines(path);
-				string[] array2 = array;
+				string[] lines = System.IO.File.ReadAllLines(path);
+				string[] array2 = lines;
 				for (int i = 0; i < array2.Length; i++)
 				{
 					string text = array2[i];
@@ -278,9 +278,9 @@ namespace BraneTra
 		{
 			this._filename = this.textBoxOutput.Text;
 			string sQLQuery = this.queryBuilderPanel.SQLQuery;
-			bool @checked = this.radioButtonLive.Checked;
-			bool checked2 = this.checkBoxCache.Checked;
-			bool checked3 = this.checkBoxMappable.Checked;
+			bool liveConnection = this.radioButtonLive.Checked;
+			bool cacheLiveData = this.checkBoxCache.Checked;
+			bool makeMappable = this.checkBoxMappable.Checked;
 			string symbol = this.pickSymbolButton.Symbol;
 			bool result = false;
 			DataColumn[] columns = this.queryBuilderPanel.Columns;
@@ -296,25 +296,25 @@ namespace BraneTra
 			// A map catalog entry for points is written only when the table has none yet.
 			// SetAllowMappable leaves _mapCatalogEntry null in that case. If the write fails the
 			// user is warned, but the import still goes ahead.
-			if (checked3 && this._mapCatalogEntry == null && !this._connection.SetMapCatalogEntryForPoints(this._table, this._projection, this._xCoord, this._yCoord, symbol))
+			if (makeMappable && this._mapCatalogEntry == null && !this._connection.SetMapCatalogEntryForPoints(this._table, this._projection, this._xCoord, this._yCoord, symbol))
 			{
 				base.AlertUser(Resources.ErrorCannotUpdateMapCatalog);
 			}
-			if (FormDraraniaImport.CreateDatabaseTable(this._filename, sQLQuery, connectionString, columns, @checked, checked2, checked3))
+			if (FormDraraniaImport.CreateDatabaseTable(this._filename, sQLQuery, connectionString, columns, liveConnection, cacheLiveData, makeMappable))
 			{
 				// OpenTable returns the opened table's alias, or an empty string on failure. The
 				// alias is what NewMapper or NewBrowser expects.
-				string text = MIConnection.Instance.OpenTable(this._filename);
-				if (text.Length > 0)
+				string tableAlias = MIConnection.Instance.OpenTable(this._filename);
+				if (tableAlias.Length > 0)
 				{
-					if (checked3)
+					if (makeMappable)
 					{
-						if (MIConnection.Instance.NewMapper(text))
+						if (MIConnection.Instance.NewMapper(tableAlias))
 						{
 							result = true;
 						}
 					}
-					else if (MIConnection.Instance.NewBrowser(text))
+					else if (MIConnection.Instance.NewBrowser(tableAlias))
 					{
 						result = true;
 					}
@@ -352,40 +352,40 @@ namespace BraneTra
 			bool result = false;
 			MIConnection instance = MIConnection.Instance;
 			string tableName = instance.TableNameFromFilename(filename);
-			string text;
+			string query;
 			if (makeMappable)
 			{
 				// Adding [OBJECT] to the select list depends on the query containing " FROM " with
 				// a space on each side and in that case. If it doesn't, nothing is added and the
 				// table gets no geometry. Every occurrence is replaced, so a subquery with its own
 				// FROM would also gain an extra column.
-				text = sqlQuery.Replace(" FROM ", ",[OBJECT] FROM ");
+				query = sqlQuery.Replace(" FROM ", ",[OBJECT] FROM ");
 			}
 			else
 			{
-				text = sqlQuery;
+				query = sqlQuery;
 			}
 			// Square-bracket identifiers are turned into doubled double quotes. The query goes
 			// inside a double-quoted string in the command built below, so a doubled quote stands
 			// for one literal quote. For example, [Name] becomes ""Name"".
-			text = text.Replace("[", "\"\"");
-			text = text.Replace("]", "\"\"");
+			query = query.Replace("[", "\"\"");
+			query = query.Replace("]", "\"\"");
 			// A live link registers the table as an ODBC source, and CACHE ON or OFF follows the
 			// cache box. A download builds a server link table instead. The format argument order
 			// differs between the two, because one command takes the table name first and the
 			// other takes the query first.
 			if (liveConnection)
 			{
-				string arg = cacheLiveData ? "ON" : "OFF";
-				string arg2 = string.Format("Register Table \"{0}\" TYPE ODBC TABLE \"{1}\" CONNECTION \"{2}\" toolkit \"ODBC\" CACHE {3} Autokey ON Versioned Off Into \"{4}\"", new object[]
+				string cacheSetting = cacheLiveData ? "ON" : "OFF";
+				string registerCommand = string.Format("Register Table \"{0}\" TYPE ODBC TABLE \"{1}\" CONNECTION \"{2}\" toolkit \"ODBC\" CACHE {3} Autokey ON Versioned Off Into \"{4}\"", new object[]
 				{
 					tableName,
-					text,
+					query,
 					connectionString,
-					arg,
+					cacheSetting,
 					filename
 				});
-				result = instance.DoRaw(arg2);
+				result = instance.DoRaw(registerCommand);
 				if (!result)
 				{
 					UtilityForm.AlertUser(null, instance.LastErrorDescription());
@@ -393,14 +393,14 @@ namespace BraneTra
 			}
 			else
 			{
-				string arg3 = string.Format("Server Link Table \"{0}\" Using \"{1}\" Toolkit \"ODBC\" Into \"{2}\" Autokey ON File \"{3}\"", new object[]
+				string linkCommand = string.Format("Server Link Table \"{0}\" Using \"{1}\" Toolkit \"ODBC\" Into \"{2}\" Autokey ON File \"{3}\"", new object[]
 				{
-					text,
+					query,
 					connectionString,
 					tableName,
 					filename
 				});
-				result = instance.DoRaw(arg3);
+				result = instance.DoRaw(linkCommand);
 				if (!result)
 				{
 					UtilityForm.AlertUser(null, instance.LastErrorDescription());
@@ -513,23 +513,23 @@ namespace BraneTra
 				base.AlertUser(string.Format(Resources.WarningLargeTable_0, text));
 			}
 			this.queryBuilderPanel.Columns = list.ToArray();
-			bool flag = false;
-			bool flag2 = false;
+			bool hasXColumn = false;
+			bool hasYColumn = false;
 			for (int i = 0; i < list.Count; i++)
 			{
 				if (list[i].ColumnName == this._xCoord)
 				{
-					flag = true;
+					hasXColumn = true;
 				}
 				if (list[i].ColumnName == this._yCoord)
 				{
-					flag2 = true;
+					hasYColumn = true;
 				}
 			}
 			// Mapping is offered only when the table has both the Longitude and Latitude columns,
 			// matched case-sensitively. The box is ticked whenever it is enabled, which raises
 			// CheckedChanged and refreshes the mapping controls.
-			this.checkBoxMappable.Enabled = (flag && flag2);
+			this.checkBoxMappable.Enabled = (hasXColumn && hasYColumn);
 			this.checkBoxMappable.Checked = this.checkBoxMappable.Enabled;
 		}
 
@@ -542,7 +542,7 @@ namespace BraneTra
 			this.comboBoxTable.Items.Clear();
 			if (tables != null)
 			{
-				bool flag = false;
+				bool isSystemTable = false;
 				foreach (DataRow dataRow in tables.Tables[0].Rows)
 				{
 					string text = dataRow[0].ToString();
@@ -557,11 +557,11 @@ namespace BraneTra
 							{
 								continue;
 							}
-							flag = true;
+							isSystemTable = true;
 						}
 						else
 						{
-							flag = false;
+							isSystemTable = false;
 						}
 						string key;
 						// These names are always hidden, even when system, base or view tables are
@@ -570,7 +570,7 @@ namespace BraneTra
 						{
 							continue;
 						}
-						if (showSystemTables && flag != false)
+						if (showSystemTables && isSystemTable != false)
 						{
 							this.comboBoxTable.Items.Add(text);
 						}
@@ -676,13 +676,13 @@ namespace BraneTra
 		/// </summary>
 		private void SetAllowMappable(bool allowMappable)
 		{
-			bool flag = false;
+			bool newCatalogEntry = false;
 			if (allowMappable)
 			{
 				if (!this._connection.GetMapCatalogEntry(this._table, out this._mapCatalogEntry))
 				{
 					this.labelSpatialDefined.Visible = false;
-					flag = true;
+					newCatalogEntry = true;
 					this._mapCatalogEntry = null;
 				}
 				else
@@ -692,25 +692,25 @@ namespace BraneTra
 					this._projection = this._mapCatalogEntry.Rows[0]["COORDINATESYSTEM"].ToString();
 					this._projectionNiceName = this._projection;
 					this.labelProjection.Text = this._projectionNiceName;
-					flag = false;
+					newCatalogEntry = false;
 					this.labelSpatialDefined.Visible = true;
 				}
 			}
 			else
 			{
-				flag = false;
+				newCatalogEntry = false;
 			}
-			this.buttonProjection.Enabled = flag;
+			this.buttonProjection.Enabled = newCatalogEntry;
 			this.labelProjection.Visible = allowMappable;
-			this.labelProjection.Enabled = flag;
-			this.labelSymbol.Enabled = flag;
-			this.pickSymbolButton.Enabled = flag;
-			this.checkBoxMakeDefault.Enabled = flag;
+			this.labelProjection.Enabled = newCatalogEntry;
+			this.labelSymbol.Enabled = newCatalogEntry;
+			this.pickSymbolButton.Enabled = newCatalogEntry;
+			this.checkBoxMakeDefault.Enabled = newCatalogEntry;
 			if (!this.checkBoxMakeDefault.Enabled)
 			{
 				this.checkBoxMakeDefault.Checked = false;
 			}
-			this.labelMappableWarning.Visible = flag;
+			this.labelMappableWarning.Visible = newCatalogEntry;
 			this.labelMappableWarning.Enabled = allowMappable;
 		}
 
