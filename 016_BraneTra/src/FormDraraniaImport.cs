@@ -215,10 +215,9 @@ namespace BraneTra
 			{
 				string path = System.IO.Path.Combine(base.CurrentApplicationPath, "DraraNiaExclusions.txt");
 				string[] lines = System.IO.File.ReadAllLines(path);
-				string[] array2 = lines;
-				for (int i = 0; i < array2.Length; i++)
+				for (int i = 0; i < lines.Length; i++)
 				{
-					string text = array2[i];
+					string text = lines[i];
 					if (text.Length > 0 && text[0] != '#')
 					{
 						this._tableExclusionList.Add(text.ToLower());
@@ -236,17 +235,15 @@ namespace BraneTra
 			this.comboBoxDatabase.Items.Clear();
 			if (databases != null)
 			{
-				string[] array = databases;
-				for (int i = 0; i < array.Length; i++)
+				for (int i = 0; i < databases.Length; i++)
 				{
-					string text = array[i];
+					string text = databases[i];
 					// Databases whose names start with lowercase "sys", and msdb, are hidden. If
 					// the saved database is filtered out, SelectedItem matches nothing and no
 					// table list is loaded.
 					if (!(text.IndexOf("sys") == 0))
 					{
-						string text2 = text;
-						if (text2 == null || !(text2 == "msdb"))
+						if (text == null || !(text == "msdb"))
 						{
 							this.comboBoxDatabase.Items.Add(text);
 						}
@@ -377,14 +374,7 @@ namespace BraneTra
 			if (liveConnection)
 			{
 				string cacheSetting = cacheLiveData ? "ON" : "OFF";
-				string registerCommand = string.Format("Register Table \"{0}\" TYPE ODBC TABLE \"{1}\" CONNECTION \"{2}\" toolkit \"ODBC\" CACHE {3} Autokey ON Versioned Off Into \"{4}\"", new object[]
-				{
-					tableName,
-					query,
-					connectionString,
-					cacheSetting,
-					filename
-				});
+				string registerCommand = string.Format("Register Table \"{0}\" TYPE ODBC TABLE \"{1}\" CONNECTION \"{2}\" toolkit \"ODBC\" CACHE {3} Autokey ON Versioned Off Into \"{4}\"", tableName, query, connectionString, cacheSetting, filename);
 				result = instance.DoRaw(registerCommand);
 				if (!result)
 				{
@@ -393,13 +383,7 @@ namespace BraneTra
 			}
 			else
 			{
-				string linkCommand = string.Format("Server Link Table \"{0}\" Using \"{1}\" Toolkit \"ODBC\" Into \"{2}\" Autokey ON File \"{3}\"", new object[]
-				{
-					query,
-					connectionString,
-					tableName,
-					filename
-				});
+				string linkCommand = string.Format("Server Link Table \"{0}\" Using \"{1}\" Toolkit \"ODBC\" Into \"{2}\" Autokey ON File \"{3}\"", query, connectionString, tableName, filename);
 				result = instance.DoRaw(linkCommand);
 				if (!result)
 				{
