@@ -350,8 +350,8 @@ namespace DownholeDataDisplay
 		/// </summary>
 		private void numericNullValueText_Validating(object sender, System.ComponentModel.CancelEventArgs e)
 		{
-			short num1;
-			if (!TryGetNullValue(out num1))
+			short nullValue;
+			if (!TryGetNullValue(out nullValue))
 			{
 				e.Cancel = true;
 				return;
@@ -381,48 +381,48 @@ namespace DownholeDataDisplay
 			{
 				return;
 			}
-			double num = double.Parse(this.textBoxMin.Text);
-			double num1 = double.Parse(this.textBoxMax.Text);
+			double min = double.Parse(this.textBoxMin.Text);
+			double max = double.Parse(this.textBoxMax.Text);
 			// Min must be strictly below max, so equal values are rejected too.
-			if (num >= num1)
+			if (min >= max)
 			{
 				UtilityForm.AlertUser(this, Properties.Resources.MinMustBeSmallerThanMax);
 				return;
 			}
-			short num2 = short.Parse(this.numericNullValueText.Text);
+			short nullValue = short.Parse(this.numericNullValueText.Text);
 			// Neither limit may equal the null value. For example, with a null of -99, a min of
 			// -99 is refused.
-			if (num == (double)num2)
+			if (min == (double)nullValue)
 			{
 				UtilityForm.AlertUser(this, Properties.Resources.MinCanNotBeNull);
 				return;
 			}
-			if ((double)num2 == num1)
+			if ((double)nullValue == max)
 			{
 				UtilityForm.AlertUser(this, Properties.Resources.MaxCanNotBeNull);
 				return;
 			}
-			this._data.MinDisplayValue = num;
-			this._data.MaxDisplayValue = num1;
+			this._data.MinDisplayValue = min;
+			this._data.MaxDisplayValue = max;
 			this._data.LogTransform = this.checkBoxLog.Checked;
 			this._data.UseMaxGap = this.checkBoxMaxGap.Checked;
 			// The gap box is only validated while enabled, so it may hold text that does not
 			// parse. In that case MaxGap stays at double.MaxValue.
 			this._data.MaxGap = double.MaxValue;
-			double num3 = 0;
-			if (double.TryParse(this.textBoxMaxGap.Text, out num3))
+			double maxGap = 0;
+			if (double.TryParse(this.textBoxMaxGap.Text, out maxGap))
 			{
-				this._data.MaxGap = MIConnection.ConvertUnits(num3, this._drillholeProjectDepthUnits, "m");
+				this._data.MaxGap = MIConnection.ConvertUnits(maxGap, this._drillholeProjectDepthUnits, "m");
 			}
 			this._data.UseDecimation = this.checkBoxDecimation.Checked;
 			// Falls back to 1 when the disabled thinning box holds text that does not parse.
 			this._data.Decimation = 1;
-			int num4 = 0;
-			if (int.TryParse(this.textBoxDecimation.Text, out num4))
+			int decimation = 0;
+			if (int.TryParse(this.textBoxDecimation.Text, out decimation))
 			{
-				this._data.Decimation = num4;
+				this._data.Decimation = decimation;
 			}
-			this._data.NumericNullValue = num2;
+			this._data.NumericNullValue = nullValue;
 			this._data.ContinuousLine = this.checkBoxContinuousLine.Checked;
 			this._data.MinCap = !this.checkBoxMinCut.Checked;
 			this._data.MaxCap = !this.checkBoxMaxCut.Checked;
@@ -450,14 +450,14 @@ namespace DownholeDataDisplay
 		{
 			if (this.textBoxDecimation.Enabled)
 			{
-				int num = 0;
-				if (!int.TryParse(this.textBoxDecimation.Text, out num))
+				int decimation = 0;
+				if (!int.TryParse(this.textBoxDecimation.Text, out decimation))
 				{
 					this.errorProvider.SetError(this.textBoxDecimation, Properties.Resources.ValueMustBeAPositiveInteger);
 					e.Cancel = true;
 					return;
 				}
-				if (num <= 0)
+				if (decimation <= 0)
 				{
 					this.errorProvider.SetError(this.textBoxDecimation, Properties.Resources.ValueMustBeAPositiveInteger);
 					e.Cancel = true;
@@ -469,8 +469,8 @@ namespace DownholeDataDisplay
 
 		private void textBoxMax_Validating(object sender, System.ComponentModel.CancelEventArgs e)
 		{
-			double num = 0;
-			if (!double.TryParse(this.textBoxMax.Text, out num))
+			double max = 0;
+			if (!double.TryParse(this.textBoxMax.Text, out max))
 			{
 				this.errorProvider.SetError(this.textBoxMax, Properties.Resources.ValueMustBeANumber);
 				e.Cancel = true;
@@ -483,9 +483,9 @@ namespace DownholeDataDisplay
 		{
 			if (this.textBoxMaxGap.Enabled)
 			{
-				double num = 0;
+				double maxGap = 0;
 				// Zero is accepted here. Only negatives and text that does not parse are rejected.
-				if (!double.TryParse(this.textBoxMaxGap.Text, out num) || num < 0)
+				if (!double.TryParse(this.textBoxMaxGap.Text, out maxGap) || maxGap < 0)
 				{
 					this.errorProvider.SetError(this.textBoxMaxGap, Properties.Resources.ValueMustBeAPositiveNumberOrZero);
 					e.Cancel = true;
@@ -497,8 +497,8 @@ namespace DownholeDataDisplay
 
 		private void textBoxMin_Validating(object sender, System.ComponentModel.CancelEventArgs e)
 		{
-			double num = 0;
-			if (!double.TryParse(this.textBoxMin.Text, out num))
+			double min = 0;
+			if (!double.TryParse(this.textBoxMin.Text, out min))
 			{
 				this.errorProvider.SetError(this.textBoxMin, Properties.Resources.ValueMustBeANumber);
 				e.Cancel = true;
@@ -514,8 +514,8 @@ namespace DownholeDataDisplay
 		/// </summary>
 		private void toSectionMaxToolStripMenuItem_Click(object sender, EventArgs e)
 		{
-			short numericNullValueText;
-			if (!TryGetNullValue(out numericNullValueText))
+			short nullValue;
+			if (!TryGetNullValue(out nullValue))
 				return;
 			string[] selectedSections = FormDownholeData.Instance.SelectedSections;
 			string str = this._table;
@@ -524,14 +524,14 @@ namespace DownholeDataDisplay
 			TextBox textBoxMin = this.textBoxMin;
 			string[] strArrays = selectedSections;
 			bool flag = true;
-			short num = numericNullValueText;
+			short num = nullValue;
 			Util.SetTableSectionMinMax(strArrays, str, str1, textBoxMin, textBoxMax, false, true, flag, num);
 		}
 
 		private void toSelectedSectionMinToolStripMenuItem_Click(object sender, EventArgs e)
 		{
-			short numericNullValueText;
-			if (!TryGetNullValue(out numericNullValueText))
+			short nullValue;
+			if (!TryGetNullValue(out nullValue))
 				return;
 			string[] selectedSections = FormDownholeData.Instance.SelectedSections;
 			string str = this._table;
@@ -540,24 +540,24 @@ namespace DownholeDataDisplay
 			TextBox textBoxMin = this.textBoxMin;
 			string[] strArrays = selectedSections;
 			bool flag = false;
-			short num = numericNullValueText;
+			short num = nullValue;
 			Util.SetTableSectionMinMax(strArrays, str, str1, textBoxMin, textBoxMax, true, flag, true, num);
 		}
 
 		private void toTableMaxToolStripMenuItem_Click(object sender, EventArgs e)
 		{
-			short numericNullValueText;
-			if (!TryGetNullValue(out numericNullValueText))
+			short nullValue;
+			if (!TryGetNullValue(out nullValue))
 				return;
-			Util.SetTableSectionMinMax(null, this._table, this._field, this.textBoxMin, this.textBoxMax, false, true, true, numericNullValueText);
+			Util.SetTableSectionMinMax(null, this._table, this._field, this.textBoxMin, this.textBoxMax, false, true, true, nullValue);
 		}
 
 		private void toTableMinToolStripMenuItem_Click(object sender, EventArgs e)
 		{
-			short numericNullValueText;
-			if (!TryGetNullValue(out numericNullValueText))
+			short nullValue;
+			if (!TryGetNullValue(out nullValue))
 				return;
-			Util.SetTableSectionMinMax(null, this._table, this._field, this.textBoxMin, this.textBoxMax, true, false, true, numericNullValueText);
+			Util.SetTableSectionMinMax(null, this._table, this._field, this.textBoxMin, this.textBoxMax, true, false, true, nullValue);
 		}
 	}
 }
