@@ -517,15 +517,7 @@ namespace DownholeDataDisplay
 			short nullValue;
 			if (!TryGetNullValue(out nullValue))
 				return;
-			string[] selectedSections = FormDownholeData.Instance.SelectedSections;
-			string str = this._table;
-			string str1 = this._field;
-			TextBox textBoxMax = this.textBoxMax;
-			TextBox textBoxMin = this.textBoxMin;
-			string[] strArrays = selectedSections;
-			bool flag = true;
-			short num = nullValue;
-			Util.SetTableSectionMinMax(strArrays, str, str1, textBoxMin, textBoxMax, false, true, flag, num);
+			Util.SetTableSectionMinMax(FormDownholeData.Instance.SelectedSections, this._table, this._field, this.textBoxMin, this.textBoxMax, false, true, true, nullValue);
 		}
 
 		private void toSelectedSectionMinToolStripMenuItem_Click(object sender, EventArgs e)
@@ -533,15 +525,7 @@ namespace DownholeDataDisplay
 			short nullValue;
 			if (!TryGetNullValue(out nullValue))
 				return;
-			string[] selectedSections = FormDownholeData.Instance.SelectedSections;
-			string str = this._table;
-			string str1 = this._field;
-			TextBox textBoxMax = this.textBoxMax;
-			TextBox textBoxMin = this.textBoxMin;
-			string[] strArrays = selectedSections;
-			bool flag = false;
-			short num = nullValue;
-			Util.SetTableSectionMinMax(strArrays, str, str1, textBoxMin, textBoxMax, true, flag, true, num);
+			Util.SetTableSectionMinMax(FormDownholeData.Instance.SelectedSections, this._table, this._field, this.textBoxMin, this.textBoxMax, true, false, true, nullValue);
 		}
 
 		private void toTableMaxToolStripMenuItem_Click(object sender, EventArgs e)
