@@ -122,10 +122,10 @@ namespace DrillholeSetup
                 {
                     DirectoryInfo info = new DirectoryInfo(directory);
                     FileInfo[] files = info.GetFiles("*.dwor");
-                    int num = files.Length;
-                    if (num > 0)
+                    int fileCount = files.Length;
+                    if (fileCount > 0)
                     {
-                        for (int j = 0; j < num; j++)
+                        for (int j = 0; j < fileCount; j++)
                         {
                             string filename = files[j].Name;
                             string extension = files[j].Extension;
@@ -490,10 +490,10 @@ namespace DrillholeSetup
                     // This must use the same filter as the drop-down (.dwor with a matching .wor),
                     // or the count shown will not match the number of entries listed.
                     FileInfo[] files = info.GetFiles("*.dwor");
-                    int num = files.Length;
-                    if (num > 0)
+                    int fileCount = files.Length;
+                    if (fileCount > 0)
                     {
-                        for (int j = 0; j < num; j++)
+                        for (int j = 0; j < fileCount; j++)
                         {
                             string filename = files[j].Name;
                             string extension = files[j].Extension;
