@@ -354,8 +354,8 @@ namespace Galrono.Commands
     /// </summary>
     public override int GetHashCode()
     {
-      var foo = this.Assembly + "." + this.Expression + "." + this.Method;
-      return foo.GetHashCode();
+      var identity = this.Assembly + "." + this.Expression + "." + this.Method;
+      return identity.GetHashCode();
     }
 
     public delegate bool BoolInt(int intValue);
