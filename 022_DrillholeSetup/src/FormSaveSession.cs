@@ -66,13 +66,13 @@ namespace DrillholeSetup
     {
       if (string.IsNullOrEmpty(this._directoryName) || !GalronoDirectoryUtility.CanWriteTo(this._directoryName))
       {
-        Galrono.Windows.Forms.UtilityForm.AlertUser((Form)this, DrillholeSetup.Properties.Resources.CannotWriteToProjectPath, DrillholeSetup.Properties.Resources.SessionManager, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+        Galrono.Windows.Forms.UtilityForm.AlertUser(this, DrillholeSetup.Properties.Resources.CannotWriteToProjectPath, DrillholeSetup.Properties.Resources.SessionManager, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
       }
       else
       {
         if (string.IsNullOrEmpty(this.TextBoxSessions.Text))
         {
-          Galrono.Windows.Forms.UtilityForm.AlertUser((Form)this, DrillholeSetup.Properties.Resources.MissingSessionName, DrillholeSetup.Properties.Resources.SessionManager, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+          Galrono.Windows.Forms.UtilityForm.AlertUser(this, DrillholeSetup.Properties.Resources.MissingSessionName, DrillholeSetup.Properties.Resources.SessionManager, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
         }
         else
         {
@@ -80,7 +80,7 @@ namespace DrillholeSetup
           // refused here.
           if (this.TextBoxSessions.Text.IndexOfAny(Path.GetInvalidFileNameChars()) != -1)
           {
-            Galrono.Windows.Forms.UtilityForm.AlertUser((Form)this, DrillholeSetup.Properties.Resources.InvalidSessionName, DrillholeSetup.Properties.Resources.SessionManager, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+            Galrono.Windows.Forms.UtilityForm.AlertUser(this, DrillholeSetup.Properties.Resources.InvalidSessionName, DrillholeSetup.Properties.Resources.SessionManager, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
           }
           else
           {
@@ -113,7 +113,7 @@ namespace DrillholeSetup
               {
                 if (!this._editing)
                 {
-                  if (Galrono.Windows.Forms.UtilityForm.AlertUser((Form)this, DrillholeSetup.Properties.Resources.SessionExists, DrillholeSetup.Properties.Resources.SessionManager, MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.No)
+                  if (Galrono.Windows.Forms.UtilityForm.AlertUser(this, DrillholeSetup.Properties.Resources.SessionExists, DrillholeSetup.Properties.Resources.SessionManager, MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.No)
                     return;
                   // Overwriting an existing session from a new save gives it a fresh Created time
                   // instead of the old file's.
@@ -121,7 +121,7 @@ namespace DrillholeSetup
                 }
                 else
                 {
-                  if (this.TextBoxSessions.Text.ToUpper() != sessionName.ToUpper() && Galrono.Windows.Forms.UtilityForm.AlertUser((Form)this, DrillholeSetup.Properties.Resources.SessionExists, DrillholeSetup.Properties.Resources.SessionManager, MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.No)
+                  if (this.TextBoxSessions.Text.ToUpper() != sessionName.ToUpper() && Galrono.Windows.Forms.UtilityForm.AlertUser(this, DrillholeSetup.Properties.Resources.SessionExists, DrillholeSetup.Properties.Resources.SessionManager, MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.No)
                     return;
                   this._sessionInfo.Created = created;
                 }
@@ -138,7 +138,7 @@ namespace DrillholeSetup
               settings.NewLineOnAttributes = true;
               using (XmlWriter w = XmlWriter.Create(path2, settings))
               {
-                new XmlSerializer(typeof (DrillholeSessionInfo)).Serialize(w, (object) this._sessionInfo);
+                new XmlSerializer(typeof (DrillholeSessionInfo)).Serialize(w, this._sessionInfo);
                 w.Close();
               }
               if (this._editing)
@@ -176,7 +176,7 @@ namespace DrillholeSetup
             {
               // Any failure is reported and the dialog stays open, so the user can correct the
               // name or retry.
-              Galrono.Windows.Forms.UtilityForm.AlertUser((Form)this, ex.ToString(), DrillholeSetup.Properties.Resources.SessionManager, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+              Galrono.Windows.Forms.UtilityForm.AlertUser(this, ex.ToString(), DrillholeSetup.Properties.Resources.SessionManager, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
             }
           }
         }
@@ -187,7 +187,7 @@ namespace DrillholeSetup
     {
       // The workspace is written by the MBX command "DoSaveDrillWorkspace;" followed by the full
       // .wor path.
-      return this._mapInfo.DoMBXCommand("xsects.mbx", string.Format("DoSaveDrillWorkspace;{0}", (object)filename));
+      return this._mapInfo.DoMBXCommand("xsects.mbx", string.Format("DoSaveDrillWorkspace;{0}", filename));
     }
 
     private void cancelBtn_Click(object sender, EventArgs e)
@@ -197,7 +197,7 @@ namespace DrillholeSetup
 
     private void brandedTitleBar1_HelpClick(object sender, EventArgs e)
     {
-      Help.ShowHelp((Control) this, this._mapInfo.HelpPath(), HelpNavigator.TopicId, (object) "601027");
+      Help.ShowHelp(this, this._mapInfo.HelpPath(), HelpNavigator.TopicId, "601027");
     }
 
     private void ShowSessionInfo()
@@ -249,7 +249,7 @@ namespace DrillholeSetup
       this.okButton.UseVisualStyleBackColor = true;
       this.okButton.Click += new System.EventHandler(this.okButton_Click);
       this.brandedTitleBar1.Branding = Galrono.Windows.Forms.BrandedTitleBar.Brand.Galrono;
-      this.brandedTitleBar1.Image = (Image) DrillholeSetup.Properties.Resources.Drillholes;
+      this.brandedTitleBar1.Image = DrillholeSetup.Properties.Resources.Drillholes;
       this.brandedTitleBar1.ImageWidth = 34;
       this.brandedTitleBar1.Location = new System.Drawing.Point(0, 0);
       this.brandedTitleBar1.Name = "brandedTitleBar1";
@@ -274,14 +274,14 @@ namespace DrillholeSetup
       this.textBoxProject.ReadOnly = true;
       this.textBoxProject.Size = new System.Drawing.Size(209, 20);
       this.textBoxProject.TabIndex = 33;
-      this.groupBox2.Controls.Add((Control) this.TextBoxSessions);
-      this.groupBox2.Controls.Add((Control) this.textBoxSessionComments);
-      this.groupBox2.Controls.Add((Control) this.textBoxSessionDescription);
-      this.groupBox2.Controls.Add((Control) this.textBoxProject);
-      this.groupBox2.Controls.Add((Control) this.label1);
-      this.groupBox2.Controls.Add((Control) this.label12);
-      this.groupBox2.Controls.Add((Control) this.label11);
-      this.groupBox2.Controls.Add((Control) this.label10);
+      this.groupBox2.Controls.Add(this.TextBoxSessions);
+      this.groupBox2.Controls.Add(this.textBoxSessionComments);
+      this.groupBox2.Controls.Add(this.textBoxSessionDescription);
+      this.groupBox2.Controls.Add(this.textBoxProject);
+      this.groupBox2.Controls.Add(this.label1);
+      this.groupBox2.Controls.Add(this.label12);
+      this.groupBox2.Controls.Add(this.label11);
+      this.groupBox2.Controls.Add(this.label10);
       this.groupBox2.Location = new System.Drawing.Point(12, 41);
       this.groupBox2.Name = "groupBox2";
       this.groupBox2.Size = new System.Drawing.Size(306, 170);
@@ -320,10 +320,10 @@ namespace DrillholeSetup
       this.label10.TabIndex = 45;
       this.label10.Text = "Session";
       this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
-      this.Controls.Add((Control) this.brandedTitleBar1);
-      this.Controls.Add((Control) this.cancelBtn);
-      this.Controls.Add((Control) this.okButton);
-      this.Controls.Add((Control) this.groupBox2);
+      this.Controls.Add(this.brandedTitleBar1);
+      this.Controls.Add(this.cancelBtn);
+      this.Controls.Add(this.okButton);
+      this.Controls.Add(this.groupBox2);
       this.Name = "FormSaveSession";
       this.ShowIcon = false;
       this.ShowInTaskbar = false;
