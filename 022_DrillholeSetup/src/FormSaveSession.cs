@@ -108,8 +108,8 @@ namespace DrillholeSetup
               // This path always uses the typed name. On a rename, the new .dwor is written before
               // the old one is deleted, so a failure while writing leaves the old session file in
               // place.
-              string path2 = Path.Combine(path, this.TextBoxSessions.Text + ".dwor");
-              if (File.Exists(path2))
+              string filePath = Path.Combine(path, this.TextBoxSessions.Text + ".dwor");
+              if (File.Exists(filePath))
               {
                 if (!this._editing)
                 {
@@ -136,7 +136,7 @@ namespace DrillholeSetup
               XmlWriterSettings settings = new XmlWriterSettings();
               settings.Indent = true;
               settings.NewLineOnAttributes = true;
-              using (XmlWriter w = XmlWriter.Create(path2, settings))
+              using (XmlWriter w = XmlWriter.Create(filePath, settings))
               {
                 new XmlSerializer(typeof (DrillholeSessionInfo)).Serialize(w, this._sessionInfo);
                 w.Close();
@@ -150,21 +150,21 @@ namespace DrillholeSetup
                 {
                   // When editing, the map workspace is not saved again. Its existing .wor file is
                   // only renamed to follow the new session name.
-                  path2 = Path.Combine(path, sessionName + ".wor");
-                  if (File.Exists(path2))
+                  filePath = Path.Combine(path, sessionName + ".wor");
+                  if (File.Exists(filePath))
                   {
                     File.Delete(Path.Combine(path, this._sessionInfo.Name + ".wor"));
-                    File.Move(path2, Path.Combine(path, this._sessionInfo.Name + ".wor"));
+                    File.Move(filePath, Path.Combine(path, this._sessionInfo.Name + ".wor"));
                   }
-                  path2 = Path.Combine(path, sessionName + ".dwor");
-                  if (File.Exists(path2))
-                    File.Delete(path2);
+                  filePath = Path.Combine(path, sessionName + ".dwor");
+                  if (File.Exists(filePath))
+                    File.Delete(filePath);
                 }
               }
               else
               {
-                path2 = Path.Combine(path, this._sessionInfo.Name + ".wor");
-                this.SaveMapInfoWorkspace(path2);
+                filePath = Path.Combine(path, this._sessionInfo.Name + ".wor");
+                this.SaveMapInfoWorkspace(filePath);
               }
               // SessionName is set only after a successful save. It stays null if the dialog is
               // cancelled or the save fails.
