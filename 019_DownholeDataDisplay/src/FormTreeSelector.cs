@@ -123,8 +123,7 @@ namespace DownholeDataDisplay
             {
                 // The name typed by the user is joined to the read-only category. With an empty
                 // category the name alone is returned.
-                string text = textBoxCategory.Text.Length > 0 ? textBoxCategory.Text + @"\" + textBoxNewName.Text : textBoxNewName.Text;
-                return text;
+                return textBoxCategory.Text.Length > 0 ? textBoxCategory.Text + @"\" + textBoxNewName.Text : textBoxNewName.Text;
             }
             set
             {
