@@ -217,10 +217,10 @@ namespace BraneTra
 				string[] lines = System.IO.File.ReadAllLines(path);
 				for (int i = 0; i < lines.Length; i++)
 				{
-					string text = lines[i];
-					if (text.Length > 0 && text[0] != '#')
+					string line = lines[i];
+					if (line.Length > 0 && line[0] != '#')
 					{
-						this._tableExclusionList.Add(text.ToLower());
+						this._tableExclusionList.Add(line.ToLower());
 					}
 				}
 			}
@@ -237,15 +237,15 @@ namespace BraneTra
 			{
 				for (int i = 0; i < databases.Length; i++)
 				{
-					string text = databases[i];
+					string databaseName = databases[i];
 					// Databases whose names start with lowercase "sys", and msdb, are hidden. If
 					// the saved database is filtered out, SelectedItem matches nothing and no
 					// table list is loaded.
-					if (!(text.IndexOf("sys") == 0))
+					if (!(databaseName.IndexOf("sys") == 0))
 					{
-						if (text == null || !(text == "msdb"))
+						if (databaseName == null || !(databaseName == "msdb"))
 						{
-							this.comboBoxDatabase.Items.Add(text);
+							this.comboBoxDatabase.Items.Add(databaseName);
 						}
 					}
 				}
@@ -274,7 +274,7 @@ namespace BraneTra
 		private bool ImportTable()
 		{
 			this._filename = this.textBoxOutput.Text;
-			string sQLQuery = this.queryBuilderPanel.SQLQuery;
+			string sqlQuery = this.queryBuilderPanel.SQLQuery;
 			bool liveConnection = this.radioButtonLive.Checked;
 			bool cacheLiveData = this.checkBoxCache.Checked;
 			bool makeMappable = this.checkBoxMappable.Checked;
@@ -297,7 +297,7 @@ namespace BraneTra
 			{
 				base.AlertUser(Resources.ErrorCannotUpdateMapCatalog);
 			}
-			if (FormDraraniaImport.CreateDatabaseTable(this._filename, sQLQuery, connectionString, columns, liveConnection, cacheLiveData, makeMappable))
+			if (FormDraraniaImport.CreateDatabaseTable(this._filename, sqlQuery, connectionString, columns, liveConnection, cacheLiveData, makeMappable))
 			{
 				// OpenTable returns the opened table's alias, or an empty string on failure. The
 				// alias is what NewMapper or NewBrowser expects.
@@ -438,17 +438,17 @@ namespace BraneTra
 
 		private void comboBoxDatabase_SelectedIndexChanged(object sender, EventArgs e)
 		{
-			string text = this.comboBoxDatabase.SelectedItem as string;
-			if (text != null)
+			string databaseName = this.comboBoxDatabase.SelectedItem as string;
+			if (databaseName != null)
 			{
-				this._connection.DatabaseName = text;
+				this._connection.DatabaseName = databaseName;
 				this.UpdateTableList(this._connection);
 			}
 		}
 
 		private void comboBoxTable_SelectedIndexChanged(object sender, EventArgs e)
 		{
-			string text = this.comboBoxTable.SelectedItem.ToString();
+			string tableName = this.comboBoxTable.SelectedItem.ToString();
 			SqlDataAdapter sqlDataAdapter = null;
 			DataSet dataSet = null;
 			List<DataColumn> list = new List<DataColumn>();
@@ -462,9 +462,9 @@ namespace BraneTra
 					// Only one row is fetched so the column names and types can be read without
 					// pulling the whole table. A ']' in the table name is doubled so it stays
 					// inside the bracketed identifier.
-					sqlDataAdapter = new SqlDataAdapter(string.Format("SELECT TOP 1 * FROM [{0}]", text.Replace("]", "]]")), this._connection.Connection(false));
+					sqlDataAdapter = new SqlDataAdapter(string.Format("SELECT TOP 1 * FROM [{0}]", tableName.Replace("]", "]]")), this._connection.Connection(false));
 					dataSet = new DataSet();
-					sqlDataAdapter.Fill(dataSet, 0, 1, text);
+					sqlDataAdapter.Fill(dataSet, 0, 1, tableName);
 					sqlDataAdapter.Dispose();
 					sqlDataAdapter = null;
 					foreach (DataColumn dataColumn in dataSet.Tables[0].Columns)
@@ -489,12 +489,12 @@ namespace BraneTra
 					dataSet.Dispose();
 				}
 			}
-			this._table = text;
+			this._table = tableName;
 			// The table is still accepted after these warnings. The warning is only a notice about
 			// size.
-			if (string.Compare(text, "Profile", true) == 0 || string.Compare(text, "ProfileNumeric", true) == 0)
+			if (string.Compare(tableName, "Profile", true) == 0 || string.Compare(tableName, "ProfileNumeric", true) == 0)
 			{
-				base.AlertUser(string.Format(Resources.WarningLargeTable_0, text));
+				base.AlertUser(string.Format(Resources.WarningLargeTable_0, tableName));
 			}
 			this.queryBuilderPanel.Columns = list.ToArray();
 			bool hasXColumn = false;
@@ -529,13 +529,13 @@ namespace BraneTra
 				bool isSystemTable = false;
 				foreach (DataRow dataRow in tables.Tables[0].Rows)
 				{
-					string text = dataRow[0].ToString();
-					if (!this._tableExclusionList.Contains(text.ToLower()))
+					string tableName = dataRow[0].ToString();
+					if (!this._tableExclusionList.Contains(tableName.ToLower()))
 					{
 						// Any name starting with "sys" or "Sys" counts as a system table. When
 						// system tables are shown, such a name is listed whatever its TABLE_TYPE
 						// is. Otherwise it is skipped before the base-table and view checks.
-						if (text.IndexOf("sys") == 0 || text.IndexOf("Sys") == 0)
+						if (tableName.IndexOf("sys") == 0 || tableName.IndexOf("Sys") == 0)
 						{
 							if (!showSystemTables)
 							{
@@ -550,24 +550,24 @@ namespace BraneTra
 						string key;
 						// These names are always hidden, even when system, base or view tables are
 						// shown.
-						if ((key = text) != null && (key == "AuditLog" || key == "dsAdmin" || key == "Event" || key == "Tasks" || key == "ImportSpec" || key == "ImportSpecFields" || key == "rbFIELD" || key == "rbFOLDER" || key == "rbITEM" || key == "rbJOIN" || key == "rbTABLE"))
+						if ((key = tableName) != null && (key == "AuditLog" || key == "dsAdmin" || key == "Event" || key == "Tasks" || key == "ImportSpec" || key == "ImportSpecFields" || key == "rbFIELD" || key == "rbFOLDER" || key == "rbITEM" || key == "rbJOIN" || key == "rbTABLE"))
 						{
 							continue;
 						}
 						if (showSystemTables && isSystemTable != false)
 						{
-							this.comboBoxTable.Items.Add(text);
+							this.comboBoxTable.Items.Add(tableName);
 						}
 						else
 						{
 							if (showDatabaseTables && dataRow["TABLE_TYPE"].ToString().IndexOf("BASE") >= 0)
 							{
-								this.comboBoxTable.Items.Add(text);
+								this.comboBoxTable.Items.Add(tableName);
 								continue;
 							}
 							if (showViewTables && dataRow["TABLE_TYPE"].ToString().IndexOf("VIEW") >= 0)
 							{
-								this.comboBoxTable.Items.Add(text);
+								this.comboBoxTable.Items.Add(tableName);
 							}
 						}
 					}
@@ -582,8 +582,8 @@ namespace BraneTra
 				base.AlertUser(Resources.ErrorSelectTableAndField);
 				return;
 			}
-			string text = this.comboBoxTable.SelectedItem.ToString();
-			if (text == null || text.Length < 1)
+			string tableName = this.comboBoxTable.SelectedItem.ToString();
+			if (tableName == null || tableName.Length < 1)
 			{
 				base.AlertUser(Resources.ErrorSelectTableAndField);
 				return;
@@ -598,7 +598,7 @@ namespace BraneTra
 			// going back and forth between steps.
 			if (this.textBoxOutput.Text.Length < 1)
 			{
-				this.textBoxOutput.Text = System.IO.Path.Combine(this._defaultDirectory, string.Format("{0}.tab", text));
+				this.textBoxOutput.Text = System.IO.Path.Combine(this._defaultDirectory, string.Format("{0}.tab", tableName));
 				this.textBoxOutput.SelectionStart = this.textBoxOutput.Text.Length;
 			}
 			this.panelFilter.Visible = false;
