@@ -547,10 +547,9 @@ namespace BraneTra
 						{
 							isSystemTable = false;
 						}
-						string key;
 						// These names are always hidden, even when system, base or view tables are
 						// shown.
-						if ((key = tableName) != null && (key == "AuditLog" || key == "dsAdmin" || key == "Event" || key == "Tasks" || key == "ImportSpec" || key == "ImportSpecFields" || key == "rbFIELD" || key == "rbFOLDER" || key == "rbITEM" || key == "rbJOIN" || key == "rbTABLE"))
+						if (tableName != null && (tableName == "AuditLog" || tableName == "dsAdmin" || tableName == "Event" || tableName == "Tasks" || tableName == "ImportSpec" || tableName == "ImportSpecFields" || tableName == "rbFIELD" || tableName == "rbFOLDER" || tableName == "rbITEM" || tableName == "rbJOIN" || tableName == "rbTABLE"))
 						{
 							continue;
 						}
