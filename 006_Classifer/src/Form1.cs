@@ -1037,23 +1037,23 @@ namespace Classifer
                     return;
                 }
 
-                double dPercentile;
-                double dPercentile2;
-                double dPercentile3;
+                double dRedPercentile;
+                double dGreenPercentile;
+                double dBluePercentile;
 
                 // With a single threshold only the red text is parsed, so unparsable green or blue
                 // text cannot raise an error here.
                 if (singleThresholdCheck.Checked)
                 {
-                    dPercentile = Convert.ToDouble(redThresholdCombo.Text);
-                    dPercentile2 = dPercentile;
-                    dPercentile3 = dPercentile;
+                    dRedPercentile = Convert.ToDouble(redThresholdCombo.Text);
+                    dGreenPercentile = dRedPercentile;
+                    dBluePercentile = dRedPercentile;
                 }
                 else
                 {
-                    dPercentile = Convert.ToDouble(redThresholdCombo.Text);
-                    dPercentile2 = Convert.ToDouble(greenThresholdCombo.Text);
-                    dPercentile3 = Convert.ToDouble(blueThresholdCombo.Text);
+                    dRedPercentile = Convert.ToDouble(redThresholdCombo.Text);
+                    dGreenPercentile = Convert.ToDouble(greenThresholdCombo.Text);
+                    dBluePercentile = Convert.ToDouble(blueThresholdCombo.Text);
                 }
 
                 if (radioPercent.Checked)
@@ -1061,26 +1061,26 @@ namespace Classifer
                     // Percent mode maps 0..100 linearly onto min..max. Example: 25 percent of a
                     // field ranging 10 to 50 gives 0.25*40+10 = 20. Values outside 0..100 are not
                     // rejected and land outside the field range.
-                    dRedThreshold = ((dPercentile / 100) * (m_dRedChannelMax - m_dRedChannelMin)) + m_dRedChannelMin;
-                    dGreenThreshold = ((dPercentile2 / 100) * (m_dGreenChannelMax - m_dGreenChannelMin)) + m_dGreenChannelMin;
-                    dBlueThreshold = ((dPercentile3 / 100) * (m_dBlueChannelMax - m_dBlueChannelMin)) + m_dBlueChannelMin;
+                    dRedThreshold = ((dRedPercentile / 100) * (m_dRedChannelMax - m_dRedChannelMin)) + m_dRedChannelMin;
+                    dGreenThreshold = ((dGreenPercentile / 100) * (m_dGreenChannelMax - m_dGreenChannelMin)) + m_dGreenChannelMin;
+                    dBlueThreshold = ((dBluePercentile / 100) * (m_dBlueChannelMax - m_dBlueChannelMin)) + m_dBlueChannelMin;
                 }
                 else if (radioPercentile.Checked)
                 {
                     // Percentile mode asks the statistics engine for the value at that percentile
                     // of the whole field, so the result depends on the data distribution, not only
                     // on min and max.
-                    dRedThreshold = statisticsEngine.Percentile(m_strCurrentTable, m_strRedChannel, dPercentile);
-                    dGreenThreshold = statisticsEngine.Percentile(m_strCurrentTable, m_strGreenChannel, dPercentile2);
-                    dBlueThreshold = statisticsEngine.Percentile(m_strCurrentTable, m_strBlueChannel, dPercentile3);
+                    dRedThreshold = statisticsEngine.Percentile(m_strCurrentTable, m_strRedChannel, dRedPercentile);
+                    dGreenThreshold = statisticsEngine.Percentile(m_strCurrentTable, m_strGreenChannel, dGreenPercentile);
+                    dBlueThreshold = statisticsEngine.Percentile(m_strCurrentTable, m_strBlueChannel, dBluePercentile);
 
                 }
                 else
                 {
                     // Value mode uses the typed numbers unchanged as thresholds.
-                    dRedThreshold = dPercentile;
-                    dGreenThreshold = dPercentile2;
-                    dBlueThreshold = dPercentile3;
+                    dRedThreshold = dRedPercentile;
+                    dGreenThreshold = dGreenPercentile;
+                    dBlueThreshold = dBluePercentile;
                 }
                 classifierEngine.RedThreshold = dRedThreshold;
                 classifierEngine.GreenThreshold = dGreenThreshold;
