@@ -67,8 +67,8 @@ namespace CreateDrillholeCache
             td.Content = Resources.criticalError;
             td.Buttons = new TaskDialog.TaskDialogButton[]
                 {
-                    new TaskDialog.TaskDialogButton((int)VALIDATE, Resources.validateText),
-                    new TaskDialog.TaskDialogButton((int)CANCEL, Resources.cancelText)
+                    new TaskDialog.TaskDialogButton(VALIDATE, Resources.validateText),
+                    new TaskDialog.TaskDialogButton(CANCEL, Resources.cancelText)
                 };
 
             td.MainIcon = TaskDialog.TaskDialogIcon.Error;
@@ -90,8 +90,8 @@ namespace CreateDrillholeCache
 
             td.Buttons = new TaskDialog.TaskDialogButton[]
                 {
-                    new TaskDialog.TaskDialogButton((int)VALIDATE, Resources.validateText),
-                    new TaskDialog.TaskDialogButton((int)IGNORE, Resources.IgnoreText)
+                    new TaskDialog.TaskDialogButton(VALIDATE, Resources.validateText),
+                    new TaskDialog.TaskDialogButton(IGNORE, Resources.IgnoreText)
                 };
 
             // The checkbox starts from the project's stored Validate flag, so the dialog reflects
@@ -120,8 +120,8 @@ namespace CreateDrillholeCache
             td.Content = Resources.refreshRequired;
             td.Buttons = new TaskDialog.TaskDialogButton[]
                 {
-                    new TaskDialog.TaskDialogButton((int)REFRESH, Resources.Refresh),
-                    new TaskDialog.TaskDialogButton((int)CANCEL, Resources.cancelText)
+                    new TaskDialog.TaskDialogButton(REFRESH, Resources.Refresh),
+                    new TaskDialog.TaskDialogButton(CANCEL, Resources.cancelText)
                 };
 
             td.MainIcon = TaskDialog.TaskDialogIcon.Error;
