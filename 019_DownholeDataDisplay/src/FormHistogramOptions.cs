@@ -110,7 +110,7 @@ namespace DownholeDataDisplay
         {
             // Null sections select the whole table. The two flags choose which of the two boxes is
             // updated.
-            Util.SetTableSectionMinMax((string[])null, _table, _field, textBoxMin, textBoxMax, true, false, false, (short)-999);
+            Util.SetTableSectionMinMax(null, _table, _field, textBoxMin, textBoxMax, true, false, false, (short)-999);
         }
 
         private void toSelectedSectionMinToolStripMenuItem_Click(object sender, System.EventArgs e)
@@ -120,7 +120,7 @@ namespace DownholeDataDisplay
 
         private void toTableMaxToolStripMenuItem_Click(object sender, System.EventArgs e)
         {
-            Util.SetTableSectionMinMax((string[])null, _table, _field, textBoxMin, textBoxMax, false, true, false, (short)-999);
+            Util.SetTableSectionMinMax(null, _table, _field, textBoxMin, textBoxMax, false, true, false, (short)-999);
         }
 
         private void toSectionMaxToolStripMenuItem_Click(object sender, System.EventArgs e)
