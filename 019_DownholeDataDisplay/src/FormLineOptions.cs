@@ -268,9 +268,7 @@ namespace DownholeDataDisplay
 			this.splitButtonResetMax.Name = "splitButtonResetMax";
 			this.splitButtonResetMax.UseVisualStyleBackColor = true;
 			this.splitButtonResetMax.Click += new EventHandler(this.splitButtonResetMax_Click);
-			ToolStripItemCollection items = this.contextMenuStripResetMax.Items;
-			ToolStripItem[] toolStripItemArray = new ToolStripItem[] { this.toTableMaxToolStripMenuItem, this.toSectionMaxToolStripMenuItem };
-			items.AddRange(toolStripItemArray);
+			this.contextMenuStripResetMax.Items.AddRange(new ToolStripItem[] { this.toTableMaxToolStripMenuItem, this.toSectionMaxToolStripMenuItem });
 			this.contextMenuStripResetMax.Name = "contextMenuStripResetMin";
 			resources.ApplyResources(this.contextMenuStripResetMax, "contextMenuStripResetMax");
 			this.toTableMaxToolStripMenuItem.Name = "toTableMaxToolStripMenuItem";
@@ -285,9 +283,7 @@ namespace DownholeDataDisplay
 			this.splitButtonResetMin.Name = "splitButtonResetMin";
 			this.splitButtonResetMin.UseVisualStyleBackColor = true;
 			this.splitButtonResetMin.Click += new EventHandler(this.splitButtonResetMin_Click);
-			ToolStripItemCollection toolStripItemCollections = this.contextMenuStripResetMin.Items;
-			ToolStripItem[] toolStripItemArray1 = new ToolStripItem[] { this.toTableMinToolStripMenuItem, this.toSelectedSectionMinToolStripMenuItem };
-			toolStripItemCollections.AddRange(toolStripItemArray1);
+			this.contextMenuStripResetMin.Items.AddRange(new ToolStripItem[] { this.toTableMinToolStripMenuItem, this.toSelectedSectionMinToolStripMenuItem });
 			this.contextMenuStripResetMin.Name = "contextMenuStripResetMin";
 			resources.ApplyResources(this.contextMenuStripResetMin, "contextMenuStripResetMin");
 			this.toTableMinToolStripMenuItem.Name = "toTableMinToolStripMenuItem";
