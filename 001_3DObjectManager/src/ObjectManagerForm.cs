@@ -1203,45 +1203,45 @@ namespace _3DObjectManager
 		}
 		private void shapeFieldList_SelectedIndexChanged(object sender, EventArgs e)
 		{
-			bool IsDefaultShapeSelected = this.shapeFieldList.SelectedItem as string == Properties.Resources.ItemDefaultValue;
-			shapeDefault.Enabled = IsDefaultShapeSelected;
+			bool isDefaultSelected = this.shapeFieldList.SelectedItem as string == Properties.Resources.ItemDefaultValue;
+			shapeDefault.Enabled = isDefaultSelected;
 		}
 
 		private void XFieldCombo_SelectedIndexChanged(object sender, EventArgs e)
 		{
-			bool IsDefaultShapeSelected = this.XFieldCombo.SelectedItem as string == Properties.Resources.ItemDefaultValue;
-			xPosDefault.Enabled = IsDefaultShapeSelected;
+			bool isDefaultSelected = this.XFieldCombo.SelectedItem as string == Properties.Resources.ItemDefaultValue;
+			xPosDefault.Enabled = isDefaultSelected;
 		}
 
 		private void YFieldCombo_SelectedIndexChanged(object sender, EventArgs e)
 		{
-			bool IsDefaultShapeSelected = this.YFieldCombo.SelectedItem as string == Properties.Resources.ItemDefaultValue;
-			yPosDefault.Enabled = IsDefaultShapeSelected;
+			bool isDefaultSelected = this.YFieldCombo.SelectedItem as string == Properties.Resources.ItemDefaultValue;
+			yPosDefault.Enabled = isDefaultSelected;
 		}
 
 		private void ZFieldCombo_SelectedIndexChanged(object sender, EventArgs e)
 		{
-			bool IsDefaultShapeSelected = this.ZFieldCombo.SelectedItem as string == Properties.Resources.ItemDefaultValue;
-			zPosDefault.Enabled = IsDefaultShapeSelected;
+			bool isDefaultSelected = this.ZFieldCombo.SelectedItem as string == Properties.Resources.ItemDefaultValue;
+			zPosDefault.Enabled = isDefaultSelected;
 		}
 
 		private void lineAngleCombo_SelectedIndexChanged(object sender, EventArgs e)
 		{
-			bool IsDefaultShapeSelected = this.lineAngleCombo.SelectedItem as string == Properties.Resources.ItemDefaultValue;
-			lineAngleDefault.Enabled = IsDefaultShapeSelected;
+			bool isDefaultSelected = this.lineAngleCombo.SelectedItem as string == Properties.Resources.ItemDefaultValue;
+			lineAngleDefault.Enabled = isDefaultSelected;
 		}
 
 
 		private void widthCombo_SelectedIndexChanged(object sender, EventArgs e)
 		{
-			bool IsDefaultShapeSelected = this.widthCombo.SelectedItem as string == Properties.Resources.ItemDefaultValue;
-			widthDefault.Enabled = IsDefaultShapeSelected;
+			bool isDefaultSelected = this.widthCombo.SelectedItem as string == Properties.Resources.ItemDefaultValue;
+			widthDefault.Enabled = isDefaultSelected;
 		}
 
 		private void heightCombo_SelectedIndexChanged(object sender, EventArgs e)
 		{
-			bool IsDefaultShapeSelected = this.heightCombo.SelectedItem as string == Properties.Resources.ItemDefaultValue;
-			heightDefault.Enabled = IsDefaultShapeSelected;
+			bool isDefaultSelected = this.heightCombo.SelectedItem as string == Properties.Resources.ItemDefaultValue;
+			heightDefault.Enabled = isDefaultSelected;
 		}
 
 		private void heightDefault_ValueChanged(object sender, EventArgs e)
