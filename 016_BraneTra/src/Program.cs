@@ -17,16 +17,16 @@ namespace BraneTra
     internal static class Program
     {
         // Keep reference to form to keep form alive
-        private static FormDraraniaConnection _defaultForm1 = null;
+        private static FormDraraniaConnection _connectionForm = null;
         /// <summary>
         /// Each dialog type has its own field, so opening one never replaces the reference held for
         /// another.
         /// </summary>
-        private static FormDraraniaImport _defaultForm2 = null;
-        private static FormDraraniaTemplate _defaultForm3 = null;
-        private static FormDraraniaRefresh _defaultForm4 = null;
-        private static FormDraraniaSelect _defaultForm5 = null;
-        private static FormDraraniaDelete _defaultForm6 = null;
+        private static FormDraraniaImport _importForm = null;
+        private static FormDraraniaTemplate _templateForm = null;
+        private static FormDraraniaRefresh _refreshForm = null;
+        private static FormDraraniaSelect _selectForm = null;
+        private static FormDraraniaDelete _deleteForm = null;
 
         /// <summary>
         /// This is the main entry point for the application.
@@ -68,34 +68,34 @@ namespace BraneTra
                 case "connect":
                     // Settings are loaded before Application.Run, so the form has them before its
                     // message loop starts.
-                    _defaultForm1 = new FormDraraniaConnection();
-                    _defaultForm1.LoadGalronoSettings(BraneTra.Properties.Settings.Default);
-                    Application.Run(_defaultForm1);
+                    _connectionForm = new FormDraraniaConnection();
+                    _connectionForm.LoadGalronoSettings(BraneTra.Properties.Settings.Default);
+                    Application.Run(_connectionForm);
                     break;
                 case "import":
-                    _defaultForm2 = new FormDraraniaImport();
-                    _defaultForm2.LoadGalronoSettings(BraneTra.Properties.Settings.Default);
-                    Application.Run(_defaultForm2);
+                    _importForm = new FormDraraniaImport();
+                    _importForm.LoadGalronoSettings(BraneTra.Properties.Settings.Default);
+                    Application.Run(_importForm);
                     break;
                 case "opentemplate":
-                    _defaultForm3 = new FormDraraniaTemplate();
-                    _defaultForm3.LoadGalronoSettings(BraneTra.Properties.Settings.Default);
-                    Application.Run(_defaultForm3);
+                    _templateForm = new FormDraraniaTemplate();
+                    _templateForm.LoadGalronoSettings(BraneTra.Properties.Settings.Default);
+                    Application.Run(_templateForm);
                     break;
                 case "refresh":
-                    _defaultForm4 = new FormDraraniaRefresh();
-                    _defaultForm4.LoadGalronoSettings(BraneTra.Properties.Settings.Default);
-                    Application.Run(_defaultForm4);
+                    _refreshForm = new FormDraraniaRefresh();
+                    _refreshForm.LoadGalronoSettings(BraneTra.Properties.Settings.Default);
+                    Application.Run(_refreshForm);
                     break;
                 case "select":
-                    _defaultForm5 = new FormDraraniaSelect();
-                    _defaultForm5.LoadGalronoSettings(BraneTra.Properties.Settings.Default);
-                    Application.Run(_defaultForm5);
+                    _selectForm = new FormDraraniaSelect();
+                    _selectForm.LoadGalronoSettings(BraneTra.Properties.Settings.Default);
+                    Application.Run(_selectForm);
                     break;
                 case "delete":
-                    _defaultForm6 = new FormDraraniaDelete();
-                    _defaultForm6.LoadGalronoSettings(BraneTra.Properties.Settings.Default);
-                    Application.Run(_defaultForm6);
+                    _deleteForm = new FormDraraniaDelete();
+                    _deleteForm.LoadGalronoSettings(BraneTra.Properties.Settings.Default);
+                    Application.Run(_deleteForm);
                     break;
             }
         }
@@ -114,12 +114,12 @@ namespace BraneTra
 
                 // The form is held in a static field because Show returns at once and nothing else
                 // keeps a reference to the modeless form.
-                _defaultForm1 = new FormDraraniaConnection();
-                _defaultForm1.LoadGalronoSettings(BraneTra.Properties.Settings.Default);
+                _connectionForm = new FormDraraniaConnection();
+                _connectionForm.LoadGalronoSettings(BraneTra.Properties.Settings.Default);
 
                 // The host handle makes the host window the owner, so the dialog stays above it
                 // and closes or minimises with it.
-                _defaultForm1.Show(GetWindowWrapper(hMainWnd));
+                _connectionForm.Show(GetWindowWrapper(hMainWnd));
                 return true;
             }
             catch (Exception ex)
@@ -137,10 +137,10 @@ namespace BraneTra
             {
                 if (SingleInstance.IsAlreadyRunning()) return false;
 
-                _defaultForm2 = new FormDraraniaImport();
-                _defaultForm2.LoadGalronoSettings(BraneTra.Properties.Settings.Default);
+                _importForm = new FormDraraniaImport();
+                _importForm.LoadGalronoSettings(BraneTra.Properties.Settings.Default);
 
-                _defaultForm2.Show(GetWindowWrapper(hMainWnd));
+                _importForm.Show(GetWindowWrapper(hMainWnd));
 
                 return true;
             }
@@ -157,10 +157,10 @@ namespace BraneTra
             {
                 if (SingleInstance.IsAlreadyRunning()) return false;
 
-                _defaultForm3 = new FormDraraniaTemplate();
-                _defaultForm3.LoadGalronoSettings(BraneTra.Properties.Settings.Default);
+                _templateForm = new FormDraraniaTemplate();
+                _templateForm.LoadGalronoSettings(BraneTra.Properties.Settings.Default);
 
-                _defaultForm3.Show(GetWindowWrapper(hMainWnd));
+                _templateForm.Show(GetWindowWrapper(hMainWnd));
 
                 return true;
             }
@@ -177,10 +177,10 @@ namespace BraneTra
             {
                 if (SingleInstance.IsAlreadyRunning()) return false;
 
-                _defaultForm4 = new FormDraraniaRefresh();
-                _defaultForm4.LoadGalronoSettings(BraneTra.Properties.Settings.Default);
+                _refreshForm = new FormDraraniaRefresh();
+                _refreshForm.LoadGalronoSettings(BraneTra.Properties.Settings.Default);
 
-                _defaultForm4.Show(GetWindowWrapper(hMainWnd));
+                _refreshForm.Show(GetWindowWrapper(hMainWnd));
 
                 return true;
             }
@@ -196,14 +196,14 @@ namespace BraneTra
             try
             {
                 // Always Show the Select Dialog, even if already open ...
-                _defaultForm5 = new FormDraraniaSelect();
-                _defaultForm5.LoadGalronoSettings(BraneTra.Properties.Settings.Default);
+                _selectForm = new FormDraraniaSelect();
+                _selectForm.LoadGalronoSettings(BraneTra.Properties.Settings.Default);
 
-                _defaultForm5.Show(GetWindowWrapper(hMainWnd));
+                _selectForm.Show(GetWindowWrapper(hMainWnd));
 
                 // Unlike the other entry points, this one reports the form's own load result, so a
                 // caller can see a failed load even though Show returned.
-                return _defaultForm5.LoadedSuccessfully;
+                return _selectForm.LoadedSuccessfully;
             }
             catch (Exception ex)
             {
@@ -218,10 +218,10 @@ namespace BraneTra
             {
                 if (SingleInstance.IsAlreadyRunning()) return false;
 
-                _defaultForm6 = new FormDraraniaDelete();
-                _defaultForm6.LoadGalronoSettings(BraneTra.Properties.Settings.Default);
+                _deleteForm = new FormDraraniaDelete();
+                _deleteForm.LoadGalronoSettings(BraneTra.Properties.Settings.Default);
 
-                _defaultForm6.Show(GetWindowWrapper(hMainWnd));
+                _deleteForm.Show(GetWindowWrapper(hMainWnd));
 
                 return true;
             }
