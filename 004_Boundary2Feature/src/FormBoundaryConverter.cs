@@ -129,8 +129,8 @@ namespace Boundary2Feature
             // get the multi file field    
             settings.MultiFileBasedOnField = _fieldSplit[comboBoxOutputOptions.SelectedIndex];
             
-            ((System.Windows.Forms.ProgressBar)progressBar).Value = 0;
-            ((Control)progressBar).Visible = true;
+            progressBar.Value = 0;
+            progressBar.Visible = true;
 
             if (!ExportBoundaries(settings))
             {
@@ -1116,7 +1116,7 @@ namespace Boundary2Feature
             resources.ApplyResources(this.brandedTitleBar, "brandedTitleBar");
             this.brandedTitleBar.Image = Resources.featureEditorSmall;
             this.brandedTitleBar.ImageWidth = 47;
-            ((System.Windows.Forms.Control)this.brandedTitleBar).Name = "brandedTitleBar";
+            this.brandedTitleBar.Name = "brandedTitleBar";
             this.brandedTitleBar.ShowHelp = true;
             this.brandedTitleBar.SizeMode = System.Windows.Forms.PictureBoxSizeMode.CenterImage;
             this.brandedTitleBar.TextColor = System.Drawing.Color.Black;
@@ -1173,7 +1173,7 @@ namespace Boundary2Feature
             // 
             resources.ApplyResources(this.progressBar, "progressBar");
             this.progressBar.IsAborting = true;
-            ((System.Windows.Forms.Control)this.progressBar).Name = "progressBar";
+            this.progressBar.Name = "progressBar";
             // 
             // FormBoundaryConverter
             // 
