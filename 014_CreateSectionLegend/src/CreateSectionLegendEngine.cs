@@ -537,7 +537,7 @@ namespace CreateSectionLegend
         {
             // Built with the US culture so decimal points are not turned into commas under other
             // locales. Text holding a double quote would end the string early.
-            string strMapBasicText = string.Format((IFormatProvider)Galrono.MIConnection.US_CULTURE, "Create Text Into Variable {0} \"{5}\" ({1}, {2}) ({3}, {4})", strObject, dX1, dY1, dX2, dY2, strText);
+            string strMapBasicText = string.Format(Galrono.MIConnection.US_CULTURE, "Create Text Into Variable {0} \"{5}\" ({1}, {2}) ({3}, {4})", strObject, dX1, dY1, dX2, dY2, strText);
 
             if (strFont != "")
             {
