@@ -218,7 +218,7 @@ namespace DownholeDataDisplay
          _data.IsDirty = true;
          _data.Table = (string)this.comboBoxTable.SelectedItem;
          _data.Field = (string)this.comboBoxField.SelectedItem;
-         _data.FontClause = (string)this.pickFontButton.FontClause;
+         _data.FontClause = this.pickFontButton.FontClause;
          _data.AutoScaleLabels = this.checkBoxAutoScaleLabels.Checked;
          _data.FontScaleMM = (double)this.numericScaleMM.Value;
          _data.MapScale = (double)this.numericMapScale.Value;

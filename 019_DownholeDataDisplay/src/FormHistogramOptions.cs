@@ -206,7 +206,7 @@ namespace DownholeDataDisplay
             // 
             resources.ApplyResources(this.buttonHelp, "buttonHelp");
             this.buttonHelp.FlatAppearance.BorderSize = 0;
-            this.buttonHelp.Image = (Image)Resources.Help;
+            this.buttonHelp.Image = Resources.Help;
             this.buttonHelp.Name = "buttonHelp";
             this.buttonHelp.UseVisualStyleBackColor = true;
             this.buttonHelp.Click += new System.EventHandler(this.buttonHelp_Click);
@@ -249,7 +249,7 @@ namespace DownholeDataDisplay
             // splitButtonResetMax
             // 
             this.splitButtonResetMax.ContextMenuStrip = this.contextMenuStripResetMax;
-            this.splitButtonResetMax.Image = (Image)Resources.refresh;
+            this.splitButtonResetMax.Image = Resources.refresh;
             resources.ApplyResources(this.splitButtonResetMax, "splitButtonResetMax");
             this.splitButtonResetMax.Name = "splitButtonResetMax";
             this.splitButtonResetMax.UseVisualStyleBackColor = true;
@@ -278,7 +278,7 @@ namespace DownholeDataDisplay
             // splitButtonResetMin
             // 
             this.splitButtonResetMin.ContextMenuStrip = this.contextMenuStripResetMin;
-            this.splitButtonResetMin.Image = (Image)Resources.refresh;
+            this.splitButtonResetMin.Image = Resources.refresh;
             resources.ApplyResources(this.splitButtonResetMin, "splitButtonResetMin");
             this.splitButtonResetMin.Name = "splitButtonResetMin";
             this.splitButtonResetMin.UseVisualStyleBackColor = true;

@@ -186,10 +186,10 @@ namespace DownholeDataDisplay
 
             // The scroll position is saved before the image changes and put back afterwards, so
             // replacing the image does not move the view.
-            Point scrollPosition = ((ScrollableControl)pictureBoxPreview).AutoScrollPosition;
+            Point scrollPosition = pictureBoxPreview.AutoScrollPosition;
             Image previousImage = pictureBoxPreview.Image;
             pictureBoxPreview.Image = previewImage;
-            ((ScrollableControl)pictureBoxPreview).AutoScrollPosition = scrollPosition;
+            pictureBoxPreview.AutoScrollPosition = scrollPosition;
 
             // The old image is disposed only after the picture box no longer shows it.
             if (previousImage != null)
