@@ -261,7 +261,7 @@ namespace DownholeSolidClip
         }
         void brandedTitleBar_HelpClick(object sender, System.EventArgs e)
         {
-            Help.ShowHelp(this as Form, _mapInfo.HelpPath(), HelpNavigator.TopicId, "601131");
+            Help.ShowHelp(this, _mapInfo.HelpPath(), HelpNavigator.TopicId, "601131");
         }
         /// <summary>
         /// Each path part is seeded in its own try, so a malformed path in the text box still lets
