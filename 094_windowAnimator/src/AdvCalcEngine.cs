@@ -855,7 +855,7 @@ namespace windowAnimator
             int rangeSize;
             double percent;
             object firstObject;
-            int sw, se;
+            int weekStart, weekEnd;
 
             for (int i = 0; i < rangesCount; i++)
             {
@@ -871,8 +871,8 @@ namespace windowAnimator
                 // report the group index as both bounds.
                 if (sizeType == SizeType.YearWeek)
                 {
-                    GetWeekStartEndDateString(firstObject, sizeType, fieldType, out sw, out se);
-                    addRowDelegate(DateTimeToDescription(firstObject, sizeType, fieldType), sw, se, percent, rangeSize);
+                    GetWeekStartEndDates(firstObject, sizeType, fieldType, out weekStart, out weekEnd);
+                    addRowDelegate(DateTimeToDescription(firstObject, sizeType, fieldType), weekStart, weekEnd, percent, rangeSize);
                 }
                 else
                 {
@@ -1090,12 +1090,12 @@ namespace windowAnimator
             };
         }
 
-        public static void GetWeekStartEndDateString(object obj, SizeType grouping, ColumnType fieldType, out int strStartDateTime, out int strEndDateTime)
+        public static void GetWeekStartEndDates(object obj, SizeType grouping, ColumnType fieldType, out int weekStart, out int weekEnd)
         {
             if (obj == DBNull.Value)
             {
-                strStartDateTime = 0;
-                strEndDateTime = 0;
+                weekStart = 0;
+                weekEnd = 0;
                 return;
             }
 
@@ -1111,8 +1111,8 @@ namespace windowAnimator
             var dtThisWeekEnd = dtThisWeekStart.AddDays(7);
             // Packed as yyyymmdd of the Sunday starting the week, e.g. 2024-03-06 (a Wednesday)
             // gives start 20240303 and end 20240310, the next Sunday.
-            strStartDateTime = (dtThisWeekStart.Year * 100 + dtThisWeekStart.Month) * 100 + dtThisWeekStart.Day;
-            strEndDateTime = (dtThisWeekEnd.Year * 100 + dtThisWeekEnd.Month) * 100 + dtThisWeekEnd.Day;          
+            weekStart = (dtThisWeekStart.Year * 100 + dtThisWeekStart.Month) * 100 + dtThisWeekStart.Day;
+            weekEnd = (dtThisWeekEnd.Year * 100 + dtThisWeekEnd.Month) * 100 + dtThisWeekEnd.Day;          
         }
 
         /// <summary>
