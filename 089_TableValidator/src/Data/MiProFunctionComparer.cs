@@ -11,20 +11,20 @@ namespace TableValidator.Data
     {
         #region IEqualityComparer<MiProFunction> Members
 
-        public bool Equals(MiProFunction style1, MiProFunction style2)
+        public bool Equals(MiProFunction function1, MiProFunction function2)
         {
-            if (style1 == null || style2 == null)
+            if (function1 == null || function2 == null)
             {
                 return false;
             }
 
-            if (String.IsNullOrEmpty(style1.Name) || String.IsNullOrEmpty(style2.Name))
+            if (String.IsNullOrEmpty(function1.Name) || String.IsNullOrEmpty(function2.Name))
             {
                 return false;
             }
 
             // Two items are equal if their keys are equal.
-            if (String.Compare(style1.Name, style2.Name, false) != 0)
+            if (String.Compare(function1.Name, function2.Name, false) != 0)
             {
                 return false;
             }
@@ -36,16 +36,16 @@ namespace TableValidator.Data
         /// Returns 0 for null or empty names, which Equals treats as unequal, so these items never
         /// collide as duplicates in Except or HashSet.
         /// </summary>
-        public int GetHashCode(MiProFunction style)
+        public int GetHashCode(MiProFunction function)
         {
             int hCode = 0;
 
-            if (style == null || String.IsNullOrEmpty(style.Name))
+            if (function == null || String.IsNullOrEmpty(function.Name))
             {
                 return hCode;
             }
 
-            hCode = style.Name.GetHashCode();
+            hCode = function.Name.GetHashCode();
             return hCode;
         }
         #endregion
