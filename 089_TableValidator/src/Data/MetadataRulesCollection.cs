@@ -108,17 +108,17 @@ namespace TableValidator.Data
             bool returnValue = false;
             rules = new List<Tuple<string, string>>();
             HashSet<MetadataRule> ruleHashset;
-            IEnumerable<Tuple<string, string>> collection2;
+            IEnumerable<Tuple<string, string>> matches;
             foreach (var key in this._dictionary.Keys)
             {
                 if (this._dictionary.TryGetValue(key, out ruleHashset) && ruleHashset != null)
                 {
                     // Join matches with object equality, so only values that are equal strings
                     // match. Item2 becomes null for a Value that is not a string.
-                    collection2 = ruleHashset.Join(ruleValues, a => a.Value, b => b, (a,b) => new Tuple<string, string>(key, a.Value as string));
-                    if (collection2 != null && collection2.Any())
+                    matches = ruleHashset.Join(ruleValues, a => a.Value, b => b, (a,b) => new Tuple<string, string>(key, a.Value as string));
+                    if (matches != null && matches.Any())
                     {
-                        rules.AddRange(collection2);
+                        rules.AddRange(matches);
                     }
                 }
             }
