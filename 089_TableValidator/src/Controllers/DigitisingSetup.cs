@@ -1269,8 +1269,8 @@ namespace TableValidator.Controllers
             {
                 // A default that does not parse as a date is skipped rather than reported. The
                 // type check in IsValueEnteredValid reports it instead.
-                bool result2 = DateTime.TryParse(defaultValue.ToString(), out DateTime defaultDate);
-                if (result2)
+                bool isDefaultDate = DateTime.TryParse(defaultValue.ToString(), out DateTime defaultDate);
+                if (isDefaultDate)
                 {
                     TimeSpan difference = (DateTime)maxDate - DateTime.Parse(defaultValue.ToString());
 
@@ -1289,8 +1289,8 @@ namespace TableValidator.Controllers
 
             if (!errorShown && minDate != DBNull.Value && defaultValue != DBNull.Value)
             {
-                bool result2 = DateTime.TryParse(defaultValue.ToString(), out DateTime defaultDate);
-                if (result2)
+                bool isDefaultDate = DateTime.TryParse(defaultValue.ToString(), out DateTime defaultDate);
+                if (isDefaultDate)
                 {
                     TimeSpan difference = (DateTime)minDate - defaultDate;
 
