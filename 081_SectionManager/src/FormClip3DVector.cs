@@ -255,8 +255,8 @@ namespace SectionManager
 
                 // Only surfaces and solids are clipped. Other model types are skipped here, and
                 // SliceSections warns about them once.
-                if ((int)(iModelType) == (int)(GEOMETRY_TYPE.SC_GEOMETRY_Surface) ||
-                    (int)(iModelType) == (int)(GEOMETRY_TYPE.SC_GEOMETRY_Solid))
+                if (iModelType == (int)(GEOMETRY_TYPE.SC_GEOMETRY_Surface) ||
+                    iModelType == (int)(GEOMETRY_TYPE.SC_GEOMETRY_Solid))
                 {
                     nResult = SCProcessSection(i, 0);
                 }
@@ -405,8 +405,8 @@ namespace SectionManager
                             {
                                 int iModelType = SCGetInputModelType(i);
 
-                                if ((int)(iModelType) != (int)(GEOMETRY_TYPE.SC_GEOMETRY_Surface) &&
-                                    (int)(iModelType) != (int)(GEOMETRY_TYPE.SC_GEOMETRY_Solid))
+                                if (iModelType != (int)(GEOMETRY_TYPE.SC_GEOMETRY_Surface) &&
+                                    iModelType != (int)(GEOMETRY_TYPE.SC_GEOMETRY_Solid))
                                 {
                                     MessageBox.Show(
                                         SectionManager.Properties.Resources.InfoInvalidModalType,
