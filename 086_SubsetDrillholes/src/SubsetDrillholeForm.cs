@@ -283,8 +283,8 @@ namespace SubsetDrillholes {
 			string strCollarSubset = "_CollarSubsetSelection";
 			string strWhere = "";
 			string strColumnName;
-			string[] strColumnNames = { "Project_Name", "Table_Name", "Table_Type" };
-			string[] strColumnNames2 = { "Project", "Path", "Section" };
+			string[] projectColumnNames = { "Project_Name", "Table_Name", "Table_Type" };
+			string[] managerColumnNames = { "Project", "Path", "Section" };
 			object[] arrFieldValues = new object[3];
 			const string PROJECTS_TABLE = "xs_projects";
 			const string MANAGER_TABLE = "xs_mngr";
@@ -492,7 +492,7 @@ namespace SubsetDrillholes {
 			arrFieldValues[2] = "";
 			
 			// A failed insert is reported but does not stop the run.
-			if (!_mapInfo.InsertTableFieldValue(MANAGER_TABLE, strColumnNames2, arrFieldValues))
+			if (!_mapInfo.InsertTableFieldValue(MANAGER_TABLE, managerColumnNames, arrFieldValues))
 			{
 				AddReportLine(string.Format(Resource.ReportINSERT_ERROR_0_1, arrFieldValues[1].ToString(), _mapInfo.LastErrorDescription()));
 			}
@@ -520,7 +520,7 @@ namespace SubsetDrillholes {
 					arrFieldValues[2] = -1;
 				}
 
-				if(!_mapInfo.InsertTableFieldValue(PROJECTS_TABLE, strColumnNames, arrFieldValues)) {
+				if(!_mapInfo.InsertTableFieldValue(PROJECTS_TABLE, projectColumnNames, arrFieldValues)) {
 					AddReportLine(string.Format(Resource.ReportINSERT_ERROR_0_1, strNewTable, _mapInfo.LastErrorDescription()));
 				}
 
@@ -532,7 +532,7 @@ namespace SubsetDrillholes {
 				arrFieldValues[1] = strNewTable;
 				arrFieldValues[2] = 2;
 
-				if (!_mapInfo.InsertTableFieldValue(PROJECTS_TABLE, strColumnNames, arrFieldValues))
+				if (!_mapInfo.InsertTableFieldValue(PROJECTS_TABLE, projectColumnNames, arrFieldValues))
 				{
 					AddReportLine(string.Format(Resource.ReportINSERT_ERROR_0_1, strNewTable, _mapInfo.LastErrorDescription()));
 				}
@@ -546,7 +546,7 @@ namespace SubsetDrillholes {
 				arrFieldValues[1] = strNewTable;
 				arrFieldValues[2] = -1;
 
-				if(!_mapInfo.InsertTableFieldValue(PROJECTS_TABLE, strColumnNames, arrFieldValues)) {
+				if(!_mapInfo.InsertTableFieldValue(PROJECTS_TABLE, projectColumnNames, arrFieldValues)) {
 					AddReportLine(string.Format(Resource.ReportINSERT_ERROR_0_1, strNewTable, _mapInfo.LastErrorDescription()));
 				}
 			}
@@ -557,7 +557,7 @@ namespace SubsetDrillholes {
 				arrFieldValues[1] = strNewTable;
 				arrFieldValues[2] = -2;
 
-				if(!_mapInfo.InsertTableFieldValue(PROJECTS_TABLE, strColumnNames, arrFieldValues)) {
+				if(!_mapInfo.InsertTableFieldValue(PROJECTS_TABLE, projectColumnNames, arrFieldValues)) {
 					AddReportLine(string.Format(Resource.ReportINSERT_ERROR_0_1, strNewTable, _mapInfo.LastErrorDescription()));
 				}
 			}
@@ -569,7 +569,7 @@ namespace SubsetDrillholes {
 					arrFieldValues[1] = strNewTable;
 					arrFieldValues[2] = 3;
 
-					if(!_mapInfo.InsertTableFieldValue(PROJECTS_TABLE, strColumnNames, arrFieldValues)) {
+					if(!_mapInfo.InsertTableFieldValue(PROJECTS_TABLE, projectColumnNames, arrFieldValues)) {
 						AddReportLine(string.Format(Resource.ReportINSERT_ERROR_0_1, strNewTable, _mapInfo.LastErrorDescription()));
 					}
 				}
@@ -599,7 +599,7 @@ namespace SubsetDrillholes {
 				arrFieldValues[1] = strNewTable;
 				arrFieldValues[2] = 4;
 
-				if (!_mapInfo.InsertTableFieldValue(PROJECTS_TABLE, strColumnNames, arrFieldValues))
+				if (!_mapInfo.InsertTableFieldValue(PROJECTS_TABLE, projectColumnNames, arrFieldValues))
 				{
 					AddReportLine(string.Format(Resource.ReportINSERT_ERROR_0_1, strNewTable, _mapInfo.LastErrorDescription()));
 				}
@@ -612,7 +612,7 @@ namespace SubsetDrillholes {
 				arrFieldValues[1] = strNewTable;
 				arrFieldValues[2] = 5;
 
-				if (!_mapInfo.InsertTableFieldValue(PROJECTS_TABLE, strColumnNames, arrFieldValues))
+				if (!_mapInfo.InsertTableFieldValue(PROJECTS_TABLE, projectColumnNames, arrFieldValues))
 				{
 					AddReportLine(string.Format(Resource.ReportINSERT_ERROR_0_1, strNewTable, _mapInfo.LastErrorDescription()));
 				}
