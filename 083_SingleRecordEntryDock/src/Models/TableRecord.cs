@@ -369,26 +369,26 @@ namespace SingleRecordEntryDock.Models
                         previousRow = Convert.ToInt32(_table.Compute($"max({ROW_ID})", string.Empty));
                     }
 
-                    var newRow1 = previousRow;
+                    var rowNumber = previousRow;
                     // This steps back from the highest grid id until MoveAbsolute succeeds, to
                     // find the previous row's values. The loop stops below id 0, and the previous
                     // row's values are then skipped.
-                    while (newRow1 >= 0 && !_miTable.Rows.MoveAbsolute(newRow1))
+                    while (rowNumber >= 0 && !_miTable.Rows.MoveAbsolute(rowNumber))
                     {
-                        newRow1 -= 1;
+                        rowNumber -= 1;
                     }
 
-                    if (newRow1 >= 0)
+                    if (rowNumber >= 0)
                     {
                         _tableMetadata.CreateDefaultValuesPreviousRow(newValues, _miTable.Rows.CurrentRow);
                     }
 
-                    newRow1 = previousRow + 1;
+                    rowNumber = previousRow + 1;
                     // This steps forward to the first reachable row after the previous one, which
                     // is taken to be the new object. The loop has no upper bound.
-                    while (!_miTable.Rows.MoveAbsolute(newRow1))
+                    while (!_miTable.Rows.MoveAbsolute(rowNumber))
                     {
-                        newRow1 += 1;
+                        rowNumber += 1;
                     }
 
                     // The coordinate system is set from this table before the defaults for the new
@@ -404,7 +404,7 @@ namespace SingleRecordEntryDock.Models
                     if (isLinked)
                     {
                         newRow = _table.NewRow();
-                        _miTable.Rows.MoveAbsolute(newRow1);
+                        _miTable.Rows.MoveAbsolute(rowNumber);
                         CurrentRowId = _miTable.Rows.CurrentRow.RowId;
                         newRow.ItemArray = _miTable.Rows.CurrentRow.GetItemArray();
                         // RowID is set after ItemArray because assigning ItemArray overwrites
