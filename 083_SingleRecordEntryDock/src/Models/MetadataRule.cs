@@ -198,7 +198,7 @@ namespace SingleRecordEntryDock.Models
             rules = new List<MetadataRule>();
             keyFound = String.Empty;
             HashSet<MetadataRule> ruleSet;
-            string[] array;
+            string[] keyRuleNames;
 
             // For every key in the metadata dictionary.
             foreach (string key in _dictionary.Keys)
@@ -207,13 +207,13 @@ namespace SingleRecordEntryDock.Models
                 if (_dictionary.TryGetValue(key, out ruleSet))
                 {
                     // Break hashset into individual rule names.
-                    array = ruleSet.Select(s => Convert.ToString(s.RuleName)).ToArray();
+                    keyRuleNames = ruleSet.Select(s => Convert.ToString(s.RuleName)).ToArray();
 
                     // Locate query rules within rule list using simple LINQ queries
-                    if (array != null)
+                    if (keyRuleNames != null)
                     {
                         // True when no requested name is absent from this key's rule names.
-                        if (ruleNames.Except(array).Any() == false)
+                        if (ruleNames.Except(keyRuleNames).Any() == false)
                         {
                             keyFound = key;
                             rules.AddRange(ruleSet);
@@ -261,7 +261,7 @@ namespace SingleRecordEntryDock.Models
             rules = new List<Tuple<string, string>>();
             HashSet<MetadataRule> ruleSet;
             IEnumerable<Tuple<string, string>> foundRules;
-            string[] array;
+            string[] foundValues;
 
             // For every key in the metadata dictionary.
             foreach (string key in _dictionary.Keys)
@@ -286,11 +286,11 @@ namespace SingleRecordEntryDock.Models
 
             if (rules.Count > 0)
             {
-                array = rules.Select(s => s.Item2).ToArray();
+                foundValues = rules.Select(s => s.Item2).ToArray();
 
                 // Succeeds only if every requested value was found under some key, not necessarily
                 // under the same one.
-                if (ruleValues.Except(array).Any() == false)
+                if (ruleValues.Except(foundValues).Any() == false)
                 {
                     result = true;
                 }
