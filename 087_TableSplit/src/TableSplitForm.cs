@@ -827,7 +827,7 @@ namespace TableSplit
             {
                 return;
             }
-            List<string> array = new List<string>();
+            List<string> returnedValues = new List<string>();
             
             foreach (Group group in groupSelect.Selected_SelectedItems)
             {
@@ -835,18 +835,18 @@ namespace TableSplit
                 if (group.Groups != null)
                 {
                     // multiple groups
-                    array.AddRange(group.Groups);
+                    returnedValues.AddRange(group.Groups);
                 }
                 else
                 {
                     // single group
-                    array.Add(group.Name);
+                    returnedValues.Add(group.Name);
                 }
                 _groups.Remove(group);
             }
             
             groupSelect.SelectedItems = _groups.ToArray();
-            groupSelect.UnSelectedListBox.Items.AddRange(array.ToArray());
+            groupSelect.UnSelectedListBox.Items.AddRange(returnedValues.ToArray());
         }
 
         private void TableSplitForm_Load(object sender, EventArgs e)
