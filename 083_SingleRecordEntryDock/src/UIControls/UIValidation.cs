@@ -135,8 +135,8 @@ namespace SingleRecordEntryDock.UIControls
                         // rounded to the allowed precision, e.g. 1.234 with "5,2" gives 1.23.
                         if (value.Contains(fractSep))
                         {
-                            int len0 = value.Substring(value.IndexOf(fractSep) + 1).Length;
-                            if (len0 > precise)
+                            int fractionDigits = value.Substring(value.IndexOf(fractSep) + 1).Length;
+                            if (fractionDigits > precise)
                             {
                                 outValue = Math.Round(Result, precise);
                                 return;
@@ -171,8 +171,8 @@ namespace SingleRecordEntryDock.UIControls
             {
 
                 //Support PowerScribe input case, if current value is Int16
-                bool isInt32 = (doubleValue == (Int16)doubleValue);
-                if (isInt32)
+                bool isInt16 = (doubleValue == (Int16)doubleValue);
+                if (isInt16)
                 {
                     outValue = (Int16)doubleValue;
                     return;
