@@ -131,7 +131,7 @@ namespace SingleRecordEntryDock.Models
         public bool DeleteRecord(object obj)
         {
             DataRowView dataRowView = obj as DataRowView;
-            bool iRetVal = false;
+            bool result = false;
             if (dataRowView != null)
             {
                 // The grid stores the id zero-based while the WHERE clause uses the table's ROWID,
@@ -151,10 +151,10 @@ namespace SingleRecordEntryDock.Models
                     {
                         CurrentRowId = previousRowId;
                     }
-                    iRetVal = true;
+                    result = true;
                 }
             }
-            return iRetVal;
+            return result;
         }
 
         public void ZoomToSelectedObject(object obj)
@@ -281,7 +281,7 @@ namespace SingleRecordEntryDock.Models
         public bool UpdateRecord(object obj, string fieldIndex, string newFieldValue, ColumnType type)
         {
             DataRowView dataRowView = obj as DataRowView;
-            bool iRetVal = false;
+            bool result = false;
             if (dataRowView != null)
             {
                 var miColumns = _miTable.Columns;
@@ -326,8 +326,8 @@ namespace SingleRecordEntryDock.Models
                     }
                     // Double quotes in the value are doubled so the value stays inside its quoted
                     // literal. The column name goes in as it is.
-                    iRetVal = _miTable.UpdateCommand($"{columnMatch.ColumnName} = \"{sNewValue.Replace("\"", "\"\"")}\" WHERE ROWID = {iRowID}");
-                    if (iRetVal)
+                    result = _miTable.UpdateCommand($"{columnMatch.ColumnName} = \"{sNewValue.Replace("\"", "\"\"")}\" WHERE ROWID = {iRowID}");
+                    if (result)
                     {
                         // The rules are checked against the value as typed, not the reformatted
                         // date string.
@@ -346,7 +346,7 @@ namespace SingleRecordEntryDock.Models
                 }
             }
 
-            return iRetVal;
+            return result;
         }
 
         public bool AddMapRecords()
@@ -591,7 +591,7 @@ namespace SingleRecordEntryDock.Models
 
         public bool SelectRecord()
         {
-            bool iRetVal = false;
+            bool result = false;
             int rowid = -1;
             // The selection is read from the Discover mbx globals, and the mbx row id there is
             // one-based.
@@ -610,10 +610,10 @@ namespace SingleRecordEntryDock.Models
             if (rowid > 0 && CurrentRowId + 1 != rowid)
             {
                 CurrentRowId = --rowid;
-                iRetVal = true;
+                result = true;
             }
 
-            return iRetVal;
+            return result;
         }
 
         public List<ColumnLookup> GetColumnLookups()
