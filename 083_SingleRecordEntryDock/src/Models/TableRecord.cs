@@ -601,7 +601,7 @@ namespace SingleRecordEntryDock.Models
                 int iRowID = Convert.ToInt32(GalronoConnection.Instance.GetMbxVariable(DISCOVER_MBX, GLOBAL_ACTIVE_TABLE_ROWID));
                 if (iRowID > 0)
                 {
-                    rowid = Convert.ToInt32(iRowID);
+                    rowid = iRowID;
                 }
             }
 
