@@ -53,8 +53,7 @@ namespace SectionCreator
         {
             // The host passes its window handle as an int, which IntPtr wraps unchanged.
             IntPtr hWnd = new IntPtr(hMainWnd);
-            Galrono.Windows.Forms.WindowWrapper result = new Galrono.Windows.Forms.WindowWrapper(hWnd);
-            return result;
+            return new Galrono.Windows.Forms.WindowWrapper(hWnd);
         }
     }
 }

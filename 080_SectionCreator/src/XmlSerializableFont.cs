@@ -39,8 +39,7 @@ namespace SectionCreator
         /// </summary>
         public static Font ToFont(XmlSerializableFont xmlSerializableFont)
         {
-            Font outFont =  new Font(xmlSerializableFont.FontName, xmlSerializableFont.FontSize, xmlSerializableFont.FontStyle);
-            return outFont;
+            return new Font(xmlSerializableFont.FontName, xmlSerializableFont.FontSize, xmlSerializableFont.FontStyle);
         }
     }
 }
