@@ -49,8 +49,7 @@ namespace SelectByStyle
 		static WindowWrapper GetWindowWrapper(int hMainWnd)
 		{
 			IntPtr ptrHwnd = new IntPtr(hMainWnd);
-			WindowWrapper parentWnd = new WindowWrapper(ptrHwnd);
-			return parentWnd;
+			return new WindowWrapper(ptrHwnd);
 		}
 	}
 }
