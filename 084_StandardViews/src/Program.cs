@@ -43,8 +43,7 @@ namespace StandardViews {
 
       static WindowWrapper GetWindowWrapper(int hMainWnd) {
          IntPtr hWnd = new IntPtr(hMainWnd);
-         WindowWrapper win = new WindowWrapper(hWnd);
-         return win;
+         return new WindowWrapper(hWnd);
       }
    }
 }
