@@ -59,8 +59,7 @@ namespace SubsetDrillholes
 		private static WindowWrapper GetWindowWrapper(int hMainWnd)
 		{
 			IntPtr handle = new IntPtr(hMainWnd);
-			WindowWrapper result = new WindowWrapper(handle);
-			return result;
+			return new WindowWrapper(handle);
 		}
 	}
 }
