@@ -49,8 +49,7 @@ namespace TableSplit
     private static WindowWrapper GetWindowWrapper(int hMainWnd)
     {
       var winPtr = new IntPtr(hMainWnd);
-      var win = new WindowWrapper(winPtr);
-      return win;
+      return new WindowWrapper(winPtr);
     }
   }
 }
