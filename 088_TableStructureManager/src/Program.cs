@@ -56,8 +56,7 @@ namespace TableStructureManager
         {
             // The handle arrives as a 32-bit integer.
             IntPtr ptr = new IntPtr(hMainWnd);
-            WindowWrapper wind = new WindowWrapper(ptr);
-            return wind;
+            return new WindowWrapper(ptr);
         }
     }
 }
