@@ -116,8 +116,7 @@ namespace TableValidator
             // The window handle comes in as a 32-bit int and is widened to IntPtr for the owner
             // wrapper.
             IntPtr wndPtr = new IntPtr(hMainWnd);
-            WindowWrapper wndWrapper = new WindowWrapper(wndPtr);
-            return wndWrapper; 
+            return new WindowWrapper(wndPtr);
         }
     }
 }

@@ -590,8 +590,7 @@ namespace TableValidator.Controllers
 
         internal int GetColumnDecimalPlaces(string columnName)
         {
-            int decimalPlaces = ColumnTypeHelper.GetMapInfoTableColumnDecimals(this.m_tableName, columnName);
-            return decimalPlaces;
+            return ColumnTypeHelper.GetMapInfoTableColumnDecimals(this.m_tableName, columnName);
         }
 
         internal string GetDateTimeString(DataGridViewCell currentCell)
@@ -719,8 +718,7 @@ namespace TableValidator.Controllers
 
         internal ColumnType GetDateTimePickerType(DataGridViewColumn dateTimeCol)
         {
-            ColumnType type = m_tableValidation.GetColumnType(m_tableName, dateTimeCol.Name);
-            return type;
+            return m_tableValidation.GetColumnType(m_tableName, dateTimeCol.Name);
         }
 
         internal CalendarCell GetDateTimeCellTemplate(DataGridViewColumn dateTimeCol)
@@ -804,8 +802,7 @@ namespace TableValidator.Controllers
 
         internal bool ValidateCellValue(DataGridViewCell currentCell)
         {
-            bool valid = ApplyValidationRulesCell(Convert.ToInt32(currentCell.OwningRow.Cells[ROWID].Value), currentCell.OwningColumn.Index);
-            return valid;
+            return ApplyValidationRulesCell(Convert.ToInt32(currentCell.OwningRow.Cells[ROWID].Value), currentCell.OwningColumn.Index);
         }
 
         internal void ApplyValidationRulesRow(int rowId)

@@ -1311,8 +1311,7 @@ namespace TableValidator.Controllers
 
         internal bool validateDefaults(DataGridViewRow dataRow)
         {
-            bool result = true;
-            return result;
+            return true;
         }
 
         internal bool IsValueEnteredValid(DataGridViewCell currentCell)
@@ -1825,9 +1824,7 @@ namespace TableValidator.Controllers
 
         internal bool CanClose()
         {
-            bool result = !NeedToSaveValidationRules();
-
-            return result;
+            return !NeedToSaveValidationRules();
         }
 
         public delegate void SetMiProErrorCell(DataGridViewRow drow, DataGridViewCell cell, string errorMsg);

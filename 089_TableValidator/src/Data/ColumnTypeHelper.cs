@@ -193,27 +193,22 @@ namespace TableValidator.Data
         {
             // Each of these helpers opens a new MIConnection for a single lookup.
             MIConnection miConnection = new MIConnection();
-            ColumnType columnType = miConnection.GetTableFieldType(tableName, columnName);
-
-            return columnType;
+            return miConnection.GetTableFieldType(tableName, columnName);
         }
         public static int GetMapInfoTableColumnWidth(string tableName, string columnName)
         {
             MIConnection miConnection = new MIConnection();
-            int columnWidth = miConnection.GetTableFieldWidth(tableName, columnName);
-            return columnWidth;
+            return miConnection.GetTableFieldWidth(tableName, columnName);
         }
         public static int GetMapInfoTableColumnDecimals(string tableName, string columnName)
         {
             MIConnection miConnection = new MIConnection();
-            int columnDecimals = miConnection.GetTableFieldDecimals(tableName, columnName);
-            return columnDecimals;
+            return miConnection.GetTableFieldDecimals(tableName, columnName);
         }
         public static string GetMapInfoTableColumnAttribute(string tableName, string columnName)
         {
             MIConnection miConnection = new MIConnection();
-            string columnAttributes = miConnection.GetTableFieldTypeString(tableName, columnName);
-            return columnAttributes;
+            return miConnection.GetTableFieldTypeString(tableName, columnName);
         }
         public static string GetMapInfoTableColumnAttribute(string tableName, string columnName, out ColumnType colType)
         {

@@ -2609,9 +2609,7 @@ namespace TableValidator.Data
 				rowIds));
 			// The macro replies "T" when the visible rows changed; any other reply means
 			// unchanged.
-			bool changed = result.ToUpper().Equals("T");
-
-			return changed;
+			return result.ToUpper().Equals("T");
 		}
 
 		/// <summary>

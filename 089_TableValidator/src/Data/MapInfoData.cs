@@ -28,9 +28,7 @@ namespace TableValidator.Data
 
         internal string[] GetTableFieldArray(string tableName)
         {
-            string[] fieldNameArray = new string[] { "Sample", "Pros", "Type", "East", "North", "Unitname", "Captured On", "Captured At", "Valid To" };
-
-            return fieldNameArray;
+            return new string[] { "Sample", "Pros", "Type", "East", "North", "Unitname", "Captured On", "Captured At", "Valid To" };
         }
 
         /// <summary>
