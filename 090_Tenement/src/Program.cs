@@ -56,8 +56,7 @@ namespace Tenement
         private static WindowWrapper GetWindowWrapper(int hMainWnd)
         {
             IntPtr handle = new IntPtr(hMainWnd);
-            WindowWrapper wnd = new WindowWrapper(handle);
-            return wnd;
+            return new WindowWrapper(handle);
         }
     }
 }
