@@ -63,8 +63,7 @@ namespace TenementSearch
         private static WindowWrapper GetWindowWrapper(int hMainWnd)
         {
             IntPtr hwnd = new System.IntPtr(hMainWnd);
-            WindowWrapper wrapper = new WindowWrapper(hwnd);
-            return wrapper;
+            return new WindowWrapper(hwnd);
         }
     }
 }
