@@ -72,9 +72,7 @@ namespace windowAnimator
         {
             // The handle arrives as an int, so it holds only 32 bits.
             IntPtr wndHandle = new IntPtr(hMainWnd);
-            WindowWrapper wrapper = new WindowWrapper(wndHandle);
-
-            return wrapper;
+            return new WindowWrapper(wndHandle);
         }
     }
 }
