@@ -53,8 +53,7 @@ namespace WinLoGImporter
       private static WindowWrapper GetWindowWrapper(int hMainWnd)
       {
           IntPtr hTemp = new IntPtr(hMainWnd);
-          WindowWrapper Result = new WindowWrapper(hTemp);
-          return Result;
+          return new WindowWrapper(hTemp);
       }
 	}
 }

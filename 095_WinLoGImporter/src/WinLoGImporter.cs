@@ -516,8 +516,7 @@ namespace WinLoGImporter
             // Replaces '-', '^', space, tab, newline, carriage return, form feed, vertical tab,
             // '&', '%' and '$' with '_'. For example, "Hole ID" becomes "Hole_ID".
             Regex rgx = new Regex(@"[-^ \t\n\r\f\u000B&%$]");
-            string ValidFieldName = rgx.Replace(fieldName, "_");
-            return ValidFieldName;
+            return rgx.Replace(fieldName, "_");
         }
       
     }
