@@ -282,9 +282,9 @@ namespace SelectByStyle
                 }
                 else
                 {
-                    string test = this._mapInfo.EvalRaw(string.Format("TextSize({0},{1})", this._nWinID, this._objectHandle));
+                    string textSize = this._mapInfo.EvalRaw(string.Format("TextSize({0},{1})", this._nWinID, this._objectHandle));
                     // TextSize gives a float point size, so it is read as a number and rounded.
-                    this._nTextSize = (int)Math.Round(double.Parse(test.Replace(',', '.'), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture));
+                    this._nTextSize = (int)Math.Round(double.Parse(textSize.Replace(',', '.'), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture));
                 }
 
                 bool hasText = (this._font.Length > 0);
