@@ -918,7 +918,7 @@ namespace TenementSearch
 					int _offset = 1;
 					// The base name without a counter. Each try appends the next counter to this
 					// base, not to the previous attempt.
-					string _statsTableShirt = _statsTable;
+					string statsTableBase = _statsTable;
 					// The loop moves past names already used by open tables that have a file path.
 					// A query table with the same name has no path and may be reused. A counter is
 					// appended, cutting the base so the total stays within 30 characters. For
@@ -926,13 +926,13 @@ namespace TenementSearch
 					// plus "1".
 					while (_mapInfo.GetTableOpen(_statsTable) && !string.IsNullOrEmpty(_mapInfo.GetTablePath(_statsTable)))
 					{
-						if (_statsTableShirt.Length + _offset.ToString().Length <= 30)
+						if (statsTableBase.Length + _offset.ToString().Length <= 30)
 						{
-							_statsTable = _statsTableShirt + _offset.ToString();
+							_statsTable = statsTableBase + _offset.ToString();
 						}
 						else
 						{
-							_statsTable = _statsTableShirt.Substring(0, 30 - _offset.ToString().Length) + _offset.ToString();
+							_statsTable = statsTableBase.Substring(0, 30 - _offset.ToString().Length) + _offset.ToString();
 						}
 						_statsTable = _mapInfo.TableNameFromFilename(_statsTable);
 						++_offset;
