@@ -710,10 +710,10 @@ namespace ViewDownholeDataIn3D
 			using (DbCommand cmd = connection.CreateCommand())
 			{
 				PropertyCollection propertyCollection = new PropertyCollection();
-				int GetMetaDataResult_ = DbMetadata.GetTableMetadata(connection, baseTable, propertyCollection);
+				int metadataResult = DbMetadata.GetTableMetadata(connection, baseTable, propertyCollection);
 
 				//don't rename fields, if there are no metadata
-				if (0 != GetMetaDataResult_)
+				if (0 != metadataResult)
 				{
 
 					for (int i = 0; i < dataTable.Columns.Count; i++)
