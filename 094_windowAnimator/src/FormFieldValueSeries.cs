@@ -132,11 +132,11 @@ namespace windowAnimator
             // With no method chosen nothing is saved, yet the dialog still closes with OK.
             if (method != null)
             {
-                var method2 = new LegendCreationMethod(method) { DataTable = table };
+                var methodWithTable = new LegendCreationMethod(method) { DataTable = table };
 
                 // Save gets the list exposed through ConditionList, so the results go to whatever
                 // list the caller assigned.
-                method2.Save(
+                methodWithTable.Save(
                     _conditionList, _strLayer, _selectField, _selectedFieldType,
                     advancedColoring.SubQuery);
             }
