@@ -805,13 +805,12 @@ namespace TableValidator.Data
 					// this set also uses mi local values that are current.
 					
 					int deletedRows = maxId; 
-					int df = deletedRowCount;
 
 					// More deleted rows than currently cached means the cached list is stale, so
 					// it is refreshed before the skip loop below.
-					if (df > DeletedRowIds.Count)
+					if (deletedRowCount > DeletedRowIds.Count)
 					{
-						DeletedRowIds = GetUnpackedRowIds(df);
+						DeletedRowIds = GetUnpackedRowIds(deletedRowCount);
 					}
 
 					deletedRows += 1; // should be deleted rows + 1.
