@@ -804,7 +804,7 @@ namespace TableValidator.Data
 					// mark it as not deleted and move to the next non physical and non deleted.
 					// this set also uses mi local values that are current.
 					
-					int deletedRows = maxId; 
+					int candidateRowId = maxId; 
 
 					// More deleted rows than currently cached means the cached list is stale, so
 					// it is refreshed before the skip loop below.
@@ -813,16 +813,16 @@ namespace TableValidator.Data
 						DeletedRowIds = GetUnpackedRowIds(deletedRowCount);
 					}
 
-					deletedRows += 1; // should be deleted rows + 1.
+					candidateRowId += 1; // one past the largest row id.
 
 					// compare the upper boundaries and skip if a
 					// conflict
-					while (DeletedRowIds.Contains(deletedRows))
+					while (DeletedRowIds.Contains(candidateRowId))
 					{
-						deletedRows += 1;
+						candidateRowId += 1;
 					}
 
-					nextRowID = deletedRows;
+					nextRowID = candidateRowId;
 					
 					// The new row was added last, so the last index addresses it.
 					_mapInfoTable.Rows[_mapInfoTable.Rows.Count -1][RowId] = nextRowID;
