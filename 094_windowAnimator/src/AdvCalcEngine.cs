@@ -239,31 +239,31 @@ namespace windowAnimator
 
                 pairs[pairIndex].UBound = start;
 
-                string stuff;
+                string rangeName;
                 switch (pairIndex)
                 {
                     case 0:
-                        stuff = Resource.ItemMinimum_MeanStDev;
+                        rangeName = Resource.ItemMinimum_MeanStDev;
                         // Pick the bound of each range from the fixed list, not from the data, so
                         // a range can be empty.
                         break;
                     case 1:
-                        stuff = Resource.ItemMeanStDev_MeanStDev;
+                        rangeName = Resource.ItemMeanStDev_MeanStDev;
                         break;
                     case 2:
-                        stuff = Resource.ItemMeanStDev_Mean2StDev;
+                        rangeName = Resource.ItemMeanStDev_Mean2StDev;
                         break;
                     case 3:
-                        stuff = Resource.ItemMean2StDev_Maximum;
+                        rangeName = Resource.ItemMean2StDev_Maximum;
                         break;
                     default :
-                        stuff = "";
+                        rangeName = "";
                         break;
                 }
 
                 double myPercent = ((double)numSame) / values.Length;
 
-                addRowDelegate(stuff, lowBound, upBound, myPercent, numSame);
+                addRowDelegate(rangeName, lowBound, upBound, myPercent, numSame);
                 lowBound = upBound;
             }
             return pairs;
@@ -356,9 +356,9 @@ namespace windowAnimator
 
                 double myPercent = ((double)numSame) / values.Length;
 
-                string stuff = string.Format(Resource.ItemCustomPercentileRange_0_1, (percentage * 100), (percentBegin * 100));
+                string rangeName = string.Format(Resource.ItemCustomPercentileRange_0_1, (percentage * 100), (percentBegin * 100));
                 // Reported bounds are percent positions, e.g. 25 and 50, not column values.
-                addRowDelegate(stuff, percentage * 100.0, percentBegin * 100.0, myPercent, numSame);
+                addRowDelegate(rangeName, percentage * 100.0, percentBegin * 100.0, myPercent, numSame);
                 lowBound = upBound;
             }
             return pairs;
@@ -455,8 +455,8 @@ namespace windowAnimator
 
                 if (addRowDelegate != null)
                 {
-                    string stuff = string.Format(Resource.ItemCustomPercentileRange_0_1, (myPercentileTop * 100.0), (percentage * 100.0));
-                    addRowDelegate(stuff, myPercentileTop * 100.0, percentage * 100.0, myPercent, numSame);
+                    string rangeName = string.Format(Resource.ItemCustomPercentileRange_0_1, (myPercentileTop * 100.0), (percentage * 100.0));
+                    addRowDelegate(rangeName, myPercentileTop * 100.0, percentage * 100.0, myPercent, numSame);
                 }
 
                 lowBound = upBound;
