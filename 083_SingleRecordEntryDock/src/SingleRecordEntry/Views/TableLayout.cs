@@ -357,8 +357,8 @@ case ColumnType.Time:
             var colname = _tb.Name;
             var txboxname = dd.Name.Substring(2);
 
-            var temp = String.CompareOrdinal(colname, txboxname) == 0;
-            if (temp == false)
+            var namesMatch = String.CompareOrdinal(colname, txboxname) == 0;
+            if (namesMatch == false)
                 return;
           
 
@@ -447,12 +447,12 @@ case ColumnType.Time:
                 return;
 
             var cb = sender as ComboBox;
-            var obj = cb.SelectedValue;
-            if (obj == null)
+            var selectedValue = cb.SelectedValue;
+            if (selectedValue == null)
                 return;
 
             var tb = cb.Tag as TextBox;
-            tb.Text = obj.ToString() == "(None)" ? string.Empty : obj.ToString();
+            tb.Text = selectedValue.ToString() == "(None)" ? string.Empty : selectedValue.ToString();
             FieldValueChanged(tb.Name, tb.Text,ColumnType.Character,true);
             tb.GetBindingExpression(TextBox.TextProperty).UpdateSource();
 
