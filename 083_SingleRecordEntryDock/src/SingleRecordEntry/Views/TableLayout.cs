@@ -791,7 +791,6 @@ case ColumnType.Time:
             string val = string.Empty;
             if (tp.Value.HasValue)                           
             {
-                var temp = Convert.ToDateTime(tp.Value);
                 val = Convert.ToString(tp.Value);
                 
             }
