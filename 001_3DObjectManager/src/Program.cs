@@ -82,8 +82,7 @@ namespace _3DObjectManager
         private static WindowWrapper GetWindowWrapper(int mainWindowHandle)
         {
             IntPtr mainWindowPtr = new IntPtr(mainWindowHandle);
-            WindowWrapper win = new WindowWrapper(mainWindowPtr);
-            return win;
+            return new WindowWrapper(mainWindowPtr);
         }
 
         #endregion TRIBON

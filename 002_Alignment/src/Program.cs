@@ -63,8 +63,7 @@ namespace Alignment
         {
             // The int handle is widened to a pointer.
             IntPtr ptr = new IntPtr(hMainWnd);
-            WindowWrapper win = new WindowWrapper(ptr);
-            return win;
+            return new WindowWrapper(ptr);
         }
     }
 }

@@ -54,9 +54,7 @@ namespace AlphaBetaAngles
         static WindowWrapper GetWindowWrapper( int hMainWnd )
         {
             IntPtr hwnd = new IntPtr( hMainWnd );
-            WindowWrapper result = new WindowWrapper( hwnd );
-
-            return result;
+            return new WindowWrapper( hwnd );
         }
     }
 }

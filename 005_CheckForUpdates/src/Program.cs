@@ -130,8 +130,7 @@ namespace CheckForUpdates
         private static WindowWrapper GetWindowWrapper(Int32 hMainWnd)
         {
             IntPtr hand = new IntPtr(hMainWnd);
-            WindowWrapper hwrap = new WindowWrapper(hand);
-            return hwrap;
+            return new WindowWrapper(hand);
         }
 
     }

@@ -84,8 +84,7 @@ namespace CloseAll
 			// The int handle from the caller is wrapped so the form is owned by that window and
 			// stays in front of it.
 			IntPtr hWnd = new IntPtr( hMainWnd );
-			WindowWrapper ww = new WindowWrapper( hWnd );
-			return ww;
+			return new WindowWrapper( hWnd );
 		}
 		#endregion Methods 
 	}

@@ -73,9 +73,7 @@ namespace CommandSearchOptions
         private static WindowWrapper GetWindowWrapper(int hMainWnd)
         {
             var hMainWndPtr = new IntPtr(hMainWnd);
-            var w = new WindowWrapper(hMainWndPtr);
-
-            return w;
+            return new WindowWrapper(hMainWndPtr);
         }
     }
 }

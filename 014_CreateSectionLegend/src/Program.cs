@@ -53,8 +53,7 @@ namespace CreateSectionLegend
         private static WindowWrapper GetWindowWrapper(int hMainWnd)
         {
             IntPtr main = new IntPtr(hMainWnd);
-            WindowWrapper wrapper = new WindowWrapper(main);
-            return wrapper;
+            return new WindowWrapper(main);
         }
     }
 }

@@ -98,8 +98,7 @@ namespace SynelinExporter {
         /// </summary>
         private static WindowWrapper GetWindowWrapper(int hMainWnd) {
             IntPtr ptr = new IntPtr(hMainWnd);
-            WindowWrapper windowWrapper = new WindowWrapper(ptr);
-            return windowWrapper;
+            return new WindowWrapper(ptr);
 
         }
     }

@@ -245,9 +245,7 @@ namespace BraneTra
             IntPtr ptrWnd = new IntPtr(hMainWnd);
             // The int handle is widened to IntPtr; an invalid handle is not checked here and is
             // only passed on to Show.
-            WindowWrapper window = new WindowWrapper(ptrWnd);
-
-            return window;
+            return new WindowWrapper(ptrWnd);
         }
     }
 }

@@ -48,8 +48,7 @@ namespace Display3D
         private static WindowWrapper GetWindowWrapper(int hMainWnd)
         {
             IntPtr ptr = new IntPtr(hMainWnd);
-            WindowWrapper winWrapper = new WindowWrapper(ptr);
-            return winWrapper;
+            return new WindowWrapper(ptr);
         }
     }
 }

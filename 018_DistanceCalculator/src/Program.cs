@@ -62,8 +62,7 @@ namespace DistanceCalculator
 		static WindowWrapper GetWindowWrapper(int hMainWnd)
 		{
 			IntPtr scHandle = new IntPtr(hMainWnd);
-			WindowWrapper self = new WindowWrapper(scHandle);
-			return self;
+			return new WindowWrapper(scHandle);
 		}
 	}
 }

@@ -70,8 +70,7 @@ namespace DownholeDataDisplay
         {
             // The int handle is widened to IntPtr.
             IntPtr ipWindow = new IntPtr(hMainWnd);
-            WindowWrapper windowWrapper = new WindowWrapper(ipWindow);
-            return windowWrapper;
+            return new WindowWrapper(ipWindow);
         }
     }
 }

@@ -57,8 +57,7 @@ namespace DownholeMerge
         private static WindowWrapper GetWindowWrapper(int hMainWnd)
         {
             IntPtr mainWindowHandle = new IntPtr(hMainWnd);
-            WindowWrapper mainWindow = new WindowWrapper(mainWindowHandle);
-            return mainWindow;
+            return new WindowWrapper(mainWindowHandle);
         }
     }
 

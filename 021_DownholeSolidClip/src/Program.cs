@@ -57,9 +57,7 @@ namespace DownholeSolidClip
         {
             // create a windows wrapper object to hold the main window hwnd
             IntPtr main_window = new IntPtr(hMainWnd);
-            WindowWrapper wnd = new WindowWrapper(main_window);
-
-            return wnd;
+            return new WindowWrapper(main_window);
         }
     }
 }

@@ -118,8 +118,7 @@ namespace DrillholeSetup
         {
             // new up a helper object, IWin32Window as Winforms.dialog only takes certain types
             IntPtr ptr = new IntPtr(hMainWnd);
-            var win = new WindowWrapper(ptr);
-            return win;
+            return new WindowWrapper(ptr);
         }
     }
 }
