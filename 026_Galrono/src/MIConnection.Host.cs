@@ -704,7 +704,7 @@ namespace Galrono
 
                 if (mbApps != null)
                 {
-                    object foundObject = (object)mbApps.Item(strMbx);
+                    object foundObject = mbApps.Item(strMbx);
                     if (null != foundObject)
                     {
                         bRet = true;
@@ -938,7 +938,7 @@ namespace Galrono
                 DMBApplications mbApps = _mapInfoApp.MBApplications as DMBApplications;
                 if (mbApps != null)
                 {
-                    object foundObject = (object)mbApps.Item("xsects.mbx");
+                    object foundObject = mbApps.Item("xsects.mbx");
                     if (null != foundObject)
                     {
                         bRet = true;

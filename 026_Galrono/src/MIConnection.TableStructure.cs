@@ -1222,7 +1222,7 @@ namespace Galrono
 
         public bool SaveDataTableAs(DataTable dataTable, string strNewTablePath)
         {
-            return SaveDataTableAs(dataTable, strNewTablePath, (IProgressCallback)null);
+            return SaveDataTableAs(dataTable, strNewTablePath, null);
         }
     }
 }
