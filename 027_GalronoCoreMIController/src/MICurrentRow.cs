@@ -456,7 +456,7 @@ namespace Galrono.Core.MIController
         /// <returns></returns>
         internal static string ConvertColumnValueToString(ColumnType columnType, object columnValue)
         {
-            if (columnValue == null || columnValue == (object)DBNull.Value)
+            if (columnValue == null || columnValue == DBNull.Value)
             {
                 if (columnType == ColumnType.miColTypeInt ||
                     columnType == ColumnType.miColTypeFloat ||
