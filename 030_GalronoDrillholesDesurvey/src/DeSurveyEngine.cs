@@ -894,7 +894,7 @@ namespace Galrono.Drillholes.Desurvey
                     {
                         // Costean XYZ surveys take their attributes from the segment's end point.
                         // All other surveys take them from its start point.
-                        if (surveyMode == SurveyModes.Costean && ((DrillholeProject)project).CosteanSurveyType == CosteanSurveyType.XYZ)
+                        if (surveyMode == SurveyModes.Costean && project.CosteanSurveyType == CosteanSurveyType.XYZ)
                         {
                             gsMetadata[fieldMapping["__Key_DB"]] = surveyCoords[i].Key;
                             gsMetadata[fieldMapping["MidX_DB"]] = surveyCoords[i].X;

@@ -56,8 +56,8 @@ namespace Galrono.Drillholes.Desurvey
 
         public Survey3D(Galrono.Core.Geometry.IPoint3D point)
         {
-            X = (point as Galrono.Core.Geometry.IPoint2D).X;
-            Y = (point as Galrono.Core.Geometry.IPoint2D).Y;
+            X = point.X;
+            Y = point.Y;
             Z = point.Z;
             Length = 0;
             Key = -1;
