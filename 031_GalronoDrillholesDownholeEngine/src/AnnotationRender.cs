@@ -113,7 +113,7 @@ namespace Galrono.Drillholes.Downhole.Engine
                         {
                             GSProjectPlane gsPlane = GSUtilities.PickClosestPlane(pts.Survey[nEnd - 1], outputGS as GraphicsStream, false);
                             if (gsPlane != null)
-                                nPlane = ((GSProjectPlane)gsPlane).PlaneID;
+                                nPlane = gsPlane.PlaneID;
                             else
                                 nPlane = 0;
                         }

@@ -111,7 +111,7 @@ namespace Galrono.Drillholes.Downhole.Engine
                 // position name, and the distance to the section plane. FieldValues must be an
                 // object array for this cast.
                 System.Collections.ArrayList xl = new System.Collections.ArrayList();
-                foreach (object s1 in (object[])reading.FieldValues)
+                foreach (object s1 in reading.FieldValues)
                 {
                     xl.Add(s1);
                 }

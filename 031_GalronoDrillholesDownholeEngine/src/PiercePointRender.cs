@@ -84,7 +84,7 @@ namespace Galrono.Drillholes.Downhole.Engine
                 // The control value must be a boxed bool at the same index as the field in the
                 // table's field list. When it is true, each position swaps to its opposite.
                 // MidPoint has no opposite and is left as is.
-                bTop = (bool)(((object[])reading.FieldValues)[controlFieldIndex]);
+                bTop = (bool)(reading.FieldValues[controlFieldIndex]);
                 if (bTop)
                 {
                     //图例颠倒
@@ -118,7 +118,7 @@ namespace Galrono.Drillholes.Downhole.Engine
             // The output attribute order is the reading's field values, then the position name,
             // then X, Y and Z if requested. Consumers read these columns by position.
             ArrayList lstValues = new ArrayList();
-            foreach (object objv in (object[])(reading.FieldValues))
+            foreach (object objv in reading.FieldValues)
             {
                 lstValues.Add(objv);
             }
