@@ -1137,7 +1137,7 @@ namespace Graphing
         }
         private PointData.IPointData Points_GetPointXY(int nIndex, out float dX, out float dY)
         {
-            PointData.IPointData point = (PointData.IPointData)_dataSourcePointOrCache[nIndex];
+            PointData.IPointData point = _dataSourcePointOrCache[nIndex];
 
             dX = point[_nDataMemberX];
             dY = point[_nDataMemberY];
@@ -1145,14 +1145,14 @@ namespace Graphing
         }
         private PointData.IPointData Points_GetPointXYZ(int nIndex, out float dX, out float dY, out float dZ)
         {
-            PointData.IPointData point = (PointData.IPointData)_dataSourcePointOrCache[nIndex];
+            PointData.IPointData point = _dataSourcePointOrCache[nIndex];
 
             GetPointDataXYZ(point, out dX, out dY, out dZ);
             return point;
         }
         private PointData.IPointData Points_GetPointXYZ_ByKey(int nKey, out float dX, out float dY, out float dZ)
         {
-            PointData.IPointData point = (PointData.IPointData)_dataSourcePointOrCache.GetKey(nKey);
+            PointData.IPointData point = _dataSourcePointOrCache.GetKey(nKey);
 
             GetPointDataXYZ(point, out dX, out dY, out dZ);
             return point;

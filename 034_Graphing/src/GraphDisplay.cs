@@ -3316,7 +3316,7 @@ namespace Graphing
                     StringFormat strFormat = new StringFormat();
                     strFormat.Alignment = System.Drawing.StringAlignment.Center;
                     strFormat.LineAlignment = System.Drawing.StringAlignment.Center;
-                    using (SolidBrush solidBrush = new SolidBrush(((YAxis)_yAxis).TitleFontSpec.FontColor))
+                    using (SolidBrush solidBrush = new SolidBrush(_yAxis.TitleFontSpec.FontColor))
                     {
                         g.DrawString(_title, this.Font, solidBrush, new System.Drawing.Rectangle(_panel3D.Left, 0, _panel3D.Width, _panel3D.Top), strFormat);
                     }
