@@ -148,13 +148,13 @@ namespace Galrono.IO.MapInfoProvider {
 
 		#region "Protected methods"
 		protected override DbParameter GetParameter(int index) {
-			return (MapInfoParameter)this._arrayList[index];
+			return this._arrayList[index];
 		}
 
 		protected override DbParameter GetParameter(string parameterName) {
 			// An unknown name gives index -1, so the list indexer throws
 			// ArgumentOutOfRangeException.
-			return (MapInfoParameter)this._arrayList[IndexOf(parameterName)];
+			return this._arrayList[IndexOf(parameterName)];
 		}
 
 		protected override void SetParameter(int index, DbParameter value) {
