@@ -608,7 +608,7 @@ namespace Galrono.IO.Drillholes
                 path = localPath;
 
             // Enum.Parse throws if Type or Usage is missing or unknown.
-            var table = new DrillholeTable((IDrillholeProject)project,
+            var table = new DrillholeTable(project,
                                                 (string)tableElement.Element("Name"),
                                                 path,
                                                 (DrillholeTable.TableType)Enum.Parse(typeof(DrillholeTable.TableType), (string)tableElement.Element("Type")),
