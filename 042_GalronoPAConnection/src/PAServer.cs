@@ -69,15 +69,15 @@ namespace Galrono.PAConnection
                         case RCDisplayMode.Discover3D:
                             // The HKCU lookup is tried first, then the HKLM lookup, then the
                             // fixed path. The same pattern is used for each mode.
-                            startInfo.FileName = (string)(Microsoft.Win32.Registry.GetValue("HKEY_CURRENT_USER\\Software\\Galrono\\Discover 3D\\Settings", "ProgramPath", null) ?? Microsoft.Win32.Registry.GetValue("HKEY_LOCAL_MACHINE\\Software\\Galrono\\Discover 3D\\", "ProgramPath", null) ?? (object)"C:\\Program Files\\Galrono\\Discover 3D\\Discover3D.exe");
+                            startInfo.FileName = (string)(Microsoft.Win32.Registry.GetValue("HKEY_CURRENT_USER\\Software\\Galrono\\Discover 3D\\Settings", "ProgramPath", null) ?? Microsoft.Win32.Registry.GetValue("HKEY_LOCAL_MACHINE\\Software\\Galrono\\Discover 3D\\", "ProgramPath", null) ?? "C:\\Program Files\\Galrono\\Discover 3D\\Discover3D.exe");
                             startInfo.Arguments = "-disc";
                             break;
                         case RCDisplayMode.Engage3D:
-                            startInfo.FileName = (string)(Microsoft.Win32.Registry.GetValue("HKEY_CURRENT_USER\\Software\\Galrono\\Engage3D\\Settings", "ProgramPath", null) ?? Microsoft.Win32.Registry.GetValue("HKEY_LOCAL_MACHINE\\Software\\Galrono\\Engage3D\\", "ProgramPath", null) ?? (object)"C:\\Program Files\\Galrono\\Engage 3D\\Engage3D.exe");
+                            startInfo.FileName = (string)(Microsoft.Win32.Registry.GetValue("HKEY_CURRENT_USER\\Software\\Galrono\\Engage3D\\Settings", "ProgramPath", null) ?? Microsoft.Win32.Registry.GetValue("HKEY_LOCAL_MACHINE\\Software\\Galrono\\Engage3D\\", "ProgramPath", null) ?? "C:\\Program Files\\Galrono\\Engage 3D\\Engage3D.exe");
                             startInfo.Arguments = "-en3D";
                             break;
                         case RCDisplayMode.PA:
-                            startInfo.FileName = (string)(Microsoft.Win32.Registry.GetValue("HKEY_CURRENT_USER\\Software\\Galrono\\PA\\Settings", "ProgramPath", null) ?? Microsoft.Win32.Registry.GetValue("HKEY_LOCAL_MACHINE\\Software\\Galrono\\PA\\", "ProgramPath", null) ?? (object)"C:\\Program Files\\Galrono\\PA\\PA.exe");
+                            startInfo.FileName = (string)(Microsoft.Win32.Registry.GetValue("HKEY_CURRENT_USER\\Software\\Galrono\\PA\\Settings", "ProgramPath", null) ?? Microsoft.Win32.Registry.GetValue("HKEY_LOCAL_MACHINE\\Software\\Galrono\\PA\\", "ProgramPath", null) ?? "C:\\Program Files\\Galrono\\PA\\PA.exe");
                             startInfo.Arguments = "-en3D";
                             break;
                     }
