@@ -69,7 +69,7 @@ namespace Graphing
                                     // Host is assigned only after Initialize has returned, so a
                                     // plug-in cannot reach the host from inside Initialize; it is
                                     // set on the instance just added.
-                                    _plugins[_plugins.Count - 1].Host = (IPlugInHost)this;
+                                    _plugins[_plugins.Count - 1].Host = this;
                                 }
                             }
                         }
