@@ -627,7 +627,7 @@ namespace GridColouring
 		/// </summary>
 		private int GetGridColumnWidth ()
 		{
-		DataGrid grid = (DataGrid) datagridBreaks;
+		DataGrid grid = datagridBreaks;
 		int		result = -1;
 
 			if	(grid.TableStyles.Count == 0)
