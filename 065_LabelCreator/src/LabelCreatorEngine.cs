@@ -681,8 +681,8 @@ namespace LabelCreator
             }
             catch (Exception e)
             {
-                UtilityForm.AlertUser((Form)null, e.Message);
-                UtilityForm.AlertUser((Form)null, e.InnerException.ToString());
+                UtilityForm.AlertUser(null, e.Message);
+                UtilityForm.AlertUser(null, e.InnerException.ToString());
                 bResult = false;
             }
             finally
@@ -719,7 +719,7 @@ namespace LabelCreator
                 catch (Exception e)
                 {
                     if (showErrors)
-                        UtilityForm.AlertUser((Form)null, e.Message);
+                        UtilityForm.AlertUser(null, e.Message);
                     sectionEngine = null;
                 }
                 finally
