@@ -184,7 +184,7 @@ namespace PicklistManager.UI
                 }
                 else if (optTypeLeg.Checked)
                 {
-                    ImportLEG legImporter = new ImportLEG((IList<string>)existingList.Select(t => t.Name).ToList());
+                    ImportLEG legImporter = new ImportLEG(existingList.Select(t => t.Name).ToList());
                     if (legImporter.ShowDialog() == DialogResult.OK) b_OKCheck = true;
                 }
                 else if (optTypeMobStyle.Checked)
