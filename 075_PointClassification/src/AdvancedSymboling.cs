@@ -848,7 +848,7 @@ namespace PointClassification
       // Only edits to the lower or upper bound columns change the breaks.
       if (e.ColumnIndex == 1 || e.ColumnIndex == 2)
       {
-        _breakIndexs = CreateCustomFromGrid(_dataTable, _field, _subQuery, (SizeType)_formatType, out _rows);
+        _breakIndexs = CreateCustomFromGrid(_dataTable, _field, _subQuery, _formatType, out _rows);
       }
     }
 
@@ -965,7 +965,7 @@ namespace PointClassification
       // instead.
       if (this._dataTable.Columns[this._field].DataType != typeof(string))
       {
-        _breakIndexs = CreateCustomFromGrid(_dataTable, _field, _subQuery, (SizeType)_formatType, out _rows);
+        _breakIndexs = CreateCustomFromGrid(_dataTable, _field, _subQuery, _formatType, out _rows);
       }
     }
 

@@ -186,7 +186,7 @@ namespace PointClassification
 			{
 				// Failures are reported to the user and turned into a false return instead of
 				// being thrown.
-				UtilityForm.AlertUser((Form)null,String.Format(Resources.ErrorSavingLegendMethod_0,ex.Message));
+				UtilityForm.AlertUser(null,String.Format(Resources.ErrorSavingLegendMethod_0,ex.Message));
 				ret = false;
 			}
 			return ret;
@@ -218,7 +218,7 @@ namespace PointClassification
 			catch(Exception ex)
 			{
 				// Any read or format error gives null, so callers must check for null.
-				UtilityForm.AlertUser((Form)null,String.Format(Resources.ErrorLoadingLegendMethod_0,ex.Message));
+				UtilityForm.AlertUser(null,String.Format(Resources.ErrorLoadingLegendMethod_0,ex.Message));
 				legend = null;
 			}
 
