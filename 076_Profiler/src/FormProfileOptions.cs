@@ -403,7 +403,7 @@ namespace Profiler
             // subscription is made only once.
             FormProfiler.Instance.OnProfileUpdated += OnProfileUpdated;
 
-            comboBoxUnit.Items.AddRange((object[])new String[] {
+            comboBoxUnit.Items.AddRange(new String[] {
                         "mm",
                         "cm",
                         "m",
