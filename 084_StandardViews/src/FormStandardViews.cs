@@ -516,7 +516,7 @@ namespace StandardViews
             resources.ApplyResources (this.brandedTitleBar, "brandedTitleBar");
             this.brandedTitleBar.Image = Properties.Resources.StandardViews;
             this.brandedTitleBar.ImageWidth = 32;
-            ((System.Windows.Forms.Control) (this.brandedTitleBar)).Name = "brandedTitleBar";
+            this.brandedTitleBar.Name = "brandedTitleBar";
             this.brandedTitleBar.ShowHelp = true;
             this.brandedTitleBar.SizeMode = System.Windows.Forms.PictureBoxSizeMode.CenterImage;
             this.brandedTitleBar.TextColor = System.Drawing.Color.Black;
