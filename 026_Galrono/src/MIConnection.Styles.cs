@@ -358,17 +358,13 @@ namespace Galrono
         /// </summary>
         public string GetObjectFont(string strObject, int winID)
         {
-            string strObjectFont = GetObjectFont(strObject);
-            return strObjectFont;
+            return GetObjectFont(strObject);
         }
 
         public string GetObjectFont(string strObject)
         {
-            string strObjectFont;
-            // ObjectInfo attribute 2 returns the object's font clause.
-            string strQuery = String.Format("ObjectInfo({0}, {1})", strObject, 2);
-            strObjectFont = Eval(strQuery);
-            return strObjectFont;
+            string strQuery = String.Format("ObjectInfo({0}, {1})", strObject, (int)ObjectInfo.Font);
+            return Eval(strQuery);
         }
 
         /// <summary>
