@@ -194,11 +194,9 @@ namespace AlphaBetaAngles
         /// </summary>
         private static Vector3D GeneratePointP( double azimuth, double dip )
         {
-            Vector3D result = new Vector3D( System.Math.Sin( azimuth ) * System.Math.Cos( dip ),
+            return new Vector3D( System.Math.Sin( azimuth ) * System.Math.Cos( dip ),
                    System.Math.Cos( azimuth ) * System.Math.Cos( dip ),
                    System.Math.Sin( dip ) );
-
-            return result;
         }
 
         private static Vector3D GeneratePointA( double azimuth, double dip, double gamma )
@@ -243,9 +241,7 @@ namespace AlphaBetaAngles
         {
             // Moves from C toward B by cos beta of the CB length, so beta 90 puts D on C and beta
             // 180 reflects B through C.
-            Vector3D result = C + System.Math.Cos( beta ) * (B-C);
-
-            return result;         }
+            return C + System.Math.Cos( beta ) * (B-C);         }
 
         /// <summary>
         /// Solves for a point on the line where the plane through D normal to CB meets the second
@@ -355,8 +351,7 @@ namespace AlphaBetaAngles
         {
             // Elevation angle of V above the horizontal in degrees, positive upward; a zero vector
             // yields NaN.
-            double strike = System.Math.Atan( V.Z / System.Math.Sqrt( System.Math.Pow( V.X, 2 ) + System.Math.Pow( V.Y, 2 ) ) ) * 180 / System.Math.PI;
-            return strike;
+            return System.Math.Atan( V.Z / System.Math.Sqrt( System.Math.Pow( V.X, 2 ) + System.Math.Pow( V.Y, 2 ) ) ) * 180 / System.Math.PI;
         }
 
         private static double GetPoleAzimuth( double coreDipDeg, double beta, 
