@@ -990,7 +990,7 @@ namespace Galrono.Commands
 
     internal ProxyCommand Clone()
     {
-      ProxyCommand clone = new ProxyCommand()
+      return new ProxyCommand()
       {
         ImagePath = ImagePath,
         ImageLargePath = ImageLargePath,
@@ -1004,7 +1004,6 @@ namespace Galrono.Commands
         SubCommandDefinitionFile = SubCommandDefinitionFile,
         Category = Category
       };
-      return clone;
     }
 
     public delegate bool BoolMenuCommand(MenuCommand intValue);
