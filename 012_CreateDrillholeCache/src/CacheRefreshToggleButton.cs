@@ -229,8 +229,7 @@ namespace CreateDrillholeCache
             // In exclusive mode, Open fails if another process holds the file, and callers then
             // treat the cache as missing.
             connectionString += ";File Mode=Exclusive";
-            var connection = SqlCompact.CreateDbConnection(connectionString);
-            return connection;
+            return SqlCompact.CreateDbConnection(connectionString);
         }
 
         private bool RefreshCache()
