@@ -69,8 +69,7 @@ namespace CreateRegisteredRaster
         private static Galrono.Windows.Forms.WindowWrapper GetWindowWrapper(int hMainWnd)
         {
             IntPtr ptr = new IntPtr(hMainWnd);
-            Galrono.Windows.Forms.WindowWrapper win = new Galrono.Windows.Forms.WindowWrapper(ptr);
-            return win;
+            return new Galrono.Windows.Forms.WindowWrapper(ptr);
         }
     }
 }
