@@ -559,9 +559,7 @@ namespace CreateSectionLegend
             if (angle != 0)
                 strMapBasicText += " Angle " + angle.ToString();
 
-            bool blnReturn = _mapInfo.DoRaw(strMapBasicText);
-
-            return blnReturn;
+            return _mapInfo.DoRaw(strMapBasicText);
         }
 
         #endregion
