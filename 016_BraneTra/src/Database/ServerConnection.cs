@@ -225,8 +225,7 @@ namespace BraneTra.Database
         public String GetConnectionStringEncrypted(bool savePassword)
         {
             string cs = BuildDatabaseConnectionString(savePassword);
-            string encrypted = Crypt(cs, PASSWORD, true);
-            return encrypted;
+            return Crypt(cs, PASSWORD, true);
         }
 
         /// <summary>
