@@ -46,10 +46,8 @@ namespace DrillholeValidation
 			{
 				// The grid is virtual, so a row index is the position in _errors under the current
 				// sort. The query is lazy and reads the selection only when it is enumerated.
-				var selection = listErrors.SelectedRows.OfType<DataGridViewRow>()
+				return listErrors.SelectedRows.OfType<DataGridViewRow>()
 					.Select(row => _errors[row.Index]);
-
-				return selection;
 			}
 		}
 
