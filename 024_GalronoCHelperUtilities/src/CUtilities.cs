@@ -269,8 +269,7 @@ namespace Galrono.CHelperUtilities
 
             // Turns origin plus size back into corner form. For example, x=100, y=200, w=50, h=30
             // gives the rectangle (100,200)-(150,230).
-            DRect rectOut = new DRect(dNewX, dNewY, dNewX + dNewW, dNewY + dNewH);
-            return rectOut;
+            return new DRect(dNewX, dNewY, dNewX + dNewW, dNewY + dNewH);
         }
 
         #region Exports
