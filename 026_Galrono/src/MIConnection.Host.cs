@@ -737,10 +737,8 @@ namespace Galrono
 
         public string GetMapInfoProgramDirectory()
         {
-            string strDir = (string)Registry.GetValue("HKEY_LOCAL_MACHINE\\SOFTWARE\\MapInfo\\MapInfo\\Professional\\",
+            return (string)Registry.GetValue("HKEY_LOCAL_MACHINE\\SOFTWARE\\MapInfo\\MapInfo\\Professional\\",
                 "ProgramDirectory", "");
-
-            return strDir;
         }
 
         public static string GetMapInfoPenFile()
@@ -924,8 +922,7 @@ namespace Galrono
 
         public string GetRunningMBXVariable(string strMbx, string strVariableName)
         {
-            string strValue = GetMBXVariable(strMbx, strVariableName);
-            return strValue;
+            return GetMBXVariable(strMbx, strVariableName);
         }
 
         //Xsects Variable Wrappers
@@ -1107,20 +1104,17 @@ namespace Galrono
 
         public string GetDrillholeProject()
         {
-            string strProject = this.GetMBXVariable("xsects.mbx", "g_strCurrentProjectName");
-            return strProject;
+            return this.GetMBXVariable("xsects.mbx", "g_strCurrentProjectName");
         }
 
         public string GetDrillholeProjectPath()
         {
-            string strSectionPath = this.GetMBXVariable("xsects.mbx", "DrillPath");
-            return strSectionPath;
+            return this.GetMBXVariable("xsects.mbx", "DrillPath");
         }
 
         public string GetDrillholeCollarTable()
         {
-            string strCollarTableName = this.GetMBXVariable("xsects.mbx", "DrillPlan");
-            return strCollarTableName;
+            return this.GetMBXVariable("xsects.mbx", "DrillPlan");
         }
 
         public bool IsNegativeDipDown()
@@ -1194,38 +1188,32 @@ namespace Galrono
 
         public string GetDrillholeSurveyTable()
         {
-            string strCollarTableName = this.GetMBXVariable("xsects.mbx", "Dhole");
-            return strCollarTableName;
+            return this.GetMBXVariable("xsects.mbx", "Dhole");
         }
 
         public string GetDrillholeTrenchCollarTable()
         {
-            string strTrenchCollar = this.GetMBXVariable("xsects.mbx", "g_strTrenchPlan");
-            return strTrenchCollar;
+            return this.GetMBXVariable("xsects.mbx", "g_strTrenchPlan");
         }
 
         public string GetDrillholeTrenchSurveyTable()
         {
-            string strTrenchSurvey = this.GetMBXVariable("xsects.mbx", "g_strTrenchSurvey");
-            return strTrenchSurvey;
+            return this.GetMBXVariable("xsects.mbx", "g_strTrenchSurvey");
         }
 
         public string GetDrillholeTopographyPlanTable()
         {
-            string strTopographyPlanTable = this.GetMBXVariable("xsects.mbx", "TopoPlan");
-            return strTopographyPlanTable;
+            return this.GetMBXVariable("xsects.mbx", "TopoPlan");
         }
 
         public string GetDrillholeGeologyPlanTable()
         {
-            string strGeologyPlanTable = this.GetMBXVariable("xsects.mbx", "GeolPlan");
-            return strGeologyPlanTable;
+            return this.GetMBXVariable("xsects.mbx", "GeolPlan");
         }
 
         public int GetDrillholeDownholeTableCount()
         {
-            int nTableCount = Convert.ToInt32(this.GetMBXVariable("xsects.mbx", "NumDHTabs"));
-            return nTableCount;
+            return Convert.ToInt32(this.GetMBXVariable("xsects.mbx", "NumDHTabs"));
         }
 
         public string[] GetDrillholeDownholeTableArray()

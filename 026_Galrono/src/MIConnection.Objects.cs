@@ -68,20 +68,17 @@ namespace Galrono
         /// </summary>
         public bool SetDistanceUnits(string units)
         {
-            bool value = Do("Set Distance units \"{0}\"", units);
-            return value;
+            return Do("Set Distance units \"{0}\"", units);
         }
 
         public bool SetPaperUnits(string units)
         {
-            bool value = Do("Set Paper units \"{0}\"", units);
-            return value;
+            return Do("Set Paper units \"{0}\"", units);
         }
 
         public bool SetResolution(int value)
         {
-            bool result = Do("Set Resolution {0}", value);
-            return result;
+            return Do("Set Resolution {0}", value);
         }
         #endregion
 
@@ -813,14 +810,13 @@ namespace Galrono
         public string CreateFont(string strFontName, int nStyle, int nSize, int nForeColor, int nBackColor)
         {
             // font names could already be in quotations
-            string value = string.Format("MakeFont(\"{0}\",{1},{2},{3},{4})",
+            return string.Format("MakeFont(\"{0}\",{1},{2},{3},{4})",
                 strFontName.Trim('\"'),
                 nStyle,
                 nSize,
                 nForeColor,
                 nBackColor
             );
-            return value;
         }
 
         /// <summary>

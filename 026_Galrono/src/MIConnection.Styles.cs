@@ -184,8 +184,7 @@ namespace Galrono
             // straight to MapInfo's StyleAttr with attribute 1, so the clause must be something
             // MapInfo can evaluate.
             string strQuery = String.Format("StyleAttr({0}, {1})", strSymbolClause, 1);
-            int nChar = Convert.ToInt32(Eval(strQuery));
-            return nChar;
+            return Convert.ToInt32(Eval(strQuery));
         }
 
         public int GetSymbolColor(string strSymbolClause)
@@ -754,8 +753,7 @@ namespace Galrono
 
         public bool RunCommand(string strCommand)
         {
-            bool bExe = Do(strCommand);
-            return bExe;
+            return Do(strCommand);
         }
 
         public bool RunApplication(string strApp)
@@ -826,8 +824,7 @@ namespace Galrono
                 nBlue = 255;
             }
             // Create our color. Cool colors, ain't they?
-            int nColor = (nRed * (256 * 256)) + (nGreen * 256) + nBlue;
-            return nColor;
+            return (nRed * (256 * 256)) + (nGreen * 256) + nBlue;
         }
 
         public static int ColorToRGB(System.Drawing.Color color)
@@ -839,8 +836,7 @@ namespace Galrono
                 return -1;
             }
             // R is placed high and B low. For example, R=0, G=0, B=255 gives 255.
-            int nColor = (color.R * (256 * 256)) + (color.G * 256) + color.B;
-            return nColor;
+            return (color.R * (256 * 256)) + (color.G * 256) + color.B;
         }
 
         public object ColumnTypeNullValue(ColumnType type)

@@ -714,8 +714,7 @@ namespace Galrono
 
         public string GetTablePath(string strTable)
         {
-            string strValue = Eval(string.Format("TableInfo({0}, {1})", strTable, (int)TableInfo.TabFile));
-            return strValue;
+            return Eval(string.Format("TableInfo({0}, {1})", strTable, (int)TableInfo.TabFile));
         }
 
         public bool GetTableReadOnly(string strTable)

@@ -130,9 +130,7 @@ namespace Galrono
 
         public bool SetTableAutoLabel(int nWinID, string strTable)
         {
-            bool label = Do(string.Format("AutoLabel Window {0} Layer {1} ", nWinID, strTable));
-
-            return label;
+            return Do(string.Format("AutoLabel Window {0} Layer {1} ", nWinID, strTable));
         }
 
         /// <summary>
@@ -693,8 +691,7 @@ namespace Galrono
         }
         public string TableNameFromFilename(string strTablePath)
         {
-            string strTableName = Eval(string.Format("PathToTableName$(\"{0}\")", strTablePath));
-            return strTableName;
+            return Eval(string.Format("PathToTableName$(\"{0}\")", strTablePath));
         }
 
         /// <summary>

@@ -117,8 +117,7 @@ namespace Galrono
 
         public string GetMapperCoordSys(int nWinID)
         {
-            string retVal = Eval(String.Format("MapperInfo({0}, {1})", nWinID, (int)MapperInfo.CoordSysClause));
-            return retVal;
+            return Eval(String.Format("MapperInfo({0}, {1})", nWinID, (int)MapperInfo.CoordSysClause));
         } // <-- GetMapperCoordSys
 
         public string GetMapperCoordSys(int nWinID, out string strCoordSysNiceName)
@@ -153,14 +152,12 @@ namespace Galrono
         /// <returns></returns>
         public DistanceType GetMapperDistanceType(int nMapperID)
         {
-            DistanceType retVal = (DistanceType)Convert.ToInt32 (Eval(String.Format("MapperInfo({0}, {1})", nMapperID, (int)MapperInfo.DistCalcType)));
-            return retVal;
+            return (DistanceType)Convert.ToInt32 (Eval(String.Format("MapperInfo({0}, {1})", nMapperID, (int)MapperInfo.DistCalcType)));
         } // <-- GetMapperDistanceType
 
         public string GetMapperXYUnits(int nMapperID)
         {
-            string retVal = Eval(String.Format("MapperInfo({0}, {1})", nMapperID, (int)MapperInfo.XYUnits));
-            return retVal;
+            return Eval(String.Format("MapperInfo({0}, {1})", nMapperID, (int)MapperInfo.XYUnits));
         } // <-- GetMapperXYUnits
         
         public bool GetMapperDegrees(int nMapperID)
@@ -381,8 +378,7 @@ namespace Galrono
 
         public double GetMapperZoom(int nMapperID)
         {
-            double dCenterX = Convert.ToDouble (Eval(String.Format("Format$(MapperInfo({0}, {1}), \"0.0000000000\")", nMapperID, (int)MapperInfo.Zoom)));
-            return dCenterX;
+            return Convert.ToDouble (Eval(String.Format("Format$(MapperInfo({0}, {1}), \"0.0000000000\")", nMapperID, (int)MapperInfo.Zoom)));
         }
 
         
@@ -634,8 +630,7 @@ namespace Galrono
         {
 
             // Get the name of the cosmetic layer from the mapper.
-            string strCosmeticLayerName = Eval(String.Format("LayerInfo({0}, {1}, {2})", nMapperID, 0, (int)LayerInfo.Name));
-            return strCosmeticLayerName;
+            return Eval(String.Format("LayerInfo({0}, {1}, {2})", nMapperID, 0, (int)LayerInfo.Name));
 
 
 
@@ -748,14 +743,12 @@ namespace Galrono
 
         public string GetSelectionName()
         {
-            string retVal = Eval(String.Format("SelectionInfo({0})", (int)SelectionInfo.SelectionName));
-            return retVal;
+            return Eval(String.Format("SelectionInfo({0})", (int)SelectionInfo.SelectionName));
         }
 
         public string GetSelectionBaseTable()
         {
-            string retVal = Eval(String.Format("SelectionInfo({0})", (int)SelectionInfo.TableName));
-            return retVal;
+            return Eval(String.Format("SelectionInfo({0})", (int)SelectionInfo.TableName));
         }
 
         public int GetTableCount()
@@ -1315,8 +1308,7 @@ namespace Galrono
         {
             // Make sure its an MI table
             string path = GetTablePath(strTable);            
-            Color color = GetImageTabTransparentColor(path);
-            return color;
+            return GetImageTabTransparentColor(path);
         }
 
         public void SetImageTransparentColor(string strTable, Color color)
