@@ -657,8 +657,7 @@ namespace Galrono.Core.MIController
         /// </summary>
         public bool DoMBXCommandClose(string strMbx, string strCommand)
         {
-            bool result = NativeMethods.DoDDECommand(_mapInfoApp, strMbx, strCommand);
-            return result;
+            return NativeMethods.DoDDECommand(_mapInfoApp, strMbx, strCommand);
         }
 
         /// <summary>

@@ -321,8 +321,7 @@ namespace Galrono.Core.MIController
                     _table.Name,
                     setClause,
                     this.RowId + 1);
-            bool functionReturnValue = _connection.DoRaw(commandString);
-            return functionReturnValue;           
+            return _connection.DoRaw(commandString);           
         }
 
         /// <summary>
@@ -347,8 +346,7 @@ namespace Galrono.Core.MIController
                     _table.Name,
                     setClause,
                     this.RowId + 1);
-            bool functionReturnValue = _connection.DoRaw(commandString);
-            return functionReturnValue;
+            return _connection.DoRaw(commandString);
         }
 
         #region internal functions
