@@ -2763,8 +2763,7 @@ namespace Galrono.Drillholes
 
       double xdist = x2 - x1;
       double ydist = y2 - y1;
-      double magnitude = Math.Sqrt(xdist * xdist + ydist * ydist);
-      return magnitude;
+      return Math.Sqrt(xdist * xdist + ydist * ydist);
     }
 
     /// <summary>
@@ -2776,8 +2775,7 @@ namespace Galrono.Drillholes
 
       double xdist = x2 - x1;
       double ydist = y2 - y1;
-      double magnitude = Math.Abs(xdist) + Math.Abs(ydist);
-      return magnitude;
+      return Math.Abs(xdist) + Math.Abs(ydist);
     }
 
     /// <summary>
@@ -3402,8 +3400,7 @@ namespace Galrono.Drillholes
     public string[] CollarsWithinEnvelope()
     {
       string bufObjectName = this.CreateSectionEnvelopeObject();
-      string[] returnValues = CollarsWithinEnvelope(bufObjectName);
-      return returnValues;
+      return CollarsWithinEnvelope(bufObjectName);
     }
 
     /// <summary>
