@@ -178,8 +178,7 @@ namespace Galrono.Drillholes.Desurvey
 				command.CommandText = string.Format("SELECT COUNT(*) FROM [{0}]", (table ?? string.Empty).Replace("]", "]]"));
 				// Convert.ToInt32 accepts whatever numeric type the provider uses for COUNT(*).
 				// DoesTableExist uses a direct cast instead.
-				int count = Convert.ToInt32(command.ExecuteScalar());
-				return count;
+				return Convert.ToInt32(command.ExecuteScalar());
 			}
 		}
 

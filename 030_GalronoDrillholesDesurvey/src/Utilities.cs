@@ -440,8 +440,7 @@ namespace Galrono.Drillholes.Desurvey
         public static double MillimetersToPixels(double mm, double scale, string depthUnits)
         {
             double units = ToMetersConversionFactor(depthUnits);
-            double pixels = mm * (scale / units) * .001;
-            return pixels;
+            return mm * (scale / units) * .001;
         }
 
 
@@ -599,9 +598,7 @@ namespace Galrono.Drillholes.Desurvey
         public static double DistComparer(double x1, double y1, double x2, double y2)
         {
             double x = x2 - x1, y = y2 - y1;
-            double D = x * x + y * y;
-
-            return D;
+            return x * x + y * y;
         }
 
         /// <summary>

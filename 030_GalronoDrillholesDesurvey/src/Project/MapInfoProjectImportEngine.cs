@@ -144,15 +144,13 @@ namespace Galrono.Drillholes.Desurvey.Project
     {
       // Uses the per-user registry setting and falls back to a fixed default path when the value
       // is missing.
-      string legendDirectory = (string)Registry.GetValue("HKEY_CURRENT_USER\\SOFTWARE\\Galrono\\Common", "LUT_PATH",
+      return (string)Registry.GetValue("HKEY_CURRENT_USER\\SOFTWARE\\Galrono\\Common", "LUT_PATH",
         "C:\\Program Files\\Galrono\\Common\\LUT\\") ?? "C:\\Program Files\\Galrono\\Common\\LUT\\";
-      return legendDirectory;
     }
 
     public static string[] GetLegendFiles()
     {
-      string[] localLegendFiles = Directory.GetFiles(GetLegendDirectory(), "*.leg");
-      return localLegendFiles;
+      return Directory.GetFiles(GetLegendDirectory(), "*.leg");
     }
     #endregion
   }

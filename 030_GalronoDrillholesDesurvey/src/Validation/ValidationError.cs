@@ -239,8 +239,7 @@ namespace Galrono.Drillholes.Desurvey.Validation
             }
 
             // Opens a browser window on the query; returns false if there is no query to show.
-            bool grid = MIConnection.Instance.NewBrowser(name);
-            return grid;
+            return MIConnection.Instance.NewBrowser(name);
         }
         /// <summary>
         /// Highlight the row(s) with the error in MapInfo
@@ -363,8 +362,7 @@ namespace Galrono.Drillholes.Desurvey.Validation
         /// </summary>
         public override bool Fix(MIConnection mapInfo, IMapInfoDrillholeProject drillholeProject)
         {
-            bool result = false;
-            return result;
+            return false;
         }
 
         /// <summary>
@@ -1073,8 +1071,7 @@ namespace Galrono.Drillholes.Desurvey.Validation
 
         public override bool Fix(MIConnection mapInfo, IMapInfoDrillholeProject drillholeProject)
         {
-            bool ret = false;
-            return ret;
+            return false;
         }
     }
 
@@ -1110,8 +1107,7 @@ namespace Galrono.Drillholes.Desurvey.Validation
 
         public override bool Fix(MIConnection mapInfo, IMapInfoDrillholeProject drillholeProject)
         {
-            bool ret = false;
-            return ret;
+            return false;
         }
     }
 
