@@ -12,8 +12,7 @@ namespace Galrono.Drillholes.Downhole.Engine
         /// </summary>
         static public bool Draw(IDownholeDisplay ThematicCollarPointSetting, SegmentReading[] readings, IGraphicsStream outputGS, Plane[] sectionPlanes, SurveySegment seg)
         {
-            bool result = FillOutData(ThematicCollarPointSetting as DownholeSectionCollarPointDisplay, readings, outputGS, sectionPlanes, seg);
-            return result;
+            return FillOutData(ThematicCollarPointSetting as DownholeSectionCollarPointDisplay, readings, outputGS, sectionPlanes, seg);
         }
 
         static private bool FillOutData(DownholeSectionCollarPointDisplay ThematicCollarPointSetting, SegmentReading[] readings, IGraphicsStream outputGS, Plane[] sectionPlanes, SurveySegment seg)
