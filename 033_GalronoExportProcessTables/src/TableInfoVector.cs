@@ -36,8 +36,7 @@ namespace Galrono.Export.ProcessTables {
 
         public override ValidStatus GetValidStatus()
         {
-            ValidStatus status = base.GetValidStatus();
-            return status;
+            return base.GetValidStatus();
         }
 
         public double? DefaultZValue
