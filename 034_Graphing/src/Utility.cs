@@ -44,12 +44,11 @@ namespace Graphing
 			center = new Vector3((float)((maxBound.X - minBound.X) / 2.0f + minBound.X),
 								   (float)((maxBound.Y - minBound.Y) / 2.0f + minBound.Y),
 								   (float)((maxBound.Z - minBound.Z) / 2.0f + minBound.Z));
-			float distance = (float)Math.Pow(
+			return (float)Math.Pow(
 				Math.Pow(Convert.ToDouble((float)(maxBound.X - center.X)), 2) +
 				Math.Pow(Convert.ToDouble((float)(maxBound.Y - center.Y)), 2) +
 				Math.Pow(Convert.ToDouble((float)(maxBound.Z - center.Z)), 2),
 				.5);
-			return distance;
 
 		}
 
@@ -138,8 +137,7 @@ namespace Graphing
 		/// <param name="vector">The vector.</param>
 		public static float Length(Vector3 vector)
 		{
-			float size = (float)Math.Sqrt((double)(vector.X * vector.X + vector.Y * vector.Y + vector.Z * vector.Z));
-			return size;
+			return (float)Math.Sqrt((double)(vector.X * vector.X + vector.Y * vector.Y + vector.Z * vector.Z));
 		}
 
 		/// <summary>
