@@ -268,8 +268,7 @@ namespace Galrono.Graph.PointData
 		}
 		public static BinData GetBin(int binKey, int tableID)
 		{
-			BinData newBin = Instance.GetCollection(tableID)[binKey];
-			return newBin;
+			return Instance.GetCollection(tableID)[binKey];
 		}
 		#endregion
 		#region Serialization
