@@ -155,13 +155,12 @@ namespace Galrono.GraphicsStream
 
             if (_baseNameUsed)
             {
-                string strFile = Path.Combine(
+                return Path.Combine(
                     Path.GetDirectoryName(_strBaseFilename),
                     string.Format("{0}{1}{2}",
                                   Path.GetFileNameWithoutExtension(_strBaseFilename),
                                   extension,
                                   Path.GetExtension(_strBaseFilename)));
-                return strFile;
             }
 
             // Set only after the first call, so which kind owns the unsuffixed name depends on the
@@ -225,8 +224,7 @@ namespace Galrono.GraphicsStream
             dblZ[1] = 0;
             // Z values are zero because the PolyLine type carries no Z; the array is still passed
             // to the shared WriteShape.
-            bool success = WriteShape(ShapeLib.ShapeType.PolyLine, 2, dblX, dblY, dblZ, metadata);
-            return success;
+            return WriteShape(ShapeLib.ShapeType.PolyLine, 2, dblX, dblY, dblZ, metadata);
         }
 
         public override bool Point(IGSPoint point, ArrayList metadata)
@@ -237,8 +235,7 @@ namespace Galrono.GraphicsStream
             dblX[0] = point.X;
             dblY[0] = point.Y;
             dblZ[0] = 0;
-            bool success = WriteShape(ShapeLib.ShapeType.Point, 1, dblX, dblY, dblZ, metadata);
-            return success;
+            return WriteShape(ShapeLib.ShapeType.Point, 1, dblX, dblY, dblZ, metadata);
         }
 
         public override bool Line3D(IGSPoint3D point1, IGSPoint3D point2, ArrayList metadata)
@@ -252,8 +249,7 @@ namespace Galrono.GraphicsStream
             dblX[1] = point2.X;
             dblY[1] = point2.Y;
             dblZ[1] = point2.Z;
-            bool success = WriteShape(ShapeLib.ShapeType.PolyLineZ, 2, dblX, dblY, dblZ, metadata);
-            return success;
+            return WriteShape(ShapeLib.ShapeType.PolyLineZ, 2, dblX, dblY, dblZ, metadata);
         }
 
         public override bool Point3D(IGSPoint3D point, ArrayList metadata)
@@ -264,8 +260,7 @@ namespace Galrono.GraphicsStream
             dblX[0] = point.X;
             dblY[0] = point.Y;
             dblZ[0] = point.Z;
-            bool success = WriteShape(ShapeLib.ShapeType.PointZ, 1, dblX, dblY, dblZ, metadata);
-            return success;
+            return WriteShape(ShapeLib.ShapeType.PointZ, 1, dblX, dblY, dblZ, metadata);
         }
 
         /// <summary>
