@@ -398,8 +398,7 @@ namespace Galrono.IO.MapInfoProvider {
 
 		public override string GetString(int i) {
 			// MapInfo columns are one-based in "<table>.Col(n)", so field 0 reads Col(1).
-			string col = _connection.Eval(string.Format("{0}.Col({1})", _resultQuery, i + 1));
-			return col;
+			return _connection.Eval(string.Format("{0}.Col({1})", _resultQuery, i + 1));
 		}
 
 		public override object GetValue(int i) {
