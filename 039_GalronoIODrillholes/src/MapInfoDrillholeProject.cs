@@ -608,12 +608,11 @@ namespace Galrono.IO.Drillholes
                 path = localPath;
 
             // Enum.Parse throws if Type or Usage is missing or unknown.
-            var table = new DrillholeTable(project,
+            return new DrillholeTable(project,
                                                 (string)tableElement.Element("Name"),
                                                 path,
                                                 (DrillholeTable.TableType)Enum.Parse(typeof(DrillholeTable.TableType), (string)tableElement.Element("Type")),
                                                 (DrillholeTable.TableUsage)Enum.Parse(typeof(DrillholeTable.TableUsage), (string)tableElement.Element("Usage")));
-            return table;
         }
 
         public static DrillholeTable[] DeSerializeDrillholeTables(MapInfoDrillholeProject project, IEnumerable<XElement> tableElements)

@@ -671,9 +671,7 @@ namespace Galrono.IO.Drillholes {
 		}
 
 		public override DrillholeProject NewProject(string projectName) {
-			MapInfoDrillholeProject result = new MapInfoDrillholeProject(_dataStore, projectName);
-
-			return result;
+			return new MapInfoDrillholeProject(_dataStore, projectName);
 		}
 
 		public override bool SaveProject(DrillholeProject project) {
