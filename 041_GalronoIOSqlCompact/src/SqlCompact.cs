@@ -86,8 +86,7 @@ namespace Galrono.IO.SqlCompact
 
         public static DbConnection CreateDbConnection(string connectionString)
         {
-            SqlCeConnection connection = new SqlCeConnection(connectionString);
-            return connection;
+            return new SqlCeConnection(connectionString);
         }
 
         /// <summary>
