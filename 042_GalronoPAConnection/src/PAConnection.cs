@@ -952,9 +952,7 @@ namespace Galrono.PAConnection
             if (!IsValid) return false;
 
             // The COM method returns the flag directly rather than through an RCResult.
-            bool bControl = m_cInterfaceSurvey.IsDatasetValid(nDatasetID);
-
-            return bControl;
+            return m_cInterfaceSurvey.IsDatasetValid(nDatasetID);
         }
     }
 

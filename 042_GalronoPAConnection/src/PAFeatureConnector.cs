@@ -107,8 +107,7 @@ namespace Galrono.PAConnection
 				nErrorUnused = m_cInterfaceFeature.GetFeatureDatabaseNameAndPath(nDBIndex, ref vwOutput);
 				if (nErrorUnused == RCResult.Success)
 				{
-					string sOut = PAVariantWrapper.StringOut(vwOutput); 
-					return sOut;
+					return PAVariantWrapper.StringOut(vwOutput);
 				}
 			}
 			return null;
@@ -195,8 +194,7 @@ namespace Galrono.PAConnection
 				nErrorUnused = m_cInterfaceFeature.GetFeatureTypeName(nDBIndex, nSetIndex, nTypeIndex, ref vwOutput);
 				if (nErrorUnused == RCResult.Success)
 				{
-					string sOut = PAVariantWrapper.StringOut(vwOutput);
-					return sOut;
+					return PAVariantWrapper.StringOut(vwOutput);
 				}
 			}
 			return null;
@@ -282,8 +280,7 @@ namespace Galrono.PAConnection
 				RCResult nErrorUnused = m_cInterfaceFeature.GetFieldName(nDBIndex, nSetIndex, nTypeIndex, nFieldIndex, ref vwOutput);
 				if (nErrorUnused == RCResult.Success)
 				{
-					string sOut = PAVariantWrapper.StringOut(vwOutput);
-					return sOut;
+					return PAVariantWrapper.StringOut(vwOutput);
 				}
 			}
 			return null;
@@ -437,8 +434,7 @@ namespace Galrono.PAConnection
 				RCResult nErrorUnused = m_cInterfaceFeature.GetStringValue(nDBIndex, nSetIndex, nTypeIndex, nFieldIndex, nRecordIndex, ref vwOutput);
 				if (nErrorUnused == RCResult.Success)
 				{
-					string sOut = PAVariantWrapper.StringOut(vwOutput);
-					return sOut;
+					return PAVariantWrapper.StringOut(vwOutput);
 				}
 			}
 			return null;
@@ -506,8 +502,7 @@ namespace Galrono.PAConnection
 				nErrorUnused = m_cInterfaceFeature.GetFeatureSetName(nDBIndex, nSetIndex, ref vwOutput);
 				if (nErrorUnused == RCResult.Success)
 				{
-					string sOut = PAVariantWrapper.StringOut(vwOutput); 
-					return sOut;
+					return PAVariantWrapper.StringOut(vwOutput);
 				}
 			}
 			return null;
