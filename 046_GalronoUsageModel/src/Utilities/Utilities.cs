@@ -48,7 +48,7 @@ namespace Galrono.UsageModel.Utilities
         public static Report CreateReport(ClientReport rep, string sid)
         {
             // A positive menu code wins. Otherwise the feature code string becomes the raw ID.
-            Report r = new Report
+            return new Report
                 {
                     RawID = (rep.MenuCode > 0) ? rep.MenuCode.ToString() : rep.FeatureCode,
                     Frequency = rep.Frequency,
@@ -56,8 +56,6 @@ namespace Galrono.UsageModel.Utilities
                     ReportingPeriod = rep.ReportingPeriod,
                     SystemID = sid
                 };
-
-            return r;
         }
 
         public static string GetDiscoverVersion()
