@@ -283,9 +283,7 @@ namespace Galrono.Windows.Drillhole
             Size newSize = (_orientation == Orientation.Vertical)
                 ? new Size(nNewWidth, nNewHeight - (c.Margin.Top + c.Margin.Bottom))
                 : new Size(nNewWidth - (c.Margin.Left + c.Margin.Right), nNewHeight);
-            Rectangle newBounds = new Rectangle(nextControlLocation, newSize);
-
-            return newBounds;
+            return new Rectangle(nextControlLocation, newSize);
         }
 
 

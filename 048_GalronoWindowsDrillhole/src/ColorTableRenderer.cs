@@ -866,8 +866,7 @@ LEG
       //apply the changes...
       b.Palette = p;
       //this is an extra step to create a new bitmap from the pattern.
-      Bitmap recoloredPattern = new Bitmap(b);
-      return recoloredPattern;
+      return new Bitmap(b);
     }
   }
 }

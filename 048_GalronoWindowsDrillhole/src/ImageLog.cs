@@ -125,8 +125,7 @@ namespace Galrono.Windows.Drillhole
             // reports that throw as a message.
             if (_imageRoot != null)
             {
-                string logRelativePath = Path.Combine(_imageRoot, imagePath);
-                return logRelativePath;
+                return Path.Combine(_imageRoot, imagePath);
             }
 
             return imagePath;
