@@ -485,9 +485,7 @@ namespace gINTImporter
             // Replaces hyphens, spaces, whitespace and the characters ^ / & % $ with underscores.
             // For example, "Top-Depth m" becomes "Top_Depth_m".
             Regex r = new Regex(@"[-^ /\t\n\r\f\v&%$]");
-            string newFieldName = r.Replace(fieldName, @"_");
-
-            return newFieldName;
+            return r.Replace(fieldName, @"_");
         }
 
         /// <summary>
