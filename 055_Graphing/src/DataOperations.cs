@@ -1069,11 +1069,9 @@ namespace Graphing
             // An empty sequence throws from First().
             int column = points.First().DataSource.Table.Columns.IndexOf(strGroupField);
 
-            var items = points.GroupBy(
+            return points.GroupBy(
                         point => BinningMethods.BinDateTime(point.DataSource[column], groupType))
                         .Select(grouping => grouping);
-
-            return items;
         }
 
         public static IEnumerable<IGrouping<object, IPointData>> GetDateTimeAoristicGroups(IEnumerable<IPointData> points,
