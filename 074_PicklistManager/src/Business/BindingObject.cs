@@ -118,9 +118,7 @@ namespace PicklistManager.Business
         {
             // The final true argument is passed identically by every picklist constructor in this
             // region, so the five creation paths stay interchangeable.
-            var newPicklist = new LinePicklist(PicklistFolder, name, description, true);
-            
-            return newPicklist;
+            return new LinePicklist(PicklistFolder, name, description, true);
         }
 
         /// <summary>
@@ -131,9 +129,7 @@ namespace PicklistManager.Business
         /// <returns></returns>
         private static PointPicklist AddNewPointPicklist(string name, string description)
         {
-            var newPicklist = new PointPicklist(PicklistFolder, name, description, true);
-
-            return newPicklist;
+            return new PointPicklist(PicklistFolder, name, description, true);
         }
 
         /// <summary>
@@ -144,9 +140,7 @@ namespace PicklistManager.Business
         /// <returns></returns>
         private static PolygonPicklist AddNewPolygonPicklist(string name, string description)
         {
-            var newPicklist = new PolygonPicklist(PicklistFolder, name, description, true);
-
-            return newPicklist;
+            return new PolygonPicklist(PicklistFolder, name, description, true);
         }
 
         /// <summary>
@@ -157,9 +151,7 @@ namespace PicklistManager.Business
         /// <returns></returns>
         private static TextPicklist AddNewTextPicklist(string name, string description)
         {
-            var newPicklist = new TextPicklist(PicklistFolder, name, description, true);
-
-            return newPicklist;
+            return new TextPicklist(PicklistFolder, name, description, true);
         }
 
         /// <summary>
@@ -170,9 +162,7 @@ namespace PicklistManager.Business
         /// <returns></returns>
         private static StructurePicklist AddNewStructurePicklist(string name, string description)
         {
-            var newPicklist = new StructurePicklist(PicklistFolder, name, description, true);
-
-            return newPicklist;
+            return new StructurePicklist(PicklistFolder, name, description, true);
         }
 
         #endregion
