@@ -101,9 +101,7 @@ namespace AlphaBetaAngles
             // dot product of CB and D, used to solve for point E
 
             Vector3D divisor = pointB - pointC;
-            // Despite its name this holds the dot product of CB with D, which GeneratePointE needs
-            // as the plane constant.
-            double crossProduct = Vector3D.DotProduct( divisor, pointD);
+            double dotProduct = Vector3D.DotProduct( divisor, pointD);
 
             
             Vector3D pointEShort;
@@ -114,7 +112,7 @@ namespace AlphaBetaAngles
             try
             {
                 // then skip the above and go straight for point E
-                pointEShort = GeneratePointE( pointB, pointC, pointD, crossProduct );
+                pointEShort = GeneratePointE( pointB, pointC, pointD, dotProduct );
                 
                 Elimited = pointEShort - pointD;
                 Elimited.Normalize();
