@@ -131,7 +131,7 @@ namespace Galrono.Drillholes.Desurvey
             double nextAzimuth, nextLength;
             double curLength = 0;
             double curAzimuth, curInclination;
-            double sumLengths = 0; 
+            double intervalLength = 0; 
             double prevSumLenhts = 0;
             double midLength;
             double horzLength, vertLength; 
@@ -169,10 +169,9 @@ namespace Galrono.Drillholes.Desurvey
                     holeid = (Int32)reader[0];
                     holeLength = (Double)reader[2];
 
-                    // The name says sum, but this holds the interval since the previous survey
-                    // depth. Surveys at 0, 40 and 100 give midpoints 0, 20 and 70.
-                    sumLengths = (holeLength - prevSumLenhts);
-                    midLength = prevSumLenhts + sumLengths / 2;
+                    // Surveys at 0, 40 and 100 give midpoints 0, 20 and 70.
+                    intervalLength = (holeLength - prevSumLenhts);
+                    midLength = prevSumLenhts + intervalLength / 2;
                     curAzimuth = (Double)reader[3] * DTOR;
                     curInclination = (Double)reader[4] * DTOR;
                     
