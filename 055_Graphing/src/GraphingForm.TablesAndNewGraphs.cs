@@ -988,14 +988,14 @@ namespace Graphing
         public bool SaveSelectionToColumn()
         {
             int index = _dataManager.IndexOf(this.TablePanel.CurrentTable);
-            bool cancelled = false;
+            bool saved = false;
 
             // A negative index means there is no current table in the data manager. The user is
             // told, and false is returned.
             if (index < 0)
             {
                 Util.AlertUser(Resource.NoCurrentTableSetForSelection);
-                return cancelled;
+                return saved;
             }
 
             SaveSelectionForm form = new SaveSelectionForm();
@@ -1016,11 +1016,9 @@ namespace Graphing
 
                 this.TablePanel.UpdateFieldList();
 
-                // Despite its name, this flag is set to true when the save went ahead, and the
-                // method returns it. It stays false if the dialog was cancelled.
-                cancelled = true;
+                saved = true;
             }
-            return cancelled;
+            return saved;
         }
 
         private void colorClear_Click(object sender, EventArgs e)
