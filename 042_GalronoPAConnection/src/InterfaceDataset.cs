@@ -50,7 +50,7 @@ namespace Galrono.PAConnection
 		RCResult GetYFieldName(
 			[MarshalAs(UnmanagedType.BStr)] ref object pvYFieldName);
 		RCResult GetZFieldName(
-			[MarshalAs(UnmanagedType.BStr)] ref object pvYFieldName);
+			[MarshalAs(UnmanagedType.BStr)] ref object pvZFieldName);
 		/// <summary>
 		/// pnWriteable is a 4-byte int flag, not a bool.
 		/// </summary>
