@@ -863,16 +863,16 @@ namespace GridUtilityBatch
 			// Writes the TAB and CLR for an output grid and, when asked, opens it in the host. Any
 			// host table of the same name is closed before its files are rewritten, and the new
 			// table is opened only after both are complete.
-			Galrono.MIConnection benchSystem = new Galrono.MIConnection();
+			Galrono.MIConnection mapInfo = new Galrono.MIConnection();
 
 			// bDisplayedWarningThisRun is both the silence flag and the flag that gets set, so at
 			// most one table-name warning is shown per run.
 			bool suppressMapNameTooLongWarning = bDisplayedWarningThisRun;
 			string sMapName = MakeMapInfoMapName(sTABPath, suppressMapNameTooLongWarning, bOpenOutputFiles, ref bDisplayedWarningThisRun);
 
-			if( bOpenOutputFiles && benchSystem.GetTableOpen(sMapName) == true)
+			if( bOpenOutputFiles && mapInfo.GetTableOpen(sMapName) == true)
 			{
-				benchSystem.CloseTable(sMapName);
+				mapInfo.CloseTable(sMapName);
 			}
 			// Make TAB file from other grid filesparameters
 			Int32 retval = CreateTABFileForGrid(sInputGridFile, sOutputGridFile, sCoordSys, bMatchColouring);
@@ -901,10 +901,10 @@ namespace GridUtilityBatch
 				if( bOpenOutputFiles == true)
 				{
 					// Open it and add it to mapper
-					benchSystem.OpenTable(sTABPath);
+					mapInfo.OpenTable(sTABPath);
 					// Opens the new table as a map window named sMapName, the same name that was
 					// closed above.
-					benchSystem.NewMapper(sMapName);
+					mapInfo.NewMapper(sMapName);
 				}
 			}
 			return retval;
