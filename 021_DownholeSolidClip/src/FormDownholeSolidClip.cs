@@ -112,7 +112,7 @@ namespace DownholeSolidClip
             // While the worker runs, the button acts as Cancel and only asks it to stop; the
             // completed handler then resets the UI.
             if (backgroundWorker.IsBusy)
-                backgroundWorker.CancelAsync();
+                progressBar.IsAborting = true;
             else
                 Close();
         }
@@ -188,76 +188,7 @@ namespace DownholeSolidClip
             info.AddToProject = addTableCheck.Checked;
             info.Progress = progressBar;
 
-            DownholeSolidClipEngine engine = new DownholeSolidClipEngine(
-                _mapInfo, this._drillholeProject);
-
-            int status = 0;
-            // The clip runs here on the UI thread, and the finally block always restores the
-            // controls, even when the engine throws.
-            try
-            {
-                status = engine.ClipDownholeTables(info);
-
-                //Check for errors
-                if (status == DownholeSolidClipEngine.SC_STATUS_SUCCESS)
-                    AlertUser(Resources.StatusSuccess);
-                else
-                {
-                    switch (status)
-                    {
-                        case DownholeSolidClipEngine.SC_ERR_NO_CLIP_RESULT:
-                            AlertUser(Resources.SC_ERR_NO_CLIP_RESULT);
-                            break;
-                        case DownholeSolidClipEngine.SC_ERR_UNSUPPORTED_MODEL:
-                            AlertUser(Resources.SC_ERR_UNSUPPORTED_MODEL);
-                            break;
-                        case DownholeSolidClipEngine.SC_ERR_MIXED_MODEL_TYPE:
-                            AlertUser(Resources.SC_ERR_MIXED_MODEL_TYPE);
-                            break;
-                        case DownholeSolidClipEngine.SC_ERR_NO_MODEL:
-                            AlertUser(Resources.SC_ERR_NO_MODEL);
-                            break;
-                        case DownholeSolidClipEngine.SC_ERR_NO_SURVEY_HOLES:
-                            AlertUser(Resources.SC_ERR_NO_SURVEY_HOLES);
-                            break;
-                        case DownholeSolidClipEngine.SC_ERR_CANNOT_CONNECT_CACHE:
-                            AlertUser(Resources.SC_ERR_CANNOT_CONNECT_CACHE);
-                            break;
-                        case DownholeSolidClipEngine.SC_ERR_INPUT:
-                            AlertUser(Resources.SC_ERR_INPUT);
-                            break;
-                        case DownholeSolidClipEngine.SC_ERR_OUTPUT:
-                            AlertUser(Resources.SC_ERR_OUTPUT);
-                            break;
-                        case DownholeSolidClipEngine.SC_ERR_UNKNOWN:
-                            AlertUser(Resources.SC_ERR_UNKNOWN);
-                            break;
-                        case DownholeSolidClipEngine.SC_ERR_3D_CLIPPING_RESULT:
-                            AlertUser(Resources.SC_ERR_3D_CLIPPING_RESULT);
-                            break;
-                        // A cancelled run shows no message; any status not listed here is also
-                        // passed over silently.
-                        case DownholeSolidClipEngine.SC_STATUS_CANCELED:
-                            break;
-                    }
-                }
-            }
-            catch (Exception exception)
-            {
-                // Any exception counts as an unknown error, and the full exception text is shown
-                // to the user.
-                status = DownholeSolidClipEngine.SC_ERR_UNKNOWN;
-                string msg = string.Format(Resources.StatusError_0, exception.ToString());
-                AlertUser(msg);
-            }
-            finally
-            {
-                Cursor = Cursors.Default;
-                progressBar.Visible = false;
-                buttonOK.Visible = true;
-                crtRefresh.Visible = true;
-                buttonClose.Text = Resources.Close;
-            }
+            backgroundWorker.RunWorkerAsync(info);
         }
         void brandedTitleBar_HelpClick(object sender, System.EventArgs e)
         {
@@ -369,8 +300,11 @@ namespace DownholeSolidClip
         }
         void backgroundWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
+            Cursor = Cursors.Default;
             progressBar.Visible = false;
             buttonOK.Visible = true;
+            crtRefresh.Visible = true;
+            buttonClose.Text = Resources.Close;
 
             // An error, a cancellation or a null result shows at most the error text; a status is
             // read only from a completed run.
@@ -419,6 +353,9 @@ namespace DownholeSolidClip
                             break;
                         case DownholeSolidClipEngine.SC_ERR_UNKNOWN:
                             AlertUser(Resources.SC_ERR_UNKNOWN);
+                            break;
+                        case DownholeSolidClipEngine.SC_ERR_3D_CLIPPING_RESULT:
+                            AlertUser(Resources.SC_ERR_3D_CLIPPING_RESULT);
                             break;
                     }
                 }

@@ -1,7 +1,15 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.IO;
 using System.Reflection;
 using System.Runtime.Serialization;
+using System.Threading;
+using System.Windows.Forms;
+using CreateDrillholeCache;
 using DownholeSolidClip;
 using Galrono.IO.Drillholes;
+using Galrono.Windows.Forms;
 using Xunit;
 
 namespace Galrono.Tests.DownholeSolidClipTests
@@ -36,6 +44,61 @@ namespace Galrono.Tests.DownholeSolidClipTests
         {
             Assert.Equal(DownholeSolidClipEngine.SC_ERR_NO_SURVEY_HOLES, AddSurveyPolylines(Project.With()));
             Assert.Equal(DownholeSolidClipEngine.SC_ERR_CANNOT_CONNECT_CACHE, AddSurveyPolylines(Project.With("DH1")));
+        }
+    
+        // OK hands the clip to the form's worker, so the window stays live and its Cancel reaches
+        // the run; the worker's end puts the controls back and reports the outcome (here the
+        // clipper library that this machine lacks).
+        [Fact]
+        public void OkRunsTheClipOnTheWorkerThatCancelStops()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            Directory.CreateDirectory(folder);
+            string model = Path.Combine(folder, "pit.dxf");
+            File.WriteAllText(model, "");
+            Project project = Project.With("DH1");
+            Reflect.Set(project, "_projectPath", folder);
+            project.Validate = true;
+
+            FormDownholeSolidClip form = (FormDownholeSolidClip)FormatterServices.GetUninitializedObject(typeof(FormDownholeSolidClip));
+            typeof(UtilityForm).GetConstructor(Type.EmptyTypes).Invoke(form, null);
+            Reflect.Call(form, "InitializeComponent");
+            Reflect.Set(form, "_mapInfo", Hosts.WithoutHost());
+            Reflect.Set(form, "_drillholeProject", project);
+            CacheRefreshToggleButton cache = Reflect.Get<CacheRefreshToggleButton>(form, "crtRefresh");
+            Reflect.Set(cache, "dhp", project);
+            Reflect.Set(cache, "canAssess", false);
+            form.SetInputFile(model);
+            Reflect.Get<TextBox>(form, "suffixText").Text = "_clip";
+            Reflect.Get<ItemSelect>(form, "itemSelectDownholeTables").SelectedItems = new object[] { "Assay" };
+            BackgroundWorker worker = Reflect.Get<BackgroundWorker>(form, "backgroundWorker");
+            bool closed = false;
+            form.FormClosed += (s, e) => closed = true;
+            // The worker reports back to this thread, as it does to the program's message loop.
+            SynchronizationContext previous = SynchronizationContext.Current;
+            SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+            try
+            {
+                Assert.Empty(Dialogs.Answered(() => Reflect.Call(form, "buttonOK_Click")));
+                Assert.True(worker.IsBusy);
+                Reflect.Call(form, "buttonClose_Click");
+                Assert.True(Reflect.Get<Galrono.Windows.Forms.ProgressBar>(form, "progressBar").IsAborting);
+                Assert.False(closed);
+
+                List<string> shown = Dialogs.Answered(() =>
+                {
+                    for (DateTime end = DateTime.Now.AddSeconds(10); worker.IsBusy && DateTime.Now < end; )
+                        Application.DoEvents();
+                });
+                Assert.Single(shown);
+                Assert.Equal("Close", Reflect.Get<Button>(form, "buttonClose").Text);
+            }
+            finally
+            {
+                SynchronizationContext.SetSynchronizationContext(previous);
+                form.Dispose();
+                Directory.Delete(folder, true);
+            }
         }
     }
 }
