@@ -97,9 +97,7 @@ namespace Galrono.Projections
                 StreamWriter sw = MIConnection.CreateText( projectionFile );
                 foreach ( ProjectionInfo pi in projections )
                 {
-                    // Each line is passed through string.Format with no arguments, so a brace in a
-                    // description or parameter throws a FormatException and the save fails.
-                    sw.Write( string.Format(usCulture, pi.ToProjectionParamsString(), new object[0] ) );
+                    sw.Write( pi.ToProjectionParamsString() );
                     sw.Write( sw.NewLine );
                 }
                 sw.Close();

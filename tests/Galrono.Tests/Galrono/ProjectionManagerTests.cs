@@ -33,5 +33,22 @@ namespace Galrono.Tests.Library
                 File.Delete(path);
             }
         }
+
+        [Fact]
+        public void SavedProjectionsKeepBracesInTheirDescription()
+        {
+            string path = Path.Combine(Path.GetTempPath(), "galrono_braces.prj");
+            ProjectionInfo[] projections = { new ProjectionInfo("Local grid {site A}", new[] { "8", "104", "7", "117", "0", "0.9996", "500000", "0" }) };
+            try
+            {
+                Assert.True(ProjectionManager.SaveProjections(path, projections));
+                ProjectionInfo loaded = Assert.Single(ProjectionManager.LoadProjections(path));
+                Assert.Equal("Local grid {site A}", loaded.Description);
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
     }
 }
