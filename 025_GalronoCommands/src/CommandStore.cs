@@ -302,7 +302,7 @@ namespace Galrono.Commands
             // The list is trimmed to one below MRUSize before inserting. With size 10 and 10
             // entries, the last one is dropped and the count stays 10. If MRUSize is zero or
             // negative, everything is cleared and the list ends up with one entry.
-            while (_commandMRUStore.Count >= _MRUSize)
+            while (_commandMRUStore.Count > 0 && _commandMRUStore.Count >= _MRUSize)
             {
                 _commandMRUStore.RemoveAt(_commandMRUStore.Count - 1);
             }

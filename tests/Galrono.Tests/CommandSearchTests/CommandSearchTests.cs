@@ -89,5 +89,27 @@ namespace Galrono.Tests.CommandSearchTests
             view.ShowMRU();
             Assert.Equal("Recently Used", view.SearchResults.Single(c => c.Text == "Zoom Map").Category);
         }
+
+        [Fact]
+        public void Execute_WithARecentlyUsedSizeOfZero_KeepsJustTheLastCommand()
+        {
+            MIConnection mapInfo = new MIConnection(false);
+            Reflect.Set(mapInfo, "_mapInfoApp", new Host());
+            Reflect.Set(mapInfo, "_threadID", -2);
+            CommandSearchView view = new CommandSearchView();
+            view.SearchQuery = "grid exp";
+            view.SelectedCommand = view.SearchResults[0];
+            CommandStore.Instance.ClearMRU();
+            CommandStore.Instance.MRUSize = 0;
+            try
+            {
+                view.ExecuteSelectedCommand();
+                Assert.Equal(new[] { "Export Grid" }, CommandStore.Instance.MostRecentlyUsed().Select(c => c.Text));
+            }
+            finally
+            {
+                CommandStore.Instance.MRUSize = 10;
+            }
+        }
     }
 }
