@@ -599,7 +599,7 @@ namespace Galrono {
 
     /// <summary>
     /// Values are host menu command codes. Duplicate values make two names interchangeable, so a
-    /// comparison cannot tell FileRevert from FileRun or FilePrint from FileExit.
+    /// comparison cannot tell FileRevert from FileRun.
     /// </summary>
     public enum MenuCommand {
         // ReSharper disable UnusedMember.Local
@@ -637,7 +637,7 @@ namespace Galrono {
         FileSaveWindowAs = 609,
         FilePageSetup = 111,
         FilePrint = 112,
-        FileExit = 112, // Note: appears to be same value as FilePrint
+        FileExit = 113,
         EditUndo = 201,
         EditCut = 202,
         EditCopy = 203,

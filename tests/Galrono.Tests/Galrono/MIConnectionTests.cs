@@ -35,5 +35,27 @@ namespace Galrono.Tests.Library
             Assert.False(mapInfo.DoUseDotNet("Close All"));
             Assert.False(string.IsNullOrEmpty(mapInfo.LastErrorDescription()));
         }
+
+        /// <summary>Plays the host's part: keeps the MapBasic it is sent.</summary>
+        private class CommandHost : Interop.MapInfo.DMapInfo
+        {
+            public System.Collections.Generic.List<string> Commands = new System.Collections.Generic.List<string>();
+            public string Eval(string expression) { return ""; }
+            public void Do(string command) { Commands.Add(command); }
+            public object MBApplications { get { return null; } }
+        }
+
+        [Fact]
+        public void FileMenuCommandsRunTheirOwnHostCodes()
+        {
+            CommandHost host = new CommandHost();
+            MIConnection mapInfo = new MIConnection(false);
+            Reflect.Set(mapInfo, "_mapInfoApp", host);
+            Reflect.Set(mapInfo, "_threadID", -2);
+
+            mapInfo.RunMenuCommand(MenuCommand.FilePrint);
+            mapInfo.RunMenuCommand(MenuCommand.FileExit);
+            Assert.Equal(new[] { "Set Command Info 8 to 112", "Run Menu Command 112", "Set Command Info 8 to 113", "Run Menu Command 113" }, host.Commands);
+        }
     }
 }
