@@ -598,8 +598,7 @@ namespace Galrono {
     }
 
     /// <summary>
-    /// Values are host menu command codes. Duplicate values make two names interchangeable, so a
-    /// comparison cannot tell FileRevert from FileRun.
+    /// Values are host menu command codes.
     /// </summary>
     public enum MenuCommand {
         // ReSharper disable UnusedMember.Local
@@ -632,8 +631,8 @@ namespace Galrono {
         FileSaveCopyAs = 106,
         FileSaveQuery = 117,
         FileSaveWorkspace = 109,
-        FileRevert = 110,
-        FileRun = 110, // Note: appears to be same value as FileRevert
+        FileRevert = 107,
+        FileRun = 110,
         FileSaveWindowAs = 609,
         FilePageSetup = 111,
         FilePrint = 112,

@@ -56,6 +56,11 @@ namespace Galrono.Tests.Library
             mapInfo.RunMenuCommand(MenuCommand.FilePrint);
             mapInfo.RunMenuCommand(MenuCommand.FileExit);
             Assert.Equal(new[] { "Set Command Info 8 to 112", "Run Menu Command 112", "Set Command Info 8 to 113", "Run Menu Command 113" }, host.Commands);
+
+            host.Commands.Clear();
+            mapInfo.RunMenuCommand(MenuCommand.FileRevert);
+            mapInfo.RunMenuCommand(MenuCommand.FileRun);
+            Assert.Equal(new[] { "Set Command Info 8 to 107", "Run Menu Command 107", "Set Command Info 8 to 110", "Run Menu Command 110" }, host.Commands);
         }
     }
 }
