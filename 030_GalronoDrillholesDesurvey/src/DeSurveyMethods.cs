@@ -382,10 +382,9 @@ namespace Galrono.Drillholes.Desurvey
                     curStation = new Survey3D();
                     curStation.X = prevStation.X + horzLength * Math.Sin(curAzimuth);
                     curStation.Y = prevStation.Y + horzLength * Math.Cos(curAzimuth);
-                    // Passes no grid, so Z is always the computed value plus surfaceOffset, then
-                    // multiplied by depthScale again. Both the offset and the scale build up along
-                    // the path.
-                    curStation.Z = DeSurveyMethods.GridValue(IntPtr.Zero, surfaceOffset, curStation.X, curStation.Y, prevStation.Z + vertLength) * depthScale;
+                    // The previous Z already holds the offset and the scale, so only the
+                    // scaled vertical change is added.
+                    curStation.Z = prevStation.Z + vertLength;
 
                     curStation.Key = trenchid;
                     curStation.Length = nextLength;
@@ -405,7 +404,7 @@ namespace Galrono.Drillholes.Desurvey
                     curStation = new Survey3D();
                     curStation.X = prevStation.X + horzLength * Math.Sin(curAzimuth);
                     curStation.Y = prevStation.Y + horzLength * Math.Cos(curAzimuth);
-                    curStation.Z = DeSurveyMethods.GridValue(IntPtr.Zero, surfaceOffset, curStation.X, curStation.Y, prevStation.Z + vertLength) * depthScale;
+                    curStation.Z = prevStation.Z + vertLength;
                     curStation.Key = trenchid;
                     curStation.Length = trenchLength - sumLengths;
                     output.Add(curStation);
@@ -490,7 +489,7 @@ namespace Galrono.Drillholes.Desurvey
                     curStation = new Survey3D();
                     curStation.X = prevStation.X + horzLength * Math.Sin(nextAzimuth);
                     curStation.Y = prevStation.Y + horzLength * Math.Cos(nextAzimuth);
-                    curStation.Z = DeSurveyMethods.GridValue(IntPtr.Zero, surfaceOffset, curStation.X, curStation.Y, prevStation.Z + vertLength) * depthScale;
+                    curStation.Z = prevStation.Z + vertLength;
                     curStation.Key = trenchid;
                     curStation.Length = sumLength - prevSumLength;
                     output.Add(curStation);
@@ -512,7 +511,7 @@ namespace Galrono.Drillholes.Desurvey
                     curStation = new Survey3D();
                     curStation.X = prevStation.X + horzLength * Math.Sin(nextAzimuth);
                     curStation.Y = prevStation.Y + horzLength * Math.Cos(nextAzimuth);
-                    curStation.Z = DeSurveyMethods.GridValue(IntPtr.Zero, surfaceOffset, curStation.X, curStation.Y, prevStation.Z) * depthScale;
+                    curStation.Z = prevStation.Z;
                     curStation.Key = trenchid;
                     curStation.Length = nextLength;
                     output.Add(curStation);
@@ -594,9 +593,9 @@ namespace Galrono.Drillholes.Desurvey
                     }
                     else
                     {
-                        // The default is the previous Z, which is already scaled, so it is scaled
-                        // again when the grid gives no value.
-                        point.Z = DeSurveyMethods.GridValue(hTopoGrid, surfaceOffset, point.X, point.Y, output[output.Count - 1].Z) * depthScale;
+                        // The previous Z already holds the offset and the scale, so the default
+                        // is taken back out of them; off the grid the point keeps that Z.
+                        point.Z = DeSurveyMethods.GridValue(hTopoGrid, surfaceOffset, point.X, point.Y, output[output.Count - 1].Z / depthScale - surfaceOffset) * depthScale;
                     }
                     point.Length = Utilities.GetLength(output[output.Count - 1], point);
                     // A station in the same place as the previous point replaces it, which keeps
