@@ -503,15 +503,14 @@ namespace Galrono.Drillholes.Desurvey
                 if (prevSumLength < trenchLength)
                 {
                     nextLength = trenchLength - prevSumLength;
-                    // The tail keeps the last inclination for the offsets, but its Z starts from
-                    // the previous Z without the vertical change.
+                    // The tail keeps the last inclination, for its offsets and its vertical change.
                     curInclination = prevInclination;
                     vertLength = Math.Sin(curInclination) * nextLength;
                     horzLength = Math.Cos(curInclination) * nextLength;
                     curStation = new Survey3D();
                     curStation.X = prevStation.X + horzLength * Math.Sin(nextAzimuth);
                     curStation.Y = prevStation.Y + horzLength * Math.Cos(nextAzimuth);
-                    curStation.Z = prevStation.Z;
+                    curStation.Z = prevStation.Z + vertLength;
                     curStation.Key = trenchid;
                     curStation.Length = nextLength;
                     output.Add(curStation);
