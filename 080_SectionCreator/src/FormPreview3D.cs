@@ -75,7 +75,7 @@ namespace SectionCreator {
 				}
 			} else {
 				if (this._sectionEngine.PlotType == SectionCreatorEngine.PlotTypes.Section) {
-					if (focusedCollars.Length > 0 || this._sectionEngine.SectionOriginX != this._sectionEngine.SectionOriginY) {
+					if (focusedCollars.Length > 0 || this._sectionEngine.SectionOriginX != 0 || this._sectionEngine.SectionOriginY != 0) {
 						envelopes.Add(new SectionEnvelope(this._sectionEngine.SectionPolyline, this._sectionEngine.SectionEnvelopeWidth));
 					}
 				}

@@ -121,6 +121,26 @@ namespace Galrono.Tests.SectionCreatorFormTests
         }
 
         [Fact]
+        public void ThePreviewShowsTheSectionEnvelopeOnceItsOriginIsSet()
+        {
+            var engine = new SectionCreatorEngine(new MIConnection(false), null);
+            engine.PlotType = SectionCreatorEngine.PlotTypes.Section;
+            engine.SectionLength = 100;
+            using (var preview = new FormPreview3D(engine.MapInfo, null, engine))
+            {
+                var control = Reflect.Get<Galrono.Windows.Drillhole.Threed.PreviewDrillholeProject>(preview, "previewDrillholeProject");
+                preview.Update3DView(null, new string[0], 1, 0, null);
+                Assert.Empty(control.SectionLines);
+
+                // An origin on the line X = Y is as set as any other.
+                engine.SectionOriginX = 1000;
+                engine.SectionOriginY = 1000;
+                preview.Update3DView(null, new string[0], 1, 0, null);
+                Assert.Single(control.SectionLines);
+            }
+        }
+
+        [Fact]
         public void OutputNamesMustBeGivenShortAndValidTableNames()
         {
             Assert.Null(Reflect.CallDeclared(null, typeof(SectionCreatorForm), "CheckOutputName", "Section_1"));
