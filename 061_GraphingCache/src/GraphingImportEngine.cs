@@ -334,22 +334,25 @@ namespace Graphing.Cache
             inputConnection.ConnectionString = InputDatbaseConnectionString;
             DbDataAdapter dbAdapter = dbFactory.CreateDataAdapter();
             dbAdapter.SelectCommand = dbFactory.CreateCommand();
-            dbAdapter.SelectCommand.CommandText = Input;
+            dbAdapter.SelectCommand.CommandText = String.Format("SELECT * FROM [{0}]", EscapeIdentifier(Input));
             dbAdapter.SelectCommand.Connection = inputConnection;
+            /// Get row count
+            rowCount = GetTableRowCount(dbFactory, inputConnection, inputFile);
+            DataTable schemaTable;
+            /// Create band data table from data schema
+            schemaTable = new DataTable(tableName);
+            // FillSchema runs the same command text to get column types, names and lengths; it
+            // needs the command before the reader below holds it.
+            schemaTable = dbAdapter.FillSchema(schemaTable, SchemaType.Source);
+            inputConnection.Open();
             // SequentialAccess requires columns to be read in order; GetValues reads them all in
-            // one pass, which satisfies that.
+            // one pass, which satisfies that. The connection closes with the reader.
             using (DbDataReader dataReader = dbAdapter.SelectCommand.ExecuteReader(
-                CommandBehavior.SingleResult | CommandBehavior.SequentialAccess))
+                CommandBehavior.SingleResult | CommandBehavior.SequentialAccess | CommandBehavior.CloseConnection))
             {
                 /// Delete any existing destination database
                 if (File.Exists(outputFile))
                     DeleteDatabase(outputFile);
-
-                DataTable schemaTable;
-                /// Create band data table from data schema
-                schemaTable = new DataTable(tableName);
-                // FillSchema runs the same command text to get column types, names and lengths.
-                schemaTable = dbAdapter.FillSchema(schemaTable, SchemaType.Source);
 
                 fieldCount = schemaTable.Columns.Count;
                 fieldCount = schemaTable.Columns.Count;
@@ -363,9 +366,6 @@ namespace Graphing.Cache
                     fieldNames[x] = schemaTable.Columns[x].ColumnName;
                     fieldSize[x] = schemaTable.Columns[x].MaxLength;
                 }
-
-                /// Get row count
-                rowCount = GetTableRowCount(dbFactory, inputConnection, inputFile);
 
                 /// Database destination if necessary
                 if (!File.Exists(outputFile))

@@ -1,3 +1,4 @@
+using System.Data.Common;
 using System.Data.SqlServerCe;
 using System.IO;
 using Graphing.Cache;
@@ -84,6 +85,45 @@ namespace Galrono.Tests.GraphingCacheTests
             {
                 connection.Open();
                 Assert.False(GraphingImportEngine.GetStatistics(connection, "logged", "DEPTH", GraphingImportEngine.StatisticType.CountValid, out valid));
+            }
+        }
+
+        [Fact]
+        public void ATableOfAProviderDatabaseIsCached()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "GraphingCacheTests");
+            Directory.CreateDirectory(dir);
+            string source = Path.Combine(dir, "collars.db"), sdf = Path.Combine(dir, "collars.sdf");
+            File.Delete(source);
+            DbProviderFactory sqlite = DbProviderFactories.GetFactory("Mono.Data.Sqlite");
+            using (DbConnection connection = sqlite.CreateConnection())
+            {
+                connection.ConnectionString = "Data Source=" + source;
+                connection.Open();
+                DbCommand command = connection.CreateCommand();
+                command.CommandText = "CREATE TABLE collars (HOLE TEXT, DEPTH REAL); INSERT INTO collars VALUES ('A1', 12.5); INSERT INTO collars VALUES ('A2', 30)";
+                command.ExecuteNonQuery();
+            }
+
+            GraphingImportEngine engine = new GraphingImportEngine();
+            engine.InputDatbaseProvider = "Mono.Data.Sqlite";
+            engine.InputDatbaseConnectionString = "Data Source=" + source;
+            engine.Input = "collars";
+            engine.Output = sdf;
+            Assert.True(engine.ImportFile(null), engine.LastError);
+
+            using (SqlCeConnection connection = new SqlCeConnection("Data Source='" + sdf + "'"))
+            {
+                connection.Open();
+                SqlCeCommand command = connection.CreateCommand();
+                command.CommandText = "SELECT [HOLE], [DEPTH] FROM [collars] ORDER BY [__Key]";
+                using (SqlCeDataReader reader = command.ExecuteReader())
+                {
+                    Assert.True(reader.Read());
+                    Assert.Equal("A1", reader.GetString(0));
+                    Assert.True(reader.Read());
+                    Assert.Equal(30.0, System.Convert.ToDouble(reader.GetValue(1)));
+                }
             }
         }
     }
