@@ -158,7 +158,7 @@ namespace Graphing
             {
                 lock (this)
                 {
-                    _isAborting = true;
+                    _isAborting = value;
                 }
             }
         }
@@ -1931,6 +1931,8 @@ namespace Graphing
         /// </summary>
         public virtual void Update(DrawArgs drawArgs)
         {
+            // An abort stops only the update it was asked in; this one starts afresh.
+            IsAborting = false;
             // A PointCreator rebuilds the points whenever the position changes. Display must be
             // set on this path, because its axes and camera are used without a null check.
             if (ChangedPosition && PointCreator != null)
