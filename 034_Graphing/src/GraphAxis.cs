@@ -52,6 +52,7 @@ namespace Graphing
         // The vertex buffer is locked so the bounding sphere can be read from the raw vertices,
         // and it is unlocked in the finally block even if that read throws.
         VertexBuffer vertexBuffer = this.LabelMesh.VertexBuffer;
+        this.MeshRadius = 0;
         try
         {
           DataStream data = vertexBuffer.Lock(0, 0, 0);
@@ -61,7 +62,6 @@ namespace Graphing
         }
         finally
         {
-          this.MeshRadius = 0;
           vertexBuffer.Unlock();
           vertexBuffer.Dispose();
         }
