@@ -76,16 +76,17 @@ namespace Graphing
             // Create Vertex Buffer
             if (vb == null)
             {
-                // With no data there is no buffer to create. Render then skips drawing because
-                // _vertexBufferMain is null.
-                if (_dataSourcePointOrCache == null || Count < 1)
-                    return;
-
                 if (_vertexBufferMain != null)
                 {
                     _vertexBufferMain.Dispose();
                     _vertexBufferMain = null;
                 }
+
+                // With no data there is no buffer to create. Render then skips drawing because
+                // _vertexBufferMain is null.
+                if (_dataSourcePointOrCache == null || Count < 1)
+                    return;
+
                 _vertexBufferMain = new VertexBuffer(_graphDisplay.DrawArgs._device,
                     Utility.SizeOf(typeof(SizedPointVertex), Count),
                     Usage.Dynamic, SlimDX.Direct3D9.VertexFormat.Position | SlimDX.Direct3D9.VertexFormat.PointSize | SlimDX.Direct3D9.VertexFormat.Diffuse, Pool.Default);

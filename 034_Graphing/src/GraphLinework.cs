@@ -545,6 +545,11 @@ namespace Graphing {
             // if the vertex buffer is null we are planning for it later
             VertexBuffer vertexBuffer = (VertexBuffer)sender;
             if (vertexBuffer == null) {
+                // if there is an old buffer kill it
+                if (this._vertexBufferMain != null) {
+                    this._vertexBufferMain.Dispose();
+                    this._vertexBufferMain = null;
+                }
                 // let's make sure we are ready for it when it does
                 if ((this._dataSet == null) || (this._dataSet.Tables.Count == 0) || (this._dataSet.Tables[0].Rows.Count == 0)) {
                     return;
@@ -556,11 +561,6 @@ namespace Graphing {
                         this._readyToRender = true;
                     }
                     return;
-                }
-                // if there is an old buffer kill it
-                if (this._vertexBufferMain != null) {
-                    this._vertexBufferMain.Dispose();
-                    this._vertexBufferMain = null;
                 }
                 this._readyToRender = false;
                 // The vertex format follows the projection mode. Projected data uses world
