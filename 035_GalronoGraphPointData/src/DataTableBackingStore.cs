@@ -119,10 +119,9 @@ namespace Galrono.Graph.PointData {
         }
         public IEnumerable<IRowStore> Select(string whereClause) {
             DataRow[] rows = _dataTable.Select(whereClause);
-            // One wrapper is reused for every matched row, so a yielded row changes when
-            // enumeration advances.
-            DataRowBackingStore dataRow = new DataRowBackingStore(null, this);
+            // Each matched row gets its own wrapper, so yielded rows stay apart when collected.
             for (int rowIndex = 0; rowIndex < rows.Length; ++rowIndex) {
+                DataRowBackingStore dataRow = new DataRowBackingStore(null, this);
                 dataRow.Row = rows[rowIndex];
                 yield return dataRow;
             }

@@ -23,10 +23,9 @@ namespace Galrono.Graph.PointData {
         }
         #region IEnumerable<IRowStore> Members
         public IEnumerator<IRowStore> GetEnumerator() {
-            // One row object is reused and moved to each index, so a yielded row changes on the
-            // next step; copy values out before advancing or use the indexer.
-            DatabaseCacheRowBackingStore row = new DatabaseCacheRowBackingStore(_store, 0);
+            // Each index gets its own row object, so yielded rows stay apart when collected.
             for (int rowIndex = 0; rowIndex < _store.RowCount; ++rowIndex) {
+                DatabaseCacheRowBackingStore row = new DatabaseCacheRowBackingStore(_store, 0);
                 row.RowIndex = rowIndex;
                 yield return row;
             }
@@ -34,8 +33,8 @@ namespace Galrono.Graph.PointData {
         #endregion
         #region IEnumerable Members
         System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() {
-            DatabaseCacheRowBackingStore row = new DatabaseCacheRowBackingStore(_store, 0);
             for (int rowIndex = 0; rowIndex < _store.RowCount; ++rowIndex) {
+                DatabaseCacheRowBackingStore row = new DatabaseCacheRowBackingStore(_store, 0);
                 row.RowIndex = rowIndex;
                 yield return row;
             }

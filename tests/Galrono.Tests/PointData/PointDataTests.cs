@@ -218,5 +218,23 @@ namespace Galrono.Tests.PointData
             Assert.Equal(3, cache.Table.Columns.Count);
             Assert.False(store.Columns.Remove("Z"));
         }
+
+        [Fact]
+        public void SelectedAndCachedRows_CollectedEachKeepTheirOwnRow()
+        {
+            DataTable table = MakeTable("selected");
+            List<IRowStore> rows = new DataTableBackingStore(table).Select("X > 0").ToList();
+
+            Assert.Equal(new object[] { "a", "b" }, rows.Select(row => row["Label"]).ToArray());
+
+            // The rows of a cached table, collected the same way.
+            TableCache cache = new TableCache();
+            cache.Table.Columns.Add("X", typeof(float));
+            cache.Table.Rows.Add(1f);
+            cache.Table.Rows.Add(3f);
+            rows = new DatabaseCacheBackingStore(cache, cache.Table.Clone().Columns).Rows.ToList();
+
+            Assert.Equal(new object[] { 1f, 3f }, rows.Select(row => row[0]).ToArray());
+        }
     }
 }
