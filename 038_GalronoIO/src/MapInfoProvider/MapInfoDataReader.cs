@@ -97,8 +97,9 @@ namespace Galrono.IO.MapInfoProvider {
 		#endregion
 
 		internal MapInfoDataReader(string resultQuery) {
-			// with no connection
+			// with no connection given, the shared host link is used
 			_resultQuery = resultQuery;
+			_connection = new MapInfoConnection();
 			_closeConnection = false;
 			Init();
 		}

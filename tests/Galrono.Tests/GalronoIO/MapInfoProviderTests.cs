@@ -4,6 +4,7 @@ using System.Data;
 using System.Data.Common;
 using System.Globalization;
 using System.Linq;
+using System.Reflection;
 using System.Text.RegularExpressions;
 using System.Threading;
 using Galrono.IO;
@@ -128,6 +129,20 @@ namespace Galrono.Tests.GalronoIO
                 Assert.True(reader.IsDBNull(2));
                 Assert.False(reader.GetBoolean(3));
                 Assert.False(reader.Read());
+            }
+        }
+
+        [Fact]
+        public void AReaderGivenNoConnectionReadsTheTableThroughTheSharedHostLink()
+        {
+            using (var host = new ProjectHost())
+            {
+                host.Table(host.Directory, "Collars", new[] { "HoleID:1", "Depth" });
+                var reader = (MapInfoDataReader)Activator.CreateInstance(typeof(MapInfoDataReader),
+                    BindingFlags.Instance | BindingFlags.NonPublic, null, new object[] { "Collars" }, null);
+
+                Assert.Equal(new[] { "HoleID", "Depth" }, Enumerable.Range(0, reader.FieldCount).Select(reader.GetName));
+                Assert.Equal(typeof(double), reader.GetFieldType(1));
             }
         }
 
