@@ -584,20 +584,21 @@ namespace Galrono.Windows.Forms
 
         public void Close()
         {
-            // Clearing stats first makes Close run its body only once. Close before OnLoad does
-            // nothing, because stats is created there.
+            // Clearing stats once the close goes ahead makes Close run its body only once. Close
+            // before OnLoad does nothing, because stats is created there.
             if (stats != null)
             {
-                stats.Stop();
-                stats = null;
-                
-
                 bool cancel = false;
 
-                this.OnFormClosing(new FormClosingEventArgs(CloseReason.FormOwnerClosing, cancel));
+                FormClosingEventArgs closingArgs = new FormClosingEventArgs(CloseReason.FormOwnerClosing, cancel);
+                this.OnFormClosing(closingArgs);
+                cancel = closingArgs.Cancel;
 
                 if (cancel == false)
                 {
+                    stats.Stop();
+                    stats = null;
+
                     if (IntPtr.Size == 4 && DockController != null)
                     {
                         DockController.CloseDockedUserControl();

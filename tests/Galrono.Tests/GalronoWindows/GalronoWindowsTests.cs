@@ -1,9 +1,11 @@
 using System;
+using System.Collections.Generic;
 using System.Threading;
 using System.Windows.Forms;
 using Galrono;
 using Galrono.Windows.Forms;
 using Galrono.Windows;
+using Interop.MapInfo;
 using Xunit;
 using GalronoProgressBar = Galrono.Windows.Forms.ProgressBar;
 
@@ -90,6 +92,45 @@ namespace Galrono.Tests.GalronoWindows
                 window.Close();
             }
             Assert.False(Galrono.Windows.Forms.SingleInstance.IsAlreadyRunning());
+        }
+    }
+
+    public class UtilityControlTests
+    {
+        // Plays the host: the commands sent to its main module are recorded.
+        private class Host : DMapInfo, DMBApplications, DMapBasicApplication
+        {
+            public readonly List<string> Done = new List<string>();
+            public string Eval(string expression) { return ""; }
+            public void Do(string command) { }
+            public object MBApplications { get { return this; } }
+            public object Item(object index) { return this; }
+            string DMapBasicApplication.Eval(string expression) { return ""; }
+            void DMapBasicApplication.Do(string command) { Done.Add(command); }
+            public object MBGlobals { get { return null; } }
+        }
+
+        [Fact]
+        public void ACancelledCloseLeavesTheModuleOpen_AndALaterCloseClosesIt()
+        {
+            Host host = new Host();
+            MIConnection mapInfo = Hosts.WithoutHost();
+            Reflect.Set(mapInfo, "_mapInfoApp", host);
+            using (UtilityControl control = new UtilityControl())
+            {
+                Reflect.Set(control, "_mapInfo", mapInfo);
+                // As the control's load starts it.
+                Reflect.Set(control, "stats", new Galrono.UsageStats.StatsReporter(null, "Tool"));
+                bool cancel = true;
+                control.FormClosing += (sender, e) => e.Cancel = cancel;
+
+                control.Close();
+                Assert.Empty(host.Done);
+
+                cancel = false;
+                control.Close();
+                Assert.Single(host.Done, command => command.StartsWith("CloseMBX;"));
+            }
         }
     }
 
