@@ -68,8 +68,10 @@ namespace Galrono.GraphicsStream
                         // Copied to a local because SystemTypeToDBFFieldType may replace it
                         // through ref, and the stored Field value stays unchanged.
                         size = _fields[i].size;
+                        // Doubles keep 11 decimal places; every other type has none.
                         ShapeLib.DBFAddField(_dbFileMap[shapeType], _fields[i].name,
-                            SystemTypeToDBFFieldType(_fields[i].type, ref size), size, 0);
+                            SystemTypeToDBFFieldType(_fields[i].type, ref size), size,
+                            _fields[i].type == typeof (double) ? 11 : 0);
                     }
                 }
             }
@@ -79,7 +81,8 @@ namespace Galrono.GraphicsStream
 
         /// <summary>
         /// Maps a CLR type to a DBF column type and may adjust the width: ints narrower than 2
-        /// become 10 digits, and unrecognised types become 100-character strings.
+        /// become 10 digits, doubles narrower than 2 become 19 characters, and unrecognised types
+        /// become 100-character strings.
         /// </summary>
         private static ShapeLib.DBFFieldType SystemTypeToDBFFieldType(Type type, ref int size)
         {
@@ -91,6 +94,10 @@ namespace Galrono.GraphicsStream
             else if (type == typeof (double))
             {
                 ft = ShapeLib.DBFFieldType.FTDouble;
+                if (size < 2)
+                {
+                    size = 19;
+                }
             }
             else if (type == typeof (int))
             {

@@ -104,6 +104,17 @@ namespace Galrono.Tests.GraphicsStreamTests
         }
 
         [Fact]
+        public void EsriOutput_GivesADoubleDeclaredWithNoWidthARoomyColumn()
+        {
+            // As the graphs declare their X, Y and Z fields.
+            object[] args = { typeof(double), 0 };
+            object type = Reflect.CallDeclared(null, typeof(GSEsriOutput), "SystemTypeToDBFFieldType", args);
+
+            Assert.Equal("FTDouble", type.ToString());
+            Assert.Equal(19, args[1]);
+        }
+
+        [Fact]
         public void DxfImport_PushesEachEntityDownTheChain_WithWhiteRemapped()
         {
             string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".dxf");
