@@ -376,16 +376,12 @@ namespace GridColouring
             {
                 AlertUser(Resource.ErrorNotNumber);
                 // Validating passes a real event args and keeps focus in the box.
-                // TextChanged-style callers pass null, and they return here before the model is
-                // touched.
+                // Either way the handler returns here before the model is touched.
                 if (e != null)
                 {
                     e.Cancel = true;
                 }
-                else
-                {
-                    return;
-                }
+                return;
             }
 
             // Only a typed value keeps its text form. Percentage and percentile entries clear it,

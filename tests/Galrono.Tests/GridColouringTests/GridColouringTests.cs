@@ -85,6 +85,26 @@ namespace Galrono.Tests.GridColouringTests
         }
 
         [Fact]
+        public void TextThatIsNoNumberInAClipFieldKeepsTheClipBound()
+        {
+            GridColorModel model = new GridColorModel();
+            model._dMinCellValueToColour = 5;
+            model._sMinCellValueToColour = "5";
+            model._colorLUT._list256 = new Color[256];
+            using (GridColorForm form = NewForm(model))
+            {
+                TextBox box = (TextBox)Reflect.Get(form, "textMinValue");
+                box.Text = "abc";
+                Reflect.Set(form, "bPreventChangeMessages", false);
+                System.ComponentModel.CancelEventArgs args = new System.ComponentModel.CancelEventArgs();
+                Assert.Single(Dialogs.Answered(() => Reflect.Call(form, "OnClipField", box, args)));
+                Assert.True(args.Cancel);
+            }
+            Assert.Equal(5.0, model._dMinCellValueToColour);
+            Assert.Equal("5", model._sMinCellValueToColour);
+        }
+
+        [Fact]
         public void AnRgbHistogramFindsItsHandlesWithoutASingleBandHistogram()
         {
             GridColorModel model = new GridColorModel();
