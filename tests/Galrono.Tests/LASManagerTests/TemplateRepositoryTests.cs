@@ -1,5 +1,8 @@
+using System;
 using System.Collections.Generic;
+using System.ComponentModel.Composition.Hosting;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.Serialization;
 using LASManager.Models.Template;
@@ -16,6 +19,22 @@ namespace Galrono.Tests.LASManagerTests
             typeof(TemplateRepository).GetField("_directoryPath", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(repository, directory);
             typeof(TemplateRepository).GetField("_templateFactory", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(repository, new TemplateFactory());
             return repository;
+        }
+
+        [Fact]
+        public void TheProgramsCatalogGivesAnEmptyField()
+        {
+            // The program's catalog (LASProcBootStrapper.Configure), of its models: the views need WPF.
+            Type[] types;
+            try { types = typeof(LASManager.LASProcBootStrapper).Assembly.GetTypes(); }
+            catch (ReflectionTypeLoadException e) { types = e.Types; }
+            var models = types.Where(t => t != null && (t.Namespace ?? "").StartsWith("LASManager.Models"));
+            using (var container = new CompositionContainer(new AggregateCatalog(new TypeCatalog(models))))
+            {
+                FromField field = container.GetExportedValue<FromField>();
+                Assert.Null(field.Name);
+                Assert.NotSame(field, container.GetExportedValue<FromField>());
+            }
         }
 
         [Fact]

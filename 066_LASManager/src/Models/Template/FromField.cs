@@ -6,9 +6,8 @@ namespace LASManager.Models.Template
     public class FromField : IFromField 
     {
         /// <summary>
-        /// MEF fills name, data type and size as imports when composing through this constructor.
+        /// Creates the field with its name, data type and size.
         /// </summary>
-        [ImportingConstructor]
         public FromField(string name, string dataType, string size)
         {
             Name = name;
@@ -17,9 +16,10 @@ namespace LASManager.Models.Template
         }
 
         /// <summary>
-        /// Parameterless constructor so the field can be created empty and filled through its
-        /// setters.
+        /// Parameterless constructor so the field can be created empty, also by MEF, and filled
+        /// through its setters.
         /// </summary>
+        [ImportingConstructor]
         public FromField() { }
 
         public string Name { get; set; }
