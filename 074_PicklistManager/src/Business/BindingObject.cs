@@ -222,10 +222,10 @@ namespace PicklistManager.Business
                 thePicklist.Name = newname;
                 thePicklist.Description = description;
                 thePicklist.RepathFileName(newname);
-                thePicklist.Save();
-                // Marking the state as Save only after a successful Save means a failed rename
-                // leaves the previous state in place and returns false.
+                // Marked for saving before the Save, which writes the renamed file and leaves the
+                // picklist unchanged; a failed rename keeps it marked and returns false.
                 thePicklist.SetEntityState(EntityObjectBase.EntityStateType.Save);
+                thePicklist.Save();
             }
             catch (Exception)
             {

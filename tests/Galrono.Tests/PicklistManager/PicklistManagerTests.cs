@@ -8,6 +8,7 @@ using System.Windows.Forms;
 using Galrono;
 using Galrono.StylesLibrary.BaseLibrary;
 using Galrono.StylesLibrary.Factory;
+using Galrono.StylesLibrary.Picklists;
 using Galrono.StylesLibrary.Styles;
 using Interop.MapInfo;
 using PicklistManager.UI;
@@ -60,6 +61,25 @@ namespace Galrono.Tests.PicklistManagerTests
             Reflect.Set(mapInfo, "_threadID", -2);
             Reflect.Set(legend, "_mapInfo", mapInfo);
             return legend;
+        }
+
+        // The business layer is internal to the program, so it is reached by name.
+        private static object CallBinding(string name, params object[] args)
+        {
+            Type binding = typeof(ManagePicklists).Assembly.GetType("PicklistManager.Business.BindingObject");
+            return Reflect.CallDeclared(null, binding, name, args);
+        }
+
+        [Fact]
+        public void RenamePicklist_WritesTheNewFileAndLeavesNothingToSave()
+        {
+            LinePicklist picklist = new LinePicklist(_folder, "Roads", "Sealed roads", true);
+            picklist.Save();
+
+            Assert.True((bool)CallBinding("RenamePicklist", picklist, "Tracks", "Unsealed tracks"));
+            Assert.Equal(new[] { "l_Tracks.xml" }, Directory.GetFiles(_folder).Select(Path.GetFileName));
+            Assert.Contains("Unsealed tracks", File.ReadAllText(Path.Combine(_folder, "l_Tracks.xml")));
+            Assert.False(picklist.IsEntityOrStylesDirty());
         }
 
         [Fact]
