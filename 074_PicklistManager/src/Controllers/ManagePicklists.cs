@@ -772,15 +772,14 @@ namespace PicklistManager.Controllers
 
         private string findCustomBitmapPath(string fileName)
         {
+            // Quotes are stripped before the cache check and the search, because the file name can
+            // arrive quoted; the cache is keyed by the stripped name.
+            fileName = fileName.Replace("\"", "");
             if (customLookup.ContainsKey(fileName))
             {
                 return customLookup[fileName];
             }
             string baseDir = MapInfoConnection.GetCustomBitmapDir();
-            // Quotes are stripped before searching, because the file name can arrive quoted. The
-            // cache check above uses the unstripped name, so a quoted name misses the cache and
-            // searches again each time.
-            fileName = fileName.Replace("\"", "");
             string result = null;
             DirectoryInfo d = new DirectoryInfo(baseDir);
             try
