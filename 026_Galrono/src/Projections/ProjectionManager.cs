@@ -90,8 +90,6 @@ namespace Galrono.Projections
         {
             bool success = false;
 
-            CultureInfo usCulture = MIConnection.US_CULTURE;
-
             try
             {
                 StreamWriter sw = MIConnection.CreateText( projectionFile );
