@@ -1555,6 +1555,18 @@ namespace Galrono.IO.Drillholes
                     return "\\Discover\\xsects\\dhdata\\DFrom";
                 case AssayFields.To:
                     return "\\Discover\\xsects\\dhdata\\DTo";
+                case AssayFields.X_From:
+                    return "\\Discover\\xsects\\dhdata\\DXFrom";
+                case AssayFields.Y_From:
+                    return "\\Discover\\xsects\\dhdata\\DYFrom";
+                case AssayFields.Z_From:
+                    return "\\Discover\\xsects\\dhdata\\DZFrom";
+                case AssayFields.X_To:
+                    return "\\Discover\\xsects\\dhdata\\DXTo";
+                case AssayFields.Y_To:
+                    return "\\Discover\\xsects\\dhdata\\DYTo";
+                case AssayFields.Z_To:
+                    return "\\Discover\\xsects\\dhdata\\DZTo";
                 default:
                     return "";
             }
@@ -1585,6 +1597,14 @@ namespace Galrono.IO.Drillholes
                     return "\\Discover\\xsects\\dhsurvey\\DA";
                 case DrillholeSurveyFields.Dip:
                     return "\\Discover\\xsects\\dhsurvey\\DD";
+                case DrillholeSurveyFields.MidPoint:
+                    return "\\Discover\\xsects\\dhsurvey\\DSMid";
+                case DrillholeSurveyFields.X:
+                    return "\\Discover\\xsects\\dhsurvey\\DSMidX";
+                case DrillholeSurveyFields.Y:
+                    return "\\Discover\\xsects\\dhsurvey\\DSMidY";
+                case DrillholeSurveyFields.Z:
+                    return "\\Discover\\xsects\\dhsurvey\\DSMidZ";
                 default:
                     return "";
             }

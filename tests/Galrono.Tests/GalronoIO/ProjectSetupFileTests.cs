@@ -53,6 +53,32 @@ namespace Galrono.Tests.GalronoIO
         }
 
         [Fact]
+        public void ReopenedProjectTakesEachSurveyMidpointAndAssayCoordinateColumnFromItsOwnKey()
+        {
+            using (var host = new ProjectHost())
+            {
+                var saved = new MapInfoDrillholeProject { Name = "Gold", ProjectPath = host.Directory };
+                saved.DrillholeCollarTable = new DrillholeTable(saved, "Collars", Collars(host, host.Directory), DrillholeTable.TableType.Internal, DrillholeTable.TableUsage.DrillholeCollar);
+                string surveys = host.Table(host.Directory, "Surveys", new[] { "Hole:1", "Depth", "Mid", "MX", "MY", "MZ" },
+                    new[] { DrillholeSurveyFields.MidPoint, DrillholeSurveyFields.X, DrillholeSurveyFields.Y, DrillholeSurveyFields.Z }
+                        .Select((f, i) => ProjectHost.Key(MapInfoDrillholeProject.MetaDataKey(f), i + 3)).ToArray());
+                string assays = host.Table(host.Directory, "Assays", new[] { "Hole:1", "From", "To", "XF", "YF", "ZF", "XT", "YT", "ZT" },
+                    new[] { AssayFields.X_From, AssayFields.Y_From, AssayFields.Z_From, AssayFields.X_To, AssayFields.Y_To, AssayFields.Z_To }
+                        .Select((f, i) => ProjectHost.Key(MapInfoDrillholeProject.MetaDataKey(f), i + 4)).ToArray());
+                saved.DrillholeSurveyTable = new DrillholeTable(saved, "Surveys", surveys, DrillholeTable.TableType.Internal, DrillholeTable.TableUsage.DrillholeSurvey);
+                saved.AssayTables = new[] { new DrillholeTable(saved, "Assays", assays, DrillholeTable.TableType.Internal, DrillholeTable.TableUsage.Assay) };
+                Assert.True(saved.SaveMetadata());
+
+                var opened = new MapInfoDrillholeProject(host.Store, "Gold", Path.Combine(host.Directory, "Gold.setup.xml"));
+
+                Assert.Equal(new[] { "Mid", "MX", "MY", "MZ" }, new[] { opened[DrillholeSurveyFields.MidPoint], opened[DrillholeSurveyFields.X],
+                    opened[DrillholeSurveyFields.Y], opened[DrillholeSurveyFields.Z] });
+                Assert.Equal(new[] { "XF", "YF", "ZF", "XT", "YT", "ZT" }, new[] { AssayFields.X_From, AssayFields.Y_From, AssayFields.Z_From,
+                    AssayFields.X_To, AssayFields.Y_To, AssayFields.Z_To }.Select(f => opened["Assays", f]));
+            }
+        }
+
+        [Fact]
         public void ACopiedSetupFileTakesTheTablesBesideItAndKeepsThePathsOfTheOthers()
         {
             using (var host = new ProjectHost())
