@@ -119,7 +119,7 @@ namespace Galrono.IO.SqlCompact
         {
             using (var engine = new SqlCeEngine(connectionString))
             {
-                engine.Compact(connectionString);
+                engine.Compact(null);
             }
         }
 
@@ -127,7 +127,7 @@ namespace Galrono.IO.SqlCompact
         {
             using (var engine = new SqlCeEngine(connectionString))
             {
-                engine.Upgrade(connectionString);
+                engine.Upgrade();
             }
         }
     }

@@ -41,16 +41,15 @@ namespace System.Data.SqlServerCe
         }
 
         /// <summary>
-        /// Rebuilds the file without its free space, in place when destConnectionString is null or
-        /// names the same file, else into the new file it names.
+        /// Rebuilds the file without its free space, in place when destConnectionString is null, else
+        /// into the new file it names, which must not exist yet.
         /// </summary>
         public void Compact(string destConnectionString)
         {
             string source = Source();
             using (SqliteConnection connection = SqlCeConnection.OpenSqlite(source, true))
             {
-                if (string.IsNullOrEmpty(destConnectionString) ||
-                    SameFile(source, destConnectionString))
+                if (string.IsNullOrEmpty(destConnectionString))
                     Execute(connection, "VACUUM");
                 else
                     Execute(connection, "VACUUM INTO '" + SqlCeConnection.DatabasePath(destConnectionString).Replace("'", "''") + "'");
@@ -79,19 +78,22 @@ namespace System.Data.SqlServerCe
 
         /// <summary>
         /// A SQLite file has one format, so there is nothing to convert: the file is checked to open
-        /// and, when destConnectionString names another file, copied there.
+        /// and, when destConnectionString names a file, copied there; that file must not exist yet.
         /// </summary>
         public void Upgrade(string destConnectionString)
         {
             string source = Source();
             using (SqlCeConnection.OpenSqlite(source, true)) { }
-            if (!string.IsNullOrEmpty(destConnectionString) && !SameFile(source, destConnectionString))
+            if (!string.IsNullOrEmpty(destConnectionString))
                 File.Copy(SqlCeConnection.DatabasePath(source), SqlCeConnection.DatabasePath(destConnectionString));
         }
 
-        static bool SameFile(string a, string b)
+        /// <summary>
+        /// Upgrades the file of LocalConnectionString in place.
+        /// </summary>
+        public void Upgrade()
         {
-            return Path.GetFullPath(SqlCeConnection.DatabasePath(a)) == Path.GetFullPath(SqlCeConnection.DatabasePath(b));
+            Upgrade(null);
         }
 
         static void Execute(SqliteConnection connection, string sql)

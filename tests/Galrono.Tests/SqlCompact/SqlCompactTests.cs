@@ -36,5 +36,25 @@ namespace Galrono.Tests.SqlCompactTests
                 }
             }
         }
+
+        [Fact]
+        public void UpgradingAnExistingCacheUpgradesItInPlaceAndKeepsItsRows()
+        {
+            using (var cache = new DesurveyCache())
+            {
+                cache.Collars("Collar", new object[] { "H1", 10.0, 20.0, 0.0, -60.0, 90.0, 100.0 });
+                cache.Connection.Close();
+                string path = Path.Combine(cache.Directory, "cache.sdf");
+
+                Galrono.IO.SqlCompact.SqlCompact.Upgrade(Galrono.IO.SqlCompact.SqlCompact.DefaultConnectionString(path));
+
+                cache.Connection.Open();
+                using (DbCommand command = cache.Connection.CreateCommand())
+                {
+                    command.CommandText = "SELECT CollarX_DB FROM Collar";
+                    Assert.Equal(10.0, (double)command.ExecuteScalar());
+                }
+            }
+        }
     }
 }
