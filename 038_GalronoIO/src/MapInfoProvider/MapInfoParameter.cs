@@ -91,20 +91,20 @@ namespace Galrono.IO.MapInfoProvider {
 		override public object Value {
 			get { return _value; }
 			// Setting Value overwrites DbType, so an explicit DbType must be set after Value. A
-			// null value throws NullReferenceException from GetType.
+			// null or DBNull value keeps the current DbType.
 			set { _value = value; _dbType = _inferType(value); }
 		}
 
 		private DbType _inferType(object value) {
-			// DBNull, Char, SByte and unsigned integers throw SystemException. Any non-primitive
-			// type maps to DbType.Object.
-			switch (Type.GetTypeCode(value.GetType())) {
+			// Char, SByte and unsigned integers throw SystemException. Any non-primitive type maps
+			// to DbType.Object.
+			switch (Type.GetTypeCode(value?.GetType())) {
 				case TypeCode.Empty:
-					throw new SystemException("Invalid data type");
+					return _dbType;
 				case TypeCode.Object:
 					return DbType.Object;
 				case TypeCode.DBNull:
-					throw new SystemException("Invalid data type");
+					return _dbType;
 				case TypeCode.Boolean:
 					return DbType.Boolean;
 				case TypeCode.Char:
