@@ -185,7 +185,7 @@ namespace Galrono.StylesLibrary.BaseLibrary
         /// <summary>
         /// Forgets pending deletions as well, so cleared items are not reported as changes.
         /// </summary>
-        public void ClearItems()
+        protected override void ClearItems()
         {
             base.ClearItems();
             _deletedItems.Clear();

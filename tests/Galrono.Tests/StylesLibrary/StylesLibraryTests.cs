@@ -111,6 +111,20 @@ namespace Galrono.Tests.StylesLibrary
         }
 
         [Fact]
+        public void StylesCollection_ClearForgetsTheStylesDeletedBeforeIt()
+        {
+            StylesCollection<StyleBase> styles = new StylesCollection<StyleBase>();
+            styles.Add(new LineStyle("A", "", 1, 2, 0, false, ""));
+            styles.Add(new LineStyle("B", "", 1, 2, 0, false, ""));
+            styles.RemoveAt(0);
+
+            styles.Clear();
+
+            Assert.Empty(styles.GetChanges());
+            Assert.False(styles.IsDirty);
+        }
+
+        [Fact]
         public void StyleComparer_FindsDuplicateDescriptionsIgnoringCase()
         {
             StyleBase[] incoming = { new LineStyle("Road", "", 1, 2, 0, true, ""), new LineStyle("ROAD", "", 2, 2, 0, true, ""), new LineStyle("Track", "", 1, 2, 0, true, "") };
