@@ -1763,8 +1763,15 @@ namespace Galrono.StructureSymbols
         /// <param name="dipDirection"> Azimuth value</param>
         public bool isDipDirectionValid(int discoverCode, string fontName, ref double dipDirection)
         {
+            // The range check runs on the azimuth as given, so 0 to 360 is allowed before any
+            // shift.
+            if (dipDirection < 0 || dipDirection > 360)
+            {
+                return false;
+            }
+
             // Code 36 always turns by 90. Codes 18, 23, 26 and 39 turn by 90 only with the ET
-            // Structural USA font.
+            // Structural USA font. The turn wraps past north, so a raw 300 becomes 30.
             if (discoverCode != 36)
             {
                 if (fontName == ET_STRUCTURAL_USA)
@@ -1775,21 +1782,14 @@ namespace Galrono.StructureSymbols
                         case 23:
                         case 26:
                         case 39:
-                            dipDirection = dipDirection + 90;
+                            dipDirection = (dipDirection + 90) % 360;
                             break;
                     }
                 }
             }
             else
             {
-                dipDirection = dipDirection + 90;
-            }
-
-            // The range check runs after the shift, so 0 to 360 is allowed and a raw 300 on a
-            // shifted code becomes 390 and fails.
-            if (dipDirection < 0 || dipDirection > 360)
-            {
-                return false;
+                dipDirection = (dipDirection + 90) % 360;
             }
 
             return true;

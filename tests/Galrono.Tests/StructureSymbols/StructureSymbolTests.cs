@@ -61,8 +61,10 @@ namespace Galrono.Tests.StructureSymbols
             Assert.True(symbol.isDipValid(-99));
             Assert.False(symbol.isDipValid(91));
             Assert.True(symbol.isDipDirectionValid(18, "ET Structural", ref azimuth));
-            Assert.False(symbol.isDipDirectionValid(18, "ET Structural USA", ref azimuth));
-            Assert.Equal(390, azimuth);
+            Assert.True(symbol.isDipDirectionValid(18, "ET Structural USA", ref azimuth));
+            Assert.Equal(30, azimuth);
+            azimuth = 361;
+            Assert.False(symbol.isDipDirectionValid(36, "ET Structural", ref azimuth));
             Assert.False(StructureSymbol.PlotDipForStruct(71));
             Assert.True(StructureSymbol.PlotDipForStruct(33));
         }
