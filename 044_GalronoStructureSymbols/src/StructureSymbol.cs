@@ -1531,7 +1531,7 @@ namespace Galrono.StructureSymbols
                 {
                     // Returning false makes bw_DoWork mark the run as cancelled. The finally block
                     // still restores font, fast edit, events and redraw.
-                    if (this._worker.CancellationPending)
+                    if (this._worker != null && this._worker.CancellationPending)
                     {
                         return false;
                     }
@@ -1546,7 +1546,10 @@ namespace Galrono.StructureSymbols
                     {
                         // Progress is a whole percent of rows done, 1 to 100. Example: row t=4 of
                         // 8 gives (5*100)/8 = 62.
-                        this._worker.ReportProgress(((t + 1) * 100) / structTableData.Rows.Count);
+                        if (this._worker != null)
+                        {
+                            this._worker.ReportProgress(((t + 1) * 100) / structTableData.Rows.Count);
+                        }
                         continue;
                     }
 
@@ -1597,7 +1600,10 @@ namespace Galrono.StructureSymbols
                         }
                     }
 
-                    this._worker.ReportProgress(((t + 1) * 100) / structTableData.Rows.Count);
+                    if (this._worker != null)
+                    {
+                        this._worker.ReportProgress(((t + 1) * 100) / structTableData.Rows.Count);
+                    }
                 }
 
                 // A minimized map window is put back to the size and place it had before, in

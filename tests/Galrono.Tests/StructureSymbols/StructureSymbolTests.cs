@@ -78,8 +78,10 @@ namespace Galrono.Tests.StructureSymbols
             Assert.False(NoHost().ProcessTable(null, "Dip", "Azimuth", "Code", symbols));
         }
 
-        [Fact]
-        public void ProcessTable_DrawsTheSymbols_ThenPutsTheUsersFontBack()
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void ProcessTable_DrawsTheSymbols_ThenPutsTheUsersFontBack(bool processingTable)
         {
             Host host = new Host();
             FieldInfo instance = Reflect.Static(typeof(MIConnection), "_instance");
@@ -88,7 +90,7 @@ namespace Galrono.Tests.StructureSymbols
             instance.SetValue(null, previous);
             Reflect.Set(mapInfo, "_mapInfoApp", host);
             Reflect.Set(mapInfo, "_threadID", -2);
-            StructureSymbol symbol = new StructureSymbol(mapInfo, "Structures", true);
+            StructureSymbol symbol = new StructureSymbol(mapInfo, "Structures", processingTable);
             DataTable table = new DataTable();
             table.Columns.Add("Dip", typeof(double));
             table.Columns.Add("Azimuth", typeof(double));
