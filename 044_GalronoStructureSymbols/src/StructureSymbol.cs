@@ -1743,7 +1743,7 @@ namespace Galrono.StructureSymbols
         /// <summary> Get the updated clause for the structure symbol</summary>
         private string GetUpdatedClause(int shape, int colour, int size, string fontName, int fontStyle, double rotation)
         {
-            return string.Format("({0}, {1}, {2}, \"{3}\", {4}, {5})", shape, colour, size, fontName, fontStyle, rotation);
+            return string.Format(System.Globalization.CultureInfo.InvariantCulture, "({0}, {1}, {2}, \"{3}\", {4}, {5})", shape, colour, size, fontName, fontStyle, rotation);
         }
 
         /// <summary> Is the Dip value Valid for this symbol</summary>

@@ -1,8 +1,10 @@
 using System.Collections.Generic;
 using System.Data;
+using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.Serialization;
+using System.Threading;
 using Interop.MapInfo;
 using Galrono.StructureSymbols;
 using Galrono.StylesLibrary.BaseLibrary;
@@ -32,6 +34,17 @@ namespace Galrono.Tests.StructureSymbols
             public void Do(string command) { Done.Add(command); }
 
             public object MBApplications { get { return null; } }
+        }
+
+        private static MIConnection Connect(Host host)
+        {
+            FieldInfo instance = Reflect.Static(typeof(MIConnection), "_instance");
+            object previous = instance.GetValue(null);
+            MIConnection mapInfo = new MIConnection(false);
+            instance.SetValue(null, previous);
+            Reflect.Set(mapInfo, "_mapInfoApp", host);
+            Reflect.Set(mapInfo, "_threadID", -2);
+            return mapInfo;
         }
 
         // The constructors draw on the host's map at once; these rules need no host, so the
@@ -84,13 +97,7 @@ namespace Galrono.Tests.StructureSymbols
         public void ProcessTable_DrawsTheSymbols_ThenPutsTheUsersFontBack(bool processingTable)
         {
             Host host = new Host();
-            FieldInfo instance = Reflect.Static(typeof(MIConnection), "_instance");
-            object previous = instance.GetValue(null);
-            MIConnection mapInfo = new MIConnection(false);
-            instance.SetValue(null, previous);
-            Reflect.Set(mapInfo, "_mapInfoApp", host);
-            Reflect.Set(mapInfo, "_threadID", -2);
-            StructureSymbol symbol = new StructureSymbol(mapInfo, "Structures", processingTable);
+            StructureSymbol symbol = new StructureSymbol(Connect(host), "Structures", processingTable);
             DataTable table = new DataTable();
             table.Columns.Add("Dip", typeof(double));
             table.Columns.Add("Azimuth", typeof(double));
@@ -104,6 +111,25 @@ namespace Galrono.Tests.StructureSymbols
             List<string> fonts = host.Done.Where(c => c.Contains("Font")).ToList();
             Assert.Equal("currentFont=CurrentFont()", fonts.First());
             Assert.Equal("Set Style Font currentFont", fonts.Last());
+        }
+
+        [Fact]
+        public void UpdateSymbol_WritesAFractionalRotationWithAPointInAnyCulture()
+        {
+            Host host = new Host();
+            StructureSymbol symbol = new StructureSymbol(Connect(host), "Structures");
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                Assert.True(symbol.UpdateSymbol(1, 33, 0, 24, "ET Structural", 0, 120.5));
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
+
+            Assert.Contains(host.Done, c => c.EndsWith("MakeFontSymbol(33, 0, 24, \"ET Structural\", 0, 239.5)"));
         }
     }
 }
