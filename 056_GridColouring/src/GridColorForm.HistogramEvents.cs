@@ -494,13 +494,15 @@ namespace GridColouring
 
             string sItemPure = selection.Trim();
             // These prefix checks must use the same Resource strings as the items added to the
-            // combo. Any item that matches none of them counts as a breaks method.
+            // combo. Any item that matches none of them, and is no stretch, counts as a breaks method.
             bool bClear = sItemPure.StartsWith(Resource.Clear);
             bool bAutomaticColour = sItemPure.StartsWith(Resource.AutomaticColour);
             bool bPercentageBreaks = sItemPure.StartsWith(Resource.PercentageBreaks);
             bool bPercentileBreaks = sItemPure.StartsWith(Resource.PercentileBreaks);
+            bool bStretchItem = sItemPure.StartsWith(Resource.LinearPercentage) || sItemPure.StartsWith(Resource.LinearPercentile)
+                   || sItemPure.StartsWith(Resource.EqualizationPercentage) || sItemPure.StartsWith(Resource.EqualizationPercentile);
             bool bOther = !bClear && !bAutomaticColour && !bPercentageBreaks && !bPercentileBreaks;
-            bool bBreaks = bPercentageBreaks || bPercentileBreaks || bOther;
+            bool bBreaks = bPercentageBreaks || bPercentileBreaks || (bOther && !bStretchItem);
 
 
             // must have existing histogram for automatic colours and for the other generation methods

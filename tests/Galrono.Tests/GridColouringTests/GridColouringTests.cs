@@ -68,6 +68,30 @@ namespace Galrono.Tests.GridColouringTests
         }
 
         [Fact]
+        public void AStretchFromTheGenerateListKeepsTheBreaksAlreadyMade()
+        {
+            string ghx = Path.Combine(TempDir(), "grid.ghx");
+            File.WriteAllText(ghx, Ghx);
+            GridColorModel model = new GridColorModel();
+            model._nDisplayType = MetaHolder.DISPLAY_TYPE_VALUE_RANGES;
+            model._bandInfo = BandInfo.LoadFromGhxFile(ghx);
+            model._colorLUT._list256 = new Color[256];
+            model.listMetaRange.Add(new MetaRange { _dValue = 40 });
+            model.listMetaRange.Add(new MetaRange { _dValue = 100 });
+            using (GridColorForm form = NewForm(model))
+            {
+                ComboBox combo = (ComboBox)Reflect.Get(form, "comboGenerate");
+                combo.Items.Add("Linear Percentage (98%)");
+                combo.SelectedIndex = 0;
+                Reflect.Set(form, "bPreventChangeMessages", false);
+                Reflect.Call(form, "OnGenerateA", combo, EventArgs.Empty);
+            }
+            Assert.Equal(MetaHolder.DISPLAY_TYPE_AUTOCLIP, model._nDisplayType);
+            Assert.Equal(1.0, model._dMinCellValueToColourPercentage, 6);
+            Assert.Equal(new double[] { 40, 100 }, model.listMetaRange.ToArray().Select(r => ((MetaRange)r)._dValue));
+        }
+
+        [Fact]
         public void AGridWithValuesNearZeroShowsItsMinimumAndClip()
         {
             GridColorModel model = new GridColorModel();
