@@ -424,16 +424,15 @@ namespace GridColouring
                 MetaRange range = (MetaRange)listMetaRange[i];
 
                 double dValue = range._dValue;
-                // This reads the percentage field despite the name.
-                double dPercentile = range._dPercentage;
+                double dPercentile = range._dPercentile;
 
                 if (bDoAutomatic)
                 {
                     if (range.bAutomatic)
                     {
-                        // With a histogram, colours always come from the value; the percentile
-                        // path is used only without one.
-                        if (bHasBandInfo && (bHasHist != false))
+                        // Percentile ranges take their colour from the percentile; the others
+                        // from the value, placed in the band's sampled range.
+                        if (bHasBandInfo && !bPercentile)
                         {
                             range._color = MakeAutomaticColor(dValue, DISPLAY_TYPE_VALUE_RANGES, 255);
                         }

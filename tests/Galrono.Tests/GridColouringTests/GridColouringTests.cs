@@ -92,6 +92,27 @@ namespace Galrono.Tests.GridColouringTests
         }
 
         [Fact]
+        public void AutomaticColoursFollowThePercentileOfPercentileRangesAndTheValueOfValueRanges()
+        {
+            string ghx = Path.Combine(TempDir(), "grid.ghx");
+            File.WriteAllText(ghx, Ghx);
+            GridColorModel model = new GridColorModel();
+            model._colorLUT._list256 = Enumerable.Range(0, 256).Select(i => Color.FromArgb(i, 0, 0)).ToArray();
+            model._nDisplayType = MetaHolder.DISPLAY_TYPE_PERCENTILE_RANGES;
+            model._bandInfo = BandInfo.LoadFromGhxFile(ghx);
+            model.listMetaRange.Add(new MetaRange { _dValue = 50, _dPercentage = 50, _dPercentile = 90, bAutomatic = true });
+            model.remakeAllAutomaticAndCount(true, false);
+            Assert.Equal(230, ((MetaRange)model.listMetaRange[0])._color.R);
+
+            // Statistics without a histogram.
+            model._nDisplayType = MetaHolder.DISPLAY_TYPE_VALUE_RANGES;
+            model._bandInfo = new BandInfo { _dSampledMin = 0, _dSampledMax = 100 };
+            ((MetaRange)model.listMetaRange[0])._dValue = 25;
+            model.remakeAllAutomaticAndCount(true, false);
+            Assert.Equal(64, ((MetaRange)model.listMetaRange[0])._color.R);
+        }
+
+        [Fact]
         public void AGridWithValuesNearZeroShowsItsMinimumAndClip()
         {
             GridColorModel model = new GridColorModel();
