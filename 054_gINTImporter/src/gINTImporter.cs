@@ -374,7 +374,7 @@ namespace gINTImporter
             }
             int dipOrd;
             if (dipField == Resource.NONE)
-                dipOrd = collarDataTable.Columns.Add(_dipCol, typeof(double)).Ordinal;
+                dipOrd = collarDataTable.Columns.Contains(_dipCol) ? collarDataTable.Columns[_dipCol].Ordinal : collarDataTable.Columns.Add(_dipCol, typeof(double)).Ordinal;
             else
                 dipOrd = collarDataTable.Columns[dipField].Ordinal;
 

@@ -107,6 +107,22 @@ namespace Galrono.Tests.gINTImporterTests
         }
 
         [Fact]
+        public void WithNoDipFieldChosen_ACollarsOwnDipColumnIsFilledRatherThanAddedTwice()
+        {
+            FormgINT form = NewForm();
+            Reflect.Call(form, "OpenDatabase", MakeDatabase());
+            object importer = Reflect.Call(form, "CreateImporter");
+            DataTable collar = new DataTable();
+            collar.Columns.Add("LOCATION_ID", typeof(string));
+            collar.Columns.Add("Dip", typeof(double));
+            collar.Rows.Add("BH1", DBNull.Value);
+
+            Reflect.Call(importer, "ProcessgINTCollar", collar, "(none)", "(none)");
+            Assert.Equal(-90.0, collar.Rows[0]["Dip"]);
+            form.Dispose();
+        }
+
+        [Fact]
         public void AnImportWithASpacedAzimuthField_PreparesTheCollarAndGoesOnToWriteIt()
         {
             FormgINT form = NewForm();
