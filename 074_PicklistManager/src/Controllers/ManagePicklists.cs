@@ -27,7 +27,7 @@ namespace PicklistManager.Controllers
         private List<PicklistBaseStyle> _myPicklists;
         private PicklistBaseStyle _currentPicklist;
         private PicklistManager.UI.ManagePicklists _managePicklistUI;
-        private Display_mode _displayMode;
+        private Display_mode _displayMode = Display_mode.MANAGE;
         static Dictionary<string, string> customLookup = new Dictionary<string, string>();
         #endregion
 
@@ -72,8 +72,8 @@ namespace PicklistManager.Controllers
         {
             Galrono.Windows.Forms.Arguments arguments = new Galrono.Windows.Forms.Arguments(args);
             string mode = string.Empty;
-            // A missing or blank DisplayMode leaves the current mode unchanged, and an
-            // unrecognised value falls back to MANAGE.
+            // A missing or blank DisplayMode leaves the current mode unchanged (MANAGE, as a
+            // script call passes none), and an unrecognised value falls back to MANAGE.
             if (arguments != null)
             {
                 if (arguments["DisplayMode"] != null && arguments["DisplayMode"].Trim().Length > 0)

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Runtime.Serialization;
 using System.Windows.Forms;
 using Galrono;
@@ -68,6 +69,18 @@ namespace Galrono.Tests.PicklistManagerTests
         {
             Type binding = typeof(ManagePicklists).Assembly.GetType("PicklistManager.Business.BindingObject");
             return Reflect.CallDeclared(null, binding, name, args);
+        }
+
+        // The window connects to the host when made, so the controller is given an unmade one and
+        // parses the arguments as the window's constructor has it do.
+        [Fact]
+        public void AScriptStartWithNoDisplayModeManagesThePicklists()
+        {
+            Type controllerType = typeof(ManagePicklists).Assembly.GetType("PicklistManager.Controllers.ManagePicklists");
+            object controller = Activator.CreateInstance(controllerType, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public, null,
+                new object[] { FormatterServices.GetUninitializedObject(typeof(ManagePicklists)) }, null);
+            Reflect.Call(controller, "SetDisplayMode", new object[] { new string[0] });
+            Assert.Equal("MANAGE", Reflect.Property(controller, "DisplayMode").ToString());
         }
 
         [Fact]
