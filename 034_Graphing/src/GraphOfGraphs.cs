@@ -55,14 +55,20 @@ namespace Graphing
         public string ParentRelationshipName
         {
             get {
-                // Once a relation is cached its name wins over the stored name, so the getter can
-                // differ from the last value set.
+                // Once a relation is cached its name wins over the stored name, so with no name set
+                // the getter reports the relation that positioning chose.
                 if (_parentDataRelationship == null) {
                     return _parentRelationshipName;
                 }
                 return _parentDataRelationship.Name; 
             }
-            set { _parentRelationshipName = value; }
+            set {
+                // A new name drops the cached relation, so the next pass looks it up and repositions.
+                _parentRelationshipName = value;
+                _parentDataRelationship = null;
+                _graphPositioningNeedUpdate = true;
+                ChangedPosition = true;
+            }
         }
         
         public override IDXGraphDisplay Display
