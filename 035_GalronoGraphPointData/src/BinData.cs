@@ -157,9 +157,9 @@ namespace Galrono.Graph.PointData
         }
 
         public static int CreateHash(Color color, float size, int textureIndex) {
-            // The cast truncates, so sizes 1.2 and 1.9 both give 43. With size 2 and texture -1:
-            // 86 + 1 = 87, then XOR with the colour's hash.
-            int hash = (int)size * 43;
+            // The size's own hash keeps its fraction, so sizes 1.2 and 1.9 give different bins.
+            // Then the texture index + 2 is added, and the result XORed with the colour's hash.
+            int hash = size.GetHashCode() * 43;
             hash += textureIndex + 2;
             hash ^= color.GetHashCode();
 

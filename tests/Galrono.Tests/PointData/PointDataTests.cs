@@ -68,6 +68,19 @@ namespace Galrono.Tests.PointData
         }
 
         [Fact]
+        public void Sizing_GivesPointsOfDifferentFractionalSizesTheirOwnBins()
+        {
+            DataTable table = MakeTable("sized");
+            Points points = MakePoints(table, new DataTableBackingStore(table));
+
+            points.GetKey(0).Size = 1.2f;
+            points.GetKey(1).Size = 1.9f;
+
+            Assert.Equal(1.2f, points.GetKey(0).Size);
+            Assert.Equal(1.9f, points.GetKey(1).Size);
+        }
+
+        [Fact]
         public void BinFile_SavedAndLoaded_RecoloursThePoints()
         {
             DataTable table = MakeTable("saved");
