@@ -129,9 +129,10 @@ namespace Galrono.Graph.PointData {
         #endregion
         public override int GetHashCode() {
             // The hash is fixed from the name at first call, so a later rename does not change it.
-            // A name hashing to 0 is rehashed every call.
+            // A name hashing to 0 is rehashed every call. It is kept positive, as a negative table
+            // ID gives each point a bin of its own that no collection records.
             if (_hashCode == 0) {
-                _hashCode = Name.GetHashCode();
+                _hashCode = Math.Abs(Name.GetHashCode());
             }
             return _hashCode;
         }

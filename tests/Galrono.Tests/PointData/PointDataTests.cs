@@ -65,6 +65,14 @@ namespace Galrono.Tests.PointData
             Assert.Equal(2, red.PointCount);
             Assert.Equal(1, defaultBin.PointCount);
             Assert.Same(red, BinManager.GetBin(Color.Red, store.GetHashCode()));
+
+            // A table whose name hashes below zero shares its bins all the same.
+            table = MakeTable("sizing");
+            Assert.True(table.TableName.GetHashCode() < 0);
+            points = MakePoints(table, new DataTableBackingStore(table));
+            points.GetKey(0).Color = Color.Red;
+            points.GetKey(1).Color = Color.Red;
+            Assert.Same(points.GetKey(0).Bin, points.GetKey(1).Bin);
         }
 
         [Fact]
