@@ -2024,14 +2024,14 @@ namespace Graphing
                                 int nTempVerts = nVertexCount;
                                 int nTempStart = nStartVertex;
                                 int nTempVertCount = nMaxVertsPerDraw;
-                                while (nTempVertCount > 0 && nTempStart + nTempVertCount < nTempVerts)
+                                while (nTempVertCount > 0 && nTempStart + nTempVertCount <= nTempVerts)
                                 {
                                     device.DrawPrimitives(PrimitiveType.PointList, nTempStart, nTempVertCount);
 
                                     nTempStart += nTempVertCount;
                                     if (nTempStart + nTempVertCount >= nTempVerts)
                                     {
-                                        nTempVertCount = nTempVerts - nTempStart - 1;
+                                        nTempVertCount = nTempVerts - nTempStart;
                                     }
                                 }
                             }
@@ -2074,14 +2074,14 @@ namespace Graphing
             {
                 int nTempStart = vertexStart;
                 int nTempVertCount = nMaxVertsPerDraw;
-                while (nTempVertCount > 0 && nTempStart + nTempVertCount < vertexCount)
+                while (nTempVertCount > 0 && nTempStart + nTempVertCount <= vertexStart + vertexCount)
                 {
                     device.DrawPrimitives(PrimitiveType.PointList, nTempStart, nTempVertCount);
 
                     nTempStart += nTempVertCount;
-                    if (nTempStart + nTempVertCount >= vertexCount)
+                    if (nTempStart + nTempVertCount >= vertexStart + vertexCount)
                     {
-                        nTempVertCount = vertexCount - nTempStart - 1;
+                        nTempVertCount = vertexStart + vertexCount - nTempStart;
                     }
                 }
             }
