@@ -1716,6 +1716,10 @@ namespace Galrono.Drillholes.Desurvey.Validation
 
 			for (int i = 0; i < table.Rows.Count; i++)
 			{
+				if (table.Rows[i][fieldColumn] == DBNull.Value) // Don't do nulls
+				{
+					continue;
+				}
 				dip = (double)table.Rows[i][fieldColumn];
 				// Math.Sign returns 0 for a dip of 0, so a zero dip always mismatches the expected
 				// sign of -1 or +1.

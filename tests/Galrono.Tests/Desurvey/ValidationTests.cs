@@ -64,6 +64,25 @@ namespace Galrono.Tests.DesurveyTests
             }
         }
 
+        [Fact]
+        public void ASurveyWithNoDipIsPassedOverByTheDipSignCheckAndTheRestAreStillChecked()
+        {
+            // The errors reach the host through the current connection, here one with no host.
+            new MIConnection(false);
+            using (var cache = new DesurveyCache())
+            {
+                cache.Collars("Collar", new object[] { "H1", 0.0, 0.0, 0.0, -60.0, 90.0, 50.0 });
+                cache.Surveys("Survey",
+                    new object[] { "H1", 0.0, 90.0, DBNull.Value, DBNull.Value, 0.0 },
+                    new object[] { "H1", 20.0, 90.0, 60.0, DBNull.Value, 1.0 });
+                var engine = new ValidationEngine(cache.Connection, new TestProject("Collars", "Surveys")) { SurveyDipSignMismatch = true };
+
+                Assert.False(engine.ValidateDrillholes(null));
+                Assert.Equal("", engine.LastError);
+                Assert.Equal(new[] { 1 }, engine.ValidationErrors.OfType<ValidationErrorDipSign>().Single().Rows);
+            }
+        }
+
         /// <summary>Plays the host's part for table metadata: the values the test gives each table and key.</summary>
         private class MetadataHost : Interop.MapInfo.DMapInfo
         {
