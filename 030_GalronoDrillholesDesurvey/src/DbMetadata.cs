@@ -118,8 +118,8 @@ namespace Galrono.Drillholes.Desurvey
                             string valueText = dbDataReader.GetString(4);
                             Type keyType = DbMetadata.TypeFinder(dbDataReader.GetString(5));
                             Type valueType = DbMetadata.TypeFinder(dbDataReader.GetString(6));
-                            object key = Convert.ChangeType(keyText, keyType);
-                            object value = Convert.ChangeType(valueText, valueType);
+                            object key = Convert.ChangeType(keyText, keyType, System.Globalization.CultureInfo.InvariantCulture);
+                            object value = Convert.ChangeType(valueText, valueType, System.Globalization.CultureInfo.InvariantCulture);
                             metadata.Add(key, value);
                             count++;
                         }
@@ -208,9 +208,9 @@ namespace Galrono.Drillholes.Desurvey
                     {
                         value = dbDataReader.GetString(4);
                         Type type = DbMetadata.TypeFinder(dbDataReader.GetString(5));
-                        keyObj = Convert.ChangeType(key, type);
+                        keyObj = Convert.ChangeType(key, type, System.Globalization.CultureInfo.InvariantCulture);
                         type = DbMetadata.TypeFinder(dbDataReader.GetString(6));
-                        valueObj = Convert.ChangeType(value, type);
+                        valueObj = Convert.ChangeType(value, type, System.Globalization.CultureInfo.InvariantCulture);
                         result = true;
                     }
                 }
@@ -246,7 +246,7 @@ namespace Galrono.Drillholes.Desurvey
                     {
                         value = dbDataReader.GetString(4);
                         Type type = DbMetadata.TypeFinder(dbDataReader.GetString(6));
-                        result = Convert.ChangeType(value, type);
+                        result = Convert.ChangeType(value, type, System.Globalization.CultureInfo.InvariantCulture);
                     }
                 }
                 finally

@@ -1,5 +1,7 @@
 using System;
 using System.Data.Common;
+using System.Globalization;
+using System.Threading;
 using Galrono.Core.Geometry;
 using QueryFactory = Galrono.Drillholes.QueryFactory;
 using Galrono.Drillholes.Desurvey;
@@ -62,6 +64,26 @@ namespace Galrono.Tests.DesurveyTests
                 }
                 Assert.Equal("GetDrillholeSurveyCoords_DB",
                     DeSurveyEngine.ChooseDesurveyMethod(SurveyModes.Downhole, DownholeDesurveyMethods.MidPoint, project, command).Method.Name);
+            }
+        }
+
+        [Fact]
+        public void AMetadataNumberIsStoredAndReadBackWholeUnderACommaCulture()
+        {
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                using (var cache = new DesurveyCache())
+                using (DbCommand command = cache.Connection.CreateCommand())
+                {
+                    Assert.True(DbMetadata.SaveMetadata(command, "Collar", "Depth_DB", "Scale", 12.5));
+                    Assert.Equal(12.5, DbMetadata.GetMetadata(cache.Connection, "Collar", "Depth_DB", "Scale", 0.0));
+                }
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
             }
         }
 

@@ -574,8 +574,8 @@ public static class QueryFactory
 			sb.AppendFormat(CultureInfo.InvariantCulture, "[{0}]", fields[n]);
 		}
 		sb.Append(") VALUES (");
-		// String values are quoted and escaped. Other values are written with their own ToString,
-		// unquoted.
+		// String values are quoted and escaped. Other values are written unquoted, in
+		// InvariantCulture.
 		for (int n = 0; n < values.Length; n++)
 		{
 			if (n > 0)
@@ -643,7 +643,7 @@ public static class QueryFactory
 		// made.
 		if (value.GetType() == typeof(string))
 			return string.Format(CultureInfo.InvariantCulture, "'{0}'", EscapeLiteral((string)value));
-		return value.ToString();
+		return Convert.ToString(value, CultureInfo.InvariantCulture);
 	}
 	public static string TypeToTemplateFormatString(Type valueType, int paramNum)
 	{
