@@ -302,9 +302,13 @@ namespace Galrono.Windows
             this.colorBtn.Color = _color;
             this.fontSizeCombo.Text = _nSize.ToString();
             this.fontNameCombo.Text = _strFace;
-            // The face is set before this, so the list already covers that face's range. _nChar
-            // must lie between 30 and the last code listed or this throws.
-            this.symbolList.SelectedIndex = _nChar - _firstSymbolChar;
+            // The face is set before this, so the list already covers that face's range. A code
+            // past the last one listed falls back to the first symbol, as a change of face does.
+            // _nChar must not lie below 30 or this throws.
+            if (_nChar - _firstSymbolChar < this.symbolList.Items.Count)
+                this.symbolList.SelectedIndex = _nChar - _firstSymbolChar;
+            else
+                this.symbolList.SelectedIndex = 0;
             this.colorBtn.Enabled = _bAllowColorChange;
             this.fontNameCombo.Enabled = _bAllowFamilyChange;
             this.fontSizeCombo.Enabled = _bAllowSizeChange;

@@ -72,6 +72,22 @@ namespace Galrono.Tests.GalronoWindows
         }
     }
 
+    public class PickSymbolFormTests
+    {
+        [Fact]
+        public void ASymbolPastTheFacesLastCodeOpensOnTheFirstSymbol()
+        {
+            using (var form = new PickSymbolForm())
+            {
+                ((ComboBox)Reflect.Get(form, "fontNameCombo")).Items.Add("MapInfo Symbols");
+                form.SymbolClause = "Symbol(70, 255, 12, \"MapInfo Symbols\", 0, 0)";
+                form.Show();
+                Assert.Equal(0, ((ListBox)Reflect.Get(form, "symbolList")).SelectedIndex);
+                Assert.Equal("\u001f", form.SymbolChar);
+            }
+        }
+    }
+
     public class SingleInstanceTests
     {
         // A window of this program (the test assembly), as a program's entry opens its form.
