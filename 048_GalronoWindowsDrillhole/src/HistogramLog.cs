@@ -603,6 +603,7 @@ namespace Galrono.Windows.Drillhole
             }
             catch
             {
+                throw;
             }
         }
 

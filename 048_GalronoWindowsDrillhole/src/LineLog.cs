@@ -626,6 +626,7 @@ namespace Galrono.Windows.Drillhole
             }
             catch
             {
+                throw;
             }
         }
 

@@ -44,6 +44,19 @@ namespace Galrono.Tests.GalronoWindowsDrillholeTests
         }
 
         [Fact]
+        public void BarAndLineLogsReportAFailedQueryWhenExported()
+        {
+            // The view holds no drillhole table, so the logs' queries fail.
+            DownholeLogBase[] logs = { new HistogramLog(), new LineLog() };
+            foreach (DownholeLogBase log in logs)
+            {
+                log.LogView = new LogView();
+                log.Table = "Assays";
+                Assert.ThrowsAny<System.Exception>(() => log.Export(new TextRecorder(), new ArrayList()));
+            }
+        }
+
+        [Fact]
         public void NumericLegendLoadsItsRowsAndKeepsWhiteOpaque()
         {
             string file = Path.GetTempFileName();
