@@ -462,7 +462,7 @@ namespace BraneTra
 					// Only one row is fetched so the column names and types can be read without
 					// pulling the whole table. A ']' in the table name is doubled so it stays
 					// inside the bracketed identifier.
-					sqlDataAdapter = new SqlDataAdapter(string.Format("SELECT TOP 1 * FROM [{0}]", tableName.Replace("]", "]]")), this._connection.Connection(false));
+					sqlDataAdapter = new SqlDataAdapter(string.Format("SELECT TOP 1 * FROM [{0}]", tableName.Replace("]", "]]")), this._connection.ConnectionString);
 					dataSet = new DataSet();
 					sqlDataAdapter.Fill(dataSet, 0, 1, tableName);
 					sqlDataAdapter.Dispose();

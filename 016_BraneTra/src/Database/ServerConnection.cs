@@ -588,7 +588,7 @@ namespace BraneTra.Database
 
             try
             {
-                da = new SqlDataAdapter("SELECT tbl.TABLE_NAME as TblName, * FROM INFORMATION_SCHEMA.Tables tbl ORDER BY TblName asc", this.Connection(false));
+                da = new SqlDataAdapter("SELECT tbl.TABLE_NAME as TblName, * FROM INFORMATION_SCHEMA.Tables tbl ORDER BY TblName asc", this.ConnectionString);
                 ds = new DataSet();
                 da.Fill(ds);
                 da.Dispose();
@@ -620,7 +620,7 @@ namespace BraneTra.Database
 
             try
             {
-                da = new SqlDataAdapter("SELECT * FROM MAPINFO.MAPINFO_MAPCATALOG WHERE TABLENAME = @table", this.Connection(false));
+                da = new SqlDataAdapter("SELECT * FROM MAPINFO.MAPINFO_MAPCATALOG WHERE TABLENAME = @table", this.ConnectionString);
                 da.SelectCommand.Parameters.AddWithValue("@table", table ?? String.Empty);
                 dataTable = new DataTable();
                 da.Fill(dataTable);
@@ -708,6 +708,10 @@ namespace BraneTra.Database
             {
                 result = 0;
             }
+            finally
+            {
+                connection.Close();
+            }
 
             if (result == 0)
             {
@@ -785,6 +789,13 @@ namespace BraneTra.Database
                 result = 0;
                 _lastError = e.Message;
             }
+            finally
+            {
+                if (connection != null)
+                {
+                    connection.Close();
+                }
+            }
 
             if (result == 0)
             {
@@ -812,7 +823,7 @@ namespace BraneTra.Database
                         " CASE WHEN col.DOMAIN_NAME IS NULL THEN col.DATA_TYPE ELSE col.DOMAIN_NAME END AS DType" +
                     " FROM INFORMATION_SCHEMA.Tables tbl" + " INNER JOIN INFORMATION_SCHEMA.Columns col" +
                     " ON (tbl.TABLE_NAME = col.TABLE_NAME AND tbl.TABLE_SCHEMA = col.TABLE_SCHEMA)" +
-                    " WHERE tbl.TABLE_TYPE = 'BASE TABLE'" + " ORDER BY TblName asc, inx asc", this.Connection(false));
+                    " WHERE tbl.TABLE_TYPE = 'BASE TABLE'" + " ORDER BY TblName asc, inx asc", this.ConnectionString);
                 ds = new DataSet();
                 da.Fill(ds);
                 da.Dispose();
