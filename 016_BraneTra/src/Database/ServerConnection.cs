@@ -733,7 +733,7 @@ namespace BraneTra.Database
                 cmd.CommandText = String.Format("SELECT MIN({0}) AS MinCol, MAX({0}) AS MaxCol FROM {1}", QuoteIdentifier(columnName), QuoteIdentifier(table));
                 using (SqlDataReader rdr = cmd.ExecuteReader())
                 {
-                    if (rdr.Read())
+                    if (rdr.Read() && !rdr.IsDBNull(0))
                     {
                         min = Convert.ToDouble(rdr.GetValue(0));
                         max = Convert.ToDouble(rdr.GetValue(1));
