@@ -166,10 +166,10 @@ namespace TableValidator.Data
                         var nullable = false;
                         if (hasMetadataValidationRules)
                         {
-                            // The prefix match runs before the backslash is appended, so it can
-                            // also catch keys of fields whose names start with this one. The exact
-                            // KeyComparer checks against the slash-terminated path decide which
-                            // rule applies.
+                            // The query reads fieldKeyPath when it runs, after the backslash is
+                            // appended, so it catches no keys of fields whose names start with
+                            // this one. The exact KeyComparer checks against the slash-terminated
+                            // path decide which rule applies.
                             var fieldKeyPath = Settings.Default.MetadataRuleRootNode + dr[Settings.Default.FieldColumnName];
                             // This query is deferred, so it is re-evaluated each time it is
                             // enumerated, including the nested lookups inside the loop.
