@@ -42,11 +42,9 @@ namespace Galrono.Tests.GridColouringTests
             return form;
         }
 
-        [Theory]
-        [InlineData("Value Breaks (4)", new double[] { 0, 25, 50, 75, 100 })]
-        [InlineData("Mean Breaks (3)", new double[] { 50, 100 })]
-        [InlineData("Standard Deviation Breaks (2)", new double[] { 30, 50, 70, 100 })]
-        public void GenerateMakesTheBreaksOfTheMethod(string item, double[] expected)
+        // Picks the item in the form's generate list for a value-range model of the test grid
+        // that holds the given ranges.
+        private static GridColorModel Generate(string item, params MetaRange[] ranges)
         {
             string ghx = Path.Combine(TempDir(), "grid.ghx");
             File.WriteAllText(ghx, Ghx);
@@ -54,6 +52,7 @@ namespace Galrono.Tests.GridColouringTests
             model._nDisplayType = MetaHolder.DISPLAY_TYPE_VALUE_RANGES;
             model._bandInfo = BandInfo.LoadFromGhxFile(ghx);
             model._colorLUT._list256 = new Color[256];
+            model.listMetaRange.AddRange(ranges);
             using (GridColorForm form = NewForm(model))
             {
                 ComboBox combo = (ComboBox)Reflect.Get(form, "comboGenerate");
@@ -62,6 +61,16 @@ namespace Galrono.Tests.GridColouringTests
                 Reflect.Set(form, "bPreventChangeMessages", false);
                 Reflect.Call(form, "OnGenerateA", combo, EventArgs.Empty);
             }
+            return model;
+        }
+
+        [Theory]
+        [InlineData("Value Breaks (4)", new double[] { 0, 25, 50, 75, 100 })]
+        [InlineData("Mean Breaks (3)", new double[] { 50, 100 })]
+        [InlineData("Standard Deviation Breaks (2)", new double[] { 30, 50, 70, 100 })]
+        public void GenerateMakesTheBreaksOfTheMethod(string item, double[] expected)
+        {
+            GridColorModel model = Generate(item);
             Assert.Equal(expected, model.listMetaRange.ToArray().Select(r => ((MetaRange)r)._dValue));
             MetaRange half = (MetaRange)model.listMetaRange[Array.IndexOf(expected, 50.0)];
             Assert.Equal(50.0, half._dPercentage, 6);
@@ -70,22 +79,7 @@ namespace Galrono.Tests.GridColouringTests
         [Fact]
         public void AStretchFromTheGenerateListKeepsTheBreaksAlreadyMade()
         {
-            string ghx = Path.Combine(TempDir(), "grid.ghx");
-            File.WriteAllText(ghx, Ghx);
-            GridColorModel model = new GridColorModel();
-            model._nDisplayType = MetaHolder.DISPLAY_TYPE_VALUE_RANGES;
-            model._bandInfo = BandInfo.LoadFromGhxFile(ghx);
-            model._colorLUT._list256 = new Color[256];
-            model.listMetaRange.Add(new MetaRange { _dValue = 40 });
-            model.listMetaRange.Add(new MetaRange { _dValue = 100 });
-            using (GridColorForm form = NewForm(model))
-            {
-                ComboBox combo = (ComboBox)Reflect.Get(form, "comboGenerate");
-                combo.Items.Add("Linear Percentage (98%)");
-                combo.SelectedIndex = 0;
-                Reflect.Set(form, "bPreventChangeMessages", false);
-                Reflect.Call(form, "OnGenerateA", combo, EventArgs.Empty);
-            }
+            GridColorModel model = Generate("Linear Percentage (98%)", new MetaRange { _dValue = 40 }, new MetaRange { _dValue = 100 });
             Assert.Equal(MetaHolder.DISPLAY_TYPE_AUTOCLIP, model._nDisplayType);
             Assert.Equal(1.0, model._dMinCellValueToColourPercentage, 6);
             Assert.Equal(new double[] { 40, 100 }, model.listMetaRange.ToArray().Select(r => ((MetaRange)r)._dValue));

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Globalization;
 using System.Linq;
-using System.Reflection;
 using System.Runtime.Serialization;
 using System.Threading;
 using Interop.MapInfo;
@@ -38,10 +37,7 @@ namespace Galrono.Tests.StructureSymbols
 
         private static MIConnection Connect(Host host)
         {
-            FieldInfo instance = Reflect.Static(typeof(MIConnection), "_instance");
-            object previous = instance.GetValue(null);
-            MIConnection mapInfo = new MIConnection(false);
-            instance.SetValue(null, previous);
+            MIConnection mapInfo = Hosts.WithoutHost();
             Reflect.Set(mapInfo, "_mapInfoApp", host);
             Reflect.Set(mapInfo, "_threadID", -2);
             return mapInfo;
