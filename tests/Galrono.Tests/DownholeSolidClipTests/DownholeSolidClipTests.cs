@@ -79,14 +79,15 @@ namespace Galrono.Tests.DownholeSolidClipTests
             SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
             try
             {
-                Assert.Empty(Dialogs.Answered(() => Reflect.Call(form, "buttonOK_Click")));
-                Assert.True(worker.IsBusy);
-                Reflect.Call(form, "buttonClose_Click");
-                Assert.True(Reflect.Get<Galrono.Windows.Forms.ProgressBar>(form, "progressBar").IsAborting);
-                Assert.False(closed);
-
+                // One answering run holds OK to the worker's end, so the message that the end
+                // shows is answered however soon the worker is done.
                 List<string> shown = Dialogs.Answered(() =>
                 {
+                    Reflect.Call(form, "buttonOK_Click");
+                    Assert.True(worker.IsBusy);
+                    Reflect.Call(form, "buttonClose_Click");
+                    Assert.True(Reflect.Get<Galrono.Windows.Forms.ProgressBar>(form, "progressBar").IsAborting);
+                    Assert.False(closed);
                     for (DateTime end = DateTime.Now.AddSeconds(10); worker.IsBusy && DateTime.Now < end; )
                         Application.DoEvents();
                 });
