@@ -46,12 +46,13 @@ namespace Galrono.Tests.GalronoWindowsDrillholeTests
         [Fact]
         public void BarAndLineLogsReportAFailedQueryWhenExported()
         {
-            // The view holds no drillhole table, so the logs' queries fail.
+            // The view holds no drillhole table, so the logs' queries fail. The table is named
+            // without the project lookup that the other tests' default project would answer.
             DownholeLogBase[] logs = { new HistogramLog(), new LineLog() };
             foreach (DownholeLogBase log in logs)
             {
                 log.LogView = new LogView();
-                log.Table = "Assays";
+                Reflect.Set(log, "_table", "Assays");
                 Assert.ThrowsAny<System.Exception>(() => log.Export(new TextRecorder(), new ArrayList()));
             }
         }
