@@ -2072,16 +2072,17 @@ namespace Graphing
             int nMaxVertsPerDraw = 500000;
             if (vertexCount > nMaxVertsPerDraw)
             {
+                int nTempVerts = vertexStart + vertexCount;
                 int nTempStart = vertexStart;
                 int nTempVertCount = nMaxVertsPerDraw;
-                while (nTempVertCount > 0 && nTempStart + nTempVertCount <= vertexStart + vertexCount)
+                while (nTempVertCount > 0 && nTempStart + nTempVertCount <= nTempVerts)
                 {
                     device.DrawPrimitives(PrimitiveType.PointList, nTempStart, nTempVertCount);
 
                     nTempStart += nTempVertCount;
-                    if (nTempStart + nTempVertCount >= vertexStart + vertexCount)
+                    if (nTempStart + nTempVertCount >= nTempVerts)
                     {
-                        nTempVertCount = vertexStart + vertexCount - nTempStart;
+                        nTempVertCount = nTempVerts - nTempStart;
                     }
                 }
             }
