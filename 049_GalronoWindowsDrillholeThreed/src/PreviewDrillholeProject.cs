@@ -314,7 +314,8 @@ namespace Galrono.Windows.Drillhole.Threed
 
 		/// <summary>
 		/// Acts only when MapInfo's selection comes from a collar table. The selection is read
-		/// through a named table, which is closed as soon as its IDs are read.
+		/// through a named table, which is closed as soon as its IDs are read. The camera is aimed
+		/// only at a selection that differs from the one shown, so a poll leaves the user's view alone.
 		/// </summary>
 		public void LoadMapInfoSelection()
 		{
@@ -330,8 +331,9 @@ namespace Galrono.Windows.Drillhole.Threed
 
 					_mapInfo.CloseTable(selNameD);
 
+					bool unchanged = collars.SequenceEqual(_selectedTraces);
 					IPointData[] points = ShowSelection(collars);
-					if (points.Length > 0)
+					if (points.Length > 0 && !unchanged)
 					{
 						SetTarget(points);
 					}
@@ -343,8 +345,9 @@ namespace Galrono.Windows.Drillhole.Threed
 					string[] collars = _mapInfo.GetTableFieldValueArray(selNameC, _project[CosteanCollarFields.HoleID]);
 
 					_mapInfo.CloseTable(selNameC);
+					bool unchanged = collars.SequenceEqual(_selectedTraces);
 					IPointData[] points = ShowSelection(collars);
-					if (points.Length > 0)
+					if (points.Length > 0 && !unchanged)
 					{
 						SetTarget(points);
 					}

@@ -152,6 +152,11 @@ namespace Galrono.Tests.DrillholeThreedTests
                 host.BaseTable = "Collars";
                 preview.LoadMapInfoSelection();
                 Assert.Equal(new[] { "Close Table Query1" }, host.Commands);
+                // The camera is aimed at a new selection, and not again at the one shown on the next poll.
+                Assert.True(Reflect.Get<bool>(preview, "_animateToTarget"));
+                Reflect.Set(preview, "_animateToTarget", false);
+                preview.LoadMapInfoSelection();
+                Assert.False(Reflect.Get<bool>(preview, "_animateToTarget"));
 
                 host.Commands.Clear();
                 preview.SaveSelectionInMapInfo();
