@@ -655,6 +655,8 @@ namespace BraneTra.Database
         {
             bool success = true;
             SqlConnection connection = this.Connection(false);
+            if (connection == null)
+                return false;
             int result = 0;
 
             int rowCount = 0;

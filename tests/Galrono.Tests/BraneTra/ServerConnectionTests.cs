@@ -45,6 +45,8 @@ namespace Galrono.Tests.BraneTra
             ServerConnection connection = new ServerConnection("127.0.0.1,1", "geo", false, "ann", "pw", "Connect Timeout=3");
             Assert.False(new ServerConnectionPanel().TestConnection(connection));
             Assert.NotEqual("", connection.LastError);
+            // Writing a map catalog entry fails the same way instead of throwing.
+            Assert.False(connection.SetMapCatalogEntryForPoints("Samples", "", "X", "Y", null));
         }
 
         [Fact]
