@@ -85,7 +85,8 @@ namespace ImportGrid
 
 		/// <summary>
 		/// Reads registration info through the shared grid library. The corners it returns may come
-		/// in either order, so Min and Max pick the left X and the top Y.
+		/// in either order, so Min and Max pick the left X and the top Y, and the counts take the
+		/// extents' size.
 		/// </summary>
 		private bool GetAnyGridHeader(string filename,
 			ref double topLeftX, ref double topLeftY, ref double cellSizeX, ref double cellSizeY, ref int xSize, ref int ySize)
@@ -107,10 +108,10 @@ namespace ImportGrid
 				cellSizeY = dogCellSizeY;
 
 				// Pull out sizes as well		
-				int rows = (int)((dogRightCornerY - dogLeftCornerY) / dogCellSizeY);
+				int rows = (int)(Math.Abs(dogRightCornerY - dogLeftCornerY) / dogCellSizeY);
 				// Size is the extent divided by the cell size, truncated. For example, corners at
 				// 100 and 600 with 10 m cells give 50 columns.
-				int cols = (int)((dogRightCornerX - dogLeftCornerX) / dogCellSizeX);
+				int cols = (int)(Math.Abs(dogRightCornerX - dogLeftCornerX) / dogCellSizeX);
 				xSize = cols;
 				ySize = rows;
 
