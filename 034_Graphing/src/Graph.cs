@@ -2764,7 +2764,7 @@ namespace Graphing
                         {
                             PositionColored point = new PositionColored();
 
-                            for (int n = 0; n < dataStream.Length; n++)
+                            for (int n = 0; n < dataStream.Length / Utility.SizeOf(typeof(PositionColored), 1); n++)
                             {
                                 point = dataStream.Read<PositionColored>();
                                 if (point.X < dMinX) { dMinX = point.X; }
@@ -2789,7 +2789,7 @@ namespace Graphing
                         {
                             SizedPointVertex point = new SizedPointVertex();
 
-                            for (int n = 0; n < dataStream.Length; n++)
+                            for (int n = 0; n < dataStream.Length / Utility.SizeOf(typeof(SizedPointVertex), 1); n++)
                             {
                                 point = dataStream.Read<SizedPointVertex>();
                                 if (point.X < dMinX) { dMinX = point.X; }
