@@ -2656,7 +2656,7 @@ namespace Graphing
                                 Viewport vp = Display.Camera.Viewport;
                                 Vector3 vert = new Vector3();
                                 Matrix mx = Display.WorldViewProjection;
-                                for (int n = 0; n < dataStream.Length; n++)
+                                for (int n = 0; n < dataStream.Length / Utility.SizeOf(typeof(PositionColored), 1); n++)
                                 {
                                     point = dataStream.Read<PositionColored>();
                                     vert.X = point.X;
@@ -2672,7 +2672,7 @@ namespace Graphing
                             }
                             else
                             {
-                                for (int n = 0; n < dataStream.Length; n++)
+                                for (int n = 0; n < dataStream.Length / Utility.SizeOf(typeof(PositionColored), 1); n++)
                                 {
                                     point = dataStream.Read<PositionColored>();
 
@@ -2701,7 +2701,7 @@ namespace Graphing
                                 Viewport vp = Display.Camera.Viewport;
                                 Vector3 vert = new Vector3();
                                 Matrix mx = Display.WorldViewProjection;
-                            for (int n = 0; n < dataStream.Length; n++)
+                            for (int n = 0; n < dataStream.Length / Utility.SizeOf(typeof(SizedPointVertex), 1); n++)
                                 {
                                     point = dataStream.Read<SizedPointVertex>();
                                     vert.X = point.X;
@@ -2717,7 +2717,7 @@ namespace Graphing
                             }
                             else
                             {
-                                for (int n = 0; n < dataStream.Length; n++)
+                                for (int n = 0; n < dataStream.Length / Utility.SizeOf(typeof(SizedPointVertex), 1); n++)
                                 {
                                     point = dataStream.Read<SizedPointVertex>();
 
