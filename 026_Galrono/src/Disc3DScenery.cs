@@ -619,6 +619,7 @@ namespace Galrono
 
 				catch( Exception er )
 				{
+					m_nLastResult = Result.ErrorSavingTable;
 					MessageBox.Show( string.Format( "Error. {0}", er.Message ) );
 				}
 				finally
