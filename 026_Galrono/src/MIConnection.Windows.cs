@@ -463,14 +463,16 @@ namespace Galrono
         public double GetMapperScale(int nMapperID)
         {
             string units = GetMapperDistanceUnits(nMapperID);
-            // The scale is read with both distance and page units in centimetres. Only the
-            // distance units read beforehand are set back afterwards.
+            string paperUnits = Eval("SessionInfo(4)");
+            // The scale is read with both distance and page units in centimetres. Both units
+            // read beforehand are set back afterwards.
             Do("Set Distance units \"cm\"");
             Do("Set Page units \"cm\"");
             double scale = Convert.ToDouble(Eval(String.Format("Format$(MapperInfo({0}, {1}), \"0.0000000000\")", nMapperID, (int)MapperInfo.Scale)));
 
             // Restore user units
             Do("Set Distance Units \"{0}\"", units);
+            Do("Set Paper Units \"{0}\"", paperUnits);
             return scale;
         }
 

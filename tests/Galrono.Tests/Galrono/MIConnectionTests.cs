@@ -40,7 +40,8 @@ namespace Galrono.Tests.Library
         private class CommandHost : Interop.MapInfo.DMapInfo
         {
             public System.Collections.Generic.List<string> Commands = new System.Collections.Generic.List<string>();
-            public string Eval(string expression) { return ""; }
+            public System.Collections.Generic.Dictionary<string, string> Answers = new System.Collections.Generic.Dictionary<string, string>();
+            public string Eval(string expression) { string answer; return Answers.TryGetValue(expression, out answer) ? answer : ""; }
             public void Do(string command) { Commands.Add(command); }
             public object MBApplications { get { return null; } }
         }
@@ -61,6 +62,21 @@ namespace Galrono.Tests.Library
             mapInfo.RunMenuCommand(MenuCommand.FileRevert);
             mapInfo.RunMenuCommand(MenuCommand.FileRun);
             Assert.Equal(new[] { "Set Command Info 8 to 107", "Run Menu Command 107", "Set Command Info 8 to 110", "Run Menu Command 110" }, host.Commands);
+        }
+
+        [Fact]
+        public void ReadingAMapsScale_PutsBackTheSessionsDistanceAndPaperUnits()
+        {
+            CommandHost host = new CommandHost();
+            host.Answers["MapperInfo(3, 12)"] = "\"m\"";
+            host.Answers["SessionInfo(4)"] = "in";
+            host.Answers["Format$(MapperInfo(3, 2), \"0.0000000000\")"] = "25000";
+            MIConnection mapInfo = new MIConnection(false);
+            Reflect.Set(mapInfo, "_mapInfoApp", host);
+            Reflect.Set(mapInfo, "_threadID", -2);
+
+            Assert.Equal(25000, mapInfo.GetMapperScale(3));
+            Assert.Equal(new[] { "Set Distance units \"cm\"", "Set Page units \"cm\"", "Set Distance Units \"m\"", "Set Paper Units \"in\"" }, host.Commands);
         }
     }
 }
