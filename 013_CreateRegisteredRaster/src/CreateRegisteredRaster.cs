@@ -52,8 +52,8 @@ namespace CreateRegisteredRaster
 
             mapInfo.GetWindowSize(winID, out width, out height, units);
             // The pixel size is window inches × detail × dpi, truncated. Example: 5 in × 2 detail
-            // × 96 dpi = 960 px. The save below uses width × detail in inches, so the exporter's
-            // own resolution must match dpi for pixelWidth to be right.
+            // × 96 dpi = 960 px. The save below uses width × detail in inches at dpi, so the
+            // saved image has these pixel counts.
             int imageWidth = (int)(width * detail * dpi);
             int imageHeight = (int)(height * detail * dpi);
 
@@ -87,7 +87,7 @@ namespace CreateRegisteredRaster
                     break;
             }
             outputImage = System.IO.Path.ChangeExtension(outputTable, imageExtension);
-            success = SaveMapperImage(mapInfo, winID, outputImage, imageFormat, width * detail, height * detail, units);
+            success = SaveMapperImage(mapInfo, winID, outputImage, imageFormat, width * detail, height * detail, units, dpi);
 
             if (!success)
                 return false;
@@ -185,7 +185,7 @@ namespace CreateRegisteredRaster
         /// the save succeeds. On failure it stays off.
         /// </summary>
         public static bool SaveMapperImage(MIConnection mapInfo, int nWinID, string filename, string format, double winWidth, 
-                                                    double winHeight, string units)
+                                                    double winHeight, string units, float dpi)
         {
             string command;
 
@@ -197,7 +197,7 @@ namespace CreateRegisteredRaster
 
             // US_CULTURE keeps the decimal point in the width and height independent of the user's
             // locale. Placeholder {5} supplies the units for both dimensions.
-            command = String.Format(MIConnection.US_CULTURE, "Save Window {0} As \"{1}\" Type \"{2}\" Width {3} Units \"{5}\" Height {4} Units \"{5}\"", nWinID, filename, format, winWidth, winHeight, units);
+            command = String.Format(MIConnection.US_CULTURE, "Save Window {0} As \"{1}\" Type \"{2}\" Width {3} Units \"{5}\" Height {4} Units \"{5}\" Resolution {6}", nWinID, filename, format, winWidth, winHeight, units, dpi);
             bool bRes = mapInfo.DoRaw(command);
 
             if (bRes)

@@ -60,7 +60,7 @@ namespace Galrono.Tests.CreateRegisteredRaster
             // detail 2 at 50 dpi: 400 x 300 pixels, so a pixel is 2 x 1 map units
             CreateRasterEngine.CreateRaster(mapInfo, 7, Path.Combine(dir, "site.tab"), CreateRasterEngine.RasterFormat.PNG, 2, false, 0, true, 50);
 
-            Assert.Contains("Save Window 7 As \"" + Path.Combine(dir, "site.png") + "\" Type \"PNG\" Width 8 Units \"in\" Height 6 Units \"in\"", host.Commands);
+            Assert.Contains("Save Window 7 As \"" + Path.Combine(dir, "site.png") + "\" Type \"PNG\" Width 8 Units \"in\" Height 6 Units \"in\" Resolution 50", host.Commands);
             Assert.Contains("Set Window 7 Export Border ON", host.Commands);
             Assert.Equal(new[] { "2", "0", "0", "-1", "1001", "5299.5" }, File.ReadAllLines(Path.Combine(dir, "site.pgw")));
 
