@@ -610,10 +610,8 @@ namespace Galrono.Drillholes.Desurvey
                     stationLength = collarLength - stationsLength;
                     point = new Survey3D();
                     point.Key = -1;
-                    // Unlike the other methods, this tail treats azimuth as counterclockwise from
-                    // +X, using the cosine for X and the sine for Y.
-                    point.X = output[output.Count - 1].X + stationLength * Math.Cos(collarAzimuth);
-                    point.Y = output[output.Count - 1].Y + stationLength * Math.Sin(collarAzimuth);
+                    point.X = output[output.Count - 1].X + stationLength * Math.Sin(collarAzimuth);
+                    point.Y = output[output.Count - 1].Y + stationLength * Math.Cos(collarAzimuth);
                     point.Z = output[output.Count - 1].Z;
                     point.Length = Utilities.GetLength(output[output.Count - 1], point);
                     output.Add(point);
