@@ -570,11 +570,10 @@ namespace Galrono.Drillholes.Desurvey.Validation
 							errors.AddRange(CheckFieldNull(miBaseTable, collarY, collar, rowID));
 						}
 
-						// Check the collar exists
-						if (_collarInvalidPoints)
+						// Check the collar exists; a collar with no numeric X or Y is left to the
+						// null check.
+						if (_collarInvalidPoints && collarX is double && collarY is double)
 						{
-							// The direct double casts throw on null or non-numeric X/Y, and the
-							// exception ends the whole validation run.
 							errors.AddRange(CheckCollarPoints(MIConnection.Instance, miBaseTable, collar, (double)collarX, (double)collarY, rowID));
 						}
 
@@ -584,8 +583,10 @@ namespace Galrono.Drillholes.Desurvey.Validation
 							// Two collars within 0.01 units of each other count as the same
 							// location. The error holds the list index of the earlier point and
 							// the current rowID, and these two indices are counted differently
-							// once collars are excluded.
-							Point2D location = new Point2D((double)collarX, (double)collarY);
+							// once collars are excluded. A collar with no numeric X or Y keeps its
+							// place in the list at NaN, which matches no point.
+							Point2D location = collarX is double && collarY is double
+								? new Point2D((double)collarX, (double)collarY) : new Point2D(double.NaN, double.NaN);
 							int col = samePoints.FindIndex((point) =>
 							{
 								return Math.Sqrt((point.X - location.X) * (point.X - location.X) + (point.Y - location.Y) * (point.Y - location.Y)) < 0.01;
@@ -1186,7 +1187,7 @@ namespace Galrono.Drillholes.Desurvey.Validation
 						}
 
 						// Check the collar exists
-						if (_collarInvalidPoints)
+						if (_collarInvalidPoints && collarX is double && collarY is double)
 						{
 							errors.AddRange(CheckCollarPoints(MIConnection.Instance, miBaseTable, collar, (double)collarX, (double)collarY, rowID));
 						}
@@ -1194,7 +1195,8 @@ namespace Galrono.Drillholes.Desurvey.Validation
 						// Check for duplicate locations
 						if (_collarDuplicateLocations)
 						{
-							Point2D location = new Point2D((double)collarX, (double)collarY);
+							Point2D location = collarX is double && collarY is double
+								? new Point2D((double)collarX, (double)collarY) : new Point2D(double.NaN, double.NaN);
 							int col = samePoints.FindIndex((point) =>
 							{
 								return Math.Sqrt((point.X - location.X) * (point.X - location.X) + (point.Y - location.Y) * (point.Y - location.Y)) < 0.01;

@@ -83,6 +83,26 @@ namespace Galrono.Tests.DesurveyTests
             }
         }
 
+        [Fact]
+        public void ACollarWithNoXIsReportedAsNullAndPassedOverByThePointAndLocationChecks()
+        {
+            new MIConnection(false);
+            using (var cache = new DesurveyCache())
+            {
+                cache.Collars("Collar", new object[] { "H1", DBNull.Value, 0.0, 0.0, -60.0, 90.0, 50.0 },
+                    new object[] { "H2", 10.0, 10.0, 0.0, -60.0, 90.0, 50.0 }, new object[] { "H3", 10.0, 10.0, 0.0, -60.0, 90.0, 50.0 });
+                var engine = new ValidationEngine(cache.Connection, new TestProject("Collars", null))
+                {
+                    CollarValid = true, CollarInvalidPoints = true, CollarDuplicateLocations = true
+                };
+
+                Assert.False(engine.ValidateDrillholes(null));
+                Assert.Equal("", engine.LastError);
+                Assert.Equal(new[] { 0 }, engine.ValidationErrors.OfType<ValidationErrorFieldNull>().Single().Rows);
+                Assert.Equal(new[] { 1, 2 }, engine.ValidationErrors.OfType<ValidationErrorDuplicateCollarLocation>().Single().Rows);
+            }
+        }
+
         /// <summary>Plays the host's part for table metadata: the values the test gives each table and key.</summary>
         private class MetadataHost : Interop.MapInfo.DMapInfo
         {
