@@ -645,9 +645,9 @@ namespace Galrono.Drillholes.Desurvey.Validation
 							}
 							else if (checkEOHLengthMismatch)
 							{
-								// Unboxing to double throws if the length is null. Duplicate names
-								// keep the length of the first occurrence.
-								collarLengths.Add(collar, (double)reader[7]);
+								// A collar with no numeric length gets NaN, which the EOH checks pass
+								// over. Duplicate names keep the length of the first occurrence.
+								collarLengths.Add(collar, reader[7] is double ? (double)reader[7] : double.NaN);
 							}
 							else
 							{
@@ -656,7 +656,7 @@ namespace Galrono.Drillholes.Desurvey.Validation
 						}
 						else if (checkEOHLengthMismatch && !collarLengths.Contains(collar))
 						{
-							collarLengths.Add(collar, (double)reader[7]);
+							collarLengths.Add(collar, reader[7] is double ? (double)reader[7] : double.NaN);
 						}
 
 						rowID++;
@@ -1222,7 +1222,7 @@ namespace Galrono.Drillholes.Desurvey.Validation
 							}
 							else if (checkEOHLengthMismatch)
 							{
-								collarLengths.Add(collar, (double)reader[7]);
+								collarLengths.Add(collar, reader[7] is double ? (double)reader[7] : double.NaN);
 							}
 							else
 							{
@@ -1231,7 +1231,7 @@ namespace Galrono.Drillholes.Desurvey.Validation
 						}
 						else if (checkEOHLengthMismatch && !collarLengths.Contains(collar))
 						{
-							collarLengths.Add(collar, (double)reader[7]);
+							collarLengths.Add(collar, reader[7] is double ? (double)reader[7] : double.NaN);
 						}
 
 						rowID++;

@@ -103,6 +103,25 @@ namespace Galrono.Tests.DesurveyTests
             }
         }
 
+        [Fact]
+        public void ACollarWithNoLengthIsReportedAsNullAndPassedOverByTheEOHCheck()
+        {
+            new MIConnection(false);
+            using (var cache = new DesurveyCache())
+            {
+                cache.Collars("Collar", new object[] { "H1", 0.0, 0.0, 0.0, -60.0, 90.0, DBNull.Value },
+                    new object[] { "H2", 10.0, 10.0, 0.0, -60.0, 90.0, 30.0 });
+                cache.Surveys("Survey", new object[] { "H1", 40.0, 90.0, -60.0, DBNull.Value, 0.0 },
+                    new object[] { "H2", 40.0, 90.0, -60.0, DBNull.Value, 0.0 });
+                var engine = new ValidationEngine(cache.Connection, new TestProject("Collars", "Surveys")) { CollarValid = true, SurveyCollarEOHMismatch = true };
+
+                Assert.False(engine.ValidateDrillholes(null));
+                Assert.Equal("", engine.LastError);
+                Assert.Equal("H1", engine.ValidationErrors.OfType<ValidationErrorFieldNull>().Single().Collar);
+                Assert.Equal("H2", engine.ValidationErrors.OfType<ValidationErrorEOHLongerThanCollar>().Single().Collar);
+            }
+        }
+
         /// <summary>Plays the host's part for table metadata: the values the test gives each table and key.</summary>
         private class MetadataHost : Interop.MapInfo.DMapInfo
         {
