@@ -1799,9 +1799,10 @@ namespace Galrono.Drillholes.Desurvey.Validation
 					&& table.Rows[i][fieldColumn] != DBNull.Value)
 				{
 					azimuth = (double)table.Rows[i - 1][fieldColumn];
-					// The difference is a plain absolute value with no wrap at 360. For example,
-					// 359 to 1 counts as a change of 358.
-					change = Math.Abs((double)table.Rows[i][fieldColumn] - azimuth);
+					// The change is taken the short way round north. For example, 359 to 1
+					// counts as a change of 2.
+					change = Math.Abs((double)table.Rows[i][fieldColumn] - azimuth) % 360.0;
+					change = Math.Min(change, 360.0 - change);
 
 					if (change > threshold)
 					{

@@ -122,6 +122,22 @@ namespace Galrono.Tests.DesurveyTests
             }
         }
 
+        [Fact]
+        public void AnAzimuthChangeAcrossNorthIsTakenTheShortWayRound()
+        {
+            new MIConnection(false);
+            using (var cache = new DesurveyCache())
+            {
+                cache.Collars("Collar", new object[] { "H1", 0.0, 0.0, 0.0, -60.0, 350.0, 50.0 });
+                cache.Surveys("Survey", new object[] { "H1", 0.0, 355.0, -60.0, DBNull.Value, 0.0 },
+                    new object[] { "H1", 20.0, 5.0, -60.0, DBNull.Value, 1.0 }, new object[] { "H1", 40.0, 45.0, -60.0, DBNull.Value, 2.0 });
+                var engine = new ValidationEngine(cache.Connection, new TestProject("Collars", "Surveys")) { SurveyLargeAzimuthChanges = true, SurveyAzimuthThresholdDeg = 20 };
+
+                Assert.False(engine.ValidateDrillholes(null));
+                Assert.Equal(new[] { 1, 2 }, engine.ValidationErrors.OfType<ValidationErrorLargeAzimuthChange>().Single().Rows);
+            }
+        }
+
         /// <summary>Plays the host's part for table metadata: the values the test gives each table and key.</summary>
         private class MetadataHost : Interop.MapInfo.DMapInfo
         {
