@@ -518,8 +518,8 @@ namespace Graphing
                 return;
             }
 
-            // A field with X only gives a vertical histogram, and a field with Y only sets isHorz.
-            // Only the vertical case is created below; when isHorz is true, no window is added.
+            // A field with X only gives a vertical histogram, and a field with Y only gives a
+            // horizontal one.
             bool isHorz = false;
             foreach (GraphAxisAssignment field in fields)
             {
@@ -546,6 +546,10 @@ namespace Graphing
                 if (!isHorz)
                 {
                     WindowAdd(GraphFactory.NewVerticalHistogram(Progress, inTabs, fields));
+                }
+                else
+                {
+                    WindowAdd(GraphFactory.NewHorizontalHistogram(Progress, inTabs, fields));
                 }
         }
 

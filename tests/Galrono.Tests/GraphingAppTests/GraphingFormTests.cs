@@ -193,6 +193,19 @@ namespace Galrono.Tests.GraphingAppTests
         }
 
         [Fact]
+        public void AHistogramOfAYFieldOpensAHorizontalHistogramWindow()
+        {
+            OpenDrilled();
+            _form.TablePanel.Items["Au"].Selected = true;
+            Reflect.Call(_form, "assignYBtn_Click", this, EventArgs.Empty);
+
+            Reflect.Call(_form, "newHistBtn_Click", this, EventArgs.Empty);
+
+            GraphDisplayForm window = (GraphDisplayForm)_form.Layouts.Single().Form;
+            Assert.IsType<GraphHorizontalHistogram>(window.GraphDisplayArray.Single().Graphs[0]);
+        }
+
+        [Fact]
         public void TheColourAndVisibilityDialogsRecountAfterTheirLastRangeIsDeleted()
         {
             OpenDrilled();
