@@ -1970,16 +1970,21 @@ namespace Graphing.Cache
                                 // is a generic reader.
                                 case FieldTypeMapping.ObjectX:
                                 case FieldTypeMapping.ObjectY:
-                                    record.SetDouble(field + 1,
-                                        Convert.ToDouble(values[field]));
+                                    // A DBNull value leaves the column unset and therefore null,
+                                    // as for dates; so for integers and logicals below.
+                                    if (!(values[field] is DBNull))
+                                        record.SetDouble(field + 1,
+                                            Convert.ToDouble(values[field]));
                                     break;
                                 case FieldTypeMapping.Integer:
-                                    record.SetInt32(field + 1,
-                                        Convert.ToInt32(values[field]));
+                                    if (!(values[field] is DBNull))
+                                        record.SetInt32(field + 1,
+                                            Convert.ToInt32(values[field]));
                                     break;
                                 case FieldTypeMapping.Logical:
-                                    record.SetBoolean(field + 1,
-                                        Convert.ToBoolean(values[field]));
+                                    if (!(values[field] is DBNull))
+                                        record.SetBoolean(field + 1,
+                                            Convert.ToBoolean(values[field]));
                                     break;
                             }
                         }

@@ -126,5 +126,44 @@ namespace Galrono.Tests.GraphingCacheTests
                 }
             }
         }
+
+        [Fact]
+        public void NullNumbersAndLogicalsOfAProviderDatabaseAreCachedAsNull()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "GraphingCacheTests");
+            Directory.CreateDirectory(dir);
+            string source = Path.Combine(dir, "runs.db"), sdf = Path.Combine(dir, "runs.sdf");
+            File.Delete(source);
+            DbProviderFactory sqlite = DbProviderFactories.GetFactory("Mono.Data.Sqlite");
+            using (DbConnection connection = sqlite.CreateConnection())
+            {
+                connection.ConnectionString = "Data Source=" + source;
+                connection.Open();
+                DbCommand command = connection.CreateCommand();
+                command.CommandText = "CREATE TABLE runs (DEPTH REAL, RUN INT, CORED BOOLEAN); INSERT INTO runs VALUES (NULL, NULL, NULL); INSERT INTO runs VALUES (2.5, 3, 1)";
+                command.ExecuteNonQuery();
+            }
+
+            GraphingImportEngine engine = new GraphingImportEngine();
+            engine.InputDatbaseProvider = "Mono.Data.Sqlite";
+            engine.InputDatbaseConnectionString = "Data Source=" + source;
+            engine.Input = "runs";
+            engine.Output = sdf;
+            Assert.True(engine.ImportFile(null), engine.LastError);
+
+            using (SqlCeConnection connection = new SqlCeConnection("Data Source='" + sdf + "'"))
+            {
+                connection.Open();
+                SqlCeCommand command = connection.CreateCommand();
+                command.CommandText = "SELECT [DEPTH], [RUN], [CORED] FROM [runs] ORDER BY [__Key]";
+                using (SqlCeDataReader reader = command.ExecuteReader())
+                {
+                    Assert.True(reader.Read());
+                    Assert.True(reader.IsDBNull(0) && reader.IsDBNull(1) && reader.IsDBNull(2));
+                    Assert.True(reader.Read());
+                    Assert.Equal(new object[] { 2.5, 3L, true }, new object[] { System.Convert.ToDouble(reader.GetValue(0)), System.Convert.ToInt64(reader.GetValue(1)), System.Convert.ToBoolean(reader.GetValue(2)) });
+                }
+            }
+        }
     }
 }
