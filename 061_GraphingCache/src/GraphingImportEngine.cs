@@ -2025,6 +2025,7 @@ namespace Graphing.Cache
             int field;
             int fieldCount = fieldTypes.Length;
             bool setCoordSys = true;
+            bool located;
             double _xObjectV = 0.0, _yObjectV = 0.0;
             string stValue;
             int updateStep = rowCount / 100;
@@ -2074,14 +2075,17 @@ namespace Graphing.Cache
                             case FieldTypeMapping.ObjectX:
                                 // The centroid is taken for the current record; setCoordSys is
                                 // true only on the first object field, so the coordinate system is
-                                // set once for the whole copy.
-                                GetCenterObjectLocation(mapInfo, false, false, setCoordSys, tableName, records, ref _xObjectV, ref _yObjectV);
-                                resultRecord.SetDouble(field + 1, _xObjectV);
+                                // set once for the whole copy. A record whose object does not load
+                                // leaves both columns unset and therefore null.
+                                located = GetCenterObjectLocation(mapInfo, false, false, setCoordSys, tableName, records, ref _xObjectV, ref _yObjectV);
+                                if (located)
+                                    resultRecord.SetDouble(field + 1, _xObjectV);
                                 /// top of next type: if its objecty, do something special (use same record of course)...
                                 if (fieldTypes[field + 1] == FieldTypeMapping.ObjectY)
                                 {
                                     field++;
-                                    resultRecord.SetDouble(field + 1, _yObjectV);
+                                    if (located)
+                                        resultRecord.SetDouble(field + 1, _yObjectV);
                                 }
                                 // After the first object field, later rows skip setting the
                                 // coordinate system again.
@@ -2089,8 +2093,8 @@ namespace Graphing.Cache
                                 break;
                             case FieldTypeMapping.ObjectY:
                                 /// Do a check on the original object - y has the same logic as x
-                                GetCenterObjectLocation(mapInfo, false, false, setCoordSys, tableName, records, ref _xObjectV, ref _yObjectV);
-                                resultRecord.SetDouble(field + 1, _yObjectV);
+                                if (GetCenterObjectLocation(mapInfo, false, false, setCoordSys, tableName, records, ref _xObjectV, ref _yObjectV))
+                                    resultRecord.SetDouble(field + 1, _yObjectV);
                                 setCoordSys = false;
                                 break;
                         }

@@ -1,13 +1,48 @@
 using System.Data.Common;
 using System.Data.SqlServerCe;
 using System.IO;
+using System.Runtime.InteropServices;
+using System.Text.RegularExpressions;
 using Graphing.Cache;
+using Interop.MapInfo;
 using Xunit;
 
 namespace Galrono.Tests.GraphingCacheTests
 {
     public class GraphingImportEngineTests
     {
+        // Plays the host for a mappable table "Sites" of two records and no columns: the object
+        // of record 1 is centred on (100, 1000), and record 2 has no object to load.
+        private class SitesHost : DMapInfo
+        {
+            private int _row;
+
+            public string Eval(string expression)
+            {
+                switch (expression)
+                {
+                    case "TableInfo(0, 1)": case "TableInfo(1, 1)": return "Sites";
+                    case "NumTables()": return "1";
+                    case "TableInfo(Sites, 8)": return "2";
+                    case "TableInfo(Sites, 5)": return "T";
+                }
+                if (expression.StartsWith("Format$(CentroidX"))
+                    return "100";
+                return expression.StartsWith("Format$(CentroidY") ? "1000" : "";
+            }
+
+            public void Do(string command)
+            {
+                Match m = Regex.Match(command, @"^Fetch Rec (\d+) From Sites$");
+                if (m.Success)
+                    _row = int.Parse(m.Groups[1].Value);
+                if (command == "_CombinedObjName = Sites.Obj" && _row == 2)
+                    throw new COMException("No object");
+            }
+
+            public object MBApplications { get { return null; } }
+        }
+
         [Fact]
         public void CsvIsCachedWithKeyAndColumnStatistics()
         {
@@ -123,6 +158,44 @@ namespace Galrono.Tests.GraphingCacheTests
                     Assert.Equal("A1", reader.GetString(0));
                     Assert.True(reader.Read());
                     Assert.Equal(30.0, System.Convert.ToDouble(reader.GetValue(1)));
+                }
+            }
+        }
+
+        [Fact]
+        public void ARecordWithoutAnObjectOfAHostTableIsCachedWithoutCoordinates()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "GraphingCacheTests");
+            Directory.CreateDirectory(dir);
+            string tab = Path.Combine(dir, "Sites.tab"), sdf = Path.Combine(dir, "Sites.sdf");
+            File.WriteAllText(tab, "!table\n");
+            object saved = Reflect.Static(typeof(MIConnection), "_instance").GetValue(null);
+            MIConnection mapInfo = new MIConnection(false);
+            Reflect.Set(mapInfo, "_mapInfoApp", new SitesHost());
+            Reflect.Set(mapInfo, "_threadID", -2);
+            try
+            {
+                GraphingImportEngine engine = new GraphingImportEngine();
+                engine.Input = tab;
+                engine.Output = sdf;
+                Assert.True(engine.ImportFile(null), engine.LastError);
+            }
+            finally
+            {
+                Reflect.Static(typeof(MIConnection), "_instance").SetValue(null, saved);
+            }
+
+            using (SqlCeConnection connection = new SqlCeConnection("Data Source='" + sdf + "'"))
+            {
+                connection.Open();
+                SqlCeCommand command = connection.CreateCommand();
+                command.CommandText = "SELECT [Obj_X], [Obj_Y] FROM [Sites] ORDER BY [__Key]";
+                using (SqlCeDataReader reader = command.ExecuteReader())
+                {
+                    Assert.True(reader.Read());
+                    Assert.Equal(100.0, System.Convert.ToDouble(reader.GetValue(0)));
+                    Assert.True(reader.Read());
+                    Assert.True(reader.IsDBNull(0) && reader.IsDBNull(1));
                 }
             }
         }
