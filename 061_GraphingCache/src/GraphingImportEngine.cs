@@ -2077,7 +2077,7 @@ namespace Graphing.Cache
                                 // true only on the first object field, so the coordinate system is
                                 // set once for the whole copy. A record whose object does not load
                                 // leaves both columns unset and therefore null.
-                                located = GetCenterObjectLocation(mapInfo, false, false, setCoordSys, tableName, records, ref _xObjectV, ref _yObjectV);
+                                located = GetCenterObjectLocation(mapInfo, false, setCoordSys, setCoordSys, tableName, records, ref _xObjectV, ref _yObjectV);
                                 if (located)
                                     resultRecord.SetDouble(field + 1, _xObjectV);
                                 /// top of next type: if its objecty, do something special (use same record of course)...
@@ -2093,7 +2093,7 @@ namespace Graphing.Cache
                                 break;
                             case FieldTypeMapping.ObjectY:
                                 /// Do a check on the original object - y has the same logic as x
-                                if (GetCenterObjectLocation(mapInfo, false, false, setCoordSys, tableName, records, ref _xObjectV, ref _yObjectV))
+                                if (GetCenterObjectLocation(mapInfo, false, setCoordSys, setCoordSys, tableName, records, ref _xObjectV, ref _yObjectV))
                                     resultRecord.SetDouble(field + 1, _yObjectV);
                                 setCoordSys = false;
                                 break;

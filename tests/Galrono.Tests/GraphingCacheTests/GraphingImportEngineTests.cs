@@ -12,10 +12,12 @@ namespace Galrono.Tests.GraphingCacheTests
     public class GraphingImportEngineTests
     {
         // Plays the host for a mappable table "Sites" of two records and no columns: the object
-        // of record 1 is centred on (100, 1000), and record 2 has no object to load.
+        // of record 1 is centred on (100, 1000) in the table's coordinate system (on (0.5, 0.5) in
+        // the host's own until that is set), and record 2 has no object to load.
         private class SitesHost : DMapInfo
         {
             private int _row;
+            private bool _tableCoordSys;
 
             public string Eval(string expression)
             {
@@ -27,8 +29,10 @@ namespace Galrono.Tests.GraphingCacheTests
                     case "TableInfo(Sites, 5)": return "T";
                 }
                 if (expression.StartsWith("Format$(CentroidX"))
-                    return "100";
-                return expression.StartsWith("Format$(CentroidY") ? "1000" : "";
+                    return _tableCoordSys ? "100" : "0.5";
+                if (expression.StartsWith("Format$(CentroidY"))
+                    return _tableCoordSys ? "1000" : "0.5";
+                return "";
             }
 
             public void Do(string command)
@@ -36,6 +40,7 @@ namespace Galrono.Tests.GraphingCacheTests
                 Match m = Regex.Match(command, @"^Fetch Rec (\d+) From Sites$");
                 if (m.Success)
                     _row = int.Parse(m.Groups[1].Value);
+                _tableCoordSys |= command == "Set CoordSys Table Sites";
                 if (command == "_CombinedObjName = Sites.Obj" && _row == 2)
                     throw new COMException("No object");
             }
@@ -163,7 +168,7 @@ namespace Galrono.Tests.GraphingCacheTests
         }
 
         [Fact]
-        public void ARecordWithoutAnObjectOfAHostTableIsCachedWithoutCoordinates()
+        public void AHostTableIsCachedInItsCoordinatesAndARecordWithoutAnObjectWithoutThem()
         {
             string dir = Path.Combine(Path.GetTempPath(), "GraphingCacheTests");
             Directory.CreateDirectory(dir);
@@ -193,7 +198,7 @@ namespace Galrono.Tests.GraphingCacheTests
                 using (SqlCeDataReader reader = command.ExecuteReader())
                 {
                     Assert.True(reader.Read());
-                    Assert.Equal(100.0, System.Convert.ToDouble(reader.GetValue(0)));
+                    Assert.Equal(new[] { 100.0, 1000.0 }, new[] { System.Convert.ToDouble(reader.GetValue(0)), System.Convert.ToDouble(reader.GetValue(1)) });
                     Assert.True(reader.Read());
                     Assert.True(reader.IsDBNull(0) && reader.IsDBNull(1));
                 }
