@@ -141,7 +141,7 @@ namespace Galrono.Tests.GraphingCacheTests
                 connection.ConnectionString = "Data Source=" + source;
                 connection.Open();
                 DbCommand command = connection.CreateCommand();
-                command.CommandText = "CREATE TABLE collars (HOLE TEXT, DEPTH REAL); INSERT INTO collars VALUES ('A1', 12.5); INSERT INTO collars VALUES ('A2', 30)";
+                command.CommandText = "CREATE TABLE collars (HOLE TEXT, DEPTH REAL, RUN INT, CORED BOOLEAN); INSERT INTO collars VALUES ('A1', 12.5, 3, 1); INSERT INTO collars VALUES ('A2', NULL, NULL, NULL)";
                 command.ExecuteNonQuery();
             }
 
@@ -156,13 +156,14 @@ namespace Galrono.Tests.GraphingCacheTests
             {
                 connection.Open();
                 SqlCeCommand command = connection.CreateCommand();
-                command.CommandText = "SELECT [HOLE], [DEPTH] FROM [collars] ORDER BY [__Key]";
+                command.CommandText = "SELECT [HOLE], [DEPTH], [RUN], [CORED] FROM [collars] ORDER BY [__Key]";
                 using (SqlCeDataReader reader = command.ExecuteReader())
                 {
                     Assert.True(reader.Read());
-                    Assert.Equal("A1", reader.GetString(0));
+                    Assert.Equal(new object[] { "A1", 12.5, 3L, true }, new object[] { reader.GetString(0), System.Convert.ToDouble(reader.GetValue(1)), System.Convert.ToInt64(reader.GetValue(2)), System.Convert.ToBoolean(reader.GetValue(3)) });
+                    // Null numbers, integers and logicals are cached as null.
                     Assert.True(reader.Read());
-                    Assert.Equal(30.0, System.Convert.ToDouble(reader.GetValue(1)));
+                    Assert.True(reader.IsDBNull(1) && reader.IsDBNull(2) && reader.IsDBNull(3));
                 }
             }
         }
@@ -201,45 +202,6 @@ namespace Galrono.Tests.GraphingCacheTests
                     Assert.Equal(new[] { 100.0, 1000.0 }, new[] { System.Convert.ToDouble(reader.GetValue(0)), System.Convert.ToDouble(reader.GetValue(1)) });
                     Assert.True(reader.Read());
                     Assert.True(reader.IsDBNull(0) && reader.IsDBNull(1));
-                }
-            }
-        }
-
-        [Fact]
-        public void NullNumbersAndLogicalsOfAProviderDatabaseAreCachedAsNull()
-        {
-            string dir = Path.Combine(Path.GetTempPath(), "GraphingCacheTests");
-            Directory.CreateDirectory(dir);
-            string source = Path.Combine(dir, "runs.db"), sdf = Path.Combine(dir, "runs.sdf");
-            File.Delete(source);
-            DbProviderFactory sqlite = DbProviderFactories.GetFactory("Mono.Data.Sqlite");
-            using (DbConnection connection = sqlite.CreateConnection())
-            {
-                connection.ConnectionString = "Data Source=" + source;
-                connection.Open();
-                DbCommand command = connection.CreateCommand();
-                command.CommandText = "CREATE TABLE runs (DEPTH REAL, RUN INT, CORED BOOLEAN); INSERT INTO runs VALUES (NULL, NULL, NULL); INSERT INTO runs VALUES (2.5, 3, 1)";
-                command.ExecuteNonQuery();
-            }
-
-            GraphingImportEngine engine = new GraphingImportEngine();
-            engine.InputDatbaseProvider = "Mono.Data.Sqlite";
-            engine.InputDatbaseConnectionString = "Data Source=" + source;
-            engine.Input = "runs";
-            engine.Output = sdf;
-            Assert.True(engine.ImportFile(null), engine.LastError);
-
-            using (SqlCeConnection connection = new SqlCeConnection("Data Source='" + sdf + "'"))
-            {
-                connection.Open();
-                SqlCeCommand command = connection.CreateCommand();
-                command.CommandText = "SELECT [DEPTH], [RUN], [CORED] FROM [runs] ORDER BY [__Key]";
-                using (SqlCeDataReader reader = command.ExecuteReader())
-                {
-                    Assert.True(reader.Read());
-                    Assert.True(reader.IsDBNull(0) && reader.IsDBNull(1) && reader.IsDBNull(2));
-                    Assert.True(reader.Read());
-                    Assert.Equal(new object[] { 2.5, 3L, true }, new object[] { System.Convert.ToDouble(reader.GetValue(0)), System.Convert.ToInt64(reader.GetValue(1)), System.Convert.ToBoolean(reader.GetValue(2)) });
                 }
             }
         }
