@@ -2651,12 +2651,13 @@ namespace Graphing
                         try
                         {
                             PositionColored point = new PositionColored();
+                            long nVertexCount = dataStream.Length / Utility.SizeOf(typeof(PositionColored), 1);
                             if (project)
                             {
                                 Viewport vp = Display.Camera.Viewport;
                                 Vector3 vert = new Vector3();
                                 Matrix mx = Display.WorldViewProjection;
-                                for (int n = 0; n < dataStream.Length / Utility.SizeOf(typeof(PositionColored), 1); n++)
+                                for (int n = 0; n < nVertexCount; n++)
                                 {
                                     point = dataStream.Read<PositionColored>();
                                     vert.X = point.X;
@@ -2672,7 +2673,7 @@ namespace Graphing
                             }
                             else
                             {
-                                for (int n = 0; n < dataStream.Length / Utility.SizeOf(typeof(PositionColored), 1); n++)
+                                for (int n = 0; n < nVertexCount; n++)
                                 {
                                     point = dataStream.Read<PositionColored>();
 
@@ -2695,13 +2696,14 @@ namespace Graphing
                         try
                         {
                             SizedPointVertex point = new SizedPointVertex();
+                            long nVertexCount = dataStream.Length / Utility.SizeOf(typeof(SizedPointVertex), 1);
 
                             if (project)
                             {
                                 Viewport vp = Display.Camera.Viewport;
                                 Vector3 vert = new Vector3();
                                 Matrix mx = Display.WorldViewProjection;
-                            for (int n = 0; n < dataStream.Length / Utility.SizeOf(typeof(SizedPointVertex), 1); n++)
+                            for (int n = 0; n < nVertexCount; n++)
                                 {
                                     point = dataStream.Read<SizedPointVertex>();
                                     vert.X = point.X;
@@ -2717,7 +2719,7 @@ namespace Graphing
                             }
                             else
                             {
-                                for (int n = 0; n < dataStream.Length / Utility.SizeOf(typeof(SizedPointVertex), 1); n++)
+                                for (int n = 0; n < nVertexCount; n++)
                                 {
                                     point = dataStream.Read<SizedPointVertex>();
 
@@ -2763,8 +2765,9 @@ namespace Graphing
                         try
                         {
                             PositionColored point = new PositionColored();
+                            long nVertexCount = dataStream.Length / Utility.SizeOf(typeof(PositionColored), 1);
 
-                            for (int n = 0; n < dataStream.Length / Utility.SizeOf(typeof(PositionColored), 1); n++)
+                            for (int n = 0; n < nVertexCount; n++)
                             {
                                 point = dataStream.Read<PositionColored>();
                                 if (point.X < dMinX) { dMinX = point.X; }
@@ -2788,8 +2791,9 @@ namespace Graphing
                         try
                         {
                             SizedPointVertex point = new SizedPointVertex();
+                            long nVertexCount = dataStream.Length / Utility.SizeOf(typeof(SizedPointVertex), 1);
 
-                            for (int n = 0; n < dataStream.Length / Utility.SizeOf(typeof(SizedPointVertex), 1); n++)
+                            for (int n = 0; n < nVertexCount; n++)
                             {
                                 point = dataStream.Read<SizedPointVertex>();
                                 if (point.X < dMinX) { dMinX = point.X; }
