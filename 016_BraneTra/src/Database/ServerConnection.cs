@@ -433,7 +433,7 @@ namespace BraneTra.Database
                         tokenMatched = true;
                         break;
                     case "TRUSTED_CONNECTION":
-                        _integratedSecurity = true;
+                        _integratedSecurity = String.Compare(data[1], "no", true) != 0 && String.Compare(data[1], "false", true) != 0;
                         tokenMatched = true;
                         break;
                     case "SERVER":
@@ -465,7 +465,7 @@ namespace BraneTra.Database
                         _password = data[1];
                         break;
                     case "INTEGRATED SECURITY":
-                        _integratedSecurity = true;
+                        _integratedSecurity = String.Compare(data[1], "no", true) != 0 && String.Compare(data[1], "false", true) != 0;
                         break;
                     
                     default:

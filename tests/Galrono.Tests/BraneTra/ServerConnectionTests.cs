@@ -21,6 +21,11 @@ namespace Galrono.Tests.BraneTra
             ServerConnection parsed = new ServerConnection(sql.ConnectionStringODBC);
             Assert.Equal(new[] { "srv", "geo", "ann", "pw" }, new[] { parsed.ServerName, parsed.DatabaseName, parsed.UserName, parsed.Password });
             Assert.False(parsed.IntegratedSecurity);
+
+            // A string that turns Windows authentication off keeps its SQL login.
+            ServerConnection login = new ServerConnection("Data Source=srv;Initial Catalog=geo;Integrated Security=false;User Id=ann;Password=pw");
+            Assert.Equal("Data Source=srv;Initial Catalog=geo;User Id=ann;Password=pw;", login.ConnectionString);
+            Assert.False(new ServerConnection("DRIVER={SQL Native Client};Trusted_Connection=No;UID=ann;SERVER=srv;DATABASE=geo").IntegratedSecurity);
         }
 
         [Fact]
