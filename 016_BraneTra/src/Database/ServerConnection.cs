@@ -167,6 +167,7 @@ namespace BraneTra.Database
         /// </summary>
         /// <param name="connectionString">A database connection string</param>
         public ServerConnection(string connectionString)
+            : this()
         {
             ConnectionString = connectionString;
         }

@@ -26,6 +26,11 @@ namespace Galrono.Tests.BraneTra
             ServerConnection login = new ServerConnection("Data Source=srv;Initial Catalog=geo;Integrated Security=false;User Id=ann;Password=pw");
             Assert.Equal("Data Source=srv;Initial Catalog=geo;User Id=ann;Password=pw;", login.ConnectionString);
             Assert.False(new ServerConnection("DRIVER={SQL Native Client};Trusted_Connection=No;UID=ann;SERVER=srv;DATABASE=geo").IntegratedSecurity);
+
+            // An empty string gives the default connection, which names no server.
+            ServerConnection empty = new ServerConnection("");
+            Assert.Equal("Data Source=;Initial Catalog=;Integrated Security=SSPI;", empty.ToString());
+            Assert.False(empty.HasValidData());
         }
 
         [Fact]
